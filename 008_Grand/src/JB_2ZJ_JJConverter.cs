@@ -1,0 +1,52 @@
+using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
+using System.Globalization;
+using System.Reflection;
+
+namespace Grand
+{
+  /// <summary>
+  /// Lets property grids turn typed text into a JB_2ZJ_JJ.
+  /// </summary>
+  public class JB_2ZJ_JJConverter : TypeConverter
+  {
+    public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)
+    {
+      if (sourceType == typeof (string))
+        return true;
+      return base.CanConvertFrom(context, sourceType);
+    }
+
+    public override bool CanConvertTo(ITypeDescriptorContext context, System.Type destinationType)
+    {
+      if (destinationType == typeof (InstanceDescriptor))
+        return true;
+      return base.CanConvertTo(context, destinationType);
+    }
+
+    public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+    {
+      string v = value as string;
+      if (v != null)
+      {
+        JB_2ZJ_JJ? nullable = JB_2ZJ_JJ.Extract(ref v, false);
+        if (nullable.HasValue)
+          return (object) nullable.Value;
+      }
+      // If the text does not parse, the grid's current value is read through its Value property,
+      // so a bad edit keeps the old value instead of clearing it.
+      if (context != null)
+      {
+        PropertyInfo property = context.GetType().GetProperty("Value");
+        if (property != (PropertyInfo) null)
+        {
+          object obj = property.GetValue((object) context, (object[]) null);
+          if (obj != null && obj is JB_2ZJ_JJ)
+            return (object) (JB_2ZJ_JJ) obj;
+        }
+      }
+      // With neither a parse nor a current value, the result is the all-zero default.
+      return (object) new JB_2ZJ_JJ();
+    }
+  }
+}

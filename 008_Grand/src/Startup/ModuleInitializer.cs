@@ -1,0 +1,26 @@
+using Grand.Drawing;
+using Grand.Structure;
+using System.Runtime.CompilerServices;
+
+namespace Grand.Startup
+{
+	internal class ModuleInitializer
+	{
+		private static bool initialized;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void Initialize()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ModuleInitializer()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static ModuleInitializer()
+		{
+		}
+	}
+}

@@ -14,10 +14,10 @@ namespace Grand
     class TokenReader
     {
         /// <summary>
-        /// The position of each operator fixes its CodeType as 1 &lt;&lt; (index + 1), so "(" is 2
-        /// and ")" is 4. This order must stay in step with the CodeType values.
+        /// The CodeType of each operator stands at the same index in DefaultCode.
         /// </summary>
         private static string[] DefaultOprt = { "(", ")", "+", "-", "*", "/", ",", ";", "^" };
+        private static CodeType[] DefaultCode = { CodeType.SymBO, CodeType.SymBC, CodeType.OperAdd, CodeType.OperSub, CodeType.OperMul, CodeType.OperDiv, CodeType.SymSEP, CodeType.SymSEP, CodeType.OperPow };
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public TokenReader(string txt)
@@ -111,7 +111,7 @@ namespace Grand
                 if (StartsWith(DefaultOprt[i]))
                 {
                     m_iPos += DefaultOprt[i].Length;
-                    m_fast.Code = (CodeType)(1 << (i + 1));
+                    m_fast.Code = DefaultCode[i];
                     if (m_fast.Code == CodeType.SymBO) ++m_brack;
                     else if (m_fast.Code == CodeType.SymBC)
                     {

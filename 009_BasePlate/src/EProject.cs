@@ -45,7 +45,7 @@ namespace BasePlate
             // drawings the new one ends in 4.
             if (ContainName(n))
             {
-                n = "图（文件名重复在前面加了汉字，不影响db内容）：" + (DrawingS.Count + 1);
+                n = "图（文件名重复在前面加了汉字，不影响db内容）" + (DrawingS.Count + 1);
             }
 
             DrawingS.Add(new Drawing(this, n, es));

@@ -362,6 +362,8 @@ namespace BasePlate
             // 
             imageList1.ImageStream = (ImageListStreamer)resources.GetObject("imageList1.ImageStream");
             imageList1.TransparentColor = System.Drawing.Color.Transparent;
+            // Blank placeholder: the first commit holds no image data for the list.
+            if (imageList1.Images.Count == 0) imageList1.Images.Add(new System.Drawing.Bitmap(16, 16));
             imageList1.Images.SetKeyName(0, "drawing.png");
             // 
             // contextMenuStrip3

@@ -11,7 +11,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using BasePlate.Properties;
 using System.Web;
 using XPanel;
-using eIS;
 
 namespace BasePlate
 {
@@ -487,7 +486,7 @@ namespace BasePlate
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ribbonButton24_Click( object sender , EventArgs e )
         {
-            EForm s = new EForm();
+            MForm s = new MForm();
             s.Show();
         }
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -23,6 +23,13 @@ namespace BasePlate
                 stat = 3;
             }
         }
-        
+
+        /// <summary>
+        /// 许可检查通过后读取许可状态（Rd1 调用）
+        /// </summary>
+        void aw()
+        {
+            CheckState();
+        }
 	}
 }

@@ -314,12 +314,12 @@ namespace BasePlate
         {
             AddPathMenuItem();
             String[] args = System.Environment.GetCommandLineArgs();
-            // args[0] is the program itself, so args[1] is the first file passed in. Any further
-            // arguments are ignored.
-            if (args.Length > 1)
+            // args[0] is the program itself and args[1] the "activate" argument Program.Main
+            // requires, so args[2] is the first file passed in. Any further arguments are ignored.
+            if (args.Length > 2)
             {
                 // This local hides the static fileName field, which is not set here.
-                string fileName = args[1];
+                string fileName = args[2];
                 myOpenFile(fileName);
             }
             // This picks the seventh colour and assumes the combo box has at least seven items.
@@ -580,6 +580,8 @@ namespace BasePlate
             switch (txt)
             {
                 case "editor":
+                case "getsnowdraw":
+                case "ω":
                     sd = (SnowDraw)eFormMDI1.GetProperty("Editor");
                     return sd;
                 case "view":
@@ -622,6 +624,7 @@ namespace BasePlate
                     }
                     return null;
                 case "savepath":
+                case "getcurrentfilepath":
                     return savePath;
                 case "save":
                     SaveFile();

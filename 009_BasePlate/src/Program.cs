@@ -32,7 +32,7 @@ namespace BasePlate
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new EForm());
+            Application.Run(new MForm());
         }
     }
 }

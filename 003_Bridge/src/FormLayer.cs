@@ -145,16 +145,19 @@ namespace Bridge
 
             List<Entity> resEnts = new List<Entity>();
 
-            // The colour filter runs on what the layer filter kept, so the order of these two
-            // calls matters.
+            // The colour filter runs on what the type filter kept. A filter with nothing chosen
+            // keeps everything, so with neither chosen every loaded entity is moved.
             layerItem.ColSelectEnt(ents, tempEnts);
+
+            if (layerItem.Count == 0)
+
+                tempEnts = ents;
 
             colItem.ColSelectEnt(tempEnts, resEnts);
 
-            // When neither filter keeps anything, every loaded entity is moved.
-            if (resEnts.Count == 0 && tempEnts.Count == 0)
+            if (colItem.Count == 0)
 
-                resEnts = ents;
+                resEnts = tempEnts;
 
             foreach (var ent in resEnts)
 

@@ -48,8 +48,8 @@ namespace Bridge
                 edit.ForEach(F =>
                 {
                     if (F.Layer == lname)
-                        if (F.Visible == true)
-                            F.Visible = false;
+                        if (F.Visible == false)
+                            F.Visible = true;
                 });
                 edit.Created();
             }
@@ -68,17 +68,17 @@ namespace Bridge
             {
                 if (lname.Contains(F.Layer))
                 {
-                    if (F.Visible == false)
-                        F.Visible = true;
+                    if (F.Visible == true)
+                        F.Visible = false;
                 }
-                else if (F.Visible == true)
-                    F.Visible = false;
+                else if (F.Visible == false)
+                    F.Visible = true;
             });
             edit.Created();
         }
         internal static void ShowAllEntity(Editor edit)
         {
-            edit.ForEach(F => F.Visible = true);
+            edit.ForEach(F => F.Visible = false);
             edit.Created();
         }
 
@@ -391,12 +391,12 @@ namespace Bridge
                      {
                          foreach (Entity e in ent)
                          {
-                             if (e.Visible == false)
+                             if (e.Visible == true)
                                  continue;
                              if (e.Layer == u.Layer)
                              {
                                  lines.Add(e);
-                                 e.Visible = true;
+                                 e.Visible = false;
                              }
                          }
                          return true;
@@ -413,12 +413,12 @@ namespace Bridge
                      {
                          foreach (Entity e in ent)
                          {
-                             if (e.Visible == false)
+                             if (e.Visible == true)
                                  continue;
                              if (e.Layer == u.Layer)
                              {
                                  ylines.Add(e);
-                                 e.Visible = true;
+                                 e.Visible = false;
                              }
                          }
                          return true;
@@ -426,7 +426,7 @@ namespace Bridge
                      return false;
                  });
             // All candidate lines collected in the first selection are hidden before recognition.
-            ent.ForEach(F => F.Visible = false);
+            ent.ForEach(F => F.Visible = true);
             ShiBie shibie = new ShiBie(txts, lines, ylines);
             // Each pass handles one picked segment and then prompts again, until right click or a
             // pick that hits no named part.

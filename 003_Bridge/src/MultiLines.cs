@@ -989,7 +989,7 @@ namespace Bridge
                 if (i > 0)
                 {
                     Vector2d rl2 = (points[i] - points[i - 1]).Normal();
-                    len += UntilClass._1((Etable.Dgv.GetKoujian((float)UntilClass.ToJiaoDu(rl2.Angle(rl))) * (double)zj));
+                    len += UntilClass._1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(rl2.Angle(rl)), zj));
                 }
             }
 
@@ -1016,7 +1016,7 @@ namespace Bridge
                 if (i < t)
                 {
                     var v1 = (points[i] - points[i + 1]).Normal();
-                    len -= UntilClass._1((Etable.Dgv.GetKoujian((float)UntilClass.ToJiaoDu(v1.R().Angle(rl))) * (double)JBZJ.ZJ.ToInt32()));
+                    len -= UntilClass._1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(v1.R().Angle(rl)), JBZJ.ZJ.ToInt32()));
                 }
             }
             return null;
@@ -1038,7 +1038,7 @@ namespace Bridge
                 if (i > 0)
                 {
                     var v1 = (points[i] - points[i + 1]).Normal();
-                    len -= UntilClass._1((Etable.Dgv.GetKoujian((float)UntilClass.ToJiaoDu(v1.Angle(rl))) * (double)JBZJ.ZJ.ToInt32()));
+                    len -= UntilClass._1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(v1.Angle(rl)), JBZJ.ZJ.ToInt32()));
                 }
             }
             return null;
@@ -1733,7 +1733,7 @@ namespace Bridge
                 if (i > 0)
                 {
                     Vector2d lastV = (Points[i].PT - Points[i - 1].PT).Normal();
-                    koujian += UntilClass._1((Etable.Dgv.GetKoujian((float)UntilClass.ToJiaoDu(lastV.Angle(v))) * (double)zj));
+                    koujian += UntilClass._1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(lastV.Angle(v)), zj));
                 }
                 int offset = 0;
                 // The loop runs while the piece still does not fit, so a very long segment gets
@@ -1810,7 +1810,7 @@ namespace Bridge
                     double nlen = 0;
                     foreach (int n in ANGS)
                     {
-                        nlen += UntilClass._1(((double)(Etable.Dgv.GetKoujian(n)) * ZJ));
+                        nlen += UntilClass._1(BaseLib.SteelEnd.GetKoujian(n, ZJ));
                     }
                     int nlen2 = (int)Math.Round(nlen);
                     llen += nlen2;

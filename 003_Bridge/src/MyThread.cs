@@ -22,18 +22,16 @@ namespace Bridge
         /// </summary>
         public void RefreshTxt(string txt, int SleepTime)
         {
-            // "OK" closes and disposes the dialog after SleepTime milliseconds and aborts Thread;
-            // Show must have run first so that dialogForm is set.
-            dialogForm.LoadMsg(txt);
-            dialogForm.Refresh();
-            Application.DoEvents();
+            // The dialog runs on Thread: wait until Show has made it, then change it on that
+            // thread. "OK" closes it after SleepTime milliseconds, which ends Show and Thread.
+            while (dialogForm == null || !dialogForm.IsHandleCreated)
+                System.Threading.Thread.Sleep(10);
+            dialogForm.Invoke(new System.Action(() => dialogForm.LoadMsg(txt)));
             System.Threading.Thread.Sleep(SleepTime);
 
             if (txt == "OK")
             {
-                dialogForm.Close();
-                dialogForm.Dispose();
-                Thread.Abort();
+                dialogForm.Invoke(new System.Action(dialogForm.Close));
             }
         }
 

@@ -296,12 +296,12 @@ namespace Bridge
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int _1(this double num)
         {
-            return Etable.Dgv.Round(num, 1);
+            return Grand.Overt.Round(num, 1);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int _5(this double num)
         {
-            return Etable.Dgv.Round(num, 5);
+            return Grand.Overt.Round(num, 5);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -146,7 +146,10 @@ namespace Bridge
             Thread.Sleep(100);
             ShowInfoFun("正在处理，请耐心等待……");
             OcrPage page = new OcrPage(entitys);
-            return page.Start();
+            var res = page.Start();
+            // "OK" closes the progress window and ends its thread.
+            ShowInfoFun("OK");
+            return res;
         }
 
         internal static void ConfirmResult(SnowDraw draw, OcrEditEntity entity, List<Entity> ents)

@@ -67,8 +67,9 @@ namespace Bridge
             OCREditListBoxItem EditItem = (OCREditListBoxItem)OcrList.SelectedItem;
             EditItem.TxtColor = comboBox_shiqu_color.SelectedIndex;//设置这个颜色。
             pictureBox1.Image = EditItem.GetImage();
-            // The box shows \r\n line breaks; items store bare \r, and TextChanged converts back.
-            textBox1.Text = EditItem.Text.Replace("\r", "\r\n");
+            // The box shows \r\n line breaks; items store bare \n, the breaks the label's text
+            // entities are split at, and TextChanged converts back.
+            textBox1.Text = EditItem.Text.Replace("\n", "\r\n");
             TxtHeight.Text = EditItem.Height.ToString();
             TxtLayer.Text = EditItem.Layer;
 
@@ -80,7 +81,7 @@ namespace Bridge
         {
             if (OcrList.SelectedItem == null) return;
             OCREditListBoxItem EditItem = (OCREditListBoxItem)OcrList.SelectedItem;
-            EditItem.Text = textBox1.Text.Replace("\r\n", "\r");
+            EditItem.Text = textBox1.Text.Replace("\r\n", "\n");
         }
 
         private void BtnOne_Click(object sender, EventArgs e)

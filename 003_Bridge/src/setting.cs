@@ -132,7 +132,7 @@ namespace Bridge
                         {
                             text = linea.ToString() ?? "";
                             if (lineb != int.MinValue && lineb != 0)
-                                text += "至" + lineb;
+                                text += "~" + lineb;
                             if (text == "TO JZ")
                                 text = null;
                         }
@@ -203,14 +203,14 @@ namespace Bridge
                 }
                 // The rest must hold exactly one run of digits, capped at 2000. Without a count
                 // prefix, "2500" becomes "2000".
-                reg = new Regex(@"^\D*(?<Length>\d+)\D*$");
+                reg = new Regex(@"^(?<mark>\D*)(?<Length>\d+)\D*$");
                 if (reg.IsMatch(text))
                 {
                     var m = reg.Match(text);
                     var Length = int.Parse(m.Groups["Length"].Value);
                     if (Length > 2000)
                         Length = 2000;
-                    if (newText != null && m.Groups["mark"].Value != "")
+                    if (newText != null)
                     {
                         newText += m.Groups["mark"].Value;
                         newText += Length;
@@ -415,7 +415,7 @@ namespace Bridge
         #endregion
 
         #region Static
-        static private readonly String jtTxt = "{0}{1}{2}{3}{4}{5}";
+        static private readonly String jtTxt = String.Format("{0}{1}{2}{3}{4}{5}", JieTouEnum.套筒, JieTouEnum.对焊, JieTouEnum.搭接, JieTouEnum.反丝套筒, JieTouEnum.单面焊, JieTouEnum.双面焊);
         #endregion
     }
 }

@@ -89,7 +89,8 @@ namespace BasePlate
             this.SuspendLayout();
             this.snowDraw.BackColor = System.Drawing.Color.Black;
             this.snowDraw.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.snowDraw.Name = "snowDraw";
+            // Plug-ins keep per-drawing settings only for a drawing control named "Entity".
+            this.snowDraw.Name = "Entity";
             this.snowDraw.TabIndex = 0;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;

@@ -363,6 +363,7 @@ namespace BasePlate
             // Settings are written before the save prompt, so they are kept even when the user
             // cancels closing.
             BaseLib.UtilityB.Option.Save();
+            Grand.ConfigKeeper.Save();
             int m = this.splitContainer1.SplitterDistance;
             if (m > 100 && m < 500)
             {
@@ -581,6 +582,8 @@ namespace BasePlate
             {
                 case "editor":
                 case "getsnowdraw":
+                case "activedoc":
+                case "textentity":
                 case "ω":
                     sd = (SnowDraw)eFormMDI1.GetProperty("Editor");
                     return sd;
@@ -643,6 +646,27 @@ namespace BasePlate
                     return project.DrawingS[(int)val].Floors;
                 case "drawing_height":
                     return project.DrawingS[(int)val].Height;
+                case "setsetupeject":
+                    // val is {key of the drawing's entities, name, value}; the value is kept in
+                    // that drawing, so it is saved with the project.
+                    o1 = (object[])val;
+                    dw = project.DrawingS.Find(d => d.EntitySHashCode == (int)o1[0]);
+                    if (dw != null)
+                    {
+                        dw.AddValue((string)o1[1], o1[2]);
+                    }
+                    return null;
+                case "getsetupeject":
+                    o1 = (object[])val;
+                    dw = project.DrawingS.Find(d => d.EntitySHashCode == (int)o1[0]);
+                    return dw == null ? null : dw.GetValue((string)o1[1]);
+                case "mainbestform":
+                    // A plug-in window shown over the main window.
+                    Form f = (Form)val;
+                    f.Owner = this;
+                    f.Show();
+                    f.Activate();
+                    return null;
                 case "allitems":
                     return get_allitems(null);
                 case "alltextbox":

@@ -32,6 +32,9 @@ namespace BasePlate
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // The settings the program and its plug-ins read through ConfigKeeper are kept beside
+            // the program.
+            Grand.ConfigKeeper.Create(Application.StartupPath + "\\Config.xml");
             Application.Run(new MForm());
         }
     }

@@ -42,7 +42,7 @@ namespace Bridge
             while (true)
             {
                 PromptEntitySResult result = edit.PickEntityS("点击选择实体 右键退出", null);
-                if (result.Status != PromptStatus.Normal)
+                if (result.Status != PromptStatus.OK)
                     break;
                 string lname = result.Value[0].Layer;
                 edit.ForEach(F =>
@@ -51,7 +51,7 @@ namespace Bridge
                         if (F.Visible == false)
                             F.Visible = true;
                 });
-                edit.Created();
+                edit.Created(null);
             }
         }
         /// <summary>
@@ -61,7 +61,7 @@ namespace Bridge
         internal static void ShowEntity(Editor edit)
         {
             PromptEntitySResult result = edit.SelectEntityS("选择实体 右键退出", null);
-            if (result.Status != PromptStatus.Normal)
+            if (result.Status != PromptStatus.OK)
                 return;
             List<string> lname = result.Value.Select(F => F.Layer).ToList();
             edit.ForEach(F =>
@@ -74,12 +74,12 @@ namespace Bridge
                 else if (F.Visible == false)
                     F.Visible = true;
             });
-            edit.Created();
+            edit.Created(null);
         }
         internal static void ShowAllEntity(Editor edit)
         {
             edit.ForEach(F => F.Visible = false);
-            edit.Created();
+            edit.Created(null);
         }
 
         #endregion
@@ -100,7 +100,7 @@ namespace Bridge
                     return;
                 jig = new ToolJig(new Grand.Point3d(point[0], point[1], 0));
             }
-            else if (result.Status == PromptStatus.Normal) jig = new ToolJig(result.Value);
+            else if (result.Status == PromptStatus.OK) jig = new ToolJig(result.Value);
             else return;
             PromptPointResult result2 = t.GetPoint("指定第二个点", jig);
             if (result2.Status == PromptStatus.Keyword)
@@ -115,7 +115,7 @@ namespace Bridge
                     jig.Add(jig.List[0] + (jig.V * point2[0]));
                 else jig.Add(new Grand.Point3d(point2[0], point2[1], 0));
             }
-            else if (result2.Status == PromptStatus.Normal) jig.Add(result2.Value);
+            else if (result2.Status == PromptStatus.OK) jig.Add(result2.Value);
             else return;
             t.StartRecord();
             t.AddEntity(new Snow.AcLine2D(jig.List[0].To2d(), jig.List[1].To2d()));
@@ -146,7 +146,7 @@ namespace Bridge
                         points.Add(p);
                     }
                 }
-                else if (result.Status == PromptStatus.Normal)
+                else if (result.Status == PromptStatus.OK)
                 {
                     Point3d p = result.Value;
                     if (points.Count == 0) points = new List<Point3d> { p, p };
@@ -179,14 +179,14 @@ namespace Bridge
             if (es == null)
             {
                 PromptEntitySResult selold = t.SelectEntityS("选择实体");
-                if (selold.Status != PromptStatus.Normal)
+                if (selold.Status != PromptStatus.OK)
                 {
                     return;
                 }
                 es = selold.Value;
             }
             PromptPointResult result1 = t.GetPoint("指定基点");
-            if (result1.Status != PromptStatus.Normal)
+            if (result1.Status != PromptStatus.OK)
             {
                 return;
             }
@@ -194,7 +194,7 @@ namespace Bridge
             // The preview shows the selection offset from the base point. The move is the target
             // minus the base.
             PromptPointResult result = t.GetPoint("指定目标点", new CopyEntityJig(result1.Value, es, 0));
-            if (result.Status != PromptStatus.Normal)
+            if (result.Status != PromptStatus.OK)
             {
                 return;
             }
@@ -218,14 +218,14 @@ namespace Bridge
             if (es == null)
             {
                 PromptEntitySResult selold = t.SelectEntityS("选择实体");
-                if (selold.Status != PromptStatus.Normal)
+                if (selold.Status != PromptStatus.OK)
                 {
                     return;
                 }
                 es = selold.Value;
             }
             PromptPointResult result1 = t.GetPoint("指定基点");
-            if (result1.Status != PromptStatus.Normal)
+            if (result1.Status != PromptStatus.OK)
             {
                 return;
             }
@@ -235,7 +235,7 @@ namespace Bridge
             while (true)
             {
                 PromptPointResult result = t.GetPoint("指定目标点", new CopyEntityJig(result1.Value, es, 0));
-                if (result.Status != PromptStatus.Normal)
+                if (result.Status != PromptStatus.OK)
                 {
                     break;
                 }
@@ -257,7 +257,7 @@ namespace Bridge
         internal static void AddJieTou(Editor edit)
         {
             PromptEntityResult entity = edit.SelectEntity("选择实体", F => (F is TableEntity || F is MultiLines));
-            if (entity.Status != PromptStatus.Normal) return;
+            if (entity.Status != PromptStatus.OK) return;
             // A MultiLines entity gets the joint at the picked point. A table instead needs a row
             // segment under the pick.
             if (entity.Value != null && entity.Value is MultiLines mul)
@@ -297,7 +297,7 @@ namespace Bridge
         internal static void AddJieXian(Editor edit)
         {
             PromptEntityResult entity = edit.SelectEntity("选择实体", F => (F is TableEntity || F is MultiLines));
-            if (entity.Status != PromptStatus.Normal) return;
+            if (entity.Status != PromptStatus.OK) return;
             if (entity.Value != null && entity.Value is MultiLines mul)
             {
                 var re = new RevokeModify(entity.Value);
@@ -353,7 +353,7 @@ namespace Bridge
                      }
                      return false;
                  });
-            if (result.Status != PromptStatus.Normal)
+            if (result.Status != PromptStatus.OK)
                 return;
             ShiBie shibie = new ShiBie(txts, ent);
             shibie.NewStart(edit);
@@ -378,7 +378,7 @@ namespace Bridge
                      }
                      return false;
                  });
-            if (result.Status != PromptStatus.Normal)
+            if (result.Status != PromptStatus.OK)
                 return;   
             List<Entity> lines = new List<Entity>();
             List<Entity> ylines = new List<Entity>();
@@ -403,7 +403,7 @@ namespace Bridge
                      }
                      return false;
                  });
-            if (result.Status != PromptStatus.Normal)
+            if (result.Status != PromptStatus.OK)
                 return;
             result = edit.SelectEntityS("短边（窄边）界线",
                  u =>
@@ -445,7 +445,7 @@ namespace Bridge
             while (true)
             {
                 PromptEntityResult result = edit.SelectEntity("选择一段表格线段(右键退出)," + autokey, F => (F is TableEntity));
-                if (result.Status != PromptStatus.Normal) return;
+                if (result.Status != PromptStatus.OK) return;
                 List<object> pnames = edit.PickName(result.Value, result.Point);
                 if (pnames == null || pnames.Count == 0)
                     break;
@@ -458,7 +458,7 @@ namespace Bridge
                     if (XiuZhengType == 1)
                     {
                         PromptPointResult result1 = edit.GetPoint("指定第一个点");
-                        if (result1.Status != PromptStatus.Normal) return;
+                        if (result1.Status != PromptStatus.OK) return;
                         Grand.Point3d p1 = result1.Value;
                         List<Grand.Point3d> points = new List<Point3d> { p1 };
                         var toul = new ZiYouHuaJig(points, p1);
@@ -466,7 +466,7 @@ namespace Bridge
                         {
                             toul = new ZiYouHuaJig(points, p1);
                             var result2 = edit.GetPoint("指定下一点,输入值控制长度", toul);
-                            if (result2.Status != PromptStatus.Normal)
+                            if (result2.Status != PromptStatus.OK)
                             {
                                 // Leaving the point loop with fewer than two points ends the whole
                                 // command without changing the table.
@@ -554,7 +554,7 @@ namespace Bridge
                     tipfun();
                     continue;
                 }
-                if (result.Status != PromptStatus.Normal) return;
+                if (result.Status != PromptStatus.OK) return;
                 if (result.Value != null && result.Value is MultiLines mul)
                 {
                     var re = new RevokeModify(result.Value);
@@ -594,7 +594,7 @@ namespace Bridge
         internal static void SuoFang(Editor edit)
         {
             PromptEntityResult result = edit.SelectEntity("选择需要缩放的表格", F => (F is TableEntity));
-            if (result.Status != PromptStatus.Normal) return;
+            if (result.Status != PromptStatus.OK) return;
             List<object> pnames = edit.PickName(result.Value, result.Point);
             if (pnames == null || pnames.Count == 0)
                 return;
@@ -612,7 +612,7 @@ namespace Bridge
         internal static void ZiYouHua(Editor edit)
         {
             PromptPointResult result1 = edit.GetPoint("指定第一个点");
-            if (result1.Status != PromptStatus.Normal) return;
+            if (result1.Status != PromptStatus.OK) return;
             Grand.Point3d p1 = result1.Value;
             List<Grand.Point3d> points = new List<Point3d> { p1 };
             var toul = new ZiYouHuaJig(points, p1);
@@ -620,7 +620,7 @@ namespace Bridge
             {
                 toul = new ZiYouHuaJig(points, p1);
                 PromptPointResult result2 = edit.GetPoint("指定下一点,输入值控制长度", toul);
-                if (result2.Status != PromptStatus.Normal)
+                if (result2.Status != PromptStatus.OK)
                     break;
                 // The jig is rebuilt every pass from the current points, so it always previews
                 // from the last accepted point.

@@ -33,7 +33,7 @@ namespace Bridge
         public MultiLines()
         {
             Points = null;
-            JBZJ = VerClass.GJZJ;
+            JBZJ = VerClass.SJZ;
             Name = "";
             BZText = "";
             lineWidth = 50;
@@ -94,7 +94,7 @@ namespace Bridge
         internal MultiLines(Polyline pl, GuiGeDanWei guige)
         {
             Points = null;
-            JBZJ = VerClass.GJZJ;
+            JBZJ = VerClass.SJZ;
             Name = "";
             BZText = "";
             lineWidth = 50;

@@ -135,7 +135,7 @@ namespace Bridge
             TAngle =  Vector.XAxis;
             width = 0;
             length = 0;
-            this.Layer = OCRLayerConfig.Text;
+            this.Layer = "LayerTxt";
             this.Color = Color.White;
         }
         /// <summary>
@@ -153,9 +153,7 @@ namespace Bridge
             TAngle = Vector.XAxis;
             width = 0;
             length = 0;
-            // Layer is set to a literal here, while the default constructor uses
-            // OCRLayerConfig.Text. The VerClass values written next replace the defaults set
-            // above.
+            // The VerClass values written next replace the defaults set above.
             this.Layer = "LayerTxt";
             mLayerName= VerClass.TxtLayer;
             mHeight= VerClass.TxtHeight;

@@ -22,7 +22,7 @@ namespace Bridge
 
         public EntType EntEnum;
 
-        public Bound2d CopyBound { get { return CopyEntModel.GetBox(); } }
+        public Bound2d CopyBound { get { return XEOCR.GetBox(CopyEntModel); } }
         /// <summary>
         /// Any outline under 2 units tall is treated as a flat (horizontal) line by HeBing.
         /// </summary>

@@ -182,7 +182,7 @@ namespace Bridge
 
             if (snow != null)
 
-                snow.Created();
+                snow.Created(null);
 
             Close();
 

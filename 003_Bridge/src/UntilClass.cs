@@ -293,6 +293,13 @@ namespace Bridge
             // Width at a 0.7 width factor plus the extra length fjLen.
             return Geometry.GetStringWidth(TXT, fontH, 0.7) + fjLen;
         }
+        /// <summary>
+        /// 取整：夹点拖出的长度取到最近的整数
+        /// </summary>
+        internal static int YS(double num)
+        {
+            return (int)Math.Round(num);
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static int _1(this double num)
         {

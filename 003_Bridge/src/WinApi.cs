@@ -3,6 +3,15 @@ using System.Runtime.InteropServices;
 
 namespace Bridge
 {
+    /// <summary>
+    /// _lopen 的打开方式
+    /// </summary>
+    enum OpenFileStyle
+    {
+        OF_READWRITE = 0x0002,
+        OF_SHARE_DENY_NONE = 0x0040
+    }
+
     static class WinApi
     {
         public static readonly IntPtr HFILE_ERROR = new IntPtr(-1);

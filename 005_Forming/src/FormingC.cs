@@ -865,7 +865,7 @@ namespace Forming
             {
                 var flag = s[i].IsSelect;
                 if (k) s[i].m_mode |= FigureMode.Selected;
-                else s[i].m_mode &= ~FigureMode.Selected;
+                else s[i].m_mode &= unchecked((byte)~FigureMode.Selected);
                 // The change event is raised only when the selected state actually flipped.
                 if (flag != s[i].IsSelect)
                     s[i].InitiationSelectStateChange();

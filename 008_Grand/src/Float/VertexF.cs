@@ -18,9 +18,10 @@ namespace Grand
             Bulge = bulge;
         }
 
-        public static implicit operator Pointf(VertexF v)
+        /// <summary>The vertex moved by v; the bulge is kept.</summary>
+        public static VertexF operator +(VertexF p, Vectorf v)
         {
-            return v.Point;
+            return new VertexF(p.Point + v, p.Bulge);
         }
 
         public override string ToString()

@@ -26,7 +26,7 @@ class PickEntityTool : Snow.ToolBase {
 		// switched before the prompt text is set.
 		if (Keyword.StartsWith(Resources.StringTable.Dk5BsKBj66(4786))) {
 			Keyword = Keyword.Substring(1);
-			DrawHost.sSbPKKNk9s(true);
+			DrawHost.SetNonUndoable(true);
 		}
 		Doc.SetMouseString3(Keyword);
 		Doc.SetCursorKind(2);

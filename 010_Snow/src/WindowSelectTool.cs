@@ -27,7 +27,7 @@ class WindowSelectTool : Snow.ToolBase {
 		// switched before the prompt text is set.
 		if (Keyword.StartsWith(Resources.StringTable.Dk5BsKBj66(4792))) {
 			Keyword = Keyword.Substring(1);
-			DrawHost.sSbPKKNk9s(true);
+			DrawHost.SetNonUndoable(true);
 		}
 		Doc.SetMouseString3(Keyword);
 		Doc.SetCursorKind(2);

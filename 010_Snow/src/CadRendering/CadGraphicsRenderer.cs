@@ -22,6 +22,13 @@ namespace CadRendering
 		/// </summary>
 		bool notVisual;
 
+		internal CadGraphicsRenderer(Dictionary<string, DimType> dimTypes, bool notVisual)
+			: base(null, dimTypes, 0, 0, false, Viewing.ClipViewport.Empty)
+		{
+			Points = Grand.Bound3d.Infinity;
+			this.notVisual = notVisual;
+		}
+
 		/// <summary>
 		/// Every point passes through the current model matrix before it joins the bound, so pushes
 		/// and translations made by callers are reflected in the box.

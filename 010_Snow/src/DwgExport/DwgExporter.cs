@@ -49,6 +49,12 @@ namespace DwgExport
 			Initialize();
 		}
 
+		internal DwgExporter(SnowDraw draw)
+			: this()
+		{
+			DimS = draw.DimTypeS;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void Reset()
 		{

@@ -16,6 +16,12 @@ namespace EntityRecording
 
 		public List<object> Entities;
 
+		internal NamedEntityRecorder(Snow.Graphics.ViewportRenderer renderer, Dictionary<string, DimType> dimTypes, int width, int height, bool isPolygonProject, System.Drawing.Point corner1, System.Drawing.Point corner2)
+			: base(renderer, dimTypes, width, height, isPolygonProject, new Viewing.ClipViewport(corner1, corner2))
+		{
+			Entities = new List<object>();
+		}
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public override void StartName(object name)
 		{

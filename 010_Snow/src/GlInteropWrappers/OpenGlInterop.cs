@@ -110,7 +110,7 @@ namespace GlInteropWrappers {
       public delegate void TessEndCallback();
       public delegate void TessCombineDataCallback(nint dt, nint dt2);
       [DllImport("opengl32.dll", EntryPoint = "wglDescribePixelFormat")]
-      internal static extern int WglDescribePixelFormat(nint deviceContext, int pixelFormat, uint descriptorSize, [In, MarshalAs(UnmanagedType.LPStruct)] n4YkX7ViGsgWnZ97kUe.PixelFormatDescriptor descriptor);
+      internal static extern int WglDescribePixelFormat(nint deviceContext, int pixelFormat, uint descriptorSize, [In, MarshalAs(UnmanagedType.LPStruct)] Snow.Interop.PixelFormatDescriptor descriptor);
 
       [DllImport("opengl32.dll", EntryPoint = "wglCreateContext")]
       internal static extern nint WglCreateContext(nint deviceContext);
@@ -398,7 +398,7 @@ namespace GlInteropWrappers {
       /// whether the system accepted it.
       /// </summary>
       [MethodImpl(MethodImplOptions.NoInlining)]
-      internal static bool TryDescribePixelFormat(nint deviceContext, int pixelFormat, n4YkX7ViGsgWnZ97kUe.PixelFormatDescriptor descriptor) {
+      internal static bool TryDescribePixelFormat(nint deviceContext, int pixelFormat, Snow.Interop.PixelFormatDescriptor descriptor) {
          return Snow.Native.NativeMethods.SetPixelFormat(deviceContext, pixelFormat, descriptor);
       }
 
@@ -406,7 +406,7 @@ namespace GlInteropWrappers {
       /// Asks the system for the pixel format closest to the descriptor and returns its index.
       /// </summary>
       [MethodImpl(MethodImplOptions.NoInlining)]
-      internal static int DescribePixelFormat(nint deviceContext, n4YkX7ViGsgWnZ97kUe.PixelFormatDescriptor descriptor) {
+      internal static int DescribePixelFormat(nint deviceContext, Snow.Interop.PixelFormatDescriptor descriptor) {
          int result = 0;
          // The descriptor is pinned so its address stays fixed while native code reads it. The
          // handle is released in the finally block even if the call throws, so a pinned object

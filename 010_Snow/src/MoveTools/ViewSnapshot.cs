@@ -21,11 +21,11 @@ namespace MoveTools
         }
         [MethodImpl(MethodImplOptions.NoInlining)] public override Boolean Initialization()
         {
-            Doc.SetCursorMode(1);
+            Doc.SetCursorKind(1);
             // Tracking starts at the grip's current position. Typed input is enabled only when the
             // grip has an InputString handler.
-            Doc.TrackBasePoint = Doc.ActiveGrip.Point;
-            Doc.AcceptsInput = Doc.ActiveGrip.InputString != null;
+            Doc.OrthoBasePoint = Doc.HotGrip.Point;
+            Doc.TextInputMode = Doc.HotGrip.InputString != null;
 
             return true;
         }
@@ -35,9 +35,9 @@ namespace MoveTools
             MoveGripTo(point);
             // The narrower redraw mask applies only while the tool is being cleared. The full mask
             // is restored right after.
-            Doc.RedrawMask = 0xfffffffc;
+            Doc.resetMask = 0xfffffffc;
             Doc.SetTool(null);
-            Doc.RedrawMask = 0xffffffff;
+            Doc.resetMask = 0xffffffff;
         }
         [MethodImpl(MethodImplOptions.NoInlining)] public override void RMouseDown(Point location)
         {
@@ -48,11 +48,11 @@ namespace MoveTools
         }
         [MethodImpl(MethodImplOptions.NoInlining)] public override void MouseMove(Point location)
         {
-            if (Doc.ActiveGrip == null)
+            if (Doc.HotGrip == null)
                 return;
             // Preview move with false. The committing move with true happens only in MoveGripTo.
-            Doc.ActiveGrip.MoveBy(Doc.FindPoint() - Doc.ActiveGrip.Point, false);
-            Doc.RefreshView();
+            Doc.HotGrip.ApplyGripMove(Doc.FindPoint() - Doc.HotGrip.Point, false);
+            Doc.Draw();
         }
         [MethodImpl(MethodImplOptions.NoInlining)] public override void MouseDoubleClick(MouseEventArgs e)
         {
@@ -64,7 +64,7 @@ namespace MoveTools
         [MethodImpl(MethodImplOptions.NoInlining)] public override void LoseFocus()
         {
             // Restores the cursor and rebuilds the grips when the tool is left.
-            Doc.SetCursorMode(3);
+            Doc.SetCursorKind(3);
             Doc.UpdateGrips();
         }
         /// <summary>
@@ -72,43 +72,43 @@ namespace MoveTools
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)] void MoveGripTo(Grand.Point3d to)
         {
-            if (Doc.ActiveGrip == null)
+            if (Doc.HotGrip == null)
                 return;
-            Grand.Vector3d v = to - Doc.ActiveGrip.Point;
+            Grand.Vector3d v = to - Doc.HotGrip.Point;
             // Offsets of 2 units or less on both X and Y are treated as a plain click and are not
             // applied.
             if (Math.Abs(v.X) > 2 || Math.Abs(v.Y) > 2)
             {
                 // The snapshot is taken before MoveBy so undo restores the pre-drag state. It is
                 // recorded only when the grip did not cancel.
-                Snow.RevokeModify rm = new Snow.RevokeModify(Doc.ActiveGrip.entity);
-                Doc.ActiveGrip.MoveBy(v, true);
-                if (!Doc.ActiveGrip.Cancelled)
+                Snow.RevokeModify rm = new Snow.RevokeModify(Doc.HotGrip.entity);
+                Doc.HotGrip.ApplyGripMove(v, true);
+                if (!Doc.HotGrip.Cancel)
                 {
                     Doc.StartRecord();
                     Doc.AddRecord(rm);
                     Doc.EndRecord();
-                    Doc.ActiveGrip.entity.Created();
+                    Doc.HotGrip.entity.Created();
                 }
             }
-            Doc.ActiveGrip = null;
+            Doc.HotGrip = null;
         }
         [MethodImpl(MethodImplOptions.NoInlining)] public override void InputString(String text)
         {
-            if (Doc.ActiveGrip.InputString == null)
+            if (Doc.HotGrip.InputString == null)
                 return;
             Grand.Point3d p = Doc.FindPoint();
-            Snow.RevokeModify rm = new Snow.RevokeModify(Doc.ActiveGrip.entity);
+            Snow.RevokeModify rm = new Snow.RevokeModify(Doc.HotGrip.entity);
             // A record is added only when the handler reports success. Input is cleared and the
             // tool ends in either case.
-            if (Doc.ActiveGrip.InputString(Doc.ActiveGrip.entity, Doc.ActiveGrip, text, p))
+            if (Doc.HotGrip.InputString(Doc.HotGrip.entity, Doc.HotGrip, text, p))
             {
                 Doc.StartRecord();
                 Doc.AddRecord(rm);
                 Doc.EndRecord();
-                Doc.ActiveGrip.entity.Created();
+                Doc.HotGrip.entity.Created();
             }
-            Doc.ClearInput();
+            Doc.ResetState(32);
             Doc.SetTool(null);
         }
     }

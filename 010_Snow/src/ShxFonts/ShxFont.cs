@@ -1,6 +1,6 @@
 namespace ShxFonts {
 	using App.StrokeFonts;
-	using FontFormats;
+	using ShxFormats;
 	using DictionaryRecords;
 	using SimpleRecords;
 	using BinaryRecords;

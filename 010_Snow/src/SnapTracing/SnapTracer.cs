@@ -39,7 +39,7 @@ namespace SnapTracing
 			: base(renderer, dimTypes, width, height, false, clipViewport)
 		{
 			catchPoint = null;
-			cursorScreenPoint = clipViewport.YgqhYaSkXm();
+			cursorScreenPoint = clipViewport.GetCenter();
 			cursorPoint = cursor;
 			traceSegments = new List<SegmentLine3d>();
 			basePoint = fromPoint;
@@ -386,7 +386,7 @@ namespace SnapTracing
 			}
 			Point centerScreen = ToScreenPoint(center);
 			// A circle's centre near the cursor takes priority over any point on its rim.
-			if (viewport.nTChUQ0TLR(centerScreen))
+			if (viewport.Contains(centerScreen))
 			{
 				catchPoint = new CatchPoint(modelMatrix*center);
 				catchPoint.name = StringTable.Dk5BsKBj66(1236);
@@ -425,7 +425,7 @@ namespace SnapTracing
 				return ;
 			}
 			Point screenPoint = ToScreenPoint(center);
-			if (viewport.nTChUQ0TLR(screenPoint))
+			if (viewport.Contains(screenPoint))
 			{
 				catchPoint = new CatchPoint(modelMatrix*center);
 				catchPoint.name = StringTable.Dk5BsKBj66(1244);
@@ -441,7 +441,7 @@ namespace SnapTracing
 				Point2d startVertex = arc.StartPoint;
 				arcStart = startVertex.To3d();
 				screenPoint = ToScreenPoint(arcStart);
-				if (viewport.nTChUQ0TLR(screenPoint))
+				if (viewport.Contains(screenPoint))
 				{
 					catchPoint = new CatchPoint(modelMatrix*arcStart);
 					isCaught = true;
@@ -451,7 +451,7 @@ namespace SnapTracing
 					Point2d endVertex = arc.EndPoint;
 					arcEnd = endVertex.To3d();
 					screenPoint = ToScreenPoint(arcEnd);
-					if (viewport.nTChUQ0TLR(screenPoint))
+					if (viewport.Contains(screenPoint))
 					{
 						catchPoint = new CatchPoint(modelMatrix*arcEnd);
 						isCaught = true;
@@ -461,7 +461,7 @@ namespace SnapTracing
 						Point2d middleVertex = arc.MidPoint;
 						arcMiddle = middleVertex.To3d();
 						screenPoint = ToScreenPoint(arcMiddle);
-						if (viewport.nTChUQ0TLR(screenPoint))
+						if (viewport.Contains(screenPoint))
 						{
 							catchPoint = new MidPoint(modelMatrix*arcMiddle);
 							isCaught = true;

@@ -10,6 +10,12 @@ namespace Snow
 		internal Entity[] Entities;
 		private Point3d sp;
 		private int mode;
+		public CopyEntityJig(Point3d basePoint, Entity[] entities, int mode) : base(basePoint)
+		{
+			sp = basePoint;
+			Entities = entities;
+			this.mode = mode;
+		}
 		/// <summary>
 		/// WorldDraw事件
 		/// </summary>

@@ -260,7 +260,7 @@ namespace Snow
 				SegmentLine2d sl = new SegmentLine2d(Start, End);
 				// sp is the hit used for the start side and ep for the end side. If the needed one
 				// is null, control falls through to base.Extend.
-				e.Intersect(sl, out sp, out ep);
+				e.Intersect(sl, ref sp, ref ep);
 				//检查返回的交点的数量
 				if (sp != null || ep != null)
 				{

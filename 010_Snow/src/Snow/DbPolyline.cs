@@ -166,7 +166,7 @@ namespace Snow
                     if (Math.Abs(ps.Bulge) > 0.00873)
                     {
                         Point2d psd = pe.Point();
-                        Entity arc = ArcEntity2.Creator(ps.Point(), psd, ps.Bulge);
+                        Entity arc = DbArc.Creator(ps.Point(), psd, ps.Bulge);
                         arc.Layer = this.Layer;
                         arc.Color = this.Color;
                         es.Add(arc);

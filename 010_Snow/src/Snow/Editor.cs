@@ -160,21 +160,21 @@ namespace Snow
         {
             return (List<Object>)draw.Invoke((Func<SnowDraw, Entity, Bound2d, List<Object>>)((d, b, c) =>
             {
-                return SnowDraw.PickName(d, b, c);
+                return SnowDraw.PickNamesInBox(d, b, c);
             }), draw, e, box);
         }
         public List<Object> PickName(Entity e, Point3d pf)
         {
             return (List<Object>)draw.Invoke((Func<SnowDraw, Entity, Point3d, List<Object>>)((d, b, c) =>
             {
-                return SnowDraw.PickName(d, b, c);
+                return SnowDraw.PickNamesAtPoint(d, b, c);
             }), draw, e, pf);
         }
         public List<Object> PickName(Point3d pf, Action<Geometry> filter)
         {
             return (List<Object>)draw.Invoke((Func<SnowDraw, Point3d, Action<Geometry>, List<Object>>)((d, b, c) =>
             {
-                return SnowDraw.PickName(d, b, c);
+                return SnowDraw.PickNamesWithFilter(d, b, c);
             }), draw, pf, filter);
         }
         public int[] PickName(IList<PolyPoint> ps, Boolean close, Point3d pf)
@@ -263,7 +263,7 @@ namespace Snow
         {
             return (List<Entity>)draw.Invoke((Func<SnowDraw, Point3d, Point3d, Boolean, Func<Entity, Boolean>, List<Entity>>)((a, b, c, d,f) =>
             {
-                return SnowDraw.FindEntities(a, b, c, d, f);
+                return SnowDraw.FindEntitiesInBox(a, b, c, d, f);
             }), draw,spt, ept, isL, filter);
         }
         [Obsolete]
@@ -277,7 +277,7 @@ namespace Snow
             var pt4 = GetPoint(pt2);
             return (List<Entity>)draw.Invoke((Func<SnowDraw, Point3d, Point3d,Boolean, Func<Entity, Boolean>, List<Entity>>)((a, b, c,d,f) =>
             {
-                return SnowDraw.FindEntities(a, b, c, d, f);
+                return SnowDraw.FindEntitiesInBox(a, b, c, d, f);
             }), draw, pt3, pt4,false, filter);
         }
         [Obsolete]

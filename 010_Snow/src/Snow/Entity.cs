@@ -134,17 +134,17 @@ namespace Snow
         {
             if (Owner != null)
             {
-                Type[] type = new Type[] { typeof(Entity), typeof(Point3d), typeof(Point3d) };
+                Type[] type = new Type[] { typeof(Entity), typeof(Point3d).MakeByRefType(), typeof(Point3d).MakeByRefType() };
 
-                System.Reflection.MethodInfo method = Owner.GetType().GetMethod("EntityGetBound", type);
+                System.Reflection.MethodInfo method = Owner.GetType().GetMethod("GetBoundingBox", type);
 
-                // The ref points are passed by value inside pars, so values the owner writes back
-                // are never copied into minPoint and maxPoint.
                 object[] pars = new object[] { this, minPoint, maxPoint };
 
-                // If the owner has no public EntityGetBound(Entity, Point3d, Point3d), method is
-                // null and Invoke throws.
+                // If the owner has no public GetBoundingBox(Entity, ref Point3d, ref Point3d), method
+                // is null and Invoke throws.
                 method.Invoke(Owner, pars);
+                minPoint = (Point3d)pars[1];
+                maxPoint = (Point3d)pars[2];
             }
         }
 

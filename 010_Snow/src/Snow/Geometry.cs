@@ -1005,7 +1005,7 @@ namespace Snow
             {
                 BitmapTexture.EnableTexture2D();
             }
-            filler.Fill(ps, flag);
+            filler.Triangulate(ps, flag);
             if (flag)
             {
                 BitmapTexture.DisableTexture2D();
@@ -1017,7 +1017,7 @@ namespace Snow
         public virtual void FillPolyline(IList<Grand.Point2d> ps)
         {
             var filler = new PolygonFiller();
-            filler.Fill(ps);
+            filler.Triangulate(ps);
         }
         /// <summary>
         /// 将Line2d图元以面填充的方式绘制。（3维渲染情况下）

@@ -8,6 +8,10 @@ namespace Snow
 	public class PlaceEntityJig :DrawJig
 	{
 		internal Entity PlacedEntity;
+		public PlaceEntityJig(Entity entity)
+		{
+			PlacedEntity = entity;
+		}
 		/// <summary>
 		/// WorldDraw事件
 		/// </summary>

@@ -15,6 +15,11 @@ namespace Snow {
         public double Y;
         public double Bulge;
 
+        /// <summary>
+        /// The bulge under the name the other parts use.
+        /// </summary>
+        public double C { get { return Bulge; } set { Bulge = value; } }
+
         public PolyPoint(Point2d pt, double crown) {
             X = pt.X;
             Y = pt.Y;

@@ -214,7 +214,7 @@ namespace Snow
             gb.DoPerfetion(other, false);
 
             List<List<Point2d>> newObj = new List<List<Point2d>>();
-            gb.Return((ClipType)type, newObj, PolyFillType.NonZero, PolyFillType.NonZero);
+            gb.Execute((ClipType)type, newObj, PolyFillType.NonZero, PolyFillType.NonZero);
 
             // An empty result is returned as null, not as an empty list.
             if (newObj.Count == 0)

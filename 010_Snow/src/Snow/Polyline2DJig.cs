@@ -11,6 +11,12 @@ namespace Snow
 		private IList<Point2d> poly;
 		private double width;
 		private System.Drawing.Color color;
+		public Polyline2DJig(Point2d basePoint, IList<Point2d> poly, System.Drawing.Color color, double width) : base(basePoint.To3d())
+		{
+			this.poly = poly;
+			this.color = color;
+			this.width = width;
+		}
 		/// <summary>
 		/// WorldDraw事件
 		/// </summary>

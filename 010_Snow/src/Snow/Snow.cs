@@ -234,7 +234,7 @@ namespace Snow
                     if (Math.Abs(p1.Bulge) > 0.00873)
                     {
                         Point2d pt = p2.Point();
-                        Entity e1 = ArcEntity2.Creator(p1.Point(), pt, p1.Bulge);
+                        Entity e1 = DbArc.Creator(p1.Point(), pt, p1.Bulge);
                         e1.Layer = Layer;
                         e1.Color = Color;
                         es.Add(e1);
@@ -531,6 +531,10 @@ namespace Snow
         private partial class PolylinePreviewJig : DrawJig
         {
             internal PolyPoint[] previewPoints;
+            internal PolylinePreviewJig(Point3d basePoint, PolyPoint[] points) : base(basePoint)
+            {
+                previewPoints = points;
+            }
             public override void WorldDraw(Point3d pt, Geometry e)
             {
                 e.SetColor(System.Drawing.Color.White);

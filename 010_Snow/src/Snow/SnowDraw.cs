@@ -10,10 +10,10 @@ using CadRendering;
 using DwgExport;
 using EntityOffsetTools;
 using EntityRecording;
-using EntitySetPrompts;
+using EditCommands;
 using GlInteropWrappers;
-using ljbanPV822J3Tpu1ib1;
-using PXfe0rVXiv54fJy3gNa;
+using Snow.Queries;
+using TextTools;
 using Rendering;
 using Resources;
 using Session;
@@ -259,24 +259,24 @@ namespace Snow
             // 添加自定义指令
             //----------------------------------------
             AddCommand("l", AcLine2D.DrawInteractiveLines); // Line
-            AddCommand("pline", AcPolyline2D.KGp5Hwtb2L); // PLine
-            AddCommand("pl", AcPolyline2D.BcE5ulWlKe); // PLine
+            AddCommand("pline", AcPolyline2D.RunDrawPolyline); // PLine
+            AddCommand("pl", AcPolyline2D.RunRectangleCommand); // PLine
             AddCommand("c", AcCircle2D.RunCircleCommand); // Circle
             AddCommand("a", ArcEntity.AddArcFromPoints); // Arc
             AddCommand("d", AcDimAligned.AddAlignedDimension); // AlignedDimension
             AddCommand("h", AcDimLinear.PlaceLinearDimension); // LinearDimension
-            AddCommand("v", AcDimLinear.n84IDWAV5i); // LinearDimension
+            AddCommand("v", AcDimLinear.PlaceAutoDimension); // LinearDimension
             // The remaining command names come from the string table. If a name repeats one
             // registered above, AddCommand lets the later registration replace the earlier one.
-            AddCommand(StringTable.Dk5BsKBj66(5204), ModifyCommands.PHOBksrwBZ);
-            AddCommand(StringTable.Dk5BsKBj66(5218), ModifyCommands.Pl9B8A3kCJ);
-            AddCommand(StringTable.Dk5BsKBj66(5230), ModifyCommands.wdOBGaWRcp);
-            AddCommand(StringTable.Dk5BsKBj66(5242), ModifyCommands.XZXB2x5BqF);
-            AddCommand(StringTable.Dk5BsKBj66(5258), ModifyCommands.a3VB3iyZnR);
-            AddCommand(StringTable.Dk5BsKBj66(5272), ModifyCommands.drFBwpVu6M);
-            AddCommand(StringTable.Dk5BsKBj66(5288), ModifyCommands.uWDBp8FVMw);
-            AddCommand(StringTable.Dk5BsKBj66(5306), ModifyCommands.sqyBhoK1Ii);
-            AddCommand(StringTable.Dk5BsKBj66(5320), ModifyCommands.XDJB0FPlBs);
+            AddCommand(StringTable.Dk5BsKBj66(5204), ModifyCommands.DeleteSelection);
+            AddCommand(StringTable.Dk5BsKBj66(5218), ModifyCommands.CopyMultiple);
+            AddCommand(StringTable.Dk5BsKBj66(5230), ModifyCommands.MoveSelection);
+            AddCommand(StringTable.Dk5BsKBj66(5242), ModifyCommands.MirrorSelection);
+            AddCommand(StringTable.Dk5BsKBj66(5258), ModifyCommands.ScaleSelection);
+            AddCommand(StringTable.Dk5BsKBj66(5272), ModifyCommands.RotateSelection);
+            AddCommand(StringTable.Dk5BsKBj66(5288), ModifyCommands.ExplodeSelection);
+            AddCommand(StringTable.Dk5BsKBj66(5306), ModifyCommands.InsertTextRepeatedly);
+            AddCommand(StringTable.Dk5BsKBj66(5320), ModifyCommands.SetUcsRotation);
             AddCommand(StringTable.Dk5BsKBj66(5330), TrimCommands.TrimEntities);
             AddCommand(StringTable.Dk5BsKBj66(5342), ExtendEntity.ExtendEntities);
             AddCommand(StringTable.Dk5BsKBj66(5358), OffsetCommands.OffsetEntities);
@@ -667,7 +667,7 @@ namespace Snow
                 endCommand(editor);
             if (endClear)
                 editor.ClearSeleEntityS();
-            editor.UpymmsIi6F.OrthoBasePoint = null;
+            editor.draw.OrthoBasePoint = null;
         }
 
         public void AddCommand(string name, CommandVoid t)
@@ -965,6 +965,15 @@ namespace Snow
             recordS = null;
             undoRecordS.Clear();
             redoRecordS.Clear();
+        }
+
+        /// <summary>
+        /// 不可撤销: the open record is dropped, so what the command does is not recorded.
+        /// </summary>
+        internal void SetNonUndoable(bool value)
+        {
+            if (value)
+                recordS = null;
         }
 
         /// <summary>

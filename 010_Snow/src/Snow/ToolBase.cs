@@ -125,17 +125,17 @@ namespace Snow
                 #endregion
 
                 #region 鼠标是否在夹点上
-                if (Doc.Grips.Count > 0)
+                if (Doc.grips.Count > 0)
                 {
                     Doc.HotGrip = null;
-                    foreach (Grip gp in Doc.Grips)
+                    foreach (Grip gp in Doc.grips)
                     {
 
                         Point p = Doc.FormPoint(gp.Point);
                         // The Y offset is taken as p.Y - pt.Y, the reverse of the panel hit test
                         // above, because grips measure upward from their point while panels
                         // measure downward in screen pixels.
-                        if (gp.Pick(pt.X - p.X, p.Y - pt.Y, Doc.View.Scale))
+                        if (gp.Pick(pt.X - p.X, p.Y - pt.Y, Doc.View.Zoom))
                         {
                             if (gp.isButton)
                             {
@@ -160,7 +160,7 @@ namespace Snow
                                 // tool and restored to all bits right after, so later resets clear
                                 // every state bit again.
                                 Doc.resetMask = 4294967292;
-                                Doc.SetTool(new O9RGGBV1qD3kftWbaGv.ViewSnapshot(Doc.View.Origin, Doc.View.Scale));
+                                Doc.SetTool(new MoveTools.ViewSnapshot(Doc.View.ViewMatrix, Doc.View.Zoom));
                                 Doc.resetMask = uint.MaxValue;
                             }
                             return;
@@ -394,7 +394,7 @@ namespace Snow
                 {
                     // The mouse point is rotated back by the view rotation so the operation can be
                     // hit-tested in unrotated coordinates.
-                    Point3d pt = Matrax3d.CreateRotate(Vector3d.ZAxis, -Doc.View.Rotation) * Doc.GetPoint(Doc.MouseLocation);
+                    Point3d pt = Matrax3d.CreateRotate(Vector3d.ZAxis, -Doc.View.ViewRotation) * Doc.GetPoint(Doc.MouseLocation);
 
                     if (Doc.ActiveOperation.HitTest(pt))
                     {
@@ -425,15 +425,15 @@ namespace Snow
             Rectangle rectangle = Doc.ClientRectangle;
             // Text drawn by grips is tested before the entities themselves, so grip labels take
             // priority for in-place editing.
-            if (Doc.Grips.Count > 0)
+            if (Doc.grips.Count > 0)
             {
-                foreach (Grip gp in Doc.Grips)
+                foreach (Grip gp in Doc.grips)
                 {
                     // A new capturer is made for each grip so a lock from one grip does not carry
                     // over to the next.
                     TextCapturer pc = new TextCapturer(Doc.View, Doc.DimTypeS, rectangle.Width, rectangle.Height,
                     new ClipViewport(minp, maxp));
-                    gp.Draw(pc, Doc.View.Scale);
+                    gp.Draw(pc, Doc.View.Zoom);
                     if (pc.isLocked)
                     {
                         Doc.ResetState(uint.MaxValue);

@@ -13,6 +13,10 @@ namespace TextFiltering
 	{
 		internal int skipAtCount;
 		internal int stringCount;
+		internal RepeatTextFilter(Geometry g, int skipAtCount) : base(g.Context, g.DimS)
+		{
+			this.skipAtCount = skipAtCount;
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void DrawString(string text, Point3d position, double height, double angle, double spacing, int alignment)
 		{

@@ -18,7 +18,7 @@ namespace TextTools
     {
         [MethodImpl(MethodImplOptions.NoInlining)] public override Boolean Initialization()
         {
-            Doc.SetCursorMode(2);
+            Doc.SetCursorKind(2);
             Doc.SetMouseString3(Resources.StringTable.GetString(5702));
             return true;
         }
@@ -28,8 +28,8 @@ namespace TextTools
             Doc.SetTool(null);
             // Square pick box of ±PickSize screen pixels around the cursor. For example, PickSize
             // 5 at (100,100) gives (95,95)–(105,105).
-            Point topLeft = new Point(location.X - Doc.PickSize, location.Y - Doc.PickSize);
-            Point bottomRight = new Point(location.X + Doc.PickSize, location.Y + Doc.PickSize);
+            Point topLeft = new Point(location.X - Doc.PickAperture, location.Y - Doc.PickAperture);
+            Point bottomRight = new Point(location.X + Doc.PickAperture, location.Y + Doc.PickAperture);
             List<Snow.Entity> found = Doc.FindEntities(false, true,
                 new Viewing.ClipViewport(topLeft, bottomRight), null, false);
             // FindTextBox is only called when the box hit at least one entity.

@@ -276,7 +276,7 @@ namespace App.Recording
         /// </summary>
         public override void DrawArc(Point3d a, double b, double c, double d, double e = 1.0)
         {
-            var dbArc = new Snow.ArcEntity2(currentMatrix * a, b, c, d);
+            var dbArc = new Snow.DbArc(currentMatrix * a, b, c, d);
             dbArc.Color = currentColor;
             Entities.Add(dbArc);
         }

@@ -1,11 +1,10 @@
 using System.Runtime.CompilerServices;
 using Grand;
 
-using Geometry.Intersections;
-using Geometry.Triangles;
-using Geometry.Vertices;
+using Snow.Triangles;
+using Snow.Vertices;
 
-namespace Geometry.Cutting
+namespace Snow.Cutting
 {
 	// 仅当前程序集内部可见
     internal class TriangleCut
@@ -50,26 +49,26 @@ namespace Geometry.Cutting
 			this.pointCount = 0;
 			if (sides[0] == 0)
 			{
-				this.AddVertex(triangle.GetVertex(0));
+				this.AddVertex(triangle[0]);
 				if (sides[1] == sides[2])
 				{
-					this.AddVertex(triangle.GetVertex(0));
+					this.AddVertex(triangle[0]);
 				}
 			}
 			if (sides[1] == 0)
 			{
-				this.AddVertex(triangle.GetVertex(1));
+				this.AddVertex(triangle[1]);
 				if (sides[0] == sides[2])
 				{
-					this.AddVertex(triangle.GetVertex(1));
+					this.AddVertex(triangle[1]);
 				}
 			}
 			if (sides[2] == 0)
 			{
-				this.AddVertex(triangle.GetVertex(2));
+				this.AddVertex(triangle[2]);
 				if (sides[0] == sides[1])
 				{
-					this.AddVertex(triangle.GetVertex(2));
+					this.AddVertex(triangle[2]);
 				}
 			}
 			// An edge crosses only when its ends lie on opposite sides, so edges with an end on
@@ -78,15 +77,15 @@ namespace Geometry.Cutting
 			{
 				if ((sides[0] == 1 && sides[1] == -1) || (sides[0] == -1 && sides[1] == 1))
 				{
-					this.AddEdgeCrossing(triangle.GetVertex(0), triangle.GetVertex(1));
+					this.AddEdgeCrossing(triangle[0], triangle[1]);
 				}
 				if ((sides[1] == 1 && sides[2] == -1) || (sides[1] == -1 && sides[2] == 1))
 				{
-					this.AddEdgeCrossing(triangle.GetVertex(1), triangle.GetVertex(2));
+					this.AddEdgeCrossing(triangle[1], triangle[2]);
 				}
 				if ((sides[2] == 1 && sides[0] == -1) || (sides[2] == -1 && sides[0] == 1))
 				{
-					this.AddEdgeCrossing(triangle.GetVertex(2), triangle.GetVertex(0));
+					this.AddEdgeCrossing(triangle[2], triangle[0]);
 				}
 			}
 		}

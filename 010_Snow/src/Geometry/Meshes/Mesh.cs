@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Geometry.Meshes
+namespace Snow.Meshes
 {
-    using Geometry.Triangles;
+    using Snow.Triangles;
 
     /// <summary>
     /// Indexed triangle mesh; each vertex records the faces that use it, so Export can drop unused

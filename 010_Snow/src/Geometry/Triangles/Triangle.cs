@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 
-namespace Geometry.Triangles
+namespace Snow.Triangles
 {
-	using Geometry.Vertices;
-    using Geometry.VertexCollections;
+	using Snow.Vertices;
+    using Snow.VertexCollections;
 
 	/// <summary>
 	/// Three vertices plus a unit normal fixed at construction; moving the vertices later does not
@@ -147,7 +147,7 @@ namespace Geometry.Triangles
 
             return 0;
         }
-        internal bool TryIntersect(Triangle other, out WYcKJg5wk32gVciBoBi.TriangleCut cut, out WYcKJg5wk32gVciBoBi.TriangleCut otherCut)
+        internal bool TryIntersect(Triangle other, out Snow.Cutting.TriangleCut cut, out Snow.Cutting.TriangleCut otherCut)
         {
             cut = null;
             otherCut = null;
@@ -189,10 +189,10 @@ namespace Geometry.Triangles
 
             // Each cut is built from that line with its own triangle's side signs, so sides must
             // go with this triangle and sides2 with the other.
-            WYcKJg5wk32gVciBoBi.TriangleCut he0 =
-                new WYcKJg5wk32gVciBoBi.TriangleCut(uv, this, sides);
-            WYcKJg5wk32gVciBoBi.TriangleCut he1 =
-                new WYcKJg5wk32gVciBoBi.TriangleCut(uv, other, sides2);
+            Snow.Cutting.TriangleCut he0 =
+                new Snow.Cutting.TriangleCut(uv, this, sides);
+            Snow.Cutting.TriangleCut he1 =
+                new Snow.Cutting.TriangleCut(uv, other, sides2);
 
             if (!he0.BkVN8FBCNn(he1))
             {

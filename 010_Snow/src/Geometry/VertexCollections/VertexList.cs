@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace Geometry.VertexCollections
+namespace Snow.VertexCollections
 {
-    using Geometry.Vertices;
+    using Snow.Vertices;
 
     /// <summary>
     /// Ordered vertex store; FindOrAdd keeps points closer than the one-unit tolerance from getting

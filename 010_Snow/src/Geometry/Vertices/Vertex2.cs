@@ -1,6 +1,6 @@
 using System;
 
-namespace Geometry.Vertices
+namespace Snow.Vertices
 {
     /// <summary>
     /// Wraps one point with a list slot; Index starts at -1 until a caller assigns it.

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Grand;
-using Geometry.Classification;
-using Geometry.Intersections;
-using Geometry.Triangles;
-using Geometry.VertexCollections;
-using Geometry.Vertices;
+using Snow.Triangles;
+using Snow.VertexCollections;
+using Snow.Vertices;
 
 namespace Snow.Bod
 {
@@ -106,12 +104,12 @@ namespace Snow.Bod
                 for (int i = 0; i < fs.Count; i++)
                 {
                     var f = fs[i];
-                    f.GetVertex(0).Index = f.GetVertex(1).Index = f.GetVertex(2).Index = 0;
+                    f[0].Index = f[1].Index = f[2].Index = 0;
                 }
                 for (int i = 0; i < ts.Count; i++)
                 {
                     var f = ts[i];
-                    f.GetVertex(0).Index = f.GetVertex(1).Index = f.GetVertex(2).Index = 0;
+                    f[0].Index = f[1].Index = f[2].Index = 0;
                 }
 
                 bvby.RemoveMatching(purge);
@@ -121,7 +119,7 @@ namespace Snow.Bod
                 // point array.
                 for (int i = 0; i < bvby.Count(); i++)
                 {
-                    bvby.GetAt(i).Index = i;
+                    bvby[i].Index = i;
                 }
                 
                 var ret = new Solid();
@@ -134,16 +132,16 @@ namespace Snow.Bod
                 for (int i = 0; i < fs.Count; i++)
                 {
                     var f = fs[i];
-                    ret.iis[p++] = f.GetVertex(0).Index;
-                    ret.iis[p++] = f.GetVertex(1).Index;
-                    ret.iis[p++] = f.GetVertex(2).Index;
+                    ret.iis[p++] = f[0].Index;
+                    ret.iis[p++] = f[1].Index;
+                    ret.iis[p++] = f[2].Index;
                 }
                 for (int i = 0; i < ts.Count; i++)
                 {
                     var f = ts[i];
-                    ret.iis[p++] = f.GetVertex(0).Index;
-                    ret.iis[p++] = f.GetVertex(1).Index;
-                    ret.iis[p++] = f.GetVertex(2).Index;
+                    ret.iis[p++] = f[0].Index;
+                    ret.iis[p++] = f[1].Index;
+                    ret.iis[p++] = f[2].Index;
                 }
 
                 return ret;
@@ -237,25 +235,25 @@ namespace Snow.Bod
                     // 0, 1 or 2. That vertex becomes the fan point the five pieces are built
                     // around.
                     var n = (p0 - p3).Normal();
-                    var m2v = Math.Abs(n * (p3 - b.GetVertex(0).Point()).Normal());
-                    var m1v = Math.Abs(n * (p3 - b.GetVertex(1).Point()).Normal());
-                    var m0v = Math.Abs(n * (p3 - b.GetVertex(2).Point()).Normal());
+                    var m2v = Math.Abs(n * (p3 - b[0].Point()).Normal());
+                    var m1v = Math.Abs(n * (p3 - b[1].Point()).Normal());
+                    var m0v = Math.Abs(n * (p3 - b[2].Point()).Normal());
                     byte j;
                     Point3d m;
                     if (m2v>m1v && m2v > m0v)
                     {
                         j = 1;
-                        m = b.GetVertex(0).Point();
+                        m = b[0].Point();
                     }
                     else if (m1v > m0v && m1v > m2v)
                     {
                         j = 2;
-                        m = b.GetVertex(1).Point();
+                        m = b[1].Point();
                     }
                     else
                     {
                         j = 3;
-                        m = b.GetVertex(2).Point();
+                        m = b[2].Point();
                     }
                     // The cut end farther from the chosen vertex goes to YYY first. For example,
                     // with m at (0,0,0), p0 at (3,0,0) and p3 at (1,0,0), t0 is 3 and t1 is 1, so
@@ -280,20 +278,20 @@ namespace Snow.Bod
                 // from, and the new point v1 lies on the opposite edge.
                 var v1 = bvby.FindOrAdd(b0);
                 var fs = new Triangle[2];
-                if (c.Equals(a.GetVertex(0)))
+                if (c.Equals(a[0]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(0), v1, a.GetVertex(2), a.Normal2());
-                    fs[1] = new Triangle(v1, a.GetVertex(1), a.GetVertex(2), a.Normal2());
+                    fs[0] = new Triangle(a[0], v1, a[2], a.Normal2());
+                    fs[1] = new Triangle(v1, a[1], a[2], a.Normal2());
                 }
-                else if (c.Equals(a.GetVertex(1)))
+                else if (c.Equals(a[1]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(1), v1, a.GetVertex(0), a.Normal2());
-                    fs[1] = new Triangle(v1, a.GetVertex(2), a.GetVertex(0), a.Normal2());
+                    fs[0] = new Triangle(a[1], v1, a[0], a.Normal2());
+                    fs[1] = new Triangle(v1, a[2], a[0], a.Normal2());
                 }
                 else
                 {
-                    fs[0] = new Triangle(a.GetVertex(2), v1, a.GetVertex(1), a.Normal2());
-                    fs[1] = new Triangle(v1, a.GetVertex(0), a.GetVertex(1), a.Normal2());
+                    fs[0] = new Triangle(a[2], v1, a[1], a.Normal2());
+                    fs[1] = new Triangle(v1, a[0], a[1], a.Normal2());
                 }
                 return fs;
             }
@@ -306,23 +304,23 @@ namespace Snow.Bod
             {
                 var v1 = bvby.FindOrAdd(b0);
                 var fs = new Triangle[3];
-                if (c.Equals(a.GetVertex(0)))
+                if (c.Equals(a[0]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(0), a.GetVertex(1), v1, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(1), a.GetVertex(2), v1, a.Normal2());
-                    fs[2] = new Triangle(a.GetVertex(2), a.GetVertex(0), v1, a.Normal2());
+                    fs[0] = new Triangle(a[0], a[1], v1, a.Normal2());
+                    fs[1] = new Triangle(a[1], a[2], v1, a.Normal2());
+                    fs[2] = new Triangle(a[2], a[0], v1, a.Normal2());
                 }
-                else if (c.Equals(a.GetVertex(1)))
+                else if (c.Equals(a[1]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(1), a.GetVertex(2), v1, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(2), a.GetVertex(0), v1, a.Normal2());
-                    fs[2] = new Triangle(a.GetVertex(0), a.GetVertex(1), v1, a.Normal2());
+                    fs[0] = new Triangle(a[1], a[2], v1, a.Normal2());
+                    fs[1] = new Triangle(a[2], a[0], v1, a.Normal2());
+                    fs[2] = new Triangle(a[0], a[1], v1, a.Normal2());
                 }
                 else
                 {
-                    fs[0] = new Triangle(a.GetVertex(2), a.GetVertex(0), v1, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(0), a.GetVertex(1), v1, a.Normal2());
-                    fs[2] = new Triangle(a.GetVertex(1), a.GetVertex(2), v1, a.Normal2());
+                    fs[0] = new Triangle(a[2], a[0], v1, a.Normal2());
+                    fs[1] = new Triangle(a[0], a[1], v1, a.Normal2());
+                    fs[2] = new Triangle(a[1], a[2], v1, a.Normal2());
                 }
                 return fs;
             }
@@ -336,41 +334,41 @@ namespace Snow.Bod
                 var fs = new Triangle[3];
                 var v1 = bvby.FindOrAdd(b0);
                 var v2 = bvby.FindOrAdd(b1);
-                if (d0.Equals(a.GetVertex(0)) && d1.Equals(a.GetVertex(1)))
+                if (d0.Equals(a[0]) && d1.Equals(a[1]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(0), v1, v2, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(0), v2, a.GetVertex(2), a.Normal2());
-                    fs[2] = new Triangle(v1, a.GetVertex(1), v2, a.Normal2());
+                    fs[0] = new Triangle(a[0], v1, v2, a.Normal2());
+                    fs[1] = new Triangle(a[0], v2, a[2], a.Normal2());
+                    fs[2] = new Triangle(v1, a[1], v2, a.Normal2());
                 }
-                else if (d0.Equals(a.GetVertex(1)) && d1.Equals(a.GetVertex(0)))
+                else if (d0.Equals(a[1]) && d1.Equals(a[0]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(0), v2, v1, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(0), v1, a.GetVertex(2), a.Normal2());
-                    fs[2] = new Triangle(v2, a.GetVertex(1), v1, a.Normal2());
+                    fs[0] = new Triangle(a[0], v2, v1, a.Normal2());
+                    fs[1] = new Triangle(a[0], v1, a[2], a.Normal2());
+                    fs[2] = new Triangle(v2, a[1], v1, a.Normal2());
                 }
-                else if (d0.Equals(a.GetVertex(1)) && d1.Equals(a.GetVertex(2)))
+                else if (d0.Equals(a[1]) && d1.Equals(a[2]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(1), v1, v2, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(1), v2, a.GetVertex(0), a.Normal2());
-                    fs[2] = new Triangle(v1, a.GetVertex(2), v2, a.Normal2());
+                    fs[0] = new Triangle(a[1], v1, v2, a.Normal2());
+                    fs[1] = new Triangle(a[1], v2, a[0], a.Normal2());
+                    fs[2] = new Triangle(v1, a[2], v2, a.Normal2());
                 }
-                else if (d0.Equals(a.GetVertex(2)) && d1.Equals(a.GetVertex(1)))
+                else if (d0.Equals(a[2]) && d1.Equals(a[1]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(1), v2, v1, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(1), v1, a.GetVertex(0), a.Normal2());
-                    fs[2] = new Triangle(v2, a.GetVertex(2), v1, a.Normal2());
+                    fs[0] = new Triangle(a[1], v2, v1, a.Normal2());
+                    fs[1] = new Triangle(a[1], v1, a[0], a.Normal2());
+                    fs[2] = new Triangle(v2, a[2], v1, a.Normal2());
                 }
-                else if (d0.Equals(a.GetVertex(2)) && d1.Equals(a.GetVertex(0)))
+                else if (d0.Equals(a[2]) && d1.Equals(a[0]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(2), v1, v2, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(2), v2, a.GetVertex(1), a.Normal2());
-                    fs[2] = new Triangle(v1, a.GetVertex(0), v2, a.Normal2());
+                    fs[0] = new Triangle(a[2], v1, v2, a.Normal2());
+                    fs[1] = new Triangle(a[2], v2, a[1], a.Normal2());
+                    fs[2] = new Triangle(v1, a[0], v2, a.Normal2());
                 }
                 else
                 {
-                    fs[0] = new Triangle(a.GetVertex(2), v2, v1, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(2), v1, a.GetVertex(1), a.Normal2());
-                    fs[2] = new Triangle(v2, a.GetVertex(0), v1, a.Normal2());
+                    fs[0] = new Triangle(a[2], v2, v1, a.Normal2());
+                    fs[1] = new Triangle(a[2], v1, a[1], a.Normal2());
+                    fs[2] = new Triangle(v2, a[0], v1, a.Normal2());
                 }
                 return fs;
             }
@@ -383,26 +381,26 @@ namespace Snow.Bod
                 var fs = new Triangle[4];
                 var v1 = bvby.FindOrAdd(b0);
                 var v2 = bvby.FindOrAdd(b1);
-                if (d.Equals(a.GetVertex(0)))
+                if (d.Equals(a[0]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(0), v1, v2, a.Normal2());
-                    fs[1] = new Triangle(v1, a.GetVertex(1), v2, a.Normal2());
-                    fs[2] = new Triangle(a.GetVertex(0), a.GetVertex(1), v1, a.Normal2());
-                    fs[3] = new Triangle(a.GetVertex(2), a.GetVertex(0), v2, a.Normal2());
+                    fs[0] = new Triangle(a[0], v1, v2, a.Normal2());
+                    fs[1] = new Triangle(v1, a[1], v2, a.Normal2());
+                    fs[2] = new Triangle(a[0], a[1], v1, a.Normal2());
+                    fs[3] = new Triangle(a[2], a[0], v2, a.Normal2());
                 }
-                else if (d.Equals(a.GetVertex(1)))
+                else if (d.Equals(a[1]))
                 {
-                    fs[0] = new Triangle(a.GetVertex(1), v1, v2, a.Normal2());
-                    fs[1] = new Triangle(v1, a.GetVertex(2), v2, a.Normal2());
-                    fs[2] = new Triangle(a.GetVertex(1), a.GetVertex(2), v1, a.Normal2());
-                    fs[3] = new Triangle(a.GetVertex(0), a.GetVertex(1), v2, a.Normal2());
+                    fs[0] = new Triangle(a[1], v1, v2, a.Normal2());
+                    fs[1] = new Triangle(v1, a[2], v2, a.Normal2());
+                    fs[2] = new Triangle(a[1], a[2], v1, a.Normal2());
+                    fs[3] = new Triangle(a[0], a[1], v2, a.Normal2());
                 }
                 else
                 {
-                    fs[0] = new Triangle(a.GetVertex(2), v1, v2, a.Normal2());
-                    fs[1] = new Triangle(v1, a.GetVertex(0), v2, a.Normal2());
-                    fs[2] = new Triangle(a.GetVertex(2), a.GetVertex(0), v1, a.Normal2());
-                    fs[3] = new Triangle(a.GetVertex(1), a.GetVertex(2), v2, a.Normal2());
+                    fs[0] = new Triangle(a[2], v1, v2, a.Normal2());
+                    fs[1] = new Triangle(v1, a[0], v2, a.Normal2());
+                    fs[2] = new Triangle(a[2], a[0], v1, a.Normal2());
+                    fs[3] = new Triangle(a[1], a[2], v2, a.Normal2());
                 }
                 return fs;
             }
@@ -419,27 +417,27 @@ namespace Snow.Bod
 
                 if (i == 1)
                 {
-                    fs[0] = new Triangle(a.GetVertex(1), a.GetVertex(2), v1, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(1), v1, v2, a.Normal2());
-                    fs[2] = new Triangle(a.GetVertex(2), v2, v1, a.Normal2());
-                    fs[3] = new Triangle(a.GetVertex(1), v2, a.GetVertex(0), a.Normal2());
-                    fs[4] = new Triangle(a.GetVertex(2), a.GetVertex(0), v2, a.Normal2());
+                    fs[0] = new Triangle(a[1], a[2], v1, a.Normal2());
+                    fs[1] = new Triangle(a[1], v1, v2, a.Normal2());
+                    fs[2] = new Triangle(a[2], v2, v1, a.Normal2());
+                    fs[3] = new Triangle(a[1], v2, a[0], a.Normal2());
+                    fs[4] = new Triangle(a[2], a[0], v2, a.Normal2());
                 }
                 else if (i == 2)
                 {
-                    fs[0] = new Triangle(a.GetVertex(2), a.GetVertex(0), v1, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(2), v1, v2, a.Normal2());
-                    fs[2] = new Triangle(a.GetVertex(0), v2, v1, a.Normal2());
-                    fs[3] = new Triangle(a.GetVertex(2), v2, a.GetVertex(1), a.Normal2());
-                    fs[4] = new Triangle(a.GetVertex(0), a.GetVertex(1), v2, a.Normal2());
+                    fs[0] = new Triangle(a[2], a[0], v1, a.Normal2());
+                    fs[1] = new Triangle(a[2], v1, v2, a.Normal2());
+                    fs[2] = new Triangle(a[0], v2, v1, a.Normal2());
+                    fs[3] = new Triangle(a[2], v2, a[1], a.Normal2());
+                    fs[4] = new Triangle(a[0], a[1], v2, a.Normal2());
                 }
                 else
                 {
-                    fs[0] = new Triangle(a.GetVertex(0), a.GetVertex(1), v1, a.Normal2());
-                    fs[1] = new Triangle(a.GetVertex(0), v1, v2, a.Normal2());
-                    fs[2] = new Triangle(a.GetVertex(1), v2, v1, a.Normal2());
-                    fs[3] = new Triangle(a.GetVertex(0), v2, a.GetVertex(2), a.Normal2());
-                    fs[4] = new Triangle(a.GetVertex(1), a.GetVertex(2), v2, a.Normal2());
+                    fs[0] = new Triangle(a[0], a[1], v1, a.Normal2());
+                    fs[1] = new Triangle(a[0], v1, v2, a.Normal2());
+                    fs[2] = new Triangle(a[1], v2, v1, a.Normal2());
+                    fs[3] = new Triangle(a[0], v2, a[2], a.Normal2());
+                    fs[4] = new Triangle(a[1], a[2], v2, a.Normal2());
                 }
 
                 return fs;

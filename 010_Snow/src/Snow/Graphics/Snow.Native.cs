@@ -119,9 +119,9 @@ namespace Snow.Graphics
 			GlInteropWrappers.OpenGlInterop.GlLoadIdentity();
 			GlInteropWrappers.OpenGlInterop.GlViewport(0, 0, bounds.Width, bounds.Height);
 			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5889);
-			GlInteropWrappers.OpenGlInterop.GlLoadMatrix(ProjectionMatrix.ToArray());
+			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ProjectionMatrix.ToArray());
 			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5888);
-			GlInteropWrappers.OpenGlInterop.GlLoadMatrix(ViewMatrix.ToArray());
+			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ViewMatrix.ToArray());
 			GlInteropWrappers.OpenGlInterop.GlClearColor(0f, 0f, 0f, 0f);
 			GlInteropWrappers.OpenGlInterop.GlClear(GlInteropWrappers.OpenGlInterop.GlCode16384A);
 			GlInteropWrappers.OpenGlInterop.GlBlendFunc(GlInteropWrappers.OpenGlInterop.GlCode770, GlInteropWrappers.OpenGlInterop.GlCode771);
@@ -136,9 +136,9 @@ namespace Snow.Graphics
 			GlInteropWrappers.OpenGlInterop.GlLoadIdentity();
 			GlInteropWrappers.OpenGlInterop.GlViewport(0, 0, bounds.Width, bounds.Height);
 			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5889);
-			GlInteropWrappers.OpenGlInterop.GlLoadMatrix(ProjectionMatrix.ToArray());
+			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ProjectionMatrix.ToArray());
 			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5888);
-			GlInteropWrappers.OpenGlInterop.GlLoadMatrix(ViewMatrix.ToArray());
+			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ViewMatrix.ToArray());
 			GlInteropWrappers.OpenGlInterop.GlClearColor(0f, 0f, 0f, 0f);
 			// Colour and depth buffers are cleared because depth testing is enabled below for this
 			// pass.
@@ -160,9 +160,9 @@ namespace Snow.Graphics
 			GlInteropWrappers.OpenGlInterop.GlLoadIdentity();
 			GlInteropWrappers.OpenGlInterop.GlViewport(0, 0, bounds.Width, bounds.Height);
 			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5889);
-			GlInteropWrappers.OpenGlInterop.GlLoadMatrix(ProjectionMatrix.ToArray());
+			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ProjectionMatrix.ToArray());
 			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5888);
-			GlInteropWrappers.OpenGlInterop.GlLoadMatrix(ViewMatrix.ToArray());
+			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ViewMatrix.ToArray());
 		}
 
 		/// <summary>

@@ -18,7 +18,7 @@ public static extern void SwapBuffers(IntPtr hdc);
 /// parameter.
 /// </summary>
 [DllImport("GDI32", EntryPoint="SetPixelFormat")]
-public static extern bool SetPixelFormat(IntPtr hdc, int format, [In, MarshalAs(UnmanagedType.LPStruct)] n4YkX7ViGsgWnZ97kUe.PixelFormatDescriptor descriptor);
+public static extern bool SetPixelFormat(IntPtr hdc, int format, [In, MarshalAs(UnmanagedType.LPStruct)] Snow.Interop.PixelFormatDescriptor descriptor);
 /// <summary>
 /// Read this immediately after the failing call, since later native calls can overwrite the error
 /// code.

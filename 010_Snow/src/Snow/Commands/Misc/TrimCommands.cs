@@ -57,7 +57,7 @@ namespace Snow.Commands.Misc
 					bool flag6 = list2 != null;
 					if (flag6)
 					{
-						editor.Remove<global::Snow.Entity>(promptEntitySResult2.Value);
+						editor.Remove(promptEntitySResult2.Value);
 						editor.AddEntitys(list2);
 					}
 					editor.EndRecord();

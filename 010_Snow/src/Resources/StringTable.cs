@@ -1,0 +1,29 @@
+using System.Security.Cryptography;
+
+namespace Resources
+{
+    /// <summary>
+    /// Stand-in for the obfuscator's hidden string table: the strings are not recovered, each id
+    /// gives its number as text (a placeholder) so the code runs.
+    /// </summary>
+    internal static class StringTable
+    {
+        internal static string GetString(int id)
+        {
+            return id.ToString();
+        }
+
+        internal static string Dk5BsKBj66(int id)
+        {
+            return GetString(id);
+        }
+
+        internal static byte[] vGeBRun5Q1(byte[] data)
+        {
+            using (SHA1 sha = SHA1.Create())
+            {
+                return sha.ComputeHash(data);
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace Snow
+{
+    /// <summary>
+    /// Where a cut meets a triangle: at a vertex, on an edge, or inside it.
+    /// </summary>
+    public enum IntersectionKind
+    {
+        Vertex,
+        Edge,
+        Inner,
+        Interior
+    }
+
+    /// <summary>
+    /// Where a cut line ends on a face: at a vertex, on an edge, or inside it.
+    /// </summary>
+    internal enum CutLocation
+    {
+        Vertex,
+        Edge,
+        Interior
+    }
+}

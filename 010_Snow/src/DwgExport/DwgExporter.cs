@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using WW.Cad.Model;
 using WW.Cad.Model.Entities;
 using WW.Cad.Model.Tables;
-using WW.Collections.Generic;
 using WW.Math;
 
 namespace DwgExport

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Grand;
-using WW.Cad.Base;
 using Snow;
 using GrandMath = Grand.Math;
 namespace EntityOffsetTools

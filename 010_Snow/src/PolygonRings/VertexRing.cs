@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Grand;
-using WW.Cad.Model;
-using WW.Cad.IO;
 using System.Drawing;
 
 namespace PolygonRings

@@ -11,13 +11,6 @@ using System.Drawing;
 
 using Grand;
 
-using WW;
-using WW.Cad.Drawing;
-using WW.Cad.Model;
-using WW.Cad.Interop;
-using WW.Cad.Model.Entities;
-using WW.Cad.Model.Tables;
-using WW.Cad.Base;
 
 namespace Snow
 {

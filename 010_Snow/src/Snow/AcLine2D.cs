@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WW.Cad.Base;
-using WW.Cad.Model.Entities;
 using Grand;
 using System.Drawing;
-using WW.Cad.Model;
 
 namespace Snow
 {

@@ -4,7 +4,6 @@ using Grand;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
-using WW.Collections;
 using Snow;
 
 namespace Snow

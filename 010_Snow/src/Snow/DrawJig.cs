@@ -8,11 +8,6 @@
 \************************************************/
 
 using Grand;
-using WW;
-using WW.Cad.Drawing;
-using WW.Cad.Model;
-using WW.Cad.Model.Entities;
-using WW.Cad.Base;
 
 
 namespace Snow

@@ -10,10 +10,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using Grand;
-using WW;
-using WW.Cad.Model;
-using WW.Cad.Model.Entities;
-using WW.Cad.Base;
 using CadRendering;
 using App.Recording;
 

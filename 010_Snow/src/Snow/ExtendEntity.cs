@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Grand;
-using WW.Cad.Base;
 using Snow;
 using GrandMath = Grand.Math;
 namespace Snow

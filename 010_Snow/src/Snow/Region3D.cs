@@ -9,10 +9,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using WW;
-using WW.Cad.Model;
-using WW.Cad.Model.Entities;
-using WW.Cad.Base;
 using Grand;
 
 namespace Snow

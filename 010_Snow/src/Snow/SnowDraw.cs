@@ -3070,7 +3070,7 @@ namespace Snow
         {
             DwgFile cp = new DwgFile();
             // If the file fails to load, the current drawing is left untouched.
-            if (!cp.TQV2jffY8(name))
+            if (!cp.Load(name))
                 return false;
             SetCursorKind(3);
             ClearSelection();
@@ -3080,8 +3080,8 @@ namespace Snow
             // outside references to them stay valid.
             Entities.Clear();
             DimTypeS.Clear();
-            cp.kvlhTeklM(DimTypeS);
-            cp.u3C0HO9eY(Entities);
+            cp.CopyDimTypes(DimTypeS);
+            cp.CopyEntities(Entities);
             foreach (Entity e in Entities)
             {
                 e.SetOwner(this);

@@ -3,14 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Grand;
 using System.Drawing;
-using WW.Math;
 using System.Runtime.CompilerServices;
-using WW.Cad.Drawing;
-using WW.Cad.Base;
-using WW.Cad.Drawing.GDI;
-using WW.Cad.Model;
-using WW.Cad.Model.Entities;
-using WW.Cad.Model.Tables;
 using GlInteropWrappers;
 using DwgExport;
 using Session;
@@ -1005,7 +998,7 @@ namespace Snow
             {
                 BitmapTexture.EnableTexture2D();
             }
-            filler.Fill(ps, flag);
+            filler.Triangulate(ps, flag);
             if (flag)
             {
                 BitmapTexture.DisableTexture2D();
@@ -1017,7 +1010,7 @@ namespace Snow
         public virtual void FillPolyline(IList<Grand.Point2d> ps)
         {
             var filler = new PolygonFiller();
-            filler.Fill(ps);
+            filler.Triangulate(ps);
         }
         /// <summary>
         /// 将Line2d图元以面填充的方式绘制。（3维渲染情况下）

@@ -187,13 +187,12 @@ namespace BaseLib
                 return 0;
             }
 
-            string fhpattern = @"(?<=^|[^\d.])\d+(.\d+)?(mm|cm|m|米|厘米|毫米)";
+            string fhpattern = @"(?<=^|[^\d.])(?<N>\d+(\.\d+)?)(mm|cm|m|米|厘米|毫米)?";
             if (Regex.IsMatch(txt, fhpattern))
             {
                 Match m = Regex.Match(txt, fhpattern);
                 double len = 0;
-                // m.Value still carries the unit suffix, so TryParse sees e.g. "250mm".
-                double.TryParse(m.Value, out len);
+                double.TryParse(m.Groups["N"].Value, out len);
                 // A value under 20 is taken as metres and scaled to millimetres whatever the unit,
                 // e.g. "2.5m" gives 2500. "15mm" also becomes 15000.
                 if (len < 20)

@@ -179,12 +179,12 @@ namespace BaseLib
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void FormatA(ref string txt,ref int A,ref int B,bool hai=false)
 		{
-			string JP_LEN = @"(\s*(\+|-)?(((\d+)|(\d+\.\d*)|(\d*\.\d+))(mm)?)+%+(\s+)?(((\d+)|(\d+\.\d*)|(\d*\.\d+))(mm)?)+\s*)";
+			string JP_LEN = @"(\s*(\+|-)?(((\d+)|(\d+\.\d*)|(\d*\.\d+))(mm)?)+(?:[%~]+(\s+)?(((\d+)|(\d+\.\d*)|(\d*\.\d+))(mm)?)+)?\s*)";
 			if (Regex.IsMatch(txt, JP_LEN))
 			{
 				Match m = Regex.Match(txt, JP_LEN);
-				int.TryParse(m.Groups[20].Value, out A);
-				int.TryParse(m.Groups[27].Value, out B);
+				int.TryParse(m.Groups[2].Value + m.Groups[4].Value, out A);
+				int.TryParse(m.Groups[11].Value, out B);
 				if (hai)
 				{
 					txt = new Regex(JP_LEN).Replace(txt, "", 1);
@@ -216,45 +216,32 @@ namespace BaseLib
 			{
 				return null;
 			}
-			if (txt.StartsWith("SteelEnd_10"))
+			// The tag before the first ',' is the type number, written "N" (GetString of _2/_3/_4)
+			// or "SteelEnd_N" (_1); _5.._10 are named by their GetString text.
+			string tag = txt.Split(',')[0].Trim();
+			if (tag.StartsWith("SteelEnd_"))
 			{
-				return new SteelEnd_10(txt);
+				tag = tag.Substring(9);
 			}
-			if (txt.StartsWith("SteelEnd_1"))
+			switch (tag)
 			{
-				return new SteelEnd_1(txt);
+				case "1": return new SteelEnd_1(txt);
+				case "2": return new SteelEnd_2(txt);
+				case "3": return new SteelEnd_3(txt);
+				case "4": return new SteelEnd_4(txt);
+				case "5": return new SteelEnd_5(txt);
+				case "6": return new SteelEnd_6(txt);
+				case "7": return new SteelEnd_7(txt);
+				case "8": return new SteelEnd_8(txt);
+				case "9": return new SteelEnd_9(txt);
+				case "10": return new SteelEnd_10(txt);
 			}
-			if (txt.StartsWith("SteelEnd_2"))
+			foreach (SteelEnd e in new SteelEnd[] { new SteelEnd_5(), new SteelEnd_6(), new SteelEnd_7(), new SteelEnd_8(), new SteelEnd_9(), new SteelEnd_10() })
 			{
-				return new SteelEnd_2(txt);
-			}
-			if (txt.StartsWith("SteelEnd_3"))
-			{
-				return new SteelEnd_3(txt);
-			}
-			if (txt.StartsWith("SteelEnd_4"))
-			{
-				return new SteelEnd_4(txt);
-			}
-			if (txt.StartsWith("SteelEnd_5"))
-			{
-				return new SteelEnd_5(txt);
-			}
-			if (txt.StartsWith("SteelEnd_6"))
-			{
-				return new SteelEnd_6(txt);
-			}
-			if (txt.StartsWith("SteelEnd_7"))
-			{
-				return new SteelEnd_7(txt);
-			}
-			if (txt.StartsWith("SteelEnd_8"))
-			{
-				return new SteelEnd_8(txt);
-			}
-			if (txt.StartsWith("SteelEnd_9"))
-			{
-				return new SteelEnd_9(txt);
+				if (e.GetString().Split(',')[0] == tag)
+				{
+					return (SteelEnd)Activator.CreateInstance(e.GetType(), txt);
+				}
 			}
 			return null;
 		}

@@ -327,7 +327,7 @@ namespace BaseLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<Object> MergeJianTu(List<Object> jts)
         {
-            return jts.Merge(delegate(Object a, Object b)
+            return Overt.Merge(jts, delegate(Object a, Object b)
             {
                 if (a.GetType() != b.GetType())
                 {
@@ -450,7 +450,7 @@ namespace BaseLib
             // gives the caller no error.
             try
             {
-                System.IO.Pipes.NamedPipeClientStream pipeClient = new System.IO.Pipes.NamedPipeClientStream("JianTu", "JianTuP", System.IO.Pipes.PipeDirection.Out, System.IO.Pipes.PipeOptions.None, System.Security.Principal.TokenImpersonationLevel.Impersonation);
+                System.IO.Pipes.NamedPipeClientStream pipeClient = new System.IO.Pipes.NamedPipeClientStream(".", "JianTuP", System.IO.Pipes.PipeDirection.Out, System.IO.Pipes.PipeOptions.None, System.Security.Principal.TokenImpersonationLevel.Impersonation);
                 pipeClient.Connect(5000);
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
                 //加入要存储的对象。
@@ -659,8 +659,8 @@ namespace BaseLib
             Snow.PromptEntitySResult s = t.SelectEntityS("容许选择钢筋直线、异形钢筋线、分布钢筋线", delegate(Snow.Entity e)
             {
                 // The filter accepts the built-in bar types, types with a static
-                // SendOutBook(Editor, BookOutput, List<object>), and types with a public
-                // GetLiaoBiao returning List<object>. RMouseDown handles these same three cases.
+                // OutBook(Editor, BookOutput, List<object>), and types with a public
+                // WriteSheet returning List<object>. RMouseDown handles these same three cases.
                 if (e is SteelLine || e is SpecialLine || e is SteelMLine || e is SteelFenBu || e is BaseUnit.WallGrap || e is BaseUnit.WallGrapPoint)
                 {
                     return true;
@@ -676,7 +676,7 @@ namespace BaseLib
 
                 {
                     Type typ = e.GetType();
-                    System.Reflection.MethodInfo M = typ.GetMethod("GetLiaoBiao");
+                    System.Reflection.MethodInfo M = typ.GetMethod("WriteSheet");
                     if (M != null && M.ReturnType == typeof(List<object>))
                     {
                         return true;
@@ -704,7 +704,7 @@ namespace BaseLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static System.Reflection.MethodInfo FindAction(Object e)
         {
-            System.Reflection.MethodInfo M = e.GetType().GetMethod("SendOutBook", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public, null, new Type[] { typeof(Snow.Editor), typeof(BookOutput), typeof(List<object>) }, null);
+            System.Reflection.MethodInfo M = e.GetType().GetMethod("OutBook", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public, null, new Type[] { typeof(Snow.Editor), typeof(BookOutput), typeof(List<object>) }, null);
             if (M != null && M.ReturnType == typeof(void))
             {
                 return M;
@@ -748,7 +748,7 @@ namespace BaseLib
             public bool Add(Snow.Entity e)
             {
                 // Each group holds entities of exactly one runtime type, so that type's
-                // SendOutBook receives one list of its own kind.
+                // OutBook receives one list of its own kind.
                 if (e.GetType() != Tp)
                 {
                     return false;
@@ -809,7 +809,7 @@ namespace BaseLib
         private static void RMouseDown(Snow.Editor t, Snow.Entity[] ES)
         {
             // Only entities handled here are recorded for undo and recoloured white. Wall and
-            // SendOutBook entities set c = false and are left unchanged.
+            // OutBook entities set c = false and are left unchanged.
             t.StartRecord();
             List<List<Object>> ODatas = new List<List<object>>();
             List<Object> Datas = new List<object>();
@@ -858,7 +858,7 @@ namespace BaseLib
                     else
                     {
                         Type typ = e.GetType();
-                        System.Reflection.MethodInfo M = typ.GetMethod("GetLiaoBiao");
+                        System.Reflection.MethodInfo M = typ.GetMethod("WriteSheet");
                         if (M != null && M.ReturnType == typeof(List<object>))
                         {
                             Object o;
@@ -890,9 +890,7 @@ namespace BaseLib
                 }
             }
 
-            // Datas is reused for the wall output. WriteList has already removed the JianTu items
-            // from it, but it may still hold other items, and these are sent again with the wall
-            // data.
+            // Datas is cleared and reused for the wall output.
             Datas.Clear();
             if (wg.Count > 0 || wgp.Count > 0)
             {

@@ -142,7 +142,7 @@ namespace BaseLib
 
         public override string GetString()
         {
-            return string.Format("{0},{1},{2},{3},{4},{5},{6},{7}",
+            return string.Format("4,{0},{1},{2},{3},{4},{5},{6},{7}",
                 isUP ? 1 : 0, Angle, len_1_1, len_1_2, len_2_1, len_2_2, len_3_1, len_3_2);
         }
 

@@ -43,11 +43,11 @@ namespace BaseLib {
             string pattern = @"^\s*(3|4)\s*(0|0\.0|1\.0|SS|SSS|S)+JJC(|0x)(\d+)\s*$";
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
-                this._JB = ((Grand.JB)(m.Groups["4"].Value));
-                this._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["0"].Value)));
+                this._JB = ((Grand.JB)(m.Groups["1"].Value));
+                this._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["2"].Value)));
                 // Convert.ToInt16 throws OverflowException above 32767. The result is then widened
                 // to uint.
-                this.JJ = ((uint)(System.Convert.ToInt16(m.Groups["2"].Value)));
+                this.JJ = ((uint)(System.Convert.ToInt16(m.Groups["4"].Value)));
             }
         }
         
@@ -64,9 +64,9 @@ namespace BaseLib {
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
                 JB_ZJ_JJ ret = default(JB_ZJ_JJ);
-                ret._JB = ((Grand.JB)(m.Groups["4"].Value));
-                ret._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["0"].Value)));
-                ret.JJ = ((uint)(System.Convert.ToInt16(m.Groups["2"].Value)));
+                ret._JB = ((Grand.JB)(m.Groups["2"].Value));
+                ret._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["3"].Value)));
+                ret.JJ = ((uint)(System.Convert.ToInt16(m.Groups["5"].Value)));
                 // 从原始字符串中 去掉[JB,ZJ,JJC12345]
                 if (del) {
                     // Count 1 replaces the single match. $1 and $6 keep the text before and after
@@ -242,16 +242,16 @@ namespace BaseLib {
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
                 this._JB = ((Grand.JB)(m.Groups["1"].Value));
-                this._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["0"].Value)));
-                this._JJ1 = ((ushort)(System.Convert.ToInt16(m.Groups["3"].Value)));
-                if ((m.Groups["5"].Value != "")) {
-                    // The second number is optional. When it is absent, _JJ2 keeps 0.
-                    this._JJ2 = ((ushort)(System.Convert.ToInt16(m.Groups["5"].Value)));
-                }
+                this._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["2"].Value)));
+                this._JJ1 = ((ushort)(System.Convert.ToInt16(m.Groups["4"].Value)));
                 if ((m.Groups["6"].Value != "")) {
+                    // The second number is optional. When it is absent, _JJ2 keeps 0.
+                    this._JJ2 = ((ushort)(System.Convert.ToInt16(m.Groups["6"].Value)));
+                }
+                if ((m.Groups["7"].Value != "")) {
                     // Only the exact suffix "X" sets ismei. "Y" clears it, and an empty suffix
                     // leaves it false.
-                    this.ismei = (m.Groups["6"].Value == "X");
+                    this.ismei = (m.Groups["7"].Value == "X");
                 }
             }
         }
@@ -266,7 +266,7 @@ namespace BaseLib {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
                 LagouJJ ret = default(LagouJJ);
                 ret._JB = ((Grand.JB)(m.Groups["2"].Value));
-                ret._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["0"].Value)));
+                ret._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["3"].Value)));
                 // Convert.ToInt16 overflows above 32767. The result is then cast to ushort.
                 ret._JJ1 = ((ushort)(System.Convert.ToInt16(m.Groups["5"].Value)));
                 if ((m.Groups["7"].Value != "")) {
@@ -561,8 +561,7 @@ namespace BaseLib {
         // </summary>>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static SL_2JB_2ZJ? Create(ref string v, string rv = " ") {
-            // Locals start at zero. On a match, JB1 and JB2 are both set from the same named group
-            // before the 2ZJ checks.
+            // Locals start at zero.
             int _SL = 0;
             Grand.JB _JB1 = ((Grand.JB)(0));
             Grand.ZJ _ZJ1 = ((Grand.ZJ)(0));
@@ -574,14 +573,18 @@ namespace BaseLib {
             string pattern = @"^(.*?)(\s*)([0-9]+)(Hit|SL)*(J|)(?:(1M|2H|3M|4H|3W|4W|3S|4S)+|)(?:(?<JB>SS|SSS|S|0|1.0|0.0)+|)(?:(?<ZJ>[0-9]{3,}|[0-9\.]+(0|0\.0|1\.0)))(?:|\[(?:(?<JB>SS|SSS|S|0|1.0|0.0)+|)(?:(?<ZJ>[0-9]{3,}|[0-9\.]+)(0|0\.0|1\.0)|)\])(?:|\-(SL)*(?<SL2>[0-9]+))(.*?)$";
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
-                _JB1 = _JB2 = ((Grand.JB)(m.Groups["JB"].Value));
-                _ZJ1 = ((Grand.ZJ)(float.Parse(m.Groups["ZJ"].Value)));
+                // JB and ZJ each name two groups, so the first and second pair are their first and
+                // second captures.
+                CaptureCollection jbs = m.Groups["JB"].Captures;
+                CaptureCollection zjs = m.Groups["ZJ"].Captures;
+                _JB1 = _JB2 = ((Grand.JB)(jbs.Count > 0 ? jbs[0].Value : ""));
+                _ZJ1 = ((Grand.ZJ)(float.Parse(zjs[0].Value)));
                 // 2ZJ的情况
-                if ((m.Groups["JB"].Value != "")) {
-                    _JB2 = ((Grand.JB)(m.Groups["JB"].Value));
+                if ((jbs.Count > 1)) {
+                    _JB2 = ((Grand.JB)(jbs[1].Value));
                 }
-                if ((m.Groups["ZJ"].Value != "")) {
-                    _ZJ2 = ((Grand.ZJ)(float.Parse(m.Groups["ZJ"].Value)));
+                if ((zjs.Count > 1)) {
+                    _ZJ2 = ((Grand.ZJ)(float.Parse(zjs[1].Value)));
                 }
                 // Convert.ToInt16 throws OverflowException for digit runs above 32767. A parsed
                 // zero is raised to 1, the same rule the constructors apply.

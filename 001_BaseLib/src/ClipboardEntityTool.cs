@@ -16,11 +16,11 @@ namespace BaseLib
         public ClipboardEntityTool(List<Entity> es)
         {
             ES = es;
-            Grand.Point3d p1;
-            Grand.Point3d p2;
+            Grand.Point3d p1 = new Grand.Point3d();
+            Grand.Point3d p2 = new Grand.Point3d();
             // Shifts the entities so their bounding-box minimum corner sits at the origin. This
             // modifies the entities in the list passed in.
-            SnowDraw.GetListBoundingBox(es,out p1,out p2);
+            SnowDraw.GetListBoundingBox(es,ref p1,ref p2);
             Grand.Matrax3d m = Grand.Matrax3d.CreateTranslated(new Grand.Vector3d(-p1.X , -p1.Y,0));
             foreach (var e in es)
             {

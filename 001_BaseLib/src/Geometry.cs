@@ -859,7 +859,7 @@ namespace BaseLib
 			SteelEnd.FormatA(ref txt, ref b, ref b2);
 			if (b > 0)
 			{
-				return NewEnd(string.Format("SteelEnd_1,{0},{1},{2},{3},{4},{5}",isUP ? 1 : 0, Angle,a,a2,b,b2));
+				return NewEnd(string.Format("2,{0},{1},{2},{3},{4},{5}",isUP ? 1 : 0, Angle,a,a2,b,b2));
 			}
 
 			if (a < 0 && !noUP)

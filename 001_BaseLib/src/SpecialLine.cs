@@ -274,7 +274,13 @@ namespace BaseLib
 
             // data is the tag given to EditText or by the end hooks. Item1 = 1 is this bar's text,
             // 2 is the start hook and 3 is the end hook.
-            Tuple<int, int> tag1 = (Tuple<int, int>)data;
+            // The hooks tag their text with a Tuple<int, int, object>.
+            Tuple<int, int> tag1 = data as Tuple<int, int>;
+            if (tag1 == null)
+            {
+                Tuple<int, int, object> t3 = (Tuple<int, int, object>)data;
+                tag1 = new Tuple<int, int>(t3.Item1, t3.Item2);
+            }
             if (tag1.Item1 == 1)//文字
             {
                 if (tag1.Item2 == 0)//编号
@@ -297,12 +303,12 @@ namespace BaseLib
             }
             else if (tag1.Item1 == 2)
             {
-                _Lend.ReceiveInput(txt, tag1.Item2);
+                _Lend = _Lend.ReceiveInput(txt, tag1.Item2);
                 return true;
             }
             else if (tag1.Item1 == 3)
             {
-                _Rend.ReceiveInput(txt, tag1.Item2);
+                _Rend = _Rend.ReceiveInput(txt, tag1.Item2);
                 return true;
             }
             return false;
@@ -830,7 +836,7 @@ namespace BaseLib
             e.Intersect(new SegmentLine2d(p1, p2), ref t1, ref t2);
 
 
-            if (p1 == null && p2 == null)
+            if (t1 == null && t2 == null)
             {
                 return false;
             }

@@ -327,7 +327,7 @@ namespace BaseLib
             else //Z弯夹具
             {
                 if (L1 == 0)
-                    return NewEnd($"2,{(isUP ? 1 : 0)},{angle},{len_1_1},{len_1_2}");
+                    return NewEnd($"1,{(isUP ? 1 : 0)},{angle},{len_1_1},{len_1_2}");
                 if (isup)
                 {
                     len_2_1 = (Int16)L1;

@@ -185,7 +185,7 @@ namespace BaseLib
             set
             {
                 // 校正
-                text =SetString( value.Replace("\n", "@") );
+                text =SetString( value.Replace("@", "\n") );
             }
         }
         [DisplayName("编号字高"), Category("钢筋文字")]

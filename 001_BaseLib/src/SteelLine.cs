@@ -1008,8 +1008,7 @@ namespace BaseLib
                             NumString = a[0].Trim();
                             if (NumString != "") { NumString += "^"; }
                         }
-                        // This reads a[1] without checking that the split gave two parts.
-                        if (a[1] != "") { BZstring = JB.Replace(a[1], false); }
+                        if (a.Length > 1 && a[1] != "") { BZstring = JB.Replace(a[1], false); }
                         return true;
                     }
                 }

@@ -18,7 +18,7 @@ namespace BaseLib
 		int isFan;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public MulJeTouGrip(Snow.Entity e, Point3d pt, Vector2d v, int id1, int id2, SLength l) : base(e, pt)
+		public MulJeTouGrip(Snow.Entity e, Point3d pt, Vector2d v, int id1, int id2, SLength l) : base(e, pt, null)
 		{
 			N = v;
 			ID1 = id1;

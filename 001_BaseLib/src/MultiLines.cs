@@ -1,3 +1,4 @@
+using BasePlate;
 using System;
 using System.Collections.Generic;
 using System.Linq;

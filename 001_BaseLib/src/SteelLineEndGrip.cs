@@ -12,6 +12,10 @@ namespace BaseLib
     {
         public SteelLine SteelLine;
 
+        public SteelLineEndGrip(SteelLine s, Point2d pt, object obj) : base(s, pt.To3d(), obj)
+        {
+            SteelLine = s;
+        }
 
 
         public override void Draw(Geometry g, double z)
@@ -105,7 +109,7 @@ namespace BaseLib
                             }
 
 
-                            Geometry.DrawLineString(g, UtilityB.GetLen_1(chi), p1, m.EndPoint, m.TextHeight3, false, (int)(m.LineWidth * 2 + m.TextHeight3), 0.7);
+                            Geometry.DrawLineString(g, UtilityB.GetLen_1(chi).ToString(), p1, m.EndPoint, m.TextHeight3, false, (int)(m.LineWidth * 2 + m.TextHeight3), 0.7);
                         }
                     }
                     // Each splice label is centred on the splice point, spanning one unit either

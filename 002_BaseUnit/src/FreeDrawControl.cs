@@ -205,7 +205,7 @@ namespace BaseUnit
             SnowDraw draw = SnowAttribute.Command("GetSnowDraw", null) as SnowDraw;
             if (draw == null) return;
 
-            JointType jt = this.Setup.JeTouType;
+            JointType jt = (JointType)this.Setup.JeTouType;
             if (this.Kpp(jt)) return;
 
             // The drawing tools take their settings through static fields, so all of them are set
@@ -310,7 +310,7 @@ namespace BaseUnit
             SnowDraw draw = SnowAttribute.Command("GetSnowDraw", null) as SnowDraw;
             if (draw == null) return;
 
-            JointType jt = this.Setup.JeTouType;
+            JointType jt = (JointType)this.Setup.JeTouType;
             if (this.Kpp(jt)) return;
 
             // The joint setup goes through SetValue here, and the bar size text is parsed as JB_ZJ

@@ -332,7 +332,7 @@ namespace BaseUnit {
             L.TextHeight1 = L.TextHeight2 = L.TextHeight3 = Setting.字高;
             if (lg > 20) L.LEnd = new SteelEnd_1(lg, 90, false);
             if (rg > 20) L.REnd = new SteelEnd_1(rg, 90, false);
-            L.JeTouJiShuan(Setting.JeTouType, Setting.JeTouLong);
+            L.JeTouJiShuan((JointType)Setting.JeTouType, Setting.JeTouLong);
             OS.Add(L);
         }
         private static void FenXi3(List<int> LooS, Point2d SP, Point2d EP, Vector2d N, List<mLine> LS, List<mText> TextS, JB_2ZJ_JJ JJ, List<Entity> PolylineS, List<Entity> OS) {

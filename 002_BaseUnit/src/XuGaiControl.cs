@@ -557,7 +557,7 @@ namespace BaseUnit
             {
                 return;
             }
-            XuGaiJieTouTool.SetValue(Setup.JeTou,Setup.JeTouLong);
+            XuGaiJieTouTool.SetValue((JointType)Setup.JeTou,Setup.JeTouLong);
             draw.Command(XuGaiJieTouTool.Draw, true);
         }
 
@@ -573,7 +573,7 @@ namespace BaseUnit
             {
                 return;
             }
-            FangJeTouTool.SetValue(Setup.JeTou, Setup.JeTouLong);
+            FangJeTouTool.SetValue((JointType)Setup.JeTou, Setup.JeTouLong);
             draw.Command(FangJeTouTool.Draw, true);
         }
 
@@ -584,7 +584,7 @@ namespace BaseUnit
             {
                 return;
             }
-            CuongShanJieTouTool.SetValue(Setup.JeTou, Setup.JeTouLong);
+            CuongShanJieTouTool.SetValue((JointType)Setup.JeTou, Setup.JeTouLong);
             draw.Command(CuongShanJieTouTool.Draw, true);
         }
 

@@ -4,7 +4,7 @@ using System.Linq;
 using Grand;
 using Snow;
 using BaseLib;
-using BaseUnit.WallGrapControl;
+using static BaseUnit.WallGrapControl;
 
 namespace BaseUnit {
     /// <summary>

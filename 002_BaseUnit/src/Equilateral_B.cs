@@ -636,7 +636,7 @@ namespace BaseUnit
                 if (this.Jins_1 == null || (this.Jins_1.Length < 2 && this.Jins_2 == null || this.Jins_2.Length < 2)) return;
                 int jj = (int)e.FBJ.Value.JJ;
                 //X方向
-                if (e.mFen == Equilateral_C.分布筋方式.底部一向)
+                if (e.mFen == Equilateral_C.分布筋方式.轴向)
                 {
                     var toP = this.Jins_1.Last.IntersectPoint(this.Jins_2.Last);
                     if (toP == null) return;

@@ -100,7 +100,7 @@ namespace BaseUnit
             mLen = f.ReadUInt16();
         }
 
-        public static void __DrawEquilateral_C(Editor e)
+        public static void __DrawEquilateral_D(Editor e)
         {
             Equilateral_D entity = new Equilateral_D();
             PromptPointResult p = e.GetPoint("指插入点", new PlaceEntityJig(entity));

@@ -359,7 +359,7 @@ namespace BaseUnit {
                     // The outline must reach more than 100 past both edges and cover at least 0.6
                     // of the noted length before the bar runs through both sides.
                     if (isKuaYue(N, len1 * 0.6, LS, PolylineS)) {
-                        if (Setting.中部规则 == 板属性.中部规则类型.SP平移跨中) len1 -= len3 * 0.5;
+                        if (Setting.中部规则 == 板属性.中部规则类型.到支座中) len1 -= len3 * 0.5;
                         Point2d y1, y2;
                         JiShuan1(SP, N, LS, TextS, out y1, out y2);
                         y1 -= N * len1;
@@ -375,13 +375,13 @@ namespace BaseUnit {
                         if (TextS[0].Len < LS[1].Len) {
                             if (Setting.边部规则 == 板属性.边部规则类型.到支座边) ZuoCha = len1;
                             else if (Setting.边部规则 == 板属性.边部规则类型.到支座中) ZuoCha = len1 - len3 * 0.5;
-                            else if (Setting.边部规则 == 板属性.边部规则类型.板中) ZuoCha = len1 - len3 - YouCha;
+                            else if (Setting.边部规则 == 板属性.边部规则类型.为钢筋长) ZuoCha = len1 - len3 - YouCha;
                             ZuoGouDuan = (int)Grand.Exp.Eval(Setting.板中弯钩, false, "d", JJ.ZJ1);
                             YouGouDuan = (int)Grand.Exp.Eval(Setting.支座弯钩, false, "d", JJ.ZJ1);
                         } else {
                             if (Setting.边部规则 == 板属性.边部规则类型.到支座边) YouCha = len1;
                             else if (Setting.边部规则 == 板属性.边部规则类型.到支座中) YouCha = len1 - len3 * 0.5;
-                            else if (Setting.边部规则 == 板属性.边部规则类型.板中) YouCha = len1 - len3 - ZuoCha;
+                            else if (Setting.边部规则 == 板属性.边部规则类型.为钢筋长) YouCha = len1 - len3 - ZuoCha;
                             YouGouDuan = (int)Grand.Exp.Eval(Setting.板中弯钩, false, "d", JJ.ZJ1);
                             ZuoGouDuan = (int)Grand.Exp.Eval(Setting.支座弯钩, false, "d", JJ.ZJ1);
                         }
@@ -424,7 +424,7 @@ namespace BaseUnit {
                 List<mText> TextS2 = UtilityB.WhereAndRemove(TextS, m => m.Len < len7);
                 if (TextS2.Count > 0) {
                     ZuoCha2 = UtilityB.Val(TextS2.Last().Text);
-                    if (Setting.中部规则 == 板属性.中部规则类型.SP平移跨中) ZuoCha2 -= len6 * 0.5;
+                    if (Setting.中部规则 == 板属性.中部规则类型.到支座中) ZuoCha2 -= len6 * 0.5;
                     ZuoGouDuan2 = (int)Grand.Exp.Eval(Setting.板中弯钩, false, "d", JJ.ZJ1);
                 } else ZuoGouDuan2 = (int)Grand.Exp.Eval(Setting.支座弯钩, false, "d", JJ.ZJ1);
             } else {
@@ -438,7 +438,7 @@ namespace BaseUnit {
                 List<mText> TextS2 = UtilityB.WhereAndRemove(TextS, m => m.Len > len8);
                 if (TextS2.Count > 0) {
                     YouCha2 = UtilityB.Val(TextS2[0].Text);
-                    if (Setting.中部规则 == 板属性.中部规则类型.SP平移跨中) YouCha2 -= len7 * 0.5;
+                    if (Setting.中部规则 == 板属性.中部规则类型.到支座中) YouCha2 -= len7 * 0.5;
                     YouGouDuan2 = (int)Grand.Exp.Eval(Setting.板中弯钩, false, "d", JJ.ZJ1);
                 } else YouGouDuan2 = (int)Grand.Exp.Eval(Setting.支座弯钩, false, "d", JJ.ZJ1);
             } else {
@@ -480,7 +480,7 @@ namespace BaseUnit {
                         int f = isKuaYue2(N, LS, PolylineS);
                         if (f > 2 || f < 1) {
                             ZuoCha = YouCha = (Len_A - len1) * 0.5;
-                            if (Setting.中部规则 == 板属性.中部规则类型.SP平移跨中) {
+                            if (Setting.中部规则 == 板属性.中部规则类型.到支座中) {
                                 ZuoCha -= (LS[1].Len - LS[0].Len) * 0.5;
                                 YouCha -= (LS[LS.Count - 1].Len - LS[LS.Count - 2].Len) * 0.5;
                             }
@@ -509,7 +509,7 @@ namespace BaseUnit {
                         YouCha = Math.Max(Len_A, Len_B);
                         ZuoCha = Math.Min(Len_A, Len_B);
                     }
-                    if (Setting.中部规则 == 板属性.中部规则类型.SP平移跨中) {
+                    if (Setting.中部规则 == 板属性.中部规则类型.到支座中) {
                         ZuoCha -= (LS[1].Len - LS[0].Len) * 0.5;
                         YouCha -= (LS[LS.Count - 1].Len - LS[LS.Count - 2].Len) * 0.5;
                     }
@@ -570,12 +570,12 @@ namespace BaseUnit {
                 } else if (FanShi == 2) {// 抽筋
                     if (you1) {
                         ZuoCha = Len_A;
-                        if (Setting.中部规则 == 板属性.中部规则类型.SP平移跨中)
+                        if (Setting.中部规则 == 板属性.中部规则类型.到支座中)
                             ZuoCha -= (LS[1].Len - LS[0].Len) * 0.5;
                         ZuoGouDuan = (int)Grand.Exp.Eval(Setting.板中弯钩, false, "d", JJ.ZJ1);
                     } else {
                         YouCha = Len_A;
-                        if (Setting.中部规则 == 板属性.中部规则类型.SP平移跨中)
+                        if (Setting.中部规则 == 板属性.中部规则类型.到支座中)
                             YouCha -= (LS[LS.Count - 1].Len - LS[LS.Count - 2].Len) * 0.5;
                         YouGouDuan = (int)Grand.Exp.Eval(Setting.板中弯钩, false, "d", JJ.ZJ1);
                     }

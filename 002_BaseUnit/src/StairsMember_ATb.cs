@@ -14,6 +14,14 @@ namespace BaseUnit
 {
     public class StairsMember_ATb:Entity
     {
+        /// <summary>
+        /// Text tags for EditText/ReceiveInput, one per editable value
+        /// </summary>
+        enum DrawText
+        {
+            ZiYuan = 1, SiYuan, Dijin, Mianjin, FenBu, FenBuH, FenBuW, AddJin, BaoHu, BiaoTi,
+            MaoGu, ShuLiang, ZhongGao, ZhouJu, ZongDuan
+        }
         private string _name = "ATb";
         private string Lae = "35*d";
 

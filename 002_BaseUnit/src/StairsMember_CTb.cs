@@ -13,6 +13,23 @@ namespace BaseUnit
 {
     public class StairsMember_CTb : Entity
     {
+        /// <summary>
+        /// Text tags for EditText/ReceiveInput, one per editable value
+        /// </summary>
+        enum Enu
+        {
+            JJ_LENGTH = 1, JJ_WIDTH, JJ_TH, JJ_TW, JJ_STN, JJ_DZ1, JJ_DZ2, JJ_BG1, JJ_BG2,
+            JJ_BHC, JJ_BJ, JJ_MGCD, JJ_TJ, JJ_JSBF, JJ_JSBJ, JJ_JSSL
+        }
+        /// <summary>
+        /// DrawString alignment: low bits horizontal (0 left, 1 centre, 2 right), high bits vertical
+        /// </summary>
+        enum Pos : byte
+        {
+            LeftButtom = 0,
+            RightBottom = 2,
+            Center = 5
+        }
         string _name = "CTb";
         string Lae = "35*d";
         int _jansl = 1;

@@ -14,6 +14,25 @@ namespace BaseUnit
     /// </summary>
     public class StairsMember_ET: Entity
     {
+        /// <summary>
+        /// DrawString alignment (horizontal, on the baseline)
+        /// </summary>
+        enum TextAlignm
+        {
+            LEFT = 0,
+            CENTER = 1,
+            RIGHT = 2
+        }
+        static class Dim
+        {
+            /// <summary>
+            /// DimType.ArrowType: 1 draws arrowheads
+            /// </summary>
+            public enum ARROW
+            {
+                ARROW = 1
+            }
+        }
         string _name = "ET";
         Point2d _point;
         string Lae = "35*d";

@@ -48,6 +48,7 @@ namespace BaseUnit.平板筋
                 get { return _Thick; }
                 set {
                     _Thick = Math.Abs(value); 
+                    ConfigKeeper.SetValue<int>("ZL/Axilla/板厚", _Thick);
                 }
             }
 
@@ -172,6 +173,7 @@ namespace BaseUnit.平板筋
             {
                 _Name = ConfigKeeper.GetValue<string>("ZL/Axilla/编号", "B1+");
                 _Thick = ConfigKeeper.GetValue<int>("ZL/Axilla/板厚", 300);
+                _Height = ConfigKeeper.GetValue<int>("ZL/Axilla/腋高", 250);
                 SetJJ(ConfigKeeper.GetValue<string>("ZL/Axilla/主筋", "C12@200"), false);
                 string js = ConfigKeeper.GetValue<string>("ZL/Axilla/加腋筋","");
                 _JJ2 = JB_ZJ_JJ.Extract(ref js, false);

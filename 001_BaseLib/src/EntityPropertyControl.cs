@@ -134,15 +134,13 @@ namespace BaseLib
         /// </summary>
         private void 匹配ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SnowDraw snow = (SnowDraw)SnowAttribute.Command("PiPenTool", null);
+            SnowDraw snow = (SnowDraw)SnowAttribute.Command("GetSnowDraw", null);
             if (snow == null) return;
 
             Tuple<string, string, Type, object>[] tups = new Tuple<string, string, Type, object>[] { 
                 new Tuple<string, string, Type, object>(
                     Property_Name, Property_Name, Property_Type, Property_Value) };
 
-            // This check comes after the PiPenTool command has already run, so a missing handler
-            // returns with that command started.
             if (EntityPiPenTool_SetValue == null) return;
             EntityPiPenTool_SetValue.Invoke(tups);
 
@@ -157,7 +155,7 @@ namespace BaseLib
         private void 选择性匹配ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (propertyGrid1.SelectedObject == null) return;
-            SnowDraw snow = (SnowDraw)SnowAttribute.Command("PiPenTool", null);
+            SnowDraw snow = (SnowDraw)SnowAttribute.Command("GetSnowDraw", null);
             if (snow == null) return;
             PropertyInfo[] pifs = propertyGrid1.SelectedObject.GetType().GetProperties();
             if (pifs == null || pifs.Length == 0) return;

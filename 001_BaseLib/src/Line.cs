@@ -448,7 +448,7 @@ namespace BaseLib {
         {
             if (string.IsNullOrEmpty(v)) return null;
             string spttern = @"([ｊｂＪＢ\x2A])([-\d]+\.?\d*)"
-                + @"([(-\+|（][ｊｂＪＢ\x2A]?([-\d]+\.?\d*)[)）])?"
+                + @"([(-\+|（](?<JB2>[ｊｂＪＢ\x2A])?([-\d]+\.?\d*)[)）])?"
                 + @"([+\sＩ]?(\d+))(?=([ｊｂＪＢ\x2A]|$))";
 
             if (System.Text.RegularExpressions.Regex.IsMatch(v, spttern)) {
@@ -457,12 +457,12 @@ namespace BaseLib {
                 R._JB1 = R._JB2 = (JB)mc.Groups[1].Value;
                 R._ZJ1 = (ZJ)float.Parse(mc.Groups[2].Value);
                 if (mc.Groups[3].Value != "") {
-                    R._JB2 = (JB)mc.Groups[4].Value;
+                    if (mc.Groups["JB2"].Value != "") {
+                        R._JB2 = (JB)mc.Groups["JB2"].Value;
+                    }
+                    R._ZJ2 = (ZJ)float.Parse(mc.Groups[4].Value);
                 }
-                if (mc.Groups[5].Value != "") {
-                    R._ZJ2 = (ZJ)float.Parse(mc.Groups[6].Value);
-                }
-                R.JJ = (uint)Convert.ToInt16(mc.Groups[7].Value);
+                R.JJ = (uint)Convert.ToInt16(mc.Groups[6].Value);
                 if (del)
                     v = new System.Text.RegularExpressions.Regex(spttern).Replace(v, "", 1);
 

@@ -17,7 +17,7 @@ namespace Peach
 
         /// <summary>
         /// Replaces the normal explode for lines that carry "Steel" extended data with at least
-        /// five entries. The TypeCode of the second entry (not its value) picks the drawing: 5
+        /// five entries. The value of the second entry (the kind) picks the drawing: 5
         /// gives a beam bar, 6 gives a MingJin bar, 3 gives a Ban bar and 11 gives a bar with
         /// joints and per-segment lengths. Any other line falls through to the base explode.
         /// </summary>
@@ -28,7 +28,7 @@ namespace Peach
             Point3d zero = default(Point3d);
             if (resultBuffer != null && resultBuffer.AsArray().Length >= 5)
             {
-                if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "TypeCode", new object[] {}, null, null, null), 5, false))
+                if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "Value", new object[] {}, null, null, null), 5, false))
                 {
                     // The line must be opened for write before its extended data is replaced and
                     // it is erased. The buffer was read beforehand, so the drawing below still
@@ -42,7 +42,7 @@ namespace Peach
                     return;
                 }
 
-                if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "TypeCode", new object[] {}, null, null, null), 6, false))
+                if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "Value", new object[] {}, null, null, null), 6, false))
                 {
                     text.UpgradeOpen();
                     text.XData = BarCounter.ClearXData();
@@ -51,7 +51,7 @@ namespace Peach
                     return;
                 }
 
-                if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "TypeCode", new object[] {}, null, null, null), 3, false))
+                if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "Value", new object[] {}, null, null, null), 3, false))
                 {
                     text.UpgradeOpen();
                     text.XData = BarCounter.ClearXData();
@@ -60,7 +60,7 @@ namespace Peach
                     return;
                 }
 
-                if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "TypeCode", new object[] {}, null, null, null), 11, false))
+                if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "Value", new object[] {}, null, null, null), 11, false))
                 {
                     text.UpgradeOpen();
                     text.XData = BarCounter.ClearXData();

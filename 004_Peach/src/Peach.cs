@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Tfas;
-using Bfh;
-using zrzrzr;
 using System.Data;
-using Autodesk.AutoCAD.ApplicationServices.Core;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
@@ -14,9 +10,7 @@ using Autodesk.AutoCAD.Internal;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.EditorInput;
 using _AcApp = Autodesk.AutoCAD.ApplicationServices.Application;
-using Autodesk.AutoCAD.Windows;
 using System.Xml.XPath;
-using Autodesk.AutoCAD.PlottingServices;
 
 namespace Peach
 {

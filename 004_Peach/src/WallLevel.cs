@@ -323,8 +323,8 @@ namespace Peach
 			// checked only at run time.
 			var polyline = target.GetType().InvokeMember("AddPolyline", BindingFlags.InvokeMethod | BindingFlags.Default, null, target, new object[] { CADPointS });
 			polyline.GetType().InvokeMember("Thickness", BindingFlags.SetProperty, null, polyline, new object[] { 10 });
-			polyline.GetType().InvokeMember(StringTable.nc2J7SCOUL(23792), BindingFlags.SetProperty, null, polyline, new object[] { 6 });
-			polyline.GetType().InvokeMember(StringTable.nc2J7SCOUL(23806), BindingFlags.SetProperty, null, polyline, new object[] { Layer });
+			polyline.GetType().InvokeMember(StringTable.Get(23792), BindingFlags.SetProperty, null, polyline, new object[] { 6 });
+			polyline.GetType().InvokeMember(StringTable.Get(23806), BindingFlags.SetProperty, null, polyline, new object[] { Layer });
             
 			//得到中點
 			X_LineF wallLine = new X_LineF(this[1].Point, this[2].Point);
@@ -334,16 +334,16 @@ namespace Peach
 			double[] textPoint = { middle.X + Math.Sin(angle) * 30, middle.Y - Math.Cos(angle) * 30, 0 };
             
 			//長度標示
-			object[] textArgs = new object[] { 120, null, StringTable.nc2J7SCOUL(23848), textPoint, StringTable.nc2J7SCOUL(23856), length };
+			object[] textArgs = new object[] { 120, null, StringTable.Get(23848), textPoint, StringTable.Get(23856), length };
 			var text = block.GetType().InvokeMember("AddText", BindingFlags.InvokeMethod | BindingFlags.Default, null, block, textArgs);
 			// The point is read back from the argument array after the call, so any value the call
 			// writes there is picked up.
 			textPoint = (double[])textArgs[3];
-			text.GetType().InvokeMember(StringTable.nc2J7SCOUL(23864), BindingFlags.SetProperty, null, text, new object[] { 1 });
-			text.GetType().InvokeMember(StringTable.nc2J7SCOUL(23906), BindingFlags.SetProperty, null, text, new object[] { 3 });
-			text.GetType().InvokeMember(StringTable.nc2J7SCOUL(23944), BindingFlags.SetProperty, null, text, new object[] { textPoint });
+			text.GetType().InvokeMember(StringTable.Get(23864), BindingFlags.SetProperty, null, text, new object[] { 1 });
+			text.GetType().InvokeMember(StringTable.Get(23906), BindingFlags.SetProperty, null, text, new object[] { 3 });
+			text.GetType().InvokeMember(StringTable.Get(23944), BindingFlags.SetProperty, null, text, new object[] { textPoint });
 			object[] callArgs = new object[] { textPoint, angle };
-			text.GetType().InvokeMember(StringTable.nc2J7SCOUL(23984), BindingFlags.InvokeMethod | BindingFlags.Default, null, text, callArgs);
+			text.GetType().InvokeMember(StringTable.Get(23984), BindingFlags.InvokeMethod | BindingFlags.Default, null, text, callArgs);
 			// The angle field is overwritten from the argument array after the call.
 			angle = Convert.ToDouble(callArgs[1]);
             
@@ -355,8 +355,13 @@ namespace Peach
             
 			for (int i = 0; i <= Controls.Count - 1; i++)
 			{
-				((Y_Point)(Controls[i])).X += x;
-				((Y_Point)(Controls[i])).Y += y;
+				if (Controls[i] is Y_Point)
+				{
+					((Y_Point)(Controls[i])).X += x;
+					((Y_Point)(Controls[i])).Y += y;
+				}
+				else
+					Controls[i].Move(x, y);
 			}
             
 			base.Move(x, y);

@@ -6,6 +6,7 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
+using OpenMode = Autodesk.AutoCAD.DatabaseServices.OpenMode;
 
 namespace Peach
 {
@@ -15,10 +16,10 @@ namespace Peach
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static bool CreateSlabRebar(bool flag)
         {
-            using (Transaction transaction = AcadHelper.eqSTuwqFSc())
+            using (Transaction transaction = AcadHelper.StartTransaction())
             {
                 // 打开块表
-                BlockTable table = (BlockTable)transaction.GetObject(AcadHelper.sCdTeJv1Tq().BlockTableId, OpenMode.ForRead);
+                BlockTable table = (BlockTable)transaction.GetObject(AcadHelper.GetDatabase().BlockTableId, OpenMode.ForRead);
                 //打开模型空间块表
                 BlockTableRecord record_modelspace = (BlockTableRecord)transaction.GetObject(table[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
                 //创建选择集过滤器
@@ -26,14 +27,14 @@ namespace Peach
                 // The filter opens and closes with operator entries at slots 0 and 7, and the six
                 // entity-type entries go between them. Keep that order if types are added, and
                 // resize the array to match.
-                values.SetValue(new TypedValue((int)DxfCode.Operator, StringTable.nc2J7SCOUL(42634)), 0);
-                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.nc2J7SCOUL(42644)), 1);
-                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.nc2J7SCOUL(42656)), 2);
-                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.nc2J7SCOUL(42668)), 3);
-                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.nc2J7SCOUL(42692)), 4);
-                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.nc2J7SCOUL(42712)), 5);
-                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.nc2J7SCOUL(42734)), 6);
-                values.SetValue(new TypedValue((int)DxfCode.Operator, StringTable.nc2J7SCOUL(42750)), 7);
+                values.SetValue(new TypedValue((int)DxfCode.Operator, StringTable.Get(42634)), 0);
+                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.Get(42644)), 1);
+                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.Get(42656)), 2);
+                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.Get(42668)), 3);
+                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.Get(42692)), 4);
+                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.Get(42712)), 5);
+                values.SetValue(new TypedValue((int)DxfCode.Start, StringTable.Get(42734)), 6);
+                values.SetValue(new TypedValue((int)DxfCode.Operator, StringTable.Get(42750)), 7);
                 SelectionFilter selection_filter = new SelectionFilter(values);
                 //执行选择
                 PromptSelectionResult result = AcadHelper.SwQTShMb2j().GetSelection(selection_filter);
@@ -67,11 +68,11 @@ namespace Peach
                         Entity entity = (Entity)transaction.GetObject(it.ObjectId, OpenMode.ForWrite);
                         // Lines that already carry this application's XData are skipped, so bars
                         // drawn by an earlier run are not taken back in as supports.
-                        if (entity is Line && entity.GetXDataForApplication(StringTable.nc2J7SCOUL(42760)) == null)
+                        if (entity is Line && entity.GetXDataForApplication(StringTable.Get(42760)) == null)
                         {
                             Line line = (Line)entity;
                             //计算线的长度
-                            if (ConfigReader.QciTcps3Rn(line) > 300)
+                            if (ConfigReader.GetLengthText(line) > 300)
                             {
                                 // The first accepted line fixes the working frame. If it is
                                 // clearly diagonal (both its X and Y spans are 30 or more), its
@@ -105,7 +106,7 @@ namespace Peach
                         {
                             //计算文字的类型
                             DBText dt = (DBText)entity;
-                            int leixing = di.fu3t8nIT0y(dt, 平板窗口.Ww80RMeRZd);
+                            int leixing = di.fu3t8nIT0y(dt, 平板窗口.Settings);
                             // Texts classified as type 2 are kept as bar-length labels for
                             // repositioning or deletion. Every other text is queued for erasure.
                             if (leixing == 2)
@@ -119,11 +120,11 @@ namespace Peach
 
                             }
                         }
-                        else if (entity is Autodesk.AutoCAD.DatabaseServices.Polyline && entity.GetXDataForApplication(StringTable.nc2J7SCOUL(42776)) == null)
+                        else if (entity is Autodesk.AutoCAD.DatabaseServices.Polyline && entity.GetXDataForApplication(StringTable.Get(42776)) == null)
                         {
                             polys.Add(entity);
                         }
-                        else if (entity is Autodesk.AutoCAD.DatabaseServices.Polyline2d && entity.GetXDataForApplication(StringTable.nc2J7SCOUL(42792)) == null)
+                        else if (entity is Autodesk.AutoCAD.DatabaseServices.Polyline2d && entity.GetXDataForApplication(StringTable.Get(42792)) == null)
                         {
                             polys.Add(entity);
                         }
@@ -144,7 +145,7 @@ namespace Peach
                                 // The dimension is queued for erasure only when the user chose to
                                 // delete lengths. This still happens even when its value came out
                                 // as 0.
-                                if (平板窗口.Ww80RMeRZd.da4tPtS0wA == 保留标注.删除长度)
+                                if (平板窗口.Settings.da4tPtS0wA == 保留标注.删除长度)
                                 {
                                     cls.Add(rotateddimension);
                                 }
@@ -181,7 +182,7 @@ namespace Peach
 
                                 di.ipMt2CbmiX(new object[] { point3d, 0, len });
                             }
-                            if (平板窗口.Ww80RMeRZd.da4tPtS0wA == 保留标注.删除长度)
+                            if (平板窗口.Settings.da4tPtS0wA == 保留标注.删除长度)
                             {
                                 cls.Add(rotateddimension);
                             }
@@ -196,7 +197,7 @@ namespace Peach
                             if (attributecollection.Count == 1)
                             {
                                 Autodesk.AutoCAD.DatabaseServices.AttributeReference attributereference = (Autodesk.AutoCAD.DatabaseServices.AttributeReference)transaction.GetObject(attributecollection[0], OpenMode.ForRead);
-                                di.UJYtuhJuug(attributereference.TextString, 平板窗口.Ww80RMeRZd);
+                                di.UJYtuhJuug(attributereference.TextString, 平板窗口.Settings);
 
                             }
                         }
@@ -227,7 +228,7 @@ namespace Peach
                     }
                     else
                     {
-                        di.UJYtuhJuug(StringTable.nc2J7SCOUL(42808), 平板窗口.Ww80RMeRZd);
+                        di.UJYtuhJuug(StringTable.Get(42808), 平板窗口.Settings);
                     }
                 }
                 //判断钢筋是垂直还是水平
@@ -320,8 +321,8 @@ namespace Peach
                     }
                     double[] xys = xline.Middle;
                     //先判断有没有弯钩
-                    string fengxiang1 = 平板窗口.Ww80RMeRZd.板中弯钩;
-                    string fengxiang2 = 平板窗口.Ww80RMeRZd.板中弯钩;
+                    string fengxiang1 = 平板窗口.Settings.板中弯钩;
+                    string fengxiang2 = 平板窗口.Settings.板中弯钩;
                     //默认为支座方向标数字，1标到支座处，2标到中间，0超长钢筋，标到正中间。
                     int sup = 0;
                     bool fu = len_[0] > 0;
@@ -335,7 +336,7 @@ namespace Peach
                         if (len_[0] > 0 & len_[1] > 0)
                         {
                             //正常钢筋不需要移动钢筋线的坐标，只有标注到支座线中间的时候才移动
-                            if (平板窗口.Ww80RMeRZd.中部规则 == 中部规则类型.标注到支座中)
+                            if (平板窗口.Settings.中部规则 == 中部规则类型.标注到支座中)
                             {
                                 len_[0] = (int)System.Math.Round(len_[0] - (vals[1] - vals[0]) / 2d);
                                 len_[1] = (int)System.Math.Round(len_[1] - (vals[val_n - 1] - vals[val_n - 2]) / 2d);
@@ -349,7 +350,7 @@ namespace Peach
                             if (val_n == 2 & jd1 < vals[0] - 100d & jd2 > vals.Last() + 100d)
                             {
                                 double aer = len_.Max();
-                                if (平板窗口.Ww80RMeRZd.中部规则 == 中部规则类型.标注到支座边)
+                                if (平板窗口.Settings.中部规则 == 中部规则类型.标注到支座边)
                                 {
                                     aer = aer + (vals[1] - vals[0]) * 0.5d;
                                 }
@@ -404,7 +405,7 @@ namespace Peach
                                     }
                                     if (!zg)
                                     {
-                                        len_[0] = (int)System.Math.Round(len_.Max() - (平板窗口.Ww80RMeRZd.中部规则 == 中部规则类型.标注到支座中 ? (vals[1] - vals[0]) / 2d : 0d));
+                                        len_[0] = (int)System.Math.Round(len_.Max() - (平板窗口.Settings.中部规则 == 中部规则类型.标注到支座中 ? (vals[1] - vals[0]) / 2d : 0d));
                                         len_[1] = len_[0];
                                     }
                                     else
@@ -426,7 +427,7 @@ namespace Peach
                                     if (dly.Length * 0.6d > aer)
                                     {
                                         //间距小，左右都标到支座中间
-                                        len_[0] = (int)System.Math.Round(len_.Max() - (平板窗口.Ww80RMeRZd.中部规则 == 中部规则类型.标注到支座中 ? (vals[1] - vals[0]) / 2d : 0d));
+                                        len_[0] = (int)System.Math.Round(len_.Max() - (平板窗口.Settings.中部规则 == 中部规则类型.标注到支座中 ? (vals[1] - vals[0]) / 2d : 0d));
                                         len_[1] = len_[0];
                                     }
                                     else
@@ -462,7 +463,7 @@ namespace Peach
                                     len_[0] = val_max;
                                     if (val_n > 2)
                                     {
-                                        if (平板窗口.Ww80RMeRZd.中部规则 == 中部规则类型.标注到支座中)
+                                        if (平板窗口.Settings.中部规则 == 中部规则类型.标注到支座中)
                                         {
                                             len_[0] = (int)System.Math.Round(len_[0] - (vals[1] - vals[0]) / 2d);
                                         }
@@ -470,23 +471,23 @@ namespace Peach
                                     else
                                     {
                                         //如果是边板筋，如果选择了标注钢筋的保护层长度，将默认标注到支座的规则变成了标注主筋长度；另外还有标注图纸长度，钢筋中长度，按支座中线这几个选项。
-                                        if (平板窗口.Ww80RMeRZd.边部规则 == 边部规则类型.标注为钢筋长)
+                                        if (平板窗口.Settings.边部规则 == 边部规则类型.标注为钢筋长)
                                         {
                                             // Bar-length rule: the support width is taken off and
                                             // the cover added back. For example, with 1200, a
                                             // width of 200 and cover 15, the result is 1015.
-                                            len_[0] = (int)System.Math.Round(len_[0] - vals[1] + vals[0] + 平板窗口.Ww80RMeRZd.保护层);
+                                            len_[0] = (int)System.Math.Round(len_[0] - vals[1] + vals[0] + 平板窗口.Settings.保护层);
                                         }
-                                        else if (平板窗口.Ww80RMeRZd.边部规则 == 边部规则类型.标注到支座中)
+                                        else if (平板窗口.Settings.边部规则 == 边部规则类型.标注到支座中)
                                         {
                                             len_[0] = (int)System.Math.Round(len_[0] - (vals[1] - vals[0]) / 2d);
                                         }
                                     }
                                     // A negative extension means the bar stops short of the outer
                                     // support by the cover.
-                                    len_[1] = 0 - 平板窗口.Ww80RMeRZd.保护层;
+                                    len_[1] = 0 - 平板窗口.Settings.保护层;
                                     if (val_n == 2) sup = 1;
-                                    fengxiang2 = 平板窗口.Ww80RMeRZd.支座弯钩;
+                                    fengxiang2 = 平板窗口.Settings.支座弯钩;
                                     isSupport[1] = true;
                                 }
                                 else
@@ -495,7 +496,7 @@ namespace Peach
                                     if (val_n > 2)
                                     {
                                         //中部规则，如果标注到支座中，需要减掉半个支座宽度。
-                                        if (平板窗口.Ww80RMeRZd.中部规则 == 中部规则类型.标注到支座中)
+                                        if (平板窗口.Settings.中部规则 == 中部规则类型.标注到支座中)
                                         {
                                             len_[1] = (int)System.Math.Round(len_[1] - (vals[val_n - 1] - vals[val_n - 2]) / 2d);
                                         }
@@ -503,17 +504,17 @@ namespace Peach
                                     else
                                     {
                                         //边部规则
-                                        if (平板窗口.Ww80RMeRZd.边部规则 == 边部规则类型.标注为钢筋长)
+                                        if (平板窗口.Settings.边部规则 == 边部规则类型.标注为钢筋长)
                                         {
-                                            len_[1] = (int)System.Math.Round(len_[1] - vals[val_n - 1] + vals[val_n - 2] + 平板窗口.Ww80RMeRZd.保护层);
+                                            len_[1] = (int)System.Math.Round(len_[1] - vals[val_n - 1] + vals[val_n - 2] + 平板窗口.Settings.保护层);
                                         }
-                                        else if (平板窗口.Ww80RMeRZd.边部规则 == 边部规则类型.标注到支座中)
+                                        else if (平板窗口.Settings.边部规则 == 边部规则类型.标注到支座中)
                                         {
                                             len_[1] = (int)System.Math.Round(len_[1] - (vals[val_n - 1] - vals[val_n - 2]) / 2d);
                                         }
                                     }
-                                    len_[0] = 0 - 平板窗口.Ww80RMeRZd.保护层;
-                                    fengxiang1 = 平板窗口.Ww80RMeRZd.支座弯钩;
+                                    len_[0] = 0 - 平板窗口.Settings.保护层;
+                                    fengxiang1 = 平板窗口.Settings.支座弯钩;
                                     isSupport[0] = true;
                                 }
                             }
@@ -522,10 +523,10 @@ namespace Peach
                     else
                     {
                         //没有支座
-                        len_[0] = 0 - 平板窗口.Ww80RMeRZd.保护层;
-                        len_[1] = 0 - 平板窗口.Ww80RMeRZd.保护层;
-                        fengxiang1 = 平板窗口.Ww80RMeRZd.支座弯钩;
-                        fengxiang2 = 平板窗口.Ww80RMeRZd.支座弯钩;
+                        len_[0] = 0 - 平板窗口.Settings.保护层;
+                        len_[1] = 0 - 平板窗口.Settings.保护层;
+                        fengxiang1 = 平板窗口.Settings.支座弯钩;
+                        fengxiang2 = 平板窗口.Settings.支座弯钩;
                         isSupport[0] = true;
                         isSupport[1] = true;
                     }
@@ -654,7 +655,7 @@ namespace Peach
                         double[] g2 = xline.RecentlyPt((zx.EPoint));
                         zx = new X_LineD(g1, g2);
                         double len = zx.Length;
-                        zsl += BarCounter.YOn74JpZBK((int)System.Math.Round(len), jj.JJ, 平板窗口.Ww80RMeRZd.c7x0MUItk2(jj.JJ));
+                        zsl += BarCounter.Count((int)System.Math.Round(len), jj.JJ, 平板窗口.Settings.NetLength(jj.JJ));
                     }
                     if (zsl <= 0)
                     {
@@ -678,13 +679,13 @@ namespace Peach
                     line.SetDatabaseDefaults();
                     record_modelspace.AppendEntity(line);
                     transaction.AddNewlyCreatedDBObject(line, true);
-                    line.Layer = StringTable.nc2J7SCOUL(42814);
+                    line.Layer = StringTable.Get(42814);
                     //添加不计算的属性
-                    string 编号 = 平板窗口.Ww80RMeRZd.编号;
+                    string 编号 = 平板窗口.Settings.编号;
                     // RaiseNO hands back the current mark and advances the stored number through
                     // ref, so every drawn bar gets the next mark.
                     string dhao = Expression.RaiseNO(ref 编号);
-                    平板窗口.Ww80RMeRZd.编号 = 编号;
+                    平板窗口.Settings.编号 = 编号;
                     int nn = KfktbFHo1x(line, jj, fengxiang1, fengxiang2, sup, dhao);
                     //左右都有支座，支座多于5个，并且是非单根钢筋，就要添加第二条钢筋线
                     if (isSupport[0] & isSupport[1] & val_n > 5 & nn > 0 & zsl > 1)
@@ -693,11 +694,11 @@ namespace Peach
                         Vector2d v1 = AcadHelper.eJ2TPWAZq9(line.EndPoint - line.StartPoint);
                         // Both lines are offset by 300 in opposite directions along the normal, so
                         // the two bars sit 600 apart and straddle the original position.
-                        Vector2d pg2 = AcadHelper.CpTTK8k387(v1.GetNormal());
-                        var p1 = line.StartPoint - AcadHelper.qbHTLiWAZ1(pg2 * 300d);
-                        var p2 = line.EndPoint - AcadHelper.qbHTLiWAZ1(pg2 * 300d);
-                        line.StartPoint += AcadHelper.qbHTLiWAZ1(pg2 * 300d);
-                        line.EndPoint += AcadHelper.qbHTLiWAZ1(pg2 * 300d);
+                        Vector2d pg2 = AcadHelper.GetPerpendicular(v1.GetNormal());
+                        var p1 = line.StartPoint - AcadHelper.ToVector3d(pg2 * 300d);
+                        var p2 = line.EndPoint - AcadHelper.ToVector3d(pg2 * 300d);
+                        line.StartPoint += AcadHelper.ToVector3d(pg2 * 300d);
+                        line.EndPoint += AcadHelper.ToVector3d(pg2 * 300d);
                         //调整钢筋根数，分到两条钢筋线
                         NumericParser wjj = jj;
                         if (jj.SL2 == 0)
@@ -716,44 +717,44 @@ namespace Peach
                         line2.SetDatabaseDefaults();
                         record_modelspace.AppendEntity(line2);
                         transaction.AddNewlyCreatedDBObject(line2, true);
-                        line2.Layer = StringTable.nc2J7SCOUL(42832);
+                        line2.Layer = StringTable.Get(42832);
                         //计算接头长度
                         int sjtl = 0, sjth = 0;
                         // Lap lengths are evaluated only for joint types outside 1..3. A lap
                         // length of zero switches the joint type to sleeve and refreshes the
                         // property grid.
-                        if ((int)平板窗口.Ww80RMeRZd.接头类型 < 1 | (int)平板窗口.Ww80RMeRZd.接头类型 > 3)
+                        if ((int)平板窗口.Settings.接头类型 < 1 | (int)平板窗口.Settings.接头类型 > 3)
                         {
-                            string jtc1 = 平板窗口.Ww80RMeRZd.接头长度;
+                            string jtc1 = 平板窗口.Settings.接头长度;
 
                             NumEval.Deformation(ref jtc1);
-                            sjtl = (int)System.Math.Round(Conversion.Val(NumEval.Eval(jtc1, new string[] { StringTable.nc2J7SCOUL(42850), Conversions.ToString(jj.ZJ1), StringTable.nc2J7SCOUL(42856), Conversions.ToString(jj.ZJ1) })));
+                            sjtl = (int)System.Math.Round(Conversion.Val(NumEval.Eval(jtc1, new string[] { StringTable.Get(42850), Conversions.ToString(jj.ZJ1), StringTable.Get(42856), Conversions.ToString(jj.ZJ1) })));
                             string jtc2 = jtc1;
 
-                            sjth = (int)System.Math.Round(Conversion.Val(NumEval.Eval(jtc2, new string[] { StringTable.nc2J7SCOUL(42862), Conversions.ToString(wjj.ZJ1), StringTable.nc2J7SCOUL(42868), Conversions.ToString(wjj.ZJ1) })));
+                            sjth = (int)System.Math.Round(Conversion.Val(NumEval.Eval(jtc2, new string[] { StringTable.Get(42862), Conversions.ToString(wjj.ZJ1), StringTable.Get(42868), Conversions.ToString(wjj.ZJ1) })));
                             if (sjtl == 0)
                             {
-                                平板窗口.Ww80RMeRZd.接头类型 = 接头类型.套筒;
-                                PropertyGrid.SelectedObject = 平板窗口.Ww80RMeRZd;
+                                平板窗口.Settings.接头类型 = 接头类型.套筒;
+                                PropertyGrid.SelectedObject = 平板窗口.Settings;
                             }
                         }
 
                         string cfull = fengxiang1;
 
-                        int reul = (int)System.Math.Round(Conversion.Val(NumEval.Eval(cfull, new string[] { StringTable.nc2J7SCOUL(42874), Conversions.ToString(jj.ZJ1), StringTable.nc2J7SCOUL(42880), Conversions.ToString(jj.ZJ1) })));
+                        int reul = (int)System.Math.Round(Conversion.Val(NumEval.Eval(cfull, new string[] { StringTable.Get(42874), Conversions.ToString(jj.ZJ1), StringTable.Get(42880), Conversions.ToString(jj.ZJ1) })));
                         string cfull1 = fengxiang2;
 
-                        int reul1 = (int)System.Math.Round(Conversion.Val(NumEval.Eval(cfull1, new string[] { StringTable.nc2J7SCOUL(42886), Conversions.ToString(wjj.ZJ1), StringTable.nc2J7SCOUL(42892), Conversions.ToString(wjj.ZJ1) })));
+                        int reul1 = (int)System.Math.Round(Conversion.Val(NumEval.Eval(cfull1, new string[] { StringTable.Get(42886), Conversions.ToString(wjj.ZJ1), StringTable.Get(42892), Conversions.ToString(wjj.ZJ1) })));
                         int[] jtsx = new int[] { sjtl, sjth };
                         int[] fs = new int[] { reul, reul1 };
                         int[] fn = new int[] { reul, reul1 };
-                        SteelLayoutBuilder jjd = new SteelLayoutBuilder(vals, 平板窗口.Ww80RMeRZd.接头类型, jtsx, fs, fn, 平板窗口.Ww80RMeRZd.原材长度, 平板窗口.Ww80RMeRZd.保护层);
-                        var ptz = new Point3d(平板窗口.Ww80RMeRZd.字高, 平板窗口.Ww80RMeRZd.字高, 平板窗口.Ww80RMeRZd.字高);
+                        SteelLayoutBuilder jjd = new SteelLayoutBuilder(vals, 平板窗口.Settings.接头类型, jtsx, fs, fn, 平板窗口.Settings.原材长度, 平板窗口.Settings.保护层);
+                        var ptz = new Point3d(平板窗口.Settings.字高, 平板窗口.Settings.字高, 平板窗口.Settings.字高);
 
                         var pTop = new Point3d(0, reul, 0);
 
                         var pDown = new Point3d(0, reul1, 0);
-                        PropertyGrid.SelectedObject = 平板窗口.Ww80RMeRZd;
+                        PropertyGrid.SelectedObject = 平板窗口.Settings;
                         ResultBuffer ldd1 = CalSteelLine.aGEv8VobgB(11, jj.Text4, dhao, jj.Text3, pTop, pDown, sup, ptz);
                         ResultBuffer ldd2 = CalSteelLine.aGEv8VobgB(11, wjj.Text4, dhao, wjj.Text3, pTop, pDown, sup, ptz);
 
@@ -763,14 +764,14 @@ namespace Peach
                         line.XData = ldd1;
                         line2.XData = ldd2;
                     }
-                    else if (平板窗口.Ww80RMeRZd.da4tPtS0wA == 保留标注.保留长度 & dts.Count > 0)
+                    else if (平板窗口.Settings.da4tPtS0wA == 保留标注.保留长度 & dts.Count > 0)
                     {
                         //保留钢筋的长度标记
                         //处理文字的位置，放到钢筋线旁边。
                         //文字方向与原来一样
                         Vector2d per = AcadHelper.ai0Tmlj1Ol(line.EndPoint) - AcadHelper.ai0Tmlj1Ol(line.StartPoint);
                         Vector2d pt1 = per.GetNormal();
-                        Vector2d pt2 = AcadHelper.CpTTK8k387(pt1);
+                        Vector2d pt2 = AcadHelper.GetPerpendicular(pt1);
                         for (int i = 0, loopTo3 = dts.Count - 1; i <= loopTo3; i++)
                         {
                             //求解点到线的最近距离。
@@ -778,12 +779,12 @@ namespace Peach
                             //求出点到写在线段上的位置坐标
                             var p1 = AcadHelper.ai0Tmlj1Ol(line.StartPoint) + pt1.MultiplyBy(pqd);
                             //求解移动钢筋线的距离
-                            double dist = dts[i].Height + 80d + 平板窗口.Ww80RMeRZd.字高;
+                            double dist = dts[i].Height + 80d + 平板窗口.Settings.字高;
                             //然后求解点到线的距离转换为偏移钢筋线坐标。
                             p1 -= pt2.MultiplyBy(dist);
                             // Each kept label is moved to sit beside the bar, offset by its height
                             // plus 80 plus the text height, with its rotation kept.
-                            var mtp = Matrix3d.Displacement(AcadHelper.Pw5TaM1yaP(p1) - dts[i].Position);
+                            var mtp = Matrix3d.Displacement(AcadHelper.ToPoint3d(p1) - dts[i].Position);
                             dts[i].TransformBy(mtp);
                         }
                     }
@@ -796,7 +797,7 @@ namespace Peach
                     {
                         cls[i].Erase(true);
                     }
-                    if (平板窗口.Ww80RMeRZd.da4tPtS0wA == 保留标注.删除长度)
+                    if (平板窗口.Settings.da4tPtS0wA == 保留标注.删除长度)
                     {
                         for (int i = 0, loopTo6 = dts.Count - 1; i <= loopTo6; i++)
                         {

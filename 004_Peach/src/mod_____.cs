@@ -8,7 +8,6 @@ using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices;
 using AcApplication = Autodesk.AutoCAD.ApplicationServices.Application;
-using PlusXData;
 using System.Windows.Forms;
 
 namespace Peach

@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Autodesk.AutoCAD.Geometry;
+using Autodesk.AutoCAD.DatabaseServices;
+
+namespace Peach
+{
+    /// <summary>Collects the labels of a slab selection: bar lengths with their places, and the bar specification.</summary>
+    public class LabelDrawer
+    {
+        private readonly List<object[]> lengths = new List<object[]>();
+        private bool hasSpec;
+        /// <summary>The specification read from the labels.</summary>
+        public NumericParser Y3YtNAcdB4;
+        /// <summary>Diameter and spacing taken from a marker line, when above 0.</summary>
+        public int uQKtCfGbOg;
+        public int nl7tAPq412;
+        /// <summary>Where the specification label sits (Point3d[]), or null.</summary>
+        public object kn3tFKdXLy;
+
+        /// <summary>Sorts a text: 2 a bar length (kept), 1 a bar specification, 0 anything else.</summary>
+        public int fu3t8nIT0y(DBText text, 平板设置 settings)
+        {
+            string s = text.TextString.Trim();
+            if (Regex.IsMatch(s, @"^\d+$"))
+            {
+                ipMt2CbmiX(new object[] { text.Position, 0, int.Parse(s) });
+                return 2;
+            }
+            if (new NumericParser(ref s, false).ZJ1 > 0)
+            {
+                UJYtuhJuug(s, settings);
+                kn3tFKdXLy = new Point3d[] { text.Position };
+                return 1;
+            }
+            return 0;
+        }
+
+        /// <summary>Adds a bar length: {place, kind, length}.</summary>
+        public void ipMt2CbmiX(object[] label)
+        {
+            lengths.Add(label);
+        }
+
+        /// <summary>Reads the bar specification from a label or block attribute.</summary>
+        public void UJYtuhJuug(string text, 平板设置 settings)
+        {
+            NumericParser p = new NumericParser(ref text, false);
+            if (p.ZJ1 > 0)
+            {
+                Y3YtNAcdB4 = p;
+                hasSpec = true;
+            }
+        }
+
+        /// <summary>True while no specification has been read.</summary>
+        public bool CsutgLWwGJ()
+        {
+            return !hasSpec;
+        }
+
+        /// <summary>
+        /// Puts each bar length on the side of the supports its label lies: len_[0] before the
+        /// middle of the outer supports, len_[1] after it; and hands back the specification in jj.
+        /// </summary>
+        public void MS0t6nvQOa(double k, Point3d pt, bool vert, List<double> vals, int[] len_, ref NumericParser jj)
+        {
+            double middle = (vals[0] + vals.Last()) / 2;
+            foreach (object[] label in lengths)
+            {
+                Point3d p = Geometry.Rotation((Point3d)label[0], pt, -k);
+                double at = vert ? p.Y : p.X;
+                int length = Convert.ToInt32(label[2]);
+                if (at < middle) len_[0] = Math.Max(len_[0], length);
+                else len_[1] = Math.Max(len_[1], length);
+            }
+            if (hasSpec || uQKtCfGbOg > 0)
+            {
+                NumericParser spec = hasSpec ? Y3YtNAcdB4 : jj;
+                if (uQKtCfGbOg > 0) spec.ZJ1 = uQKtCfGbOg;
+                if (nl7tAPq412 > 0) spec.JJ = nl7tAPq412;
+                jj = spec;
+            }
+        }
+    }
+
+    /// <summary>Places the joints of two staggered bars over a row of supports.</summary>
+    public class SteelLayoutBuilder
+    {
+        private readonly List<double> supports;
+        private readonly 接头类型 jointType;
+        private readonly int[] laps;
+        private readonly int[] startHooks;
+        private readonly int[] endHooks;
+        private readonly int stockLength;
+        private readonly int cover;
+
+        public SteelLayoutBuilder(List<double> supports, 接头类型 jointType, int[] laps, int[] startHooks, int[] endHooks, int stockLength, int cover)
+        {
+            this.supports = supports;
+            this.jointType = jointType;
+            this.laps = laps;
+            this.startHooks = startHooks;
+            this.endHooks = endHooks;
+            this.stockLength = stockLength;
+            this.cover = cover;
+        }
+
+        /// <summary>
+        /// Adds each bar's joints (X the distance from the previous joint, Z the lap) to its data.
+        /// A joint goes at the middle of the last span a stock length reaches; the second bar's
+        /// joints fall one span later, so the two are staggered.
+        /// </summary>
+        public void KtTicjaiUh(ResultBuffer first, ResultBuffer second)
+        {
+            ResultBuffer[] bars = { first, second };
+            for (int b = 0; b < 2; b++)
+            {
+                int lap = jointType == 接头类型.搭接 ? laps[b] : 0;
+                double last = supports[0] - cover;
+                double used = startHooks[b];
+                int skip = b;
+                for (int i = 0; i + 2 < supports.Count; i++)
+                {
+                    double mid = (supports[i + 1] + supports[i + 2]) / 2;
+                    double nextMid = i + 3 < supports.Count ? (supports[i + 2] + supports[i + 3]) / 2 : supports.Last() + endHooks[b];
+                    if (used + nextMid - last + lap > stockLength)
+                    {
+                        if (skip-- > 0) continue;
+                        bars[b].Add(new TypedValue(1010, new Point3d(mid - last, 0, lap)));
+                        used = lap;
+                        last = mid;
+                    }
+                }
+            }
+        }
+    }
+}

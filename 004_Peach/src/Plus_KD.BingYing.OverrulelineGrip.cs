@@ -971,14 +971,13 @@ namespace Peach
                 while (NR5 <= num6)
                 {
                     // All custom grips are removed before the base call, so the base only moves
-                    // the line's standard grips. The index is stepped back after each removal so
-                    // the shifted entries are checked again.
+                    // the line's standard grips. The index stays after each removal so the entry
+                    // shifted into its place is checked next.
                     if (grips[NR5] is ArcGrip | grips[NR5] is ArcMidGrip | grips[NR5] is ArcOffsetGrip)
                     {
                         grips.Remove(grips[NR5]);
                         checked
                         {
-                            NR5--;
                             num6--;
                             continue;
                         }

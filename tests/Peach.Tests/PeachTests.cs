@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using Autodesk.AutoCAD.ApplicationServices;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Geometry;
+using Peach;
+using Xunit;
+
+namespace Peach.Tests
+{
+    public class PeachTests
+    {
+        private readonly Document doc;
+
+        public PeachTests()
+        {
+            new PeachApp().Initialize();
+            doc = Application.DocumentManager.MdiActiveDocument = new Document();
+        }
+
+        private ObjectId Add(Entity e)
+        {
+            using (Transaction t = doc.Database.TransactionManager.StartTransaction())
+            {
+                var bt = (BlockTable)t.GetObject(doc.Database.BlockTableId, OpenMode.ForRead);
+                ObjectId id = ((BlockTableRecord)t.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite)).AppendEntity(e);
+                t.Commit();
+                return id;
+            }
+        }
+
+        private List<Entity> Model()
+        {
+            using (Transaction t = doc.Database.TransactionManager.StartTransaction())
+            {
+                var bt = (BlockTable)t.GetObject(doc.Database.BlockTableId, OpenMode.ForRead);
+                return ((BlockTableRecord)t.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForRead)).Select(id => (Entity)t.GetObject(id, OpenMode.ForRead)).ToList();
+            }
+        }
+
+        private static Line BanLine()
+        {
+            var line = new Line(new Point3d(0, 0, 0), new Point3d(4000, 0, 0));
+            line.XData = new ResultBuffer(new TypedValue(1001, "Steel"), new TypedValue(1071, 3), new TypedValue(1071, 100),
+                new TypedValue(1000, "C10@200"), new TypedValue(1010, new Point3d(2000, 0, 0)));
+            return line;
+        }
+
+        [Fact]
+        public void SlabRebarDrawsTheBarBetweenLabelledLengthsAndErasesTheSketch()
+        {
+            var sketch = new Polyline();
+            sketch.AddVertexAt(0, new Point2d(-1200, 1500), 0, 0, 0);
+            sketch.AddVertexAt(1, new Point2d(1400, 1500), 0, 0, 0);
+            ObjectId[] picked =
+            {
+                Add(new Line(new Point3d(0, 0, 0), new Point3d(0, 3000, 0))),
+                Add(new Line(new Point3d(200, 0, 0), new Point3d(200, 3000, 0))),
+                Add(sketch),
+                Add(new DBText { TextString = "1200", Position = new Point3d(-700, 1600, 0) }),
+                Add(new DBText { TextString = "1200", Position = new Point3d(700, 1600, 0) }),
+                Add(new DBText { TextString = "C12@150", Position = new Point3d(-300, 1550, 0) }),
+            };
+            doc.Editor.Input.Enqueue(picked);
+            doc.Editor.Input.Enqueue(new[] { Add(new Line(new Point3d(-500, 0, 0), new Point3d(-500, 3000, 0))) });
+            doc.Editor.Command("SLABREBAR");
+
+            Line bar = Model().OfType<Line>().Single(l => l.GetXDataForApplication("Steel") != null);
+            // each side: 1200 to the support centre, less half the 200 support
+            Assert.Equal(new Point3d(-1100, 1550, 0), bar.StartPoint);
+            Assert.Equal(new Point3d(1300, 1550, 0), bar.EndPoint);
+            TypedValue[] data = bar.XData.AsArray();
+            Assert.Equal(11, data[1].Value);
+            Assert.Equal("20C12", data[2].Value); // 3000 wide at 150, half a spacing clear at each edge
+            Assert.DoesNotContain(Model(), e => e is Polyline || (e as DBText)?.TextString == "C12@150");
+        }
+
+        [Fact]
+        public void SlabLabelCountsTheBarsAcrossTheSpan()
+        {
+            foreach (var p in new[] { new Point3d(0, 0, 0), new Point3d(6000, 0, 0), new Point3d(6000, 4000, 0), new Point3d(0, 4000, 0), new Point3d(0, 0, 0), new Point3d(0, 4000, 0) })
+                doc.Editor.Input.Enqueue(p);
+            doc.Editor.Command("SLABLABEL");
+
+            DBText label = Model().OfType<DBText>().Single();
+            Assert.EndsWith(" 20C10@200 400", label.TextString);
+            Assert.Equal(new Point3d(6000, 2000, 0), label.AlignmentPoint);
+        }
+
+        [Fact]
+        public void ExplodeOfASlabBarLineGivesBarCountAndLength()
+        {
+            Line line = BanLine();
+            Add(line);
+            var pieces = new DBObjectCollection();
+            line.Explode(pieces);
+
+            Assert.True(line.IsErased);
+            Assert.Single(pieces.OfType<Polyline>());
+            Assert.Equal(new[] { "11C10", "4000" }, pieces.OfType<DBText>().Select(t => t.TextString));
+        }
+
+        [Fact]
+        public void DraggingAWidthGripStoresTheNewWidthAndCentresTheLine()
+        {
+            Line line = BanLine();
+            Add(line);
+            var grips = new GripDataCollection();
+            line.GetGripPoints(grips, 1, 5, new Vector3d(0, 0, 1), GetGripPointsFlags.GripPointsOnly);
+            var drag = new GripDataCollection();
+            drag.Add(grips[0]);
+            line.MoveGripPointsAt(drag, new Vector3d(0, -500, 0), MoveGripPointsFlags.Polar);
+
+            Assert.Equal(new Point3d(2500, 0, 0), line.XData.AsArray()[4].Value);
+            Assert.Equal(new Point3d(0, -250, 0), line.StartPoint);
+        }
+
+        [Fact]
+        public void MovingAWallMovesItsPointsAndLabels()
+        {
+            var points = new List<double[]> { new double[] { 0, 150 }, new double[] { 0, 0 }, new double[] { 3000, 0 }, new double[] { 3000, 150 } };
+            var left = new Y_Text("L", new PointF(10, 10), 120, 1);
+            var wall = new WallLevel(points, 0, left, new Y_Text("R", new PointF(0, 0), 120, 1), new Y_Text("S", new PointF(0, 0), 120, 1));
+            wall.Move(100, 50);
+
+            Assert.Equal(new PointF(100, 50), wall[1].Point);
+            Assert.Equal(new PointF(110, 60), left.InPoint);
+        }
+    }
+}

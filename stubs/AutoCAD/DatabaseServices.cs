@@ -10,13 +10,11 @@ using Autodesk.AutoCAD.Runtime;
 
 namespace Autodesk.AutoCAD.DatabaseServices
 {
-    public enum OpenMode { ForRead, ForWrite, ForNotify }
+    public enum OpenMode { ForRead, ForWrite }
 
     public enum DxfCode
     {
-        Operator = -4, Start = 0, Text = 1, LayerName = 8,
-        ExtendedDataAsciiString = 1000, ExtendedDataRegAppName = 1001, ExtendedDataXCoordinate = 1010,
-        ExtendedDataReal = 1040, ExtendedDataInteger16 = 1070, ExtendedDataInteger32 = 1071,
+        Operator = -4, Start = 0, ExtendedDataRegAppName = 1001, ExtendedDataInteger32 = 1071,
     }
 
     public struct TypedValue
@@ -46,8 +44,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal ObjectId(DBObject o) { Object = o; }
         public static ObjectId Null => default(ObjectId);
         public bool IsNull => Object == null;
-        public bool IsErased => Object != null && Object.IsErased;
-        public Database Database => Object?.Database;
         public static bool operator ==(ObjectId a, ObjectId b) => a.Object == b.Object;
         public static bool operator !=(ObjectId a, ObjectId b) => a.Object != b.Object;
         public override bool Equals(object o) => o is ObjectId id && id.Object == Object;
@@ -63,7 +59,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Database Database => db;
         public bool IsErased => erased;
         public void UpgradeOpen() { }
-        public void DowngradeOpen() { }
         public void Erase() => Erase(true);
         public void Erase(bool erasing) { erased = erasing; }
 
@@ -147,9 +142,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal virtual void SubMoveGripPointsAt(GripDataCollection grips, Vector3d offset) { }
     }
 
-    public abstract class Curve : Entity { }
-
-    public class Line : Curve
+    public class Line : Entity
     {
         public Point3d StartPoint { get; set; }
         public Point3d EndPoint { get; set; }
@@ -179,19 +172,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public class Polyline : Curve
+    public class Polyline : Entity
     {
         public class Vertex { public Point2d Point; public double Bulge, StartWidth, EndWidth; }
         private List<Vertex> vertices = new List<Vertex>();
         public int NumberOfVertices => vertices.Count;
-        public bool Closed { get; set; }
         public void AddVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth)
         {
             vertices = new List<Vertex>(vertices);
             vertices.Insert(index, new Vertex { Point = pt, Bulge = bulge, StartWidth = startWidth, EndWidth = endWidth });
         }
         public Point2d GetPoint2dAt(int index) => vertices[index].Point;
-        public double GetStartWidthAt(int index) => vertices[index].StartWidth;
         public override Extents3d GeometricExtents
         {
             get
@@ -203,9 +194,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public class Polyline2d : Curve { }
+    public class Polyline2d : Entity { }
 
-    public enum TextHorizontalMode { TextLeft = 0, TextCenter = 1, TextRight = 2, TextMid = 4 }
+    public enum TextHorizontalMode { TextLeft = 0, TextCenter = 1 }
 
     public class DBText : Entity
     {
@@ -225,7 +216,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             {
                 double w = TextString.Length * Height * WidthFactor;
                 Point3d origin = Position;
-                if (HorizontalMode == TextHorizontalMode.TextCenter || HorizontalMode == TextHorizontalMode.TextMid)
+                if (HorizontalMode == TextHorizontalMode.TextCenter)
                     origin = AlignmentPoint - new Vector3d(Math.Cos(Rotation), Math.Sin(Rotation), 0) * (w / 2);
                 var e = new Extents3d(origin, origin);
                 foreach (var c in new[] { new Vector2d(w, 0), new Vector2d(0, Height), new Vector2d(w, Height) })
@@ -253,7 +244,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         public Point3d Position { get; set; }
         public AttributeCollection AttributeCollection { get; } = new AttributeCollection();
-        public BlockReference(Point3d position, ObjectId blockTableRecord) { Position = position; }
     }
 
     public abstract class Dimension : Entity
@@ -264,23 +254,14 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public class RotatedDimension : Dimension
     {
-        public double Rotation { get; set; }
         public Point3d XLine1Point { get; set; }
         public Point3d XLine2Point { get; set; }
-        public Point3d DimLinePoint { get; set; }
-        public RotatedDimension() { }
-        public RotatedDimension(double rotation, Point3d line1Point, Point3d line2Point, Point3d dimLinePoint, string dimText, ObjectId style)
-        { Rotation = rotation; XLine1Point = line1Point; XLine2Point = line2Point; DimLinePoint = dimLinePoint; DimensionText = dimText; TextPosition = dimLinePoint; }
     }
 
     public class AlignedDimension : Dimension
     {
         public Point3d XLine1Point { get; set; }
         public Point3d XLine2Point { get; set; }
-        public Point3d DimLinePoint { get; set; }
-        public AlignedDimension() { }
-        public AlignedDimension(Point3d line1Point, Point3d line2Point, Point3d dimLinePoint, string dimText, ObjectId style)
-        { XLine1Point = line1Point; XLine2Point = line2Point; DimLinePoint = dimLinePoint; DimensionText = dimText; TextPosition = dimLinePoint; }
     }
 
     public struct Extents3d
@@ -308,7 +289,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         internal readonly Dictionary<string, ObjectId> records = new Dictionary<string, ObjectId>(StringComparer.OrdinalIgnoreCase);
         public ObjectId this[string name] => records[name];
-        public bool Has(string name) => records.ContainsKey(name);
     }
 
     public class BlockTableRecord : DBObject, IEnumerable<ObjectId>

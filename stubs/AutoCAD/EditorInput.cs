@@ -9,13 +9,12 @@ using Autodesk.AutoCAD.Internal;
 
 namespace Autodesk.AutoCAD.EditorInput
 {
-    public enum PromptStatus { None = 5000, OK = 5100, Cancel = -5002, Error = -5001 }
+    public enum PromptStatus { OK = 5100, Cancel = -5002, Error = -5001 }
 
     public class SelectionFilter
     {
         private readonly TypedValue[] values;
         public SelectionFilter(TypedValue[] values) { this.values = values; }
-        public TypedValue[] GetFilter() => values;
     }
 
     public class SelectedObject
@@ -28,9 +27,6 @@ namespace Autodesk.AutoCAD.EditorInput
     {
         private readonly List<SelectedObject> items;
         internal SelectionSet(IEnumerable<ObjectId> ids) { items = ids.Select(i => new SelectedObject(i)).ToList(); }
-        public int Count => items.Count;
-        public SelectedObject this[int index] => items[index];
-        public ObjectId[] GetObjectIds() => items.Select(i => i.ObjectId).ToArray();
         public IEnumerator GetEnumerator() => items.GetEnumerator();
     }
 
@@ -57,7 +53,6 @@ namespace Autodesk.AutoCAD.EditorInput
     public class Editor
     {
         public Queue<object> Input { get; } = new Queue<object>();
-        public List<string> Messages { get; } = new List<string>();
 
         public PromptSelectionResult GetSelection(SelectionFilter filter) => GetSelection();
         public PromptSelectionResult GetSelection()
@@ -70,12 +65,9 @@ namespace Autodesk.AutoCAD.EditorInput
 
         public PromptPointResult GetPoint(string message)
         {
-            Messages.Add(message);
             if (Input.Count == 0 || !(Input.Peek() is Point3d)) return new PromptPointResult { Status = PromptStatus.Cancel };
             return new PromptPointResult { Status = PromptStatus.OK, Value = (Point3d)Input.Dequeue() };
         }
-
-        public void WriteMessage(string message) => Messages.Add(message);
 
         /// <summary>Runs a registered command now, as typed at the command line.</summary>
         public void Command(params object[] parameter) => Utils.Run((string)parameter[0]);

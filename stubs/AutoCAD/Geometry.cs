@@ -7,7 +7,6 @@ namespace Autodesk.AutoCAD.Geometry
     {
         public double EqualVector, EqualPoint;
         public Tolerance(double equalVector, double equalPoint) { EqualVector = equalVector; EqualPoint = equalPoint; }
-        public static Tolerance Global => new Tolerance(1e-10, 1e-10);
     }
 
     public struct Point2d
@@ -44,12 +43,7 @@ namespace Autodesk.AutoCAD.Geometry
     {
         public double X, Y, Z;
         public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
-        public static Point3d Origin => new Point3d();
         public bool IsEqualTo(Point3d p, Tolerance t) => (p - this).Length <= t.EqualPoint;
-        public bool IsEqualTo(Point3d p) => IsEqualTo(p, Tolerance.Global);
-        public double DistanceTo(Point3d p) => (p - this).Length;
-        public Vector3d GetVectorTo(Point3d p) => p - this;
-        public Point3d TransformBy(Matrix3d m) => m * this;
         public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
         public static Point3d operator -(Point3d p, Vector3d v) => new Point3d(p.X - v.X, p.Y - v.Y, p.Z - v.Z);
         public static Vector3d operator -(Point3d a, Point3d b) => new Vector3d(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
@@ -86,7 +80,6 @@ namespace Autodesk.AutoCAD.Geometry
         private readonly Point2d p;
         private readonly Vector2d d;
         public Line2d(Point2d a, Point2d b) { p = a; d = (b - a).GetNormal(); }
-        public Vector2d Direction => d;
         public bool IsParallelTo(Line2d l, Tolerance t) => Math.Abs(d.X * l.d.Y - d.Y * l.d.X) <= t.EqualVector;
         public bool IsPerpendicularTo(Line2d l, Tolerance t) => Math.Abs(d.DotProduct(l.d)) <= t.EqualVector;
         public PointOnCurve2d GetClosestPointTo(Point2d q) => new PointOnCurve2d(p + d * d.DotProduct(q - p));

@@ -12,8 +12,6 @@ namespace Autodesk.AutoCAD.Internal
         public static void AddCommand(string cmdGroupName, string cmdGlobalName, string cmdLocalName, CommandFlags cmdFlags, CommandCallback func)
             => commands[cmdGlobalName] = func;
 
-        public static void RemoveCommand(string cmdGroupName, string cmdGlobalName) => commands.Remove(cmdGlobalName);
-
         internal static void Run(string name)
         {
             if (!commands.TryGetValue(name, out var f)) throw new InvalidOperationException("Unknown command: " + name);

@@ -20,7 +20,7 @@ namespace Autodesk.AutoCAD.Runtime
     }
 
     [Flags]
-    public enum CommandFlags { Modal = 0, UsePickSet = 0x20000 }
+    public enum CommandFlags { Modal = 0 }
 
     public delegate void CommandCallback();
 
@@ -45,9 +45,6 @@ namespace Autodesk.AutoCAD.Runtime
             if (addAtHead) registered.Insert(0, new KeyValuePair<RXClass, Overrule>(targetClass, overrule));
             else registered.Add(new KeyValuePair<RXClass, Overrule>(targetClass, overrule));
         }
-
-        public static void RemoveOverrule(RXClass targetClass, Overrule overrule)
-            => registered.RemoveAll(r => r.Value == overrule && r.Key.Type == targetClass.Type);
 
         internal static T Find<T>(object target) where T : Overrule
             => Overruling ? registered.Where(r => r.Key.Type.IsInstanceOfType(target)).Select(r => r.Value).OfType<T>().FirstOrDefault() : null;

@@ -90,7 +90,6 @@ namespace Peach
     public class SteelLayoutBuilder
     {
         private readonly List<double> supports;
-        private readonly 接头类型 jointType;
         private readonly int[] laps;
         private readonly int[] startHooks;
         private readonly int[] endHooks;
@@ -100,7 +99,6 @@ namespace Peach
         public SteelLayoutBuilder(List<double> supports, 接头类型 jointType, int[] laps, int[] startHooks, int[] endHooks, int stockLength, int cover)
         {
             this.supports = supports;
-            this.jointType = jointType;
             this.laps = laps;
             this.startHooks = startHooks;
             this.endHooks = endHooks;
@@ -109,29 +107,35 @@ namespace Peach
         }
 
         /// <summary>
-        /// Adds each bar's joints (X the distance from the previous joint, Z the lap) to its data.
-        /// A joint goes at the middle of the last span a stock length reaches; the second bar's
-        /// joints fall one span later, so the two are staggered.
+        /// Adds each bar's joints to its data: X the distance from the bar start or the previous
+        /// joint, Z the lap. Joints go to span middles (gaps between support edges wider than 1000),
+        /// at the last one a stock length reaches; the second bar's are 1.3 laps further on.
         /// </summary>
         public void KtTicjaiUh(ResultBuffer first, ResultBuffer second)
         {
             ResultBuffer[] bars = { first, second };
+            List<double> spans = new List<double>();
+            for (int i = 1; i < supports.Count; i++)
+            {
+                if (supports[i] - supports[i - 1] > 1000) spans.Add((supports[i] + supports[i - 1]) / 2);
+            }
+            double start = supports[0] + cover;
+            double end = supports.Last() - cover;
             for (int b = 0; b < 2; b++)
             {
-                int lap = jointType == 接头类型.搭接 ? laps[b] : 0;
-                double last = supports[0] - cover;
-                double used = startHooks[b];
-                int skip = b;
-                for (int i = 0; i + 2 < supports.Count; i++)
+                int lap = laps[b];
+                double shift = b * 1.3 * lap;
+                double from = start - startHooks[b];
+                double joint = start;
+                for (int i = 0; i < spans.Count; i++)
                 {
-                    double mid = (supports[i + 1] + supports[i + 2]) / 2;
-                    double nextMid = i + 3 < supports.Count ? (supports[i + 2] + supports[i + 3]) / 2 : supports.Last() + endHooks[b];
-                    if (used + nextMid - last + lap > stockLength)
+                    double at = spans[i] + shift;
+                    double next = i + 1 < spans.Count ? spans[i + 1] + shift : end + endHooks[b];
+                    if (next - from + lap > stockLength)
                     {
-                        if (skip-- > 0) continue;
-                        bars[b].Add(new TypedValue(1010, new Point3d(mid - last, 0, lap)));
-                        used = lap;
-                        last = mid;
+                        bars[b].Add(new TypedValue(1010, new Point3d(at - joint, 0, lap)));
+                        joint = at;
+                        from = at - lap;
                     }
                 }
             }

@@ -77,6 +77,22 @@ namespace Peach.Tests
         }
 
         [Fact]
+        public void SlabRebarSplitsABarLongerThanStockIntoTwoStaggeredBarsWithJoints()
+        {
+            var picked = new[] { 0, 200, 6000, 6200, 12000, 12200 }.Select(x => Add(new Line(new Point3d(x, 0, 0), new Point3d(x, 3000, 0)))).ToList();
+            picked.Add(Add(new DBText { TextString = "C12@150", Position = new Point3d(3000, 1550, 0) }));
+            doc.Editor.Input.Enqueue(picked.ToArray());
+            doc.Editor.Input.Enqueue(new[] { Add(new Line(new Point3d(3000, 0, 0), new Point3d(3000, 3000, 0))) });
+            doc.Editor.Command("SLABREBAR");
+
+            Line[] bars = Model().OfType<Line>().Where(l => l.GetXDataForApplication("Steel") != null).ToArray();
+            Assert.Equal(2, bars.Length);
+            Assert.Equal(600, bars[0].StartPoint.Y - bars[1].StartPoint.Y);
+            double[] firstJoints = bars.Select(b => ((Point3d)b.XData.AsArray()[9].Value).X).ToArray();
+            Assert.NotEqual(firstJoints[0], firstJoints[1]);
+        }
+
+        [Fact]
         public void SlabLabelCountsTheBarsAcrossTheSpan()
         {
             foreach (var p in new[] { new Point3d(0, 0, 0), new Point3d(6000, 0, 0), new Point3d(6000, 4000, 0), new Point3d(0, 4000, 0), new Point3d(0, 0, 0), new Point3d(0, 4000, 0) })

@@ -185,7 +185,7 @@ namespace Publics
             string cscb = "";
             BoFang("QuantityStatistics");
             // 选择字符标注
-            SelectionSet seltextall = this.mySelectionSets("文字", "");
+            SelectionSet seltextall = mySelectionSets("文字", "");
 
             if (seltextall != null)
             {
@@ -305,7 +305,7 @@ namespace Publics
             newTable.Columns.Add("ID", typeof(int));
 
             // 选择标注
-            SelectionSet selText = this.mySelectionSets("文字", "");
+            SelectionSet selText = mySelectionSets("文字", "");
 
             int count = selText.Count;
 

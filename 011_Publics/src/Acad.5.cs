@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using Publics.Properties;
+using ToCAD;
 
 namespace Publics
 {

@@ -12,13 +12,9 @@ using System.Media;
 
 namespace Publics
 {
-    public class Acad : Methods
+    public partial class Acad : Methods
     {
-        Entity c_Text;
-
-        Entity c_Line;
-
-        static SoundPlayer player = new SoundPlayer();
+        static SoundPlayer player = new SoundPlayer();     //播放器
 
         /// <summary>
         /// Scans the current selection and returns a 13-item ArrayList in fixed order: 0 segment

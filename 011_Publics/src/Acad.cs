@@ -10,12 +10,11 @@ using Earth;
 using ToCAD;
 namespace Publics
 {
-    public class Acad : Methods
+    public partial class Acad : Methods
     {
         #region 字段属性
         private Entity c_Text, c_PLine, c_Line, c_Arc;
         static System.Speech.Synthesis.SpeechSynthesizer reader;
-        static System.Media.SoundPlayer player;     //播放器
         #endregion
         #region 连接、打开AutoCAD程序
         /// <summary>
@@ -112,8 +111,6 @@ namespace Publics
                     string tmp = EssInfo.confPath + txt + ".wav";
                     if (System.IO.File.Exists(tmp))
                     {
-                        // player is never assigned in this class, so the .wav path depends on it
-                        // being set elsewhere.
                         player.SoundLocation = tmp;          //设置要播放的.wav格式音频文件名称
                         player.LoadAsync();
                         player.Play();     //播放声音wav

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Net.NetworkInformation;
 using System.Text;
 using System.IO;
+using ToCAD;
 
 using System.Xml;
 using System.Web.Script.Serialization;

@@ -108,7 +108,7 @@ namespace Publics
                 {
                     // The .wav name is the prompt text itself, looked up in the configuration
                     // folder; a missing file just plays nothing and returns false.
-                    string tmp = EssInfo.confPath + txt + ".wav";
+                    string tmp = EssInfo.confPath + "\\" + txt + (txt.EndsWith(".wav") ? "" : ".wav");
                     if (System.IO.File.Exists(tmp))
                     {
                         player.SoundLocation = tmp;          //设置要播放的.wav格式音频文件名称
@@ -900,7 +900,7 @@ namespace Publics
             if (count > 0)
             {
                 BoFang("标注钢筋尺寸");
-                string cdxy = "StartPoint[1]";
+                string cdxy = "StartPointy";
                 c_Line = (Entity)ss[0];
                 // As above, the first line's slope picks the sort column and target layer; a
                 // mostly vertical line sorts by start Y.
@@ -910,7 +910,7 @@ namespace Publics
                 }
                 else
                 {
-                    cdxy = "StartPoint[0]";
+                    cdxy = "StartPointx";
                     AddLayer("MYORIA(3.2xdm3.2h)R-P", 4);
                 }
                 double atan = c_Line.Angle;

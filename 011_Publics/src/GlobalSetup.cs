@@ -126,7 +126,7 @@ namespace Publics
             // The table is replaced on every call. If mlist.txt is missing, it stays empty but not
             // null.
             has_dh_xm = new Hashtable();
-            string path = EssInfo.gjbPath + @"mlist.txt";
+            string path = EssInfo.gjbPath + @"\mlist.txt";
             List<string> templist = new List<string>();
             if (File.Exists(path))
             {
@@ -159,7 +159,7 @@ namespace Publics
             // This loads szgl.txt from EssInfo.szPath. The format and rules are the same as in
             // donghao_xiangmu: a missing file gives an empty table.
             has_szgl = new Hashtable();
-            string path = EssInfo.szPath + @"szgl.txt";
+            string path = EssInfo.szPath + @"\szgl.txt";
             List<string> templist = new List<string>();
             if (File.Exists(path))
             {
@@ -293,6 +293,7 @@ namespace Publics
                     // Only children of the first config element are read. Unknown element names
                     // fall through every branch and are ignored.
                     XmlElement xmlE = (XmlElement)xdoc.SelectNodes("config")[0];
+                    tjbb = xmlE.GetAttribute("soft_name");
                     foreach (XmlNode X in xmlE)
                     {
                         // The first parse that fails ends the whole loop. Fields read before it

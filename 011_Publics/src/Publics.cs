@@ -154,8 +154,8 @@ namespace Publics
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void ReadEssInfo(string path)
     {
-      // The loop runs again only after a read error while the setting path is not "ess2"; every
-      // other outcome reaches the break and reads once.
+      // The loop runs again only after a read error while the setting path is not "ess2.dat";
+      // every other outcome reaches the break.
       while (true)
       {
         try
@@ -213,10 +213,8 @@ namespace Publics
               // current szPath; otherwise the default TRACK1 folder is used.
               if (dpath.Length > 3 && dpath[dpath.Length - 3] == "规范设置")
               {
-                // szPath has no trailing separator, so the section name is appended directly to
-                // it.
-                if (Directory.Exists(szPath + dpath[dpath.Length - 2] + "\\TRACK1"))
-                  dqszPath = szPath + dpath[dpath.Length - 2] + "\\TRACK1";
+                if (Directory.Exists(szPath + "\\" + dpath[dpath.Length - 2] + "\\TRACK1"))
+                  dqszPath = szPath + "\\" + dpath[dpath.Length - 2] + "\\TRACK1";
                 else
                   dqszPath = System.Windows.Forms.Application.StartupPath + "\\软件基础资料\\规范设置\\TRACK1";
               }
@@ -228,11 +226,11 @@ namespace Publics
         catch (Exception e)
         {
           System.Windows.Forms.MessageBox.Show(e.Message, "系统参数文件", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
-          // The setting is assigned "ess2.dat" but compared against "ess2", so this test stays
-          // true after the assignment.
-          if (Publics.Properties.Settings.Default.path != "ess2")
+          // After a read error the backup ess2.dat that SaveEssInfo writes is tried once.
+          if (Publics.Properties.Settings.Default.path != "ess2.dat")
           {
             Publics.Properties.Settings.Default.path = "ess2.dat";
+            path = System.Windows.Forms.Application.StartupPath + "\\ess2.dat";
             continue;
           }
         }

@@ -95,10 +95,10 @@ namespace ToCAD
             e.Coordinates = (double[])xy.Clone();
             return e;
         }
-        public static Entity AddCircle(double[] center, double radius)
+        public static Entity AddCircle(double x, double y, double radius)
         {
             Entity e = new Entity("AcDbCircle");
-            e.Center = P3(center);
+            e.Center = new double[] { x, y, 0 };
             e.Radius = radius;
             return e;
         }

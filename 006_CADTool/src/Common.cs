@@ -829,7 +829,7 @@ namespace CADTool
 						}
 					}
 					formatter.Serialize(pipeClient, arrL);
-					pipeClient.WaitForPipeDrain();
+					if(Environment.OSVersion.Platform==PlatformID.Win32NT)pipeClient.WaitForPipeDrain();
 				}
 				}catch (Exception hp){if(writeCount==1){writeCount++;str="textPipeal";continue;}MessageBox.Show(hp.Message);}
 				break;
@@ -857,7 +857,7 @@ namespace CADTool
 				pipeClient.Connect(1000);
 				BinaryFormatter formatter = new BinaryFormatter();
 				formatter.Serialize(pipeClient, arrL);
-				pipeClient.WaitForPipeDrain();
+				if(Environment.OSVersion.Platform==PlatformID.Win32NT)pipeClient.WaitForPipeDrain();
 			}}
 			catch(Exception qin ){MessageBox.Show(qin.Message+"\n方法名: "+ System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName+"."+System.Reflection.MethodBase.GetCurrentMethod().Name);}
 			arrL.Clear();//清除数据
@@ -894,7 +894,7 @@ namespace CADTool
 		{
 			// These locals hide the static fields, so a retry here never changes the pipe name
 			// used by 写入料表.
-			int writeCount=1; string str="说明难于获取";
+			int writeCount=1; string str="rebarTable";
 			while(true)
 			{
 				try
@@ -903,7 +903,7 @@ namespace CADTool
 					pipeClient.Connect(1000);
 					BinaryFormatter formatter = new BinaryFormatter();
 					formatter.Serialize(pipeClient, arrL);
-					pipeClient.WaitForPipeDrain();
+					if(Environment.OSVersion.Platform==PlatformID.Win32NT)pipeClient.WaitForPipeDrain();
 				}
 				}catch (Exception hp){if(writeCount==1){writeCount++;str="textPipeal";continue;}MessageBox.Show(hp.Message+"\n方法名: "+ System.Reflection.MethodBase.GetCurrentMethod().DeclaringType.FullName+"."+System.Reflection.MethodBase.GetCurrentMethod().Name);}
 				break;

@@ -1377,7 +1377,7 @@ namespace CADTool
                 ""
             };
             Common.VoicePlayback("开始选择墩台名称");
-            SelectionSet selectionSet = Common.mySelectionSets("B89070DD;114095;124021;130028$AM819776;826955;845685;888926;890094", "");
+            SelectionSet selectionSet = Common.mySelectionSets("TEXT,MTEXT", "");
 
             int count = selectionSet.Count;
             for (int i = 0; i < count; i++)
@@ -1409,7 +1409,7 @@ namespace CADTool
                 array[i] = text;
             }
             Common.VoicePlayback("开始选择墩台间距");
-            selectionSet = Common.mySelectionSets("130028", "");
+            selectionSet = Common.mySelectionSets("DIMENSION", "");
             int num = 0;
             for (int j = 0; j < selectionSet.Count; j++)
             {
@@ -1419,7 +1419,7 @@ namespace CADTool
             }
             array[3] = string.Concat(num);
             Common.VoicePlayback("开始选择墩台高度");
-            selectionSet = Common.mySelectionSets("12021", "");
+            selectionSet = Common.mySelectionSets("DIMENSION", "");
             num = 0;
             for (int j = 0; j < selectionSet.Count; j++)
             {
@@ -1443,7 +1443,7 @@ namespace CADTool
                 ""
             };
             Common.VoicePlayback("开始选择二桩承台的标注");
-            SelectionSet selectionSet = Common.mySelectionSets("精选平框或随意草格$1CODE>0=@", "");
+            SelectionSet selectionSet = Common.mySelectionSets("TEXT,MTEXT", "");
             int num = selectionSet.Count;
             // At most six texts are used: name, then five specs. Extra picks are ignored.
             for (int i = 0; i < Math.Min(num, 6); i++)
@@ -1471,7 +1471,7 @@ namespace CADTool
                 array[i] = text;
             }
             Common.VoicePlayback("开始选择承台长度尺寸");
-            selectionSet = Common.mySelectionSets("$12098", "");
+            selectionSet = Common.mySelectionSets("DIMENSION", "");
             int num2 = 0;
             for (int j = 0; j < selectionSet.Count; j++)
             {
@@ -1479,7 +1479,7 @@ namespace CADTool
             }
             array[6] = string.Concat(num2);
             Common.VoicePlayback("开始选择承台宽度尺寸");
-            selectionSet = Common.mySelectionSets("1020099", "");
+            selectionSet = Common.mySelectionSets("DIMENSION", "");
             num2 = 0;
             for (int j = 0; j < selectionSet.Count; j++)
             {
@@ -1487,7 +1487,7 @@ namespace CADTool
             }
             array[7] = string.Concat(num2);
             Common.VoicePlayback("开始选择承台高度尺寸");
-            selectionSet = Common.mySelectionSets("100099", "");
+            selectionSet = Common.mySelectionSets("DIMENSION", "");
             num2 = 0;
             for (int j = 0; j < selectionSet.Count; j++)
             {

@@ -739,7 +739,7 @@ namespace CADTool
         public void DimensionLineSize(float bzzg)
         {
             Common.VoicePlayback("选择要标注的多段线");
-            SelectionSet HoopingSSet = Common.mySelectionSets("选择要标注的多段线", "");
+            SelectionSet HoopingSSet = Common.mySelectionSets("LINE,LWPOLYLINE", "");
 
             for (int i = 0; i < HoopingSSet.Count; i++)
             {

@@ -32,7 +32,7 @@ namespace CADTool
 					c_Text=ss[i];
 					if(c_Text.TextString.Contains(gjs[0])){
 						c_Text.TextString=c_Text.TextString.Replace(gjs[0],gjs[1]);
-						c_Text.StyleName="钢筋标注";
+						c_Text.StyleName="JZZK";
 						len++;
 					}
 				}
@@ -83,7 +83,7 @@ namespace CADTool
 					// Angles above PI are turned back by PI so the label does not read upside
 					// down.
 					var fjd=dzb0[1]>Math.PI?(dzb0[1]-Math.PI):dzb0[1];
-					c_Text.Rotation=fjd;c_Text.StyleName="钢筋注解";
+					c_Text.Rotation=fjd;c_Text.StyleName="JZZK";
 					if(jdrc>0){
 						var gjfjd=fjd;
 						if((gjfjd-0.01)>Math.PI/2&&gjfjd<=Math.PI*3/2){
@@ -96,7 +96,7 @@ namespace CADTool
 						// Common.Round to a step of 50.
 						var 展示分布筋长度=Common.Round(dzb0[0]-50,50);
 						c_Text=ToCAD.Document.AddText(Common.ReplaceGJFH_(textBox_fbj.Text)+"长度="+展示分布筋长度,bzwz,bzzg);
-						c_Text.Rotation=fjd;c_Text.StyleName="钢筋注解";
+						c_Text.Rotation=fjd;c_Text.StyleName="JZZK";
 						tbdt.Rows.Add(new object[]{jdrc,jdzjd,展示分布筋长度});
 					}
 					bcgs+=js;
@@ -108,7 +108,7 @@ namespace CADTool
 			try {
 				var stzb=Utility.GetPoint("请点取需要标注的表格起始位置:");
 				c_Text=ToCAD.Document.AddText(textBox_mc.Text+"钢筋"+",共"+bcgs+Common.ReplaceGJFH_(bj),stzb,bzzg);
-				c_Text.StyleName="钢筋注解";
+				c_Text.StyleName="JZZK";
 				if(tbdt.Rows.Count>0){
 					tbdt.DefaultView.Sort="根数";
 					DataTable dt=tbdt.DefaultView.ToTable();
@@ -124,7 +124,7 @@ namespace CADTool
 					for(aa=0;aa<dt.Rows.Count;aa++){
 						stzb[1]-=bzzg*1.2;
 						c_Text=ToCAD.Document.AddText((dt.Rows[aa][0].ToString()+Common.ReplaceGJFH_(dt.Rows[aa][1]+"")+"长度="+dt.Rows[aa][2]),stzb,bzzg);
-						c_Text.StyleName="钢筋注解";
+						c_Text.StyleName="JZZK";
 					}
 				}
 			} catch {}

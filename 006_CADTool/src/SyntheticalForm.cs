@@ -864,13 +864,13 @@ namespace CADTool
 		
 		//编号
 		int EditNumber(DataTable dt,string bhsx,int id,int bzzg,double fontH){
-			string sjzf="00.000";
-			string sjzf2 = "0.000";
+			string sjzf="WH";
+			string sjzf2 = "Y DESC";
 			if(bhsx=="@"){
 				Layer la3=Layers.Add("钢筋带序号");la3.Color=1;
 				Document.ActiveLayer("钢筋带序号");
-				sjzf="00.000";
-				sjzf2 = "\u00D70.000";
+				sjzf="YH DESC";
+				sjzf2 = "X";
 			}else{
 				Layer la4=Layers.Add("钢筋螺距");la4.Color=4;
 				Document.ActiveLayer("钢筋螺距");

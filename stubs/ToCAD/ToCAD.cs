@@ -12,8 +12,15 @@ namespace ToCAD
     {
         public const string TextStr = "AcDbText", LineStr = "AcDbLine", PolylineStr = "AcDbPolyline", ArcStr = "AcDbArc", FeatureStr = "AcDbMText";
 
-        /// <summary>The stand-in's drawing is always open, so connecting succeeds.</summary>
-        public static bool Connect(bool APP = true, bool Msg = true) { return true; }
+        static bool loaded;
+        /// <summary>The stand-in's drawing is always open, so connecting succeeds. The first connect loads the file named by TOCAD_DRAWING, if set (see Document.Load).</summary>
+        public static bool Connect(bool APP = true, bool Msg = true)
+        {
+            string f = Environment.GetEnvironmentVariable("TOCAD_DRAWING");
+            if (!loaded && f != null) Document.Load(f);
+            loaded = true;
+            return true;
+        }
         public static bool Connect1(bool APP = true, bool Msg = true) { return Connect(APP, Msg); }
         public static void MinWindow() { }
         public static void MaxWindow() { }
@@ -73,6 +80,36 @@ namespace ToCAD
             Entities.Clear();
             Layers.All.RemoveAll(l => l.Name != "0");
             CurrentLayer = "0";
+        }
+        /// <summary>
+        /// Reads a drawing and the user's answers, one per line: TEXT x y height rotation text | MTEXT (same) | LINE x1 y1 x2 y2 |
+        /// PLINE x1 y1 x2 y2 ... | DIM x1 y1 x2 y2 | PICK x y | WINDOW x1 y1 x2 y2 | INT n | STR s | ENTER.
+        /// </summary>
+        public static void Load(string path)
+        {
+            foreach (string line in System.IO.File.ReadAllLines(path))
+            {
+                string[] w = line.Trim().Split(new[] { ' ' }, 6, StringSplitOptions.RemoveEmptyEntries);
+                if (w.Length == 0) continue;
+                Func<int, double> n = i => double.Parse(w[i], System.Globalization.CultureInfo.InvariantCulture);
+                switch (w[0])
+                {
+                    case "TEXT":
+                    case "MTEXT":
+                        Entity t = AddText(w[5], new[] { n(1), n(2) }, n(3));
+                        t.Rotation = n(4);
+                        if (w[0] == "MTEXT") t.d["ObjectName"] = Apption.FeatureStr;
+                        break;
+                    case "LINE": AddLine(new[] { n(1), n(2) }, new[] { n(3), n(4) }); break;
+                    case "PLINE": AddLightWeightPolyline(line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(v => double.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray()); break;
+                    case "DIM": Entity dm = new Entity("AcDbRotatedDimension"); dm.StartPoint = new[] { n(1), n(2), 0 }; dm.EndPoint = new[] { n(3), n(4), 0 }; break;
+                    case "PICK": Utility.Picks.Enqueue(new[] { n(1), n(2), 0 }); break;
+                    case "WINDOW": Utility.Picks.Enqueue(new[] { n(1), n(2), n(3), n(4) }); break;
+                    case "INT": Utility.Picks.Enqueue(int.Parse(w[1])); break;
+                    case "STR": Utility.Picks.Enqueue(line.Trim().Substring(4)); break;
+                    case "ENTER": Utility.Picks.Enqueue(null); break;
+                }
+            }
         }
         public static Entity AddText(string txt, double[] pt, double height)
         {
@@ -208,7 +245,7 @@ namespace ToCAD
     /// <summary>A drawing entity. Its data is shared by every handle made on it (new Entity(handle)).</summary>
     public partial class Entity
     {
-        readonly Dictionary<string, object> d;
+        internal readonly Dictionary<string, object> d;
 
         /// <summary>A handle on an entity, or, given an object name ("AcDbText"...), a new entity in the drawing.</summary>
         public Entity(object o)
@@ -248,7 +285,11 @@ namespace ToCAD
         public string TextOverride { get { return Get<string>("TextOverride") ?? ""; } set { d["TextOverride"] = value; } }
         public string TagString { get { return Get<string>("TagString") ?? ""; } set { d["TagString"] = value; } }
         public string Layer { get { return Get<string>("Layer"); } set { Layers.Add(value); d["Layer"] = value; } }
-        public string StyleName { get { return Get<string>("StyleName"); } set { d["StyleName"] = value; } }
+        public string StyleName
+        {
+            get { return Get<string>("StyleName"); }
+            set { if (!Document.Styles.ContainsKey(value)) throw new ArgumentException("no text style " + value); d["StyleName"] = value; }
+        }
         public int Color { get { return d.ContainsKey("Color") ? Get<int>("Color") : 256; } set { d["Color"] = value; } }
         public double Rotation { get { return Get<double>("Rotation"); } set { d["Rotation"] = value; } }
         public double Height { get { return Get<double>("Height"); } set { d["Height"] = value; } }

@@ -1,0 +1,114 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using CadPipePeer;
+using CADTool;
+using ToCAD;
+using Xunit;
+
+namespace CADTool.Tests
+{
+    public class WindowTests
+    {
+        public WindowTests()
+        {
+            Document.Clear();
+            Utility.Picks.Clear();
+        }
+
+        static T F<T>(object form, string name) { return (T)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(form); }
+        static void Set(object form, string name, string text) { F<Control>(form, name).Text = text; }
+        static void Click(object form, string handler) { form.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty }); }
+        static double[] P(double x, double y) { return new[] { x, y, 0.0 }; }
+
+        /// <summary>Runs the click while the pipe peer waits on rebarTable; gives what the peer received.</summary>
+        static ArrayList SendThroughPipe(Action click)
+        {
+            object got = null;
+            Thread t = new Thread(() => got = PipePeer.ReceiveOne("rebarTable"));
+            t.Start();
+            Thread.Sleep(300);
+            click();
+            Assert.True(t.Join(5000));
+            return (ArrayList)got;
+        }
+
+        [Fact]
+        public void CageForm_Schedule_SendsMainBarLengthToThePipe()
+        {
+            using (CageForm f = new CageForm())
+            {
+                Set(f, "textBox_zhuj", "(20×C25)"); Set(f, "textBox_mcsl", "20"); Set(f, "textBox_Lae", "35");
+                Set(f, "textBox_zjc", "12"); Set(f, "textBox_zzj", "1200"); Set(f, "textBox_bhc", "50"); Set(f, "textBox_jmq", "6");
+                Set(f, "textBox_dwz", "0"); Set(f, "textBox_lxg1", "(C10:100/200H,分2)"); Set(f, "textBox_lxg2", "");
+                Set(f, "textBox_jjg", "(C16:2000/2000H,分0)"); Set(f, "textBox_ftccc", ""); Set(f, "textBox_ftcj", "");
+                ArrayList sent = SendThroughPipe(() => Click(f, "生成料表_Click"));
+                Hashtable main = (Hashtable)sent[1];
+                Assert.Equal("12825", main["388"]);   // 12000 + 35×25 − 50
+                Assert.Empty(Common.arrL);
+            }
+        }
+
+        [Fact]
+        public void CushionCapForm_PickTwoPileCap_ReadsNameAndSpecs()
+        {
+            Document.AddText("CT2", P(0, 0), 300);
+            Document.AddText("2C20", P(0, -500), 300);
+            Document.AddLine(P(0, -1000), P(100, -1000));
+            Utility.Picks.Enqueue(new double[] { -100, -700, 2000, 400 });
+            for (int i = 0; i < 3; i++) Utility.Picks.Enqueue(new double[] { -100, -1100, 200, -900 });
+            using (CushionCapForm f = new CushionCapForm())
+            {
+                string[] r = f.shiquerzhuangchengtaishuju();
+                Assert.Equal("CT2", r[0]);
+                Assert.Equal("2C 20", r[1]);
+            }
+        }
+
+        [Fact]
+        public void HoopingForm_DimensionLineSize_LabelsLinesAndPolylineSides()
+        {
+            Document.AddLine(P(0, 0), P(1002, 0));
+            Document.AddLightWeightPolyline(new double[] { 0, 1000, 0, 2000, 600, 2000 });
+            Utility.Picks.Enqueue(new double[] { -10, -10, 3000, 3000 });
+            using (HoopingForm f = new HoopingForm())
+                f.DimensionLineSize(200);
+            var labels = Document.Entities.Where(e => e.ObjectName == Apption.TextStr).Select(e => e.TextString).ToList();
+            Assert.Contains("1000", labels);
+            Assert.Contains("600", labels);
+        }
+
+        [Fact]
+        public void SyntheticalForm_BeamNumbering_NumbersEachBeamNameOnce()
+        {
+            Document.AddText("JL1 300x600", P(0, 5000), 300);
+            Document.AddText("JL2 300x600", P(8000, 5000), 300);
+            Document.AddText("JL1 300x600", P(4000, 5000), 300);
+            Utility.Picks.Enqueue(Document.Entities.ToArray());
+            using (SyntheticalForm f = new SyntheticalForm())
+            {
+                Set(f, "comboBox_xdzf", "JL"); Set(f, "comboBox_bhsx", "上"); Set(f, "textBox_zg", "250"); Set(f, "textBox_qsh", "1");
+                Click(f, "梁编号_Click");
+                Assert.Equal("3", F<TextBox>(f, "textBox_qsh").Text);
+            }
+            Assert.Equal(3, Document.Entities.Count(e => e.TextString.EndsWith(" ") && char.IsDigit(e.TextString[0])));
+        }
+
+        [Fact]
+        public void SyntheticalForm_ReplaceBarSymbol_ReplacesInPickedTexts()
+        {
+            Entity t = Document.AddText("2%%13225", P(0, 0), 300);
+            Utility.Picks.Enqueue(new[] { t });
+            using (SyntheticalForm f = new SyntheticalForm())
+            {
+                Set(f, "textBox_gjfh", "%%132=C");
+                Click(f, "替换钢筋符号_Click");
+            }
+            Assert.DoesNotContain("%%132", t.TextString);
+            Assert.Equal("JZZK", t.StyleName);
+        }
+    }
+}

@@ -177,8 +177,8 @@ namespace CADTool
 					if(ss[i].ObjectName==Apption.TextStr){
 						c_Text=ss[i];
 						string txt=Common.ReplaceGJFH(c_Text.TextString);
-						txt=txt.Replace("\r\n|\r|\n", " ");
-						txt=txt.Replace(@"\\P", " ");
+						txt=Regex.Replace(txt,"\r\n|\r|\n", " ");
+						txt=Regex.Replace(txt,@"\\P", " ");
 						double[]pt=c_Text.InsertionPoint;
 						string[]r={txt,pt[0].ToString("R"),pt[1].ToString("R")};
 						dtInfo.Add(r);

@@ -110,5 +110,21 @@ namespace CADTool.Tests
             Assert.DoesNotContain("%%132", t.TextString);
             Assert.Equal("JZZK", t.StyleName);
         }
+
+        [Fact]
+        public void SyntheticalForm_PickTableData_PutsTextsInTheirCells()
+        {
+            foreach (double x in new[] { 0, 1000, 2000 }) Document.AddLine(P(x, 0), P(x, 1000));
+            foreach (double y in new[] { 0, 500, 1000 }) Document.AddLine(P(0, y), P(2000, y));
+            Document.AddText("A", P(100, 600), 250); Document.AddText("B", P(1100, 600), 250);
+            Document.AddText("C", P(100, 100), 250); Document.AddText("D", P(1100, 100), 250);
+            Utility.Picks.Enqueue(Document.Entities.ToArray());
+            using (SyntheticalForm f = new SyntheticalForm())
+            {
+                System.Data.DataTable t = f.PickTableData();
+                Assert.Equal(new object[] { "A", "B" }, t.Rows[0].ItemArray);
+                Assert.Equal(new object[] { "C", "D" }, t.Rows[1].ItemArray);
+            }
+        }
     }
 }

@@ -137,7 +137,7 @@ namespace Snow
 
             if (e.IsKeyword)
             {
-                double dist = Exp.Eval(e.Expression);
+                double dist = Exp.Eval(e.Expression, false);
                 // A typed distance of zero changes nothing and reports no extension.
                 if (dist == 0.0)
                     return false;

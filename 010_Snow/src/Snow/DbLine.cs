@@ -235,7 +235,7 @@ namespace Snow
 			if (e.IsKeyword)
 			{
 				//计算关键字表达式
-				double a = Exp.Eval(e.Expression);
+				double a = Exp.Eval(e.Expression, false);
 				//检查表达式的结果是否为非0
 				if (a == 0)
 					return false;

@@ -123,7 +123,7 @@ namespace Snow
             }), draw, e);
         }
 
-        public PromptEntitySResult SelectEntityS(String message,Func<Entity, Boolean> f)
+        public PromptEntitySResult SelectEntityS(String message,Func<Entity, Boolean> f = null)
         {
             // Each entity prompt begins by clearing the current selection and redrawing, so any
             // earlier selection is lost. Read it with GetSelectionSet first if it is still needed.
@@ -330,7 +330,7 @@ namespace Snow
             }), draw, pt);
         }
         [Obsolete]
-        public void Created(Entity e)
+        public void Created(Entity e = null)
         {
             draw.Invoke((Action<SnowDraw, Entity>)((a, b) =>
             {

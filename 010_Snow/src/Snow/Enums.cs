@@ -165,6 +165,12 @@ public enum PromptStatus {
 	/// <summary>
 	/// 键盘输入
 	/// </summary>
-	Key = 7
+	Key = 7,
+	/// <summary>
+	/// The names the other parts use for OK, Key and Keyword.
+	/// </summary>
+	Normal = OK, Ok = OK, Return = OK, ResultEnd = OK, ES_Value = OK,
+	Keyboard = Key,
+	ES_Keyword = Keyword
 }
 }

@@ -467,7 +467,7 @@ namespace Snow
         /// <param name="A">文字的方向</param>
         /// <param name="Xz">文字的宽，这是一个相对的变量。实际值要根据文字显示的高度将它调整为如果显示的高度不足就放大，显示的高度过大就缩小</param>
         /// <param name="alignment">文字的对齐方式</param>
-        public virtual void DrawString(string txt, Grand.Point3d pt, double H, double A, double Xz, int alignment)
+        public virtual void DrawString(string txt, Grand.Point3d pt, double H, double A, double Xz, int alignment = 0)
         {
             if (txt == null || txt.Length == 0)
             {
@@ -692,7 +692,7 @@ namespace Snow
         /// <param name="ps">折线的顶点序列</param>
         /// <param name="wide">线的宽度</param>
         /// <param name="close">标识这个折线是否闭合</param>
-        public virtual void DrawPolyline(IList<PolyPoint> ps, double wide, bool close)
+        public virtual void DrawPolyline(IList<PolyPoint> ps, double wide, bool close = false)
         {
             // A wide polyline with bulges. A negative width is made positive. A width that would
             // cover at most one screen unit at the current zoom is clamped to 1, which later means
@@ -713,7 +713,7 @@ namespace Snow
         /// <param name="ps">折线的顶点序列</param>
         /// <param name="wide">线的宽度</param>
         /// <param name="close">标识这个折线是否闭合</param>
-        public virtual void DrawPolyline(IList<Grand.Point2d> ps, double wide, bool close)
+        public virtual void DrawPolyline(IList<Grand.Point2d> ps, double wide, bool close = false)
         {
             // Always draws the thin centre line first, as a loop when closed (primitive 2) or a
             // strip (primitive 3). At the same time it builds a reduced vertex list for the wide
@@ -921,7 +921,7 @@ namespace Snow
         /// <summary>
         /// 绘制Line2d图元的折线(单路径)。前提是Geometry必须工作在2d平台上。
         /// </summary>
-        public virtual void DrawPolyline(IList<Grand.Point2d> ps, bool close)
+        public virtual void DrawPolyline(IList<Grand.Point2d> ps, bool close = false)
         {
             if (ps != null && ps.Count >= 2)
             {
@@ -940,7 +940,7 @@ namespace Snow
         /// <summary>
         /// 绘制Line3d图元的折线(单路径)。前提是Geometry必须工作在3d平台上。
         /// </summary>
-        public virtual void DrawPolyline(IList<Grand.Point3d> ps, bool close)
+        public virtual void DrawPolyline(IList<Grand.Point3d> ps, bool close = false)
         {
             if (ps != null && ps.Count >= 2)
             {
@@ -1564,7 +1564,7 @@ namespace Snow
         /// past the projection. If a point lies within StartOff of the line, its extension starts
         /// at the projection.
         /// </summary>
-        public static void DrawRotatedDim(Geometry e, DimType name, Grand.Point2d sp, Grand.Point2d ep, Grand.Point2d fp, string txt, double angle)
+        public static void DrawRotatedDim(Geometry e, DimType name, Grand.Point2d sp, Grand.Point2d ep, Grand.Point2d fp, string txt = null, double angle = 0)
         {
             // A null style falls back to the shared DimType.Default instance, while the string
             // overload falls back to a fresh instance.
@@ -1693,7 +1693,7 @@ namespace Snow
             e.DrawString(txt, pt, dimType.TextHeight, angle, dimType.Xz, 1);
             e.SetColor(lastColor_R, lastColor_G, lastColor_B, lastColor_A);
         }
-        public static void DrawRotatedDim(Geometry e, string name, Grand.Point2d sp, Grand.Point2d ep, Grand.Point2d fp, string txt, double angle)
+        public static void DrawRotatedDim(Geometry e, string name, Grand.Point2d sp, Grand.Point2d ep, Grand.Point2d fp, string txt = null, double angle = 0)
         {
             DimType name2;
             if (e.DimS != null && !string.IsNullOrEmpty(name) && e.DimS.ContainsKey(name))

@@ -9,6 +9,8 @@ namespace Snow
     // 控制点定义
     public class Grip
     {
+        // Data tags the parts give their grips and text edits (001 MultiLines).
+        public const string COM = "COM", DT = "DT", NB = "NB", DTNB1 = "DTNB1";
         // 控制点坐标
         public Point3d Point;
         // 用户数据

@@ -1416,7 +1416,7 @@ namespace Snow
 
         // 使图元的边界在下次绘制时重新计算
         [Obsolete]
-        public void Created(Entity ent)
+        public void Created(Entity ent = null)
         {
             // Infinity intersects any view, so the entity is drawn until its real bounds are
             // known.

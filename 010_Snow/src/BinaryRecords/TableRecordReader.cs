@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 
 using Grand;
-using Grand.Geometry;
 
 using App.StrokeFonts;
 using ShxFonts;

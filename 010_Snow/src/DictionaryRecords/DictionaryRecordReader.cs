@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using Grand;
-using Grand.Geometry;
 
 using ShxFonts;
 using App.StrokeFonts;

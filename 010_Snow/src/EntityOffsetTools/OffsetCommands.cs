@@ -3,7 +3,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Grand;
 using Snow;
-using GrandMath = Grand.Math;
 namespace EntityOffsetTools
 {
     internal static class OffsetCommands

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.IO;
 using Grand;
-using Grand.Geometry;
 
 using ShxFonts;
 using StrokeGlyph=App.StrokeFonts.StrokeGlyph;

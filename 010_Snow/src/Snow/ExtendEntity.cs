@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Grand;
 using Snow;
-using GrandMath = Grand.Math;
 namespace Snow
 {
     public class ExtendEntity

@@ -6,8 +6,6 @@ using System.Drawing;
 using System.Runtime.CompilerServices;
 using GlInteropWrappers;
 using DwgExport;
-using Session;
-using Geometry2;
 using Imaging;
 using Tessellation;
 using Triangulation;

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using Grand;
 using System.Runtime.CompilerServices;
-using GrandMath=Grand.Math;
 namespace Snow
 {
 	/// <summary>

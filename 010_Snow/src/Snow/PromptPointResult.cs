@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Threading;
 using Grand;
 using System.Runtime.CompilerServices;
-using GrandMath=Grand.Math;
 namespace Snow
 {
 	/// <summary>

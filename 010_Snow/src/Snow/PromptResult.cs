@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Threading;
 using Grand;
 using System.Runtime.CompilerServices;
-using GrandMath=Grand.Math;
 namespace Snow
 {
 	/// <summary>

@@ -16,7 +16,6 @@ using Snow.Queries;
 using TextTools;
 using Rendering;
 using Resources;
-using Session;
 using SnapTracing;
 using Snow.Commands.Misc;
 using Snow.Dragging;

@@ -1,8 +1,6 @@
 using System;
 using Grand;
-using Snow.Extension;
 using Snow.Graphics;
-using ww.GrandRender;
 using Imaging;
 using Snow.Selection;
 using GlInteropWrappers;

@@ -249,14 +249,14 @@ namespace Snow
             if (string.IsNullOrWhiteSpace(a)) return null;
 
             Bitmap bitmap = new Bitmap(5, 5);
-            Graphics graphic = Graphics.FromImage(bitmap);
+            System.Drawing.Graphics graphic = System.Drawing.Graphics.FromImage(bitmap);
 
             Font drawFont = new Font("Times New Roman", 10);
             SizeF sf = TextRenderer.MeasureText(a, drawFont);
 
             // Four extra pixels of height leave room for the text drawn 3 pixels down.
             bitmap = new Bitmap((int)sf.Width, (int)sf.Height + 4);
-            graphic = Graphics.FromImage(bitmap);
+            graphic = System.Drawing.Graphics.FromImage(bitmap);
 
             SolidBrush drawGrayBrush = new SolidBrush(Color.FromArgb(199, 199, 220));
             SolidBrush drawBrush = new SolidBrush(Color.Blue);
@@ -364,7 +364,7 @@ namespace Snow
 
             Bitmap bitmap = new Bitmap(num * 2, num * 2);
 
-            Graphics graphics = Graphics.FromImage(bitmap);
+            System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap);
             graphics.Clear(Color.FromArgb(0, 0, 0, 0));
             Pen pen = new Pen(Color.Wheat);
 

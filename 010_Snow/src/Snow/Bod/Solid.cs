@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Grand;
+using Snow.Cutting;
 using Snow.Triangles;
 using Snow.VertexCollections;
 using Snow.Vertices;
@@ -41,7 +42,7 @@ namespace Snow.Bod
         /// Draws each index triple as a closed three-point outline. Indices after the last full
         /// triple are ignored.
         /// </summary>
-        public void Draw(WW.Cad.Drawing.Geometry g)
+        public void Draw(Geometry g)
         {
             for (int i=2;i<iis.Length;i+=3)
             {

@@ -27,3 +27,17 @@ namespace Resources
         }
     }
 }
+
+namespace Snow.HZSnow
+{
+    /// <summary>
+    /// The same hidden string table as reached from the other parts: a placeholder, the id as text.
+    /// </summary>
+    public static class snow
+    {
+        public static string CreateLyName(int id)
+        {
+            return Resources.StringTable.GetString(id);
+        }
+    }
+}

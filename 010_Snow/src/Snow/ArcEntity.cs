@@ -10,16 +10,16 @@ namespace Snow
     /// Circular arc kept as a center and radius from the base circle plus two angles in radians,
     /// swept counter-clockwise from start to end.
     /// </summary>
-    public class ArcEntity : AcCircle2D, IXmlFileObject
+    public class AcArc2D : AcCircle2D, IXmlFileObject
     {
         private float mStartAngle;  // 起始角度 弧度单位
         private float mEndAngle;    // 终止角度 弧度单位
 
-        public ArcEntity()
+        public AcArc2D()
         {
         }
 
-        public ArcEntity(Point2d pt, double r, double sa, double ea)
+        public AcArc2D(Point2d pt, double r, double sa, double ea)
             : base(pt, r)
         {
             StartAngle = sa;
@@ -29,7 +29,7 @@ namespace Snow
         // 写入XML
         public XmlWriteNode Write()
         {
-            XmlWriteNode f = new XmlWriteNode(typeof(ArcEntity).ToString());
+            XmlWriteNode f = new XmlWriteNode(typeof(AcArc2D).ToString());
             f.Adds(Strings.Arg0, Visible, Strings.Arg1, Color, Strings.Arg2, Layer);
             f[Strings.Arg3] = mCircle;
             f[Strings.Arg4] = mRadius;
@@ -204,7 +204,7 @@ namespace Snow
             ps[n] += gp.MovedPosition;
             // The arc is rebuilt through its start, mid and end points. If the moved point makes
             // the three collinear or coincident, Creator returns null and the arc stays as it was.
-            ArcEntity arc = Creator(ps[0], ps[2], ps[1]);
+            AcArc2D arc = Creator(ps[0], ps[2], ps[1]);
             if (arc != null)
             {
                 Copy(arc);
@@ -212,7 +212,7 @@ namespace Snow
         }
 
         // 复制对象
-        private void Copy(ArcEntity ac)
+        private void Copy(AcArc2D ac)
         {
             Center = ac.Center;
             Radius = ac.Radius;
@@ -253,7 +253,7 @@ namespace Snow
         }
 
         // 创建于任意3点, 点数组顺序为: 起点，中点，终点
-        public static ArcEntity Creator(Point2d pt1, Point2d pt2, Point2d pt3)
+        public static AcArc2D Creator(Point2d pt1, Point2d pt2, Point2d pt3)
         {
             // Any two equal points leave no unique circle, so the result is null.
             if (pt1 == pt2 || pt3 == pt2 || pt1 == pt3)
@@ -276,11 +276,11 @@ namespace Snow
             // still sweeps counter-clockwise through the middle point.
             if (v1 % (pt3 - pt1) > 0)
             {
-                return new ArcEntity(pto.Value, r, (pt1 - pto.Value).Angle(), (pt3 - pto.Value).Angle());
+                return new AcArc2D(pto.Value, r, (pt1 - pto.Value).Angle(), (pt3 - pto.Value).Angle());
             }
             else
             {
-                return new ArcEntity(pto.Value, r, (pt3 - pto.Value).Angle(), (pt1 - pto.Value).Angle());
+                return new AcArc2D(pto.Value, r, (pt3 - pto.Value).Angle(), (pt1 - pto.Value).Angle());
             }
         }
 
@@ -301,7 +301,7 @@ namespace Snow
                 return;
             }
             PromptPointResult ppr3;
-            ArcEntity ac;
+            AcArc2D ac;
             // Keeps asking for the third point until it forms a valid arc. A cancel at any prompt
             // returns without calling EndRecord.
             do
@@ -336,7 +336,7 @@ namespace Snow
                 gs.SetColor(System.Drawing.Color.White);
                 // The arc preview is skipped while the cursor makes the three points degenerate.
                 // The guide line from the second point is still drawn.
-                ArcEntity arc = ArcEntity.Creator(firstPoint, secondPoint, wpt.To2d());
+                AcArc2D arc = AcArc2D.Creator(firstPoint, secondPoint, wpt.To2d());
                 if (arc != null)
                 {
                     arc.Draw(gs);

@@ -20,14 +20,14 @@ namespace Snow
         {
         }
 
-        public AcPolyline2D(IList<Point2d> pts, double w, bool cols)
+        public AcPolyline2D(IList<Point2d> pts, double w = 1, bool cols = false)
         {
             this.pts = pts.Select(a => new PolyPoint(a)).ToArray();
             Width = w;
             colsed = cols;
         }
 
-        public AcPolyline2D(IList<PolyPoint> pts, double w, bool cols)
+        public AcPolyline2D(IList<PolyPoint> pts, double w = 1, bool cols = false)
         {
             this.pts = pts.ToArray();
             Width = w;

@@ -261,7 +261,7 @@ namespace Snow
             AddCommand("pline", AcPolyline2D.RunDrawPolyline); // PLine
             AddCommand("pl", AcPolyline2D.RunRectangleCommand); // PLine
             AddCommand("c", AcCircle2D.RunCircleCommand); // Circle
-            AddCommand("a", ArcEntity.AddArcFromPoints); // Arc
+            AddCommand("a", AcArc2D.AddArcFromPoints); // Arc
             AddCommand("d", AcDimAligned.AddAlignedDimension); // AlignedDimension
             AddCommand("h", AcDimLinear.PlaceLinearDimension); // LinearDimension
             AddCommand("v", AcDimLinear.PlaceAutoDimension); // LinearDimension

@@ -61,7 +61,8 @@ namespace Forming
             SelectOne = false;
             if (LicenseManager.UsageMode == LicenseUsageMode.Designtime) return;
             SetStyle(ControlStyles.Opaque | ControlStyles.AllPaintingInWmPaint, true);
-            hIMC = MathUtil.ImmGetContext(Handle);
+            // Imm32 exists only on Windows; elsewhere (Mono) the control works without IME context.
+            try { hIMC = MathUtil.ImmGetContext(Handle); } catch (DllNotFoundException) { }
             Target = new GMonitor();
             mEntitys = new FigureSet();
             if (SHX.TextType.InsideTextType == null)
@@ -148,11 +149,13 @@ namespace Forming
             if (Entitys == null || e == null) return;
             Entitys.Add(e);
             e.m_doc = this;
+            Revokes.AddChange(true, new Figure[] { e });
         }
         internal void AddRange(IList<Figure> es)
         {
             if (Entitys == null || es == null || es.Count == 0) return;
             Entitys.AddRange(es);
+            Revokes.AddChange(true, es);
             foreach (var item in es)
             {
                 item.m_doc = this;
@@ -689,7 +692,7 @@ namespace Forming
             {
                 if (m.WParam.ToInt32() == 1)
                 {
-                    MathUtil.ImmAssociateContext(Handle, hIMC);
+                    try { MathUtil.ImmAssociateContext(Handle, hIMC); } catch (DllNotFoundException) { }
                 }
             }
 
@@ -836,7 +839,7 @@ namespace Forming
 
         internal static List<Figure> FindEntityAll(Forming f, Boundf box, bool isL, Func<Figure, bool> filter)
         {
-            return f.Select(false, false, box, true, filter);
+            return f.Select(isL, false, box, true, filter);
         }
         #region 内部操作
         /// <summary>
@@ -958,6 +961,7 @@ namespace Forming
             {
                 Entitys.Remove(es[i]);
             }
+            Revokes.AddChange(false, es);
             //完成删除实体事件
             if (FinishDeleteEntity != null)
             {

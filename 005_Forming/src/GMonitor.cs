@@ -123,7 +123,7 @@ namespace Forming
             // Text space: x along the baseline, y up, one unit a world unit.
             MatrixF t = m * Transform;
             mGraphics.Transform = new Matrix(t.M11, t.M12, t.M21, t.M22, t.M31, t.M32);
-            using (var font = new Font(FontFamily.GenericSansSerif, 1f, GraphicsUnit.Pixel))
+            using (var font = new Font(FontFamily.GenericMonospace, 1f, GraphicsUnit.Pixel))
             using (var f = StringFormat.GenericTypographic)
             {
                 for (int i = 0; i < rows.Length; i++)

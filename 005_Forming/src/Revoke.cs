@@ -146,6 +146,16 @@ namespace Forming
             Left.Push(rv);
         }
 
+        /// <summary>
+        /// Records figures just added (add) or just deleted, so that undo deletes or restores them.
+        /// </summary>
+        internal void AddChange(bool add, IList<Figure> fs)
+        {
+            RevokeSet rv = new RevokeSet(mForm.Target.Transform, fs.Count);
+            for (Int32 i = 0; i < fs.Count; i++) rv[i] = add ? (Revoke)new IncrRevoke(fs[i]) : new DeleRevoke(fs[i]);
+            Left.Push(rv);
+        }
+
         internal void Add(RevokeSet item)
         {
             Left.Push(item);

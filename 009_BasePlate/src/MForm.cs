@@ -314,12 +314,12 @@ namespace BasePlate
         {
             AddPathMenuItem();
             String[] args = System.Environment.GetCommandLineArgs();
-            // args[0] is the program itself, so args[1] is the first file passed in. Any further
-            // arguments are ignored.
-            if (args.Length > 1)
+            // args[0] is the program itself and args[1] the "activate" argument Program.Main
+            // requires, so args[2] is the first file passed in. Any further arguments are ignored.
+            if (args.Length > 2)
             {
                 // This local hides the static fileName field, which is not set here.
-                string fileName = args[1];
+                string fileName = args[2];
                 myOpenFile(fileName);
             }
             // This picks the seventh colour and assumes the combo box has at least seven items.
@@ -363,6 +363,7 @@ namespace BasePlate
             // Settings are written before the save prompt, so they are kept even when the user
             // cancels closing.
             BaseLib.UtilityB.Option.Save();
+            Grand.ConfigKeeper.Save();
             int m = this.splitContainer1.SplitterDistance;
             if (m > 100 && m < 500)
             {
@@ -580,6 +581,10 @@ namespace BasePlate
             switch (txt)
             {
                 case "editor":
+                case "getsnowdraw":
+                case "activedoc":
+                case "textentity":
+                case "ω":
                     sd = (SnowDraw)eFormMDI1.GetProperty("Editor");
                     return sd;
                 case "view":
@@ -622,6 +627,7 @@ namespace BasePlate
                     }
                     return null;
                 case "savepath":
+                case "getcurrentfilepath":
                     return savePath;
                 case "save":
                     SaveFile();
@@ -640,6 +646,27 @@ namespace BasePlate
                     return project.DrawingS[(int)val].Floors;
                 case "drawing_height":
                     return project.DrawingS[(int)val].Height;
+                case "setsetupeject":
+                    // val is {key of the drawing's entities, name, value}; the value is kept in
+                    // that drawing, so it is saved with the project.
+                    o1 = (object[])val;
+                    dw = project.DrawingS.Find(d => d.EntitySHashCode == (int)o1[0]);
+                    if (dw != null)
+                    {
+                        dw.AddValue((string)o1[1], o1[2]);
+                    }
+                    return null;
+                case "getsetupeject":
+                    o1 = (object[])val;
+                    dw = project.DrawingS.Find(d => d.EntitySHashCode == (int)o1[0]);
+                    return dw == null ? null : dw.GetValue((string)o1[1]);
+                case "mainbestform":
+                    // A plug-in window shown over the main window.
+                    Form f = (Form)val;
+                    f.Owner = this;
+                    f.Show();
+                    f.Activate();
+                    return null;
                 case "allitems":
                     return get_allitems(null);
                 case "alltextbox":

@@ -32,7 +32,10 @@ namespace BasePlate
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new EForm());
+            // The settings the program and its plug-ins read through ConfigKeeper are kept beside
+            // the program.
+            Grand.ConfigKeeper.Create(Application.StartupPath + "\\Config.xml");
+            Application.Run(new MForm());
         }
     }
 }

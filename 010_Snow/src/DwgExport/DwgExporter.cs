@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using WW.Cad.Model;
 using WW.Cad.Model.Entities;
 using WW.Cad.Model.Tables;
-using WW.Collections.Generic;
 using WW.Math;
 
 namespace DwgExport
@@ -47,6 +46,12 @@ namespace DwgExport
 			// Colour index 7 is the default until the first SetColor call.
 			color = EntityColor.CreateFromRgb(ColorType.ByColorIndex, 7);
 			Initialize();
+		}
+
+		internal DwgExporter(SnowDraw draw)
+			: this()
+		{
+			DimS = draw.DimTypeS;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

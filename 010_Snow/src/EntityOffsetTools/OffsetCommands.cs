@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Grand;
-using WW.Cad.Base;
 using Snow;
-using GrandMath = Grand.Math;
 namespace EntityOffsetTools
 {
     internal static class OffsetCommands

@@ -4,7 +4,6 @@ using Grand;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
-using WW.Collections;
 using Snow;
 
 namespace Snow
@@ -166,7 +165,7 @@ namespace Snow
                     if (Math.Abs(ps.Bulge) > 0.00873)
                     {
                         Point2d psd = pe.Point();
-                        Entity arc = ArcEntity2.Creator(ps.Point(), psd, ps.Bulge);
+                        Entity arc = DbArc.Creator(ps.Point(), psd, ps.Bulge);
                         arc.Layer = this.Layer;
                         arc.Color = this.Color;
                         es.Add(arc);

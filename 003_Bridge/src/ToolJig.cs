@@ -13,6 +13,22 @@ namespace Bridge
 	{
 		public List<Point3d> List;
 		public int Count => List.Count - 1;
+
+		/// <summary>
+		/// From one fixed point; the live point starts on it.
+		/// </summary>
+		public ToolJig(Point3d pt)
+		{
+			List = new List<Point3d> { pt, pt };
+		}
+
+		/// <summary>
+		/// From the fixed points so far and the live point.
+		/// </summary>
+		public ToolJig(List<Point3d> pts, Point3d pt)
+		{
+			List = new List<Point3d>(pts) { pt };
+		}
 		/// <summary>
 		/// Unit direction of the current rubber-band segment.
 		/// </summary>

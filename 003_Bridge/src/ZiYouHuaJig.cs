@@ -13,6 +13,14 @@ namespace Bridge
 		public int FZType;
 		public int LiangWidth;
 
+		/// <summary>
+		/// From the fixed points so far and the live point.
+		/// </summary>
+		public ZiYouHuaJig(List<Point3d> pts, Point3d pt)
+		{
+			List = new List<Point3d>(pts) { pt };
+		}
+
 		public List<Point2d> GetPoints()
 		{
 			// The last entry is the live cursor point, so it is dropped before the fixed points

@@ -46,7 +46,7 @@ namespace Bridge
             List<Entity> m_ps = e.FindEntityAll((ss.Value.To2d() + new Vector2d(-5, -5)).To3d(), (ss.Value.To2d() + new Vector2d(5, 5)).To3d(), false, em => em is MultiLines);
             if (m_ps.Count == 0) return;
             MultiLines h = m_ps[0] as MultiLines;
-            h.AddJieTou(ss.Value.To2d());
+            h.AddJieTou(ss.Value.To2d(), JieTouEnum.无);
             e.Created(h);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -14,7 +14,7 @@ namespace Bridge
         [MethodImpl(MethodImplOptions.NoInlining)] public MPT(PolyPoint pt)   { Jtous = null; PT = pt;LEN = 0; }
         [MethodImpl(MethodImplOptions.NoInlining)] public static implicit operator MPT(PolyPoint v)    => new MPT(v); 
         [MethodImpl(MethodImplOptions.NoInlining)] public static explicit operator PolyPoint(MPT v)   => v.PT; 
-        [MethodImpl(MethodImplOptions.NoInlining)] public static explicit operator Point2d(MPT v)  => v.PT.Point(); 
+        [MethodImpl(MethodImplOptions.NoInlining)] public static implicit operator Point2d(MPT v)  => v.PT.Point(); 
         [MethodImpl(MethodImplOptions.NoInlining)] public void Transform(Matrax3d m)   {   Point2d p = PT.Point().Transform(m);  PT.X=p.X; PT.Y=p.Y;   } 
         [MethodImpl(MethodImplOptions.NoInlining)]  public void Write(IWriteObject f)   => write((SnowFile)f);
         [MethodImpl(MethodImplOptions.NoInlining)] void write(SnowFile f)  {

@@ -263,7 +263,7 @@ namespace Bridge
             if (entity.Value != null && entity.Value is MultiLines mul)
             {
                 var re = new RevokeModify(entity.Value);
-                if (mul.AddJieTou(entity.Point.To2d(), JieTouEnum.断开节头))
+                if (mul.AddJieTou(entity.Point.To2d(), JieTouEnum.无))
                 {
                     edit.StartRecord();
                     edit.AddRecord(re);
@@ -301,7 +301,7 @@ namespace Bridge
             if (entity.Value != null && entity.Value is MultiLines mul)
             {
                 var re = new RevokeModify(entity.Value);
-                if (mul.AddJieTou(entity.Point.To2d(), JieTouEnum.断开节线))
+                if (mul.AddJieTou(entity.Point.To2d(), JieTouEnum.界线))
                 {
                     edit.StartRecord();
                     edit.AddRecord(re);

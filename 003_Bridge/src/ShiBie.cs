@@ -362,10 +362,10 @@ namespace Bridge
                     {
                         // The first and second lines of each direction are compared and whichever
                         // carries more texts is kept.
-                        List<BaseTxt> txts1 = lines[0].DiscernTxt(tXs);
-                        List<BaseTxt> txts2 = lines[1].DiscernTxt(tXs);
-                        List<BaseTxt> txts3 = vLines[0].DiscernTxt(tXs);
-                        List<BaseTxt> txts4 = vLines[1].DiscernTxt(tXs);
+                        List<BaseTxt> txts1 = lines[0].DiscernTxt(tXs, false);
+                        List<BaseTxt> txts2 = lines[1].DiscernTxt(tXs, false);
+                        List<BaseTxt> txts3 = vLines[0].DiscernTxt(tXs, false);
+                        List<BaseTxt> txts4 = vLines[1].DiscernTxt(tXs, false);
                         if (txts2.Count > txts1.Count) txts1 = txts2.ToList();
                         if (txts4.Count > txts3.Count) txts3 = txts4.ToList();
 

@@ -589,7 +589,7 @@ namespace Bridge
                 pt.Y -= bd.Y2;
                 pts[i] = pt;
             }
-            MultData md = new MultData(pts);
+            MultData md = new MultData(pts, MainTool.SBGuiGe);
             md.height = uh;
             nr.Cells[1].Text = md;
             ReCalcBound(r);

@@ -48,11 +48,11 @@ namespace Bridge
 		
 		public static ULength ZERO;
 
-		public static explicit operator ULength(int v)
+		public static implicit operator ULength(int v)
 		{
 			return new ULength(v);
 		}
-		public static explicit operator int(ULength v)
+		public static implicit operator int(ULength v)
 		{
 			// Only the first part is kept; the second end of a range is dropped.
 			return (int)(v.mLen1);

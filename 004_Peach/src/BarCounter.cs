@@ -6,7 +6,6 @@ using Autodesk.AutoCAD.Colors;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
-using Grand;
 
 namespace Peach
 {
@@ -139,7 +138,7 @@ namespace Peach
         /// <summary>The formula's value with the named variables (name, value, name, value...).</summary>
         public static string Eval(string formula, string[] variables)
         {
-            return Exp.Eval(formula, false, variables).ToString();
+            return Grand.Exp.Eval(formula, false, variables).ToString();
         }
     }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Clipper;
 using System.Runtime.CompilerServices;
 
 namespace Grand

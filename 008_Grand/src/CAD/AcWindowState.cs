@@ -1,4 +1,3 @@
-using Grand.Structure;
 using System.Windows.Forms;
 
 namespace Grand.CAD

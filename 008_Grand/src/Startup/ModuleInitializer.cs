@@ -1,5 +1,3 @@
-using Grand.Drawing;
-using Grand.Structure;
 using System.Runtime.CompilerServices;
 
 namespace Grand.Startup

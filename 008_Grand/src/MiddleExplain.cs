@@ -250,6 +250,31 @@ namespace Grand
             Jlens = new List<int>(8);
         }
 
+        /// <summary>
+        /// Writes the segment lengths ("len") and the bar shape points ("pts", x,y,bulge after
+        /// ZPoint) into the table. The end pieces (套/丝/反 with their lengths) fill the start and
+        /// end points where those are not set yet: the first is the start, the second the end.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void GetData(System.Collections.Hashtable ret, ref TypePoint sp, ref TypePoint ep)
+        {
+            if (Lengths.Count > 0)
+            {
+                ret["len"] = Lengths.Select(ay).ToArray();
+            }
+            for (int i = 0; i < Jtous.Count && i < 2; i++)
+            {
+                TypePoint t = Jlens[i] > 0 ? new TypePoint(Jtous[i], Jlens[i]) : new TypePoint(Jtous[i]);
+                if (i == 0 && sp == null) sp = t;
+                else if (i == 1 && ep == null) ep = t;
+            }
+            if (Points.Count > 0)
+            {
+                ZPoint();
+                ret["pts"] = Points.Select(p => new double[] { p.X, p.Y, p.B }).ToArray();
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         string ay(Tuple<int, int> tt)
         {

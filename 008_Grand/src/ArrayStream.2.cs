@@ -2,7 +2,7 @@ using System;
 
 namespace Grand
 {
-	public abstract partial class ArrayStream
+	public abstract partial class ArrayStream : IDisposable
 	{
         /// <summary>
         /// Bytes the buffer holds; setting it reallocates (never below Length).
@@ -84,6 +84,19 @@ namespace Grand
             while (i < _length && _buffer[i] != 0)
                 i++;
             return (int)(i - _position);
+        }
+
+        /// <summary>
+        /// The buffer itself (Capacity bytes, of which the first Length hold data).
+        /// </summary>
+        public byte[] GetBuffer()
+        {
+            return _buffer;
+        }
+
+        public void Dispose()
+        {
+            Close();
         }
 
         /// <summary>

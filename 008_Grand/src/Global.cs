@@ -70,7 +70,7 @@ namespace Grand
         /// <summary>获取不重复的坐标</summary>
         /// <remarks>以各自坐标轴排序时, 当前点的下一个点, 不会与当前点相同</remarks>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<T> Distinct<T>(IList<T> pts, Func<T, T, bool> F)
+        public static List<T> Distinct<T>(this IList<T> pts, Func<T, T, bool> F)
         {
             if (pts == null || F == null) throw new ArgumentNullException("参数为空!");
 

@@ -62,7 +62,7 @@ namespace Grand
         }
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        public static double Eval(string txt, bool ignore, params object[] variable)
+        public static double Eval(string txt, bool ignore = false, params object[] variable)
         {
             if (string.IsNullOrWhiteSpace(txt)) return 0;
             Exp ctx = new Exp();

@@ -25,6 +25,10 @@ namespace Grand
 
         //------------------------------------------
 
+        public Point3d(double x, double y) : this(x, y, 0)
+        {
+        }//method
+
         public Point3d(double x, double y, double z)
         {
             this.X = x;

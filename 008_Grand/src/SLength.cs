@@ -173,7 +173,7 @@ namespace Grand
         /// </summary>
         /// <param name="v"></param>
         /// <returns></returns>
-        public static explicit operator SLength(int v)
+        public static implicit operator SLength(int v)
         { return new SLength(v); }
 
         public static explicit operator int(SLength v)

@@ -11,6 +11,15 @@ namespace Grand
 {
     public static class Text
     {
+        /// <summary>
+        /// Text placement as the drawing calls take it: bits 0-1 horizontal (0 left, 1 centre,
+        /// 2 right), bits 2-3 vertical (0 baseline, 1 middle, 2 top).
+        /// </summary>
+        public enum AlignmentPoints
+        {
+            中间靠右 = 2 | 1 << 2,
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static string EnumDescription(Enum e)
         {

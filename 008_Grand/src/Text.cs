@@ -459,6 +459,14 @@ namespace Grand
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        /// <summary>
+        /// The bar grade symbols of txt as JB.Replace turns them (true: drawn symbols to letters).
+        /// </summary>
+        public static string Replace(this string txt, bool toText)
+        {
+            return JB.Replace(txt, toText);
+        }
+
         public static string Replace(string txt, int i, char v)
         {
             if (txt == null || txt.Length == 0 || i >= txt.Length || i < 0)

@@ -23,7 +23,7 @@ namespace Grand.CAD
         /// </summary>
         public virtual string ObjectName
         {
-            get { return Conversions.ToString(LateGet()); }
+            get { return Conversions.ToString(LateGet("ObjectName")); }
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Grand.CAD
         /// </summary>
         public virtual string Handle
         {
-            get { return Conversions.ToString(LateGet()); }
+            get { return Conversions.ToString(LateGet("Handle")); }
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace Grand.CAD
         {
             get
             {
-                object obj = LateGet();
+                object obj = LateGet("Document");
                 // A null document gives null instead of a wrapper around nothing.
                 if (obj == null) return null;
                 else return new AcadDocument(obj);
@@ -53,8 +53,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual int Color
         {
-            get { return Conversions.ToInteger(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToInteger(LateGet("Color")); }
+            set { LateSet("Color", (object)value); }
         }
 
         /// <summary>
@@ -65,7 +65,7 @@ namespace Grand.CAD
             //192=acColorMethodByLayer, 193=acColorMethodByBlock, 195=acColorMethodByACI
             get
             {
-                object color = GetObjectValue();
+                object color = GetObjectValue("TrueColor");
                 int tc = Conversions.ToInteger(NewLateBinding.LateGet(color, null, "ColorMethod", new object[0], null, null, null));
 
                 // ByLayer colour is taken from the entity's layer, so the result depends on that
@@ -104,8 +104,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual string Layer
         {
-            get { return Conversions.ToString(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToString(LateGet("Layer")); }
+            set { LateSet("Layer", (object)value); }
         }
 
         /// <summary>
@@ -113,8 +113,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual bool Visible
         {
-            get { return Conversions.ToBoolean(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToBoolean(LateGet("Visible")); }
+            set { LateSet("Visible", (object)value); }
         }
 
         /// <summary>
@@ -122,8 +122,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual double Rotation
         {
-            get { return Conversions.ToDouble(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToDouble(LateGet("Rotation")); }
+            set { LateSet("Rotation", (object)value); }
         }
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace Grand.CAD
         public virtual List<AcadEntity> Explode()
         {
             List<AcadEntity> list = new List<AcadEntity>();
-            object obj = this.GetObjectValue();
+            object obj = this.GetObjectValue("Explode");
             // When GetObjectValue gives null, the result is an empty list, not null.
             if (obj == null)
             {
@@ -253,8 +253,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual string TextString
         {
-            get { return Conversions.ToString(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToString(LateGet("TextString")); }
+            set { LateSet("TextString", (object)value); }
         }
 
         /// <summary>
@@ -262,8 +262,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual string TextOverride
         {
-            get { return Conversions.ToString(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToString(LateGet("TextOverride")); }
+            set { LateSet("TextOverride", (object)value); }
         }
 
         /// <summary>
@@ -273,7 +273,7 @@ namespace Grand.CAD
         {
             get
             {
-                object obj = LateGet();
+                object obj = LateGet("InsertionPoint");
                 // Reads the first three items of the returned point as X, Y and Z.
                 Point3d pt = new Point3d(Conversions.ToDouble(AcadObject.LateIndexGet(obj, 0)), Conversions.ToDouble(AcadObject.LateIndexGet(obj, 1)), Conversions.ToDouble(AcadObject.LateIndexGet(obj, 2)));
                 return pt;
@@ -283,7 +283,7 @@ namespace Grand.CAD
                 // The point is written with its Z value kept, unlike the 2D setters, which write
                 // 0.
                 double[] pt = { value.X, value.Y, value.Z };
-                LateSet(pt);
+                LateSet("InsertionPoint", pt);
             }
         }
 
@@ -294,7 +294,7 @@ namespace Grand.CAD
         {
             get
             {
-                object obj = LateGet();
+                object obj = LateGet("TextAlignmentPoint");
                 // Only X and Y are read; any Z value in the returned point is ignored.
                 Point2d pt = new Point2d(Conversions.ToDouble(AcadObject.LateIndexGet(obj, 0)), Conversions.ToDouble(AcadObject.LateIndexGet(obj, 1)));
                 return pt;
@@ -303,7 +303,7 @@ namespace Grand.CAD
             {
                 // Z is written as 0, so any previous elevation of this point is replaced.
                 double[] pt = { value.X, value.Y, 0.0 };
-                LateSet(pt);
+                LateSet("TextAlignmentPoint", pt);
             }
         }
 
@@ -312,8 +312,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual int HorizontalAlignment
         {
-            get { return Conversions.ToInteger(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToInteger(LateGet("HorizontalAlignment")); }
+            set { LateSet("HorizontalAlignment", (object)value); }
         }
 
         /// <summary>
@@ -321,8 +321,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual int VerticalAlignment
         {
-            get { return Conversions.ToInteger(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToInteger(LateGet("VerticalAlignment")); }
+            set { LateSet("VerticalAlignment", (object)value); }
         }
 
         /// <summary>
@@ -330,8 +330,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual double Height
         {
-            get { return Conversions.ToDouble(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToDouble(LateGet("Height")); }
+            set { LateSet("Height", (object)value); }
         }
 
         /// <summary>
@@ -339,8 +339,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual double TextHeight
         {
-            get { return Conversions.ToDouble(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToDouble(LateGet("TextHeight")); }
+            set { LateSet("TextHeight", (object)value); }
         }
 
         /// <summary>
@@ -348,8 +348,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual double Angle
         {
-            get { return Conversions.ToDouble(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToDouble(LateGet("Angle")); }
+            set { LateSet("Angle", (object)value); }
         }
 
         /// <summary>
@@ -357,8 +357,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual double ScaleFactor
         {
-            get { return Conversions.ToDouble(LateGet()); }
-            set { this.LateSet((object)value); }
+            get { return Conversions.ToDouble(LateGet("ScaleFactor")); }
+            set { this.LateSet("ScaleFactor", (object)value); }
         }
 
         /// <summary>
@@ -366,8 +366,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual string StyleName
         {
-            get { return Conversions.ToString(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToString(LateGet("StyleName")); }
+            set { LateSet("StyleName", (object)value); }
         }
 
         /// <summary>
@@ -377,14 +377,14 @@ namespace Grand.CAD
         {
             get
             {
-                object obj = LateGet();
+                object obj = LateGet("StartPoint");
                 Point2d pt = new Point2d(Conversions.ToDouble(AcadObject.LateIndexGet(obj, 0)), Conversions.ToDouble(AcadObject.LateIndexGet(obj, 1)));
                 return pt;
             }
             set
             {
                 double[] pt = { value.X, value.Y, 0.0 };
-                LateSet(pt);
+                LateSet("StartPoint", pt);
             }
         }
 
@@ -395,14 +395,14 @@ namespace Grand.CAD
         {
             get
             {
-                object obj = LateGet();
+                object obj = LateGet("EndPoint");
                 Point2d pt = new Point2d(Conversions.ToDouble(AcadObject.LateIndexGet(obj, 0)), Conversions.ToDouble(AcadObject.LateIndexGet(obj, 1)));
                 return pt;
             }
             set
             {
                 double[] pt = { value.X, value.Y, 0.0 };
-                LateSet(pt);
+                LateSet("EndPoint", pt);
             }
         }
 
@@ -411,8 +411,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual double ConstantWidth
         {
-            get { return Conversions.ToDouble(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToDouble(LateGet("ConstantWidth")); }
+            set { LateSet("ConstantWidth", (object)value); }
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace Grand.CAD
         /// </summary>
         public virtual double Length
         {
-            get { return Conversions.ToDouble(LateGet()); }
+            get { return Conversions.ToDouble(LateGet("Length")); }
         }
 
         /// <summary>
@@ -428,8 +428,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual double LinearScaleFactor
         {
-            get { return Conversions.ToDouble(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToDouble(LateGet("LinearScaleFactor")); }
+            set { LateSet("LinearScaleFactor", (object)value); }
         }
 
         /// <summary>
@@ -437,11 +437,11 @@ namespace Grand.CAD
         /// </summary>
         public virtual double Area
         {
-            get { return Conversions.ToDouble(LateGet()); }
+            get { return Conversions.ToDouble(LateGet("Area")); }
         }
         public virtual double Measurement
         {
-            get { return Conversions.ToDouble(LateGet()); }
+            get { return Conversions.ToDouble(LateGet("Measurement")); }
         }
 
         /// <summary>
@@ -453,7 +453,7 @@ namespace Grand.CAD
         {
             // Vertex i is read through the Coordinate property with the index as its argument, and
             // only X and Y are kept.
-            object obj = LateGet("Coordinate", i);
+            object obj = LateGet("Coordinate", new object[] { i });
             Point2d pt = new Point2d(Conversions.ToDouble(AcadObject.LateIndexGet(obj, 0)), Conversions.ToDouble(AcadObject.LateIndexGet(obj, 1)));
             return pt;
         }
@@ -465,7 +465,7 @@ namespace Grand.CAD
         {
             get
             {
-                object obj = LateGet();
+                object obj = LateGet("Coordinates");
                 // The value must come back as a double array, otherwise the cast throws.
                 double[] coos = (double[])obj;
                 // The flat array holds X,Y pairs. For [1,2,3,4] this gives (1,2) and (3,4), and an
@@ -489,7 +489,7 @@ namespace Grand.CAD
         /// <returns></returns>
         public Point2d[] GetCoordinates(bool is3pt = false)
         {
-            object obj = LateGet();
+            object obj = LateGet("Coordinates");
             double[] coos = (double[])obj;
             // With is3pt set, each vertex takes three slots. X and Y are read and Z is skipped, so
             // [1,2,9,4,5,9] gives (1,2) and (4,5).
@@ -514,7 +514,7 @@ namespace Grand.CAD
         {
             get
             {
-                object obj = LateGet();
+                object obj = LateGet("Coordinates");
                 // Returns the raw flat array exactly as the call gave it, with no grouping into
                 // points.
                 double[] coos = (double[])obj;
@@ -527,8 +527,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual bool Closed
         {
-            get { return Conversions.ToBoolean(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToBoolean(LateGet("Closed")); }
+            set { LateSet("Closed", (object)value); }
         }
 
         /// <summary>
@@ -551,7 +551,7 @@ namespace Grand.CAD
         /// <returns></returns>
         public virtual double GetBulge(int index)
         {
-            return Conversions.ToDouble(this.LateGet("GetBulge", index));
+            return Conversions.ToDouble(this.LateGet("GetBulge", new object[] { index }));
         }
 
         /// <summary>
@@ -571,7 +571,7 @@ namespace Grand.CAD
         /// </summary>
         public virtual double ArcLength
         {
-            get { return Conversions.ToDouble(this.LateGet()); }
+            get { return Conversions.ToDouble(this.LateGet("ArcLength")); }
         }
 
         /// <summary>
@@ -581,14 +581,14 @@ namespace Grand.CAD
         {
             get
             {
-                object obj = LateGet();
+                object obj = LateGet("Center");
                 Point2d pt = new Point2d(Conversions.ToDouble(AcadObject.LateIndexGet(obj, 0)), Conversions.ToDouble(AcadObject.LateIndexGet(obj, 1)));
                 return pt;
             }
             set
             {
                 double[] pt = { value.X, value.Y, 0.0 };
-                LateSet(pt);
+                LateSet("Center", pt);
             }
         }
 
@@ -597,8 +597,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual double EndAngle
         {
-            get { return Conversions.ToDouble(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToDouble(LateGet("EndAngle")); }
+            set { LateSet("EndAngle", (object)value); }
         }
 
         /// <summary>
@@ -606,8 +606,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual double StartAngle
         {
-            get { return Conversions.ToDouble(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToDouble(LateGet("StartAngle")); }
+            set { LateSet("StartAngle", (object)value); }
         }
 
         /// <summary>
@@ -615,7 +615,7 @@ namespace Grand.CAD
         /// </summary>
         public virtual double TotalAngle
         {
-            get { return Conversions.ToDouble(LateGet()); }
+            get { return Conversions.ToDouble(LateGet("TotalAngle")); }
         }
 
         /// <summary>
@@ -623,8 +623,8 @@ namespace Grand.CAD
         /// </summary>
         public virtual double Radius
         {
-            get { return Conversions.ToDouble(LateGet()); }
-            set { LateSet((object)value); }
+            get { return Conversions.ToDouble(LateGet("Radius")); }
+            set { LateSet("Radius", (object)value); }
         }
 
         /// <summary>
@@ -632,7 +632,7 @@ namespace Grand.CAD
         /// </summary>
         public virtual int NumberOfLoops
         {
-            get { return Conversions.ToInteger(LateGet()); }
+            get { return Conversions.ToInteger(LateGet("NumberOfLoops")); }
         }
 
         /// <summary>
@@ -643,7 +643,7 @@ namespace Grand.CAD
         {
             // The copy made by the call is returned as a new wrapper, and this entity stays
             // unchanged.
-            object newObj = GetObjectValue();
+            object newObj = GetObjectValue("Copy");
             return new AcadEntity(newObj);
         }
 
@@ -653,7 +653,7 @@ namespace Grand.CAD
         public virtual void Delete()
         {
             // Removes the entity from the drawing; this wrapper should not be used afterwards.
-            LateCall();
+            LateCall("Delete");
         }
 
         /// <summary>
@@ -662,7 +662,7 @@ namespace Grand.CAD
         public virtual void Update()
         {
             // Redraws the entity so that changes made through the setters show up.
-            LateCall();
+            LateCall("Update");
         }
 
         /// <summary>

@@ -224,18 +224,9 @@ namespace Grand.CAD
 				{
 					Point3d value2 = default(Point3d);
 					// The prompt result is read by index as an array of three numbers: X, Y, Z.
-					value2.X = Conversions.ToDouble(LateIndexGet(value, new object[]
-					{
-						0
-					}));
-					value2.Y = Conversions.ToDouble(LateIndexGet(value, new object[]
-					{
-						1
-					}));
-					value2.Z = Conversions.ToDouble(LateIndexGet(value, new object[]
-					{
-						2
-					}));
+					value2.X = Conversions.ToDouble(LateIndexGet(value, 0));
+					value2.Y = Conversions.ToDouble(LateIndexGet(value, 1));
+					value2.Z = Conversions.ToDouble(LateIndexGet(value, 2));
 					result = new Point3d?(value2);
 				}
 			}
@@ -270,18 +261,9 @@ namespace Grand.CAD
 				else
 				{
 					Point3d value2 = default(Point3d);
-					value2.X = Conversions.ToDouble(LateIndexGet(value, new object[]
-					{
-						0
-					}));
-					value2.Y = Conversions.ToDouble(LateIndexGet(value, new object[]
-					{
-						1
-					}));
-					value2.Z = Conversions.ToDouble(LateIndexGet(value, new object[]
-					{
-						2
-					}));
+					value2.X = Conversions.ToDouble(LateIndexGet(value, 0));
+					value2.Y = Conversions.ToDouble(LateIndexGet(value, 1));
+					value2.Z = Conversions.ToDouble(LateIndexGet(value, 2));
 					result = new Point3d?(value2);
 				}
 			}

@@ -419,9 +419,9 @@ namespace BaseLib {
             // is false.
             if (string.IsNullOrEmpty(v)) return;
 
-            string s = @"^(?<JB1>[ＪＢ\x2A])(?<ZJ1>[-\d.]+)"
-                + @"([(-\+)(（](?<JB2>[ＪＢ\x2A])(?<ZJ2>[-\d.]+)[)）])?"
-                + @"(?<Inc>[+｜\s]?(\d+))(?=([ＪＢ\x2A]|$))";
+            string s = @"^(?<JB1>" + Notation.JB + ")(?<ZJ1>" + Notation.ZJ + ")"
+                + @"(\((?<JB2>" + Notation.JB + ")?(?<ZJ2>" + Notation.ZJ + @")\))?"
+                + @"@(?<Inc>\d+)(?=(" + Notation.JB + "|$))";
             if (System.Text.RegularExpressions.Regex.IsMatch(v, s)) {
                 var mc = System.Text.RegularExpressions.Regex.Match(v, s);
                 _JB1 = _JB2 = (JB)mc.Groups["JB1"].Value;
@@ -447,9 +447,9 @@ namespace BaseLib {
         public static JB_2ZJ_JJ? Extract(ref string v, bool del = false)
         {
             if (string.IsNullOrEmpty(v)) return null;
-            string spttern = @"([ｊｂＪＢ\x2A])([-\d]+\.?\d*)"
-                + @"([(-\+|（](?<JB2>[ｊｂＪＢ\x2A])?([-\d]+\.?\d*)[)）])?"
-                + @"([+\sＩ]?(\d+))(?=([ｊｂＪＢ\x2A]|$))";
+            string spttern = @"(" + Notation.JB + ")(" + Notation.ZJ + ")"
+                + @"(\((?<JB2>" + Notation.JB + ")?(" + Notation.ZJ + @")\))?"
+                + @"(@(\d+))(?=(" + Notation.JB + "|$))";
 
             if (System.Text.RegularExpressions.Regex.IsMatch(v, spttern)) {
                 var mc = System.Text.RegularExpressions.Regex.Match(v, spttern);
@@ -474,9 +474,9 @@ namespace BaseLib {
         public static bool isJB_2ZJ_JJ(string v)
         {
             if (string.IsNullOrEmpty(v)) return false;
-            string s = @"^[ＪＢ\x2A][-\d]+\.?\d*"
-                + @"([(-\+]|（)?[ＪＢ\x2A]?([-\d]+\.?\d*)([)）])?"
-                + @"([+\sＩ|ｌ0-9]?(\d+))([ＪＢ\x2A])$";
+            string s = @"^" + Notation.JB + Notation.ZJ
+                + @"(\(" + Notation.JB + "?" + Notation.ZJ + @"\))?"
+                + @"@\d+$";
 
             return System.Text.RegularExpressions.Regex.IsMatch(v, s);
         }
@@ -492,9 +492,9 @@ namespace BaseLib {
                 rtn += @"(";
                 if (_JB1 != _JB2)
                     rtn += _JB2.ToString();
-                rtn += _ZJ2.ToString();
+                rtn += _ZJ2.ToString() + ")";
             }
-            rtn += ")" + JJ.ToString();
+            rtn += "@" + JJ.ToString();
             return rtn;
         }
         public string RepString
@@ -508,9 +508,9 @@ namespace BaseLib {
                     rtn += "(";
                     if (_JB1 != _JB2)
                         rtn += _JB2.RepString;
-                    rtn += _ZJ2.ToString();
+                    rtn += _ZJ2.ToString() + ")";
                 }
-                rtn += ")" + JJ.ToString();
+                rtn += "@" + JJ.ToString();
                 return rtn;
             }
         }

@@ -63,21 +63,21 @@ namespace BaseLib
             int jj = 0;
             if (string.IsNullOrEmpty(v))
                 return null;
-            string reg = @"^(\d)?([CDEFG])(GB\d+)(([CDEFG])(GB\d+))?(JJ(\d)+)?";
+            string reg = @"^(\d+)?(" + Notation.JB + ")(" + Notation.ZJ + @")(\|(" + Notation.JB + ")?(" + Notation.ZJ + @"))?(@(\d+))?";
             if (Regex.IsMatch(v, reg))
             {
                 var km = Regex.Match(v, reg);
                 j1 = j2 = (JB)km.Groups[2].Value;
                 z1 = (ZJ)float.Parse(km.Groups[3].Value);
                 if (km.Groups[5].Value != "")
-                    j2 = (JB)km.Groups[6].Value;
-                if (km.Groups[7].Value != "")
-                    z2 = (ZJ)float.Parse(km.Groups[8].Value);
-                if (km.Groups[10].Value != "")
-                    sl = Convert.ToInt16(km.Groups[10].Value);
+                    j2 = (JB)km.Groups[5].Value;
+                if (km.Groups[4].Value != "")
+                    z2 = (ZJ)float.Parse(km.Groups[6].Value);
+                if (km.Groups[1].Value != "")
+                    sl = Convert.ToInt16(km.Groups[1].Value);
 
-                if (km.Groups[12].Value != "")
-                        jj = Convert.ToInt16(km.Groups[12].Value); 
+                if (km.Groups[7].Value != "")
+                        jj = Convert.ToInt16(km.Groups[8].Value); 
                         
                 // The count argument 1 replaces only the leading match. Later notation in v is
                 // left for further Create calls.
@@ -101,8 +101,8 @@ namespace BaseLib
                 s += _ZJ2.ToString();
     
             }
-            // A spacing of 150 appends "JJ150". A spacing of 0 appends nothing.
-            return s + (JJ > 0 ? "JJ" + JJ.ToString() : "");
+            // A spacing of 150 appends "@150". A spacing of 0 appends nothing.
+            return s + (JJ > 0 ? "@" + JJ.ToString() : "");
         }
         /// <summary>
         /// Same layout as ToString, but the second grade uses its RepString form.
@@ -119,7 +119,7 @@ namespace BaseLib
                         s += _JB2.RepString;
                     s += _ZJ2.ToString();
                 }
-                return s + (JJ > 0 ? "JJ" + JJ.ToString() : "");
+                return s + (JJ > 0 ? "@" + JJ.ToString() : "");
             }
         }
         public static implicit operator SL_2JB_2ZJ_JJ(string v)

@@ -61,17 +61,17 @@ namespace BaseLib
             int jj = 0;
             if (string.IsNullOrEmpty(v))
                 return null;
-            string reg = @"^(\d)?([DNtnHPW])(OFF)(JJ(\d)+)?";
+            string reg = @"^(\d+)?(" + Notation.JB + ")(" + Notation.ZJ + @")(@(\d+))?";
             if (Regex.IsMatch(v, reg))
             {
                 var km = Regex.Match(v, reg);
                 jb = (JB)km.Groups[2].Value;
                 zj = (ZJ)float.Parse(km.Groups[3].Value);
-                if (km.Groups[4].Value != "")
-                    sl = Convert.ToInt16(km.Groups[5].Value);
+                if (km.Groups[1].Value != "")
+                    sl = Convert.ToInt16(km.Groups[1].Value);
 
-                if (km.Groups[6].Value != "")
-                    jj = Convert.ToInt16(km.Groups[7].Value);
+                if (km.Groups[4].Value != "")
+                    jj = Convert.ToInt16(km.Groups[5].Value);
                 // A match that carries neither count nor spacing is rejected, and v is left
                 // untouched.
                 if(sl == 0 && jj == 0)
@@ -88,7 +88,7 @@ namespace BaseLib
             if (SL == 0 && JJ == 0)
                 return "";
             string s =  (SL > 0 ? SL.ToString() : "") + _JB.ToString() + _ZJ.ToString() ;
-            return s + (JJ > 0 ? "JJ" + JJ.ToString() : "");
+            return s + (JJ > 0 ? "@" + JJ.ToString() : "");
         }
         public string RepString
         {
@@ -97,7 +97,7 @@ namespace BaseLib
                 if (SL == 0 && JJ == 0)
                     return "";
                 string s = (SL > 0 ? SL.ToString() : "") + _JB.RepString + _ZJ.ToString();
-                return s + (JJ > 0 ? "JJ" + JJ.ToString() : "");
+                return s + (JJ > 0 ? "@" + JJ.ToString() : "");
             }
         }
         public static implicit operator SL_JB_ZJ_JJ(string v)

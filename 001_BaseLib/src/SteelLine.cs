@@ -988,14 +988,14 @@ namespace BaseLib
                 }
                 if (t.Item2 == 1)
                 {
-                    // The code is "#"; what follows in the text splits on '\r' into the number
+                    // The bar code is replaced by "#", which splits the text into the number
                     // (part 0) and the remark (part 1).
                     txt = JB.Replace(txt, true);
                     SL_2JB_2ZJ? new_jbzj = SL_2JB_2ZJ.Create(ref txt, "#");
                     if (new_jbzj.HasValue)
                     {
                         this.JBZJ = new_jbzj.Value;
-                        string[] a = txt.Split('\r');
+                        string[] a = txt.Split('#');
                         if (NumString.EndsWith("^"))
                         {
                             // A number drawn inline ("^" form) is always replaced. A standalone

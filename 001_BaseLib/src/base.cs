@@ -9,6 +9,14 @@ namespace BaseLib {
     using System.Windows.Forms;
     
     
+    /// <summary>
+    /// 钢筋标注: a grade (Grand.JB's text) and a diameter, without capturing groups
+    /// </summary>
+    internal static class Notation {
+        internal static readonly string JB = "(?:" + Grand.JB.Exp.Substring(1);
+        internal const string ZJ = @"(?:\d+(?:\.\d+)?)";
+    }
+
     // <summary>
     // 攻击序列数值对[JB, ZJ, SL1]
     // </summary>>
@@ -40,7 +48,7 @@ namespace BaseLib {
             if (string.IsNullOrEmpty(v)) {
                 return;
             }
-            string pattern = @"^\s*(3|4)\s*(0|0\.0|1\.0|SS|SSS|S)+JJC(|0x)(\d+)\s*$";
+            string pattern = @"^\s*(" + Notation.JB + @")\s*(" + Notation.ZJ + @")@(|0x)(\d+)\s*$";
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
                 this._JB = ((Grand.JB)(m.Groups["1"].Value));
@@ -60,7 +68,7 @@ namespace BaseLib {
             if (string.IsNullOrEmpty(v)) {
                 return ((JB_ZJ_JJ?)(null));
             }
-            string pattern = @"^(.*?)(3|4)\s*(0|0\.0|1\.0|SS|SSS|S)+JJC(|0x)(\d+)\s*(.*?)$";
+            string pattern = @"^(.*?)(" + Notation.JB + @")\s*(" + Notation.ZJ + @")@(|0x)(\d+)\s*(.*?)$";
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
                 JB_ZJ_JJ ret = default(JB_ZJ_JJ);
@@ -85,7 +93,7 @@ namespace BaseLib {
             if (string.IsNullOrEmpty(v)) {
                 return false;
             }
-            string pattern = @"^\s*(3|4)\s*(0|0\.0|1\.0|SS|SSS|S)+JJC(|0x)(\d+)\s*$";
+            string pattern = @"^\s*(" + Notation.JB + @")\s*(" + Notation.ZJ + @")@(|0x)(\d+)\s*$";
             return System.Text.RegularExpressions.Regex.IsMatch(v, pattern);
         }
         
@@ -95,7 +103,7 @@ namespace BaseLib {
                 return "";
             }
             string ret = (this._JB.ToString()
-                        + (this._ZJ.ToString() + ("JJC"
+                        + (this._ZJ.ToString() + ("@"
                         + this.JJ.ToString())));
             return ret;
         }
@@ -107,7 +115,7 @@ namespace BaseLib {
                     return "";
                 }
                 string ret = (this._JB.RepString
-                            + (this._ZJ.ToString() + ("JJC"
+                            + (this._ZJ.ToString() + ("@"
                             + this.JJ.ToString())));
                 return ret;
             }
@@ -570,7 +578,7 @@ namespace BaseLib {
             if (string.IsNullOrEmpty(v)) {
                 return ((SL_2JB_2ZJ?)(null));
             }
-            string pattern = @"^(.*?)(\s*)([0-9]+)(Hit|SL)*(J|)(?:(1M|2H|3M|4H|3W|4W|3S|4S)+|)(?:(?<JB>SS|SSS|S|0|1.0|0.0)+|)(?:(?<ZJ>[0-9]{3,}|[0-9\.]+(0|0\.0|1\.0)))(?:|\[(?:(?<JB>SS|SSS|S|0|1.0|0.0)+|)(?:(?<ZJ>[0-9]{3,}|[0-9\.]+)(0|0\.0|1\.0)|)\])(?:|\-(SL)*(?<SL2>[0-9]+))(.*?)$";
+            string pattern = @"^(.*?)(\s*)([0-9]+)(?:Hit(?<SL2>[0-9]+)SL)?(?<JB>" + Notation.JB + @")(?<ZJ>" + Notation.ZJ + @")(?:\[(?<JB>" + Notation.JB + @")?(?<ZJ>" + Notation.ZJ + @")\])?(.*?)$";
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
                 // JB and ZJ each name two groups, so the first and second pair are their first and
@@ -593,7 +601,7 @@ namespace BaseLib {
                     _SL = 1;
                 }
                 // 从原始字符串中 去掉[SL,JB,ZJ]
-                v = new Regex(pattern).Replace(v, rv, 1);
+                v = new Regex(pattern).Replace(v, "${1}" + rv + "${4}", 1);
                 SL_2JB_2ZJ ret = new SL_2JB_2ZJ(_SL, _JB1, _ZJ1, _JB2, _ZJ2);
                 // SL2 is set after construction so it goes through the SL2 setter's 0..255 cap.
                 if ((m.Groups["SL2"].Value != "")) {
@@ -620,10 +628,11 @@ namespace BaseLib {
             // The second pair is printed only when ZJ2 is nonzero, and JB2 only when it differs
             // from JB1, so equal JBs are written once.
             if ((this._ZJ2 != 0)) {
+                ret += "[";
                 if ((this._JB1 != this._JB2)) {
                     ret += this._JB2.ToString();
                 }
-                ret += this._ZJ2.ToString();
+                ret += this._ZJ2.ToString() + "]";
             }
             return ret;
         }
@@ -640,10 +649,11 @@ namespace BaseLib {
                 }
                 ret = (ret + (this._JB1.RepString + this._ZJ1.ToString()));
                 if ((this._ZJ2 != 0)) {
+                    ret += "[";
                     if ((this._JB1 != this._JB2)) {
                         ret += this._JB2.RepString;
                     }
-                    ret += this._ZJ2.ToString();
+                    ret += this._ZJ2.ToString() + "]";
                 }
                 return ret;
             }

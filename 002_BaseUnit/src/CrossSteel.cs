@@ -5,6 +5,7 @@ using BaseUnit;
 using System.Drawing;
 using Snow;
 using BaseLib;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit
 {

@@ -4,6 +4,7 @@ using System.Linq;
 using Grand;
 using Snow;
 using BaseLib;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit
 {

@@ -4,6 +4,7 @@ using Snow;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit
 {

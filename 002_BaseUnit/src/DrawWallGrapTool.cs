@@ -5,6 +5,7 @@ using Grand;
 using Snow;
 using BaseLib;
 using static BaseUnit.WallGrapControl;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit {
     /// <summary>

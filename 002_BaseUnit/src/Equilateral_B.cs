@@ -8,6 +8,7 @@ using BaseLib;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Drawing;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
 
 namespace BaseUnit
 {

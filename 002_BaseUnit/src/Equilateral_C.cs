@@ -9,6 +9,7 @@ using System.Linq;
 using Grand;
 using Snow;
 using BaseLib;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
 
 namespace BaseUnit
 {

@@ -5,6 +5,7 @@ using System.Drawing;
 using Grand;
 using Snow;
 using BaseLib;
+using Polygon = BaseLib.Polygon;
 
 namespace BaseUnit
 {

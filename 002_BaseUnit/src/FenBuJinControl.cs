@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using Grand;
 using Snow;
 using BaseLib;
+using JB_ZJ_JJ = Grand.JB_ZJ_JJ;
 
 namespace BaseUnit
 {

@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using Snow;
 using BaseLib;
 using Grand;
+using JB_2ZJ_JJ = Grand.JB_2ZJ_JJ;
 
 
 

@@ -6,6 +6,7 @@ using Snow;
 using Grand;
 
 using BaseLib;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
 
 namespace BaseUnit
 {

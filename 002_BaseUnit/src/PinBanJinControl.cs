@@ -118,7 +118,7 @@ namespace BaseUnit
         /// <summary>原材长度</summary>
         public static int Yuan { get { return Setting.YuanCan; } }
         /// <summary>直径间距</summary>
-        public static JB_2ZJ_JJ GSpec { get { return (JB_2ZJ_JJ)Setting.JJB; } }
+        public static string GSpec { get { return Setting.JJB; } }
         /// <summary>根数取整 (the part of a spacing that still takes a bar)</summary>
         public static double NUM = 0.3;
         /// <summary>删除文字</summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Grand;
 using BaseLib;
+using JB_2ZJ_JJ = Grand.JB_2ZJ_JJ;
 
 namespace BaseUnit
 {

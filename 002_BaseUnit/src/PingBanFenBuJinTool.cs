@@ -4,6 +4,7 @@ using System.Linq;
 using BaseLib;
 using Grand;
 using Snow;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit {
 	public class PingBanFenBuJinTool {

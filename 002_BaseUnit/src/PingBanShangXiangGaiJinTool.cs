@@ -15,6 +15,7 @@ using sw = System.Math;
 
 using BaseUnit.BaseUI;
 using BaseUnit.HHH;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Grand;
 using Snow;
 using BaseLib;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit
 {

@@ -5,6 +5,7 @@ using Grand;
 using Snow;
 using Snow.CAD;
 using Text = Grand.Text;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit
 {

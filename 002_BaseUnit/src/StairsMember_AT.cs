@@ -12,6 +12,7 @@ using Snow;
 using System.Windows.Forms;
 
 using BaseLib;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
 namespace BaseUnit
 {
          /// <summary>

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
 
 
 

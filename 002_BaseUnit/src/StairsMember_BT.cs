@@ -9,6 +9,7 @@ using Snow;
 using Snow.SnowApp;
 using Grand;
 using Snow.SnowData;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
  
 
 namespace BaseUnit

@@ -6,6 +6,7 @@ using System.Collections;
 using System.Linq;
 using BaseLib;
 using System.Drawing;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
 namespace BaseUnit{
   public class StairsMember_CT:Entity{
     Point2d _point;

@@ -8,6 +8,7 @@ using BaseLib;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using static BaseLib.UtilityB;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
 
 namespace BaseUnit
 {

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Drawing;
 using BaseLib;
 using System.Linq;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
 namespace BaseUnit
 {
     public class StairsMember_DT : Entity

@@ -6,6 +6,7 @@ using Snow;
 using BaseLib;
 using System.Windows.Forms;
 using System.Drawing;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
 
 namespace BaseUnit
 {

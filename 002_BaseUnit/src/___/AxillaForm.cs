@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using BaseLib;
 using Grand;
 using Snow;
+using JB_ZJ_JJ = Grand.JB_ZJ_JJ;
 
 namespace BaseUnit.平板筋
 {

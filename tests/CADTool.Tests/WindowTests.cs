@@ -53,6 +53,20 @@ namespace CADTool.Tests
         }
 
         [Fact]
+        public void CushionCapForm_RectangularCapSchedule_ReachesThePipe()
+        {
+            using (CushionCapForm f = new CushionCapForm())
+            {
+                Set(f, "textBox_mc", "CT1"); Set(f, "textBox_sl", "2"); Set(f, "textBox_bhc", "50");
+                Set(f, "jx_xcc", "3000"); Set(f, "jx_ycc", "2000"); Set(f, "jx_bjqd", "50");
+                Set(f, "jx_xpj", "(0槽C20:200 200)"); Set(f, "jx_ypj", "(0槽C20:200 200)"); Set(f, "jx_wg", "");
+                ArrayList sent = SendThroughPipe(() => Click(f, "生成料表_Click"));
+                string[] row = (string[])sent[0];
+                Assert.Equal(new[] { "CT1", "2900", "11*2" }, new[] { row[0], row[2], row[4] });   // (2000−2×50)/200+1.3 → 11 bars, ×2 caps
+            }
+        }
+
+        [Fact]
         public void CushionCapForm_PickTwoPileCap_ReadsNameAndSpecs()
         {
             Document.AddText("CT2", P(0, 0), 300);

@@ -11,6 +11,15 @@ namespace Grand
 {
     public static class Text
     {
+        /// <summary>
+        /// Text placement as the drawing calls take it: bits 0-1 horizontal (0 left, 1 centre,
+        /// 2 right), bits 2-3 vertical (0 baseline, 1 middle, 2 top).
+        /// </summary>
+        public enum AlignmentPoints
+        {
+            中间靠右 = 2 | 1 << 2,
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static string EnumDescription(Enum e)
         {
@@ -450,6 +459,14 @@ namespace Grand
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        /// <summary>
+        /// The bar grade symbols of txt as JB.Replace turns them (true: drawn symbols to letters).
+        /// </summary>
+        public static string Replace(this string txt, bool toText)
+        {
+            return JB.Replace(txt, toText);
+        }
+
         public static string Replace(string txt, int i, char v)
         {
             if (txt == null || txt.Length == 0 || i >= txt.Length || i < 0)

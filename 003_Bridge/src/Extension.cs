@@ -9,15 +9,22 @@ namespace Bridge
     public class Extension
     {
         /// <summary>
-        /// Entry point marked with Snow.LoadingEvent: the host window gets the plug-in's command
-        /// panel on its right side.
+        /// Entry point marked with Snow.LoadingEvent: the plug-in's command panel opens in a tool
+        /// window over the host window once the host is shown.
         /// </summary>
         [Snow.LoadingEvent]
         public static void Loading(object tool)
         {
+            Form host = (Form)tool;
+            Form palette = new Form();
+            palette.Text = "桥梁";
+            palette.FormBorderStyle = FormBorderStyle.SizableToolWindow;
+            palette.ShowInTaskbar = false;
+            palette.ClientSize = new System.Drawing.Size(130, 560);
             UserControl1 c = new UserControl1();
-            c.Dock = DockStyle.Right;
-            ((Form)tool).Controls.Add(c);
+            c.Dock = DockStyle.Fill;
+            palette.Controls.Add(c);
+            host.Shown += (s, e) => palette.Show(host);
         }
     }
 }

@@ -1,0 +1,73 @@
+using Grand;
+using Xunit;
+
+namespace Grand.Tests
+{
+    public class BarTextTests
+    {
+        [Fact]
+        public void GradeAndDiameterReadFromLettersSymbolsAndCodes()
+        {
+            JB_ZJ a = "C20";
+            Assert.Equal(3, a.JB.V);
+            Assert.Equal(20, a.ZJ.ToInt32());
+            Assert.Equal("C20", a.ToString());
+            Assert.Equal("\u008420", a.RepString);
+            Assert.True(new JB_ZJ("%%13220") == a);
+            Assert.True(new JB_ZJ("\u008420") == a);
+            Assert.Equal(1, new JB_ZJ("Φ10").JB.V);
+            Assert.Equal("A6.5", new JB_ZJ("A6.5").ToString());
+            Assert.True(new JB_ZJ("no bar").IsEmpty);
+        }
+
+        [Fact]
+        public void ReplaceTurnsSymbolsToLettersAndBack()
+        {
+            Assert.Equal("2C16@200", JB.Replace("2\u008416@200"));
+            Assert.Equal("2C16@200", JB.Replace("2%%13216@200", true));
+            Assert.Equal("2\u008416 KL1", JB.Replace("2C16 KL1", false));
+        }
+
+        [Fact]
+        public void CountGradeDiameterExtractsAndCutsFromText()
+        {
+            string txt = "KL1 10C12 L=300";
+            SL_JB_ZJ? s = SL_JB_ZJ.Extract(ref txt, true);
+            Assert.Equal(10, s.Value.SL);
+            Assert.Equal(3, s.Value.JB.V);
+            Assert.Equal(12, s.Value.ZJ.ToInt32());
+            Assert.Equal("KL1  L=300", txt);
+            Assert.Equal("10C12", s.Value.ToString());
+            Assert.True((SL_JB_ZJ)"杂径" == new SL_JB_ZJ());
+        }
+
+        [Fact]
+        public void TwoBarNotationPrintsWhatItReads()
+        {
+            SL_JB_2ZJ two = "4C25;22";
+            Assert.True(two.IsTwoType);
+            Assert.Equal("4C25;22", two.ToString());
+            Assert.Equal(22, two[1].ZJ.ToInt32());
+            SL_JB_2ZJ one = "4C25";
+            Assert.False(one.IsTwoType);
+            Assert.Equal("4C25", one.ToString());
+        }
+
+        [Fact]
+        public void BarValuesSurviveTheFileStream()
+        {
+            var f = new FStream();
+            f.WriteObject(new JB_ZJ("B6.5"));
+            f.WriteObject((SL_JB_ZJ)"12D32");
+            f.WriteText("梁", System.Text.Encoding.UTF8);
+            byte[] bs = f.ToArray();
+            Assert.Equal(f.Length, bs.Length);
+
+            var r = new FStream(bs);
+            Assert.Equal("B6.5", r.ReadObject<JB_ZJ>().ToString());
+            Assert.Equal("12D32", r.ReadObject<SL_JB_ZJ>().ToString());
+            Assert.Equal("梁", r.ReadText(System.Text.Encoding.UTF8));
+            Assert.Equal(-1, r.ReadByte());
+        }
+    }
+}

@@ -1,0 +1,128 @@
+using System;
+using Grand;
+using Xunit;
+
+namespace Grand.Tests
+{
+    public class GeometryTests
+    {
+        static void Near(double x, double y, Point2d p)
+        {
+            Assert.Equal(x, p.X, 6);
+            Assert.Equal(y, p.Y, 6);
+        }
+
+        static void Near(double x, double y, double z, Point3d p)
+        {
+            Assert.Equal(x, p.X, 6);
+            Assert.Equal(y, p.Y, 6);
+            Assert.Equal(z, p.Z, 6);
+        }
+
+        [Fact]
+        public void LinesCrossAndParallelLinesDoNot()
+        {
+            var a = new Line2d(new Point2d(0, 0), new Point2d(2, 2));
+            Near(1, 1, a.IntersectPoint(new Line2d(new Point2d(0, 2), new Point2d(2, 0))));
+            Assert.Null(a.Intersect(new Line2d(new Point2d(0, 1), new Point2d(1, 2))));
+        }
+
+        [Fact]
+        public void CircleMeetsLineInTwoPointsAndArcKeepsOnlyItsSpan()
+        {
+            var line = new Line2d(new Point2d(-10, 3), new Point2d(10, 3));
+            Point2d[] ps = new Circle2d(new Point2d(0, 0), 5).IntersectPoint(line);
+            Assert.Equal(2, ps.Length);
+            Assert.Equal(4, Math.Abs(ps[0].X), 6);
+            Assert.Equal(-ps[0].X, ps[1].X, 6);
+
+            // quarter arc from 0 to 90 degrees: only the right-hand crossing lies on it
+            var arc = new Arc2d(new Point2d(0, 0), 0, Math.PI / 2, 5);
+            ps = arc.IntersectPoint(line);
+            Assert.Single(ps);
+            Near(4, 3, ps[0]);
+        }
+
+        [Fact]
+        public void ArcFromBulgeRunsCounterClockwise()
+        {
+            // bulge 1 = half circle; positive bulge turns counter-clockwise from start to end
+            Arc2d arc = Arc2d.CreatorArc(new Point2d(0, 0), new Point2d(2, 0), 1).Value;
+            Near(1, 0, arc.Circle);
+            Assert.Equal(1, arc.Radius, 6);
+            Near(1, -1, arc.MidPoint);
+            Assert.Null(Arc2d.CreatorArc(new Point2d(0, 0), new Point2d(2, 0), 0));
+            Near(1, 1, Arc2d.CreatorArc(new Point2d(0, 0), new Point2d(2, 0), -1).Value.MidPoint);
+        }
+
+        [Fact]
+        public void BoundsCoverPointsAndTellSegmentsApart()
+        {
+            var b = new Bound2d(new[] { new Point2d(3, 1), new Point2d(-1, 4), new Point2d(2, -2) });
+            Assert.Equal(4, b.Width, 6);
+            Assert.Equal(6, b.Height, 6);
+            Assert.True(b.Contain(new Point2d(0, 0)));
+            Assert.False(b.Contain(new Point2d(5, 0)));
+            Assert.True(b.Intersect(new Point2d(-5, 0), new Point2d(5, 0)));
+            Assert.False(b.Intersect(new Point2d(-5, 10), new Point2d(5, 10)));
+        }
+
+        [Fact]
+        public void PolygonDropsRepeatsAndStraightPointsAndLocatesPoints()
+        {
+            Polygon pol = Polygon.Create(new[] {
+                new Point2d(0, 0), new Point2d(50, 0), new Point2d(100, 0), new Point2d(100, 100),
+                new Point2d(100, 100), new Point2d(0, 100), new Point2d(0, 0) });
+            Assert.Equal(4, pol.Count);
+            Assert.Equal(1, pol.PointInPolygon(new Point2d(50, 50)));
+            Assert.Equal(0, pol.PointInPolygon(new Point2d(150, 50)));
+            Assert.Equal(-1, pol.PointInPolygon(new Point2d(100, 50)));
+            Assert.Null(Polygon.Create(new[] { new Point2d(0, 0), new Point2d(1, 0), new Point2d(2, 0) }));
+        }
+
+        [Fact]
+        public void MatrixProductAppliesRightHandSideFirst()
+        {
+            Matrax3d m = Matrax3d.CreateTranslated(new Vector3d(10, 0, 0)) * Matrax3d.CreateRotateZ(Math.PI / 2);
+            Near(10, 1, 0, m * new Point3d(1, 0, 0));
+            Near(10, 1, new Point2d(1, 0).Transform(m));
+            Vector2d v = new Vector2d(1, 0).Transform(m);
+            Assert.Equal(0, v.X, 6);
+            Assert.Equal(1, v.Y, 6);
+            Vector3d r = Matrax3d.CreateRotate(new Vector3d(0, 0, 2), Math.PI / 2) * new Vector3d(1, 0, 0);
+            Assert.Equal(1, r.Y, 6);
+            Assert.Equal(Math.PI / 2 + 0.2, m.TAngle(0.2), 6);
+        }
+
+        [Fact]
+        public void MatrixRowsConstructorMoveAndTiltAct()
+        {
+            // the 16 numbers are rows as on paper; translation lands in V12, V13 (as 003 reads it)
+            var t = new Matrax3d(1, 0, 0, 5, 0, 1, 0, 7, 0, 0, 1, 0, 0, 0, 0, 1);
+            Assert.Equal(5, t.V12);
+            Assert.Equal(7, t.V13);
+            Assert.Equal(5, t.ToArray()[12]);
+
+            Matrax3d m = Matrax3d.CreateRotateZ(Math.PI / 2);
+            m.Move(1, 2, 0);
+            Near(1, 3, 0, m * new Point3d(1, 0, 0));
+
+            m = Matrax3d.Normal;
+            m.RotatedMyX(Math.PI / 2);
+            Near(0, 0, 1, m * new Point3d(0, 1, 0));
+            Assert.Equal(2, Matrax3d.CreateScaled(2, 2, 2).Zoom(), 6);
+        }
+
+        [Fact]
+        public void PointTextAndTolerances()
+        {
+            Near(12.5, -3, (Point2d)"(12.5, -3)");
+            Vector2d v = "3,4";
+            Assert.Equal(5, v.Length(), 6);
+            Assert.True(new Point2d(0, 0).Equals(new Point2d(0.5, 0.5), 1));
+            Assert.True(Point2d.SlopesEquals(new Point2d(0, 0), new Point2d(5, 0.5), new Point2d(10, 0), 1));
+            Assert.False(Point2d.SlopesEquals(new Point2d(0, 0), new Point2d(5, 2), new Point2d(10, 0), 1));
+            Assert.True(new Point2d(1, 5) < new Point2d(2, 0));
+        }
+    }
+}

@@ -15,10 +15,10 @@ namespace Grand
     private byte mJB;
     private uint mValue;
     /// <summary>
-    /// The grade is JB4 to JB7, then a 1-2 digit diameter, an optional second diameter after "・"
-    /// and a 1-4 digit spacing.
+    /// The grade, a 1-2 digit diameter, an optional second diameter after "-" and a 1-4 digit
+    /// spacing after "@" (or the "・" the text is printed with), e.g. "C8@200", "C8-10・200".
     /// </summary>
-    private static string JBZJ2JJ2_t = "(?<c>JB([4567]))(?<d>[0-9]{1,2})(・(?<f>[0-9]{1,2}) )?(?<g>[0-9]{1,4})";
+    private static string JBZJ2JJ2_t = "(?<c>" + JB.Exp + ")(?<d>[0-9]{1,2})(-(?<f>[0-9]{1,2}))?[@・](?<g>[0-9]{1,4})";
     private static Regex JBZJ2JJ2_m = new Regex(JB_2ZJ_JJ.JBZJ2JJ2_t);
 
     public JB_2ZJ_JJ(string txt)

@@ -195,7 +195,8 @@ namespace Grand
     static JB_ZJ_JJ()
     {
       // Unlike JB_2ZJ_JJ, there is no second diameter and the spacing group is required.
-      JB_ZJ_JJ.JBZJJJ_t = "(?<c>JB([4567]))(?<d>[0-9]{1,2})(・(?<f>[0-9]{1,4}))";
+      // The spacing follows "@" (or the "・" the text is printed with), e.g. "C14@150".
+      JB_ZJ_JJ.JBZJJJ_t = "(?<c>" + JB.Exp + ")(?<d>[0-9]{1,2})([@・](?<f>[0-9]{1,4}))";
       JB_ZJ_JJ.JBZJJJ_m = new Regex(JB_ZJ_JJ.JBZJJJ_t);
     }
   }

@@ -54,6 +54,20 @@ namespace Grand.Tests
         }
 
         [Fact]
+        public void SpacingNotationReadsCallersTextAndWhatItPrints()
+        {
+            // the stair members' defaults
+            JB_ZJ_JJ a = "C14@150";
+            Assert.Equal("C14・150", a.ToString());
+            Assert.True((JB_ZJ_JJ)a.ToString() == a);
+            JB_2ZJ_JJ b = "C8-10・200";
+            Assert.Equal(8, b.ZJ1.ToInt32());
+            Assert.Equal(10, b.ZJ2.ToInt32());
+            Assert.Equal(200, b.JJ);
+            Assert.Equal(18, ((JB_2ZJ_JJ)"C18@200").ZJ1.ToInt32());
+        }
+
+        [Fact]
         public void BarValuesSurviveTheFileStream()
         {
             var f = new FStream();

@@ -9,6 +9,14 @@ namespace BaseLib {
     using System.Windows.Forms;
     
     
+    /// <summary>
+    /// 钢筋标注: a grade (Grand.JB's text) and a diameter, without capturing groups
+    /// </summary>
+    internal static class Notation {
+        internal static readonly string JB = "(?:" + Grand.JB.Exp.Substring(1);
+        internal const string ZJ = @"(?:\d+(?:\.\d+)?)";
+    }
+
     // <summary>
     // 攻击序列数值对[JB, ZJ, SL1]
     // </summary>>
@@ -40,14 +48,14 @@ namespace BaseLib {
             if (string.IsNullOrEmpty(v)) {
                 return;
             }
-            string pattern = @"^\s*(3|4)\s*(0|0\.0|1\.0|SS|SSS|S)+JJC(|0x)(\d+)\s*$";
+            string pattern = @"^\s*(" + Notation.JB + @")\s*(" + Notation.ZJ + @")@(|0x)(\d+)\s*$";
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
-                this._JB = ((Grand.JB)(m.Groups["4"].Value));
-                this._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["0"].Value)));
+                this._JB = ((Grand.JB)(m.Groups["1"].Value));
+                this._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["2"].Value)));
                 // Convert.ToInt16 throws OverflowException above 32767. The result is then widened
                 // to uint.
-                this.JJ = ((uint)(System.Convert.ToInt16(m.Groups["2"].Value)));
+                this.JJ = ((uint)(System.Convert.ToInt16(m.Groups["4"].Value)));
             }
         }
         
@@ -60,13 +68,13 @@ namespace BaseLib {
             if (string.IsNullOrEmpty(v)) {
                 return ((JB_ZJ_JJ?)(null));
             }
-            string pattern = @"^(.*?)(3|4)\s*(0|0\.0|1\.0|SS|SSS|S)+JJC(|0x)(\d+)\s*(.*?)$";
+            string pattern = @"^(.*?)(" + Notation.JB + @")\s*(" + Notation.ZJ + @")@(|0x)(\d+)\s*(.*?)$";
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
                 JB_ZJ_JJ ret = default(JB_ZJ_JJ);
-                ret._JB = ((Grand.JB)(m.Groups["4"].Value));
-                ret._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["0"].Value)));
-                ret.JJ = ((uint)(System.Convert.ToInt16(m.Groups["2"].Value)));
+                ret._JB = ((Grand.JB)(m.Groups["2"].Value));
+                ret._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["3"].Value)));
+                ret.JJ = ((uint)(System.Convert.ToInt16(m.Groups["5"].Value)));
                 // 从原始字符串中 去掉[JB,ZJ,JJC12345]
                 if (del) {
                     // Count 1 replaces the single match. $1 and $6 keep the text before and after
@@ -85,7 +93,7 @@ namespace BaseLib {
             if (string.IsNullOrEmpty(v)) {
                 return false;
             }
-            string pattern = @"^\s*(3|4)\s*(0|0\.0|1\.0|SS|SSS|S)+JJC(|0x)(\d+)\s*$";
+            string pattern = @"^\s*(" + Notation.JB + @")\s*(" + Notation.ZJ + @")@(|0x)(\d+)\s*$";
             return System.Text.RegularExpressions.Regex.IsMatch(v, pattern);
         }
         
@@ -95,7 +103,7 @@ namespace BaseLib {
                 return "";
             }
             string ret = (this._JB.ToString()
-                        + (this._ZJ.ToString() + ("JJC"
+                        + (this._ZJ.ToString() + ("@"
                         + this.JJ.ToString())));
             return ret;
         }
@@ -107,7 +115,7 @@ namespace BaseLib {
                     return "";
                 }
                 string ret = (this._JB.RepString
-                            + (this._ZJ.ToString() + ("JJC"
+                            + (this._ZJ.ToString() + ("@"
                             + this.JJ.ToString())));
                 return ret;
             }
@@ -242,16 +250,16 @@ namespace BaseLib {
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
                 this._JB = ((Grand.JB)(m.Groups["1"].Value));
-                this._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["0"].Value)));
-                this._JJ1 = ((ushort)(System.Convert.ToInt16(m.Groups["3"].Value)));
-                if ((m.Groups["5"].Value != "")) {
-                    // The second number is optional. When it is absent, _JJ2 keeps 0.
-                    this._JJ2 = ((ushort)(System.Convert.ToInt16(m.Groups["5"].Value)));
-                }
+                this._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["2"].Value)));
+                this._JJ1 = ((ushort)(System.Convert.ToInt16(m.Groups["4"].Value)));
                 if ((m.Groups["6"].Value != "")) {
+                    // The second number is optional. When it is absent, _JJ2 keeps 0.
+                    this._JJ2 = ((ushort)(System.Convert.ToInt16(m.Groups["6"].Value)));
+                }
+                if ((m.Groups["7"].Value != "")) {
                     // Only the exact suffix "X" sets ismei. "Y" clears it, and an empty suffix
                     // leaves it false.
-                    this.ismei = (m.Groups["6"].Value == "X");
+                    this.ismei = (m.Groups["7"].Value == "X");
                 }
             }
         }
@@ -266,7 +274,7 @@ namespace BaseLib {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
                 LagouJJ ret = default(LagouJJ);
                 ret._JB = ((Grand.JB)(m.Groups["2"].Value));
-                ret._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["0"].Value)));
+                ret._ZJ = ((Grand.ZJ)(float.Parse(m.Groups["3"].Value)));
                 // Convert.ToInt16 overflows above 32767. The result is then cast to ushort.
                 ret._JJ1 = ((ushort)(System.Convert.ToInt16(m.Groups["5"].Value)));
                 if ((m.Groups["7"].Value != "")) {
@@ -561,8 +569,7 @@ namespace BaseLib {
         // </summary>>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static SL_2JB_2ZJ? Create(ref string v, string rv = " ") {
-            // Locals start at zero. On a match, JB1 and JB2 are both set from the same named group
-            // before the 2ZJ checks.
+            // Locals start at zero.
             int _SL = 0;
             Grand.JB _JB1 = ((Grand.JB)(0));
             Grand.ZJ _ZJ1 = ((Grand.ZJ)(0));
@@ -571,17 +578,21 @@ namespace BaseLib {
             if (string.IsNullOrEmpty(v)) {
                 return ((SL_2JB_2ZJ?)(null));
             }
-            string pattern = @"^(.*?)(\s*)([0-9]+)(Hit|SL)*(J|)(?:(1M|2H|3M|4H|3W|4W|3S|4S)+|)(?:(?<JB>SS|SSS|S|0|1.0|0.0)+|)(?:(?<ZJ>[0-9]{3,}|[0-9\.]+(0|0\.0|1\.0)))(?:|\[(?:(?<JB>SS|SSS|S|0|1.0|0.0)+|)(?:(?<ZJ>[0-9]{3,}|[0-9\.]+)(0|0\.0|1\.0)|)\])(?:|\-(SL)*(?<SL2>[0-9]+))(.*?)$";
+            string pattern = @"^(.*?)(\s*)([0-9]+)(?:Hit(?<SL2>[0-9]+)SL)?(?<JB>" + Notation.JB + @")(?<ZJ>" + Notation.ZJ + @")(?:\[(?<JB>" + Notation.JB + @")?(?<ZJ>" + Notation.ZJ + @")\])?(.*?)$";
             if (System.Text.RegularExpressions.Regex.IsMatch(v, pattern)) {
                 Match m = System.Text.RegularExpressions.Regex.Match(v, pattern);
-                _JB1 = _JB2 = ((Grand.JB)(m.Groups["JB"].Value));
-                _ZJ1 = ((Grand.ZJ)(float.Parse(m.Groups["ZJ"].Value)));
+                // JB and ZJ each name two groups, so the first and second pair are their first and
+                // second captures.
+                CaptureCollection jbs = m.Groups["JB"].Captures;
+                CaptureCollection zjs = m.Groups["ZJ"].Captures;
+                _JB1 = _JB2 = ((Grand.JB)(jbs.Count > 0 ? jbs[0].Value : ""));
+                _ZJ1 = ((Grand.ZJ)(float.Parse(zjs[0].Value)));
                 // 2ZJ的情况
-                if ((m.Groups["JB"].Value != "")) {
-                    _JB2 = ((Grand.JB)(m.Groups["JB"].Value));
+                if ((jbs.Count > 1)) {
+                    _JB2 = ((Grand.JB)(jbs[1].Value));
                 }
-                if ((m.Groups["ZJ"].Value != "")) {
-                    _ZJ2 = ((Grand.ZJ)(float.Parse(m.Groups["ZJ"].Value)));
+                if ((zjs.Count > 1)) {
+                    _ZJ2 = ((Grand.ZJ)(float.Parse(zjs[1].Value)));
                 }
                 // Convert.ToInt16 throws OverflowException for digit runs above 32767. A parsed
                 // zero is raised to 1, the same rule the constructors apply.
@@ -590,7 +601,7 @@ namespace BaseLib {
                     _SL = 1;
                 }
                 // 从原始字符串中 去掉[SL,JB,ZJ]
-                v = new Regex(pattern).Replace(v, rv, 1);
+                v = new Regex(pattern).Replace(v, "${1}" + rv + "${4}", 1);
                 SL_2JB_2ZJ ret = new SL_2JB_2ZJ(_SL, _JB1, _ZJ1, _JB2, _ZJ2);
                 // SL2 is set after construction so it goes through the SL2 setter's 0..255 cap.
                 if ((m.Groups["SL2"].Value != "")) {
@@ -617,10 +628,11 @@ namespace BaseLib {
             // The second pair is printed only when ZJ2 is nonzero, and JB2 only when it differs
             // from JB1, so equal JBs are written once.
             if ((this._ZJ2 != 0)) {
+                ret += "[";
                 if ((this._JB1 != this._JB2)) {
                     ret += this._JB2.ToString();
                 }
-                ret += this._ZJ2.ToString();
+                ret += this._ZJ2.ToString() + "]";
             }
             return ret;
         }
@@ -637,10 +649,11 @@ namespace BaseLib {
                 }
                 ret = (ret + (this._JB1.RepString + this._ZJ1.ToString()));
                 if ((this._ZJ2 != 0)) {
+                    ret += "[";
                     if ((this._JB1 != this._JB2)) {
                         ret += this._JB2.RepString;
                     }
-                    ret += this._ZJ2.ToString();
+                    ret += this._ZJ2.ToString() + "]";
                 }
                 return ret;
             }

@@ -4,7 +4,8 @@ using System.Linq;
 using Grand;
 using Snow;
 using BaseLib;
-using BaseUnit.WallGrapControl;
+using static BaseUnit.WallGrapControl;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit {
     /// <summary>

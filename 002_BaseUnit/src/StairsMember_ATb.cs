@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
 
 
 
@@ -14,6 +15,14 @@ namespace BaseUnit
 {
     public class StairsMember_ATb:Entity
     {
+        /// <summary>
+        /// Text tags for EditText/ReceiveInput, one per editable value
+        /// </summary>
+        enum DrawText
+        {
+            ZiYuan = 1, SiYuan, Dijin, Mianjin, FenBu, FenBuH, FenBuW, AddJin, BaoHu, BiaoTi,
+            MaoGu, ShuLiang, ZhongGao, ZhouJu, ZongDuan
+        }
         private string _name = "ATb";
         private string Lae = "35*d";
 

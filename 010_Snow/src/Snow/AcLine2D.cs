@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WW.Cad.Base;
-using WW.Cad.Model.Entities;
 using Grand;
 using System.Drawing;
-using WW.Cad.Model;
 
 namespace Snow
 {
@@ -140,7 +137,7 @@ namespace Snow
 
             if (e.IsKeyword)
             {
-                double dist = Exp.Eval(e.Expression);
+                double dist = Exp.Eval(e.Expression, false);
                 // A typed distance of zero changes nothing and reports no extension.
                 if (dist == 0.0)
                     return false;

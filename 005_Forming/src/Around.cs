@@ -453,7 +453,6 @@ namespace Forming
             int[] vals = new int[3];
             AddArc = (arc, f) => { vals[arc.Intersect(box)]++; };
             AddLine = (sp, ep) => { vals[box.Intersect(new Segment(sp, ep))]++; };
-            // For the circle case no pieces are emitted, so vals stays zero and the result is 0.
             if (isCirc)
             {
                 w = w + Radius;
@@ -461,6 +460,7 @@ namespace Forming
                 var pt = m_pts[0].Point + v;
                 float R = v.Length();
                 Circlef circ1 = new Circlef(pt, R + w);
+                vals[new Arcf(circ1.Center, circ1.Radius, 0, MathUtil.PI2).Intersect(box)]++;
             }
             else
             {

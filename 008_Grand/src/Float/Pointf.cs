@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 
 namespace Grand
@@ -34,26 +33,6 @@ namespace Grand
             return new Pointf(p.X - v.X, p.Y - v.Y);
         }
 
-        public static bool operator ==(Pointf p1, Pointf p2)
-        {
-            return p1.X == p2.X && p1.Y == p2.Y;
-        }
-
-        public static bool operator !=(Pointf p1, Pointf p2)
-        {
-            return !(p1 == p2);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Pointf && this == (Pointf)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return X.GetHashCode() ^ (Y.GetHashCode() << 1);
-        }
-
         public static explicit operator PointF(Pointf p)
         {
             return new PointF(p.X, p.Y);
@@ -62,11 +41,6 @@ namespace Grand
         public static explicit operator Pointf(PointF p)
         {
             return new Pointf(p.X, p.Y);
-        }
-
-        public override string ToString()
-        {
-            return X + "," + Y;
         }
     }
 }

@@ -110,11 +110,6 @@ namespace Grand
             return new Vectorf(v.X * f, v.Y * f);
         }
 
-        public static Vectorf operator *(float f, Vectorf v)
-        {
-            return new Vectorf(v.X * f, v.Y * f);
-        }
-
         public static Vectorf operator /(Vectorf v, float f)
         {
             return new Vectorf(v.X / f, v.Y / f);
@@ -124,31 +119,6 @@ namespace Grand
         public static float operator %(Vectorf v1, Vectorf v2)
         {
             return v1.X * v2.Y - v1.Y * v2.X;
-        }
-
-        public static bool operator ==(Vectorf v1, Vectorf v2)
-        {
-            return v1.X == v2.X && v1.Y == v2.Y;
-        }
-
-        public static bool operator !=(Vectorf v1, Vectorf v2)
-        {
-            return !(v1 == v2);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is Vectorf && this == (Vectorf)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return X.GetHashCode() ^ (Y.GetHashCode() << 1);
-        }
-
-        public override string ToString()
-        {
-            return X + "," + Y;
         }
     }
 }

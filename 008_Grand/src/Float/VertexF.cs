@@ -23,10 +23,5 @@ namespace Grand
         {
             return new VertexF(p.Point + v, p.Bulge);
         }
-
-        public override string ToString()
-        {
-            return Point + "," + Bulge;
-        }
     }
 }

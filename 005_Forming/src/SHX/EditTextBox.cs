@@ -91,7 +91,6 @@ namespace Forming.SHX
                 if (p.Y >= y - Gap || last)
                 {
                     if (!anywhere && (p.Y < y - Gap || p.Y > y + size + Gap || p.X < x - size || p.X > x + rows[i].Width + size)) return -1;
-                    if (!anywhere && i == 0 && p.Y > y + size + Gap) return -1;
                     int col = 0;
                     int n = mValue == "" ? 0 : rows[i].Text.Length;
                     while (col < n && x + (rows[i].Offsets[col] + rows[i].Offsets[col + 1]) / 2 < p.X) col++;

@@ -361,7 +361,7 @@ namespace CadRendering
 			// The same radius floor applies here. Only the corners of the arc's own bounds are
 			// added, so a short arc does not widen the box to its full circle.
 			if(radius >= 1) {
-				Arc2D arc = new Arc2D(center.To2d(), a1, a2, radius);
+				Arc2d arc = new Arc2d(center.To2d(), a1, a2, radius);
 				Bound2d bound = arc.Bounds();
 				this.AddPoint(bound.X1, bound.Y1, 0);
 				this.AddPoint(bound.X2, bound.Y1, 0);
@@ -387,7 +387,7 @@ namespace CadRendering
 			}
 			// When no arc can be built from the endpoints and bulge, the endpoints alone stand in
 			// for the extent, as for a straight segment.
-			Arc2D? arc = Arc2D.CreatorArc(ps, pe, bulge);
+			Arc2d? arc = Arc2d.CreatorArc(ps, pe, bulge);
 			if(arc == null) {
 				this.AddPoint(ps);
 				this.AddPoint(pe);

@@ -214,11 +214,11 @@ namespace Rendering
 				// from.
 				if (bulge != 0.0)
 				{
-					object arc = Grand.Arc2D.CreatorArc(previous, current, bulge);
+					object arc = Grand.Arc2d.CreatorArc(previous, current, bulge);
 					// CreatorArc may return null. That segment then adds no crossings.
 					if (arc != null)
 					{
-						this.CollectIntersections((Grand.Arc2D)arc);
+						this.CollectIntersections((Grand.Arc2d)arc);
 					}
 				}
 				else
@@ -241,10 +241,10 @@ namespace Rendering
 					PolyPoint startPolyPoint = ps[0];
 					Grand.Point2d startPoint = startPolyPoint.Point();
 					Grand.Point2d start = this.TransformPoint(startPoint);
-					object closingArc = Grand.Arc2D.CreatorArc(previous, start, bulge);
+					object closingArc = Grand.Arc2d.CreatorArc(previous, start, bulge);
 					if (closingArc != null)
 					{
-						this.CollectIntersections((Grand.Arc2D)closingArc);
+						this.CollectIntersections((Grand.Arc2d)closingArc);
 						return;
 					}
 				}
@@ -357,7 +357,7 @@ namespace Rendering
 			// The angles run from 0 to 2π (6.283185307179586 radians), one full turn, so the
 			// circle is treated as a closed arc. Only the centre is projected; radius is used as
 			// given.
-			Grand.Arc2D circle = new Grand.Arc2D(projectedCenter, 0.0, 6.283185307179586, radius);
+			Grand.Arc2d circle = new Grand.Arc2d(projectedCenter, 0.0, 6.283185307179586, radius);
 			this.CollectIntersections(circle);
 		}
 
@@ -372,7 +372,7 @@ namespace Rendering
 			Grand.Point2d projectedCenter = this.ProjectPoint(center);
 			// Only the centre is projected; radius and angles are used as given. The ratio
 			// argument does not take part.
-			Grand.Arc2D arc = new Grand.Arc2D(projectedCenter, startAngle, endAngle, radius);
+			Grand.Arc2d arc = new Grand.Arc2d(projectedCenter, startAngle, endAngle, radius);
 			this.CollectIntersections(arc);
 		}
 
@@ -382,10 +382,10 @@ namespace Rendering
 			Grand.Point2d endPoint = this.TransformPoint(end);
 			// Both end points are transformed before the arc is built, so the bulge applies in
 			// transformed space. A null arc adds nothing.
-			object arc = Grand.Arc2D.CreatorArc(this.TransformPoint(start), endPoint, bulge);
+			object arc = Grand.Arc2d.CreatorArc(this.TransformPoint(start), endPoint, bulge);
 			if (arc != null)
 			{
-				this.CollectIntersections((Grand.Arc2D)arc);
+				this.CollectIntersections((Grand.Arc2d)arc);
 			}
 		}
 
@@ -394,10 +394,10 @@ namespace Rendering
 		{
 			Grand.Point2d endPoint = this.TransformPoint(end);
 			// Both end points are transformed before the arc is built. A null arc adds nothing.
-			object arc = Grand.Arc2D.CreatorArc(this.TransformPoint(start), endPoint, bulge);
+			object arc = Grand.Arc2d.CreatorArc(this.TransformPoint(start), endPoint, bulge);
 			if (arc != null)
 			{
-				this.CollectIntersections((Grand.Arc2D)arc);
+				this.CollectIntersections((Grand.Arc2d)arc);
 			}
 		}
 

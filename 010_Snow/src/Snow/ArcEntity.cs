@@ -62,7 +62,7 @@ namespace Snow
             {
                 // Every assigned angle is normalized and then stored as a float, so reading it
                 // back can differ slightly from the double that was set.
-                mStartAngle = (float)Arc2D.NormalizeAngle(value);
+                mStartAngle = (float)Arc2d.NormalizeAngle(value);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Snow
             }
             set
             {
-                mEndAngle = (float)Arc2D.NormalizeAngle(value);
+                mEndAngle = (float)Arc2d.NormalizeAngle(value);
             }
         }
 

@@ -197,7 +197,7 @@ namespace Snow
 			get
 			{
 				Point2d pc = Circle.To2d();
-				Arc2D ar = new Arc2D(pc, StartAngle, EndAngle, Radius);
+				Arc2d ar = new Arc2d(pc, StartAngle, EndAngle, Radius);
 				return ar.MidPoint.To3d();
 			}
 		}

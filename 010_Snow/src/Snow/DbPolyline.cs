@@ -297,8 +297,8 @@ namespace Snow
                 else
                 {
                     Point2d v2 = p2.Point();
-                    object a = Arc2D.CreatorArc(p1.Point(), v2, p1.Bulge);
-                    if (a != null) pr = ((Arc2D)a).DistLatelyPoint(pt);
+                    object a = Arc2d.CreatorArc(p1.Point(), v2, p1.Bulge);
+                    if (a != null) pr = ((Arc2d)a).DistLatelyPoint(pt);
                     else
                     {
                         Point2d end = p2.Point();

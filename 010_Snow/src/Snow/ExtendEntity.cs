@@ -274,7 +274,7 @@ namespace Snow
                     }
                     else
                     {
-                        Arc2D? arc = Arc2D.CreatorArc(polyline[previous], polyline[i], polyline.GetBulge(previous));
+                        Arc2d? arc = Arc2d.CreatorArc(polyline[previous], polyline[i], polyline.GetBulge(previous));
                         if (arc.HasValue)
                         {
                             IntersectLinear((Linear2d)arc.Value);

@@ -1099,7 +1099,7 @@ namespace Snow
                 {
                     if (ps[num].Bulge != 0.0)
                     {
-                        Grand.Point2d[] array = Grand.Arc2D.AnalysisArc(ps[num].To2d(), ps[i].To2d(), ps[num].Bulge, SUBDIVIDE);
+                        Grand.Point2d[] array = Grand.Arc2d.AnalysisArc(ps[num].To2d(), ps[i].To2d(), ps[num].Bulge, SUBDIVIDE);
                         if (array == null || array.Length < 2)
                         {
                             list.Add(ps[num].To2d());
@@ -1294,7 +1294,7 @@ namespace Snow
             // ConstEight) is added by scaling each arc point out and in from the centre. For
             // example, wide 4 and r 10 give scales 1.2 and 0.8. If wide/2 ≥ r, the inner scale
             // becomes zero or negative.
-            Grand.Point2d[] array = Grand.Arc2D.AnalysisArc(circle.To2d(), r, startangle, endangle, SUBDIVIDE);
+            Grand.Point2d[] array = Grand.Arc2d.AnalysisArc(circle.To2d(), r, startangle, endangle, SUBDIVIDE);
             if (array == null || array.Length < 2)
             {
                 return;
@@ -1326,12 +1326,12 @@ namespace Snow
             }
         }
         /// <summary>
-        /// tu is the bulge value passed to Arc2D. If an arc cannot be built from it, for example a
+        /// tu is the bulge value passed to Arc2d. If an arc cannot be built from it, for example a
         /// zero bulge, the wide version falls back to a straight wide line.
         /// </summary>
         public virtual void DrawArc(Grand.Point2d sp, Grand.Point2d ep, double tu, double wide)
         {
-            Grand.Point2d[] array = Grand.Arc2D.AnalysisArc(sp, ep, tu, SUBDIVIDE);
+            Grand.Point2d[] array = Grand.Arc2d.AnalysisArc(sp, ep, tu, SUBDIVIDE);
             if (array == null || array.Length < 2)
             {
                 return;
@@ -1348,13 +1348,13 @@ namespace Snow
             {
                 return;
             }
-            Grand.Arc2D? arc2d = Grand.Arc2D.CreatorArc(sp, ep, tu);
+            Grand.Arc2d? arc2d = Grand.Arc2d.CreatorArc(sp, ep, tu);
             if (!arc2d.HasValue)
             {
                 DrawLine(sp, ep, wide, wide);
                 return;
             }
-            Grand.Arc2D value = arc2d.Value;
+            Grand.Arc2d value = arc2d.Value;
             double num = wide / 2.0 / value.Radius;
             double num2 = 1.0 + num;
             double num3 = 1.0 - num;
@@ -1372,7 +1372,7 @@ namespace Snow
         }
         public virtual void DrawArc(Grand.Point2d sp, Grand.Point2d ep, double tu)
         {
-            Grand.Point2d[] array = Grand.Arc2D.AnalysisArc(sp, ep, tu, SUBDIVIDE);
+            Grand.Point2d[] array = Grand.Arc2d.AnalysisArc(sp, ep, tu, SUBDIVIDE);
             if (array == null || array.Length < 2)
             {
                 return;

@@ -11,13 +11,4 @@ namespace Snow
         Interior
     }
 
-    /// <summary>
-    /// Where a cut line ends on a face: at a vertex, on an edge, or inside it.
-    /// </summary>
-    internal enum CutLocation
-    {
-        Vertex,
-        Edge,
-        Interior
-    }
 }

@@ -81,7 +81,7 @@ namespace Snow {
                 // The edge j to i uses the bulge stored on its start vertex, pts[j].
                 bool bLine = pts[j].Bulge == 0;
                 if (bLine == false) {
-                    var arc = Arc2D.CreatorArc(pts[j].To2d(), pts[i].To2d(), pts[j].Bulge);
+                    var arc = Arc2d.CreatorArc(pts[j].To2d(), pts[i].To2d(), pts[j].Bulge);
                     if (arc != null) {
                         dArea += GetArc2dArea(arc.Value);
                     } else {
@@ -104,7 +104,7 @@ namespace Snow {
         /// Approximates the arc by chords about 10 units long. It returns the raw shoelace terms in
         /// the same form GetArea sums, without halving.
         /// </summary>
-        static double GetArc2dArea(Arc2D a) {
+        static double GetArc2dArea(Arc2d a) {
             double dArea = 0;
             // The chord count is length/10, truncated. For example, an arc 35 units long uses 3
             // chords.
@@ -309,11 +309,11 @@ namespace Snow {
                 if (ppt0.Bulge == 0) {
                     return new LineNode(p0, p1, pStatus);
                 } else {
-                    var arc = Arc2D.CreatorArc(p0, p1, ppt0.Bulge);
+                    var arc = Arc2d.CreatorArc(p0, p1, ppt0.Bulge);
                     if (arc == null) {
                         return new LineNode(p0, p1, pStatus);
                     } else {
-                        // A negative bulge marks the arc as running against Arc2D's own direction.
+                        // A negative bulge marks the arc as running against Arc2d's own direction.
                         // CollectSegments uses this to restore the outline's order.
                         return new ArcNode(arc.Value, ppt0.Bulge < 0, pStatus);
                     }
@@ -668,21 +668,21 @@ namespace Snow {
                                 var c0 = p0.Angle();
                                 var p1 = pts1[1] - p.Arc.Circle;
                                 var c1 = p1.Angle();
-                                var a0 = new Arc2D(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius).TotalAngle;
-                                var a1 = new Arc2D(p.Arc.Circle, p.Arc.StartAngle, c1, p.Arc.Radius).TotalAngle;
+                                var a0 = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius).TotalAngle;
+                                var a1 = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c1, p.Arc.Radius).TotalAngle;
                                 if (a0 > a1) {
                                     Overt.Swap(ref c0, ref c1);
                                 }
-                                var s7 = new ArcNode(new Arc2D(p.Arc.Circle, c0, c1, p.Arc.Radius), p.Reversed, p.Counter);
-                                var s8 = new ArcNode(new Arc2D(p.Arc.Circle, c1, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
-                                p.Arc = new Arc2D(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
+                                var s7 = new ArcNode(new Arc2d(p.Arc.Circle, c0, c1, p.Arc.Radius), p.Reversed, p.Counter);
+                                var s8 = new ArcNode(new Arc2d(p.Arc.Circle, c1, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
+                                p.Arc = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
                                 p.InsertNext(s7);
                                 s7.InsertNext(s8);
                             } else if (pts1.Count == 1) {
                                 var p0 = pts1[0] - p.Arc.Circle;
                                 var c0 = p0.Angle();
-                                var s3 = new ArcNode(new Arc2D(p.Arc.Circle, c0, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
-                                p.Arc = new Arc2D(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
+                                var s3 = new ArcNode(new Arc2d(p.Arc.Circle, c0, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
+                                p.Arc = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
                                 p.InsertNext(s3);
                             }
                         }
@@ -704,10 +704,10 @@ namespace Snow {
         }
 
         class ArcNode : ClipNode {
-            public Arc2D Arc;
+            public Arc2d Arc;
             public bool Reversed;
 
-            public ArcNode(Arc2D arc, bool bRevert, CrossingCounter pStatus)
+            public ArcNode(Arc2d arc, bool bRevert, CrossingCounter pStatus)
                 : base(pStatus) {
                 this.Arc = arc;
                 this.Reversed = bRevert;
@@ -764,21 +764,21 @@ namespace Snow {
                                 var c0 = p0.Angle();
                                 var p1 = pts1[1] - this.Arc.Circle;
                                 var c1 = p1.Angle();
-                                var a0 = new Arc2D(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius).TotalAngle;
-                                var a1 = new Arc2D(this.Arc.Circle, this.Arc.StartAngle, c1, this.Arc.Radius).TotalAngle;
+                                var a0 = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius).TotalAngle;
+                                var a1 = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c1, this.Arc.Radius).TotalAngle;
                                 if (a0 > a1) {
                                     Overt.Swap(ref c0, ref c1);
                                 }
-                                var s7 = new ArcNode(new Arc2D(this.Arc.Circle, c0, c1, this.Arc.Radius), this.Reversed, this.Counter);
-                                var s8 = new ArcNode(new Arc2D(this.Arc.Circle, c1, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
-                                this.Arc = new Arc2D(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
+                                var s7 = new ArcNode(new Arc2d(this.Arc.Circle, c0, c1, this.Arc.Radius), this.Reversed, this.Counter);
+                                var s8 = new ArcNode(new Arc2d(this.Arc.Circle, c1, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
+                                this.Arc = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
                                 this.InsertNext(s7);
                                 s7.InsertNext(s8);
                             } else if (pts1.Count == 1) {
                                 var p0 = pts1[0] - this.Arc.Circle;
                                 var c0 = p0.Angle();
-                                var s3 = new ArcNode(new Arc2D(this.Arc.Circle, c0, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
-                                this.Arc = new Arc2D(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
+                                var s3 = new ArcNode(new Arc2d(this.Arc.Circle, c0, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
+                                this.Arc = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
                                 this.InsertNext(s3);
                             }
                         }
@@ -817,21 +817,21 @@ namespace Snow {
                                 var c0 = p0.Angle();
                                 var p1 = pp1[1] - p.Arc.Circle;
                                 var c1 = p1.Angle();
-                                var a0 = new Arc2D(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius).TotalAngle;
-                                var a1 = new Arc2D(p.Arc.Circle, p.Arc.StartAngle, c1, p.Arc.Radius).TotalAngle;
+                                var a0 = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius).TotalAngle;
+                                var a1 = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c1, p.Arc.Radius).TotalAngle;
                                 if (a0 > a1) {
                                     Overt.Swap(ref c0, ref c1);
                                 }
-                                var s7 = new ArcNode(new Arc2D(p.Arc.Circle, c0, c1, p.Arc.Radius), p.Reversed, p.Counter);
-                                var s8 = new ArcNode(new Arc2D(p.Arc.Circle, c1, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
-                                p.Arc = new Arc2D(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
+                                var s7 = new ArcNode(new Arc2d(p.Arc.Circle, c0, c1, p.Arc.Radius), p.Reversed, p.Counter);
+                                var s8 = new ArcNode(new Arc2d(p.Arc.Circle, c1, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
+                                p.Arc = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
                                 p.InsertNext(s7);
                                 s7.InsertNext(s8);
                             } else if (pp1.Count == 1) {
                                 var p0 = pp1[0] - p.Arc.Circle;
                                 var c0 = p0.Angle();
-                                var s3 = new ArcNode(new Arc2D(p.Arc.Circle, c0, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
-                                p.Arc = new Arc2D(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
+                                var s3 = new ArcNode(new Arc2d(p.Arc.Circle, c0, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
+                                p.Arc = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
                                 p.InsertNext(s3);
                             }
                         }
@@ -841,21 +841,21 @@ namespace Snow {
                                 var c0 = p0.Angle();
                                 var p1 = pp2[1] - this.Arc.Circle;
                                 var c1 = p1.Angle();
-                                var a0 = new Arc2D(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius).TotalAngle;
-                                var a1 = new Arc2D(this.Arc.Circle, this.Arc.StartAngle, c1, this.Arc.Radius).TotalAngle;
+                                var a0 = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius).TotalAngle;
+                                var a1 = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c1, this.Arc.Radius).TotalAngle;
                                 if (a0 > a1) {
                                     Overt.Swap(ref c0, ref c1);
                                 }
-                                var s7 = new ArcNode(new Arc2D(this.Arc.Circle, c0, c1, this.Arc.Radius), this.Reversed, this.Counter);
-                                var s8 = new ArcNode(new Arc2D(this.Arc.Circle, c1, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
-                                this.Arc = new Arc2D(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
+                                var s7 = new ArcNode(new Arc2d(this.Arc.Circle, c0, c1, this.Arc.Radius), this.Reversed, this.Counter);
+                                var s8 = new ArcNode(new Arc2d(this.Arc.Circle, c1, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
+                                this.Arc = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
                                 this.InsertNext(s7);
                                 s7.InsertNext(s8);
                             } else if (pp2.Count == 1) {
                                 var p0 = pp2[0] - this.Arc.Circle;
                                 var c0 = p0.Angle();
-                                var s3 = new ArcNode(new Arc2D(this.Arc.Circle, c0, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
-                                this.Arc = new Arc2D(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
+                                var s3 = new ArcNode(new Arc2d(this.Arc.Circle, c0, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
+                                this.Arc = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
                                 this.InsertNext(s3);
                             }
                         }

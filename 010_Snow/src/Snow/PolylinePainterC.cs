@@ -192,7 +192,7 @@ namespace Snow
 
                 // If no arc can be built from the bulge, fall back to a straight chord so the
                 // outline stays closed.
-                Arc2D? a = Arc2D.CreatorArc(p1.To2d(), p2.To2d(), p1.Bulge);
+                Arc2d? a = Arc2d.CreatorArc(p1.To2d(), p2.To2d(), p1.Bulge);
                 if (a == null)
                 {
                     ls.Add(new SegmentLine2d(p1.X, p1.Y, p2.X, p2.Y));
@@ -278,7 +278,7 @@ namespace Snow
                     }
                     continue;
                 }
-                Arc2D arc = (Arc2D)ls[i];
+                Arc2d arc = (Arc2d)ls[i];
                 Point2d[] pt = arc.IntersectPoint(new Line2d(dir, a));
                 if (pt != null) list.AddRange(pt);
             }

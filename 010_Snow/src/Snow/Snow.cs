@@ -381,7 +381,7 @@ namespace Snow
                 }
                 else
                 {
-                    var arc = Arc2D.CreatorArc(pp1.To2d(), pp2.To2d(), pp1.Bulge);
+                    var arc = Arc2d.CreatorArc(pp1.To2d(), pp2.To2d(), pp1.Bulge);
                     // An arc that cannot be built is skipped. If nothing qualifies, a and b both
                     // stay at pts[0].
                     if (arc.HasValue)
@@ -421,7 +421,7 @@ namespace Snow
                 else
                 {
                     Point2d ip1 = p2.Point();
-                    var obj = Arc2D.CreatorArc(p1.Point(), ip1, p1.Bulge);
+                    var obj = Arc2d.CreatorArc(p1.Point(), ip1, p1.Bulge);
                     // When no arc can be built from the bulge, the chord is used instead.
                     if (obj != null)
                         npt = obj.Value.DistLatelyPoint(pt);
@@ -463,7 +463,7 @@ namespace Snow
             // the arc's circle, combined with the bulge sign.
             if (pp1.Bulge != 0)
             {
-                var arc = Arc2D.CreatorArc(pp1.To2d(), pp2.To2d(), pp1.Bulge);
+                var arc = Arc2d.CreatorArc(pp1.To2d(), pp2.To2d(), pp1.Bulge);
                 if (pp1.Bulge > 0 && offd < 0)
                 {
                     if ((p2 - arc.Value.Circle).Length() > arc.Value.Radius)

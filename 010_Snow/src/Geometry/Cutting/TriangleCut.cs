@@ -37,6 +37,12 @@ namespace Snow.Cutting
 		// tolerance for the overlap test
 		public static double Tolerance;
 
+		// How many of the two ends were found.
+		public int Count()
+		{
+			return pointCount;
+		}
+
 
 		/// <summary>
 		/// sides holds each vertex's side of the line: 0 on it, 1 or -1 off it. A vertex on the

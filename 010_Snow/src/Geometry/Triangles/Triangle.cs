@@ -194,7 +194,7 @@ namespace Snow.Triangles
             Snow.Cutting.TriangleCut he1 =
                 new Snow.Cutting.TriangleCut(uv, other, sides2);
 
-            if (!he0.BkVN8FBCNn(he1))
+            if (!he0.Overlaps(he1))
             {
                 return false;
             }

@@ -184,52 +184,52 @@ namespace Snow.Bod
             Triangle[] SplitByCuts(Triangle a, Triangle b, TriangleCut b0, TriangleCut b1)
             {
                 Point3d p0, p3;
-                CutLocation i0;
+                IntersectionKind i0;
                 // The overlap of the two cut segments is used. Its start is the later of the two
                 // starts and its end the earlier of the two ends. The matching location kind
                 // decides whether each end falls on a vertex, an edge or the interior of b.
-                if (b1.Start > b0.Start)
+                if (b1.FirstDistance > b0.FirstDistance)
                 {
-                    i0 = b1.Kind;
-                    p0 = b1.StartPoint;
+                    i0 = b1.ResultKind;
+                    p0 = b1.FirstPoint;
                 }
                 else
                 {
-                    i0 = b1.StartKind;
-                    p0 = b0.StartPoint;
+                    i0 = b1.FirstKind;
+                    p0 = b0.FirstPoint;
                 }
 
-                CutLocation i2;
-                if (b1.End < b0.End)
+                IntersectionKind i2;
+                if (b1.SecondDistance < b0.SecondDistance)
                 {
-                    i2 = b1.Kind;
-                    p3 = b1.EndPoint;
+                    i2 = b1.ResultKind;
+                    p3 = b1.SecondPoint;
                 }
                 else
                 {
-                    i2 = b1.EndKind;
-                    p3 = b0.EndPoint;
+                    i2 = b1.SecondKind;
+                    p3 = b0.SecondPoint;
                 }
 
                 // If both ends fall on vertices, the cut lies along an edge of b and nothing is
                 // split.
-                if (i0 == CutLocation.Vertex && i2 == CutLocation.Vertex) return null;
+                if (i0 == IntersectionKind.Vertex && i2 == IntersectionKind.Vertex) return null;
                 // With one end on a vertex and the other on an edge, b splits in two along the
                 // line from that vertex.
-                if (i0 == CutLocation.Vertex && i2 == CutLocation.Edge) return SplitInTwo(b, p3, b1.EndVertex);
-                if (i0 == CutLocation.Edge && i2 == CutLocation.Vertex) return SplitInTwo(b, p0, b1.StartVertex);
+                if (i0 == IntersectionKind.Vertex && i2 == IntersectionKind.Edge) return SplitInTwo(b, p3, b1.SecondSource);
+                if (i0 == IntersectionKind.Edge && i2 == IntersectionKind.Vertex) return SplitInTwo(b, p0, b1.FirstSource);
                 // With one end on a vertex and the other inside, b splits in three around the
                 // interior point.
-                if (i0 == CutLocation.Vertex && i2 == CutLocation.Interior) return SplitInThree(b, p3, b1.StartVertex);
-                if (i0 == CutLocation.Interior && i2 == CutLocation.Vertex) return SplitInThree(b, p0, b1.EndVertex);
+                if (i0 == IntersectionKind.Vertex && i2 == IntersectionKind.Interior) return SplitInThree(b, p3, b1.FirstSource);
+                if (i0 == IntersectionKind.Interior && i2 == IntersectionKind.Vertex) return SplitInThree(b, p0, b1.SecondSource);
                 // With both ends on edges, b splits in three: one triangle at the vertex between
                 // the two cut edges and two in the remaining quad.
-                if (i0 == CutLocation.Edge && i2 == CutLocation.Edge) return XXX(b, p0, p3, b1.StartVertex, b1.EndVertex);
+                if (i0 == IntersectionKind.Edge && i2 == IntersectionKind.Edge) return XXX(b, p0, p3, b1.FirstSource, b1.SecondSource);
                 // With one end on an edge and the other inside, b splits into four. The argument
                 // order puts the edge point first.
-                if (i0 == CutLocation.Edge && i2 == CutLocation.Interior) return RRR(b, p0, p3, b1.StartVertex);
-                if (i0 == CutLocation.Interior && i2 == CutLocation.Edge) return RRR(b, p3, p0, b1.EndVertex);
-                if (i0 == CutLocation.Interior && i2 == CutLocation.Interior)
+                if (i0 == IntersectionKind.Edge && i2 == IntersectionKind.Interior) return RRR(b, p0, p3, b1.FirstSource);
+                if (i0 == IntersectionKind.Interior && i2 == IntersectionKind.Edge) return RRR(b, p3, p0, b1.SecondSource);
+                if (i0 == IntersectionKind.Interior && i2 == IntersectionKind.Interior)
                 {
                     // The cut runs wholly inside b. The method picks the vertex whose direction
                     // from p3 is most nearly parallel to the cut line; j is 1, 2 or 3 for vertex

@@ -918,7 +918,7 @@ internal class ClipTestPainter : Snow.Geometry, ILineSink
 			if (flag2)
 			{
 			    var polyPoint = ps[num2];
-				var array = Arc2D.AnalysisArc(polyPoint.To2d(), ps[num].To2d(), ps[num2].Bulge, Snow.Geometry.SUBDIVIDE);
+				var array = Arc2d.AnalysisArc(polyPoint.To2d(), ps[num].To2d(), ps[num2].Bulge, Snow.Geometry.SUBDIVIDE);
 				bool flag3 = array == null || array.Length < 2;
 				if (flag3)
 				{
@@ -1008,7 +1008,7 @@ internal class ClipTestPainter : Snow.Geometry, ILineSink
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void DrawArc(Point3d o, double startAngle, double endAngle, double radius, double avgScale = 1.0)
 	{
-	    var value = new Arc2D(o.To2d(), endAngle, radius, startAngle);
+	    var value = new Arc2d(o.To2d(), endAngle, radius, startAngle);
 	    var bounds = value.Bounds();
 	    var num = this.GetTriangleRelationWithWindow(new Point3d(bounds.X1, bounds.Y1, 0.0),
 	        new Point3d(bounds.X2, bounds.Y1, 0.0), new Point3d(bounds.X2, bounds.Y2, 0.0),
@@ -1020,7 +1020,7 @@ internal class ClipTestPainter : Snow.Geometry, ILineSink
 	        this.crossingCounts[0]++;
 	        return;
 	    }
-	    var array = Arc2D.AnalysisArc(o.To2d(), startAngle, endAngle, radius, Snow.Geometry.SUBDIVIDE);
+	    var array = Arc2d.AnalysisArc(o.To2d(), startAngle, endAngle, radius, Snow.Geometry.SUBDIVIDE);
 	    if (array == null || array.Length < 2)
 	    {
 	        return;
@@ -1041,7 +1041,7 @@ internal class ClipTestPainter : Snow.Geometry, ILineSink
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void DrawArc(Point2d p1, Point2d p2, double bulge)
 	{
-		Arc2D? arc2d = Arc2D.CreatorArc(p1, p2, bulge);
+		Arc2d? arc2d = Arc2d.CreatorArc(p1, p2, bulge);
 		bool flag = arc2d == null;
 		if (flag)
 		{
@@ -1060,7 +1060,7 @@ internal class ClipTestPainter : Snow.Geometry, ILineSink
 			}
 			else
 			{
-				var array = Arc2D.AnalysisArc(p1, p2, bulge, Snow.Geometry.SUBDIVIDE);
+				var array = Arc2d.AnalysisArc(p1, p2, bulge, Snow.Geometry.SUBDIVIDE);
 				bool flag3 = array == null || array.Length < 2;
 				if (!flag3)
 				{

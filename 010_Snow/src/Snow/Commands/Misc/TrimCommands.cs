@@ -243,7 +243,7 @@ namespace Snow.Commands.Misc
 					}
 					else
 					{
-						global::Arc2D? arc2d = global::Arc2D.CreatorArc(polyline[num2], polyline[i], polyline.GetBulge(num2));
+						global::Grand.Arc2d? arc2d = global::Grand.Arc2d.CreatorArc(polyline[num2], polyline[i], polyline.GetBulge(num2));
 						bool flag2 = arc2d != null;
 						if (flag2)
 						{

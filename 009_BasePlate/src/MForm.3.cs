@@ -342,7 +342,7 @@ namespace BasePlate
             string s = Settings.Default.Path;
             if ( !String.IsNullOrWhiteSpace( s ) )
             {
-                string[] paths = s.Split( '\x5' ).Reverse().ToArray();
+                string[] paths = Enumerable.Reverse( s.Split( '\x5' ) ).ToArray();
                 foreach ( string ph in paths )
                 {
                     if ( File.Exists( ph ) )

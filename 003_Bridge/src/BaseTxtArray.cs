@@ -1,12 +1,7 @@
 using Grand;
 using Snow;
-using Snow.DbObjects;
-using Snow.EditorInput;
-using Snow.Geometry;
-using Snow.Runtime;
-using Snow.Windows;
+using static Snow.Geometry;
 using Lorvinia;
-using Lorvinia.EditorInput;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -171,9 +171,9 @@ namespace Bridge
                     // Hover takes precedence over selection, so a hovered, selected swatch shows
                     // only the hover icon.
                     if (item.IsOver)
-                        graphics.DrawImage(Resources.useld, new Rectangle(x + iconOffset, top + iconOffset, 14, 14));
+                        graphics.DrawImage(Properties.Resources.useld, new Rectangle(x + iconOffset, top + iconOffset, 14, 14));
                     else if (item.IsSelect)
-                        graphics.DrawImage(Resources.seld, new Rectangle(x + iconOffset, top + iconOffset, 14, 14));
+                        graphics.DrawImage(Properties.Resources.seld, new Rectangle(x + iconOffset, top + iconOffset, 14, 14));
                     // Cells and rows advance by the cell size plus a 2-pixel gap.
                     x += cellSize + 2;
                 }

@@ -1,5 +1,5 @@
 using Snow;
-using Snow.SnowDraw;
+using static Snow.SnowDraw;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -3,13 +3,8 @@ using System.Drawing;
 using Grand;
 using Lorvinia;
 using Snow;
-using Snow.DbObjects;
-using Snow.EditorInput;
-using Snow.Geometry;
-using Snow.Runtime;
-using Snow.Windows;
+using static Snow.Geometry;
 using Lorvinia;
-using Lorvinia.EditorInput;
 
 namespace Bridge
 {

@@ -690,13 +690,13 @@ namespace Bridge
 
             {
 
-                var t1 = (Arc2d)Arc2d.CreatorArc(p0, Points[1].PT.Point(), Points[0].PT.C);
+                var t1 = Arc2d.CreatorArc(p0, Points[1].PT.Point(), Points[0].PT.C);
 
                 if (t1 != null)
 
                 {
 
-                    var v2 = t1.Circle - p0;
+                    var v2 = t1.Value.Circle - p0;
 
                     v2 = v2.Normal();
 
@@ -831,13 +831,13 @@ namespace Bridge
 
             {
 
-                var t1 = (Arc2d)Arc2d.CreatorArc(p0.Point(), p2, p0.C);
+                var t1 = Arc2d.CreatorArc(p0.Point(), p2, p0.C);
 
                 if (t1 != null)
 
                 {
 
-                    var v2 = t1.Circle - p2;
+                    var v2 = t1.Value.Circle - p2;
 
                     v2 = v2.Normal();
 

@@ -382,7 +382,7 @@ namespace Bridge
                         if (g is Geometry)
                         {
                             Geometry.DrawLineString(((Geometry)g), len.ToString(), spt.PT.Point(), ept.PT.Point(), lengthH,
-                                    spt.PT.C < 0, arc.Height() + 30);
+                                    spt.PT.C < 0, arc.Height() + 30, 0.7);
                         }
                         else if(g is BookOutput)
                         {
@@ -404,7 +404,7 @@ namespace Bridge
                         if (g is Geometry)
                         {
                             Geometry.DrawLineString(((Geometry)g), len.ToString(), spt.PT.Point(), ept.PT.Point(), lengthH,
-                                    30);
+                                    30, 0.7);
                         }
                         else if (g is BookOutput)
                         {
@@ -466,7 +466,7 @@ namespace Bridge
                     
                     ((Geometry)g).EditText(ui);
                     Geometry.DrawLineString(((Geometry)g), spt.LEN.ToString(), sp, ep, lengthH,
-                               30);
+                               30, 0.7);
                 }
                 else if (g is BookOutput)
                 {
@@ -491,7 +491,7 @@ namespace Bridge
                     {
                         ((Geometry)g).EditText(ui);
                         Geometry.DrawLineString(((Geometry)g), zlen.ToString(), sp, ep, lengthH,
-                               30);
+                               30, 0.7);
                     }
                     else if (g is BookOutput)
                     {
@@ -541,7 +541,7 @@ namespace Bridge
                             else ge.DrawPolyline(new Point2d[] { p - v * jieTouDraLen, p + v * jieTouDraLen }, 50, false);
                             ge.EditText(new Tuple<int, int>(ui,i));
                             Geometry.DrawLineString(ge, myLen.ToString(), lsp, p + v * jieTouLen, lengthH,
-                                  30);
+                                  30, 0.7);
 
                             ge.EditText(new[] { ui, i, 0 });
                             ge.DrawString(spt.Jtous[i].TY.ToString() +LEN
@@ -578,7 +578,7 @@ namespace Bridge
                     {
                         ((Geometry)g).EditText(new Tuple<int, int>(ui, -1));
                         Geometry.DrawLineString(((Geometry)g), l.ToString(), lsp, ep, lengthH,
-                                    30);
+                                    30, 0.7);
                     }else if(g is BookOutput)
                     {
                         ((BookOutput)g).AddLength(l.Max, l.Min);
@@ -1054,7 +1054,7 @@ namespace Bridge
             {
                 var jg = (MulJeTouGrip)g;
 
-                YCModel ycm = Setup.FindYCModel(this.JBZJ);
+                YCModel ycm = Setup.FindYCModel(this.JBZJ.JBZJ);
 
                 List<int[]> onj = this.IsHaveJT(jg.ID1, jg.ID2);
                 int[] myStart = new[] { jg.ID1, jg.ID2 };
@@ -1689,7 +1689,7 @@ namespace Bridge
             JieTou j = new JieTou();
             if (jieTouEnum != JieTouEnum.界线)
             {
-                YCModel ycmo = Setup.FindYCModel(this.JBZJ);
+                YCModel ycmo = Setup.FindYCModel(this.JBZJ.JBZJ);
                 j = new JieTou(cd2 / this.Points[k].LEN.Min, jieTouEnum == 0 ? ycmo.JieTou : jieTouEnum, jtLen < 0 ? ycmo.GetJLLen(JBZJ.ZJ.ToInt32()) : jtLen);
             }
             else
@@ -1717,7 +1717,7 @@ namespace Bridge
         /// </summary>
         internal void AddJieTou()
         {
-            YCModel ycm = Setup.FindYCModel(this.JBZJ);
+            YCModel ycm = Setup.FindYCModel(this.JBZJ.JBZJ);
             int zj = JBZJ.ZJ.ToInt32();
             int jlLen = ycm.GetJLLen(zj);
             int maxLen = ycm.Length - jlLen / 2;

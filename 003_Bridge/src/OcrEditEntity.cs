@@ -230,7 +230,7 @@ namespace Bridge
         {
             // Version 0 stored a bound rectangle. Later versions store width and length directly
             // as UInt16, in the order WriteFile uses.
-            byte version = f.ReadByte();
+            byte version = (byte)f.ReadByte();
             var bound = Bound2d.Infinity;
             if (version == 0)
             {

@@ -4,8 +4,7 @@ using System.Linq;
 using Grand;
 using Snow;
 using System.Windows.Forms;
-using Snow.Utility;
-using Table;
+using static Snow.Utility;
 
 namespace Bridge
 {

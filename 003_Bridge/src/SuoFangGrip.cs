@@ -92,11 +92,11 @@ namespace Bridge
             g.PushMatrix();
             g.Translated(this.Point);
             g.Scaled(z, z, 1);
-            // Drawing is in scaled space, so the drag offset V and every length is divided by z.
-            Point2d drawpt = new Point2d(V.X / z, V.Y / z);
+            // Drawing is in scaled space, so the drag offset and every length is divided by z.
+            Point2d drawpt = new Point2d(MovedPosition.X / z, MovedPosition.Y / z);
             
-            double y=this.Y - V.Y;
-            double x=this.X - V.X;
+            double y=this.Y - MovedPosition.Y;
+            double x=this.X - MovedPosition.X;
             switch (gtype)
             {
                 case 0://左

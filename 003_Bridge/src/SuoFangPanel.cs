@@ -13,6 +13,9 @@ namespace Bridge
     {
         int rowIndex = -1;
         internal Point2d SP, EP;
+        public SuoFangPanel() : base(default(Point2d), 0, 0, null)
+        {
+        }
         protected override void Draw(Geometry g)
         {
             g.PushMatrix();

@@ -157,7 +157,7 @@ namespace Bridge
                         if (nr[j] == null)
                         {
                             g.SetColor(VerClass.NotextCor);
-                            g.SetMode(GMode.Hide);
+                            g.SetMode(GMode.NotPrinting | GMode.NotDWG);
                             val = "单";
                         }
                         else if (nr[j].Text is string)
@@ -183,7 +183,7 @@ namespace Bridge
                         BaseX += DataTable.Columns[j].Width;
                         // Mode and colour are reset after every cell because the empty-cell branch
                         // changes both.
-                        g.SetMode(GMode.Default);
+                        g.SetMode(GMode.None);
                         g.SetColor(Color);
                     }
                 }

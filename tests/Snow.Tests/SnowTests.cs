@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Grand;
 using Snow;
@@ -11,6 +13,12 @@ namespace Snow.Tests
 {
     public class SnowTests
     {
+        static Point2d P(double x, double y) => new Point2d(x, y);
+        static Point3d P3(double x, double y) => new Point3d(x, y, 0);
+
+        /// <summary>
+        /// A 400 x 300 drawing showing world (0,0)-(400,300), in a shown Form.
+        /// </summary>
         static (Form, SnowDraw) NewDrawing(params Entity[] es)
         {
             var form = new Form { ClientSize = new Size(400, 300) };
@@ -18,23 +26,163 @@ namespace Snow.Tests
             form.Controls.Add(draw);
             form.Show();
             draw.AddEntityS(es);
-            draw.Show(new Point3d(0, 0, 0), new Point3d(400, 300, 0));
-            Application.DoEvents();
+            draw.Show(P3(0, 0), P3(400, 300));
+            draw.Commit();
+            Pump(200);
             return (form, draw);
         }
 
-        [Fact]
-        public void WindowSelectionTakesOnlyWhatLiesInside()
+        static byte[] Bytes(Entity e)
         {
-            var inside = new DbLine(new Point3d(100, 100, 0), new Point3d(150, 120, 0));
-            var crossing = new DbLine(new Point3d(120, 110, 0), new Point3d(300, 110, 0));
-            var (form, draw) = NewDrawing(inside, crossing);
+            var f = new SnowFile();
+            e.WriteFiele(f);
+            return f.ToArray();
+        }
+
+        [Fact]
+        public void EachEntityKindReadsBackWhatItWrote()
+        {
+            var kinds = new Entity[]
+            {
+                new DbLine(P3(1, 2), P3(30, 40)),
+                new DbArc(P3(5, 5), 10, 0.5, 2.5),
+                new DbCircle(P3(7, 8), 9),
+                new DbPolyline(new[] { new PolyPoint(0, 0, 0.5), new PolyPoint(10, 0), new PolyPoint(10, 10) }, 2, true),
+                new DbText(P3(3, 4), "abc", 2.5, 1, 0.3, 0.8),
+                new DbMText(P3(3, 4), "a\nb", 2.5, 1, 0.3, 0.8),
+                new DbAlignedDim(P(0, 0), P(100, 50)) { Text = "<>", TypeName = "d" },
+                new DbRotatedDim(P(0, 0), P(100, 50)) { Angle = 0.5, Text = "x", TypeName = "d" },
+                new AcLine2D(P(1, 2), P(3, 4)),
+                new AcCircle2D(P(1, 2), 3),
+                new AcArc2D(P(1, 2), 3, 0.25, 1.5),
+                new AcPolyline2D(new[] { new PolyPoint(0, 0, 0.4), new PolyPoint(5, 5) }, 2, true),
+                new AcText("txt", P3(1, 1), 3),
+                new AcMText("m\ntxt", P3(1, 1), 3),
+                new AcDimAligned(P(0, 0), P(10, 0), P(5, 5)),
+                new AcDimLinear(0.5, P(0, 0), P(10, 10), P(0, 20)),
+                new UnknownEntity("X.Y", new byte[] { 1, 2, 3 }),
+            };
+            foreach (var e in kinds)
+            {
+                e.Color = Color.Red;
+                e.Layer = "L1";
+                byte[] written = Bytes(e);
+                var f = new SnowFile(written);
+                var back = (Entity)Activator.CreateInstance(e.GetType());
+                back.ReadFiele(f);
+                Assert.True(f.Position == written.Length, e.GetType().Name + " reads a different length than it writes");
+                Assert.True(written.SequenceEqual(Bytes(back)), e.GetType().Name + " reads back other values");
+                Assert.True(written.SequenceEqual(Bytes(e.Copy())), e.GetType().Name + " copies other values");
+            }
+        }
+
+        [Fact]
+        public void WindowSelectionTakesOnlyWhatLiesInsideAndCrossingWhatTouches()
+        {
+            var inside = new DbLine(P3(100, 100), P3(150, 120));
+            var crossing = new DbLine(P3(120, 110), P3(300, 110));
+            var outside = new DbCircle(P3(350, 250), 10);
+            var (form, draw) = NewDrawing(inside, crossing, outside);
             using (form)
             {
-                var window = draw.SeleEntity2(new Point3d(90, 90, 0), new Point3d(200, 200, 0), true, null);
-                var cross = draw.SeleEntity2(new Point3d(90, 90, 0), new Point3d(200, 200, 0), false, null);
-                Assert.Equal(new Entity[] { inside }, window);
-                Assert.Equal(2, cross.Count);
+                Assert.Equal(new Entity[] { inside }, draw.SeleEntity2(P3(90, 90), P3(200, 200), true, null));
+                Assert.Equal(new HashSet<Entity> { inside, crossing }, new HashSet<Entity>(draw.SeleEntity2(P3(90, 90), P3(200, 200), false, null)));
+                // A click picks what passes within the pick box of the point, and nothing off it.
+                draw.Reduction();
+                Assert.Equal(1, draw.SeleEntity(draw.FormPoint(P3(200, 110)), null));
+                Assert.Equal(new Entity[] { crossing }, draw.SeleEntityS);
+                draw.Reduction();
+                Assert.Equal(-1, draw.SeleEntity(draw.FormPoint(P3(200, 200)), null));
+            }
+        }
+
+        [Fact]
+        public void PolygonBooleansAndOffset()
+        {
+            var a = new Polygon(new[] { P(0, 0), P(10, 0), P(10, 10), P(0, 10) });
+            var b = new Polygon(new[] { P(5, 5), P(15, 5), P(15, 15), P(5, 15) });
+            Assert.Equal(25, Math.Abs((a & b).Sum(p => p.Area())), 6);
+            Assert.Equal(175, Math.Abs((a + b).Sum(p => p.Area())), 6);
+            Assert.Equal(75, Math.Abs((a - b).Sum(p => p.Area())), 6);
+            Assert.Equal(150, Math.Abs((a | b).Sum(p => p.Area())), 6);
+            Assert.Null(a & new Polygon(new[] { P(20, 20), P(30, 20), P(30, 30) }));
+            Assert.Equal(1, a.PointInPolygon(P(5, 5)));
+            Assert.Equal(0, a.PointInPolygon(P(15, 5)));
+        }
+
+        [Fact]
+        public void TextWidthGrowsWithLengthHeightAndWidthFactor()
+        {
+            double one = Geometry.GetStringWidth("A", 10, 1);
+            Assert.True(one > 0);
+            Assert.Equal(3 * one, Geometry.GetStringWidth("AAA", 10, 1), 9);
+            Assert.Equal(2 * one, Geometry.GetStringWidth("A", 20, 1), 9);
+            Assert.Equal(0.5 * one, Geometry.GetStringWidth("A", 10, 0.5), 9);
+        }
+
+        [Fact]
+        public void DrawingSavedAsDwgOpensAgain()
+        {
+            var line = new DbLine(P3(10, 20), P3(110, 20)) { Color = Color.Red, Layer = "Walls" };
+            var circle = new DbCircle(P3(50, 50), 25);
+            var (form, draw) = NewDrawing(line, circle);
+            using (form)
+            {
+                string path = Path.Combine(Path.GetTempPath(), "snow-test.dwg");
+                draw.SaveDWG(path);
+                Assert.True(draw.OpenDwg(path));
+                var es = draw.ToList();
+                var l = Assert.IsType<DbLine>(es.Single(e => e is DbLine));
+                Assert.Equal(110, l.EndPoint().X, 6);
+                Assert.Equal("Walls", l.Layer);
+                Assert.Equal(Color.Red.ToArgb(), l.Color.ToArgb());
+                Assert.Equal(25, Assert.IsType<DbCircle>(es.Single(e => e is DbCircle)).radius, 6);
+                Assert.False(draw.OpenDwg(Path.Combine(Path.GetTempPath(), "no-such-drawing.dxf")));
+            }
+        }
+
+        // Mouse input as the control receives it.
+        static void Mouse(SnowDraw draw, string what, MouseButtons button, Point3d at)
+        {
+            Point p = draw.FormPoint(at);
+            var args = new MouseEventArgs(button, 1, p.X, p.Y, 0);
+            typeof(Control).GetMethod(what, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(MouseEventArgs) }, null).Invoke(draw, new object[] { args });
+        }
+
+        static void Click(SnowDraw draw, Point3d at, MouseButtons button = MouseButtons.Left)
+        {
+            Pump(100);
+            Mouse(draw, "OnMouseMove", MouseButtons.None, at);
+            Mouse(draw, "OnMouseDown", button, at);
+            Mouse(draw, "OnMouseUp", button, at);
+            Pump(100);
+        }
+
+        // Lets the command thread run and reach its next prompt.
+        static void Pump(int ms)
+        {
+            var until = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < until)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(5);
+            }
+        }
+
+        [Fact]
+        public void LineCommandDrawsThePickedPoints()
+        {
+            var (form, draw) = NewDrawing();
+            using (form)
+            {
+                draw.Command("l");
+                Click(draw, P3(100, 100));
+                Click(draw, P3(200, 150));
+                Click(draw, P3(200, 150), MouseButtons.Right);
+                var line = Assert.Single(draw.ToList());
+                var seg = Assert.IsAssignableFrom<ISegment2D>(line);
+                Assert.Equal(draw.GetPoint(draw.FormPoint(P3(100, 100))).X, seg.Start.X, 6);
+                Assert.Equal(draw.GetPoint(draw.FormPoint(P3(200, 150))).Y, seg.End.Y, 6);
             }
         }
     }

@@ -800,9 +800,24 @@ namespace Snow
             return new Grand.Bound3d(minPt, maxPt);
         }
 
+        /// <summary>
+        /// Collects again, on a worker thread, the entities in view that click selection looks
+        /// through; a scan still running is stopped first, and errors in the walk are swallowed.
+        /// </summary>
         [Obsolete]
         public void Commit()
         {
+            AbortVisibleScan();
+            new Thread(a =>
+            {
+                try
+                {
+                    ScanVisibleEntities(a);
+                }
+                catch (Exception)
+                {
+                }
+            }).Start(null);
         }
 
         internal void AbortVisibleScan()

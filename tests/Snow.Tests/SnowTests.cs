@@ -185,5 +185,48 @@ namespace Snow.Tests
                 Assert.Equal(draw.GetPoint(draw.FormPoint(P3(200, 150))).Y, seg.End.Y, 6);
             }
         }
+
+        // The trim, extend and offset commands are registered under their string-table names,
+        // which the stand-in table gives as the id numbers.
+        [Fact]
+        public void TrimExtendAndOffsetCommands()
+        {
+            var across = new DbLine(P3(50, 100), P3(350, 100));
+            var wall = new DbLine(P3(200, 50), P3(200, 250));
+            var (form, draw) = NewDrawing(across, wall);
+            using (form)
+            {
+                // Trim: the wall is the cutting edge, the click on the right part cuts it away.
+                draw.Command("5330");
+                Click(draw, P3(200, 200));
+                Click(draw, P3(200, 200), MouseButtons.Right);
+                Click(draw, P3(300, 100));
+                Click(draw, P3(300, 100), MouseButtons.Right);
+                var kept = draw.ToList().OfType<ISegment2D>().Single(e => e != (ISegment2D)wall);
+                Assert.Equal(50, Math.Min(kept.Start.X, kept.End.X), 6);
+                Assert.Equal(200, Math.Max(kept.Start.X, kept.End.X), 6);
+
+                // Extend: a short line picked near its end reaches the wall.
+                var stub = new DbLine(P3(100, 200), P3(150, 200));
+                draw.AddEntity(stub);
+                draw.Commit();
+                Pump(200);
+                draw.Command("5342");
+                Click(draw, P3(200, 60));
+                Click(draw, P3(200, 60), MouseButtons.Right);
+                Click(draw, P3(145, 200));
+                Click(draw, P3(145, 200), MouseButtons.Right);
+                Assert.Equal(200, stub.EndPoint().X, 6);
+
+                // Offset: the default distance of 200 toward the picked side.
+                draw.Command("5358");
+                Click(draw, P3(0, 0), MouseButtons.Right);
+                Click(draw, P3(200, 150));
+                Click(draw, P3(250, 150));
+                Click(draw, P3(0, 0), MouseButtons.Right);
+                var copy = draw.ToList().OfType<ISegment2D>().Single(e => Math.Abs(e.Start.X - 400) < 1e-6);
+                Assert.Equal(400, copy.End.X, 6);
+            }
+        }
     }
 }

@@ -421,10 +421,10 @@ namespace DwgExport
 			end = matrix * end;
 			// CreatorArc may return null, for example for a degenerate arc. In that case nothing
 			// is added.
-			object obj = Arc2D.CreatorArc(start, end, bulge);
+			object obj = Arc2d.CreatorArc(start, end, bulge);
 			if (obj != null)
 			{
-				Arc2D arc2d = (Arc2D)obj;
+				Arc2d arc2d = (Arc2d)obj;
 				DxfArc arc = new DxfArc(new WW.Math.Point3D(arc2d.Circle.X, arc2d.Circle.Y, 0.0), arc2d.Radius, arc2d.StartAngle, arc2d.EndAngle);
 				AddEntity(arc);
 			}

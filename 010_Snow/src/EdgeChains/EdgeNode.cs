@@ -61,7 +61,7 @@ namespace EdgeChains
         Geometry = (Next.Point - Point).Normal();
       else
       {
-        var arc = Arc2D.CreatorArc(Point.To2d(), Next.Point.To2d(), Point.Bulge);
+        var arc = Arc2d.CreatorArc(Point.To2d(), Next.Point.To2d(), Point.Bulge);
         // When no arc can be built from the bulge, the edge falls back to a straight line.
         if (arc == null)
           Geometry = (Next.Point - Point).Normal();
@@ -71,7 +71,7 @@ namespace EdgeChains
     }
 
     /// <see cref="Arc"/>
-    public bool IsArc() { return Geometry is Arc2D; }
+    public bool IsArc() { return Geometry is Arc2d; }
 
     /// <summary>
     /// Valid only when IsArc is false; otherwise the cast throws InvalidCastException.
@@ -82,10 +82,10 @@ namespace EdgeChains
     /// <summary>
     /// Valid only when IsArc is true; otherwise the unboxing cast throws.
     /// </summary>
-    public Arc2D Arc
+    public Arc2d Arc
     {
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-      get { return (Arc2D)Geometry; }
+      get { return (Arc2d)Geometry; }
     }
   }
 }

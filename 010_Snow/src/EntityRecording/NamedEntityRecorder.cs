@@ -236,7 +236,7 @@ namespace EntityRecording
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public override void DrawPolygon(Polygon polygon, int color)
+		public override void DrawPolygon(Snow.Polygon polygon, int color)
 		{
 		}
 	}

@@ -83,7 +83,7 @@ namespace MoveTools
                 // recorded only when the grip did not cancel.
                 Snow.RevokeModify rm = new Snow.RevokeModify(Doc.HotGrip.entity);
                 Doc.HotGrip.ApplyGripMove(v, true);
-                if (!Doc.HotGrip.Cancel)
+                if (!Doc.HotGrip.cancelled)
                 {
                     Doc.StartRecord();
                     Doc.AddRecord(rm);

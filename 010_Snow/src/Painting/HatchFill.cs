@@ -106,7 +106,7 @@ namespace Painting {
 					bounds.Add(start.To2d());
 					bounds.Add(end.To2d());
 				} else {
-					var arc = Grand.Arc2D.CreatorArc(start.To2d(), end.To2d(), start.Bulge);
+					var arc = Grand.Arc2d.CreatorArc(start.To2d(), end.To2d(), start.Bulge);
 					if (arc == null) {
 						segments.Add(new Grand.SegmentLine2d(start.X, start.Y, end.X, end.Y));
 						bounds.Add(start.To2d());
@@ -172,7 +172,7 @@ namespace Painting {
 						}
 					}
 				} else {
-					var arc = (Grand.Arc2D)ls[i];
+					var arc = (Grand.Arc2d)ls[i];
 					// Arc crossings come from a full line through a along b and are all added; a
 					// null result adds nothing.
 					var arcCrossings = arc.IntersectPoint(new Grand.Line2d(b, a));

@@ -18,7 +18,7 @@ namespace SectionTracking
 		protected Matrax3d currentMatrix;
 		protected Stack<Matrax3d> TransformStack;
 		bool isArc;
-		Arc2D arc;
+		Arc2d arc;
 		Point2d startPoint;
 		Point2d endPoint;
 		Vector2d direction;
@@ -44,10 +44,10 @@ namespace SectionTracking
 			currentPoint = Point2d.ZERO;
 			// An arc reference skips the segment setup, so direction, normal and length stay zero
 			// and every later crossing test is bypassed.
-			if (line is Arc2D)
+			if (line is Arc2d)
 			{
 				isArc = true;
-				arc = (Arc2D)line;
+				arc = (Arc2d)line;
 				return;
 			}
 			SegmentLine2d segmentLine2d = (SegmentLine2d)line;
@@ -335,7 +335,7 @@ namespace SectionTracking
 
 		public override void DrawArc(Point3d center, double radius, double startAngle, double endAngle, double precision = 1.0)
 		{
-			Arc2D arc2d = new Arc2D(center.To2d(), startAngle, endAngle, radius);
+			Arc2d arc2d = new Arc2d(center.To2d(), startAngle, endAngle, radius);
 			arc2d.Bounds();
 		}
 
@@ -346,7 +346,7 @@ namespace SectionTracking
 
 		public override void DrawArc(Point2d start, Point2d end, double bulge)
 		{
-			Arc2D? arc2d = Arc2D.CreatorArc(start, end, bulge);
+			Arc2d? arc2d = Arc2d.CreatorArc(start, end, bulge);
 			if (arc2d == null)
 			{
 				DrawLine(start, end);
@@ -359,7 +359,7 @@ namespace SectionTracking
 		{
 		}
 
-		public override void DrawPolygon(Polygon polygon, int color)
+		public override void DrawPolygon(Snow.Polygon polygon, int color)
 		{
 			var bound = polygon.Bound;
 		}

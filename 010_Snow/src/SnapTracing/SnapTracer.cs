@@ -433,7 +433,7 @@ namespace SnapTracing
 			}
 			else
 			{
-				Arc2D arc = new Arc2D(center.To2d(), startAngle, endAngle, radius);
+				Arc2d arc = new Arc2d(center.To2d(), startAngle, endAngle, radius);
 				Point3d arcStart;
 				Point3d arcEnd;
 				Point3d arcMiddle;
@@ -495,7 +495,7 @@ namespace SnapTracing
 			}
 			// CreatorArc returns no arc for a degenerate bulge, so the arc is traced as a straight
 			// line instead.
-			Arc2D? arc = Arc2D.CreatorArc(start, end, bulge);
+			Arc2d? arc = Arc2d.CreatorArc(start, end, bulge);
 			if (!arc.HasValue)
 			{
 				DrawLine(start, end);
@@ -534,7 +534,7 @@ namespace SnapTracing
 		/// edge.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void DrawPolygon(Polygon polygon, int style)
+		public override void DrawPolygon(Snow.Polygon polygon, int style)
 		{
 			if (!isCaught)
 			{

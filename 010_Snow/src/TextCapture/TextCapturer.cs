@@ -245,7 +245,7 @@ namespace TextCapture
 		{
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void DrawPolygon(Polygon polygon, int style)
+		public override void DrawPolygon(Snow.Polygon polygon, int style)
 		{
 		}
 	}

@@ -187,7 +187,7 @@ namespace App.Offsetting
                     polyPoint.Bulge *= -1.0;
                     num = -num;
                 }
-                var arc2d = Arc2D.CreatorArc(polyPoint.To2d(), polyPoint2.To2d(), polyPoint.Bulge);
+                var arc2d = Arc2d.CreatorArc(polyPoint.To2d(), polyPoint2.To2d(), polyPoint.Bulge);
                 // If no arc can be formed from the bulge, nothing is drawn and the outline
                 // continues from the raw second point.
                 if (arc2d == null)
@@ -234,12 +234,12 @@ namespace App.Offsetting
                     polyPoint.Bulge *= -1.0;
                 }
 
-                Arc2D? arc2d = Arc2D.CreatorArc(polyPoint.To2d(), polyPoint2.To2d(), polyPoint.Bulge);
+                Arc2d? arc2d = Arc2d.CreatorArc(polyPoint.To2d(), polyPoint2.To2d(), polyPoint.Bulge);
                 if (arc2d == null)
                 {
                     return;
                 }
-                Arc2D value = arc2d.Value;
+                Arc2d value = arc2d.Value;
                 value.Radius += a;
 
                 Point2d point2d  = (polyPoint.Bulge > 0.0) ? value.StartPoint : value.EndPoint;
@@ -287,7 +287,7 @@ namespace App.Offsetting
                             {
                                 polyPoint.Bulge *= -1.0;
                             }
-                            Arc2D? arc2d = Arc2D.CreatorArc(polyPoint.To2d(), points[k + 1].To2d(), polyPoint.Bulge);
+                            Arc2d? arc2d = Arc2d.CreatorArc(polyPoint.To2d(), points[k + 1].To2d(), polyPoint.Bulge);
                             if (arc2d == null)
                             {
                                 // A segment whose bulge gives no arc ends the whole build, so

@@ -1,0 +1,126 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Grand;
+using Snow;
+using Xunit;
+
+namespace Snow2.Tests
+{
+    // A drawing in a form, with the mouse driven by hand.
+    class TestDraw : SnowDraw
+    {
+        internal Form Form = new Form { Width = 800, Height = 600 };
+
+        internal TestDraw()
+        {
+            Dock = DockStyle.Fill;
+            Form.Controls.Add(this);
+            Form.Show();
+            Pump(50);
+        }
+
+        internal void Move(Point p) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0)); Pump(300); }
+        internal void Click(Point p, MouseButtons b = MouseButtons.Left) { OnMouseDown(new MouseEventArgs(b, 1, p.X, p.Y, 0)); Pump(200); }
+
+        internal static void Pump(int ms)
+        {
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+    }
+
+    public class DrawingTests
+    {
+        // A point prompt snaps to the line end a few pixels from the cursor.
+        [Fact]
+        public void PointPromptSnapsToLineEnd()
+        {
+            var d = new TestDraw();
+            d.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(100, 0)));
+            d.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(0, 100)));
+            d.ShowAll();
+            PromptPointResult result = null;
+            d.Command(ed => result = ed.GetPoint("p"));
+            TestDraw.Pump(200);
+            Point end = d.FormPoint(new Point3d(100, 0, 0));
+            d.Move(new Point(end.X + 4, end.Y - 3));
+            d.Click(new Point(end.X + 4, end.Y - 3));
+            Assert.Equal(PromptStatus.OK, result.Status);
+            Assert.Equal(100, result.Value.X, 9);
+            Assert.Equal(0, result.Value.Y, 9);
+            d.Form.Close();
+        }
+
+        // The offset command asks the distance, the entity and the side, and adds the moved copy.
+        [Fact]
+        public void OffsetCommandCopiesLineToPickedSide()
+        {
+            var d = new TestDraw();
+            d.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(1000, 0)));
+            d.AddEntity(new AcLine2D(new Point2d(0, -500), new Point2d(0, 500)));
+            d.ShowAll();
+            d.Command(Command("EntityOffsetTools.OffsetCommands", "OffsetEntities"));
+            TestDraw.Pump(200);
+            d.SetMouseString("50", 0);
+            d.Click(Point.Empty, MouseButtons.Right);
+            d.Click(d.FormPoint(new Point3d(500, 0, 0)));
+            d.Click(d.FormPoint(new Point3d(500, 300, 0)));
+            d.Click(Point.Empty, MouseButtons.Right);
+            var lines = d.GetEditor.FindEntityAll(e => true).OfType<AcLine2D>().Where(l => l.Start.Y == l.End.Y).ToList();
+            Assert.Equal(2, lines.Count);
+            Assert.Contains(lines, l => l.Start.Y == 50 && l.End.Y == 50 && l.End.X == 1000);
+            d.Form.Close();
+        }
+    
+        // A click selects the line and shows its grips; a click on the end grip starts the grip drag,
+        // and the next click moves that end there.
+        [Fact]
+        public void GripDragMovesLineEnd()
+        {
+            var d = new TestDraw();
+            var line = new AcLine2D(new Point2d(0, 0), new Point2d(100, 0));
+            d.AddEntity(line);
+            d.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(0, 100)));
+            d.ShowAll();
+            d.Click(d.FormPoint(new Point3d(50, 0, 0)));
+            d.Click(d.FormPoint(new Point3d(100, 0, 0)));
+            Point to = d.FormPoint(new Point3d(100, 50, 0));
+            d.Click(to);
+            Assert.Equal(0, line.Start.X, 9);
+            Assert.Equal(d.GetPoint(to).Y, line.End.Y, 9);
+            Assert.True(line.End.Y > 40);
+            d.Form.Close();
+        }
+
+        // The move command takes the selection made before it, a base point and a target point.
+        [Fact]
+        public void MoveCommandMovesSelection()
+        {
+            var d = new TestDraw();
+            var line = new AcLine2D(new Point2d(0, 0), new Point2d(100, 0));
+            d.AddEntity(line);
+            d.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(0, 100)));
+            d.ShowAll();
+            d.Click(d.FormPoint(new Point3d(50, 0, 0)));
+            d.Command(Command("EditCommands.ModifyCommands", "MoveSelection"));
+            TestDraw.Pump(200);
+            Point from = d.FormPoint(new Point3d(50, 50, 0)), to = d.FormPoint(new Point3d(50, 80, 0));
+            d.Click(from);
+            d.Click(to);
+            double dy = d.GetPoint(to).Y - d.GetPoint(from).Y;
+            Assert.True(dy > 20);
+            Assert.Equal(dy, line.Start.Y, 9);
+            Assert.Equal(dy, line.End.Y, 9);
+            d.Form.Close();
+        }
+
+        // The built-in commands are internal and named by hidden strings: taken by their methods.
+        static SnowDraw.CommandVoid Command(string type, string name)
+        {
+            return (SnowDraw.CommandVoid)Delegate.CreateDelegate(typeof(SnowDraw.CommandVoid),
+                typeof(SnowDraw).Assembly.GetType(type).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static));
+        }
+    }
+}

@@ -24,6 +24,9 @@ namespace Snow2.Tests
         internal void Move(Point p) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0)); Pump(300); }
         internal void Click(Point p, MouseButtons b = MouseButtons.Left) { OnMouseDown(new MouseEventArgs(b, 1, p.X, p.Y, 0)); Pump(200); }
 
+        internal void DoubleClick(Point p) { OnMouseDoubleClick(new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0)); Pump(200); }
+        internal void Type(char c) { var m = Message.Create(Handle, 0x102, (IntPtr)c, IntPtr.Zero); WndProc(ref m); }
+
         internal static void Pump(int ms)
         {
             var end = DateTime.Now.AddMilliseconds(ms);
@@ -113,6 +116,26 @@ namespace Snow2.Tests
             Assert.True(dy > 20);
             Assert.Equal(dy, line.Start.Y, 9);
             Assert.Equal(dy, line.End.Y, 9);
+            d.Form.Close();
+        }
+
+        // A double click on a text edits it in place; typed characters go in and a click elsewhere
+        // commits them.
+        [Fact]
+        public void InPlaceEditChangesText()
+        {
+            var d = new TestDraw();
+            var text = new AcText("AB", new Point3d(0, 0, 0), 100);
+            d.AddEntity(text);
+            d.AddEntity(new AcLine2D(new Point2d(0, -500), new Point2d(1000, 500)));
+            d.ShowAll();
+            Point on = d.FormPoint(new Point3d(20, 50, 0));
+            d.Click(on);
+            d.DoubleClick(on);
+            d.Type('X');
+            d.Click(d.FormPoint(new Point3d(900, -400, 0)));
+            Assert.NotEqual("AB", text.Text);
+            Assert.Contains("X", text.Text);
             d.Form.Close();
         }
 

@@ -139,6 +139,34 @@ namespace Snow2.Tests
             d.Form.Close();
         }
 
+        // A pick prompt's rectangle dragged left to right takes only what lies wholly inside it,
+        // dragged right to left also what it crosses.
+        [Fact]
+        public void PickPromptWindowAndCrossing()
+        {
+            var d = new TestDraw();
+            var inside = new AcLine2D(new Point2d(0, 0), new Point2d(100, 0));
+            var crossing = new AcLine2D(new Point2d(120, 20), new Point2d(300, 20));
+            d.AddEntity(inside);
+            d.AddEntity(crossing);
+            d.AddEntity(new AcLine2D(new Point2d(0, -300), new Point2d(0, -200)));
+            d.ShowAll();
+            Point low = d.FormPoint(new Point3d(-50, -50, 0)), high = d.FormPoint(new Point3d(150, 50, 0));
+            PromptEntitySResult window = null, cross = null;
+            d.Command(ed => window = ed.PickEntityS("p", null));
+            TestDraw.Pump(200);
+            d.Click(low);
+            d.Click(high);
+            Assert.Equal(new Entity[] { inside }, window.Value);
+            d.Command(ed => cross = ed.PickEntityS("p", null));
+            TestDraw.Pump(200);
+            d.Click(high);
+            d.Click(low);
+            Assert.Equal(2, cross.Value.Length);
+            Assert.Contains(crossing, cross.Value);
+            d.Form.Close();
+        }
+
         // The built-in commands are internal and named by hidden strings: taken by their methods.
         static SnowDraw.CommandVoid Command(string type, string name)
         {

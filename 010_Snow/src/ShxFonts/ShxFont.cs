@@ -103,6 +103,11 @@ namespace ShxFonts {
 					recordReader.Read();
 				}
 			}
+			// Shape units are scaled to the text height by the font's line height (the "above"
+			// value of its header), so a glyph as tall as that line is drawn as tall as the text.
+			if (lineHeight > 0f) {
+				SpacingFactor = 1f / lineHeight;
+			}
 			// hack for bad fonts
 			if (text == "CITYB_") {
 				SpacingFactor = 1f / 26f;

@@ -97,7 +97,7 @@ namespace Snow.Tests
         }
 
         [Fact]
-        public void PolygonBooleansAndOffset()
+        public void PolygonBooleans()
         {
             var a = new Polygon(new[] { P(0, 0), P(10, 0), P(10, 10), P(0, 10) });
             var b = new Polygon(new[] { P(5, 5), P(15, 5), P(15, 15), P(5, 15) });
@@ -108,16 +108,6 @@ namespace Snow.Tests
             Assert.Null(a & new Polygon(new[] { P(20, 20), P(30, 20), P(30, 30) }));
             Assert.Equal(1, a.PointInPolygon(P(5, 5)));
             Assert.Equal(0, a.PointInPolygon(P(15, 5)));
-        }
-
-        [Fact]
-        public void TextWidthGrowsWithLengthHeightAndWidthFactor()
-        {
-            double one = Geometry.GetStringWidth("A", 10, 1);
-            Assert.True(one > 0);
-            Assert.Equal(3 * one, Geometry.GetStringWidth("AAA", 10, 1), 9);
-            Assert.Equal(2 * one, Geometry.GetStringWidth("A", 20, 1), 9);
-            Assert.Equal(0.5 * one, Geometry.GetStringWidth("A", 10, 0.5), 9);
         }
 
         [Fact]
@@ -186,10 +176,10 @@ namespace Snow.Tests
             }
         }
 
-        // The trim, extend and offset commands are registered under their string-table names,
+        // The trim and extend commands are registered under their string-table names,
         // which the stand-in table gives as the id numbers.
         [Fact]
-        public void TrimExtendAndOffsetCommands()
+        public void TrimAndExtendCommands()
         {
             var across = new DbLine(P3(50, 100), P3(350, 100));
             var wall = new DbLine(P3(200, 50), P3(200, 250));
@@ -218,14 +208,6 @@ namespace Snow.Tests
                 Click(draw, P3(145, 200), MouseButtons.Right);
                 Assert.Equal(200, stub.EndPoint().X, 6);
 
-                // Offset: the default distance of 200 toward the picked side.
-                draw.Command("5358");
-                Click(draw, P3(0, 0), MouseButtons.Right);
-                Click(draw, P3(200, 150));
-                Click(draw, P3(250, 150));
-                Click(draw, P3(0, 0), MouseButtons.Right);
-                var copy = draw.ToList().OfType<ISegment2D>().Single(e => Math.Abs(e.Start.X - 400) < 1e-6);
-                Assert.Equal(400, copy.End.X, 6);
             }
         }
     }

@@ -728,25 +728,25 @@ namespace BaseUnit
                 int L = (int)(Xout[1].D1 - Xout[0].D2);
                 JB_ZJ_JJ jj = FindFenBu(Yout[0].ZJ, h);
                 L += (int)Exp.Eval(txt, true, "d", jj.ZJ.ToInt32(), "h", h) * 2;
-                int sl = JB.GetSL((int)(Yout[0].D2 - Yout[0].D1), jj.JJ, StartD, NUM);
+                int sl = UtilityB.GetSL((int)(Yout[0].D2 - Yout[0].D1) - StartD, jj.JJ, NUM);
                 f(jj, sl, L, 0);
 
                 L = (int)(Xout[1].D1 - Xout[0].D2);
                 jj = FindFenBu(Yout[1].ZJ, h);
                 L += (int)Exp.Eval(txt, true, "d", jj.ZJ.ToInt32(), "h", h) * 2;
-                sl = JB.GetSL((int)(Yout[1].D2 - Yout[1].D1), jj.JJ, StartD, NUM);
+                sl = UtilityB.GetSL((int)(Yout[1].D2 - Yout[1].D1) - StartD, jj.JJ, NUM);
                 f(jj, sl, L, 0);
 
                 L = (int)(Yout[1].D1 - Yout[0].D2);
                 jj = FindFenBu(Xout[0].ZJ, h);
                 L += (int)Exp.Eval(txt, true, "d", jj.ZJ.ToInt32(), "h", h) * 2;
-                sl = JB.GetSL((int)(Xout[0].D2 - Xout[0].D1), jj.JJ, StartD, NUM);
+                sl = UtilityB.GetSL((int)(Xout[0].D2 - Xout[0].D1) - StartD, jj.JJ, NUM);
                 f(jj, sl, L, 0);
 
                 L = (int)(Yout[1].D1 - Yout[0].D2);
                 jj = FindFenBu(Xout[1].ZJ, h);
                 L += (int)Exp.Eval(txt, true, "d", jj.ZJ.ToInt32(), "h", h) * 2;
-                sl = JB.GetSL((int)(Xout[1].D2 - Xout[1].D1), jj.JJ, StartD, NUM);
+                sl = UtilityB.GetSL((int)(Xout[1].D2 - Xout[1].D1) - StartD, jj.JJ, NUM);
                 f(jj, sl, L, 0);
 
                 if (sg)
@@ -757,10 +757,10 @@ namespace BaseUnit
                     jj = FindWeiDu(h);
                     int lx = (int)Exp.Eval(txt, true, "d", jj.ZJ.ToInt32(), "h", h) * 2;
                     L = (int)(Xout[1].D1 - Xout[0].D2) + lx;
-                    sl = JB.GetSL((int)(Yout[1].D1 - Yout[0].D2), jj.JJ, 0, NUM);
+                    sl = UtilityB.GetSL((int)(Yout[1].D1 - Yout[0].D2), jj.JJ, NUM);
                     f(jj, sl - 2, L, tp);
                     L = (int)(Yout[1].D1 - Yout[0].D2) + lx;
-                    sl = JB.GetSL((int)(Xout[1].D1 - Xout[0].D2), jj.JJ, 0, NUM);
+                    sl = UtilityB.GetSL((int)(Xout[1].D1 - Xout[0].D2), jj.JJ, NUM);
                     f(jj, sl - 2, L, tp);
                 }
             }
@@ -769,7 +769,7 @@ namespace BaseUnit
                 int L = (int)(Xout[1].D1 - Xout[0].D2);
                 JB_ZJ_JJ jj = FindFenBu(Yout[0].ZJ, h);
                 L += (int)Exp.Eval(txt, true, "d", jj.ZJ.ToInt32(), "h", h) * 2;
-                int sl = JB.GetSL((int)(Yout[0].D2 - Yout[0].D1), jj.JJ, StartD * 2, NUM);
+                int sl = UtilityB.GetSL((int)(Yout[0].D2 - Yout[0].D1) - StartD * 2, jj.JJ, NUM);
                 f(jj, sl, L, 0);
             }
             else if (mod == 3)
@@ -777,7 +777,7 @@ namespace BaseUnit
                 int L = (int)(Yout[1].D1 - Yout[0].D2);
                 JB_ZJ_JJ jj = FindFenBu(Xout[0].ZJ, h);
                 L += (int)Exp.Eval(txt, true, "d", jj.ZJ.ToInt32(), "h", h) * 2;
-                int sl = JB.GetSL((int)(Xout[0].D2 - Xout[0].D1), jj.JJ, StartD * 2, NUM);
+                int sl = UtilityB.GetSL((int)(Xout[0].D2 - Xout[0].D1) - StartD * 2, jj.JJ, NUM);
                 f(jj, sl, L, 0);
             }
             return js;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using BaseUnit;
-using AideRibbon;
 using Snow;
 
 namespace BaseLib

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Runtime.CompilerServices;
-using ToCAD;
 using Cherry;
 using Bamboo;
 using Etable;
 using Enchor;
-using Snow.Json;
 
 namespace WallColumn
 {

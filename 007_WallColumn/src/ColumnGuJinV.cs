@@ -3,7 +3,6 @@ using Cherry;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WallData.Engineering;
 using Enchor;
 
 namespace WallColumn

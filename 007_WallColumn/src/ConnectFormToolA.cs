@@ -1,6 +1,5 @@
 using Cherry;
 using Bamboo;
-using ToCAD;
 using System.Windows.Forms;
 namespace WallColumn
 {

@@ -10,11 +10,9 @@ using System.Xml;
 using System.Text.RegularExpressions;
 using Cherry;
 using Bamboo;
-using ToCAD;
 using Enchor;
 using Post;
 using WallColumn.Distinguish;
-using WallColumn.NewToTable;
 using WallColumn.柱大样;
 
 namespace WallColumn

@@ -9,16 +9,12 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using EColumn.依赖于Enchor程序集;
-using EColumn.依赖于Bamboo程序集;
-using EColumn.依赖于普通类;
-using EColumn.窗体;
 using Bamboo;
 using Cherry;
 using WallColumn.窗体;
 using WallColumn.柱工程;
 using Enchor;
-using WallData;
+using static WallColumn.WallData;
 
 namespace WallColumn
 {

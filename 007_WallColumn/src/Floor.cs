@@ -2,7 +2,6 @@ using Bamboo;
 using Cherry;
 using Enchor;
 using Etable;
-using Snow;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -950,7 +949,7 @@ namespace WallColumn
             // the whole export.
             if (Message_ != "")
                 if (System.Windows.Forms.MessageBox.Show("部分固筋构件未输出,请检查"
-                + Message_ + "确认忽略这些构件不导出吗?", Engineering.mm, System.Windows.Forms.MessageBoxButtons.YesNo,
+                + Message_ + "确认忽略这些构件不导出吗?", "提示", System.Windows.Forms.MessageBoxButtons.YesNo,
             System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button2) == System.Windows.Forms.DialogResult.No) return null;
             if (arsOut.Count > 0) return arsOut;
             return null;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Enchor;
-using ToCAD;
 using Cherry;
 using Bamboo;
 

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using Enchor;
 using Cherry;
 using Bamboo;
-using ToCAD;
 using WallColumn.柱大样;
 using WallColumn.柱大样绘制;
 

@@ -1,15 +1,10 @@
 using System.Windows.Forms;
 
 using Bamboo;
-using Snow;
 using WallColumn;
 using Cherry;
 using Post;
 using WallColumn.柱大样;
-using WallColumn.柱绘图;
-using WallColumn.楼层表;
-using WallColumn.数据表;
-using ToCAD;
 using WallColumn.操作;
 
 namespace WallColumn

@@ -6,7 +6,6 @@ using CAD = ToCAD.Plot;
 using System.Windows.Forms;
 using Post;
 using Enchor;
-using WallColumn.Post;
 using System.Runtime.CompilerServices;
 namespace WallColumn
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Enchor;
-using WallData;
-using WallData.Engineering;
-using ResExpert;
+using static WallColumn.WallData;
 using System.Reflection;
 using System.Drawing;
 using System.Windows.Forms;
@@ -338,7 +336,7 @@ namespace WallColumn
             Doc.CursorV = 1;
             // The stored end-cap height replaces the constructor's -50 each time the tool starts,
             // and typed input writes back to Setting.Bf3 so it persists for the next use.
-            BF = Setting.Bf3;
+            BF = WallData.Engineering.Setting.Bf3;
             Doc.CoomString = "封头高" + BF;
         }
 
@@ -346,7 +344,7 @@ namespace WallColumn
         {
             // Input is truncated to int; the value 12.7 becomes 12.
             BF = (int)ZAN.CDbl(e);
-            Setting.Bf3 = BF;
+            WallData.Engineering.Setting.Bf3 = BF;
             Doc.CoomString = "封头高" + BF;
         }
 

@@ -1,5 +1,4 @@
 using Bamboo;
-using ToCAD;
 using Cherry;
 
 namespace WallColumn

@@ -5,12 +5,12 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml;
 using Cherry;
-using Snow;
+using Polygon = Snow.Polygon;
+using Point2d = Snow.Point2d;
 using Bamboo;
 using Enchor;
 using System.Windows.Forms;
 using Post;
-using ToCAD;
 
 namespace WallColumn
 {
@@ -736,7 +736,7 @@ namespace WallColumn
             var datalist = new List<OutBookData>();
             for (int i = 0; i < zhu.Count; i++)
             {
-                OutBookData newcol = zhu[i].GetData_C(LS, isB, JTOU);
+                OutBookData newcol = (OutBookData)zhu[i].GetData_C(LS, isB, JTOU);
                 if (newcol != null)
                     datalist.Add(newcol);
             }

@@ -1,7 +1,8 @@
 using Bamboo;
 using Cherry;
 using Enchor;
-using Snow;
+using Polygon = Snow.Polygon;
+using Point2d = Snow.Point2d;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -1523,7 +1524,7 @@ namespace WallColumn
                 // for threaded joints of at least 200, covering the joint length just below CY.
                 if (al < bl - l)
                 {
-                    if (z.Joint.Type != JointType.LuoWen || l < 200) continue;
+                    if (z.Joint.Type != JointType.套筒 || l < 200) continue;
                     AddR1(ref x, bl - l, bl);
                 }
                 else if (z.BWG == 0 && barB.Count > 0)

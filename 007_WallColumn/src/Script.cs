@@ -1,6 +1,5 @@
 using System;
 using Enchor;
-using WallData.Engineering;
 using System.Text.RegularExpressions;
 
 namespace WallColumn
@@ -30,7 +29,7 @@ namespace WallColumn
         {
             // Floor setting wins only when its Kz is non-empty; otherwise the global seismic and
             // concrete settings apply.
-            string[] kzt = Setting.getKZT();
+            string[] kzt = WallData.Engineering.Setting.getKZT();
             if (floor != null)
             {
                 if (floor.Setting.Kz != "")
@@ -71,7 +70,7 @@ namespace WallColumn
         /// </summary>
         public static int CalLae_zm(string txt, JB_ZJ jb)
         {
-            string[] kzt = Setting.get_zm_KZT();
+            string[] kzt = WallData.Engineering.Setting.get_zm_KZT();
             string include = @"LAE\([0-9._]+~[0-9\.]+\)";
             if (Regex.IsMatch(txt, include))
             {

@@ -4,9 +4,7 @@ using System.Linq;
 using Cherry;
 using Bamboo;
 using Post;
-using ToCAD;
 using System.Windows.Forms;
-using Snow;
 using Enchor;
 
 namespace WallColumn

@@ -187,7 +187,7 @@ namespace WallColumn
 				LineS.Add(new Line2D(fX, CY - Joint.Length, fX, EY));
 				if (Joint.Length > 10) ZAN.DrawString(Color3ub.Green, Joint.Length.ToString(), new Point2D(fX + 10, CY - Joint.Length / 2, 0), 100, 1.5707963267948966, 1, 0.7);
 
-				ZAN.DrawString(Color3ub.Lime, GAngle1.ToStringNF(), new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
+				ZAN.DrawString(Color3ub.Lime, "", new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
 				DrawTg(EY);
 				if (Joint.Type == JointType.套筒)
 					ZAN.DrawLineS(Color3ub.Red, new double[] { X, CY - 50, X, CY + 50 }, 80);
@@ -203,7 +203,7 @@ namespace WallColumn
 				DrawWg(SY);
 				ZAN.DrawLineS(cr, new double[] { X, SY, X, CY }, lw);
 				LineS.Add(new Line2D(X, SY, X, CY));
-				ZAN.DrawString(Color3ub.Lime, GAngle0.ToStringNF(), new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
+				ZAN.DrawString(Color3ub.Lime, "", new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
 				DrawZJ("", X, SY, CY, 3);
 				DrawTg(CY);
 			}

@@ -2,11 +2,10 @@ using System;
 using System.Windows.Forms.Design;
 using System.Drawing.Design;
 using System.ComponentModel;
-using WallData;
+using static WallColumn.WallData;
 using System.Windows.Forms;
 using Cherry;
 using Bamboo;
-using EColumn;
 using WallColumn.编辑器;
 
 namespace WallColumn
@@ -87,7 +86,7 @@ namespace WallColumn
         {
             // The list offered in the grid is whatever Engineering.GetAllNY returns, rebuilt on
             // each call.
-            return new TypeConverter.StandardValuesCollection(Engineering.GetAllNY());
+            return new TypeConverter.StandardValuesCollection(WallData.Engineering.GetAllNY());
         }
     }
     #endregion

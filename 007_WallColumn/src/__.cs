@@ -2,7 +2,6 @@ using System;
 using Cherry;
 using System.Windows.Forms;
 using Bamboo;
-using Snow;
 using Enchor;
 
 namespace WallColumn

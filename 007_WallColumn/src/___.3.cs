@@ -3,9 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Bamboo;
 using Cherry;
-using ToCAD;
 using Enchor;
-using Snow;
 
 namespace WallColumn
 {

@@ -1,5 +1,4 @@
 using Bamboo;
-using BeamNameSpace.Assembly;
 using Cherry;
 using Enchor;
 using System;
@@ -7,8 +6,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using ToCAD;
-using ZhuJinJingLian.Properties;
 
 namespace WallColumn
 {

@@ -1,9 +1,7 @@
 using System.Windows.Forms;
 using Bamboo;
 using Cherry;
-using ToCAD;
 using Enchor;
-using Snow;
 
 namespace WallColumn
 {

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using ToCAD;
-using ZhuJinJingLian.Properties;
 
 namespace WallColumn
 {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Cherry;
 using Bamboo;
+using Enchor;
 namespace WallColumn
 {
     /// <summary>

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Etable;
 using System.Text.RegularExpressions;
 using Enchor;
-using Post.Design;
 using Cherry;
 
 namespace WallColumn
@@ -324,7 +323,7 @@ namespace WallColumn
 		/// </summary>
 		private void button1_Click(object sender, EventArgs e)
 		{
-			Setting setting = new Setting(IsDoc: false);
+			Setting setting = new Setting(m: false);
 			if (label_kzt.Text.Trim().Length > 0)
 			{
 				setting.Kz = label_kzt.Text.Trim();

@@ -2,7 +2,6 @@ using Bamboo;
 using Cherry;
 using Enchor;
 using OpenGLV;
-using Snow;
 using WallColumn.柱大样;
 
 namespace WallColumn

@@ -459,8 +459,8 @@ namespace WallColumn.Distinguish
 					ZD.HZ = 2;
 					return;
 				}
-				List<JB_ZJ> JBA = new List<JB_ZJ>();
-				List<JB_ZJ> JBH = new List<JB_ZJ>();
+				JBA = new List<JB_ZJ>();
+				JBH = new List<JB_ZJ>();
 				// Bars after the four corners are taken in steps of four, and each step gives one
 				// bar to the width side and one to the height side. Near the end of the list a
 				// single bar goes to whichever side has more tie columns.

@@ -3,8 +3,6 @@ using System.Media;
 using System.Windows.Forms;
 
 using Cherry;
-using Snow;
-using WallColumn.脚本;
 
 namespace WallColumn.操作
 {

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Forms;
 using Cherry;
 
-using Snow;
 using System.Xml;
 
 namespace WallColumn.柱工程

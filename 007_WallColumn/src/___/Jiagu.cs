@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using Bamboo;
 using Cherry;
-using Snow;
 
 namespace WallColumn.柱大样
 {

@@ -239,7 +239,7 @@ namespace WallColumn.柱大样
 					double y1 = 0;
 					double y2 = 0;
 
-					if (joint.Type == JointType.绑扎搭接
+					if (joint.Type == JointType.搭接
 						|| joint.Type == JointType.单焊
 						|| joint.Type == JointType.双焊)
 					{
@@ -249,7 +249,7 @@ namespace WallColumn.柱大样
 						// Lap markers are 6 long: two sit 18 to 24 in from each end, one is
 						// centred. They appear only when the lap is longer than 60.
 						int length = 6;
-						if (joint.Type == JointType.绑扎搭接 && joint.Length > length * 10)
+						if (joint.Type == JointType.搭接 && joint.Length > length * 10)
 						{
 							VGL.AddMaterial(Color3ub.Black);
 							UGL.DrawSteel(Color3ub.Red, new Point3D[] { ptbase + new Point3D(0, 0, y1 + length * 3), ptbase + new Point3D(0, 0, y1 + length * 4) }, Jin.JBZJ.ZJ + 2);

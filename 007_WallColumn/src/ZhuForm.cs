@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Bamboo;
+using Cherry;
+
+namespace WallColumn
+{
+    /// <summary>
+    /// 主页面：楼层表与当前楼层的墙柱平面；由此打开大样库、竖向编辑、三维和施工图
+    /// </summary>
+    public class ZhuForm : Form
+    {
+        FormMain formMain;
+        public DataGridView dgv;
+        public Drawing drawing;
+        MenuStrip menu;
+        ContextMenuStrip cMenu;
+        Timer timer;
+        QuaveroT menuQuavero;
+
+        /// <summary>path：要打开的工程主表（主表.tiangd），空时为新工程</summary>
+        public ZhuForm(FormMain formMain1, string path)
+        {
+            formMain = formMain1;
+            Text = "墙柱";
+            KeyPreview = true;
+            dgv = new DataGridView { Dock = DockStyle.Left, Width = 330, AllowUserToAddRows = false, RowHeadersVisible = false, SelectionMode = DataGridViewSelectionMode.FullRowSelect, MultiSelect = false };
+            foreach (string c in new[] { "楼层", "底标高", "层高", "文件", "标高" }) dgv.Columns.Add(c, c);
+            dgv.SelectionChanged += (s, e) => ShowFloor();
+            drawing = new Drawing { Name = "drawing", Dock = DockStyle.Fill };
+            drawing.UpTool = new ThisTool(this);
+            drawing.Tool = null;
+            menu = new MenuStrip();
+            menu.Items.Add("保存", null, (s, e) => { WallData.Engineering.Save_new(); });
+            menu.Items.Add("墙柱大样", null, (s, e) => OpenDaYan());
+            menu.Items.Add("施工图", null, (s, e) => { if (formMain != null) formMain.AddForm(new ConnectForm()); });
+            menu.Items.Add("三维", null, (s, e) => Open3D(null));
+            cMenu = new ContextMenuStrip();
+            cMenu.Items.Add("编辑大样", null, (s, e) => OpenEditForm(menuQuavero));
+            cMenu.Items.Add("竖向编辑", null, (s, e) => OpenEVForm(menuQuavero));
+            cMenu.Items.Add("三维", null, (s, e) => Open3D(menuQuavero));
+            Controls.Add(drawing);
+            Controls.Add(dgv);
+            Controls.Add(menu);
+            MainMenuStrip = menu;
+            timer = new Timer { Interval = 1000 };
+            timer.Tick += (s, e) => drawing.DPaint();
+
+            // Mono: an MDI child shown before its parent is shown stays hidden, so it is shown again then.
+            if (formMain != null) formMain.Shown += (s, e) => { if (formMain.formAct == this) Visible = true; };
+            WallData.Engineering = new Engineering(dgv);
+            if (!string.IsNullOrEmpty(path) && File.Exists(path)) WallData.Engineering.OpenFile_new(path);
+        }
+
+        /// <summary>当前行的楼层显示到平面</summary>
+        void ShowFloor()
+        {
+            if (dgv.CurrentRow == null) return;
+            Floor f = WallData.Engineering.GetFloorIndex(dgv.CurrentRow.Index);
+            if (f == null) return;
+            dgv.CurrentRow.Tag = f;
+            f.Engineering = WallData.Engineering;
+            WallData.CurrentFloor = f;
+            drawing.InFile(f.Blocks);
+            drawing.ShowAll();
+        }
+
+        public void SetTimer(bool on) { timer.Enabled = on; }
+
+        public void RefreshDraw()
+        {
+            if (WallData.CurrentFloor != null) drawing.InFile(WallData.CurrentFloor.Blocks);
+            drawing.UpdatePinch();
+            drawing.DPaint();
+        }
+
+        /// <summary>右键：柱的菜单</summary>
+        public void SetMenuStrip(bool show, QuaveroT dy)
+        {
+            menuQuavero = dy;
+            if (show) cMenu.Show(drawing, drawing.PointToClient(Cursor.Position));
+        }
+
+        /// <summary>编辑一个柱的大样</summary>
+        public void OpenEditForm(QuaveroT dy)
+        {
+            if (dy == null || formMain == null) return;
+            formMain.AddForm(new FormDaYanEdit(dy, formMain));
+        }
+
+        void OpenDaYan()
+        {
+            if (formMain == null) return;
+            DaYanForm f = new DaYanForm(formMain);
+            formMain.AddForm(f);
+            f.SetValue();
+        }
+
+        void OpenEVForm(QuaveroT dy)
+        {
+            if (dy == null || formMain == null || WallData.CurrentFloor == null) return;
+            EVForm f = new EVForm(formMain, new Form3D(formMain));
+            formMain.AddForm(f);
+            f.SetValue(dy, WallData.CurrentFloor);
+        }
+
+        void Open3D(QuaveroT dy)
+        {
+            if (formMain == null || WallData.CurrentFloor == null) return;
+            Form3D f = new Form3D(formMain);
+            formMain.AddForm(f);
+            f.SetValue(dy, WallData.CurrentFloor, null);
+        }
+
+        /// <summary>关闭主页面：询问是否保存</summary>
+        public void CADForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            DialogResult r = MessageBox.Show("是否保存工程？", "墙柱", MessageBoxButtons.YesNoCancel);
+            if (r == DialogResult.Cancel) { e.Cancel = true; return; }
+            if (r == DialogResult.Yes) WallData.Engineering.Save_new();
+        }
+    }
+}

@@ -94,9 +94,7 @@ namespace WallColumn
         void OpenDaYan()
         {
             if (formMain == null) return;
-            DaYanForm f = new DaYanForm(formMain);
-            formMain.AddForm(f);
-            f.SetValue();
+            formMain.AddForm(new DaYanForm(formMain));
         }
 
         void OpenEVForm(QuaveroT dy)

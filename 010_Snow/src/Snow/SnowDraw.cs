@@ -16,7 +16,6 @@ using Snow.Queries;
 using TextTools;
 using Rendering;
 using Resources;
-using Session;
 using SnapTracing;
 using Snow.Commands.Misc;
 using Snow.Dragging;
@@ -262,7 +261,7 @@ namespace Snow
             AddCommand("pline", AcPolyline2D.RunDrawPolyline); // PLine
             AddCommand("pl", AcPolyline2D.RunRectangleCommand); // PLine
             AddCommand("c", AcCircle2D.RunCircleCommand); // Circle
-            AddCommand("a", ArcEntity.AddArcFromPoints); // Arc
+            AddCommand("a", AcArc2D.AddArcFromPoints); // Arc
             AddCommand("d", AcDimAligned.AddAlignedDimension); // AlignedDimension
             AddCommand("h", AcDimLinear.PlaceLinearDimension); // LinearDimension
             AddCommand("v", AcDimLinear.PlaceAutoDimension); // LinearDimension
@@ -1416,7 +1415,7 @@ namespace Snow
 
         // 使图元的边界在下次绘制时重新计算
         [Obsolete]
-        public void Created(Entity ent)
+        public void Created(Entity ent = null)
         {
             // Infinity intersects any view, so the entity is drawn until its real bounds are
             // known.

@@ -214,8 +214,15 @@ namespace Cherry
             if (DataS != null) DataS.Add(new object[] { "STYLE", name, height, font, bigFont });
         }
 
-        [DllImport("user32.dll")]
-        public static extern bool SetForegroundWindow(IntPtr hWnd);
+        [DllImport("user32.dll", EntryPoint = "SetForegroundWindow")]
+        static extern bool NativeSetForegroundWindow(IntPtr hWnd);
+        /// <summary>窗口置前（没有 user32 时不做）</summary>
+        public static bool SetForegroundWindow(IntPtr hWnd)
+        {
+            try { return NativeSetForegroundWindow(hWnd); }
+            catch (EntryPointNotFoundException) { return false; }
+            catch (DllNotFoundException) { return false; }
+        }
         [DllImport("user32.dll")]
         static extern short GetAsyncKeyState(int vKey);
         /// <summary>某键是否按下</summary>

@@ -1,76 +1,68 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 
 namespace Post
 {
     /// <summary>
-    /// 连接正在运行的 AutoCAD（COM 后期绑定）。没有 AutoCAD 时 Connect 返回 false。
+    /// 连接 AutoCAD：取点、选对象、发送命令（经 ToCAD 的 AutoCAD 替身：图纸在内存中，拾取由调用者给出）
     /// </summary>
     public static class ConnectCAD
     {
-        /// <summary>AutoCAD.Application</summary>
-        public static dynamic Application;
-        /// <summary>当前文档</summary>
-        public static object Document { get { return Application == null ? null : Application.ActiveDocument; } }
+        public static bool Connect() { return ToCAD.Apption.Connect(true, true); }
 
-        public static bool Connect()
+        /// <summary>当前文档（可 SendCommand）</summary>
+        public static object Document { get; } = new CadDocument();
+        public class CadDocument
         {
-            try
-            {
-                Application = Marshal.GetActiveObject("AutoCAD.Application");
-                return Application != null;
-            }
-            catch (Exception)
-            {
-                Application = null;
-                System.Windows.Forms.MessageBox.Show("没有找到正在运行的AutoCAD");
-                return false;
-            }
+            public void SendCommand(string s) { ToCAD.Document.SendCommand(s); }
         }
-        static dynamic Doc { get { return Document; } }
+
         /// <summary>取点，取消时为 null</summary>
-        public static dynamic GetPoint(string prompt)
+        public static double[] GetPoint(string prompt)
         {
-            try { return Doc.Utility.GetPoint(Type.Missing, prompt); } catch (Exception) { return null; }
+            try { return ToCAD.Utility.GetPoint(prompt); } catch (OperationCanceledException) { return null; }
         }
-        public static dynamic GetPoint(dynamic first, string prompt)
-        {
-            try { return Doc.Utility.GetPoint(first, prompt); } catch (Exception) { return null; }
-        }
+        public static double[] GetPoint(object first, string prompt) { return GetPoint(prompt); }
         /// <summary>选一个对象，取消时为 null</summary>
-        public static dynamic GetEntity(string prompt)
+        public static ToCAD.Entity GetEntity(string prompt)
         {
-            try { object o, p; Doc.Utility.GetEntity(out o, out p, prompt); return o; } catch (Exception) { return null; }
+            try { return ToCAD.Utility.GetEntity(prompt); } catch (OperationCanceledException) { return null; }
         }
-        /// <summary>得到（新建或清空的）命名选择集</summary>
-        public static dynamic SelectionSet(string name)
-        {
-            dynamic sets = Doc.SelectionSets;
-            for (int i = 0; i < sets.Count; i++)
-                if (sets.Item(i).Name == name) { sets.Item(i).Delete(); break; }
-            return sets.Add(name);
-        }
-        /// <summary>按序号取选择集（如 acSelectionSetLast）</summary>
-        public static dynamic SelectionSet(int mode)
-        {
-            dynamic s = SelectionSet("SSLAST");
-            s.Select(mode);
-            return s;
-        }
-        /// <summary>对象颜色："r,g,b"</summary>
-        public static string ColorToLisp(dynamic ent)
-        {
-            dynamic c = ent.TrueColor;
-            return c.Red + "," + c.Green + "," + c.Blue;
-        }
+        /// <summary>新的选择集</summary>
+        public static CadSelection SelectionSet(string name) { return new CadSelection(); }
+        /// <summary>按方式取选择集（AcSelect 常数）；Select 时选择</summary>
+        public static CadSelection SelectionSet(int mode) { return new CadSelection(); }
+        /// <summary>对象的颜色号</summary>
+        public static int ColorToLisp(ToCAD.Entity ent) { return ent.Color; }
         /// <summary>把 AutoCAD 控制码（%%c 等）换成字符</summary>
         public static string CSymbol(ref string s)
         {
             s = Regex.Replace(s ?? "", "%%[cC]", "Φ").Replace("%%d", "°").Replace("%%p", "±").Replace("%%130", "A").Replace("%%131", "B").Replace("%%132", "C").Replace("%%133", "D");
             return s;
         }
+    }
+
+    /// <summary>选择集</summary>
+    public class CadSelection
+    {
+        List<ToCAD.Entity> items = new List<ToCAD.Entity>();
+        public int Count { get { return items.Count; } }
+        public ToCAD.Entity this[int i] { get { return items[i]; } }
+        public List<ToCAD.Entity> EntityName { get { return items; } }
+        public void Clear() { items.Clear(); }
+        /// <summary>在屏幕上选择，返回选中的个数（取消为 0）</summary>
+        public int SelectOnScreen { get { return Select(new short[0], new object[0]); } }
+        /// <summary>带过滤条件选择（组码 0 类型，8 图层）</summary>
+        public int Select(short[] codes, object[] values)
+        {
+            var s = new ToCAD.SelectionSet();
+            try { s.SelectOnScreen(codes, values); } catch (OperationCanceledException) { }
+            items = s.Cast<ToCAD.Entity>().ToList();
+            return items.Count;
+        }
+        /// <summary>选择图中全部对象</summary>
+        public void SelectAll() { items = ToCAD.Document.Entities.ToList(); }
     }
 }

@@ -45,24 +45,18 @@ namespace Post
         {
             Reset();
             if (!ConnectCAD.Connect()) return;
-            dynamic ss = ConnectCAD.SelectionSet("SSPICK");
-            if (all) ss.Select(5); else ss.SelectOnScreen();
+            CadSelection ss = ConnectCAD.SelectionSet("SSPICK");
+            if (all) ss.SelectAll(); else if (ss.SelectOnScreen == 0) return;
             var texts = new List<VPoint>();
             var polys = new List<List<Point2D>>();
             for (int i = 0; i < ss.Count; i++)
             {
-                dynamic e = ss.Item(i);
+                ToCAD.Entity e = ss[i];
                 string n = e.ObjectName;
                 if (n == "AcDbLine")
-                {
-                    double[] a = e.StartPoint, b = e.EndPoint;
-                    GLineS.Add(new VLine(P(a[0], a[1]), P(b[0], b[1])));
-                }
+                    GLineS.Add(new VLine(P(e.StartPoint[0], e.StartPoint[1]), P(e.EndPoint[0], e.EndPoint[1])));
                 else if (n == "AcDbCircle")
-                {
-                    double[] c = e.Center;
-                    GPointS.Add(new VPoint(P(c[0], c[1])));
-                }
+                    GPointS.Add(new VPoint(P(e.Center[0], e.Center[1])));
                 else if (n == "AcDbPolyline")
                 {
                     double[] c = e.Coordinates;
@@ -72,9 +66,8 @@ namespace Post
                 }
                 else if (n == "AcDbText" || n == "AcDbMText")
                 {
-                    double[] c = e.InsertionPoint;
                     string s = e.TextString;
-                    texts.Add(new VPoint(P(c[0], c[1]), ConnectCAD.CSymbol(ref s)));
+                    texts.Add(new VPoint(P(e.InsertionPoint[0], e.InsertionPoint[1]), ConnectCAD.CSymbol(ref s)));
                 }
             }
             Classify(texts, polys);

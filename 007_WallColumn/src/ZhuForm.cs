@@ -34,7 +34,9 @@ namespace WallColumn
             drawing.UpTool = new ThisTool(this);
             drawing.Tool = null;
             menu = new MenuStrip();
-            menu.Items.Add("保存", null, (s, e) => { WallData.Engineering.Save_new(); });
+            menu.Items.Add("楼层表", null, (s, e) => OpenFloorTable());
+            menu.Items.Add("拾取图", null, (s, e) => { inCAD.拾取图(this, drawing); SyncFloor(); drawing.ShowAll(); });
+            menu.Items.Add("保存", null, (s, e) => { SyncFloor(); WallData.Engineering.Save_new(); });
             menu.Items.Add("墙柱大样", null, (s, e) => OpenDaYan());
             menu.Items.Add("施工图", null, (s, e) => { if (formMain != null) formMain.AddForm(new ConnectForm()); });
             menu.Items.Add("三维", null, (s, e) => Open3D(null));
@@ -58,6 +60,7 @@ namespace WallColumn
         /// <summary>当前行的楼层显示到平面</summary>
         void ShowFloor()
         {
+            SyncFloor();
             if (dgv.CurrentRow == null) return;
             Floor f = WallData.Engineering.GetFloorIndex(dgv.CurrentRow.Index);
             if (f == null) return;
@@ -68,7 +71,46 @@ namespace WallColumn
             drawing.ShowAll();
         }
 
-        public void SetTimer(bool on) { timer.Enabled = on; }
+        public void SetTimer(bool on)
+        {
+            // Leaving the main view: the other views read the floor's blocks.
+            if (!on) SyncFloor();
+            timer.Enabled = on;
+        }
+
+        /// <summary>平面上的图元写回当前楼层</summary>
+        void SyncFloor()
+        {
+            if (WallData.CurrentFloor != null && drawing.Count > 0) WallData.CurrentFloor.Blocks = drawing.ToList();
+        }
+
+        /// <summary>楼层表：提交的表格成为工程的楼层（自上而下）</summary>
+        void OpenFloorTable()
+        {
+            var f = new 窗体.Form楼层表();
+            f.onMaxForm += (table, kzt) =>
+            {
+                if (table == null) return;
+                SyncFloor();
+                WallData.CurrentFloor = null;
+                drawing.Clear();
+                dgv.Rows.Clear();
+                for (int r = 0; r < table.RowCount; r++)
+                {
+                    string name = string.Concat(table[0, r].Value).Trim();
+                    if (name == "") continue;
+                    string cg = string.Concat(table[2, r].Value);
+                    float h = 3, n = 1, sb = 0;
+                    Engineering.GetSetCG(ref cg, ref h, ref n);
+                    string bg = string.Concat(table[1, r].Value);
+                    Engineering.GetSetBG(ref bg, ref sb);
+                    Floor fl = new Floor { Name = name, SBGAO = sb, CENGAO = h, Engineering = WallData.Engineering };
+                    int i = dgv.Rows.Add(name, sb, cg, "", sb);
+                    dgv.Rows[i].Tag = fl;
+                }
+            };
+            f.ShowDialog();
+        }
 
         public void RefreshDraw()
         {

@@ -50,5 +50,19 @@ namespace ToCAD
             }
         }
         static double D(object o) { return Convert.ToDouble(o); }
+
+        /// <summary>Commands sent to the command line (AutoLISP text); the stand-in keeps them here.</summary>
+        public static readonly List<string> Commands = new List<string>();
+        public static void SendCommand(string s) { Commands.Add(s); }
+    }
+
+    public partial class Entity
+    {
+        /// <summary>Text width factor.</summary>
+        public double ScaleFactor { get { return d.ContainsKey("ScaleFactor") ? Get<double>("ScaleFactor") : 1; } set { d["ScaleFactor"] = value; } }
+        /// <summary>Start and end width of a polyline segment (the constant width here).</summary>
+        public void GetWidth(int index, ref double startWidth, ref double endWidth) { startWidth = endWidth = ConstantWidth; }
+        /// <summary>Selection flag the caller may set (kept, not used).</summary>
+        public int spaceFlag { get { return d.ContainsKey("spaceFlag") ? Get<int>("spaceFlag") : 0; } set { d["spaceFlag"] = value; } }
     }
 }

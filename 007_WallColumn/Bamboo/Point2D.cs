@@ -7,12 +7,11 @@ namespace Bamboo
     /// <summary>
     /// 平面点（Z 仅随带，不参与平面运算）
     /// </summary>
-    public class Point2D
+    public struct Point2D
     {
         public double X;
         public double Y;
         public double Z;
-        public Point2D() { }
         public Point2D(double x, double y) { X = x; Y = y; Z = 0; }
         public Point2D(double x, double y, double z) { X = x; Y = y; Z = z; }
 
@@ -38,20 +37,15 @@ namespace Bamboo
         public static double operator &(Point2D a, Point2D b) { double dx = a.X - b.X, dy = a.Y - b.Y; return dx * dx + dy * dy; }
         /// <summary>距离</summary>
         public static double operator |(Point2D a, Point2D b) { return Math.Sqrt(a & b); }
-        public static bool operator ==(Point2D a, Point2D b)
-        {
-            if (ReferenceEquals(a, b)) return true;
-            if ((object)a == null || (object)b == null) return false;
-            return a.X == b.X && a.Y == b.Y;
-        }
+        public static bool operator ==(Point2D a, Point2D b) { return a.X == b.X && a.Y == b.Y; }
         public static bool operator !=(Point2D a, Point2D b) { return !(a == b); }
         public override bool Equals(object obj) { return obj is Point2D && this == (Point2D)obj; }
         public static implicit operator VECTOR2D(Point2D p) { return new VECTOR2D(p.X, p.Y) { Z = p.Z }; }
         public override int GetHashCode() { return X.GetHashCode() ^ Y.GetHashCode(); }
 
         /// <summary>与文本相连</summary>
-        public static string operator +(string s, Point2D p) { return s + (p == null ? "" : p.ToString()); }
-        public static string operator +(Point2D p, string s) { return (p == null ? "" : p.ToString()) + s; }
+        public static string operator +(string s, Point2D p) { return s + p.ToString(); }
+        public static string operator +(Point2D p, string s) { return p.ToString() + s; }
         /// <summary>"x,y" 或 "x,y,z"</summary>
         public static implicit operator Point2D(string s)
         {

@@ -71,6 +71,12 @@ namespace Cherry
             foreach (Point2D c in Coordinates) if (e.Intersection(c)) return new CatchEndPoint(c);
             return null;
         }
+        /// <summary>保存为 XML 元素（Floor 读回）</summary>
+        public override string ToString()
+        {
+            return string.Format("<Cherry.Polyline Points=\"{0}\" Width=\"{1}\" Closed=\"{2}\" Color=\"{3}\" Layer=\"{4}\" />",
+                string.Join(",", Coordinates.Select(c => c.ToString())), Width, Closed, Color, ZAN.Xtxt(Layer));
+        }
         public override Entity Copy()
         {
             Polyline p = (Polyline)MemberwiseClone();
@@ -90,6 +96,11 @@ namespace Cherry
         public DBLine(double x1, double y1, double x2, double y2) { StartPoint = new Point2D(x1, y1); EndPoint = new Point2D(x2, y2); }
         public Line2D Line { get { return new Line2D(StartPoint, EndPoint); } }
         public static implicit operator Line2D(DBLine l) { return l == null ? null : l.Line; }
+        /// <summary>保存为 XML 元素（Floor 读回为直线）</summary>
+        public override string ToString()
+        {
+            return string.Format("<Cherry.Line3D FromPoint=\"{0}\" ToPoint=\"{1}\" Color=\"{2}\" Layer=\"{3}\" />", StartPoint, EndPoint, Color, ZAN.Xtxt(Layer));
+        }
         public override void DrawShow(bool boo = true) { ZAN.DrawLine(boo ? Color3ub.Red : Color, StartPoint.X, StartPoint.Y, EndPoint.X, EndPoint.Y, LineStipple); }
         public override Box2D DBox() { return new Box2D(StartPoint, EndPoint); }
         public override void Move(double x, double y, double z) { var d = new Point2D(x, y, z); StartPoint += d; EndPoint += d; }
@@ -120,6 +131,12 @@ namespace Cherry
         public DBText(string text, Point2D p, double h, double oblique = 0, double align = 0)
         { TextString = text; Position = p; Height = h; Oblique = oblique; Align = align; }
         public override void DrawShow(bool boo = true) { ZAN.DrawString(boo ? Color3ub.Red : Color, TextString, Position, Height, Oblique * 180 / Math.PI, 0.7, (int)Align); }
+        /// <summary>保存为 XML 元素（Floor 读回）</summary>
+        public override string ToString()
+        {
+            return string.Format("<Cherry.DBText TextString=\"{0}\" InsertionPoint2D=\"{1}\" Height=\"{2}\" Oblique=\"{3}\" Align=\"{4}\" Color=\"{5}\" Layer=\"{6}\" />",
+                ZAN.Xtxt(TextString), Position, Height, Oblique, Align, Color, ZAN.Xtxt(Layer));
+        }
         public override Box2D DBox()
         {
             double w = SHX.GetWidth(TextString, Height, 0.7);
@@ -139,6 +156,10 @@ namespace Cherry
         public Circle() { }
         public Circle(Point2D c, double r) { Center = c; Radius = r; }
         public override void DrawShow(bool boo = true) { ZAN.DrawArc(boo ? Color3ub.Red : Color, Center, Radius); }
+        public override string ToString()
+        {
+            return string.Format("<Cherry.Circle Center=\"{0}\" Radius=\"{1}\" Color=\"{2}\" Layer=\"{3}\" />", Center, Radius, Color, ZAN.Xtxt(Layer));
+        }
         public override Box2D DBox() { return new Box2D(Center.X - Radius, Center.Y - Radius, Center.X + Radius, Center.Y + Radius); }
         public override void Move(double x, double y, double z) { Center += new Point2D(x, y, z); }
     }
@@ -153,6 +174,10 @@ namespace Cherry
         public Arc() { }
         public Arc(Point2D c, double r, double sa, double ea) { Center = c; Radius = r; StartAngle = sa; EndAngle = ea; }
         public override void DrawShow(bool boo = true) { ZAN.DrawArc(boo ? Color3ub.Red : Color, Center, Radius, StartAngle, EndAngle); }
+        public override string ToString()
+        {
+            return string.Format("<Cherry.Arc Center=\"{0}\" Radius=\"{1}\" StartAngle=\"{2}\" EndAngle=\"{3}\" Color=\"{4}\" Layer=\"{5}\" />", Center, Radius, StartAngle, EndAngle, Color, ZAN.Xtxt(Layer));
+        }
         public override Box2D DBox() { return new Box2D(Center.X - Radius, Center.Y - Radius, Center.X + Radius, Center.Y + Radius); }
         public override void Move(double x, double y, double z) { Center += new Point2D(x, y, z); }
     }
@@ -165,6 +190,10 @@ namespace Cherry
         public Line3D() { }
         public Line3D(Point3D s, Point3D e) { StartPoint = s; EndPoint = e; }
         public override void DrawShow(bool boo = true) { ZAN.DrawLineS3D(boo ? Color3ub.Red : Color, new List<Point3D> { StartPoint, EndPoint }); }
+        public override string ToString()
+        {
+            return string.Format("<Cherry.Line3D FromPoint=\"{0}\" ToPoint=\"{1}\" Color=\"{2}\" Layer=\"{3}\" />", (Point2D)StartPoint, (Point2D)EndPoint, Color, ZAN.Xtxt(Layer));
+        }
         public Line3D(double x1, double y1, double z1, double x2, double y2, double z2) { StartPoint = new Point3D(x1, y1, z1); EndPoint = new Point3D(x2, y2, z2); }
         public override Box2D DBox() { return new Box2D(StartPoint, EndPoint); }
         public override void Move(double x, double y, double z) { var d = new Point3D(x, y, z); StartPoint = StartPoint + d; EndPoint = EndPoint + d; }

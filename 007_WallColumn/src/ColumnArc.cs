@@ -65,7 +65,7 @@ namespace WallColumn
         public override string ToString()
         {
 
-            string sr = "AcDbCircle 半径：{0}";
+            string sr = "<WallColumn.ColumnArc 半径=\"{0}\" />";
             return string.Format(sr, Radius.ToString());
         }
         public ColumnArc(XmlNode Node)

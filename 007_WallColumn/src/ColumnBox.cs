@@ -171,9 +171,8 @@ namespace WallColumn
         {
             if (PLine == null)
                 return "";
-            // The braces are doubled because the string goes through string.Format. Two points
-            // give 矩形{点序列:{p0,p1}}.
-            string str = "矩形{{点序列:{{{0}}}}}";
+            // Written as the element that ColumnBox(XmlNode) reads: PointS="x0,y0,x1,y1,...".
+            string str = "<WallColumn.ColumnBox PointS=\"{0}\" />";
             string[] Qs = PLine.Coordinates.Select(p => p.ToString()).ToArray();
             string s = string.Join(",", Qs);
             return string.Format(str, s);

@@ -363,11 +363,11 @@ namespace WallColumn
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
         {
-            // Doubled braces are literal braces under string.Format; points are joined with ";".
-            string s = "{{'_type':'_DJZ_','_SWG':'{0}','_EWG':'{1}','PT':'{2}'}}";
+            // Written as the element ColumnGuJin(XmlNode) reads; PT is "x0,y0,x1,y1,...".
+            string s = "<WallColumn.ColumnGuJin _SWG=\"{0}\" _EWG=\"{1}\" PT=\"{2}\" />";
             var p = Coordinates;
             var ps = p.Select(p1 => p1.ToString()).ToArray();//坐标
-            string pts = string.Join(";", ps);
+            string pts = string.Join(",", ps);
 
             return string.Format(s, SWG, EWG, pts);
         }

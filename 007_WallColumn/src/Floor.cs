@@ -155,7 +155,7 @@ namespace WallColumn
         public override string ToString() {
             try {
                 string endSp = "#CZ_END#" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + Environment.NewLine;
-                string retString = "#CZ-V" + Engineering.version + endSp + "#Data{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|{8}#Data";
+                string retString = "<WallColumn.Floor Name=\"{0}\" Vx=\"{1}\" Vy=\"{2}\" Zoom=\"{3}\" SBGAO=\"{4}\" CENGAO=\"{5}\" CENSU=\"{6}\">{7}" + Environment.NewLine + "{8}</WallColumn.Floor>";
                 string[] ss = (from p in Blocks select p.ToString()).ToArray();
                 string str2 = "";
                     foreach (string str in ss) {

@@ -474,15 +474,14 @@ namespace WallColumn
 			string strJG = "";
 			if (gsJG > 0)
 			{
-				strJG = string.Format("gsJG:{0}", gsJG);
+				strJG = string.Format(" gsJG=\"{0}\"", gsJG);
 				if (this.arr_jiage != null && this.lisY_jiagu != null && this.arr_jiage.Length > 0 && this.lisY_jiagu.Length > 0)
 				{
-					// Values are joined with ';', while TransPt2 splits on ','. Any entry that
-					// fails to parse stays 0.
-					strJG += string.Format(",arr_jiage:\"{0}\",lisY_jiagu:\"{1}\"", string.Join<double>(";", this.arr_jiage), string.Join<double>(";", this.lisY_jiagu));
+					// Values are joined with ',', as TransPt2 splits them.
+					strJG += string.Format(" arr_jiage=\"{0}\" lisY_jiagu=\"{1}\"", string.Join<double>(",", this.arr_jiage), string.Join<double>(",", this.lisY_jiagu));
 				}
 			}
-			return string.Format("GuJinData:{{JJ1:\"{0}\",JJ2:\"{1}\",JJ3:\"{2}\",BY:{3},TY:{4},Jm2Y:{5},Jm1Y:{6},LY:{7}{8}}}",
+			return string.Format("<WallColumn.GuJinData JJ1=\"{0}\" JJ2=\"{1}\" JJ3=\"{2}\" BY=\"{3}\" TY=\"{4}\" Jm2Y=\"{5}\" Jm1Y=\"{6}\" LY=\"{7}\"{8} />",
 				JJ1.ToString(), JJ2.ToString(), JJ3.ToString(), BY, TY, Jm2Y, Jm1Y, LY, strJG);
 
 		}

@@ -114,7 +114,7 @@ namespace WallColumn
 
         public override string ToString()
         {
-            string sr = "AcDbLabeling 起始点：{0} 终止点：{1} 标注：\"{2}\"";
+            string sr = "<WallColumn.Labeling 起始点=\"{0}\" 终止点=\"{1}\" 标注=\"{2}\" />";
             return string.Format(sr, StartPoint.ToString(), EndPoint.ToString(), Text.Xtxt());
         }
         public Labeling(XmlNode Node)

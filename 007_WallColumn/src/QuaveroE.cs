@@ -191,7 +191,7 @@ namespace WallColumn
         {
             try
             {
-                var temp = "{0},{1},{2},{3},\r\n   " + "{4},{5}";
+                var temp = "<WallColumn.QuaveroE Name=\"{0}\" GuJin=\"{1}\" Hexingu=\"{2}\" SGao=\"{3}\" EGao=\"{4}\">\r\n{5}\r\n</WallColumn.QuaveroE>";
                 var b = this.Blocks.Select(p => p.ToString()).ToArray();
                 string c = string.Join("\r\n", b);
                 return string.Format(temp, ZAN.Xtxt(name), gujin, hexingu, sgao.ToString(), egao.ToString(), c);

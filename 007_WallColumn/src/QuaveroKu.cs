@@ -168,7 +168,8 @@ namespace WallColumn
     public override string ToString()
     {
       string str2 = "计算引擎：" + Engineering.version + "，输出时间：" + DateTime.Now.ToString("yyyy年M月dd日 HH:mm:ss") + "\r\n";
-      string format = "工程中间数据\r\n\r\n" + str2 + "\r\n-----------------------------数据列表-------------------------\r\n{0}数据终\r\n"
+      // Written as the element Engineering.Get_dy_lj_sz reads back.
+      string format = "<WallColumn.QuaveroKu>\r\n{0}</WallColumn.QuaveroKu>\r\n"
         ;
       List<QuaveroE> Blocks = this.Blocks;
       var array = Blocks.Select(p => p.ToString() ?? "").ToArray();

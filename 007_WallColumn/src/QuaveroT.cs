@@ -308,7 +308,9 @@ namespace WallColumn
             try
             {
 
-                string str = @"<柱大样 名称=""{0}""  箍筋锚固=""{1}""  >";
+                string str = @"<WallColumn.QuaveroT 名称=""{0}"" 箍筋锚固=""{1}"" 拉结钩=""{2}"" 插入点=""{3}"" 文字点=""{4}"" 颜色=""{5}"" 本高箍=""{6}"" 顶高箍=""{7}"" 箍高度=""{8}"" 备注=""{9}"">
+{10}
+</WallColumn.QuaveroT>";
                 List<Entity> es = new List<Entity>();
                 if (Boxs != null) es.Add(Boxs);
                 if (Arcs != null) es.AddRange(Arcs);

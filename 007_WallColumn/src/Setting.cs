@@ -171,46 +171,46 @@ namespace WallColumn
             string r = "";
             // Numeric fields are written only when positive, so zero and negative values are left
             // out of the text.
-            if (Bf1 >0) r += string.Format("Bf1={0};", Bf1.ToString());
-            if (Bf2 > 0) r += string.Format("Bf2={0};", Bf2.ToString());
-            if (Bf3 > 0) r += string.Format("Bf3={0};", Bf3.ToString());
-            if (LH > 0) r += string.Format("LH={0};", LH.ToString());
-            if (BJM > 0) r += string.Format("BJM={0};", BJM.ToString());
-            if (TJM > 0) r += string.Format("TJM={0};", TJM.ToString());
+            if (Bf1 >0) r += string.Format("Bf1=\"{0}\" ", Bf1.ToString());
+            if (Bf2 > 0) r += string.Format("Bf2=\"{0}\" ", Bf2.ToString());
+            if (Bf3 > 0) r += string.Format("Bf3=\"{0}\" ", Bf3.ToString());
+            if (LH > 0) r += string.Format("LH=\"{0}\" ", LH.ToString());
+            if (BJM > 0) r += string.Format("BJM=\"{0}\" ", BJM.ToString());
+            if (TJM > 0) r += string.Format("TJM=\"{0}\" ", TJM.ToString());
 
             // An empty Setting_F gives "", so a flange side with no values adds no attribute.
             string rp = DA.ToString();
-            if (rp != "") r += string.Format("DA={0};", rp);
+            if (rp != "") r += string.Format("DA=\"{0}\" ", rp);
             rp = DB.ToString();
-            if (rp != "") r += string.Format("DB={0};", rp);
+            if (rp != "") r += string.Format("DB=\"{0}\" ", rp);
             rp = DC.ToString();
-            if (rp != "") r += string.Format("DC={0};", rp);
+            if (rp != "") r += string.Format("DC=\"{0}\" ", rp);
             rp = DD.ToString();
-            if (rp != "") r += string.Format("DD={0};", rp);
+            if (rp != "") r += string.Format("DD=\"{0}\" ", rp);
 
 
-            if (Jdajie != "") r += string.Format("Jdajie={0}", ZAN.Xtxt(Jdajie));
-            if (Jdan != "") r += string.Format("Jdan={0}", ZAN.Xtxt(Jdan));
-            if (Jsm != "") r += string.Format("Jsm={0}", ZAN.Xtxt(Jsm));
-            if (TWG != "") r += string.Format("TWG={0}", ZAN.Xtxt(TWG));
-            if (BWG != "") r += string.Format("BWG={0}",ZAN.Xtxt(BWG));
-            if (CRU != "") r += string.Format("CRU={0};", ZAN.Xtxt(CRU));
-            if (barLJ != "") r += string.Format("barLJ={0};", ZAN.Xtxt(barLJ));
+            if (Jdajie != "") r += string.Format("Jdajie=\"{0}\" ", ZAN.Xtxt(Jdajie));
+            if (Jdan != "") r += string.Format("Jdan=\"{0}\" ", ZAN.Xtxt(Jdan));
+            if (Jsm != "") r += string.Format("Jsm=\"{0}\" ", ZAN.Xtxt(Jsm));
+            if (TWG != "") r += string.Format("TWG=\"{0}\" ", ZAN.Xtxt(TWG));
+            if (BWG != "") r += string.Format("BWG=\"{0}\" ",ZAN.Xtxt(BWG));
+            if (CRU != "") r += string.Format("CRU=\"{0}\" ", ZAN.Xtxt(CRU));
+            if (barLJ != "") r += string.Format("barLJ=\"{0}\" ", ZAN.Xtxt(barLJ));
             // isFan, Xuxian and lgZJ are always written, so the result is never empty and always
             // comes back wrapped in a setting element.
-            r += string.Format("isFan={0};",isFan.ToString());
-            r += string.Format("Xuxian={0};",Xuxian.ToString());
-            r += string.Format("lgZJ={0};", lgZJ.ToString());
-            if (Ngqz != "") r += string.Format("Ngqz={0};", ZAN.Xtxt(Ngqz));
-            if (Ngkd != 0) r += string.Format("Ngkd={0}",Ngkd.ToString());
-            if (Jd1 > 0) r += string.Format("Jd1={0};", Jd1.ToString());
-            if (Jd2 > 0) r += string.Format("Jd2={0};", Jd2.ToString());
-            if (Kz != "") r += string.Format("Kz={0};", Kz);
-            if (zm_Cr != "") r += string.Format("zm_Cr={0};", ZAN.Xtxt(zm_Cr));
-            if (zm_Kz != "") r += string.Format("zm_Kz={0};", zm_Kz);
-            if (jiagu != "") r += string.Format("jiagu={0};", jiagu);
+            r += string.Format("isFan=\"{0}\" ",isFan.ToString());
+            r += string.Format("Xuxian=\"{0}\" ",Xuxian.ToString());
+            r += string.Format("lgZJ=\"{0}\" ", lgZJ.ToString());
+            if (Ngqz != "") r += string.Format("Ngqz=\"{0}\" ", ZAN.Xtxt(Ngqz));
+            if (Ngkd != 0) r += string.Format("Ngkd=\"{0}\" ",Ngkd.ToString());
+            if (Jd1 > 0) r += string.Format("Jd1=\"{0}\" ", Jd1.ToString());
+            if (Jd2 > 0) r += string.Format("Jd2=\"{0}\" ", Jd2.ToString());
+            if (Kz != "") r += string.Format("Kz=\"{0}\" ", Kz);
+            if (zm_Cr != "") r += string.Format("zm_Cr=\"{0}\" ", ZAN.Xtxt(zm_Cr));
+            if (zm_Kz != "") r += string.Format("zm_Kz=\"{0}\" ", zm_Kz);
+            if (jiagu != "") r += string.Format("jiagu=\"{0}\" ", jiagu);
             if (r == "") return "";
-            else return string.Format("<setting {0} />", r);
+            else return string.Format("<WallColumn.Setting {0}/>", r);
         }
 
         public Setting(XmlNode Node)

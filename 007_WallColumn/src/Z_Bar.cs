@@ -128,22 +128,23 @@ namespace WallColumn {
 
 		[MethodImpl(MethodImplOptions.NoInlining)] public override string ToString()
 		{
-			string s = _Point + " " + JBZJ + " " + isC + " ";
+			// Written as the element Z_Bar(XmlNode) reads, one attribute per value.
+			string s = "<WallColumn.Z_Bar pt=\"" + _Point + "\" JBZJ=\"" + JBZJ + "\" isc=\"" + isC + "\"";
 			string ja = "";
 			// The joint text is appended only when the bar starts more than one joint length below
 			// CY and ends above CY.
 			if (SY < CY - Joint.Length && EY > CY)
-				ja = Joint.ToString();
+				ja = " Joint=\"" + Joint.ToString() + "\"";
 			string str = "";
-			if (SY != 0) str += " SY:" + SY;
-			if (EY != 0) str += " EY:" + EY;
-			if (CY != 0) str += " CY:" + CY;
-			if (TWG != 0) str += " TWG:" + TWG;
-			if (BWG != 0) str += " BWG:" + BWG;
-			if (BPoint.X != 0 || BPoint.Y != 0) str += " BPT:" + BPoint;
+			if (SY != 0) str += " SY=\"" + SY + "\"";
+			if (EY != 0) str += " EY=\"" + EY + "\"";
+			if (CY != 0) str += " CY=\"" + CY + "\"";
+			if (TWG != 0) str += " TWG=\"" + TWG + "\"";
+			if (BWG != 0) str += " BWG=\"" + BWG + "\"";
+			if (BPoint.X != 0 || BPoint.Y != 0) str += " bpt=\"" + BPoint + "\"";
 			if (!_JBZJF.IsEmpty)
-				str += " JBZJF:" + _JBZJF;
-			return s + ja + str;
+				str += " JBZJF=\"" + _JBZJF + "\"";
+			return s + ja + str + " />";
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)] public override void DrawShow(bool boo = true)

@@ -66,7 +66,9 @@ namespace WallColumn.柱大样
             txt = txt.ToUpper();
             // Longer grade names come before their prefixes (HRB335E before HRB335 before HRB).
             // Otherwise a short prefix would match first.
-            string strPattern = @"^(HPB235|HRB335E|HRB335|HRB400|HRB500|HTRB9|HPB|HRB|HTR|R|CPD|CPB|TVW)(\d{1,2}(?:\.\d)?)(?:[-＋、])?(HPB235|HRB335E|HRB335|HRB400|HRB500|HTRB9|HPB|HRB|HTR|R|CPD|CPB|TVW)?(\d{1,2}(?:\.\d)?)*\B(\d{1,2})\B(?:-(\d{1,2})){0,1}";
+            // Named groups are read below. The spacing follows "-" or "@" and the second spacing a
+            // space, "/" or "-", so ToString's own "C8+10-100 200" reads back, as does "C8@100/200".
+            string strPattern = @"^(?<JB>HPB235|HRB335E|HRB335|HRB400|HRB500|HTRB9|HPB|HRB|HTR|R|CPD|CPB|TVW|[A-F])(?<ZJ>\d{1,2}(?:\.\d)?)(?:[+＋、](?<JB2>HPB235|HRB335E|HRB335|HRB400|HRB500|HTRB9|HPB|HRB|HTR|R|CPD|CPB|TVW|[A-F])?(?<ZJ2>\d{1,2}(?:\.\d)?))?[-@](?<JJ>\d{1,3})(?:[ /-](?<JJ2>\d{1,3}))?";
             if (Regex.IsMatch(txt, strPattern))
             {
                 Match mtc = Regex.Match(txt, strPattern);

@@ -30,6 +30,8 @@ namespace Cherry
         /// <summary>基点（正交、对齐参照）</summary>
         public CatchPt SangPoint;
         public string CoomString = "";
+        /// <summary>命令行上正在键入的文字（回车交给当前工具的 InputEvent）</summary>
+        public string InputString = "";
         public int CursorV = 1;
         public bool ShowType = false;
         public bool Record_Allow = true;
@@ -239,6 +241,9 @@ namespace Cherry
             foreach (Entity m in entities.ToList()) if (m.Visible) m.DrawShow(m.isSelected);
             DrawEntity?.DrawShow(false);
             EndDraw?.Invoke(this);
+            // 命令行：提示与键入的文字
+            using (var b = new System.Drawing.SolidBrush(System.Drawing.Color.LightGray))
+                e.Graphics.DrawString(CoomString + "  " + InputString, Font, b, 4, Height - Font.Height - 4);
             ZAN.G = null;
         }
         protected override void OnMouseDown(MouseEventArgs e)
@@ -272,7 +277,21 @@ namespace Cherry
         protected override void OnKeyDown(KeyEventArgs e)
         {
             base.OnKeyDown(e);
+            if (e.KeyCode == Keys.Enter && InputString != "")
+            {
+                string s = InputString;
+                InputString = "";
+                tool?.InputEvent(s);
+                DPaint();
+                return;
+            }
+            if (e.KeyCode == Keys.Back && InputString != "") { InputString = InputString.Substring(0, InputString.Length - 1); DPaint(); return; }
             tool?.KeyDown(e);
+        }
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+            if (!char.IsControl(e.KeyChar) && !(e.KeyChar == ' ' && InputString == "")) { InputString += e.KeyChar; DPaint(); }
         }
         protected override void OnMouseDoubleClick(MouseEventArgs e)
         {

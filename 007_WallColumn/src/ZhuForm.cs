@@ -36,6 +36,10 @@ namespace WallColumn
             menu = new MenuStrip();
             menu.Items.Add("楼层表", null, (s, e) => OpenFloorTable());
             menu.Items.Add("拾取图", null, (s, e) => { inCAD.拾取图(this, drawing); SyncFloor(); drawing.ShowAll(); });
+            var place = new ToolStripMenuItem("放置柱");
+            place.DropDownItems.Add("");
+            place.DropDownOpening += (s, e) => FillPlaceMenu(place);
+            menu.Items.Add(place);
             menu.Items.Add("保存", null, (s, e) => { SyncFloor(); WallData.Engineering.Save_new(); });
             menu.Items.Add("墙柱大样", null, (s, e) => OpenDaYan());
             menu.Items.Add("施工图", null, (s, e) => { if (formMain != null) formMain.AddForm(new ConnectForm()); });
@@ -82,6 +86,26 @@ namespace WallColumn
         void SyncFloor()
         {
             if (WallData.CurrentFloor != null && drawing.Count > 0) WallData.CurrentFloor.Blocks = drawing.ToList();
+        }
+
+        /// <summary>当前楼层可用的大样，点选后随光标放置</summary>
+        void FillPlaceMenu(ToolStripMenuItem place)
+        {
+            place.DropDownItems.Clear();
+            if (WallData.CurrentFloor == null) return;
+            foreach (QuaveroE dy in WallData.Engineering.QuaveroKu.QuaveroES(WallData.CurrentFloor))
+            {
+                QuaveroE d = dy;
+                place.DropDownItems.Add(d.Name, null, (s, e) => PlaceQuavero(d));
+            }
+        }
+
+        /// <summary>放置一个大样柱：放置柱工具跟随光标，左键放下</summary>
+        public void PlaceQuavero(QuaveroE dy)
+        {
+            if (WallData.CurrentFloor == null) return;
+            drawing.Tool = new 放置柱(WallData.CurrentFloor);
+            drawing.DrawEntity = new QuaveroT(ZAN.XmlNode(new QuaveroT(dy).ToString()));
         }
 
         /// <summary>楼层表：提交的表格成为工程的楼层（自上而下）</summary>

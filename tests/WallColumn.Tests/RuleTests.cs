@@ -1,3 +1,6 @@
+using System.Linq;
+using System.Windows.Forms;
+using Bamboo;
 using WallColumn;
 using Xunit;
 
@@ -33,6 +36,36 @@ namespace WallColumn.Tests
             Assert.Equal(350, lap.Length);
             Assert.Equal(0, new Joint(JointType.套筒, 500).Length);
             Assert.True(new Joint(JointType.对焊, 500).isC);
+        }
+    
+
+        /// <summary>Schedule of a 600x600 column with 4C25 and C8@100/200 ties on a 3 m storey: one bar row, one tie row.</summary>
+        [Fact]
+        public void ScheduleRowsOfAColumn()
+        {
+            var grid = new DataGridView { AllowUserToAddRows = false };
+            foreach (string c in new[] { "楼层", "底标高", "层高", "文件", "标高" }) grid.Columns.Add(c, c);
+            var e = WallData.Engineering = new Engineering(grid);
+            var floor = new Floor { Name = "1F", SBGAO = 0, CENGAO = 3, Engineering = e };
+            grid.Rows[grid.Rows.Add("1F", 0, "3", "", 0)].Tag = floor;
+            var d = new QuaveroE("KZ1");
+            d.Blocks.Add(new ColumnBox(new Point2D(0, 0), new Point2D(600, 0), new Point2D(600, 600), new Point2D(0, 600)));
+            foreach (var p in new[] { new Point2D(38, 38), new Point2D(562, 38), new Point2D(562, 562), new Point2D(38, 562) })
+                d.Blocks.Add(new Z_Bar("C25", p));
+            d.Blocks.Add(new ColumnGuJin(new Point2D(38, 38, 4), new Point2D(38, 562), new Point2D(562, 562), new Point2D(562, 38), new Point2D(38, 38)));
+            d.GuJin = new WallColumn.柱大样.JB_ZJ_2_2JJ("C8@100/200");
+            var t = new QuaveroT(d);
+            floor.SetQuaveroT(t);
+            floor.Blocks.Add(t);
+
+            var rows = t.GetData_T(null, null);
+            var bars = rows.Single(r => r.ZJ == "C25");
+            Assert.Equal(4, bars.SL);
+            Assert.Equal(3000, bars.L);
+            var ties = rows.Single(r => r.ZJ == "C8");
+            Assert.Equal(550, ties.W);
+            Assert.Equal(550, ties.H);
+            Assert.Equal(24, ties.SL);
         }
     }
 }

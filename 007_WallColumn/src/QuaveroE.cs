@@ -5,12 +5,12 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml;
 using Cherry;
-using Snow;
+using Polygon = Snow.Polygon;
+using Point2d = Snow.Point2d;
 using Bamboo;
 using Enchor;
 using System.Windows.Forms;
 using Post;
-using ToCAD;
 
 namespace WallColumn
 {
@@ -191,7 +191,7 @@ namespace WallColumn
         {
             try
             {
-                var temp = "{0},{1},{2},{3},\r\n   " + "{4},{5}";
+                var temp = "<WallColumn.QuaveroE Name=\"{0}\" GuJin=\"{1}\" Hexingu=\"{2}\" SGao=\"{3}\" EGao=\"{4}\">\r\n{5}\r\n</WallColumn.QuaveroE>";
                 var b = this.Blocks.Select(p => p.ToString()).ToArray();
                 string c = string.Join("\r\n", b);
                 return string.Format(temp, ZAN.Xtxt(name), gujin, hexingu, sgao.ToString(), egao.ToString(), c);
@@ -736,7 +736,7 @@ namespace WallColumn
             var datalist = new List<OutBookData>();
             for (int i = 0; i < zhu.Count; i++)
             {
-                OutBookData newcol = zhu[i].GetData_C(LS, isB, JTOU);
+                OutBookData newcol = (OutBookData)zhu[i].GetData_C(LS, isB, JTOU);
                 if (newcol != null)
                     datalist.Add(newcol);
             }

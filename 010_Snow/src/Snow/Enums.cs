@@ -127,7 +127,12 @@ public enum GMode {
 	/// <summary>
 	/// 不打开纹理
 	/// </summary>
-	NotTexture = 0x40
+	NotTexture = 0x40,
+	/// <summary>
+	/// The names the other parts use: Hide keeps a drawing out of print and DWG, Default is None.
+	/// </summary>
+	Hide = NotPrinting | NotDWG,
+	Default = None
 }
 /// <summary>
 /// 提示状态

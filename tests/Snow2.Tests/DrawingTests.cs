@@ -167,6 +167,38 @@ namespace Snow2.Tests
             d.Form.Close();
         }
 
+        // A drawing saved as DWG opens again with the same shapes in the same places (the
+        // dimension comes back as its lines and text).
+        [Fact]
+        public void SaveDwgThenOpenKeepsShapes()
+        {
+            var d = new TestDraw();
+            d.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(1000, 0)));
+            d.AddEntity(new AcPolyline2D(new[] { new PolyPoint(0, 100, 0.5), new PolyPoint(500, 100), new PolyPoint(500, 400) }));
+            d.AddEntity(new AcArc2D(new Point2d(800, 300), 150, 0, Math.PI / 2));
+            d.AddEntity(new AcCircle2D(new Point2d(200, 600), 80));
+            d.AddEntity(new AcText("AB", new Point3d(600, 600, 0), 60));
+            d.AddEntity(new AcDimAligned(new Point2d(0, -100), new Point2d(1000, -100), new Point2d(500, -300)));
+            d.ShowAll();
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "snow2_roundtrip.dwg");
+            System.IO.File.Delete(path);
+            d.SaveDWG(path);
+            var back = new TestDraw();
+            Assert.True(back.OpenDwg(path));
+            var before = d.GetEditor.FindEntityAll(e => true);
+            var after = back.GetEditor.FindEntityAll(e => true);
+            foreach (Type t in new[] { typeof(DbLine), typeof(DbPolyline), typeof(DbArc), typeof(DbCircle) })
+                Assert.Contains(after, e => e.GetType() == t);
+            Bound2d b1 = Entity.GetListBoundingBox(before), b2 = Entity.GetListBoundingBox(after);
+            Assert.Equal(b1.Start.X, b2.Start.X, 6);
+            Assert.Equal(b1.Start.Y, b2.Start.Y, 6);
+            Assert.Equal(b1.End.X, b2.End.X, 6);
+            Assert.Equal(b1.End.Y, b2.End.Y, 6);
+            Assert.Contains(after, e => e is IText t && t.Text == "AB");
+            d.Form.Close();
+            back.Form.Close();
+        }
+
         // The built-in commands are internal and named by hidden strings: taken by their methods.
         static SnowDraw.CommandVoid Command(string type, string name)
         {

@@ -167,6 +167,30 @@ namespace Snow2.Tests
             d.Form.Close();
         }
 
+        // Selecting in event mode hands each picked entity to the callback and keeps picking
+        // until a right click.
+        [Fact]
+        public void EventSelectionReportsEachPickUntilRightClick()
+        {
+            var d = new TestDraw();
+            var a = new AcLine2D(new Point2d(0, 0), new Point2d(100, 0));
+            var b = new AcLine2D(new Point2d(0, 50), new Point2d(100, 50));
+            d.AddEntity(a);
+            d.AddEntity(b);
+            d.ShowAll();
+            var picked = new System.Collections.Generic.List<Entity>();
+            bool done = false;
+            d.Command(ed => { ed.SelectEntitysInEvent("s", (e, box) => picked.Add(e), null); done = true; });
+            TestDraw.Pump(200);
+            d.Click(d.FormPoint(new Point3d(30, 0, 0)));
+            d.Click(d.FormPoint(new Point3d(60, 50, 0)));
+            Assert.False(done);
+            d.Click(Point.Empty, MouseButtons.Right);
+            Assert.True(done);
+            Assert.Equal(new Entity[] { a, b }, picked);
+            d.Form.Close();
+        }
+
         // A drawing saved as DWG opens again with the same shapes in the same places (the
         // dimension comes back as its lines and text).
         [Fact]

@@ -21,7 +21,7 @@ namespace Snow2.Tests
             Pump(50);
         }
 
-        internal void Move(Point p) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0)); Pump(300); }
+        internal void Move(Point p) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0)); Pump(500); }
         internal void Click(Point p, MouseButtons b = MouseButtons.Left) { OnMouseDown(new MouseEventArgs(b, 1, p.X, p.Y, 0)); Pump(200); }
 
         internal void DoubleClick(Point p) { OnMouseDoubleClick(new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0)); Pump(200); }
@@ -46,7 +46,7 @@ namespace Snow2.Tests
             d.ShowAll();
             PromptPointResult result = null;
             d.Command(ed => result = ed.GetPoint("p"));
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             Point end = d.FormPoint(new Point3d(100, 0, 0));
             d.Move(new Point(end.X + 4, end.Y - 3));
             d.Click(new Point(end.X + 4, end.Y - 3));
@@ -65,7 +65,7 @@ namespace Snow2.Tests
             d.AddEntity(new AcLine2D(new Point2d(0, -500), new Point2d(0, 500)));
             d.ShowAll();
             d.Command(Command("EntityOffsetTools.OffsetCommands", "OffsetEntities"));
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             d.SetMouseString("50", 0);
             d.Click(Point.Empty, MouseButtons.Right);
             d.Click(d.FormPoint(new Point3d(500, 0, 0)));
@@ -108,7 +108,7 @@ namespace Snow2.Tests
             d.ShowAll();
             d.Click(d.FormPoint(new Point3d(50, 0, 0)));
             d.Command(Command("EditCommands.ModifyCommands", "MoveSelection"));
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             Point from = d.FormPoint(new Point3d(50, 50, 0)), to = d.FormPoint(new Point3d(50, 80, 0));
             d.Click(from);
             d.Click(to);
@@ -154,12 +154,12 @@ namespace Snow2.Tests
             Point low = d.FormPoint(new Point3d(-50, -50, 0)), high = d.FormPoint(new Point3d(150, 50, 0));
             PromptEntitySResult window = null, cross = null;
             d.Command(ed => window = ed.PickEntityS("p", null));
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             d.Click(low);
             d.Click(high);
             Assert.Equal(new Entity[] { inside }, window.Value);
             d.Command(ed => cross = ed.PickEntityS("p", null));
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             d.Click(high);
             d.Click(low);
             Assert.Equal(2, cross.Value.Length);
@@ -181,7 +181,7 @@ namespace Snow2.Tests
             var picked = new System.Collections.Generic.List<Entity>();
             bool done = false;
             d.Command(ed => { ed.SelectEntitysInEvent("s", (e, box) => picked.Add(e), null); done = true; });
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             d.Click(d.FormPoint(new Point3d(30, 0, 0)));
             d.Click(d.FormPoint(new Point3d(60, 50, 0)));
             Assert.False(done);

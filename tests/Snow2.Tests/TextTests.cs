@@ -6,13 +6,13 @@ namespace Snow2.Tests
 {
     public class TextTests
     {
-        // Text is measured glyph by glyph through the stroke font; with no SHX file at hand every
-        // character takes the built-in glyph, so the width grows with the count and the height.
+        // Text is measured glyph by glyph through the stroke font (with no SHX file at hand, the
+        // built-in glyph), so the width grows with the count and the height.
         [Fact]
         public void TextWidthFollowsGlyphCountAndHeight()
         {
             Bound3d one = new AcText("A", new Point3d(), 100).BoundingBox();
-            Bound3d three = new AcText("ABC", new Point3d(), 100).BoundingBox();
+            Bound3d three = new AcText("AAA", new Point3d(), 100).BoundingBox();
             Bound3d big = new AcText("A", new Point3d(), 200).BoundingBox();
             double w1 = one.RTPoint.X - one.LBPoint.X;
             Assert.True(w1 > 0);

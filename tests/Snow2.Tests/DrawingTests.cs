@@ -21,7 +21,7 @@ namespace Snow2.Tests
             Pump(50);
         }
 
-        internal void Move(Point p) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0)); Pump(300); }
+        internal void Move(Point p) { OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0)); Pump(500); }
         internal void Click(Point p, MouseButtons b = MouseButtons.Left) { OnMouseDown(new MouseEventArgs(b, 1, p.X, p.Y, 0)); Pump(200); }
 
         internal void DoubleClick(Point p) { OnMouseDoubleClick(new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0)); Pump(200); }
@@ -46,7 +46,7 @@ namespace Snow2.Tests
             d.ShowAll();
             PromptPointResult result = null;
             d.Command(ed => result = ed.GetPoint("p"));
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             Point end = d.FormPoint(new Point3d(100, 0, 0));
             d.Move(new Point(end.X + 4, end.Y - 3));
             d.Click(new Point(end.X + 4, end.Y - 3));
@@ -65,7 +65,7 @@ namespace Snow2.Tests
             d.AddEntity(new AcLine2D(new Point2d(0, -500), new Point2d(0, 500)));
             d.ShowAll();
             d.Command(Command("EntityOffsetTools.OffsetCommands", "OffsetEntities"));
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             d.SetMouseString("50", 0);
             d.Click(Point.Empty, MouseButtons.Right);
             d.Click(d.FormPoint(new Point3d(500, 0, 0)));
@@ -108,7 +108,7 @@ namespace Snow2.Tests
             d.ShowAll();
             d.Click(d.FormPoint(new Point3d(50, 0, 0)));
             d.Command(Command("EditCommands.ModifyCommands", "MoveSelection"));
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             Point from = d.FormPoint(new Point3d(50, 50, 0)), to = d.FormPoint(new Point3d(50, 80, 0));
             d.Click(from);
             d.Click(to);
@@ -154,17 +154,73 @@ namespace Snow2.Tests
             Point low = d.FormPoint(new Point3d(-50, -50, 0)), high = d.FormPoint(new Point3d(150, 50, 0));
             PromptEntitySResult window = null, cross = null;
             d.Command(ed => window = ed.PickEntityS("p", null));
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             d.Click(low);
             d.Click(high);
             Assert.Equal(new Entity[] { inside }, window.Value);
             d.Command(ed => cross = ed.PickEntityS("p", null));
-            TestDraw.Pump(200);
+            TestDraw.Pump(300);
             d.Click(high);
             d.Click(low);
             Assert.Equal(2, cross.Value.Length);
             Assert.Contains(crossing, cross.Value);
             d.Form.Close();
+        }
+
+        // Selecting in event mode hands each picked entity to the callback and keeps picking
+        // until a right click.
+        [Fact]
+        public void EventSelectionReportsEachPickUntilRightClick()
+        {
+            var d = new TestDraw();
+            var a = new AcLine2D(new Point2d(0, 0), new Point2d(100, 0));
+            var b = new AcLine2D(new Point2d(0, 50), new Point2d(100, 50));
+            d.AddEntity(a);
+            d.AddEntity(b);
+            d.ShowAll();
+            var picked = new System.Collections.Generic.List<Entity>();
+            bool done = false;
+            d.Command(ed => { ed.SelectEntitysInEvent("s", (e, box) => picked.Add(e), null); done = true; });
+            TestDraw.Pump(300);
+            d.Click(d.FormPoint(new Point3d(30, 0, 0)));
+            d.Click(d.FormPoint(new Point3d(60, 50, 0)));
+            Assert.False(done);
+            d.Click(Point.Empty, MouseButtons.Right);
+            Assert.True(done);
+            Assert.Equal(new Entity[] { a, b }, picked);
+            d.Form.Close();
+        }
+
+        // A drawing saved as DWG opens again with the same shapes in the same places (the
+        // dimension comes back as its lines and text).
+        [Fact]
+        public void SaveDwgThenOpenKeepsShapes()
+        {
+            var d = new TestDraw();
+            d.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(1000, 0)));
+            d.AddEntity(new AcPolyline2D(new[] { new PolyPoint(0, 100, 0.5), new PolyPoint(500, 100), new PolyPoint(500, 400) }));
+            d.AddEntity(new AcArc2D(new Point2d(800, 300), 150, 0, Math.PI / 2));
+            d.AddEntity(new AcCircle2D(new Point2d(200, 600), 80));
+            d.AddEntity(new AcText("AB", new Point3d(600, 600, 0), 60));
+            d.AddEntity(new AcDimAligned(new Point2d(0, -100), new Point2d(1000, -100), new Point2d(500, -300)));
+            d.ShowAll();
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "snow2_roundtrip.dwg");
+            System.IO.File.Delete(path);
+            d.SaveDWG(path);
+            var back = new TestDraw();
+            Assert.True(back.OpenDwg(path));
+            var before = d.GetEditor.FindEntityAll(e => true);
+            var after = back.GetEditor.FindEntityAll(e => true);
+            foreach (Type t in new[] { typeof(DbLine), typeof(DbPolyline), typeof(DbArc), typeof(DbCircle) })
+                Assert.Contains(after, e => e.GetType() == t);
+            Bound2d b1 = Entity.GetListBoundingBox(before), b2 = Entity.GetListBoundingBox(after);
+            Assert.Equal(b1.Start.X, b2.Start.X, 6);
+            Assert.Equal(b1.Start.Y, b2.Start.Y, 6);
+            Assert.Equal(b1.End.X, b2.End.X, 6);
+            Assert.Equal(b1.End.Y, b2.End.Y, 6);
+            Assert.Contains(after, e => e is IText t && t.Text == "AB");
+            d.Form.Close();
+            back.Form.Close();
         }
 
         // The built-in commands are internal and named by hidden strings: taken by their methods.

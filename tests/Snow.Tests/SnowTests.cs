@@ -210,5 +210,23 @@ namespace Snow.Tests
 
             }
         }
+
+        // Printing draws the entities of a drawing range onto the page, y flipped (world up is page up).
+        [Fact]
+        public void PrintingDrawsTheRangeOntoThePage()
+        {
+            var line = new DbLine(P3(0, 75), P3(100, 75)) { Color = Color.Black };
+            var (form, draw) = NewDrawing(line);
+            using (form)
+            using (var page = new Bitmap(200, 200))
+            using (var g = System.Drawing.Graphics.FromImage(page))
+            {
+                g.Clear(Color.White);
+                draw.PrintingEntity(g, null, P(0, 0), P(100, 100), new Rectangle(0, 0, 200, 200), true, 0, 1, 1);
+                Func<int, bool> inked = y => Enumerable.Range(20, 160).All(x => page.GetPixel(x, y).ToArgb() != Color.White.ToArgb());
+                Assert.True(inked(49) || inked(50) || inked(51));
+                Assert.False(inked(150));
+            }
+        }
     }
 }

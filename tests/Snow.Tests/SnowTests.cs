@@ -228,5 +228,25 @@ namespace Snow.Tests
                 Assert.False(inked(150));
             }
         }
+
+        // Undo takes back the last recorded group and redo puts it back.
+        [Fact]
+        public void UndoAndRedoOfAnAddedEntity()
+        {
+            var (form, draw) = NewDrawing(new DbLine(P3(0, 0), P3(10, 10)));
+            using (form)
+            {
+                var circle = new DbCircle(P3(50, 50), 5);
+                draw.StartRecord();
+                draw.AddEntity(circle);
+                draw.EndRecord();
+                Assert.Equal(2, draw.Count());
+                draw.PushRecord();
+                Assert.DoesNotContain(circle, draw.ToList());
+                Assert.Equal(1, draw.Count());
+                draw.PopRecord();
+                Assert.Contains(circle, draw.ToList());
+            }
+        }
     }
 }

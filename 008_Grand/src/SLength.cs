@@ -182,7 +182,7 @@ namespace Grand
             return v.mLen1;
         }
 
-        public static explicit operator SLength(double v)
+        public static implicit operator SLength(double v)
         {
             // The cast truncates toward zero, so 12.9 becomes 12.
             return new SLength((int)v);

@@ -7,6 +7,7 @@ namespace Grand
     /// Single-precision 2D vector, the float twin of Vector2d.
     /// </summary>
     [Serializable]
+    [TypeConverter(typeof(VectorfConverter))]
     public struct Vectorf
     {
         public float X, Y;

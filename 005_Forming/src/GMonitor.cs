@@ -14,7 +14,20 @@ namespace Forming
     internal class GMonitor : Monitor, IDisposable
     {
         internal Graphics mGraphics;
-        internal MatrixF Transform = MatrixF.Scale(1, -1);
+        MatrixF mTransform = MatrixF.Scale(1, -1);
+        /// <summary>
+        /// World to pixels; while drawing, the Graphics follows it, so world coordinates can be
+        /// drawn on mGraphics directly (BoundsJig does).
+        /// </summary>
+        internal MatrixF Transform
+        {
+            get { return mTransform; }
+            set
+            {
+                mTransform = value;
+                if (mGraphics != null) mGraphics.Transform = new Matrix(value.M11, value.M12, value.M21, value.M22, value.M31, value.M32);
+            }
+        }
         /// <summary>
         /// 0 normal, 1 selected, 2 showing grips: highlighted figures are drawn dashed.
         /// </summary>
@@ -53,8 +66,7 @@ namespace Forming
         internal void BeginDraw(Graphics g)
         {
             mGraphics = g;
-            MatrixF m = Transform;
-            g.Transform = new Matrix(m.M11, m.M12, m.M21, m.M22, m.M31, m.M32);
+            Transform = mTransform;
             g.SmoothingMode = SmoothingMode.AntiAlias;
         }
 

@@ -253,7 +253,7 @@ namespace Forming
             for (i = 0; i < es.Count; i++)
             {
                 // White figures are drawn in black, since the background is white.
-                if (es[i].Color == Color.White)
+                if (es[i].Color.ToArgb() == Color.White.ToArgb())
                 {
                     nm.SetColor(Color.Black);
                 }

@@ -205,4 +205,17 @@ namespace Forming.Tests
             Assert.Equal(new Pointf(150, -150), ((fLine)v.Entitys[1]).End);
         }
     }
+
+    public class PhotographTests
+    {
+        [Fact]
+        public void ThumbnailShowsWhiteFiguresInBlack()
+        {
+            Bitmap b = Monitor.Photograph(new Figure[] { new fLine(new Pointf(0, 0), new Pointf(1000, 500)) }, 100, 60);
+            // The line runs corner to corner, so the middle pixel is on it.
+            bool dark = false;
+            for (int y = 25; y <= 35; y++) dark |= b.GetPixel(50, y).R < 128;
+            Assert.True(dark);
+        }
+    }
 }

@@ -204,6 +204,24 @@ namespace Forming.Tests
             Assert.Equal(2, v.Entitys.Count);
             Assert.Equal(new Pointf(150, -150), ((fLine)v.Entitys[1]).End);
         }
+
+        [Fact]
+        public void DeleteCommandRemovesFiguresInsideTheWindow()
+        {
+            var v = new View();
+            v.Editor.Add(new fLine(new Pointf(50, -50), new Pointf(100, -100)));
+            v.Editor.Add(new fLine(new Pointf(50, -50), new Pointf(390, -50)));
+            v.Command("delete");
+            View.Pump();
+            v.Down(20, 20);             // an empty spot starts the window
+            View.Pump();
+            v.Down(200, 200);           // left to right: only whole figures
+            View.Pump();
+            v.Down(200, 200, MouseButtons.Right);
+            View.Pump();
+            Assert.Equal(1, v.Entitys.Count);
+            Assert.Equal(new Pointf(390, -50), ((fLine)v.Entitys[0]).End);
+        }
     }
 
     public class PhotographTests

@@ -184,7 +184,7 @@ namespace BaseLib
 				Match m = Regex.Match(txt, JP_LEN);
 				int.TryParse(m.Groups[2].Value + m.Groups[4].Value, out A);
 				int.TryParse(m.Groups[11].Value, out B);
-				if (hai)
+				if (hai && (A != 0 || B != 0))
 				{
 					txt = new Regex(JP_LEN).Replace(txt, "", 1);
 				}
@@ -878,7 +878,7 @@ namespace BaseLib
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override string ToString()
 		{
-			return "A={0} H={1}";
+			return string.Format("A={0} H={1}", Angle, Len1);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

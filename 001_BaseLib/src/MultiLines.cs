@@ -365,7 +365,7 @@ namespace BaseLib
                 }
                 else
                 {
-                    SLength len = Math.Round((sp.PT.Point() - ep.PT.Point()).Length());
+                    SLength len = (int)Math.Round((sp.PT.Point() - ep.PT.Point()).Length());
                     if (sp.LEN != SLength.ZERO) len = sp.LEN;
 
                     if (g is Geometry)
@@ -694,8 +694,8 @@ namespace BaseLib
                 {
                     Arc2d a = (Arc2d)o;
                     Vector2d v = a.Circle - sp;
-                    Vector2d v2 = v.Normal();
-                    v1 = v2.Rotate90();
+                    Vector2d vn = v.Normal();
+                    v1 = vn.Rotate90();
                     if (fp.C > 0)
                         v1 = v1.R();
                     // With an arc last segment, the tangent found points the other way from v1 in

@@ -354,22 +354,22 @@ namespace BaseLib
                 {
                     if (SEnd.isUP)
                     {
-                        gs.DrawImage(Resources.End1, panel1.ClientRectangle);
+                        gs.DrawImage(Properties.Resources.End1, panel1.ClientRectangle);
                     }
                     else
                     {
-                        gs.DrawImage(Resources.End2, panel1.ClientRectangle);
+                        gs.DrawImage(Properties.Resources.End2, panel1.ClientRectangle);
                     }
                 }
                 else
                 {
                     if (SEnd.isUP)
                     {
-                        gs.DrawImage(Resources.End3, panel1.ClientRectangle);
+                        gs.DrawImage(Properties.Resources.End3, panel1.ClientRectangle);
                     }
                     else
                     {
-                        gs.DrawImage(Resources.End4, panel1.ClientRectangle);
+                        gs.DrawImage(Properties.Resources.End4, panel1.ClientRectangle);
                     }
                 }
             }
@@ -381,22 +381,22 @@ namespace BaseLib
                     {
                         if ((SEnd as SteelEnd_2).isFan)
                         {
-                            gs.DrawImage(Resources.End7, panel1.ClientRectangle);
+                            gs.DrawImage(Properties.Resources.End7, panel1.ClientRectangle);
                         }
                         else
                         {
-                            gs.DrawImage(Resources.End5, panel1.ClientRectangle);
+                            gs.DrawImage(Properties.Resources.End5, panel1.ClientRectangle);
                         }
                     }
                     else
                     {
                         if ((SEnd as SteelEnd_2).isFan)
                         {
-                            gs.DrawImage(Resources.End8, panel1.ClientRectangle);
+                            gs.DrawImage(Properties.Resources.End8, panel1.ClientRectangle);
                         }
                         else
                         {
-                            gs.DrawImage(Resources.End6, panel1.ClientRectangle);
+                            gs.DrawImage(Properties.Resources.End6, panel1.ClientRectangle);
                         }
                     }
                 }
@@ -404,11 +404,11 @@ namespace BaseLib
                 {
                     if (SEnd.isUP)
                     {
-                        gs.DrawImage(Resources.End9, panel1.ClientRectangle);
+                        gs.DrawImage(Properties.Resources.End9, panel1.ClientRectangle);
                     }
                     else
                     {
-                        gs.DrawImage(Resources.End10, panel1.ClientRectangle);
+                        gs.DrawImage(Properties.Resources.End10, panel1.ClientRectangle);
                     }
                 }
             }
@@ -416,11 +416,11 @@ namespace BaseLib
             {
                 if (SEnd.isUP)
                 {
-                    gs.DrawImage(Resources.End11, panel1.ClientRectangle);
+                    gs.DrawImage(Properties.Resources.End11, panel1.ClientRectangle);
                 }
                 else
                 {
-                    gs.DrawImage(Resources.End12, panel1.ClientRectangle);
+                    gs.DrawImage(Properties.Resources.End12, panel1.ClientRectangle);
                 }
             }
             else if (SEnd is SteelEnd_4)
@@ -429,22 +429,22 @@ namespace BaseLib
                 {
                     if ((SEnd as SteelEnd_4).isFan)
                     {
-                        gs.DrawImage(Resources.End15, panel1.ClientRectangle);
+                        gs.DrawImage(Properties.Resources.End15, panel1.ClientRectangle);
                     }
                     else
                     {
-                        gs.DrawImage(Resources.End13, panel1.ClientRectangle);
+                        gs.DrawImage(Properties.Resources.End13, panel1.ClientRectangle);
                     }
                 }
                 else
                 {
                     if ((SEnd as SteelEnd_4).isFan)
                     {
-                        gs.DrawImage(Resources.End16, panel1.ClientRectangle);
+                        gs.DrawImage(Properties.Resources.End16, panel1.ClientRectangle);
                     }
                     else
                     {
-                        gs.DrawImage(Resources.End14, panel1.ClientRectangle);
+                        gs.DrawImage(Properties.Resources.End14, panel1.ClientRectangle);
                     }
                 }
             }
@@ -655,9 +655,9 @@ namespace BaseLib
                     x += side;
                     //绘矩形边框及绘图
                     r = new Rectangle(x, rect.Y, side, rect.Height);
-                    // The sprites are 23×23 tiles of Resources.SEND. EndType 1, 2 and 3 take the
+                    // The sprites are 23×23 tiles of Properties.Resources.SEND. EndType 1, 2 and 3 take the
                     // tiles at x 23, 46 and 0, so slot order is not sheet order.
-                    e.Graphics.DrawImage(Resources.SEND, r, new Rectangle(23, 0, 23, 23), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(Properties.Resources.SEND, r, new Rectangle(23, 0, 23, 23), GraphicsUnit.Pixel);
                     if (Tube.EndType == 1)
                     {
                         e.Graphics.FillRectangle(brush, r);
@@ -666,7 +666,7 @@ namespace BaseLib
                     x += side;
                     //绘矩形边框及绘图
                     r = new Rectangle(x, rect.Y, side, rect.Height);
-                    e.Graphics.DrawImage(Resources.SEND, r, new Rectangle(46, 0, 23, 23), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(Properties.Resources.SEND, r, new Rectangle(46, 0, 23, 23), GraphicsUnit.Pixel);
                     if (Tube.EndType == 2)
                     {
                         e.Graphics.FillRectangle(brush, r);
@@ -675,7 +675,7 @@ namespace BaseLib
                     x += side;
                     //绘矩形边框及绘图
                     r = new Rectangle(x, rect.Y, rect.Width - 3 * side, rect.Height);
-                    e.Graphics.DrawImage(Resources.SEND, r, new Rectangle(0, 0, 23, 23), GraphicsUnit.Pixel);
+                    e.Graphics.DrawImage(Properties.Resources.SEND, r, new Rectangle(0, 0, 23, 23), GraphicsUnit.Pixel);
                     if (Tube.EndType == 3)
                     {
                         e.Graphics.FillRectangle(brush, r);

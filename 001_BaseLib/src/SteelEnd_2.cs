@@ -354,8 +354,7 @@ namespace BaseLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
         {
-            // This text has no $ prefix, so the placeholders are returned literally.
-            return "2,{angle},{len_1_1},{len_1_2},{len_2_1},{len_2_2}";
+            return $"2,{angle},{len_1_1},{len_1_2},{len_2_1},{len_2_2}";
         }
 
         /// <summary>Z弯</summary>

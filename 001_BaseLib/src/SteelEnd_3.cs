@@ -250,8 +250,7 @@ namespace BaseLib
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string ToString()
         {
-            // This text has no $ prefix, so the placeholders are returned literally.
-            return "3,{angle},{len_1_1},{len_1_2},{len_2_1},{len_2_2}";
+            return $"3,{angle},{len_1_1},{len_1_2},{len_2_1},{len_2_2}";
         }
     }
 }

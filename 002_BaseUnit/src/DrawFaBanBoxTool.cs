@@ -5,6 +5,7 @@ using Grand;
 using Snow;
 using BaseLib;
 using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
+using Polygon = BaseLib.Polygon;
 
 namespace BaseUnit
 {

@@ -442,10 +442,10 @@ namespace BaseUnit {
 
         /// <summary>
         /// Returns 1 only when the probe segment touches none of the nearby lines and the mode is
-        /// not 无墙高.
+        /// not 对向.
         /// </summary>
         static int FindWg(List<SegmentLine2d> sls, SegmentLine2d l) {
-            if (Wall.Fang == WallProperty_WanGou.无墙高) {
+            if (Wall.Fang == WallProperty_WanGou.对向) {
                 return -1;
             }
             if (sls == null) {

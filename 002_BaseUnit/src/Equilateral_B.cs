@@ -359,7 +359,7 @@ namespace BaseUnit
                 }
             }
             else
-                mLend = new SteelEnd_1(10 * mJb.ZJ, 90, true, 0);
+                mLend = new SteelEnd_1((int)(10 * mJb.ZJ), 90, true, 0);
             // The layout is rebuilt lazily on the next Draw.
             mData = null;
         }

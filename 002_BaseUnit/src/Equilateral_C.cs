@@ -818,7 +818,7 @@ namespace BaseUnit
         public override void ReadFiele(SnowFile f)
         {
             base.ReadFiele(f);
-            byte v = f.ReadByte();
+            byte v = (byte)f.ReadByte();
             Point = f.ReadPoint2d();
             // Versions below 2 stored the name without an explicit encoding.
             this.mName = v < 2 ? f.ReadText() : f.ReadText(Encoding.UTF8);
@@ -827,7 +827,7 @@ namespace BaseUnit
 
             this.m_SL = f.ReadUInt16();
             this.isCore = f.ReadBool();
-            byte vvv = f.ReadByte();
+            byte vvv = (byte)f.ReadByte();
             if (vvv != 0)
             {
                 this.FBJ = JB_ZJ_JJ.Read(f);
@@ -836,7 +836,7 @@ namespace BaseUnit
             // used.
             if (v > 0)
             {
-                vvv = f.ReadByte();
+                vvv = (byte)f.ReadByte();
                 if (vvv != 0)
                 {
                     this.mLend = SteelEnd.InFiele(f);

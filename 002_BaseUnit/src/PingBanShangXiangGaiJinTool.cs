@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 
 using Snow;
-using Snow.Database;
-using Snow.Colors;
 
 using Grand;
 
@@ -13,8 +11,6 @@ using BaseLib;
 
 using sw = System.Math;
 
-using BaseUnit.BaseUI;
-using BaseUnit.HHH;
 using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit
@@ -205,8 +201,8 @@ namespace BaseUnit
             Int32 NumberX1 = 0, NumberY1 = 0;
             // Note the crossing: the X-direction grid lines give the Y boundary lines and widths,
             // while the bar count for X bars uses SpecX spacing.
-            FenXi2(X1LS, ref HazakuraY1, ref HazakuraY2, ref YW1, ref YW2, ref powXW1, ref NumberX1, SpecX.JJ);
-            FenXi2(Y1LS, ref HazakuraX1, ref HazakuraX2, ref XW1, ref XW2, ref powYW1, ref NumberY1, SpecY.JJ);
+            FenXi2(X1LS, ref HazakuraY1, ref HazakuraY2, ref YW1, ref YW2, ref powXW1, ref NumberX1, (int)SpecX.JJ);
+            FenXi2(Y1LS, ref HazakuraX1, ref HazakuraX2, ref XW1, ref XW2, ref powYW1, ref NumberY1, (int)SpecY.JJ);
 
             Point2d Y1 = HazakuraX1.IntersectPoint(HazakuraY1);
 

@@ -319,7 +319,7 @@ namespace BaseUnit {
             // of 3000 leaves 2900 for GetSL.
             int BH = Math.Abs((int)Grand.Exp.Eval(Setting.起步距, false, "j", JJ.JJ)) * 2;
             foreach (int y in LooS) {
-                SL += UtilityB.GetSL(y - BH, JJ.JJ);
+                SL += UtilityB.GetSL(y - BH, (int)JJ.JJ);
             }
             // The end point is pulled back by the amount 板属性.取整 gives for the bar length, so the
             // drawn length rounds to the setting's step.

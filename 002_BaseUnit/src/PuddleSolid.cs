@@ -3,7 +3,6 @@ using System.Linq;
 using BaseLib;
 using Grand;
 using Snow;
-using Snow.CAD;
 using Text = Grand.Text;
 using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Snow;
-using Snow.Geom;
-using Snow.Graph;
 using BaseLib;
 using Grand;
 

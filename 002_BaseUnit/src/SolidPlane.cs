@@ -3,7 +3,6 @@ using System.Linq;
 using BaseLib;
 using Grand;
 using Snow;
-using Snow.CAD;
 
 namespace BaseUnit
 {

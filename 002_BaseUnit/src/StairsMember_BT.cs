@@ -6,9 +6,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms; 
 using BaseLib;
 using Snow;
-using Snow.SnowApp;
 using Grand;
-using Snow.SnowData;
 using JB_ZJ_JJ = BaseLib.JB_ZJ_JJ;
  
 

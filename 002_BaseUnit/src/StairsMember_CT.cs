@@ -125,7 +125,7 @@ namespace BaseUnit{
       // Each EditText call tags the element drawn after it with a PropInfo value. That value is
       // what ReceiveInput receives as data, so the enum numbers must stay stable.
       g.EditText((int)PropInfo.上水平);
-      g.DrawRotatedDim(dt, p1, new Point2d(p1.X,p1.Y-_TB[1]),
+      Geometry.DrawRotatedDim(g, dt, p1, new Point2d(p1.X,p1.Y-_TB[1]),
         new Point2d(p1.X+200,p1.Y-_TB[0]),null,textRototion);
       p1=p1-Vector2d.YAxis*_TB[1];
       g.DrawLine(p1,p1+Vector2d.XAxis*_LW[2]);
@@ -143,30 +143,30 @@ namespace BaseUnit{
       g.DrawLine(p1,m_ps[0]-Vector2d.XAxis*_LW[0]);
       g.DrawLine(m_ps[0],m_ps[0]-Vector2d.XAxis*_LW[0]);
       g.EditText((int)PropInfo.斜板起跑长度);
-      g.DrawRotatedDim(dt, new Point2d(-_LW[0],-100), new Point2d(m_ps[0].X,-100),
+      Geometry.DrawRotatedDim(g, dt, new Point2d(-_LW[0],-100), new Point2d(m_ps[0].X,-100),
         new Point2d(m_ps[0].X,-300),null,0);
       g.EditText((int)PropInfo.斜板行走步数);
-      g.DrawRotatedDim(dt, new Point2d(m_ps[0].X,-100), new Point2d(m_ps[6].X,-100),
+      Geometry.DrawRotatedDim(g, dt, new Point2d(m_ps[0].X,-100), new Point2d(m_ps[6].X,-100),
         new Point2d(m_ps[6].X,-300),$"{_BU[0]}x{_busl}={XLen}",0);
 
       g.EditText((int)PropInfo.斜板终到长度);
-      g.DrawRotatedDim(dt, new Point2d(m_ps[6].X,-100), new Point2d(m_ps[3].X,-100),
+      Geometry.DrawRotatedDim(g, dt, new Point2d(m_ps[6].X,-100), new Point2d(m_ps[3].X,-100),
         new Point2d(m_ps[3].X,-300),null,0);
       g.EditText((int)PropInfo.上部斜板);
-      g.DrawRotatedDim(dt, new Point2d(m_ps[3].X,-100), new Point2d(m_ps[3].X+_LW[2],-100),
+      Geometry.DrawRotatedDim(g, dt, new Point2d(m_ps[3].X,-100), new Point2d(m_ps[3].X+_LW[2],-100),
         new Point2d(m_ps[3].X+_LW[2],-300),null,0);
 
       ax=m_ps[0].X-_LW[0]-100;
       g.EditText((int)PropInfo.左侧竖直);
-      g.DrawRotatedDim(dt, new Point2d(ax,m_ps[0].Y), new Point2d(ax,m_ps[7].Y),
+      Geometry.DrawRotatedDim(g, dt, new Point2d(ax,m_ps[0].Y), new Point2d(ax,m_ps[7].Y),
         new Point2d(ax-300,m_ps[7].Y),null,textRototion);
       g.EditText((int)PropInfo.左竖直行数);
-      g.DrawRotatedDim(dt, new Point2d(ax,m_ps[7].Y), new Point2d(ax,m_ps[6].Y),
+      Geometry.DrawRotatedDim(g, dt, new Point2d(ax,m_ps[7].Y), new Point2d(ax,m_ps[6].Y),
         new Point2d(ax-300,m_ps[6].Y),$"{_BU[1]}x{_busl+1}={YLen}",textRototion);
 
       ax=m_ps[5].X+_LW[2]+100;
       g.EditText((int)PropInfo.右侧竖直);
-      g.DrawRotatedDim(dt, new Point2d(ax,m_ps[4].Y), new Point2d(ax,m_ps[6].Y),
+      Geometry.DrawRotatedDim(g, dt, new Point2d(ax,m_ps[4].Y), new Point2d(ax,m_ps[6].Y),
         new Point2d(ax+300,m_ps[6].Y),null,textRototion);
 
       Color c=g.GetColor();

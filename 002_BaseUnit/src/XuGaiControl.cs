@@ -10,6 +10,7 @@ using BaseLib;
 using System.Text.RegularExpressions;
 using System.Reflection;
 using System.ComponentModel;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 namespace BaseUnit
 {
     [Snow.Snow(ControlName = "钢筋修改",ImageName = "")]

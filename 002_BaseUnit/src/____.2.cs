@@ -5,6 +5,7 @@ using BaseLib;
 using System.Windows.Forms;
 using System.Drawing.Design;
 using System.ComponentModel;
+using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit
 {

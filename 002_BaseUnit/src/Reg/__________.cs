@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Grand;
-using Grand.BG;
 
 namespace BaseUnit.Reg
 {

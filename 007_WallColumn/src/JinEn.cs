@@ -88,7 +88,7 @@ namespace WallColumn
         }
         public override string ToString()
         {
-            string txt = @"<JinEn X=""{0}"" J=""{1}"">{2}{3}</JinEn>";
+            string txt = @"<WallColumn.ZuJinLineS X=""{0}"" J=""{1}"">{2}{3}</WallColumn.ZuJinLineS>";
             // This is the XML that the XmlNode constructor reads back. 复制图 depends on this round
             // trip to make its copies.
             return string.Format(txt, X, JBZJ, JIN_B, JIN_T);
@@ -189,7 +189,8 @@ namespace WallColumn
             if (t == JointType.套筒 || t == JointType.对焊) Length = 0;
             else Length = l;
         }
-        public override string ToString() { return (int)JType + ",0," + Length + ",0," + Y; }
+        /// <summary>type,length,Y: the triple ZuJinLine(XmlNode) and ZuJinLinePoint(string) read.</summary>
+        public override string ToString() { return (int)JType + "," + Length + "," + Y; }
         public ZuJinLinePoint(string v)
         {
             double[] A = EString.StrToArr<double>(v);

@@ -30,6 +30,8 @@ namespace WallColumn.Tests
             detail.Blocks.Add(new ColumnBox(new Point2D(0, 0), new Point2D(600, 0), new Point2D(600, 600), new Point2D(0, 600)));
             detail.Blocks.Add(new Z_Bar("C25", new Point2D(38, 38)));
             e.QuaveroKu.Blocks.Add(detail);
+            var splice = new ZuJinLineS(0, new System.Collections.Generic.List<Floor> { floor }, "C25", JointType.搭接);
+            e.LianJie.Add(splice);
             e.SaveZhu(dir, false, false);
 
             var e2 = WallData.Engineering = new Engineering(Grid());
@@ -42,6 +44,9 @@ namespace WallColumn.Tests
             Assert.Equal("KZ1", d.Name);
             Assert.Equal(4, d.Blocks.OfType<ColumnBox>().Single().Count);
             Assert.Equal(25f, d.Blocks.OfType<Z_Bar>().Single().JBZJ.ZJ);
+            var s2 = e2.LianJie.OfType<ZuJinLineS>().Single();
+            Assert.Equal(splice.JIN_B.ToString(), s2.JIN_B.ToString());
+            Assert.Equal(splice.JIN_T.ToString(), s2.JIN_T.ToString());
             Directory.Delete(dir, true);
         }
     }

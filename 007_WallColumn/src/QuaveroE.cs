@@ -6,7 +6,7 @@ using System.Linq;
 using System.Xml;
 using Cherry;
 using Polygon = Snow.Polygon;
-using Point2d = Snow.Point2d;
+using Point2d = Grand.Point2d;
 using Bamboo;
 using Enchor;
 using System.Windows.Forms;

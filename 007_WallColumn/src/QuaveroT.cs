@@ -2,7 +2,7 @@ using Bamboo;
 using Cherry;
 using Enchor;
 using Polygon = Snow.Polygon;
-using Point2d = Snow.Point2d;
+using Point2d = Grand.Point2d;
 using System;
 using System.Collections.Generic;
 using System.Linq;

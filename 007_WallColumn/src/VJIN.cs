@@ -512,7 +512,7 @@ namespace WallColumn
 						var fm = Regex.Match(v, @"(单焊|双焊|对焊|套筒|搭接)");
 						var fs = fm.Value;
 						// Sleeve and butt splices carry no length.
-						if (fs == "对焊" || fs == "套筒") Joint = new Joint((JointType)(fs == "对焊" ? 2 : 1), 0);
+						if (fs == "对焊" || fs == "套筒") Joint = new Joint((JointType)(fs == "对焊" ? 1 : 2), 0);
 						else
 						{
 							int ot = 0;
@@ -530,7 +530,7 @@ namespace WallColumn
 							}
 							else
 							{
-								var ftt = (JointType)(fs == "搭双焊" ? 3 : 4);
+								var ftt = (JointType)(fs == "单焊" ? 3 : 4);
 								Joint = new Joint(ftt, ot);
 								if (ot < 50 || ot > 1000) Varc.Z_Bar.QuaveroT.Floor.JointLen(this.JBZJ, ref Varc.Z_Bar.Joint);
 							}

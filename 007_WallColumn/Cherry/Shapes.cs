@@ -119,29 +119,28 @@ namespace Cherry
         }
     }
 
-    /// <summary>文字图元：Oblique 为文字方向（弧度），Align 为对齐（0 左 1 中 2 右）</summary>
+    /// <summary>文字图元：Oblique 为文字方向（弧度），WidthFactor 为宽度系数</summary>
     public class DBText : Entity
     {
         public string TextString = "";
         public Point2D Position;
         public double Height = 100;
         public double Oblique = 0;
-        public double Align = 0;
+        public double WidthFactor = 1;
         public DBText() { }
-        public DBText(string text, Point2D p, double h, double oblique = 0, double align = 0)
-        { TextString = text; Position = p; Height = h; Oblique = oblique; Align = align; }
-        public override void DrawShow(bool boo = true) { ZAN.DrawString(boo ? Color3ub.Red : Color, TextString, Position, Height, Oblique * 180 / Math.PI, 0.7, (int)Align); }
-        /// <summary>保存为 XML 元素（Floor 读回）</summary>
+        public DBText(string text, Point2D p, double h, double oblique = 0, double widthFactor = 1)
+        { TextString = text; Position = p; Height = h; Oblique = oblique; WidthFactor = widthFactor; }
+        public override void DrawShow(bool boo = true) { ZAN.DrawString(boo ? Color3ub.Red : Color, TextString, Position, Height, Oblique * 180 / Math.PI, WidthFactor * 0.7, 0); }
+        /// <summary>保存为 XML 元素（Floor 读回；宽度系数记在 Align）</summary>
         public override string ToString()
         {
             return string.Format("<Cherry.DBText TextString=\"{0}\" InsertionPoint2D=\"{1}\" Height=\"{2}\" Oblique=\"{3}\" Align=\"{4}\" Color=\"{5}\" Layer=\"{6}\" />",
-                ZAN.Xtxt(TextString), Position, Height, Oblique, Align, Color, ZAN.Xtxt(Layer));
+                ZAN.Xtxt(TextString), Position, Height, Oblique, WidthFactor, Color, ZAN.Xtxt(Layer));
         }
         public override Box2D DBox()
         {
-            double w = SHX.GetWidth(TextString, Height, 0.7);
-            double x0 = Align == 1 ? -w / 2 : Align == 2 ? -w : 0;
-            Point2D[] c = { new Point2D(x0, 0), new Point2D(x0 + w, 0), new Point2D(x0 + w, Height), new Point2D(x0, Height) };
+            double w = SHX.GetWidth(TextString, Height, WidthFactor * 0.7);
+            Point2D[] c = { new Point2D(0, 0), new Point2D(w, 0), new Point2D(w, Height), new Point2D(0, Height) };
             c = c.Select(p => p.Rotation(new Point2D(), Oblique) + Position).ToArray();
             return new Box2D(c.Min(p => p.X), c.Min(p => p.Y), c.Max(p => p.X), c.Max(p => p.Y));
         }

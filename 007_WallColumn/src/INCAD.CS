@@ -138,7 +138,7 @@ namespace WallColumn
                             double Kan = obj[i].ScaleFactor;
                             double JD = obj[i].Rotation;
 
-                            Cherry.DBText CDT = new Cherry.DBText(TN, new Bamboo.Point2D(IP), Gao, Kan, JD);
+                            Cherry.DBText CDT = new Cherry.DBText(TN, new Bamboo.Point2D(IP), Gao, JD, Kan);
 
                             Cherry.DBText dsq = CDT;
                             dsq.Color = new Cherry.Color3ub(Post.ConnectCAD.ColorToLisp(obj[i]));

@@ -313,13 +313,14 @@ namespace BasePlate
         private void MForm_Load(object sender, EventArgs e)
         {
             AddPathMenuItem();
-            String[] args = System.Environment.GetCommandLineArgs();
-            // args[0] is the program itself and args[1] the "activate" argument Program.Main
-            // requires, so args[2] is the first file passed in. Any further arguments are ignored.
-            if (args.Length > 2)
+            String[] args = Program.data;
+            // These are the arguments Program.Main was given: args[0] is the "activate" argument
+            // it requires, so args[1] is the first file passed in. Any further arguments are
+            // ignored.
+            if (args.Length > 1)
             {
                 // This local hides the static fileName field, which is not set here.
-                string fileName = args[2];
+                string fileName = args[1];
                 myOpenFile(fileName);
             }
             // This picks the seventh colour and assumes the combo box has at least seven items.

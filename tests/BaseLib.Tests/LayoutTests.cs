@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using BaseLib;
+using Grand;
+using Xunit;
+
+namespace BaseLib.Tests
+{
+    /// <summary>
+    /// 布筋: counts from spacings, typed lengths, and a long bar split into stock lengths with lap
+    /// splices.
+    /// </summary>
+    public class LayoutTests
+    {
+        [Fact]
+        public void CountFromSpacingAddsABarForAThirdOfASpacing()
+        {
+            Assert.Equal(16, UtilityB.GetSL(3000, 200));
+            Assert.Equal(16, UtilityB.GetSL(3050, 200));
+            Assert.Equal(17, UtilityB.GetSL(3100, 200));
+            Assert.Equal(0, UtilityB.GetSL(0, 200));
+        }
+
+        [Fact]
+        public void TypedLengthsReadWithOrWithoutUnit()
+        {
+            string a = "3000", b = "2.5m";
+            Assert.Equal(3000, UtilityB.GetLen_2(ref a));
+            Assert.Equal(2500, UtilityB.GetLen_2(ref b));
+            Assert.Equal(1230, UtilityB.GetLen_1(1234.6));
+            Assert.Equal(1240, UtilityB.GetLen_1(1235));
+        }
+
+        [Fact]
+        public void LongBarIsSplicedAtStockLengths()
+        {
+            SteelLine l = new SteelLine(new SL_2JB_2ZJ("1C20"), new Point2d(0, 0), new Point2d(20000, 0));
+            l.YuanCai = 9000;
+            l.JeTouJiShuan(JointType.Daje, "500");
+            Assert.Equal(2, l.JeTouCount);
+            Assert.Equal(8750, l.GetJeTou(0).X);
+            Assert.Equal(8500, l.GetJeTou(1).X);
+
+            List<object> rows = new List<object>();
+            l.GetLiaoBiao(rows);
+            JianTu j = (JianTu)rows[0];
+            Assert.Equal(new[] { "9000", "9000", "3000" }, j.LEN);
+            Assert.Equal(new[] { 500, 500 }, j.JSLEN);
+        }
+
+        [Fact]
+        public void ShortBarAndButtJointsNeedNoLap()
+        {
+            SteelLine s = new SteelLine(new SL_2JB_2ZJ("1C20"), new Point2d(0, 0), new Point2d(8000, 0));
+            s.YuanCai = 9000;
+            s.JeTouJiShuan(JointType.Daje, "500");
+            Assert.Equal(0, s.JeTouCount);
+
+            SteelLine t = new SteelLine(new SL_2JB_2ZJ("1C20"), new Point2d(0, 0), new Point2d(20000, 0));
+            t.YuanCai = 9000;
+            t.JeTouJiShuan(JointType.Taotong, "500");
+            Assert.Equal(2, t.JeTouCount);
+            Assert.Equal(9000, t.GetJeTou(0).X);
+        }
+    }
+}

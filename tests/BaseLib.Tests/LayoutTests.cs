@@ -48,6 +48,27 @@ namespace BaseLib.Tests
         }
 
         [Fact]
+        public void SavedBarLoadsBackWithSplicesAndHooks()
+        {
+            SteelLine l = new SteelLine(new SL_2JB_2ZJ("1C20"), new Point2d(0, 0), new Point2d(20000, 0));
+            l.YuanCai = 9000;
+            l.LEnd = SteelEnd.NewEnd("2,1,45,700,0,200,0");
+            l.REnd = new SteelEnd_6();
+            l.JeTouJiShuan(JointType.Daje, "500");
+            Snow.SnowFile f = new Snow.SnowFile();
+            l.WriteFiele(f);
+            f.Position = 0;
+            SteelLine r = (SteelLine)UtilityB.Newobject("BaseLib.SteelLine");
+            r.ReadFiele(f);
+
+            List<object> a = new List<object>(), b = new List<object>();
+            l.GetLiaoBiao(a);
+            r.GetLiaoBiao(b);
+            Assert.Equal(((JianTu)a[0]).Data(true), ((JianTu)b[0]).Data(true));
+            Assert.IsType<SteelEnd_6>(r.REnd);
+        }
+
+        [Fact]
         public void ShortBarAndButtJointsNeedNoLap()
         {
             SteelLine s = new SteelLine(new SL_2JB_2ZJ("1C20"), new Point2d(0, 0), new Point2d(8000, 0));

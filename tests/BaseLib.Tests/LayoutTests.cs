@@ -48,6 +48,18 @@ namespace BaseLib.Tests
         }
 
         [Fact]
+        public void TaperedSetCountsBarsAndListsFirstAndLastLength()
+        {
+            SpecialLine s = new SpecialLine("C12@200", new Line2d(new Point2d(0, 0), new Vector2d(0, 1)),
+                new Line2d(new Point2d(3000, 0), new Vector2d(1, 1)), new Point2d(1000, 0), new Point2d(1000, 1000));
+            List<object> rows = new List<object>();
+            s.GetLiaoBiao(rows);
+            JianTu j = (JianTu)rows[0];
+            Assert.Equal(6, j.SL);
+            Assert.Equal(new[] { "3000|4000" }, j.LEN);
+        }
+
+        [Fact]
         public void SavedBarLoadsBackWithSplicesAndHooks()
         {
             SteelLine l = new SteelLine(new SL_2JB_2ZJ("1C20"), new Point2d(0, 0), new Point2d(20000, 0));

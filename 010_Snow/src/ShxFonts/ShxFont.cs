@@ -104,9 +104,11 @@ namespace ShxFonts {
 				}
 			}
 			// Shape units are scaled to the text height by the font's line height (the "above"
-			// value of its header), so a glyph as tall as that line is drawn as tall as the text.
-			if (lineHeight > 0f) {
-				SpacingFactor = 1f / lineHeight;
+			// value of its header), or by the character height a big font gives instead, so a
+			// glyph as tall as that is drawn as tall as the text.
+			float unitHeight = lineHeight > 0f ? lineHeight : height;
+			if (unitHeight > 0f) {
+				SpacingFactor = 1f / unitHeight;
 			}
 			// hack for bad fonts
 			if (text == "CITYB_") {

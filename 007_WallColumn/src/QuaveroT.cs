@@ -1,7 +1,8 @@
 using Bamboo;
 using Cherry;
 using Enchor;
-using Snow;
+using Polygon = Snow.Polygon;
+using Point2d = Snow.Point2d;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -307,7 +308,9 @@ namespace WallColumn
             try
             {
 
-                string str = @"<柱大样 名称=""{0}""  箍筋锚固=""{1}""  >";
+                string str = @"<WallColumn.QuaveroT 名称=""{0}"" 箍筋锚固=""{1}"" 拉结钩=""{2}"" 插入点=""{3}"" 文字点=""{4}"" 颜色=""{5}"" 本高箍=""{6}"" 顶高箍=""{7}"" 箍高度=""{8}"" 备注=""{9}"">
+{10}
+</WallColumn.QuaveroT>";
                 List<Entity> es = new List<Entity>();
                 if (Boxs != null) es.Add(Boxs);
                 if (Arcs != null) es.AddRange(Arcs);
@@ -1523,7 +1526,7 @@ namespace WallColumn
                 // for threaded joints of at least 200, covering the joint length just below CY.
                 if (al < bl - l)
                 {
-                    if (z.Joint.Type != JointType.LuoWen || l < 200) continue;
+                    if (z.Joint.Type != JointType.套筒 || l < 200) continue;
                     AddR1(ref x, bl - l, bl);
                 }
                 else if (z.BWG == 0 && barB.Count > 0)

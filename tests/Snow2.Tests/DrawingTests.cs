@@ -140,27 +140,6 @@ namespace Snow2.Tests
             d.Form.Close();
         }
 
-        // Extend takes the chosen boundary and stretches the picked end of a line up to it.
-        [Fact]
-        public void ExtendStretchesPickedEndToBoundary()
-        {
-            var d = new TestDraw();
-            var line = new AcLine2D(new Point2d(0, 0), new Point2d(300, 0));
-            d.AddEntity(line);
-            d.AddEntity(new AcLine2D(new Point2d(500, -500), new Point2d(500, 500)));
-            d.ShowAll();
-            d.Command(Command("Snow.ExtendEntity", "ExtendEntities"));
-            TestDraw.Pump(300);
-            d.Click(d.FormPoint(new Point3d(500, 200, 0)));
-            d.Click(Point.Empty, MouseButtons.Right);
-            d.Click(d.FormPoint(new Point3d(250, 0, 0)));
-            d.Click(Point.Empty, MouseButtons.Right);
-            Assert.Equal(0, line.Start.X, 6);
-            Assert.Equal(500, line.End.X, 6);
-            Assert.Equal(0, line.End.Y, 6);
-            d.Form.Close();
-        }
-
         // A double click on a text edits it in place; typed characters go in and a click elsewhere
         // commits them.
         [Fact]

@@ -135,7 +135,7 @@ namespace Bridge
             TAngle =  Vector.XAxis;
             width = 0;
             length = 0;
-            this.Layer = OCRLayerConfig.Text;
+            this.Layer = "LayerTxt";
             this.Color = Color.White;
         }
         /// <summary>
@@ -153,9 +153,7 @@ namespace Bridge
             TAngle = Vector.XAxis;
             width = 0;
             length = 0;
-            // Layer is set to a literal here, while the default constructor uses
-            // OCRLayerConfig.Text. The VerClass values written next replace the defaults set
-            // above.
+            // The VerClass values written next replace the defaults set above.
             this.Layer = "LayerTxt";
             mLayerName= VerClass.TxtLayer;
             mHeight= VerClass.TxtHeight;
@@ -232,7 +230,7 @@ namespace Bridge
         {
             // Version 0 stored a bound rectangle. Later versions store width and length directly
             // as UInt16, in the order WriteFile uses.
-            byte version = f.ReadByte();
+            byte version = (byte)f.ReadByte();
             var bound = Bound2d.Infinity;
             if (version == 0)
             {

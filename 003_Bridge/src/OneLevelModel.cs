@@ -4,8 +4,7 @@ using System.Linq;
 using Grand;
 using Snow;
 using System.Windows.Forms;
-using Snow.Utility;
-using Table;
+using static Snow.Utility;
 
 namespace Bridge
 {
@@ -22,7 +21,7 @@ namespace Bridge
 
         public EntType EntEnum;
 
-        public Bound2d CopyBound { get { return CopyEntModel.GetBox(); } }
+        public Bound2d CopyBound { get { return XEOCR.GetBox(CopyEntModel); } }
         /// <summary>
         /// Any outline under 2 units tall is treated as a flat (horizontal) line by HeBing.
         /// </summary>

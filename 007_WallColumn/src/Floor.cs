@@ -2,7 +2,6 @@ using Bamboo;
 using Cherry;
 using Enchor;
 using Etable;
-using Snow;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -156,7 +155,7 @@ namespace WallColumn
         public override string ToString() {
             try {
                 string endSp = "#CZ_END#" + DateTime.Now.ToString("yyyyMMdd_HHmmss") + Environment.NewLine;
-                string retString = "#CZ-V" + Engineering.version + endSp + "#Data{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|{8}#Data";
+                string retString = "<WallColumn.Floor Name=\"{0}\" Vx=\"{1}\" Vy=\"{2}\" Zoom=\"{3}\" SBGAO=\"{4}\" CENGAO=\"{5}\" CENSU=\"{6}\">{7}" + Environment.NewLine + "{8}</WallColumn.Floor>";
                 string[] ss = (from p in Blocks select p.ToString()).ToArray();
                 string str2 = "";
                     foreach (string str in ss) {
@@ -950,7 +949,7 @@ namespace WallColumn
             // the whole export.
             if (Message_ != "")
                 if (System.Windows.Forms.MessageBox.Show("部分固筋构件未输出,请检查"
-                + Message_ + "确认忽略这些构件不导出吗?", Engineering.mm, System.Windows.Forms.MessageBoxButtons.YesNo,
+                + Message_ + "确认忽略这些构件不导出吗?", "提示", System.Windows.Forms.MessageBoxButtons.YesNo,
             System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button2) == System.Windows.Forms.DialogResult.No) return null;
             if (arsOut.Count > 0) return arsOut;
             return null;

@@ -187,7 +187,7 @@ namespace WallColumn
 				LineS.Add(new Line2D(fX, CY - Joint.Length, fX, EY));
 				if (Joint.Length > 10) ZAN.DrawString(Color3ub.Green, Joint.Length.ToString(), new Point2D(fX + 10, CY - Joint.Length / 2, 0), 100, 1.5707963267948966, 1, 0.7);
 
-				ZAN.DrawString(Color3ub.Lime, GAngle1.ToStringNF(), new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
+				ZAN.DrawString(Color3ub.Lime, "", new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
 				DrawTg(EY);
 				if (Joint.Type == JointType.套筒)
 					ZAN.DrawLineS(Color3ub.Red, new double[] { X, CY - 50, X, CY + 50 }, 80);
@@ -203,7 +203,7 @@ namespace WallColumn
 				DrawWg(SY);
 				ZAN.DrawLineS(cr, new double[] { X, SY, X, CY }, lw);
 				LineS.Add(new Line2D(X, SY, X, CY));
-				ZAN.DrawString(Color3ub.Lime, GAngle0.ToStringNF(), new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
+				ZAN.DrawString(Color3ub.Lime, "", new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
 				DrawZJ("", X, SY, CY, 3);
 				DrawTg(CY);
 			}
@@ -512,7 +512,7 @@ namespace WallColumn
 						var fm = Regex.Match(v, @"(单焊|双焊|对焊|套筒|搭接)");
 						var fs = fm.Value;
 						// Sleeve and butt splices carry no length.
-						if (fs == "对焊" || fs == "套筒") Joint = new Joint((JointType)(fs == "对焊" ? 2 : 1), 0);
+						if (fs == "对焊" || fs == "套筒") Joint = new Joint((JointType)(fs == "对焊" ? 1 : 2), 0);
 						else
 						{
 							int ot = 0;
@@ -530,7 +530,7 @@ namespace WallColumn
 							}
 							else
 							{
-								var ftt = (JointType)(fs == "搭双焊" ? 3 : 4);
+								var ftt = (JointType)(fs == "单焊" ? 3 : 4);
 								Joint = new Joint(ftt, ot);
 								if (ot < 50 || ot > 1000) Varc.Z_Bar.QuaveroT.Floor.JointLen(this.JBZJ, ref Varc.Z_Bar.Joint);
 							}

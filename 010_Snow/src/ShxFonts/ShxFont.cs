@@ -103,6 +103,13 @@ namespace ShxFonts {
 					recordReader.Read();
 				}
 			}
+			// Shape units are scaled to the text height by the font's line height (the "above"
+			// value of its header), or by the character height a big font gives instead, so a
+			// glyph as tall as that is drawn as tall as the text.
+			float unitHeight = lineHeight > 0f ? lineHeight : height;
+			if (unitHeight > 0f) {
+				SpacingFactor = 1f / unitHeight;
+			}
 			// hack for bad fonts
 			if (text == "CITYB_") {
 				SpacingFactor = 1f / 26f;

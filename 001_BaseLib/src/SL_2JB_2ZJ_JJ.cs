@@ -63,7 +63,8 @@ namespace BaseLib
             int jj = 0;
             if (string.IsNullOrEmpty(v))
                 return null;
-            string reg = @"^(\d+)?(" + Notation.JB + ")(" + Notation.ZJ + @")(\|(" + Notation.JB + ")?(" + Notation.ZJ + @"))?(@(\d+))?";
+            // Separators left in front by an earlier Create are skipped.
+            string reg = @"^[\s,]*(\d+)?(" + Notation.JB + ")(" + Notation.ZJ + @")(\|(" + Notation.JB + ")?(" + Notation.ZJ + @"))?(@(\d+))?";
             if (Regex.IsMatch(v, reg))
             {
                 var km = Regex.Match(v, reg);

@@ -60,6 +60,11 @@ namespace BaseLib.Tests
             Assert.Equal("C10@150", y.ToString());
 
             Assert.Null(JB_2ZJ_JJ.Extract(ref u, true));
+
+            string w = "C12@200,2C10@150";
+            Assert.Equal("C12@200", SL_2JB_2ZJ_JJ.Create(ref w, " ").ToString());
+            Assert.Equal("2C10@150", SL_2JB_2ZJ_JJ.Create(ref w, " ").ToString());
+            Assert.Null(SL_2JB_2ZJ_JJ.Create(ref w, " "));
         }
     }
 }

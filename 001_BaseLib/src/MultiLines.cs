@@ -197,13 +197,16 @@ namespace BaseLib
 
             if (k == 9)
             {
-                string reg = "(?<=从).+?(?=mm)";
-                if (Regex.IsMatch(value, reg))
+                // The length is the number after the name (the getters write it right after it;
+                // typed text may put "从" between), its unit already removed above.
+                string reg = @"\d+";
+                string rest = value.Substring(ENDNAMES[k].Length);
+                if (Regex.IsMatch(rest, reg))
                 {
-                    Match v = Regex.Match(value, reg);
+                    Match v = Regex.Match(rest, reg);
                     // The returned value is truncated to ushort. When there is no match, len stays
                     // 0, and a zero length is not shown by the getters.
-                    len = (ushort)Text.Val(v.Groups["_SS_"].Value);
+                    len = (ushort)Text.Val(v.Value);
                 }
             }
             return k;

@@ -994,7 +994,7 @@ namespace BaseLib
             {
                 string st = data as string;
                 string name = "";
-                if (st == "设计尺寸")//设计尺寸
+                if (st == Grip.COM)//设计尺寸
                 {
                     bool isChanged = false;
                     if (this.Name == "")
@@ -1020,9 +1020,9 @@ namespace BaseLib
 
                     if (jbzj.HasValue)
                     {
-                        string[] _S = txt.Split('\n');
-                        // The second line of the picked text becomes the remark.
-                        string bzt = (_S != null && _S.Length > 1 ? (this.BZText = _S[1].Trim()) : "");
+                        string[] _S = txt.Split(',');
+                        // What follows the comma (as Draw writes it) becomes the remark.
+                        string bzt = (_S != null && _S.Length > 1 ? _S[1].Trim() : "");
                         if (this.BZText != bzt)
                         {
                             this.BZText = bzt;
@@ -1036,7 +1036,7 @@ namespace BaseLib
                     }
                     return isChanged;
                 }
-                else if (st == "编号")//编号
+                else if (st == Grip.NB)//编号
                 {
                     txt = txt.Trim();
                     if (txt != Name)

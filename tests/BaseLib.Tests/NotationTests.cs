@@ -46,6 +46,18 @@ namespace BaseLib.Tests
         }
 
         [Fact]
+        public void PolylineBarTextEditSetsSpecAndRemark()
+        {
+            MultiLines m = new MultiLines();
+            Assert.True(m.ReceiveInput("5C12,板底", Snow.Grip.COM));
+            Assert.Equal("板底", m.BeiZhu);
+            Assert.False(m.ReceiveInput("5C12,板底", Snow.Grip.COM));
+            Assert.True(m.ReceiveInput("5C14,板底", Snow.Grip.COM));
+            Assert.True(m.ReceiveInput("L1", Snow.Grip.NB));
+            Assert.Equal("L1", m.BianHao);
+        }
+
+        [Fact]
         public void ExtractTakesTheCodeOutOfTheText()
         {
             string t = "A1 5C12备注";

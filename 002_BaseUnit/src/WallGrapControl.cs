@@ -23,8 +23,8 @@ namespace BaseUnit
         /// Indexed by the EntityAttribute Mark of the property right-clicked in the grid. An empty
         /// entry means that Mark has no property to copy onto picked entities.
         /// </summary>
-        string[] 匹配S = { "Name", "", "Height", "Width", "", "LaGou", 
-                               "", "QB",  "TJen", "Beizu" };
+        string[] 匹配S = { "NumString", "Width", "Height", "", "", "LaGou", 
+                               "JBZJ", "QB",  "TJen", "BJen", "Beizu" };
 
         /// <summary>
         /// A null here means leave that value unchanged on the walls. They are filled from

@@ -28,16 +28,7 @@ namespace BaseLib
             else { name += "00"; }
             if (LEN != null)
             {
-                for (int i = 0; i < LEN.Length; i++)
-                {
-                    if (i > 0)
-                    {
-                        // A splice between two pieces: its type and length.
-                        len += ";" + (JTY != null && i - 1 < JTY.Length ? JTY[i - 1].ToString() : "")
-                            + (JSLEN != null && i - 1 < JSLEN.Length && JSLEN[i - 1] > 0 ? JSLEN[i - 1].ToString() : "") + ";";
-                    }
-                    len += LEN[i];
-                }
+                len += string.Join(";", LEN);
             }
             if (RWG != null)
             {

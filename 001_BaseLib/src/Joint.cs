@@ -190,7 +190,18 @@ namespace BaseLib
 
         public override string ToString()
         {
-            return JointType + (Lenght > 0 ? Lenght.ToString() : "");
+            string n;
+            switch (JointType)
+            {
+                case JointType.Daje: n = "搭接"; break;
+                case JointType.Danmian: n = "单面焊"; break;
+                case JointType.Shuangmian: n = "双面焊"; break;
+                case JointType.Taotong: n = "套筒"; break;
+                case JointType.Fantao: n = "反套"; break;
+                case JointType.对焊: n = "对焊"; break;
+                default: n = ""; break;
+            }
+            return n + (Lenght > 0 ? Lenght.ToString() : "");
         }
     }
 }

@@ -48,6 +48,9 @@ namespace WallColumn
             }
         }
         public static string path;
+        /// <summary>楼层设置 reads and replaces the project setting through these.</summary>
+        public Setting getSetting { get { return Setting; } }
+        public Setting setSetting { set { Setting = value; } }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Engineering(DataGridView dgv)
         {

@@ -40,6 +40,7 @@ namespace WallColumn
             place.DropDownItems.Add("");
             place.DropDownOpening += (s, e) => FillPlaceMenu(place);
             menu.Items.Add(place);
+            menu.Items.Add("设置", null, (s, e) => new 楼层设置(WallData.Engineering).ShowDialog());
             menu.Items.Add("保存", null, (s, e) => { SyncFloor(); WallData.Engineering.Save_new(); });
             menu.Items.Add("墙柱大样", null, (s, e) => OpenDaYan());
             menu.Items.Add("施工图", null, (s, e) => { if (formMain != null) formMain.AddForm(new ConnectForm()); });

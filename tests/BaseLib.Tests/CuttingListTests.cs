@@ -31,6 +31,13 @@ namespace BaseLib.Tests
         }
 
         [Fact]
+        public void ScheduleFindsEntitiesThatSendTheirOwnRows()
+        {
+            Assert.NotNull(OutLiaoBiaoTool.FindAction(new BaseUnit.GuJinRoad()));
+            Assert.Null(OutLiaoBiaoTool.FindAction(new SteelLine()));
+        }
+
+        [Fact]
         public void EqualBarsMergeAlsoWhenDrawnBackwards()
         {
             JianTu a = Row(new Point2d(0, 0), new Point2d(6000, 0), new SteelEnd_1(200), new SteelEnd_1(150));

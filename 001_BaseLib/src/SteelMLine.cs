@@ -526,8 +526,8 @@ namespace BaseLib
             if (jt != null)
             {
                 jt.BH = NumString;
-                // A trailing '*' on the mark is left out of the schedule number.
-                if (jt.BH.EndsWith("*"))
+                // A trailing '&' (the inline-mark flag Draw reads) is left out of the schedule number.
+                if (jt.BH.EndsWith("&"))
                     jt.BH = jt.BH.Substring(0, jt.BH.Length - 1);
                 jt.BZ = bz;
                 jt.SL = mJb.SL;

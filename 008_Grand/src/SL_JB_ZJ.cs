@@ -76,6 +76,14 @@ namespace Grand
             return j.HasValue ? j.Value : new SL_JB_ZJ();
         }
 
+        /// <summary>
+        /// The bar without its count, as SL_JB_2ZJ casts down.
+        /// </summary>
+        public static implicit operator JB_ZJ(SL_JB_ZJ v)
+        {
+            return v.JBZJ;
+        }
+
         public static bool operator ==(SL_JB_ZJ j1, SL_JB_ZJ j2)
         {
             return j1.SL == j2.SL && j1.JB == j2.JB && j1.ZJ == j2.ZJ;

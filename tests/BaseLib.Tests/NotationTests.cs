@@ -46,6 +46,16 @@ namespace BaseLib.Tests
         }
 
         [Fact]
+        public void BarLabelEditSetsNumberSpecAndRemark()
+        {
+            SteelLine l = new SteelLine(new SL_2JB_2ZJ("1C20"), new Grand.Point2d(0, 0), new Grand.Point2d(3000, 0));
+            Assert.True(l.ReceiveInput("A1 5C14板底", new System.Tuple<int, int, object>(1, 1, l)));
+            Assert.Equal("5C14", l.JBZJ.ToString());
+            Assert.Equal("A1^", l.NumString);
+            Assert.Equal("板底", l.BZstring);
+        }
+
+        [Fact]
         public void PolylineBarTextEditSetsSpecAndRemark()
         {
             MultiLines m = new MultiLines();

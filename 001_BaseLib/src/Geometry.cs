@@ -810,11 +810,11 @@ namespace BaseLib
 
 			L1 = L1 - zj;
 			L2 = L2 - zj;
-			if (L1 < zj)
+			if (L1 < 0)
 			{
 				L1 = 0;
 			}
-			if (L2 < zj)
+			if (L2 < 0)
 			{
 				L2 = 0;
 			}

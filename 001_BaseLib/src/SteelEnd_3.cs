@@ -210,8 +210,8 @@ namespace BaseLib
             zj = GetKoujian(angle, zj) + GetKoujian(90 - angle, zj);
             L1 -= zj;
             L2 -= zj;
-            if (L1 < zj) L1 = 0;
-            if (L2 < zj) L2 = 0;
+            if (L1 < 0) L1 = 0;
+            if (L2 < 0) L2 = 0;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override SteelEnd ReceiveInput(string txt, int f)

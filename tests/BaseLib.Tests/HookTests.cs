@@ -27,6 +27,9 @@ namespace BaseLib.Tests
         {
             Assert.Equal(160, new SteelEnd_1(200, 90).Length(20));
             Assert.Equal(880, SteelEnd.NewEnd("2,0,45,700,0,200,0").Length(20));
+            int l1 = 0, l2 = 0;
+            new SteelEnd_1(50, 90).Length(20, ref l1, ref l2);
+            Assert.Equal(new SteelEnd_1(50, 90).Length(20), l1);
         }
 
         [Fact]

@@ -197,13 +197,16 @@ namespace BaseLib
 
             if (k == 9)
             {
-                string reg = "(?<=从).+?(?=mm)";
-                if (Regex.IsMatch(value, reg))
+                // The length is the number after the name (the getters write it right after it;
+                // typed text may put "从" between), its unit already removed above.
+                string reg = @"\d+";
+                string rest = value.Substring(ENDNAMES[k].Length);
+                if (Regex.IsMatch(rest, reg))
                 {
-                    Match v = Regex.Match(value, reg);
+                    Match v = Regex.Match(rest, reg);
                     // The returned value is truncated to ushort. When there is no match, len stays
                     // 0, and a zero length is not shown by the getters.
-                    len = (ushort)Text.Val(v.Groups["_SS_"].Value);
+                    len = (ushort)Text.Val(v.Value);
                 }
             }
             return k;
@@ -991,7 +994,7 @@ namespace BaseLib
             {
                 string st = data as string;
                 string name = "";
-                if (st == "设计尺寸")//设计尺寸
+                if (st == Grip.COM)//设计尺寸
                 {
                     bool isChanged = false;
                     if (this.Name == "")
@@ -1017,9 +1020,9 @@ namespace BaseLib
 
                     if (jbzj.HasValue)
                     {
-                        string[] _S = txt.Split('\n');
-                        // The second line of the picked text becomes the remark.
-                        string bzt = (_S != null && _S.Length > 1 ? (this.BZText = _S[1].Trim()) : "");
+                        string[] _S = txt.Split(',');
+                        // What follows the comma (as Draw writes it) becomes the remark.
+                        string bzt = (_S != null && _S.Length > 1 ? _S[1].Trim() : "");
                         if (this.BZText != bzt)
                         {
                             this.BZText = bzt;
@@ -1033,7 +1036,7 @@ namespace BaseLib
                     }
                     return isChanged;
                 }
-                else if (st == "编号")//编号
+                else if (st == Grip.NB)//编号
                 {
                     txt = txt.Trim();
                     if (txt != Name)

@@ -34,7 +34,7 @@ namespace BasePlate
             Application.SetCompatibleTextRenderingDefault(false);
             // The settings the program and its plug-ins read through ConfigKeeper are kept beside
             // the program.
-            Grand.ConfigKeeper.Create(Application.StartupPath + "\\Config.xml");
+            Grand.ConfigKeeper.Create(System.IO.Path.Combine(Application.StartupPath, "Config.xml"));
             Application.Run(new MForm());
         }
     }

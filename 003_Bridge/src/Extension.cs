@@ -24,7 +24,13 @@ namespace Bridge
             UserControl1 c = new UserControl1();
             c.Dock = DockStyle.Fill;
             palette.Controls.Add(c);
-            host.Shown += (s, e) => palette.Show(host);
+            palette.StartPosition = FormStartPosition.Manual;
+            host.Shown += (s, e) =>
+            {
+                // At the right of the drawing area, below the ribbon.
+                palette.Location = new System.Drawing.Point(host.Right - palette.Width - 20, host.Top + 180);
+                palette.Show(host);
+            };
         }
     }
 }

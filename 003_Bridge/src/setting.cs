@@ -107,7 +107,7 @@ namespace Bridge
             if (e.ColumnIndex == 0)
             {
                 // Anything JB_ZJ.Extract rejects must be a number or a range such as "20-10",
-                // which is stored as "10至20". A second value of 0 is dropped, so "5与0" becomes
+                // which is stored as "10~20". A second value of 0 is dropped, so "5与0" becomes
                 // "5".
                 var tf = JB_ZJ.Extract(ref text);
                 if (!tf.HasValue)

@@ -4,11 +4,13 @@ namespace eTx3cVImML9DIa6P9h
     internal static class etN7ru9NaY2PIZ7XEE
     {
         /// <summary>
-        /// The hidden string table is not part of the sources; the number stands in as text.
+        /// The hidden string table is not part of the sources; the number stands in as text, after
+        /// an underscore so that it also serves where an XML name is needed (ConfigFile's
+        /// elements: a settings file whose root element is "_6076" opens).
         /// </summary>
         internal static string ejmAsiCMZ(int id)
         {
-            return id.ToString();
+            return "_" + id;
         }
     }
 }

@@ -27,6 +27,21 @@ namespace BaseLib.Tests
         {
             Assert.Equal(160, new SteelEnd_1(200, 90).Length(20));
             Assert.Equal(880, SteelEnd.NewEnd("2,0,45,700,0,200,0").Length(20));
+            int l1 = 0, l2 = 0;
+            new SteelEnd_1(50, 90).Length(20, ref l1, ref l2);
+            Assert.Equal(new SteelEnd_1(50, 90).Length(20), l1);
+        }
+
+        [Fact]
+        public void PolylineBarEndNamesKeepTheirLength()
+        {
+            MultiLines m = new MultiLines();
+            m.L_End = "三摺尺寸从300mm";
+            m.R_End = "90度钩";
+            Assert.Equal("三摺尺寸300", m.L_End);
+            Assert.Equal("90度钩", m.R_End);
+            m.L_End = m.L_End;
+            Assert.Equal("三摺尺寸300", m.L_End);
         }
 
         [Fact]

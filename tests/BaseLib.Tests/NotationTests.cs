@@ -46,6 +46,28 @@ namespace BaseLib.Tests
         }
 
         [Fact]
+        public void BarLabelEditSetsNumberSpecAndRemark()
+        {
+            SteelLine l = new SteelLine(new SL_2JB_2ZJ("1C20"), new Grand.Point2d(0, 0), new Grand.Point2d(3000, 0));
+            Assert.True(l.ReceiveInput("A1 5C14板底", new System.Tuple<int, int, object>(1, 1, l)));
+            Assert.Equal("5C14", l.JBZJ.ToString());
+            Assert.Equal("A1^", l.NumString);
+            Assert.Equal("板底", l.BZstring);
+        }
+
+        [Fact]
+        public void PolylineBarTextEditSetsSpecAndRemark()
+        {
+            MultiLines m = new MultiLines();
+            Assert.True(m.ReceiveInput("5C12,板底", Snow.Grip.COM));
+            Assert.Equal("板底", m.BeiZhu);
+            Assert.False(m.ReceiveInput("5C12,板底", Snow.Grip.COM));
+            Assert.True(m.ReceiveInput("5C14,板底", Snow.Grip.COM));
+            Assert.True(m.ReceiveInput("L1", Snow.Grip.NB));
+            Assert.Equal("L1", m.BianHao);
+        }
+
+        [Fact]
         public void ExtractTakesTheCodeOutOfTheText()
         {
             string t = "A1 5C12备注";
@@ -60,6 +82,11 @@ namespace BaseLib.Tests
             Assert.Equal("C10@150", y.ToString());
 
             Assert.Null(JB_2ZJ_JJ.Extract(ref u, true));
+
+            string w = "C12@200,2C10@150";
+            Assert.Equal("C12@200", SL_2JB_2ZJ_JJ.Create(ref w, " ").ToString());
+            Assert.Equal("2C10@150", SL_2JB_2ZJ_JJ.Create(ref w, " ").ToString());
+            Assert.Null(SL_2JB_2ZJ_JJ.Create(ref w, " "));
         }
     }
 }

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BasePlate;
+using EControls;
+using OfficeToolStrip;
+using Xunit;
+
+namespace BasePlate.Tests
+{
+    public class MainWindowTests
+    {
+        static MForm form;
+
+        /// <summary>The main window as Program.Main makes it (its arguments, the settings, then MForm), shown once for all tests.</summary>
+        static MForm Start()
+        {
+            if (form == null)
+            {
+                typeof(MForm).Assembly.GetType("BasePlate.Program").GetField("data").SetValue(null, new[] { "activate" });
+                Grand.ConfigKeeper.Create(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(MForm).Assembly.Location), "Config.xml"));
+                form = new MForm();
+                form.WindowState = FormWindowState.Normal;
+                form.Show();
+                Application.DoEvents();
+            }
+            return form;
+        }
+
+        static IEnumerable<T> Find<T>(Control c) where T : Control
+        {
+            foreach (Control k in c.Controls)
+            {
+                if (k is T) yield return (T)k;
+                foreach (T t in Find<T>(k)) yield return t;
+            }
+        }
+
+        [Fact]
+        public void MainWindowShowsRibbonTabsCatalogueAndProperties()
+        {
+            MForm f = Start();
+            Ribbon ribbon = Find<Ribbon>(f).Single();
+            string[] tabs = ribbon.TabControl.TabPages.Cast<TabPage>().Select(p => p.Text).ToArray();
+            Assert.Equal(new[] { "文件", "构 件", "识  别", "编 辑", "图  库", "帮助" }, tabs);
+            Assert.Single(Find<FileCatalog>(f));
+            Assert.NotEmpty(Find<PropertyGrid>(f));
+        }
+
+        [Fact]
+        public void NewDrawingFromTheCatalogueOpensInTheDrawingArea()
+        {
+            MForm f = Start();
+            FileCatalog catalog = Find<FileCatalog>(f).Single();
+            TreeView tree = Find<TreeView>(catalog).Single();
+            catalog.AddDrawing("添加新图纸", null);
+            catalog.AddDrawing("添加新图纸", null);
+            Assert.Equal(2, tree.Nodes.Count);
+            Assert.NotEqual("", tree.Nodes[1].Text);
+
+            MethodInfo click = typeof(FileCatalog).GetMethod("treeView1_AfterSelect", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(object), typeof(TreeNodeMouseClickEventArgs) }, null);
+            click.Invoke(catalog, new object[] { tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0], MouseButtons.Left, 1, 0, 0) });
+            Application.DoEvents();
+
+            EFormMDI mdi = Find<EFormMDI>(f).Single();
+            Assert.IsType<JCForm>(mdi.CurrentForm);
+            Assert.Same(((JCForm)mdi.CurrentForm).GetSnowDraw, Snow.SnowAttribute.Command("editor", null));
+        }
+    }
+}

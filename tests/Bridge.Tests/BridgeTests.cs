@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -50,6 +52,36 @@ namespace Bridge.Tests
             Form palette = Host().OwnedForms.Single();
             Assert.Single(Find<UserControl1>(palette));
             Assert.Single(Find<OcrControl>(palette));
+        }
+
+        [Fact]
+        public void MoveToLayerWithOnlyAColourChosenMovesThatColour()
+        {
+            Host();
+            Snow.AcLine2D red = new Snow.AcLine2D(new Point2d(0, 0), new Point2d(100, 0)) { Color = Color.Red };
+            Snow.AcLine2D blue = new Snow.AcLine2D(new Point2d(0, 50), new Point2d(100, 50)) { Color = Color.Blue };
+            FormLayer f = new FormLayer();
+            f.Show();
+            typeof(FormLayer).GetMethod("LoadData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, new object[] { new List<Snow.Entity> { red, blue } });
+            object panel = typeof(FormLayer).GetField("colorPanel1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f);
+            foreach (object swatch in (IEnumerable)panel.GetType().GetField("lData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel))
+            {
+                PropertyInfo color = swatch.GetType().GetProperty("Color", BindingFlags.Instance | BindingFlags.NonPublic);
+                if (((Color)color.GetValue(swatch)).ToArgb() == Color.Red.ToArgb())
+                    swatch.GetType().GetProperty("IsSelect", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(swatch, true);
+            }
+            ((TextBox)typeof(FormLayer).GetField("TxtLayer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f)).Text = "钢筋";
+
+            // The confirming message box is closed as soon as it shows.
+            Timer close = new Timer { Interval = 200 };
+            close.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Where(m => m.GetType().Name == "MessageBoxForm").ToList()) m.Close(); };
+            close.Start();
+            typeof(FormLayer).GetMethod("BtnQueDing_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, new object[] { null, System.EventArgs.Empty });
+            close.Stop();
+            f.Close();
+
+            Assert.Equal("钢筋", red.Layer);
+            Assert.NotEqual("钢筋", blue.Layer);
         }
 
         [Fact]

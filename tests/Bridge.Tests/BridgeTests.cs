@@ -85,6 +85,28 @@ namespace Bridge.Tests
         }
 
         [Fact]
+        public void StrokesInTheActiveDrawingAreReadIntoOneLabel()
+        {
+            MForm h = Host();
+            FileCatalog catalog = Find<FileCatalog>(h).Single();
+            TreeView tree = Find<TreeView>(catalog).Single();
+            catalog.AddDrawing("识别", null);
+            typeof(FileCatalog).GetMethod("treeView1_AfterSelect", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(object), typeof(TreeNodeMouseClickEventArgs) }, null)
+                .Invoke(catalog, new object[] { tree, new TreeNodeMouseClickEventArgs(tree.Nodes[tree.Nodes.Count - 1], MouseButtons.Left, 1, 0, 0) });
+            Application.DoEvents();
+            Snow.SnowDraw draw = (Snow.SnowDraw)Snow.SnowAttribute.Command("ActiveDoc", null);
+            // A hand-drawn "1" (stem and flag) and a ring, which the glyph matcher reads as O.
+            draw.AddEntity(new Snow.AcLine2D(new Point2d(0, 0), new Point2d(0, 200)));
+            draw.AddEntity(new Snow.AcLine2D(new Point2d(-30, 170), new Point2d(0, 200)));
+            draw.AddEntity(new Snow.AcCircle2D(new Point2d(150, 100), 80));
+
+            MethodInfo ocr = typeof(Extension).Assembly.GetType("Bridge.XEOCR").GetMethod("OcrData", BindingFlags.Static | BindingFlags.NonPublic, null, new[] { typeof(Point2d), typeof(Point2d), typeof(Vector2d), typeof(Snow.SnowDraw) }, null);
+            IList labels = (IList)ocr.Invoke(null, new object[] { new Point2d(-100, -100), new Point2d(300, 300), Vector2d.XAxis, draw });
+
+            Assert.Equal("1O", labels.Cast<OcrEditEntity>().Single().Text);
+        }
+
+        [Fact]
         public void StockLengthRangeSavedWithTheDrawingIsFoundForABar()
         {
             MForm h = Host();

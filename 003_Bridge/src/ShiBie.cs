@@ -248,9 +248,9 @@ namespace Bridge
                     //根据表格的定义声明来获取列的数据
                     BaseTxtArray ta = ts[tTP[j]];
                     if (ta.Count == 0) continue;
-                    // The "骨" column holds a shape, not text; its cell box spans from the previous
+                    // The sketch column ("名称", column 1) holds a shape, not text; its cell box spans from the previous
                     // row line to this one between the column edges.
-                    if (ComTable.ColNames[j] == "骨")
+                    if (ComTable.ColNames[j] == "名称")
                     {
                         Bound2d bd1 = new Bound2d(new Point2d(xss[tTP[j]], tLines[i - 1].SP.Y),
                             new Point2d(xss[tTP[j] + 1], tLines[i].SP.Y));

@@ -28,6 +28,8 @@ namespace Bridge.Tests
                 host.Show();
                 Application.DoEvents();
             }
+            // Other test classes may have put their own host in SnowAttribute.Command.
+            Snow.SnowAttribute.Command = (System.Func<string, object, object>)System.Delegate.CreateDelegate(typeof(System.Func<string, object, object>), host, "Command");
             return host;
         }
 

@@ -154,7 +154,9 @@ namespace Bridge
 
         internal static void ConfirmResult(SnowDraw draw, OcrEditEntity entity, List<Entity> ents)
         {
-            if (VerClass.DelLine)
+            // The source strokes go with the label only when DelLine is set, as in the batch
+            // overload below.
+            if (!VerClass.DelLine)
                 ents = new List<Entity>();
             ents.Add(entity);
             var edit = draw.GetEditor;

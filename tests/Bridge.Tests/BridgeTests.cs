@@ -87,7 +87,7 @@ namespace Bridge.Tests
         }
 
         [Fact]
-        public void StrokesInTheActiveDrawingAreReadIntoOneLabel()
+        public void StrokesAreReadIntoALabelThatTheProofWindowTurnsIntoTexts()
         {
             MForm h = Host();
             FileCatalog catalog = Find<FileCatalog>(h).Single();
@@ -106,6 +106,24 @@ namespace Bridge.Tests
             IList labels = (IList)ocr.Invoke(null, new object[] { new Point2d(-100, -100), new Point2d(300, 300), Vector2d.XAxis, draw });
 
             Assert.Equal("1O", labels.Cast<OcrEditEntity>().Single().Text);
+
+            // Proofreading: a line break typed in the proof window gives two texts, and confirming
+            // removes the label and, with 删除原线 set, the strokes under it.
+            OcrEditEntity label = labels.Cast<OcrEditEntity>().Single();
+            draw.AddEntity(label);
+            ProofForm proof = new ProofForm();
+            proof.Show();
+            proof.LoadData(new List<Snow.Entity> { label });
+            OcrProof panel = Find<OcrProof>(proof).Single();
+            ListBox list = (ListBox)typeof(OcrProof).GetField("OcrList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+            list.SelectedIndex = 0;
+            ((TextBox)typeof(OcrProof).GetField("textBox1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel)).Text = "1O\r\n2";
+            typeof(OcrProof).GetMethod("BtnOne_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { null, System.EventArgs.Empty });
+            proof.Close();
+
+            List<Snow.Entity> left = draw.ToList();
+            Assert.Equal(new[] { "1O", "2" }, left.OfType<Snow.AcText>().Select(t => t.Text).ToArray());
+            Assert.Empty(left.Where(e => !(e is Snow.AcText)));
         }
 
         [Fact]

@@ -14,6 +14,14 @@ namespace Bridge.Tests
         internal Dictionary<string, object> Stored = new Dictionary<string, object>();
         internal Form Shown2;
 
+        static Host()
+        {
+            // As Program.Main: the settings file shipped beside the program, opened before the window is made.
+            string f = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "BridgeTestsConfig.xml");
+            System.IO.File.Copy(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../009_BasePlate/Config.xml"), f, true);
+            Grand.ConfigKeeper.Create(f);
+        }
+
         internal Host()
         {
             Width = 900; Height = 700;

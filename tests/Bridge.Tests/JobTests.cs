@@ -33,5 +33,49 @@ namespace Bridge.Tests
             Assert.IsType<MultData>(t[1, 0].Text);
             h.Close();
         }
+    
+        // Strokes in a picked window are read by the glyph matcher into one label (OcrEditEntity).
+        [Fact]
+        public void StrokesReadIntoLabel()
+        {
+            var h = new Host();
+            h.Draw.AddEntity(new AcPolyline2D(new[] { new Point2d(0, 300), new Point2d(0, 0), new Point2d(150, 0) }));
+            h.Draw.AddEntity(new AcCircle2D(new Point2d(300, 150), 120));
+            h.Draw.AddEntity(new AcPolyline2D(new[] { new Point2d(450, 300), new Point2d(600, 300), new Point2d(500, 0) }));
+            h.Draw.ShowAll();
+            h.Press("水平识别");
+            h.Click(-50, 350); h.Click(700, -50);
+            Host.Until(() => h.All<OcrEditEntity>().Count > 0);
+            h.RightClick();
+            Assert.Equal("LO7", h.All<OcrEditEntity>().Single().Text);
+            h.Close();
+        }
+
+        // The proofreading window lists the picked label; its text, edited over two lines, is
+        // confirmed into one text a line in place of the label and its strokes.
+        [Fact]
+        public void LabelProofreadIntoTexts()
+        {
+            var h = new Host();
+            h.Draw.AddEntity(new AcCircle2D(new Point2d(300, 150), 120));
+            h.Draw.ShowAll();
+            h.Press("水平识别");
+            h.Click(100, 350); h.Click(500, -50);
+            Host.Until(() => h.All<OcrEditEntity>().Count > 0);
+            h.RightClick();
+            h.Press("校对");
+            h.Click(0, 400); h.Click(600, -100);
+            h.RightClick();
+            Host.Until(() => System.Windows.Forms.Application.OpenForms.OfType<ProofForm>().Any());
+            var f = System.Windows.Forms.Application.OpenForms.OfType<ProofForm>().Single();
+            f.Controls.Find("textBox1", true)[0].Text = "N1\r\n2C16";
+            ((System.Windows.Forms.Button)f.Controls.Find("BtnAll", true)[0]).PerformClick();
+            Host.Until(() => h.All<AcText>().Count > 0);
+            Assert.Equal(new[] { "N1", "2C16" }, h.All<AcText>().Select(t => t.Text).OrderBy(t => t.Length));
+            Assert.Empty(h.All<OcrEditEntity>());
+            Assert.Empty(h.All<AcCircle2D>());
+            Assert.True(f.IsDisposed);
+            h.Close();
+        }
     }
 }

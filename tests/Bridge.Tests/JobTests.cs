@@ -77,5 +77,32 @@ namespace Bridge.Tests
             Assert.True(f.IsDisposed);
             h.Close();
         }
+    
+        // The stock-length form opens on the defaults; a range typed as "40-36" in the first row is
+        // kept with the drawing on closing, and the bar tools' lookup then finds that row for C38.
+        [Fact]
+        public void StockLengthRangeSavedWithDrawing()
+        {
+            var h = new Host();
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var f = System.Windows.Forms.Application.OpenForms.OfType<setting>().FirstOrDefault();
+                if (f == null) return;
+                timer.Stop();
+                f.Data.CurrentCell = f.Data.Rows[0].Cells[0];
+                f.Data.BeginEdit(true);
+                f.Data.EditingControl.Text = "40-36";
+                f.Data.EndEdit();
+                f.Close();
+            };
+            timer.Start();
+            h.Press("原材长度设置");
+            string t = "C38";
+            var rule = Setup.FindYCModel(JB_ZJ.Extract(ref t).Value);
+            Assert.Equal("36~40", rule.JZ);
+            Assert.Equal(9000, rule.Length);
+            h.Close();
+        }
     }
 }

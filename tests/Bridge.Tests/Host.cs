@@ -69,6 +69,23 @@ namespace Bridge.Tests
         void Invoke(string m, MouseEventArgs e) =>
             typeof(SnowDraw).GetMethod(m, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Draw, new object[] { e });
 
+        // A control of a plug-in window, by its field name.
+        internal static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+
+        // Closes the next message box once it shows, as a user would.
+        internal static void CloseMessageBox()
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name.Contains("MessageBox"));
+                if (f == null) return;
+                timer.Stop();
+                f.Close();
+            };
+            timer.Start();
+        }
+
         // Pumps until the command on the drawing's thread has done what is waited for.
         internal static void Until(Func<bool> done, int ms = 5000)
         {

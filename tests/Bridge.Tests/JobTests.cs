@@ -104,5 +104,32 @@ namespace Bridge.Tests
             Assert.Equal(9000, rule.Length);
             h.Close();
         }
+    
+        // The move-to-layer window groups the picked entities by kind; with only the line kind
+        // marked, the lines go to the named layer and the circle stays.
+        [Fact]
+        public void PickedLinesMovedToLayer()
+        {
+            var h = new Host();
+            Line(h, 0, 0, 500, 0);
+            Line(h, 0, 100, 500, 100);
+            h.Draw.AddEntity(new AcCircle2D(new Point2d(250, 300), 100));
+            h.Draw.ShowAll();
+            h.Press("图层转移");
+            h.Click(-100, 500); h.Click(600, -100);
+            h.RightClick();
+            Host.Until(() => System.Windows.Forms.Application.OpenForms.OfType<FormLayer>().Any());
+            var f = System.Windows.Forms.Application.OpenForms.OfType<FormLayer>().Single();
+            var kinds = Host.Field<LayerListBox>(f, "layerListBox1").Items.Cast<LayerListBoxItem>().ToList();
+            Assert.Equal(2, kinds.Count);
+            kinds.Single(k => k.Text == "线段").IsSelect = true;
+            Host.Field<System.Windows.Forms.TextBox>(f, "TxtLayer").Text = "钢筋";
+            Host.CloseMessageBox();
+            Host.Field<System.Windows.Forms.Button>(f, "BtnQueDing").PerformClick();
+            Assert.All(h.All<AcLine2D>(), l => Assert.Equal("钢筋", l.Layer));
+            Assert.NotEqual("钢筋", h.All<AcCircle2D>().Single().Layer);
+            f.Close();
+            h.Close();
+        }
     }
 }

@@ -131,5 +131,52 @@ namespace Bridge.Tests
             f.Close();
             h.Close();
         }
+    
+        // Three touching lines picked as one bar become a MultiLines through their four corners;
+        // being longer than one stock length, it gets a joint by itself, and the joint command adds
+        // one more where picked.
+        [Fact]
+        public void LinesTracedIntoBarWithJoints()
+        {
+            var h = new Host();
+            Line(h, 0, 0, 0, 3000);
+            Line(h, 0, 3000, 20000, 3000);
+            Line(h, 20000, 0, 20000, 3000);
+            h.Draw.ShowAll();
+            h.Press("钢筋");
+            h.Click(10000, 3000);
+            Host.Until(() => h.All<MultiLines>().Count > 0);
+            var bar = h.All<MultiLines>().Single();
+            Assert.Equal(4, bar.Points.Length);
+            int joints() => bar.Points.Sum(p => p.Jtous == null ? 0 : p.Jtous.Count);
+            int before = joints();
+            Assert.True(before > 0);
+            h.Press("接头");
+            h.Click(2000, 3000);
+            Host.Until(() => joints() > before);
+            Assert.Equal(before + 1, joints());
+            h.Close();
+        }
+
+        // Two picked corners give a stirrup ring; its corner grip drags that corner.
+        [Fact]
+        public void StirrupRingFromCorners()
+        {
+            var h = new Host();
+            Line(h, 0, 0, 1000, 600);
+            h.Draw.ShowAll();
+            h.Press("箍筋");
+            h.Click(0, 0); h.Click(1000, 600);
+            Host.Until(() => h.All<RingSleeve>().Count > 0);
+            var r = Host.Field<Point2d[]>(h.All<RingSleeve>().Single(), "mPoint");
+            Assert.True((r[0] - new Point2d(1000, 600)).Length() < 5 && (r[2] - new Point2d(0, 0)).Length() < 5);
+            var corner = r[2];
+            h.Click(500, 0);
+            h.Click(1000, 600);
+            h.Click(1000, 1500);
+            Assert.True(r[0].Y > 1200);
+            Assert.Equal(corner, r[2]);
+            h.Close();
+        }
     }
 }

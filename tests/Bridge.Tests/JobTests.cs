@@ -178,5 +178,26 @@ namespace Bridge.Tests
             Assert.Equal(corner, r[2]);
             h.Close();
         }
+    
+        // Whole-page reading finds the line the strokes stand on and reads them into one label,
+        // with the progress window shown meanwhile and closed at the end.
+        [Fact]
+        public void PageReadIntoLabels()
+        {
+            var h = new Host();
+            h.Draw.AddEntity(new AcPolyline2D(new[] { new Point2d(0, 300), new Point2d(0, 0), new Point2d(150, 0) }));
+            h.Draw.AddEntity(new AcCircle2D(new Point2d(300, 150), 120));
+            h.Draw.AddEntity(new AcPolyline2D(new[] { new Point2d(450, 300), new Point2d(600, 300), new Point2d(500, 0) }));
+            Line(h, -50, -50, 700, -50);
+            h.Draw.ShowAll();
+            h.Press("整篇识别");
+            h.Click(-100, 400); h.Click(800, -100);
+            h.RightClick();
+            Host.Until(() => h.All<OcrEditEntity>().Count > 0);
+            Assert.Contains("O", h.All<OcrEditEntity>().Single().Text);
+            Host.Until(() => !System.Windows.Forms.Application.OpenForms.OfType<Etable.OcrDialog>().Any());
+            Assert.Empty(System.Windows.Forms.Application.OpenForms.OfType<Etable.OcrDialog>());
+            h.Close();
+        }
     }
 }

@@ -14,6 +14,14 @@ namespace Bridge.Tests
         internal Dictionary<string, object> Stored = new Dictionary<string, object>();
         internal Form Shown2;
 
+        static Host()
+        {
+            // As Program.Main: the settings file shipped beside the program, opened before the window is made.
+            string f = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "BridgeTestsConfig.xml");
+            System.IO.File.Copy(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../009_BasePlate/Config.xml"), f, true);
+            Grand.ConfigKeeper.Create(f);
+        }
+
         internal Host()
         {
             Width = 900; Height = 700;
@@ -60,6 +68,23 @@ namespace Bridge.Tests
 
         void Invoke(string m, MouseEventArgs e) =>
             typeof(SnowDraw).GetMethod(m, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Draw, new object[] { e });
+
+        // A control of a plug-in window, by its field name.
+        internal static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
+
+        // Closes the next message box once it shows, as a user would.
+        internal static void CloseMessageBox()
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name.Contains("MessageBox"));
+                if (f == null) return;
+                timer.Stop();
+                f.Close();
+            };
+            timer.Start();
+        }
 
         // Pumps until the command on the drawing's thread has done what is waited for.
         internal static void Until(Func<bool> done, int ms = 5000)

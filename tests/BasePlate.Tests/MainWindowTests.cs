@@ -21,6 +21,8 @@ namespace BasePlate.Tests
                 typeof(MForm).Assembly.GetType("BasePlate.Program").GetField("data").SetValue(null, new[] { "activate" });
                 Grand.ConfigKeeper.Create(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(MForm).Assembly.Location), "Config.xml"));
                 form = new MForm();
+                // The plug-in DLL/EditDll.dat names, loaded as Loaddll loads each listed file.
+                form.Loaddll(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(MForm).Assembly.Location), "Bridge.dll"));
                 form.WindowState = FormWindowState.Normal;
                 form.Show();
                 Application.DoEvents();
@@ -46,6 +48,13 @@ namespace BasePlate.Tests
             Assert.Equal(new[] { "文件", "构 件", "识  别", "编 辑", "图  库", "帮助" }, tabs);
             Assert.Single(Find<FileCatalog>(f));
             Assert.NotEmpty(Find<PropertyGrid>(f));
+        }
+
+        [Fact]
+        public void PluginPanelOpensWithTheMainWindow()
+        {
+            Form palette = Start().OwnedForms.Single();
+            Assert.Single(Find<Bridge.UserControl1>(palette));
         }
 
         [Fact]

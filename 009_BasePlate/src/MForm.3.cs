@@ -383,6 +383,7 @@ namespace BasePlate
             catch ( Exception ex )
             {
                 project = new EProject();
+                FileCatalog.AddDrawing = project.AddDrawing;
                 project.AddDrawingEvent += new AddDrawingEvent( AddDrawing );
                 MessageBox.Show( ex.Message , "打开该文件" );
             }

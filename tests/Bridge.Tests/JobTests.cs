@@ -199,5 +199,26 @@ namespace Bridge.Tests
             Assert.Empty(System.Windows.Forms.Application.OpenForms.OfType<Etable.OcrDialog>());
             h.Close();
         }
+    
+        // Bar lines picked by their layer become one MultiLines through their corners.
+        [Fact]
+        public void DrawnBarLinesBecomeBar()
+        {
+            var h = new Host();
+            foreach (var (a, b) in new[] { (new Point2d(0, 0), new Point2d(0, 1000)), (new Point2d(0, 1000), new Point2d(5000, 1000)), (new Point2d(5000, 1000), new Point2d(5000, 0)) })
+                h.Draw.AddEntity(new AcLine2D(a, b) { Layer = "筋" });
+            Line(h, 2000, 0, 3000, 0);
+            h.Draw.ShowAll();
+            h.Press("线变筋");
+            h.Click(-500, 1500); h.Click(5500, -500);
+            h.RightClick();
+            h.Click(2500, 1000);
+            h.RightClick();
+            h.RightClick();
+            Host.Until(() => h.All<MultiLines>().Count > 0);
+            var bar = h.All<MultiLines>().Single();
+            Assert.Equal(new[] { new Point2d(0, 0), new Point2d(0, 1000), new Point2d(5000, 1000), new Point2d(5000, 0) }, bar.Points.Select(p => (Point2d)p));
+            h.Close();
+        }
     }
 }

@@ -207,7 +207,7 @@ namespace Bridge
             Point2d ltPoint = sXLine.EP;          //坐标轴点，是整个明细表最左下角位置
             // The left end of the top border, whichever of SP or EP that is, is the X origin of
             // the table.
-            if (sXLine.SP.X > ltPoint.X) ltPoint = sXLine.SP;
+            if (sXLine.SP.X < ltPoint.X) ltPoint = sXLine.SP;
 
             ComTable dataTable = new ComTable();
 

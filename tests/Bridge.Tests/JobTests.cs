@@ -11,7 +11,7 @@ namespace Bridge.Tests
         static void Text(Host h, string t, double x, double y) => h.Draw.AddEntity(new AcText(t, new Point3d(x, y, 0), 30));
 
         // A schedule drawn as lines and texts (编号/长度/数量 header, two rows) becomes one TableEntity
-        // holding the rows' texts.
+        // on its top left corner, holding the rows' texts; a column grip drags that column's width.
         [Fact]
         public void ScheduleTableRecognised()
         {
@@ -31,6 +31,12 @@ namespace Bridge.Tests
             Assert.Equal("1200", t[2, 0].Text);
             Assert.Equal("6", t[3, 1].Text);
             Assert.IsType<MultData>(t[1, 0].Text);
+            var te = h.All<TableEntity>().Single();
+            Assert.Equal(new Point3d(0, 300, 0), te.inPt);
+            h.Click(450, 300);
+            h.Click(t.Columns[0].Width, 300);
+            h.Click(200, 300);
+            Assert.InRange(t.Columns[0].Width, 190, 210);
             h.Close();
         }
     

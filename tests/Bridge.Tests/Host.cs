@@ -86,6 +86,9 @@ namespace Bridge.Tests
             timer.Start();
         }
 
+        // Waits for the drawing's command thread to end.
+        internal void Idle() => Until(() => { var t = Field<System.Threading.Thread>(Draw, "graDecThread"); return t == null || !t.IsAlive; });
+
         // Pumps until the command on the drawing's thread has done what is waited for.
         internal static void Until(Func<bool> done, int ms = 5000)
         {

@@ -33,6 +33,7 @@ namespace Bridge.Tests
             Assert.IsType<MultData>(t[1, 0].Text);
             var te = h.All<TableEntity>().Single();
             Assert.Equal(new Point3d(0, 300, 0), te.inPt);
+            h.Idle();
             h.Click(450, 300);
             h.Click(t.Columns[0].Width, 300);
             h.Click(200, 300);
@@ -177,6 +178,7 @@ namespace Bridge.Tests
             var r = Host.Field<Point2d[]>(h.All<RingSleeve>().Single(), "mPoint");
             Assert.True((r[0] - new Point2d(1000, 600)).Length() < 5 && (r[2] - new Point2d(0, 0)).Length() < 5);
             var corner = r[2];
+            h.Idle();
             h.Click(500, 0);
             h.Click(1000, 600);
             h.Click(1000, 1500);
@@ -224,6 +226,18 @@ namespace Bridge.Tests
             Host.Until(() => h.All<MultiLines>().Count > 0);
             var bar = h.All<MultiLines>().Single();
             Assert.Equal(new[] { new Point2d(0, 0), new Point2d(0, 1000), new Point2d(5000, 1000), new Point2d(5000, 0) }, bar.Points.Select(p => (Point2d)p));
+            h.Close();
+        }
+    
+        // The glyph-feature window opens over the host through its MainBestForm answer.
+        [Fact]
+        public void FeatureWindowShownByHost()
+        {
+            var h = new Host();
+            h.Press("文字特征");
+            Assert.IsType<Etable.FeaturesFom>(h.Shown2);
+            Assert.True(h.Shown2.Visible);
+            h.Shown2.Close();
             h.Close();
         }
     }

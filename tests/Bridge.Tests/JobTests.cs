@@ -11,7 +11,7 @@ namespace Bridge.Tests
         static void Text(Host h, string t, double x, double y) => h.Draw.AddEntity(new AcText(t, new Point3d(x, y, 0), 30));
 
         // A schedule drawn as lines and texts (编号/长度/数量 header, two rows) becomes one TableEntity
-        // holding the rows' texts.
+        // on its top left corner, holding the rows' texts; a column grip drags that column's width.
         [Fact]
         public void ScheduleTableRecognised()
         {
@@ -31,6 +31,13 @@ namespace Bridge.Tests
             Assert.Equal("1200", t[2, 0].Text);
             Assert.Equal("6", t[3, 1].Text);
             Assert.IsType<MultData>(t[1, 0].Text);
+            var te = h.All<TableEntity>().Single();
+            Assert.Equal(new Point3d(0, 300, 0), te.inPt);
+            h.Idle();
+            h.Click(450, 300);
+            h.Click(t.Columns[0].Width, 300);
+            h.Click(200, 300);
+            Assert.InRange(t.Columns[0].Width, 190, 210);
             h.Close();
         }
     
@@ -171,6 +178,7 @@ namespace Bridge.Tests
             var r = Host.Field<Point2d[]>(h.All<RingSleeve>().Single(), "mPoint");
             Assert.True((r[0] - new Point2d(1000, 600)).Length() < 5 && (r[2] - new Point2d(0, 0)).Length() < 5);
             var corner = r[2];
+            h.Idle();
             h.Click(500, 0);
             h.Click(1000, 600);
             h.Click(1000, 1500);
@@ -197,6 +205,39 @@ namespace Bridge.Tests
             Assert.Contains("O", h.All<OcrEditEntity>().Single().Text);
             Host.Until(() => !System.Windows.Forms.Application.OpenForms.OfType<Etable.OcrDialog>().Any());
             Assert.Empty(System.Windows.Forms.Application.OpenForms.OfType<Etable.OcrDialog>());
+            h.Close();
+        }
+    
+        // Bar lines picked by their layer become one MultiLines through their corners.
+        [Fact]
+        public void DrawnBarLinesBecomeBar()
+        {
+            var h = new Host();
+            foreach (var (a, b) in new[] { (new Point2d(0, 0), new Point2d(0, 1000)), (new Point2d(0, 1000), new Point2d(5000, 1000)), (new Point2d(5000, 1000), new Point2d(5000, 0)) })
+                h.Draw.AddEntity(new AcLine2D(a, b) { Layer = "筋" });
+            Line(h, 2000, 0, 3000, 0);
+            h.Draw.ShowAll();
+            h.Press("线变筋");
+            h.Click(-500, 1500); h.Click(5500, -500);
+            h.RightClick();
+            h.Click(2500, 1000);
+            h.RightClick();
+            h.RightClick();
+            Host.Until(() => h.All<MultiLines>().Count > 0);
+            var bar = h.All<MultiLines>().Single();
+            Assert.Equal(new[] { new Point2d(0, 0), new Point2d(0, 1000), new Point2d(5000, 1000), new Point2d(5000, 0) }, bar.Points.Select(p => (Point2d)p));
+            h.Close();
+        }
+    
+        // The glyph-feature window opens over the host through its MainBestForm answer.
+        [Fact]
+        public void FeatureWindowShownByHost()
+        {
+            var h = new Host();
+            h.Press("文字特征");
+            Assert.IsType<Etable.FeaturesFom>(h.Shown2);
+            Assert.True(h.Shown2.Visible);
+            h.Shown2.Close();
             h.Close();
         }
     }

@@ -19,10 +19,9 @@ namespace Bridge
         internal static readonly string FileDirPath = Application.StartupPath + @"\Data\";
         internal static readonly Color NotextCor = Color.FromArgb(80, 55, 55);
         /// <summary>
-        /// Bar end names indexed by end code: hook angles 1 to 6 (read as degrees), then the joint
-        /// marks; the empty first entry is a plain end.
+        /// Name suffixes indexed by part type; the empty first entry is for the unsuffixed name.
         /// </summary>
-        internal static readonly string[] ENDNAMES = { "", "90", "135", "180", "-90", "-135", "-180", "S", "F", "T", "丝", "反", "套" };
+        internal static readonly string[] ENDNAMES = { "", "_台背", "_耳墙", "_锥坡", "_桩", "_绕丝板", "_桥面", "_盖梁", "_系梁", "_棱台", "_墩柱" ,"_挡块","_横梁"};
         internal static SL_JB_ZJ SJZ = SL_JB_ZJ.省;
         internal static int TxtHeight
         {

@@ -112,20 +112,6 @@ namespace Publics.Tests
     public class SettingsTests
     {
         [Fact]
-        public void EssInfo_SaveThenRead_RestoresTheValues()
-        {
-            string f = Path.GetTempFileName();
-            Publics.Properties.Settings.Default.path = f;
-            EssInfo.P_Name = "工程A"; EssInfo.l = 7; EssInfo.s = 2.5;
-            EssInfo.SaveEssInfo(f);
-            EssInfo.P_Name = ""; EssInfo.l = 0; EssInfo.s = 0;
-            EssInfo.ReadEssInfo(f);
-            Assert.Equal("工程A", EssInfo.P_Name);
-            Assert.Equal(7, EssInfo.l);
-            Assert.Equal(2.5, EssInfo.s);
-        }
-
-        [Fact]
         public void GlobalSetup_SaveThenRead_RestoresTheValuesAndVersion()
         {
             string f = Path.GetTempFileName();

@@ -22,14 +22,14 @@ namespace Publics.Properties
 
 		[ApplicationScopedSetting]
 		[DebuggerNonUserCode]
-		[DefaultSettingValue("http://localhost/EJService.asmx")]
+		[DefaultSettingValue("http://203.0.113.10/EJService.asmx")]
 		[SpecialSetting(SpecialSetting.WebServiceUrl)]
 		public string Publics_Ser1_EJService
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return (string)this[nameof(Publics_Ser1_EJService)];
+				return (string)this[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(20916)];
 			}
 		}
 
@@ -41,12 +41,12 @@ namespace Publics.Properties
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return (string)this[nameof(path)];
+				return (string)this[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(20964)];
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				this[nameof(path)] = value;
+				this[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(20976)] = value;
 			}
 		}
 

@@ -70,7 +70,8 @@ namespace Peach
 	                V_Line2.X1 = Math.Min(L_4.X1, L_4.X2) - 平板窗口.Settings.Overhang;
 	                V_Line2.X2 = Math.Max(L_4.X1, L_4.X2) + 平板窗口.Settings.Overhang;
 
-	                i.SL1 = BarCounter.Count((int)Math.Round(L_2.Length), j.JJ, 平板窗口.Settings.NetLength(j.JJ));
+	                // The count goes with the spec it is labelled with, at that spec's spacing.
+	                i.SL1 = BarCounter.Count((int)Math.Round(L_2.Length), i.JJ, 平板窗口.Settings.NetLength(i.JJ));
 	            }
 	            else
 	            {
@@ -83,7 +84,7 @@ namespace Peach
 	                V_Line1.Y1 = Math.Min(L_4.Y1, L_4.Y2) - 平板窗口.Settings.Overhang;
 	                V_Line1.Y2 = Math.Max(L_4.Y1, L_4.Y2) + 平板窗口.Settings.Overhang;
 
-	                j.SL1 = BarCounter.Count((int)Math.Round(L_2.Length), i.JJ, 平板窗口.Settings.NetLength(i.JJ));
+	                j.SL1 = BarCounter.Count((int)Math.Round(L_2.Length), j.JJ, 平板窗口.Settings.NetLength(j.JJ));
 	            }
 	        }
 	        else

@@ -6,7 +6,7 @@ using Autodesk.AutoCAD.Runtime;
 
 namespace Peach
 {
-    /// <summary>The class AutoCAD loads: registers the bar-line overrules and the slab commands.</summary>
+    /// <summary>The class AutoCAD loads: registers the bar-line overrules, the slab commands, the slab window and the wall-outline editor.</summary>
     public class PeachApp : IExtensionApplication
     {
         public void Initialize()
@@ -16,6 +16,8 @@ namespace Peach
             Overrule.Overruling = true;
             Utils.AddCommand("Peach", "SLABREBAR", "SLABREBAR", CommandFlags.Modal, 平板计算.SlabRebar);
             Utils.AddCommand("Peach", "SLABLABEL", "SLABLABEL", CommandFlags.Modal, 平板计算.SlabLabel);
+            Utils.AddCommand("Peach", "SLABSETTINGS", "SLABSETTINGS", CommandFlags.Modal, 平板窗口.Open);
+            Utils.AddCommand("Peach", "WALLOUTLINE", "WALLOUTLINE", CommandFlags.Modal, 牆面窗口.WallOutline);
         }
 
         public void Terminate()

@@ -27,6 +27,11 @@ namespace Peach
         public string 接头长度 { get; set; } = "500";
         public int 原材长度 { get; set; } = 9000;
         public 保留标注 da4tPtS0wA { get; set; } = 保留标注.保留长度;
+        /// <summary>The bar specifications SLABLABEL labels in X and in Y.</summary>
+        public string XSpacingTable { get; set; } = "C10@200";
+        public string YSpacingTable { get; set; } = "C10@200";
+        /// <summary>SLABREBAR's bar when the labels give none.</summary>
+        public string GjLabel { get; set; } = "C10@200";
 
         /// <summary>The length kept clear of bars across a span: half a spacing at each edge.</summary>
         public int NetLength(int spacing)
@@ -35,18 +40,41 @@ namespace Peach
         }
     }
 
-    /// <summary>Holds the slab settings.</summary>
-    public static class 平板窗口
+    /// <summary>The slab window: its grid holds the slab settings for the user to set.</summary>
+    public class 平板窗口 : Form
     {
         public static 平板设置 Settings { get; set; } = new 平板设置();
+        /// <summary>The window's grid; the commands reassign it when they change Settings.</summary>
+        internal static readonly PropertyGrid Grid = new PropertyGrid { Dock = DockStyle.Fill };
+        private static 平板窗口 window;
+
+        private 平板窗口()
+        {
+            Controls.Add(Grid);
+        }
+
+        /// <summary>Command: shows the slab window.</summary>
+        public static void Open()
+        {
+            if (window == null || window.IsDisposed) window = new 平板窗口();
+            Grid.SelectedObject = Settings;
+            window.Show();
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            // The grid outlives the window, so the next one shows it again.
+            Controls.Remove(Grid);
+            base.OnFormClosing(e);
+        }
     }
 
     public partial class 平板计算
     {
-        private static NumericParser XSpacingTable = Spec("C10@200");
-        private static NumericParser YSpacingTable = Spec("C10@200");
-        private static NumericParser GjLabel = Spec("C10@200");
-        private static PropertyGrid PropertyGrid = new PropertyGrid();
+        private static NumericParser XSpacingTable => Spec(平板窗口.Settings.XSpacingTable);
+        private static NumericParser YSpacingTable => Spec(平板窗口.Settings.YSpacingTable);
+        private static NumericParser GjLabel => Spec(平板窗口.Settings.GjLabel);
+        private static PropertyGrid PropertyGrid => 平板窗口.Grid;
         /// <summary>Take the bar from the marker lines' data when the labels give none.</summary>
         private static bool DJ_F;
         private static List<X_LineD> trutogLmCo = new List<X_LineD>();

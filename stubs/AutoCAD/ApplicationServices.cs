@@ -18,5 +18,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
     public static class Application
     {
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
+        /// <summary>The ActiveX (COM) application object.</summary>
+        public static object AcadApplication { get; } = new Interop.AcadApplication();
     }
 }

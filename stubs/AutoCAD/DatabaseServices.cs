@@ -177,6 +177,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public class Vertex { public Point2d Point; public double Bulge, StartWidth, EndWidth; }
         private List<Vertex> vertices = new List<Vertex>();
         public int NumberOfVertices => vertices.Count;
+        public double Thickness { get; set; }
         public void AddVertexAt(int index, Point2d pt, double bulge, double startWidth, double endWidth)
         {
             vertices = new List<Vertex>(vertices);

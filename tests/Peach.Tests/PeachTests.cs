@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -16,7 +17,8 @@ namespace Peach.Tests
         public PeachTests()
         {
             new PeachApp().Initialize();
-            doc = Application.DocumentManager.MdiActiveDocument = new Document();
+            平板窗口.Settings = new 平板设置();
+            doc = Autodesk.AutoCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument = new Document();
         }
 
         private ObjectId Add(Entity e)
@@ -103,6 +105,66 @@ namespace Peach.Tests
             Assert.EndsWith(" 20C10@200 400", label.TextString);
             Assert.Equal(new Point3d(6000, 2000, 0), label.AlignmentPoint);
         }
+
+        [Fact]
+        public void SlabLabelPrintsTheSpecTypedInTheSlabWindow()
+        {
+            doc.Editor.Command("SLABSETTINGS");
+            var window = System.Windows.Forms.Application.OpenForms.OfType<平板窗口>().Single();
+            var grid = window.Controls.OfType<PropertyGrid>().Single();
+            GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null) root = root.Parent;
+            GridItem x = Items(root).Single(g => g.Label == "XSpacingTable");
+            x.PropertyDescriptor.SetValue(grid.SelectedObject, "C12@150");
+            window.Close();
+
+            foreach (var p in new[] { new Point3d(0, 0, 0), new Point3d(6000, 0, 0), new Point3d(6000, 4000, 0), new Point3d(0, 4000, 0), new Point3d(0, 0, 0), new Point3d(0, 4000, 0) })
+                doc.Editor.Input.Enqueue(p);
+            doc.Editor.Command("SLABLABEL");
+
+            Assert.EndsWith(" 27C12@150 400", Model().OfType<DBText>().Single().TextString);
+        }
+
+        private static IEnumerable<GridItem> Items(GridItem item) => item.GridItems.Cast<GridItem>().SelectMany(g => new[] { g }.Concat(Items(g)));
+
+        // The wall's far end typed 4000 from its start; the outline is written up to the first of
+        // its hidden-named members (the colour and layer come after the polyline and its thickness).
+        [Fact]
+        public void WallOutlineEditedInTheEditorLandsAsAPolyline()
+        {
+            doc.Editor.Input.Enqueue(new Point3d(0, 0, 0));
+            doc.Editor.Input.Enqueue(new Point3d(3000, 0, 0));
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var window = System.Windows.Forms.Application.OpenForms.OfType<牆面窗口>().FirstOrDefault();
+                if (window == null) return;
+                timer.Stop();
+                var wall = (WallLevel)window.CAD.Shapes[0];
+                PointF at = window.CAD.ToScreen(wall[2].Point);
+                Mouse(window.CAD, "OnMouseDown", at);
+                Mouse(window.CAD, "OnMouseUp", at);
+                TextBox box = window.CAD.Controls.OfType<TextBox>().Single();
+                box.Text = "4000";
+                typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
+                window.Controls.OfType<Button>().Single().PerformClick();
+            };
+            timer.Start();
+            System.Exception error = Record.Exception(() => doc.Editor.Command("WALLOUTLINE"));
+
+            Assert.IsType<System.MissingMethodException>(error);
+            Polyline outline = Model().OfType<Polyline>().Single();
+            Assert.Equal(10, outline.Thickness);
+            var expected = new[] { new Point2d(0, 150), new Point2d(0, 0), new Point2d(4000, 0), new Point2d(4000, 150) };
+            for (int i = 0; i < 4; i++)
+            {
+                Assert.Equal(expected[i].X, outline.GetPoint2dAt(i).X, 2);
+                Assert.Equal(expected[i].Y, outline.GetPoint2dAt(i).Y, 2);
+            }
+        }
+
+        private static void Mouse(SmallCAD cad, string method, PointF at) =>
+            typeof(SmallCAD).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(cad, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (int)at.X, (int)at.Y, 0) });
 
         [Fact]
         public void ExplodeOfASlabBarLineGivesBarCountAndLength()

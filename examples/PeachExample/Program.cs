@@ -1,16 +1,21 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
+using Peach;
+using Forms = System.Windows.Forms;
 
 namespace PeachExample
 {
     /// <summary>
     /// Plays AutoCAD for the Peach plug-in: loads its start class, then on a drawing made for each
-    /// runs SLABREBAR, SLABLABEL, an explode of the bar it drew and a grip drag, printing what they leave.
+    /// runs SLABREBAR, SLABLABEL (after a spec typed in the SLABSETTINGS window), an explode of the bar
+    /// it drew, a grip drag and WALLOUTLINE (a wall end typed in the editor), printing what they leave.
     /// </summary>
     internal static class Program
     {
@@ -48,6 +53,18 @@ namespace PeachExample
             }
             Print(doc);
 
+            // SLABSETTINGS: the X spec typed in the slab window's grid.
+            Console.WriteLine("SLABSETTINGS");
+            doc.Editor.Command("SLABSETTINGS");
+            var slab = Forms.Application.OpenForms.OfType<平板窗口>().Single();
+            var grid = slab.Controls.OfType<Forms.PropertyGrid>().Single();
+            Forms.GridItem root = grid.SelectedGridItem;
+            while (root.Parent != null) root = root.Parent;
+            Forms.GridItem x = Items(root).Single(g => g.Label == "XSpacingTable");
+            x.PropertyDescriptor.SetValue(grid.SelectedObject, "C12@150");
+            Console.WriteLine("  XSpacingTable = " + x.PropertyDescriptor.GetValue(grid.SelectedObject));
+            slab.Close();
+
             // SLABLABEL: points a to f of a one-way slab.
             doc = NewDrawing();
             foreach (var p in new[] { P(0, 0), P(6000, 0), P(6000, 4000), P(0, 4000), P(0, 0), P(0, 4000) }) doc.Editor.Input.Enqueue(p);
@@ -73,7 +90,42 @@ namespace PeachExample
             ban.Explode(banPieces);
             foreach (Entity e in banPieces) AddTo(doc, e);
             Print(doc);
+
+            // WALLOUTLINE: the wall's two ends picked; in the editor its far end is clicked, 4000 typed, OK.
+            doc = NewDrawing();
+            doc.Editor.Input.Enqueue(P(0, 0));
+            doc.Editor.Input.Enqueue(P(3000, 0));
+            var timer = new Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var editor = Forms.Application.OpenForms.OfType<牆面窗口>().FirstOrDefault();
+                if (editor == null) return;
+                timer.Stop();
+                PointF at = editor.CAD.ToScreen(((WallLevel)editor.CAD.Shapes[0])[2].Point);
+                Call(editor.CAD, "OnMouseDown", new Forms.MouseEventArgs(Forms.MouseButtons.Left, 1, (int)at.X, (int)at.Y, 0));
+                Call(editor.CAD, "OnMouseUp", new Forms.MouseEventArgs(Forms.MouseButtons.Left, 1, (int)at.X, (int)at.Y, 0));
+                Forms.TextBox box = editor.CAD.Controls.OfType<Forms.TextBox>().Single();
+                box.Text = "4000";
+                Call(box, "OnKeyDown", new Forms.KeyEventArgs(Forms.Keys.Enter));
+                editor.Controls.OfType<Forms.Button>().Single().PerformClick();
+            };
+            timer.Start();
+            try
+            {
+                Run(doc, "WALLOUTLINE");
+            }
+            catch (Exception e)
+            {
+                // The colour, layer and length text go by hidden member names.
+                Console.WriteLine("  error: " + e.GetType().Name);
+                Print(doc);
+            }
         }
+
+        private static IEnumerable<Forms.GridItem> Items(Forms.GridItem item) => item.GridItems.Cast<Forms.GridItem>().SelectMany(g => new[] { g }.Concat(Items(g)));
+
+        private static void Call(Forms.Control c, string method, EventArgs e) =>
+            typeof(Forms.Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
 
         private static Document NewDrawing()
         {
@@ -128,7 +180,7 @@ namespace PeachExample
             {
                 string what;
                 if (e is Line l) what = $"Line {l.StartPoint}-{l.EndPoint}";
-                else if (e is Polyline p) what = "Polyline " + string.Join(" ", Enumerable.Range(0, p.NumberOfVertices).Select(i => p.GetPoint2dAt(i)));
+                else if (e is Polyline p) what = "Polyline " + string.Join(" ", Enumerable.Range(0, p.NumberOfVertices).Select(i => p.GetPoint2dAt(i))) + (p.Thickness != 0 ? " thickness " + p.Thickness : "");
                 else if (e is DBText x) what = $"Text \"{x.TextString}\" at {(x.HorizontalMode == TextHorizontalMode.TextLeft ? x.Position : x.AlignmentPoint)} h{x.Height}";
                 else what = e.GetType().Name;
                 Console.WriteLine($"  {what} layer {e.Layer}");

@@ -506,7 +506,7 @@ namespace CADTool
 		public static float GetNumeric(ToCAD.Entity ent)
 		{
 			float num=0f;
-			if(ent.ObjectName=="AcDbText")
+			if(ent.ObjectName=="AcDbRotatedDimension")
 			{
 				ToCAD.Entity d=(ToCAD.Entity)ent;
 				string a_string=d.TextOverride;//获取替换字符
@@ -516,7 +516,7 @@ namespace CADTool
 					num=int.Parse(a_string);
 				}
 				else num=(float)d.Measurement();
-			}else if(ent.ObjectName=="AcDbMText")
+			}else if(ent.ObjectName=="AcDbAlignedDimension")
 			{
 				ToCAD.Entity d=(ToCAD.Entity)ent;
 				string a_string=d.TextOverride;//获取替换字符
@@ -525,16 +525,16 @@ namespace CADTool
 					num=int.Parse(a_string);	
 				}
 				else num=(float)d.Measurement();
-			}else if(ent.ObjectName=="AcDbSymbolTableRecord")
+			}else if(ent.ObjectName=="AcDbText")
 			{
 				ToCAD.Entity d=(ToCAD.Entity)ent;
 				string strTmp=d.TextString .Trim();
 				num=IsNumeric(strTmp);
-			}else if(ent.ObjectName=="AcDbBlockReference")
+			}else if(ent.ObjectName=="AcDbMText")
 			{
 				ToCAD.Entity d=(ToCAD.Entity)ent;
 				string[] strs=d.TextString.Split(';');//取最后一段
-				// Block text is split on ';' and only the last segment is read as the number.
+				// MText is split on ';' and only the last segment is read as the number.
 				string strTmp=strs[strs.Length-1];
 				num=IsNumeric(strTmp);
 			}

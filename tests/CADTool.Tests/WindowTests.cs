@@ -36,6 +36,32 @@ namespace CADTool.Tests
             return (ArrayList)got;
         }
 
+        /// <summary>Runs CADTool.exe's Program.Main with this argument; once its window shows, does the job on it and drops it.</summary>
+        static void RunAsProgramMain(string arg, Action<Form> job)
+        {
+            EventHandler idle = null;
+            idle = (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == arg + "Form");
+                if (f == null || !f.Visible) return;
+                Application.Idle -= idle;
+                try { job(f); } finally { f.Dispose(); }   // not Close: its FormClosing saves the fields beside the test runner
+            };
+            Application.Idle += idle;
+            typeof(CushionCapForm).Assembly.EntryPoint.Invoke(null, new object[] { new[] { arg } });
+        }
+
+        [Fact]
+        public void CushionCap_PickedCapSchedule_ReachesThePeerWithTheDimensionSizes()
+        {
+            Entity[] texts = { Document.AddText("CT7墩台", P(0, 3000), 300), Document.AddText("(0槽C20:150 150)", P(0, 2500), 300), Document.AddText("(0槽C20:200 200)", P(0, 2000), 300) };
+            Entity len = new Entity("AcDbRotatedDimension") { StartPoint = P(0, 0), EndPoint = P(4200, 0) };
+            Entity high = new Entity("AcDbAlignedDimension") { StartPoint = P(5000, 0), EndPoint = P(5000, 1800) };
+            Utility.Picks.Enqueue(texts); Utility.Picks.Enqueue(new[] { len }); Utility.Picks.Enqueue(new[] { high });
+            ArrayList sent = SendThroughPipe(() => RunAsProgramMain("CushionCap", f => { F<Button>(f, "拾取矩形承台数据").PerformClick(); F<Button>(f, "生成料表").PerformClick(); }));
+            Assert.StartsWith("CT7墩台|10000|4100|C20|13|@150|", PipePeer.Describe(sent));   // 4200 − 2×50; 1800/150 + 1.3 → 13 bars
+        }
+
         [Fact]
         public void CageForm_Schedule_SendsMainBarLengthToThePipe()
         {

@@ -11,24 +11,7 @@ namespace BasePlate.Tests
 {
     public class MainWindowTests
     {
-        static MForm form;
-
-        /// <summary>The main window as Program.Main makes it (its arguments, the settings, then MForm), shown once for all tests.</summary>
-        static MForm Start()
-        {
-            if (form == null)
-            {
-                typeof(MForm).Assembly.GetType("BasePlate.Program").GetField("data").SetValue(null, new[] { "activate" });
-                Grand.ConfigKeeper.Create(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(MForm).Assembly.Location), "Config.xml"));
-                form = new MForm();
-                // The plug-in DLL/EditDll.dat names, loaded as Loaddll loads each listed file.
-                form.Loaddll(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(MForm).Assembly.Location), "Bridge.dll"));
-                form.WindowState = FormWindowState.Normal;
-                form.Show();
-                Application.DoEvents();
-            }
-            return form;
-        }
+        static MForm Start() => Rebar.Tests.MainProgram.Start();
 
         static IEnumerable<T> Find<T>(Control c) where T : Control
         {

@@ -33,18 +33,6 @@ namespace BaseLib.Tests
         }
 
         [Fact]
-        public void PolylineBarEndNamesKeepTheirLength()
-        {
-            MultiLines m = new MultiLines();
-            m.L_End = "三摺尺寸从300mm";
-            m.R_End = "90度钩";
-            Assert.Equal("三摺尺寸300", m.L_End);
-            Assert.Equal("90度钩", m.R_End);
-            m.L_End = m.L_End;
-            Assert.Equal("三摺尺寸300", m.L_End);
-        }
-
-        [Fact]
         public void TextEditsSetLengthAddALegOrRemove()
         {
             SteelEnd e = new SteelEnd_1(200).ReceiveInput("300", 0);

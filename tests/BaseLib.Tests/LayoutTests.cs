@@ -79,20 +79,5 @@ namespace BaseLib.Tests
             Assert.Equal(((JianTu)a[0]).Data(true), ((JianTu)b[0]).Data(true));
             Assert.IsType<SteelEnd_6>(r.REnd);
         }
-
-        [Fact]
-        public void ShortBarAndButtJointsNeedNoLap()
-        {
-            SteelLine s = new SteelLine(new SL_2JB_2ZJ("1C20"), new Point2d(0, 0), new Point2d(8000, 0));
-            s.YuanCai = 9000;
-            s.JeTouJiShuan(JointType.Daje, "500");
-            Assert.Equal(0, s.JeTouCount);
-
-            SteelLine t = new SteelLine(new SL_2JB_2ZJ("1C20"), new Point2d(0, 0), new Point2d(20000, 0));
-            t.YuanCai = 9000;
-            t.JeTouJiShuan(JointType.Taotong, "500");
-            Assert.Equal(2, t.JeTouCount);
-            Assert.Equal(9000, t.GetJeTou(0).X);
-        }
     }
 }

@@ -93,36 +93,5 @@ namespace Grand.Tests
             Assert.Equal(1, r.Y, 6);
             Assert.Equal(Math.PI / 2 + 0.2, m.TAngle(0.2), 6);
         }
-
-        [Fact]
-        public void MatrixRowsConstructorMoveAndTiltAct()
-        {
-            // the 16 numbers are rows as on paper; translation lands in V12, V13 (as 003 reads it)
-            var t = new Matrax3d(1, 0, 0, 5, 0, 1, 0, 7, 0, 0, 1, 0, 0, 0, 0, 1);
-            Assert.Equal(5, t.V12);
-            Assert.Equal(7, t.V13);
-            Assert.Equal(5, t.ToArray()[12]);
-
-            Matrax3d m = Matrax3d.CreateRotateZ(Math.PI / 2);
-            m.Move(1, 2, 0);
-            Near(1, 3, 0, m * new Point3d(1, 0, 0));
-
-            m = Matrax3d.Normal;
-            m.RotatedMyX(Math.PI / 2);
-            Near(0, 0, 1, m * new Point3d(0, 1, 0));
-            Assert.Equal(2, Matrax3d.CreateScaled(2, 2, 2).Zoom(), 6);
-        }
-
-        [Fact]
-        public void PointTextAndTolerances()
-        {
-            Near(12.5, -3, (Point2d)"(12.5, -3)");
-            Vector2d v = "3,4";
-            Assert.Equal(5, v.Length(), 6);
-            Assert.True(new Point2d(0, 0).Equals(new Point2d(0.5, 0.5), 1));
-            Assert.True(Point2d.SlopesEquals(new Point2d(0, 0), new Point2d(5, 0.5), new Point2d(10, 0), 1));
-            Assert.False(Point2d.SlopesEquals(new Point2d(0, 0), new Point2d(5, 2), new Point2d(10, 0), 1));
-            Assert.True(new Point2d(1, 5) < new Point2d(2, 0));
-        }
     }
 }

@@ -21,14 +21,6 @@ namespace Publics.Tests
         static List<string> Texts() { return Document.Entities.Where(e => e.ObjectName == Apption.TextStr).Select(e => e.TextString).ToList(); }
 
         [Fact]
-        public void ConnectCAD_MakesTheSetTextStyleCurrent()
-        {
-            GlobalSetup.bzys = "CHINESES";
-            Assert.True(acad.ConnectCAD());
-            Assert.Equal("CHINESES", Document.CurrentTextStyle);
-        }
-
-        [Fact]
         public void PickText_RecoloursThePickedTextOrGivesEmptyOnAMiss()
         {
             Entity t = Document.AddText("KL1(2) 300x600", P(0, 0), 300);

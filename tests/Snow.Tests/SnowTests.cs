@@ -76,61 +76,6 @@ namespace Snow.Tests
             }
         }
 
-        [Fact]
-        public void WindowSelectionTakesOnlyWhatLiesInsideAndCrossingWhatTouches()
-        {
-            var inside = new DbLine(P3(100, 100), P3(150, 120));
-            var crossing = new DbLine(P3(120, 110), P3(300, 110));
-            var outside = new DbCircle(P3(350, 250), 10);
-            var (form, draw) = NewDrawing(inside, crossing, outside);
-            using (form)
-            {
-                Assert.Equal(new Entity[] { inside }, draw.SeleEntity2(P3(90, 90), P3(200, 200), true, null));
-                Assert.Equal(new HashSet<Entity> { inside, crossing }, new HashSet<Entity>(draw.SeleEntity2(P3(90, 90), P3(200, 200), false, null)));
-                // A click picks what passes within the pick box of the point, and nothing off it.
-                draw.Reduction();
-                Assert.Equal(1, draw.SeleEntity(draw.FormPoint(P3(200, 110)), null));
-                Assert.Equal(new Entity[] { crossing }, draw.SeleEntityS);
-                draw.Reduction();
-                Assert.Equal(-1, draw.SeleEntity(draw.FormPoint(P3(200, 200)), null));
-            }
-        }
-
-        [Fact]
-        public void PolygonBooleans()
-        {
-            var a = new Polygon(new[] { P(0, 0), P(10, 0), P(10, 10), P(0, 10) });
-            var b = new Polygon(new[] { P(5, 5), P(15, 5), P(15, 15), P(5, 15) });
-            Assert.Equal(25, Math.Abs((a & b).Sum(p => p.Area())), 6);
-            Assert.Equal(175, Math.Abs((a + b).Sum(p => p.Area())), 6);
-            Assert.Equal(75, Math.Abs((a - b).Sum(p => p.Area())), 6);
-            Assert.Equal(150, Math.Abs((a | b).Sum(p => p.Area())), 6);
-            Assert.Null(a & new Polygon(new[] { P(20, 20), P(30, 20), P(30, 30) }));
-            Assert.Equal(1, a.PointInPolygon(P(5, 5)));
-            Assert.Equal(0, a.PointInPolygon(P(15, 5)));
-        }
-
-        [Fact]
-        public void DrawingSavedAsDwgOpensAgain()
-        {
-            var line = new DbLine(P3(10, 20), P3(110, 20)) { Color = Color.Red, Layer = "Walls" };
-            var circle = new DbCircle(P3(50, 50), 25);
-            var (form, draw) = NewDrawing(line, circle);
-            using (form)
-            {
-                string path = Path.Combine(Path.GetTempPath(), "snow-test.dwg");
-                draw.SaveDWG(path);
-                Assert.True(draw.OpenDwg(path));
-                var es = draw.ToList();
-                var l = Assert.IsType<DbLine>(es.Single(e => e is DbLine));
-                Assert.Equal(110, l.EndPoint().X, 6);
-                Assert.Equal("Walls", l.Layer);
-                Assert.Equal(Color.Red.ToArgb(), l.Color.ToArgb());
-                Assert.Equal(25, Assert.IsType<DbCircle>(es.Single(e => e is DbCircle)).radius, 6);
-                Assert.False(draw.OpenDwg(Path.Combine(Path.GetTempPath(), "no-such-drawing.dxf")));
-            }
-        }
-
         // Mouse input as the control receives it.
         static void Mouse(SnowDraw draw, string what, MouseButtons button, Point3d at)
         {

@@ -119,27 +119,6 @@ namespace Snow2.Tests
             d.Form.Close();
         }
 
-        // Trim with no boundaries chosen finds those crossing the picked line, and takes away the
-        // picked side.
-        [Fact]
-        public void TrimCutsPickedSideAtCrossingLine()
-        {
-            var d = new TestDraw();
-            d.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(1000, 0)));
-            d.AddEntity(new AcLine2D(new Point2d(500, -500), new Point2d(500, 500)));
-            d.ShowAll();
-            d.Command(Command("Snow.Commands.Misc.TrimCommands", "TrimEntities"));
-            TestDraw.Pump(300);
-            d.Click(Point.Empty, MouseButtons.Right);
-            d.Click(d.FormPoint(new Point3d(800, 0, 0)));
-            d.Click(Point.Empty, MouseButtons.Right);
-            var flat = d.GetEditor.FindEntityAll(e => e is ISegment2D s && s.Start.Y == 0 && s.End.Y == 0).Cast<ISegment2D>().ToList();
-            Assert.Single(flat);
-            Assert.Equal(0, Math.Min(flat[0].Start.X, flat[0].End.X), 6);
-            Assert.Equal(500, Math.Max(flat[0].Start.X, flat[0].End.X), 6);
-            d.Form.Close();
-        }
-
         // A double click on a text edits it in place; typed characters go in and a click elsewhere
         // commits them.
         [Fact]

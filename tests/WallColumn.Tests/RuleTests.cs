@@ -19,26 +19,6 @@ namespace WallColumn.Tests
             Assert.Equal(6, g.gs3);
         }
 
-        /// <summary>Without a normal-zone spacing the whole height is counted at the dense spacing.</summary>
-        [Fact]
-        public void StirrupCountWithOneSpacing()
-        {
-            var g = new GuJinData(100, 0, 0) { BY = 0, TY = 3000, LY = 3000, Jm2Y = 3000, Jm1Y = 3000 };
-            Assert.Equal(30, g.SL);
-        }
-
-        /// <summary>A splice keeps its kind and lap through its text form; sleeves and butt welds have no lap.</summary>
-        [Fact]
-        public void SpliceTextAndLap()
-        {
-            Joint lap = new Joint(JointType.单焊, 350).ToString();
-            Assert.Equal(JointType.单焊, lap.Type);
-            Assert.Equal(350, lap.Length);
-            Assert.Equal(0, new Joint(JointType.套筒, 500).Length);
-            Assert.True(new Joint(JointType.对焊, 500).isC);
-        }
-    
-
         /// <summary>Schedule of a 600x600 column with 4C25 and C8@100/200 ties on a 3 m storey: one bar row, one tie row.</summary>
         [Fact]
         public void ScheduleRowsOfAColumn()

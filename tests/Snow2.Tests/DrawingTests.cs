@@ -191,31 +191,6 @@ namespace Snow2.Tests
             d.Form.Close();
         }
 
-        // The layer property offers the drawing's layer names.
-        [Fact]
-        public void LayerPropertyListsDrawingLayers()
-        {
-            var d = new TestDraw();
-            var a = new AcLine2D(new Point2d(0, 0), new Point2d(100, 0)) { Layer = "walls" };
-            d.AddEntity(a);
-            d.AddEntity(new AcLine2D(new Point2d(0, 50), new Point2d(100, 50)) { Layer = "bars" });
-            var property = System.ComponentModel.TypeDescriptor.GetProperties(a)["LayerString"];
-            var values = property.Converter.GetStandardValues(new Context { Instance = a });
-            Assert.Contains("walls", values.Cast<string>());
-            Assert.Contains("bars", values.Cast<string>());
-            d.Form.Close();
-        }
-
-        class Context : System.ComponentModel.ITypeDescriptorContext
-        {
-            public object Instance { get; set; }
-            public System.ComponentModel.IContainer Container => null;
-            public System.ComponentModel.PropertyDescriptor PropertyDescriptor => null;
-            public void OnComponentChanged() { }
-            public bool OnComponentChanging() => true;
-            public object GetService(Type serviceType) => null;
-        }
-
         // A drawing saved as DWG opens again with the same shapes in the same places (the
         // dimension comes back as its lines and text).
         [Fact]

@@ -182,6 +182,27 @@ namespace BaseUnit
             // Rubber-band callback: the last point follows the cursor while the user picks.
             line.Points[N - 1] = pt.To2d();
         }
+        /// <summary>
+        /// 定义剖面模板: the picked frames, bars and dots, about a picked base point, become the
+        /// template that _DrawCrossObject draws along a centre line.
+        /// </summary>
+        public static void _SetCrossObject(object dc)
+        {
+            Snow.Editor e = (Snow.Editor)dc;
+            Snow.PromptEntitySResult r = e.SelectEntityS("选择剖面", en => en is CrossFrame || en is CrossSteel || en is CrossSteelPoint);
+            if (r.Status != Snow.PromptStatus.OK) return;
+            Snow.PromptPointResult ppr = e.GetPoint("指定基点");
+            e.ClearSeleEntityS();
+            if (ppr.Status != Snow.PromptStatus.OK) return;
+            CrossObject obj = new CrossObject();
+            obj.inPoint = ppr.Value.To2d();
+            foreach (Entity en in r.Value)
+            {
+                CrossType ct = CrossType.Creator(en);
+                if (ct != null) obj.AddData(ct);
+            }
+            if (obj.Data.Count > 0) CrossObjectDrawObject = obj;
+        }
         public static void _DrawCrossObject(object dc)
         {
             if (CrossObjectDrawObject == null) return;

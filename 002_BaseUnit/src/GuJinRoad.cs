@@ -487,6 +487,22 @@ public class GuJinRoad : Entity
     }
 
     /// <summary>
+    /// 画箍筋: a stirrup run from its start to its end point, with the settings of HuaGuJingForm.
+    /// Cancelling either pick adds nothing.
+    /// </summary>
+    public static void __DrawGuJinRoad(Snow.Editor e)
+    {
+        PromptPointResult p1 = e.GetPoint("指定起点");
+        if (p1.Status != PromptStatus.OK) return;
+        PromptPointResult p2 = e.GetPoint("指定终点", p1.Value);
+        if (p2.Status != PromptStatus.OK) return;
+        if ((p2.Value - p1.Value).Length() < 10) return;
+        e.StartRecord();
+        e.AddEntity(new GuJinRoad(p1.Value.To2d(), p2.Value.To2d()), true);
+        e.EndRecord();
+    }
+
+    /// <summary>
     /// Each data line turns into schedule rows. A line starting with 'B' carries an id number
     /// followed by lengths of 2 to 4 digits, a line starting with 'L' carries one length, and any
     /// other line is read as a section size. Beams with no data or no stirrups are skipped.

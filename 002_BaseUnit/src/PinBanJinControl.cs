@@ -32,7 +32,7 @@ namespace BaseUnit
             propertyGrid1.SelectedObject = Setting;
             FlowLayoutPanel p = new FlowLayoutPanel();
             p.Dock = DockStyle.Top;
-            p.Height = 120;
+            p.Height = 220;
             AddButton(p, "单向底筋", delegate { Run(PingBanDiJinDanXiangTool.SetValue, PingBanDiJinDanXiangTool.Draw); });
             AddButton(p, "L形底筋", delegate { Run(PingBanDiJinTool_L.SetValue, PingBanDiJinTool_L.Draw); });
             AddButton(p, "双向盖筋", delegate { Run(PingBanShangXiangGaiJinTool.SetValue, PingBanShangXiangGaiJinTool.Draw); });
@@ -40,6 +40,13 @@ namespace BaseUnit
             AddButton(p, "连续盖筋", delegate { Run((s, f) => PingGaiJinTool.SetValue(s, f, true), PingGaiJinTool.Draw); });
             AddButton(p, "分布筋", delegate { Run(PingBanFenBuJinTool.SetValue, PingBanFenBuJinTool.Draw); });
             AddButton(p, "自动计算", delegate { Run(null, FloorComputeToolA.Compute); });
+            AddButton(p, "筏板网", delegate { Run(null, DrawFaBanBoxTool.FaBanBox); });
+            AddButton(p, "直线切割", delegate { Run(null, FaBanCutting.Cutting_Line); });
+            AddButton(p, "多段线切割", delegate { Run(null, FaBanCutting.Cutting_Polyline); });
+            AddButton(p, "矩形切割", delegate { Run(null, FaBanCutting.Cutting_Rectang); });
+            AddButton(p, "筏板延伸", delegate { Run(null, FaBanLineExtendTool.Extend); });
+            AddButton(p, "筏板成筋", delegate { Run(null, FaBanLine.__Create); });
+            AddButton(p, "筏板伸筋", delegate { Run(null, ShenSteelLineTool.FaBanShenChenGangJin); });
             checkDel = new CheckBox();
             checkDel.Text = "删除文字";
             p.Controls.Add(checkDel);

@@ -318,5 +318,44 @@ namespace BaseUnit
         {
             return new PuddleSolid(myData.ToSolid());
         }
+
+        #region 菜单命令
+        /// <summary>
+        /// 插入集水坑: the pit bottom from two corners. Cancelling either pick adds nothing.
+        /// </summary>
+        public static void __DrawPuddle(Editor e)
+        {
+            PromptPointResult p1 = e.GetPoint("指定坑底角点");
+            if (p1.Status != PromptStatus.OK) return;
+            PromptPointResult p2 = e.GetPoint("指定对角点", p1.Value);
+            if (p2.Status != PromptStatus.OK) return;
+            int xw = (int)Math.Abs(p2.Value.X - p1.Value.X);
+            int yw = (int)Math.Abs(p2.Value.Y - p1.Value.Y);
+            if (xw < 100 || yw < 100) return;
+            Puddle pd = new Puddle(new Point2d(Math.Min(p1.Value.X, p2.Value.X), Math.Min(p1.Value.Y, p2.Value.Y)), xw, yw);
+            e.StartRecord();
+            e.AddEntity(pd, true);
+            e.EndRecord();
+        }
+
+        /// <summary>
+        /// 集水坑三维: the picked pits as solids; pits whose solids overlap are merged into one.
+        /// </summary>
+        public static void __DrawPuddleSolid(Editor e)
+        {
+            PromptEntitySResult r = e.SelectEntityS("选择集水坑", en => en is Puddle);
+            if (r.Status != PromptStatus.OK) return;
+            List<PuddleSolid> ss = new List<PuddleSolid>();
+            foreach (Entity en in r.Value)
+            {
+                PuddleSolid s = ((Puddle)en).ToSolid();
+                if (!ss.Any(a => a.Merge(s))) ss.Add(s);
+            }
+            e.StartRecord();
+            foreach (PuddleSolid s in ss) e.AddEntity(s, true);
+            e.EndRecord();
+            e.ClearSeleEntityS();
+        }
+        #endregion
     }
 }

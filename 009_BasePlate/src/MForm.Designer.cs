@@ -516,6 +516,7 @@ namespace BasePlate
             this.ribbonTab3.Panels.Add(this.ribbonPanel9);
             this.ribbonTab3.Panels.Add(this.ribbonPanel10);
             this.ribbonTab3.Panels.Add(this.ribbonPanel3);
+            this.ribbonTab3.Panels.Add(this.GouJianPanel());
             this.ribbonTab3.Text = "构 件";
             // 
             // ribbonPanel7

@@ -482,13 +482,9 @@ namespace BasePlate
                             UserControl c = (UserControl)Activator.CreateInstance(t);
                             string pName = ((SnowAttribute)objs[0]).ControlName;
                             Image b = GetDllImage(c.GetType(), ((SnowAttribute)objs[0]).ImageName);
-                            // The Contains test already covers "X轴线". Only axis-line controls are
-                            // placed in the push panel. Other marked controls only get their
-                            // loading methods run.
-                            if (pName == "X轴线" || pName.Contains("轴线"))
-                            {
-                                pushPanel1.Items.AddItemControl(c, ((SnowAttribute)objs[0]).ControlName, false, (Image)b);
-                            }
+                            // Every marked control is placed in the push panel under its name and
+                            // image, then gets its loading methods run.
+                            pushPanel1.Items.AddItemControl(c, ((SnowAttribute)objs[0]).ControlName, false, (Image)b);
                             LoadingEvent(t, c);
                         }
                         catch (Exception) { }

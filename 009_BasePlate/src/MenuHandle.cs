@@ -74,6 +74,7 @@ namespace BasePlate
 
             // Repeats the name filter so callers can pass any assembly to this overload.
             if(!name.StartsWith("LQ")&&
+                !name.StartsWith("BaseLib")&&
                 !name.StartsWith("online表达3"))
                 {
                 return;

@@ -1,0 +1,297 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BasePlate;
+using BaseUnit;
+using Grand;
+using OfficeToolStrip;
+using Snow;
+using Xunit;
+
+namespace BaseLib.Tests
+{
+    /// <summary>
+    /// BaseUnit's slab, raft, section and component commands, run from the main window as
+    /// Program.Main makes it (BaseLib listed in DLL/EditDll.dat), each on a new drawing made for it.
+    /// </summary>
+    public class ComponentTests
+    {
+        static SnowDraw draw;
+
+        // A new drawing added from the catalogue and opened in the drawing area.
+        static SnowDraw NewDrawing(params Entity[] es)
+        {
+            MForm f = Rebar.Tests.MainProgram.Start();
+            FileCatalog catalog = Find<FileCatalog>(f).Single();
+            TreeView tree = Find<TreeView>(catalog).Single();
+            catalog.AddDrawing("添加新图纸", null);
+            MethodInfo click = typeof(FileCatalog).GetMethod("treeView1_AfterSelect", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(object), typeof(TreeNodeMouseClickEventArgs) }, null);
+            click.Invoke(catalog, new object[] { tree, new TreeNodeMouseClickEventArgs(tree.Nodes[tree.Nodes.Count - 1], MouseButtons.Left, 1, 0, 0) });
+            Pump(200);
+            draw = (SnowDraw)SnowAttribute.Command("getsnowdraw", null);
+            foreach (Entity e in es) draw.AddEntity(e);
+            if (es.Length > 0) draw.ShowAll();
+            return draw;
+        }
+
+        static IEnumerable<T> Find<T>(Control c) where T : Control
+        {
+            foreach (Control k in c.Controls)
+            {
+                if (k is T) yield return (T)k;
+                foreach (T t in Find<T>(k)) yield return t;
+            }
+        }
+
+        // A button of the 构件 panel on the 构 件 tab.
+        static void Ribbon(string text)
+        {
+            Ribbon r = Find<Ribbon>(Rebar.Tests.MainProgram.Start()).Single();
+            RibbonPanel p = r.Tabs.First(t => t.Text == "构 件").Panels.First(x => x.Text == "构件");
+            p.Items.OfType<RibbonButton>().First(b => b.Text == text).PerformClick();
+            Pump(200);
+        }
+
+        // A button of the 平板配筋 panel in the main window.
+        static void Slab(string text)
+        {
+            PinBanJinControl c = Find<PinBanJinControl>(Rebar.Tests.MainProgram.Start()).Single();
+            // Its caption in the push panel opens it, as a click on the caption does.
+            Find<XPanel.PushPanelItem>(Rebar.Tests.MainProgram.Start()).Single(i => i.Text == "平板配筋").Expanded = true;
+            Pump(100);
+            Find<Button>(c).First(b => b.Text == text).PerformClick();
+            Pump(200);
+        }
+
+        static void Click(double x, double y, MouseButtons b = MouseButtons.Left)
+        {
+            System.Drawing.Point p = draw.FormPoint(new Point3d(x, y, 0));
+            Mouse("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+            Mouse("OnMouseDown", new MouseEventArgs(b, 1, p.X, p.Y, 0));
+            Pump(200);
+        }
+
+        static void RightClick() { Click(0, 0, MouseButtons.Right); }
+
+        static void Mouse(string m, MouseEventArgs e)
+        {
+            typeof(SnowDraw).GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(draw, new object[] { e });
+        }
+
+        // Waits for the command thread of the drawing to end.
+        static void Idle()
+        {
+            DateTime end = DateTime.Now.AddSeconds(5);
+            FieldInfo fi = typeof(SnowDraw).GetField("graDecThread", BindingFlags.Instance | BindingFlags.NonPublic);
+            while (DateTime.Now < end)
+            {
+                System.Threading.Thread t = (System.Threading.Thread)fi.GetValue(draw);
+                if (t == null || !t.IsAlive) break;
+                Pump(50);
+            }
+            Pump(100);
+        }
+
+        static List<T> All<T>() where T : Entity { List<T> l = new List<T>(); draw.ForEach(e => { if (e is T) l.Add((T)e); }); return l; }
+
+        static void Pump(int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
+        // Picks by a window from (x1,y1) to (x2,y2), then ends the selection.
+        static void Window(double x1, double y1, double x2, double y2)
+        {
+            Click(x1, y1); Click(x2, y2); RightClick();
+        }
+
+        static AcLine2D Line(double x1, double y1, double x2, double y2) { return new AcLine2D(new Point2d(x1, y1), new Point2d(x2, y2)); }
+
+        // A 6000 by 4000 slab bounded by four support lines.
+        static Entity[] Box() { return new Entity[] { Line(0, 0, 6000, 0), Line(6000, 0, 6000, 4000), Line(6000, 4000, 0, 4000), Line(0, 4000, 0, 0) }; }
+
+        // Presses OK on the next window of type T once it shows.
+        static void ConfirmNext<T>() where T : Form
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                T f = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (f == null) return;
+                timer.Stop();
+                f.DialogResult = DialogResult.OK;
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void SlabBottomBarsOneWayBetweenSupports()
+        {
+            NewDrawing(Line(0, 0, 6000, 0), Line(0, 4000, 6000, 4000));
+            Slab("单向底筋");
+            Window(-100, 4100, 6100, -100);
+            Click(1000, 2000); Click(5000, 2000);
+            RightClick();
+            Idle();
+            Assert.Single(All<BaseLib.SpecialLine>());
+        }
+
+        [Fact]
+        public void SlabBottomBarsBothWaysInBox()
+        {
+            NewDrawing(Box());
+            Slab("L形底筋");
+            Window(-100, 4100, 6100, -100);
+            RightClick();
+            Idle();
+            Assert.True(All<BaseLib.SteelLine>().Count >= 2);
+        }
+
+        [Fact]
+        public void SlabTopBarsOnSupportGrid()
+        {
+            NewDrawing(Box());
+            Slab("双向盖筋");
+            Window(-100, 4100, 6100, -100);
+            RightClick();
+            Idle();
+            Assert.NotEmpty(All<BaseLib.SteelLine>());
+        }
+
+        [Fact]
+        public void SlabTopBarOverBeam()
+        {
+            NewDrawing(Line(0, 0, 6000, 0), Line(0, 300, 6000, 300));
+            Slab("盖筋");
+            Window(-100, 400, 6100, -100);
+            Click(1000, 150); Click(5000, 150);
+            RightClick();
+            Idle();
+            Assert.NotEmpty(All<BaseLib.SteelLine>());
+        }
+
+        [Fact]
+        public void SlabDistributionBarsBetweenTopBars()
+        {
+            NewDrawing(Box());
+            Slab("分布筋");
+            // The ends of the top bars from the left and right supports, then from the bottom and top ones.
+            Click(0, 2000); Click(1200, 2000); Click(4800, 2000); Click(6000, 2000);
+            Click(3000, 0); Click(3000, 1000); Click(3000, 3000); Click(3000, 4000);
+            RightClick();
+            Idle();
+            Assert.Single(All<BaseLib.SteelFenBu>());
+        }
+
+        [Fact]
+        public void SlabTopBarComputedFromBeamAndLabels()
+        {
+            NewDrawing(Line(0, 0, 6000, 0), Line(0, 300, 6000, 300),
+                new AcText("C10@150", new Point3d(3000, 700, 0), 250), new AcText("1500", new Point3d(3000, -600, 0), 250));
+            Slab("自动计算");
+            Window(-100, 1100, 6100, -1000);
+            Click(1000, 150); Click(5000, 150);
+            RightClick();
+            Idle();
+            Assert.NotEmpty(All<BaseLib.SteelLine>());
+        }
+
+        [Fact]
+        public void RaftNetInsideDrawnBoundary()
+        {
+            NewDrawing(Box());
+            Slab("筏板网");
+            Click(0, 0); Click(6000, 0); Click(6000, 4000); Click(0, 4000);
+            RightClick();
+            Idle();
+            Assert.NotEmpty(All<FaBanLine>());
+        }
+
+        [Fact]
+        public void SectionTemplateDrawnAlongCentreLine()
+        {
+            NewDrawing();
+            Ribbon("剖面框");
+            Click(0, 0); Click(600, 0); Click(600, 400); Click(0, 400);
+            RightClick();
+            Idle();
+            Ribbon("剖面模板");
+            Window(-100, 500, 700, -100);
+            Click(300, 200);
+            Idle();
+            Ribbon("模板剖面");
+            Click(0, 3000); Click(5000, 3000);
+            RightClick();
+            Idle();
+            Assert.Single(All<CrossObject>());
+        }
+
+        [Fact]
+        public void PileCapPlacedAtPickedPoint()
+        {
+            NewDrawing();
+            Ribbon("三桩承台A");
+            Click(1000, 2000);
+            Idle();
+            Assert.Single(All<Equilateral_A>());
+        }
+
+        [Fact]
+        public void ColumnCapPlacedAtPickedPoint()
+        {
+            NewDrawing();
+            Ribbon("柱帽");
+            Click(1000, 2000);
+            Idle();
+            Assert.Single(All<PillarHat_1>());
+        }
+
+        [Fact]
+        public void PierPlacedAtPickedPoint()
+        {
+            NewDrawing();
+            Ribbon("柱墩");
+            Click(1000, 2000);
+            Idle();
+            Assert.Single(All<ColumnPier_1>());
+        }
+
+        [Fact]
+        public void SumpPitAndItsSolid()
+        {
+            NewDrawing();
+            Ribbon("集水坑");
+            Click(0, 0); Click(2000, 1500);
+            Idle();
+            Assert.Single(All<Puddle>());
+            Ribbon("集水坑三维");
+            Window(-2000, 3500, 4000, -2000);
+            Idle();
+            Assert.Single(All<PuddleSolid>());
+        }
+
+        [Fact]
+        public void StirrupRunWithItsSettings()
+        {
+            NewDrawing();
+            ConfirmNext<HuaGuJingForm>();
+            Ribbon("画箍筋");
+            Click(0, 0); Click(6000, 0);
+            Idle();
+            Assert.Single(All<GuJinRoad>());
+        }
+
+        [Fact]
+        public void StairPlacedAtPickedPoint()
+        {
+            NewDrawing();
+            Ribbon("AT梯板");
+            Click(1000, 2000);
+            Idle();
+            Assert.Single(All<StairsMember_AT>());
+        }
+    }
+}

@@ -114,7 +114,7 @@ namespace BaseLib.Tests
         static Entity[] Box() { return new Entity[] { Line(0, 0, 6000, 0), Line(6000, 0, 6000, 4000), Line(6000, 4000, 0, 4000), Line(0, 4000, 0, 0) }; }
 
         // Presses OK on the next window of type T once it shows.
-        static void ConfirmNext<T>() where T : Form
+        static void ConfirmNext<T>(Action shown = null) where T : Form
         {
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
@@ -122,6 +122,7 @@ namespace BaseLib.Tests
                 T f = Application.OpenForms.OfType<T>().FirstOrDefault();
                 if (f == null) return;
                 timer.Stop();
+                if (shown != null) shown();
                 f.DialogResult = DialogResult.OK;
             };
             timer.Start();
@@ -208,6 +209,12 @@ namespace BaseLib.Tests
             RightClick();
             Idle();
             Assert.NotEmpty(All<FaBanLine>());
+            // The net's lines grouped into bars.
+            Slab("筏板成筋");
+            Window(-100, 4100, 6100, -100);
+            Idle();
+            Assert.Empty(All<FaBanLine>());
+            Assert.NotEmpty(All<BaseLib.SteelLine>());
         }
 
         [Fact]
@@ -240,13 +247,21 @@ namespace BaseLib.Tests
         }
 
         [Fact]
-        public void ColumnCapPlacedAtPickedPoint()
+        public void ColumnCapPlacedAndShownIn3D()
         {
             NewDrawing();
             Ribbon("柱帽");
-            Click(1000, 2000);
+            Click(0, 0);
             Idle();
             Assert.Single(All<PillarHat_1>());
+            // Picked by a window, then double-clicked: its 3-D view opens.
+            draw.ShowAll();
+            Click(-100000, 100000); Click(100000, -100000);
+            bool shown = false;
+            ConfirmNext<Show3DForm>(() => shown = true);
+            System.Drawing.Point p = draw.FormPoint(new Point3d(0, 0, 0));
+            Mouse("OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0));
+            Assert.True(shown);
         }
 
         [Fact]

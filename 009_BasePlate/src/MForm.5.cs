@@ -48,6 +48,7 @@ namespace BasePlate
         private RibbonButton AddCommand(RibbonPanel p, string text, SnowDraw.CommandVoid cmd)
         {
             RibbonButton b = new RibbonButton(text);
+            b.MaxSizeMode = RibbonElementSizeMode.Medium;
             if (cmd != null) b.Click += delegate { RunCommand(cmd); };
             p.Items.Add(b);
             return b;

@@ -14,7 +14,9 @@ namespace Cherry
         EntityCollection entities = new EntityCollection();
         /// <summary>图元集合</summary>
         public EntityCollection Blocks { get { return entities; } }
-        public List<Entity> Selections = new List<Entity>();
+        List<Entity> selections = new List<Entity>();
+        /// <summary>选择集（置 null 即清空选择）</summary>
+        public List<Entity> Selections { get { return selections; } set { if (value == null) ClearSelect(); else selections = value; } }
         /// <summary>正在绘制的临时图元</summary>
         public Entity DrawEntity;
         public List<Pinch> Pinchs = new List<Pinch>();
@@ -60,6 +62,8 @@ namespace Cherry
             set
             {
                 tool = value ?? upTool;
+                // 换工具即清除正在绘制的对象
+                DrawEntity = null;
                 if (tool != null) { tool.Doc = this; tool.Initialization(); }
             }
         }
@@ -137,7 +141,7 @@ namespace Cherry
         {
             foreach (Entity e in entities) e.Document = null;
             entities.Clear();
-            Selections = new List<Entity>();
+            selections = new List<Entity>();
             Pinchs.Clear();
         }
         /// <summary>用一组图元替换图纸内容</summary>
@@ -189,7 +193,7 @@ namespace Cherry
         void ClearSelect()
         {
             foreach (Entity m in entities) m.isSelected = false;
-            Selections = new List<Entity>();
+            selections = new List<Entity>();
         }
         /// <summary>重新收集选择集的夹点</summary>
         public void UpdatePinch()

@@ -38,7 +38,7 @@ namespace WallColumn
             string iscs;
             if (v.StartsWith("XDZD"))
             {
-                cs = @"(?<=XDZD)((\+|-|_)\d+)(,(\d+))?";
+                cs = @"(?<=XDZD)(?<v1>(\+|-|_)\d+)(,(?<v2>\d+))?(?<iscs>C|N)?";
                 if (System.Text.RegularExpressions.Regex.IsMatch(v, cs))
                 {
                     m = System.Text.RegularExpressions.Regex.Match(v, cs);
@@ -61,7 +61,7 @@ namespace WallColumn
             }
             else if (v.StartsWith("ZJL"))
             {
-                cs = @"(?<=ZJL)((.1(C|c)\d+)|(\d+(C|c))|\d+)(,(1|2))?";
+                cs = @"(?<=ZJL)((.1(C|c)(?<v1>\d+))|((?<v1>\d+)(C|c))|(?<v1>\d+))(,(?<v2>1|2))?";
                 if (System.Text.RegularExpressions.Regex.IsMatch(v, cs))
                 {
                     m = System.Text.RegularExpressions.Regex.Match(v, cs);
@@ -80,7 +80,7 @@ namespace WallColumn
             }
             else if (v.StartsWith("JMLL"))
             {
-                cs = @"(?<=JMDM)((\+|-|_)((\d+(x|X|\*)\d+)|\d+)(,((\d+(x|X|\*)\d+)|\d+))?)(C|c|N|n)";
+                cs = @"(?<=JMLL)((\+|-|_)((\d+(x|X|\*)\d+)|\d+)(,((\d+(x|X|\*)\d+)|\d+))?)(?<iscs>C|c|N|n)";
                 if (System.Text.RegularExpressions.Regex.IsMatch(v, cs))
                 {
                     m = System.Text.RegularExpressions.Regex.Match(v, cs);
@@ -104,7 +104,7 @@ namespace WallColumn
             }
             else if (v.StartsWith("XDZD"))
             {
-                cs = @"(?<=XDZD)(\+|-|_)\d+";
+                cs = @"(?<=XDZD)(?<v1>(\+|-|_)\d+)";
                 if (System.Text.RegularExpressions.Regex.IsMatch(v, cs))
                 {                    
                     m = System.Text.RegularExpressions.Regex.Match(v, cs);
@@ -117,7 +117,7 @@ namespace WallColumn
             }
             else if (v.StartsWith("GJGZ"))
             {
-                cs = @"(?<=GJGZ)(\+|-|_)\d+";
+                cs = @"(?<=GJGZ)(?<V1>(\+|-|_)\d+)";
                 if (System.Text.RegularExpressions.Regex.IsMatch(v, cs))
                 {
                     m = System.Text.RegularExpressions.Regex.Match(v, cs);
@@ -130,7 +130,7 @@ namespace WallColumn
             }
             else if (v.StartsWith("GJSC"))
             {
-                cs =   @"(?<=GJSC)((\+|-|_)\d+)";
+                cs =   @"(?<=GJSC)(?<V1>(\+|-|_)\d+)";
                 if (System.Text.RegularExpressions.Regex.IsMatch(v, cs))
                 {
                     m = System.Text.RegularExpressions.Regex.Match(v, cs);

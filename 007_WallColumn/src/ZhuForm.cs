@@ -45,6 +45,19 @@ namespace WallColumn
             menu.Items.Add("墙柱大样", null, (s, e) => OpenDaYan());
             menu.Items.Add("施工图", null, (s, e) => { if (formMain != null) formMain.AddForm(new ConnectForm()); });
             menu.Items.Add("三维", null, (s, e) => Open3D(null));
+            var file = new ToolStripMenuItem("文件");
+            file.DropDownItems.Add("打开", null, (s, e) => OpenProject(false));
+            file.DropDownItems.Add("打开旧版", null, (s, e) => OpenProject(true));
+            file.DropDownItems.Add("备份", null, (s, e) => { SyncFloor(); WallData.Engineering.Save_beifen(); });
+            file.DropDownItems.Add("另存为", null, (s, e) => { SyncFloor(); WallData.Engineering.SaveAs(); });
+            file.DropDownItems.Add("导出", null, (s, e) => { SyncFloor(); WallData.Engineering.Export(); });
+            menu.Items.Add(file);
+            var book = new ToolStripMenuItem("料表");
+            book.DropDownItems.Add("柱表", null, (s, e) => ShowBook(f => f.OutRowS_T(true, true, false)));
+            book.DropDownItems.Add("配筋表", null, (s, e) => ShowBook(f => f.OutRowS_B(null, true, true, false)));
+            book.DropDownItems.Add("加长表", null, (s, e) => ShowBook(f => f.OutRowS_N(new SortedList<string, int[]>(), true, null, true, true, false)));
+            book.DropDownItems.Add("固定箍", null, (s, e) => new 输出料表.Form固定箍().ShowDialog());
+            menu.Items.Add(book);
             cMenu = new ContextMenuStrip();
             cMenu.Items.Add("编辑大样", null, (s, e) => OpenEditForm(menuQuavero));
             cMenu.Items.Add("竖向编辑", null, (s, e) => OpenEVForm(menuQuavero));
@@ -87,6 +100,38 @@ namespace WallColumn
         void SyncFloor()
         {
             if (WallData.CurrentFloor != null && drawing.Count > 0) WallData.CurrentFloor.Blocks = drawing.ToList();
+        }
+
+        /// <summary>打开工程：主表.tiangd，或旧版的单个工程文件</summary>
+        void OpenProject(bool old)
+        {
+            var d = new OpenFileDialog();
+            if (!old) d.Filter = "主表|主表.tiangd";
+            if (d.ShowDialog() != DialogResult.OK) return;
+            WallData.CurrentFloor = null;
+            drawing.Clear();
+            WallData.Engineering = new Engineering(dgv);
+            if (old) WallData.Engineering.OpenFile_old(d.FileName); else WallData.Engineering.OpenFile_new(d.FileName);
+        }
+
+        /// <summary>当前楼层的料表：图与行（行为各列文字）</summary>
+        void ShowBook(Func<Floor, System.Collections.ArrayList> rows)
+        {
+            if (WallData.CurrentFloor == null) return;
+            SyncFloor();
+            var list = rows(WallData.CurrentFloor);
+            if (list == null) { MessageBox.Show("当前楼层没有料表。", "料表"); return; }
+            var grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, ReadOnly = true, RowHeadersVisible = false };
+            grid.Columns.Add(new DataGridViewImageColumn { Name = "图" });
+            for (int i = 1; i <= 8; i++) grid.Columns.Add("c" + i, "");
+            foreach (object o in list)
+            {
+                if (o is System.Drawing.Image) grid.Rows.Add(o);
+                else grid.Rows.Add(new object[] { null }.Concat((string[])o).ToArray());
+            }
+            var f = new Form { Text = "料表 " + WallData.CurrentFloor.Name, Size = new System.Drawing.Size(900, 600) };
+            f.Controls.Add(grid);
+            f.Show(this);
         }
 
         /// <summary>当前楼层可用的大样，点选后随光标放置</summary>

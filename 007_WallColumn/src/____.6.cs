@@ -1028,7 +1028,7 @@ namespace WallColumn
 			label13.TabIndex = 10;
 			label13.Text = "保 护 层 gj";
 			textBox_bf_gujin.Location = new System.Drawing.Point(78, 25);
-			textBox_bf_gujin.Mask = "B";
+			textBox_bf_gujin.Mask = "";
 			textBox_bf_gujin.Name = "textBox_bf_gujin";
 			textBox_bf_gujin.PromptChar = ' ';
 			textBox_bf_gujin.Size = new System.Drawing.Size(38, 21);
@@ -1037,7 +1037,7 @@ namespace WallColumn
 			textBox_bf_gujin.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
 			textBox_bf_gujin.Validating += new System.ComponentModel.CancelEventHandler(textBox_bf_gujin_Validating);
 			textBox_bf_lg.Location = new System.Drawing.Point(78, 55);
-			textBox_bf_lg.Mask = "B";
+			textBox_bf_lg.Mask = "";
 			textBox_bf_lg.Name = "textBox_bf_lg";
 			textBox_bf_lg.PromptChar = ' ';
 			textBox_bf_lg.Size = new System.Drawing.Size(38, 21);
@@ -1097,7 +1097,7 @@ namespace WallColumn
 			comboBox_jiagu.TabIndex = 18;
 			comboBox_jiagu.Text = "桩大于承台";
 			textBox_xjm.Location = new System.Drawing.Point(183, 54);
-			textBox_xjm.Mask = "B";
+			textBox_xjm.Mask = "";
 			textBox_xjm.Name = "textBox_xjm";
 			textBox_xjm.PromptChar = ' ';
 			textBox_xjm.Size = new System.Drawing.Size(23, 21);
@@ -1106,7 +1106,7 @@ namespace WallColumn
 			textBox_xjm.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
 			textBox_xjm.Validating += new System.ComponentModel.CancelEventHandler(textBox_xjm_Validating);
 			textBox_sjm.Location = new System.Drawing.Point(183, 24);
-			textBox_sjm.Mask = "B";
+			textBox_sjm.Mask = "";
 			textBox_sjm.Name = "textBox_sjm";
 			textBox_sjm.PromptChar = ' ';
 			textBox_sjm.Size = new System.Drawing.Size(23, 21);

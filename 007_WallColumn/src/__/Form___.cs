@@ -56,7 +56,7 @@ namespace WallColumn.窗体
 
                 for (int n = 0; n < nn; n++)
                 {
-                    if (sl[n].ObjectName == "TEXT")
+                    if (sl[n].ObjectName == Apption.TextStr)
                     {
                         var e = sl[n];
 
@@ -74,10 +74,10 @@ namespace WallColumn.窗体
                 Dtable.DefaultView.Sort = "l3 DESC"; /// 从高到底
                 DataTable dataTable1 = Dtable.DefaultView.ToTable();
 
-                // Walks from the second-highest text down to the lowest. A text whose Y is within
-                // one text height below the text above it takes that Y. The merged value carries
-                // downward, so a chain of close texts all land on the topmost Y. Example: h=300,
-                // Ys 10000, 9800, 9600 all become 10000.
+                // Walks from the second-lowest text up to the highest. A text whose Y is within
+                // one text height above the text below it takes that Y. The merged value carries
+                // upward, so a chain of close texts all land on the lowest Y. Example: h=300,
+                // Ys 10000, 9900, 9800 all become 9800.
                 for (int i = dataTable1.Rows.Count - 2; i >= 0; i--)//倒排序再正序一遍，处理高度折叠
                 {
                     double bg = (double)dataTable1.Rows[i]["l3"];
@@ -85,7 +85,7 @@ namespace WallColumn.窗体
 
                     // Only the first TEXT's height is used as the tolerance. If the first text is
                     // tiny or has height 0, nothing merges.
-                    if (bg1 - bg < h)
+                    if (bg - bg1 < h)
                     {
                         dataTable1.Rows[i]["l3"] = bg1;
                     }

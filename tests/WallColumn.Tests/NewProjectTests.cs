@@ -1,0 +1,51 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace WallColumn.Tests
+{
+    public class NewProjectTests
+    {
+        /// <summary>楼层表 → 从CAD拾取 reads the storey texts, 保存修改 makes the storeys, 保存 writes the project, which opens again from Main's argument.</summary>
+        [Fact]
+        public void NewProjectFromPickedStoreyTexts()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "wallcolumn-new-" + System.Guid.NewGuid().ToString("N"));
+            Engineering.StartupPath = dir;
+            ToCAD.Document.Clear();
+            ToCAD.Document.AddText("2F", new double[] { 0, 1000 }, 300);
+            ToCAD.Document.AddText("3.000", new double[] { 1500, 1000 }, 300);
+            ToCAD.Document.AddText("3.0", new double[] { 3000, 1000 }, 300);
+            ToCAD.Document.AddText("1F", new double[] { 0, 0 }, 300);
+            ToCAD.Document.AddText("0.000", new double[] { 1500, 0 }, 300);
+            ToCAD.Document.AddText("3.0", new double[] { 3000, 0 }, 300);
+            FormMain form = Ui.Start();
+            try
+            {
+                Ui.When<窗体.Form楼层表>(t =>
+                {
+                    // The user's selection as AutoCAD hands it over: newest first.
+                    ToCAD.Utility.Picks.Enqueue(ToCAD.Document.Entities.AsEnumerable().Reverse().ToList());
+                    ((Button)Ui.Field(t, "buttonCAD")).PerformClick();
+                    ((ComboBox)Ui.Field(t, "ComboBox_kz")).SelectedIndex = 0;
+                    ((ComboBox)Ui.Field(t, "ComboBox_tong")).SelectedIndex = 0;
+                    ((Button)Ui.Field(t, "buttonYes")).PerformClick();
+                });
+                Ui.Menu(form, "楼层表");
+                DataGridView dgv = form.zhuForm.dgv;
+                Assert.Equal(new[] { "2F", "1F" }, dgv.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value));
+                Ui.When<FormFileName>(f => { f.DialogResult = DialogResult.Yes; });
+                Ui.Menu(form, "保存");
+            }
+            finally { form.Dispose(); }
+            string main = Directory.GetFiles(dir, "主表.tiangd", SearchOption.AllDirectories).Single();
+            form = Ui.Start(main);
+            try
+            {
+                Assert.Equal(new[] { "2F", "1F" }, form.zhuForm.dgv.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value));
+            }
+            finally { form.Dispose(); Directory.Delete(dir, true); }
+        }
+    }
+}

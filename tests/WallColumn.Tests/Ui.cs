@@ -1,0 +1,77 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace WallColumn.Tests
+{
+    /// <summary>Drives the program's windows as a user would: menu clicks and answers to the dialogs they open.</summary>
+    static class Ui
+    {
+        /// <summary>Starts the main window as Program.Main does (FormMain with the project path, or "").</summary>
+        public static FormMain Start(string path = "")
+        {
+            CloseMessages();
+            var form = new FormMain(path);
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        /// <summary>Clicks a main-view menu item, given its path of captions.</summary>
+        public static void Menu(FormMain form, params string[] path)
+        {
+            ToolStripItemCollection items = form.zhuForm.MainMenuStrip.Items;
+            ToolStripMenuItem item = null;
+            foreach (string p in path)
+            {
+                item = items.OfType<ToolStripMenuItem>().First(i => i.Text == p);
+                items = item.DropDownItems;
+            }
+            item.PerformClick();
+            Application.DoEvents();
+        }
+
+        /// <summary>Answers the next dialog of type T (found by its form, or for common dialogs by a control of type T) once it shows.</summary>
+        public static void When<T>(Action<T> answer) where T : Control
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    T t = f as T ?? Find<T>(f);
+                    if (t == null || !f.Visible) continue;
+                    timer.Stop();
+                    answer(t);
+                    return;
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>Closes every message box as it shows (the user reads it and clicks it away).</summary>
+        public static Timer CloseMessages()
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
+                    f.Close();
+            };
+            timer.Start();
+            return timer;
+        }
+
+        static T Find<T>(Control c) where T : Control
+        {
+            foreach (Control k in c.Controls) { T t = k as T ?? Find<T>(k); if (t != null) return t; }
+            return null;
+        }
+
+        public static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+    }
+}

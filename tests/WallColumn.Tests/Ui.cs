@@ -63,6 +63,31 @@ namespace WallColumn.Tests
             return timer;
         }
 
+        /// <summary>Moves the mouse to a drawing point and presses (and releases) a button there; null button only moves.</summary>
+        public static void Mouse(Cherry.Drawing d, double x, double y, MouseButtons? button = MouseButtons.Left)
+        {
+            System.Drawing.Point p = d.ModeFormPoint(new Bamboo.Point3D(x, y, 0));
+            Cursor.Position = d.PointToScreen(p);
+            Invoke(d, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+            if (button == null) return;
+            Invoke(d, "OnMouseDown", new MouseEventArgs(button.Value, 1, p.X, p.Y, 0));
+            Invoke(d, "OnMouseUp", new MouseEventArgs(button.Value, 1, p.X, p.Y, 0));
+            Application.DoEvents();
+        }
+
+        /// <summary>Types a command on the drawing's command line and presses Enter.</summary>
+        public static void Type(Cherry.Drawing d, string text)
+        {
+            foreach (char c in text) Invoke(d, "OnKeyPress", new KeyPressEventArgs(c));
+            Invoke(d, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            Application.DoEvents();
+        }
+
+        static void Invoke(Control c, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
+        }
+
         static T Find<T>(Control c) where T : Control
         {
             foreach (Control k in c.Controls) { T t = k as T ?? Find<T>(k); if (t != null) return t; }

@@ -1,0 +1,39 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace WallColumn.Tests
+{
+    public class ColumnTests
+    {
+        /// <summary>放置柱 puts KZ1 on the plan; after the right click a click selects it, its menu's 编辑大样 opens the editor, and a tie drawn there (长方箍筋) is the column's on return.</summary>
+        [Fact]
+        public void PlacedColumnIsSelectedAndEdited()
+        {
+            FormMain form = Ui.Start(Sample.Project());
+            try
+            {
+                Cherry.Drawing plan = form.zhuForm.drawing;
+                Sample.Place(form, 0, 0);
+                QuaveroT col = plan.OfType<QuaveroT>().Single();
+                Assert.Null(plan.DrawEntity);
+                plan.ShowAll();
+                Ui.Mouse(plan, col.DBox().Center.X, col.DBox().Center.Y);
+                Assert.Same(col, plan.Selections.Single());
+                Ui.Mouse(plan, col.DBox().Center.X, col.DBox().Center.Y, MouseButtons.Right);
+                ContextMenuStrip menu = (ContextMenuStrip)Ui.Field(form.zhuForm, "cMenu");
+                menu.Items.Cast<ToolStripItem>().First(i => i.Text == "编辑大样").PerformClick();
+                var editor = (FormDaYanEdit)form.formAct;
+                int ties = col.GuJins.Count;
+                ((ToolStripButton)Ui.Field(editor, "button_juxing_gujin")).PerformClick();
+                Cherry.Drawing d = (Cherry.Drawing)Ui.Field(editor, "drawing");
+                Ui.Mouse(d, 100, 100);
+                Ui.Mouse(d, 500, 400);
+                Ui.Mouse(d, 500, 400, MouseButtons.Right);
+                editor.Back();
+                Assert.Equal(ties + 1, col.GuJins.Count);
+            }
+            finally { form.Dispose(); }
+        }
+    }
+}

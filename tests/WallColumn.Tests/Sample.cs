@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Bamboo;
+using Cherry;
+
+namespace WallColumn.Tests
+{
+    /// <summary>A saved project for the jobs that start from one: storey 1F (3 m) and the library detail KZ1 (600x600, 4C25, C8@100/200 ties).</summary>
+    static class Sample
+    {
+        public static string Project()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "wallcolumn-" + System.Guid.NewGuid().ToString("N")) + "/";
+            var grid = new DataGridView { AllowUserToAddRows = false };
+            foreach (string c in new[] { "楼层", "底标高", "层高", "文件", "标高" }) grid.Columns.Add(c, c);
+            var e = WallData.Engineering = new Engineering(grid);
+            var floor = new Floor { Name = "1F", SBGAO = 0, CENGAO = 3, Engineering = e };
+            grid.Rows[grid.Rows.Add("1F", 0, "3", "", 0)].Tag = floor;
+            var d = new QuaveroE("KZ1") { SGao = -1, EGao = 100 };
+            d.Blocks.Add(new ColumnBox(new Point2D(0, 0), new Point2D(600, 0), new Point2D(600, 600), new Point2D(0, 600)));
+            foreach (var p in new[] { new Point2D(38, 38), new Point2D(562, 38), new Point2D(562, 562), new Point2D(38, 562) })
+                d.Blocks.Add(new Z_Bar("C25", p));
+            d.Blocks.Add(new ColumnGuJin(new Point2D(38, 38, 4), new Point2D(38, 562), new Point2D(562, 562), new Point2D(562, 38), new Point2D(38, 38)));
+            d.GuJin = new WallColumn.柱大样.JB_ZJ_2_2JJ("C8@100/200");
+            e.QuaveroKu.Blocks.Add(d);
+            e.LianJie.Add(new ZuJinLineS(0, new List<Floor> { floor }, "C25", JointType.搭接));
+            e.SaveZhu(dir, false, false);
+            return dir + "主表.tiangd";
+        }
+
+        /// <summary>Places KZ1 at (x, y) on the current storey through 放置柱 and ends the tool with a right click.</summary>
+        public static void Place(FormMain form, double x, double y)
+        {
+            var place = form.zhuForm.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "放置柱");
+            place.ShowDropDown();
+            place.DropDownItems[0].PerformClick();
+            Ui.Mouse(form.zhuForm.drawing, x, y);
+            Ui.Mouse(form.zhuForm.drawing, x + 5000, y + 5000, MouseButtons.Right);
+        }
+    }
+}

@@ -262,6 +262,8 @@ namespace Cherry
         {
             base.OnMouseMove(e);
             MousePoint2 = e.Location;
+            // 工具读取的 MousePoint 随鼠标更新（含捕捉）
+            FindPoint();
             tool?.MouseMove(e.X, e.Y);
         }
         protected override void OnMouseUp(MouseEventArgs e)

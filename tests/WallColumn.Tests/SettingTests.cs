@@ -1,0 +1,33 @@
+using System.Windows.Forms;
+using Xunit;
+
+namespace WallColumn.Tests
+{
+    public class SettingTests
+    {
+        /// <summary>设置: covers and spacings typed in the dialog are in the project setting after OK, as the saved text.</summary>
+        [Fact]
+        public void SettingKeepsCoversAndSpacings()
+        {
+            FormMain form = Ui.Start();
+            try
+            {
+                Ui.When<楼层设置>(f =>
+                {
+                    ((MaskedTextBox)Ui.Field(f, "textBox_bf_gujin")).Text = "30";
+                    ((MaskedTextBox)Ui.Field(f, "textBox_bf_lg")).Text = "20";
+                    ((MaskedTextBox)Ui.Field(f, "textBox_sjm")).Text = "≯150";
+                    ((MaskedTextBox)Ui.Field(f, "textBox_xjm")).Text = "≯200";
+                    ((Button)Ui.Field(f, "button_ok")).PerformClick();
+                });
+                Ui.Menu(form, "设置");
+                string s = WallData.Engineering.Setting.ToString();
+                Assert.Contains("Bf1=\"30\"", s);
+                Assert.Contains("Bf2=\"20\"", s);
+                Assert.Contains("TJM=\"150\"", s);
+                Assert.Contains("BJM=\"200\"", s);
+            }
+            finally { form.Dispose(); }
+        }
+    }
+}

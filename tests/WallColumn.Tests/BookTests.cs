@@ -1,0 +1,28 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace WallColumn.Tests
+{
+    public class BookTests
+    {
+        /// <summary>料表 → 柱表 lists the placed column's bars and ties for the current storey.</summary>
+        [Fact]
+        public void ScheduleListsTheFloorsRows()
+        {
+            FormMain form = Ui.Start(Sample.Project());
+            try
+            {
+                Sample.Place(form, 0, 0);
+                Ui.Menu(form, "料表", "柱表");
+                Form book = Application.OpenForms.Cast<Form>().Single(f => f.Text == "料表 1F");
+                var grid = (DataGridView)book.Controls[0];
+                var cells = grid.Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>().Skip(1)).Select(c => c.Value as string).ToList();
+                Assert.Contains("KZ1", cells);
+                Assert.Contains(cells, c => c != null && c.Contains("25"));
+                book.Close();
+            }
+            finally { form.Dispose(); }
+        }
+    }
+}

@@ -24,8 +24,10 @@ namespace WallColumn.Tests
                 Assert.Single(Directory.GetFiles(Path.Combine(results, "results", name), "主表.tiangd", SearchOption.AllDirectories).Where(f => f.Contains("备份")));
                 Ui.When<TreeView>(tree =>
                 {
-                    tree.GetType().GetProperty("SelectedPath", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(tree, to);
-                    ((Button)Ui.Field(Ui.Field(tree, "parentDialog"), "okButton")).PerformClick();
+                    var dlg = (FolderBrowserDialog)Ui.Field(tree, "parentDialog");
+                    ((Button)Ui.Field(dlg, "okButton")).PerformClick();
+                    // The folder the user browsed to (Mono's tree can't be steered from here).
+                    typeof(FolderBrowserDialog).GetField("selectedPath", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(dlg, to);
                 });
                 Ui.Menu(form, "文件", "导出");
                 Assert.True(File.Exists(Path.Combine(to, name, "主表.tiangd")));

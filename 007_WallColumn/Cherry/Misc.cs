@@ -1,3 +1,4 @@
+// Part of the Cherry drawing library written for the build. Its UGL class (3-D bar solids) is a renderer stand-in: its draw methods draw nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;

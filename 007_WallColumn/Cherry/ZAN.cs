@@ -110,8 +110,8 @@ namespace Cherry
         }
         /// <summary>四舍五入到 n 的倍数</summary>
         public static int Round(double v, double n) { return (int)(n == 0 ? Math.Round(v) : Math.Round(v / n) * n); }
-        /// <summary>钢筋级别字母换成显示用文本（原样）</summary>
-        public static string CR(string s) { return s; }
+        /// <summary>钢筋级别字母 A/B/C/D 换成 SHX 钢筋字体的 %%130–%%133（Post.ConnectCAD.CSymbol 的反向）</summary>
+        public static string CR(string s) { return Regex.Replace(s ?? "", "(?<![A-Za-z])([ABCD])(?=\\d)", m => "%%13" + (m.Value[0] - 'A')); }
         /// <summary>写入属性文本时转义</summary>
         public static string Xtxt(this string s) { return System.Security.SecurityElement.Escape(s ?? ""); }
         public static string Xtxt(object o) { return Xtxt(o == null ? "" : o.ToString()); }

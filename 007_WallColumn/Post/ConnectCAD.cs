@@ -33,7 +33,7 @@ namespace Post
         /// <summary>新的选择集</summary>
         public static CadSelection SelectionSet(string name) { return new CadSelection(); }
         /// <summary>按方式取选择集（AcSelect 常数）；Select 时选择</summary>
-        public static CadSelection SelectionSet(int mode) { return new CadSelection(); }
+        public static CadSelection SelectionSet(int mode) { return new CadSelection { Mode = mode }; }
         /// <summary>对象的颜色号</summary>
         public static int ColorToLisp(ToCAD.Entity ent) { return ent.Color; }
         /// <summary>把 AutoCAD 控制码（%%c 等）换成字符</summary>
@@ -48,6 +48,10 @@ namespace Post
     public class CadSelection
     {
         List<ToCAD.Entity> items = new List<ToCAD.Entity>();
+        /// <summary>上一次在屏幕上选中的对象（acSelectionSetLast 取它们）</summary>
+        static List<ToCAD.Entity> last = new List<ToCAD.Entity>();
+        /// <summary>选择方式（AcSelect 常数），-1 为在屏幕上选择</summary>
+        public int Mode = -1;
         public int Count { get { return items.Count; } }
         public ToCAD.Entity this[int i] { get { return items[i]; } }
         public List<ToCAD.Entity> EntityName { get { return items; } }
@@ -57,9 +61,11 @@ namespace Post
         /// <summary>带过滤条件选择（组码 0 类型，8 图层）</summary>
         public int Select(short[] codes, object[] values)
         {
+            if (Mode == ToCAD.Aid.acSelectionSetLast) { items = last.ToList(); return items.Count; }
             var s = new ToCAD.SelectionSet();
             try { s.SelectOnScreen(codes, values); } catch (OperationCanceledException) { }
             items = s.Cast<ToCAD.Entity>().ToList();
+            last = items.ToList();
             return items.Count;
         }
         /// <summary>选择图中全部对象</summary>

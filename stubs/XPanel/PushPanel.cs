@@ -1,3 +1,4 @@
+// Stand-in for the XPanel push-panel library (outside code no registry serves): items stacked top to bottom, each a caption over its content.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -111,7 +112,6 @@ namespace XPanel
     {
         internal const int CaptionHeight = 24;
         private Label caption = new Label();
-        private Panel body = new Panel();
         private bool expanded = true;
 
         public PushPanelItem()
@@ -121,8 +121,6 @@ namespace XPanel
             caption.BackColor = SystemColors.ControlDark;
             caption.ImageAlign = ContentAlignment.MiddleLeft;
             caption.Click += (s, e) => Expanded = !Expanded;
-            body.Dock = DockStyle.Fill;
-            Controls.Add(body);
             Controls.Add(caption);
             PanelHeight = 150;
         }
@@ -162,7 +160,13 @@ namespace XPanel
             set
             {
                 expanded = value;
-                body.Visible = value;
+                foreach (Control c in Controls)
+                {
+                    if (c != caption)
+                    {
+                        c.Visible = value;
+                    }
+                }
                 if (Parent != null)
                 {
                     Parent.PerformLayout();
@@ -170,10 +174,15 @@ namespace XPanel
             }
         }
 
+        /// <summary>
+        /// 内容控件直接放在本项中（其 Parent 即本项），占满标题栏下方
+        /// </summary>
         public void AddControl(Control c)
         {
             c.Dock = DockStyle.Fill;
-            body.Controls.Add(c);
+            c.Visible = expanded;
+            Controls.Add(c);
+            c.BringToFront();
         }
     }
 }

@@ -134,7 +134,7 @@ namespace BaseLib
         /// </summary>
         private void 匹配ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            SnowDraw snow = (SnowDraw)SnowAttribute.Command("GetSnowDraw", null);
+            SnowDraw snow = (SnowDraw)SnowAttribute.Command("PiPenTool", null);
             if (snow == null) return;
 
             Tuple<string, string, Type, object>[] tups = new Tuple<string, string, Type, object>[] { 
@@ -155,7 +155,7 @@ namespace BaseLib
         private void 选择性匹配ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (propertyGrid1.SelectedObject == null) return;
-            SnowDraw snow = (SnowDraw)SnowAttribute.Command("GetSnowDraw", null);
+            SnowDraw snow = (SnowDraw)SnowAttribute.Command("PiPenTool", null);
             if (snow == null) return;
             PropertyInfo[] pifs = propertyGrid1.SelectedObject.GetType().GetProperties();
             if (pifs == null || pifs.Length == 0) return;

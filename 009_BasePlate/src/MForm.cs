@@ -585,6 +585,7 @@ namespace BasePlate
                 case "getsnowdraw":
                 case "activedoc":
                 case "textentity":
+                case "pipentool":
                 case "ω":
                     sd = (SnowDraw)eFormMDI1.GetProperty("Editor");
                     return sd;

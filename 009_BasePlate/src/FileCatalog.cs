@@ -195,23 +195,25 @@ namespace BasePlate
         private void treeView1_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
             // Label is null when the edit is cancelled, and then the name is kept. The node text
-            // is read back from doc.Name so the tree shows what the drawing stored.
+            // is read back from doc.Name so the tree shows what the drawing stored; the edit is
+            // cancelled, else the tree puts the typed label back over it.
             if (e.Label == null) { return; }
             Drawing doc = (Drawing)e.Node.Tag;
             doc.Name = e.Label;
             e.Node.Text = doc.Name;
+            e.CancelEdit = true;
         }
 
         private void 打开文件位置ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // The folder is everything before the last backslash, so D:\work\plan.x opens D:\work.
+            // The folder is the path's directory, so D:\work\plan.x opens D:\work.
             string path = (string)SnowAttribute.Command.Invoke("GetCurrentFilePath", null);
             if(path=="")
             {
                 MessageBox.Show("路径有错","提示");
                 return;
             }
-            Process.Start(path.Substring(0,path.LastIndexOf('\\')));
+            Process.Start(System.IO.Path.GetDirectoryName(path));
         }
 
         private void 删除ToolStripMenuItem_Click(object sender, EventArgs e)

@@ -57,15 +57,28 @@ namespace BasePlate
 
                 if (snowDraw.OpenDwg(dxfopendialog.FileName) == false)
                 {
-                    OpenThread.Abort();
+                    CloseShowForm();
                     MessageBox.Show("加载文件出错，文件无法打开！");
                 }
                 else
                 {
-                    OpenThread.Abort();
+                    CloseShowForm();
                 }
+            }
+        }
 
-                myFileShowForm.Close();
+        /// <summary>
+        /// 关闭加载提示窗体：等它在自己的线程上建好，再由那个线程关闭它（中止该线程会结束整个程序）
+        /// </summary>
+        private void CloseShowForm()
+        {
+            while (OpenThread.IsAlive && (myFileShowForm == null || !myFileShowForm.IsHandleCreated))
+            {
+                Thread.Sleep(10);
+            }
+            if (OpenThread.IsAlive)
+            {
+                myFileShowForm.Invoke(new Action(myFileShowForm.Close));
             }
         }
 

@@ -303,6 +303,11 @@ namespace BasePlate {
         /// 打印
         /// </summary>
         private void Print() {
+            SnowDraw snow = (SnowDraw)eFormMDI1.GetProperty("Editor");
+            if (snow == null) {
+                return;
+            }
+            snow.Command(Printing, true);
         }
         /// <summary>
         /// 智能打印

@@ -240,6 +240,10 @@ namespace BasePlate
         #endregion
 
         #region 彩色选项
+        /// <summary>
+        /// 颜色框前几项（红  色 … 白  色）所表示的颜色，次序与各项相同
+        /// </summary>
+        private static readonly Color[] boxColors = { Color.Red, Color.Lime, Color.Yellow, Color.Cyan, Color.Blue, Color.Magenta, Color.Black, Color.White };
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void ComboBox_color_DropDownItemClicked( object sender , RibbonItemEventArgs e )
         {
@@ -257,7 +261,8 @@ namespace BasePlate
             }
             else
             {
-                c = Color.FromName(text);
+                int k = ComboBox_color.DropDownItems.IndexOf( button );
+                c = k < boxColors.Length ? boxColors[k] : Color.FromName(text);
                 ComboBox_color.Image=button.SmallImage;
             }
             SnowDraw draw= (SnowDraw)SnowAttribute.Command(@"ω",null);
@@ -325,7 +330,7 @@ namespace BasePlate
             int i = 0;
             for ( ; i < ComboBox_color.DropDownItems.Count - 1 ; i++ )
             {
-                if ( text == ComboBox_color.DropDownItems[i].Text )
+                if ( text == ComboBox_color.DropDownItems[i].Text || ( i < boxColors.Length && boxColors[i].ToArgb() == c.ToArgb() ) )
                 {
                     break;
                 }

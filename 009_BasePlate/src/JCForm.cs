@@ -78,6 +78,23 @@ namespace BasePlate
             snowDraw.PopRecord();
         }
 
+        /// <summary>
+        /// 命令行：输入的命令名回车后交给绘图控件执行
+        /// </summary>
+        private TextBox commandLine;
+
+        private void commandLine_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.Enter)
+            {
+                return;
+            }
+            e.SuppressKeyPress = true;
+            string name = commandLine.Text;
+            commandLine.Text = "";
+            snowDraw.Command(name);
+        }
+
         private void JCForm_FormClosed(object sender, FormClosedEventArgs e)
         {
             snowDraw.Dispose();
@@ -86,6 +103,7 @@ namespace BasePlate
         private void InitializeComponent()
         {
             this.snowDraw = new Snow.SnowDraw();
+            this.commandLine = new System.Windows.Forms.TextBox();
             this.SuspendLayout();
             this.snowDraw.BackColor = System.Drawing.Color.Black;
             this.snowDraw.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -95,7 +113,12 @@ namespace BasePlate
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1010, 550);
+            this.commandLine.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.commandLine.Name = "commandLine";
+            this.commandLine.TabIndex = 1;
+            this.commandLine.KeyDown += new System.Windows.Forms.KeyEventHandler(this.commandLine_KeyDown);
             this.Controls.Add(this.snowDraw);
+            this.Controls.Add(this.commandLine);
             this.Name = "JCForm";
             this.Text = "图纸";
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.JCForm_FormClosed);

@@ -13,12 +13,13 @@ namespace BasePlate
     public class PrintingForm : Form
     {
         private PrintDocument document = new PrintDocument();
-        private SnowDraw printer = new SnowDraw();
+        private Snow.Editor editor;
         private Point2d minPt, maxPt;
         private List<Snow.Entity> entityS;
 
         public PrintingForm(Snow.Editor t, Point2d p1, Point2d p2, List<Snow.Entity> es)
         {
+            editor = t;
             minPt = p1;
             maxPt = p2;
             entityS = es;
@@ -26,11 +27,18 @@ namespace BasePlate
             ClientSize = new Size(600, 480);
             document.PrintPage += (o, e) =>
             {
-                printer.PrintingEntity(e.Graphics, entityS, minPt, maxPt, e.MarginBounds, true, 0, 1, 1);
+                editor.PrintingEntity(e.Graphics, entityS, minPt, maxPt, e.MarginBounds, true, 0, 1, 1);
             };
-            PrintPreviewControl preview = new PrintPreviewControl();
+            // The preview draws the region on a white sheet, as the page gets it (no printer is needed to show it).
+            Panel preview = new Panel();
             preview.Dock = DockStyle.Fill;
-            preview.Document = document;
+            preview.BackColor = Color.White;
+            preview.Paint += (o, e) =>
+            {
+                Rectangle r = preview.ClientRectangle;
+                r.Inflate(-20, -20);
+                editor.PrintingEntity(e.Graphics, entityS, minPt, maxPt, r, true, 0, 1, 1);
+            };
             Button print = new Button();
             print.Text = "打印";
             print.Dock = DockStyle.Bottom;

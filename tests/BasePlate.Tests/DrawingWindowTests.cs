@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BasePlate;
+using EControls;
+using Grand;
+using OfficeToolStrip;
+using Snow;
+using Xunit;
+
+namespace BasePlate.Tests
+{
+    // The drawing window's jobs on the main window as Program.Main makes it: drawings added and opened
+    // from the catalogue, commands typed into the drawing's command line, clicks given to the drawing.
+    public class DrawingWindowTests
+    {
+        static MForm Main => Rebar.Tests.MainProgram.Start();
+        static SnowDraw Draw => (SnowDraw)SnowAttribute.Command("editor", null);
+        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+        static FileCatalog Catalog => All(Main).OfType<FileCatalog>().Single();
+        static TreeView Tree => All(Catalog).OfType<TreeView>().Single();
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        static void Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, a.Select(x => x.GetType()).ToArray(), null).Invoke(o, a);
+        static List<T> Entities<T>() { var l = new List<T>(); Draw.ForEach(e => { if (e is T t) l.Add(t); }); return l; }
+
+        // A new drawing holding these entities, added to the catalogue and opened by a click on its node.
+        static void Open(params Entity[] es)
+        {
+            Catalog.AddDrawing("添加新图纸", es.ToList());
+            TreeNode node = Tree.Nodes[Tree.Nodes.Count - 1];
+            Call(Catalog, "treeView1_AfterSelect", Tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
+            Pump(200);
+        }
+
+        // Text typed into the drawing's command line, then Enter.
+        static void Type(string text)
+        {
+            TextBox line = All(Find<EFormMDI>().CurrentForm).OfType<TextBox>().Single();
+            line.Text = text;
+            Call(line, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            Pump(200);
+        }
+
+        static T Find<T>() => All(Main).OfType<T>().Single();
+
+        // The name the drawing registered for one of Snow's edit commands.
+        static string NameOf(string method) => Field<Dictionary<string, SnowDraw.CommandVoid>>(Draw, "myCommandS").First(k => k.Value.Method.Name == method).Key;
+
+        static void Click(double x, double y, MouseButtons b = MouseButtons.Left)
+        {
+            var p = Draw.FormPoint(new Point3d(x, y, 0));
+            Call(Draw, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+            Call(Draw, "OnMouseDown", new MouseEventArgs(b, 1, p.X, p.Y, 0));
+            Call(Draw, "OnMouseUp", new MouseEventArgs(b, 1, p.X, p.Y, 0));
+            Pump(150);
+        }
+
+        // Waits for the drawing's command thread to end.
+        static void Idle() => Until(() => { var t = Field<System.Threading.Thread>(Draw, "graDecThread"); return t == null || !t.IsAlive; });
+
+        static void Until(Func<bool> done, int ms = 5000)
+        {
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (!done() && DateTime.Now < end) Pump(50);
+        }
+
+        static void Pump(int ms)
+        {
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
+        // Closes the next message box once it shows, as a user would, and keeps its text.
+        static string CloseMessageBox()
+        {
+            string text = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name.Contains("MessageBox"));
+                if (f == null) return;
+                timer.Stop();
+                text = string.Join(" ", All(f).Select(c => c.Text)) + f.Text;
+                f.Close();
+            };
+            timer.Start();
+            return text;
+        }
+
+        static AcLine2D Line(double x1, double y1, double x2, double y2) => new AcLine2D(new Point2d(x1, y1), new Point2d(x2, y2));
+
+        // "l" typed into the command line, three clicks and a right click draw two lines.
+        [Fact]
+        public void TypedNameDrawsLines()
+        {
+            Open();
+            Type("l");
+            Click(0, 0); Click(200, 0); Click(200, 100);
+            Click(0, 0, MouseButtons.Right);
+            Idle();
+            Assert.Equal(2, Entities<AcLine2D>().Count);
+        }
+
+        // A click on a line selects it, and the property panel (图属性) shows it.
+        [Fact]
+        public void ClickSelectsLineIntoPropertyPanel()
+        {
+            Open(Line(-200, 0, 200, 0));
+            AcLine2D line = Entities<AcLine2D>().Single();
+            Click(100, 0);
+            Assert.Same(line, Draw.SeleEntityS.Single());
+            Assert.Same(line, All(Main).OfType<PropertyGrid>().First(g => g.SelectedObject != null).SelectedObject);
+        }
+
+        // A clicked line is moved by the move command's name and two points, then deleted by the delete command's name.
+        [Fact]
+        public void EditCommandsMoveAndDeleteSelection()
+        {
+            Open(Line(-200, 0, 200, 0));
+            AcLine2D line = Entities<AcLine2D>().Single();
+            Click(100, 0);
+            Type(NameOf("MoveSelection"));
+            Click(0, 0); Click(0, 100);
+            Idle();
+            Assert.Equal(new Point2d(-200, 100), line.Start);
+            Click(100, 100);
+            Type(NameOf("DeleteSelection"));
+            Idle();
+            Assert.Empty(Entities<AcLine2D>());
+        }
+
+        // 红  色 picked in the colour box (编辑 tab) makes the selected line red.
+        [Fact]
+        public void ColourBoxRecoloursSelection()
+        {
+            Open(Line(-200, 0, 200, 0));
+            AcLine2D line = Entities<AcLine2D>().Single();
+            Click(100, 0);
+            ComboBox shown = All(Main).OfType<ComboBox>().Single(c => c.Items.Contains("红  色"));
+            shown.SelectedIndex = shown.Items.IndexOf("红  色");
+            Assert.Equal(System.Drawing.Color.Red.ToArgb(), line.Color.ToArgb());
+        }
+
+        // 打印 on an open drawing asks for the region's corners and shows the print window (closed as a user would).
+        [Fact]
+        public void PrintShowsPrintingForm()
+        {
+            Open(Line(-200, -100, 200, 100));
+            bool shown = false;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.OfType<PrintingForm>().FirstOrDefault();
+                if (f == null || !f.Visible) return;
+                timer.Stop();
+                shown = true;
+                f.Close();
+            };
+            timer.Start();
+            Field<RibbonButton>(Main, "Button_print").PerformClick();
+            Pump(200);
+            Click(-250, -150); Click(250, 150);
+            Until(() => shown);
+            Idle();
+            Assert.True(shown);
+        }
+
+        // A name Drawing.Name refuses (with a space) leaves the old name in the tree.
+        [Fact]
+        public void RefusedRenameKeepsOldName()
+        {
+            Open();
+            TreeNode node = Tree.Nodes[Tree.Nodes.Count - 1];
+            string old = node.Text;
+            node.BeginEdit();
+            Pump(100);
+            All(Tree).OfType<TextBox>().Single().Text = "a b";
+            node.EndEdit(false);
+            Pump(100);
+            Assert.Equal(old, node.Text);
+        }
+
+        // A saved project opens from the recent-file list (ribbon 打开's drop-down) into the catalogue.
+        [Fact]
+        public void RecentFileOpensProject()
+        {
+            EProject p = new EProject();
+            p.AddDrawing("最近", new List<Entity> { Line(0, 0, 100, 0) });
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "recent-" + Guid.NewGuid().ToString("N") + ".db");
+            p.SaveFile(path);
+            Call(Main, "AddPath", path);
+            Call(Main, "AddPathMenuItem");
+            RibbonButton open = Field<RibbonButton>(Main, "Button_OpenFile");
+            ((RibbonButton)open.DropDownItems.Cast<RibbonItem>().First(i => i.Text.Contains(System.IO.Path.GetFileName(path)))).PerformClick();
+            Pump(200);
+            Assert.Equal("最近", Tree.Nodes.Cast<TreeNode>().Single().Text);
+        }
+    }
+}

@@ -197,5 +197,40 @@ namespace BasePlate.Tests
             Pump(200);
             Assert.Equal("最近", Tree.Nodes.Cast<TreeNode>().Single().Text);
         }
+
+        // 打开 CAD on a file that is not a drawing shows its message, and the program goes on.
+        [Fact]
+        public void BadCadFileShowsMessage()
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "not-a-drawing.snd");
+            System.IO.File.WriteAllText(path, "not a drawing");
+            // The open dialog answered as a user would: the file's name typed, then Open.
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("DialogForm") && f.Visible);
+                if (d == null) return;
+                timer.Stop();
+                All(d).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                All(d).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+            };
+            timer.Start();
+            string[] text = { null };
+            var boxes = new Timer { Interval = 100 };
+            boxes.Tick += (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name.Contains("MessageBox"));
+                if (f == null) return;
+                boxes.Stop();
+                // The message box draws its text itself: it is read from the box's string fields.
+                text[0] = string.Join(" ", f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f)));
+                f.Close();
+            };
+            boxes.Start();
+            Field<RibbonButton>(Main, "Button_OpenDWG").PerformClick();
+            Pump(300);
+            Assert.Contains("无法打开", text[0]);
+            Assert.True(Main.Visible);
+        }
     }
 }

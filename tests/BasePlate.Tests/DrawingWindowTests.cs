@@ -14,8 +14,16 @@ namespace BasePlate.Tests
 {
     // The drawing window's jobs on the main window as Program.Main makes it: drawings added and opened
     // from the catalogue, commands typed into the drawing's command line, clicks given to the drawing.
-    public class DrawingWindowTests
+    public class DrawingWindowTests : IDisposable
     {
+        // The window is shared by every test of the process: each test here leaves it with no drawings.
+        public void Dispose()
+        {
+            Catalog.CloseForm();
+            Field<EProject>(Main, "project").DrawingS.Clear();
+            Pump(100);
+        }
+
         static MForm Main => Rebar.Tests.MainProgram.Start();
         static SnowDraw Draw => (SnowDraw)SnowAttribute.Command("editor", null);
         static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));

@@ -60,6 +60,8 @@ namespace BasePlate
         public void AddEntity(List<Entity> es, Dictionary<string, DimType> dimTypeS)
         {
             snowDraw.SetEntityS(es, dimTypeS);
+            // The entities in view are collected again for the point and window picks.
+            snowDraw.Commit();
         }
 
         /// <summary>

@@ -1489,6 +1489,8 @@ namespace Snow
         {
             e.SetOwner(this);
             Entities.Add(e);
+            // A new entity is offered to the point and window picks before the next view scan.
+            lock (visibleEntities) visibleEntities.Add(e);
             Created(e);
             // The add is recorded with the entity, so undo can remove it again.
             AddRecord(new UndoEntityPosition(e));
@@ -1506,6 +1508,7 @@ namespace Snow
             {
                 e.SetOwner(this);
                 Entities.Add(e);
+                lock (visibleEntities) visibleEntities.Add(e);
                 Created(e);
                 AddRecord(new UndoEntityPosition(e));
             }

@@ -53,9 +53,9 @@ namespace WallColumn
             file.DropDownItems.Add("导出", null, (s, e) => { SyncFloor(); WallData.Engineering.Export(); });
             menu.Items.Add(file);
             var book = new ToolStripMenuItem("料表");
-            book.DropDownItems.Add("柱表", null, (s, e) => ShowBook(f => f.OutRowS_T(false, true, false)));
-            book.DropDownItems.Add("配筋表", null, (s, e) => ShowBook(f => f.OutRowS_B(null, false, true, false)));
-            book.DropDownItems.Add("加长表", null, (s, e) => ShowBook(f => f.OutRowS_N(new SortedList<string, int[]>(), true, null, false, true, false)));
+            book.DropDownItems.Add("柱表", null, (s, e) => ShowBook(f => f.OutRowS_T(true, true, false)));
+            book.DropDownItems.Add("配筋表", null, (s, e) => ShowBook(f => f.OutRowS_B(null, true, true, false)));
+            book.DropDownItems.Add("加长表", null, (s, e) => ShowBook(f => f.OutRowS_N(new SortedList<string, int[]>(), true, null, true, true, false)));
             book.DropDownItems.Add("固定箍", null, (s, e) => new 输出料表.Form固定箍().ShowDialog());
             menu.Items.Add(book);
             cMenu = new ContextMenuStrip();

@@ -58,6 +58,10 @@ namespace WallColumn
             book.DropDownItems.Add("加长表", null, (s, e) => ShowBook(f => f.OutRowS_N(new SortedList<string, int[]>(), true, null, true, true, false)));
             book.DropDownItems.Add("固定箍", null, (s, e) => new 输出料表.Form固定箍().ShowDialog());
             menu.Items.Add(book);
+            var match = new ToolStripMenuItem("匹配");
+            match.DropDownItems.Add("");
+            match.DropDownOpening += (s, e) => FillMatchMenu(match);
+            menu.Items.Add(match);
             cMenu = new ContextMenuStrip();
             cMenu.Items.Add("编辑大样", null, (s, e) => OpenEditForm(menuQuavero));
             cMenu.Items.Add("竖向编辑", null, (s, e) => OpenEVForm(menuQuavero));
@@ -132,6 +136,24 @@ namespace WallColumn
             var f = new Form { Text = "料表 " + WallData.CurrentFloor.Name, Size = new System.Drawing.Size(900, 600) };
             f.Controls.Add(grid);
             f.Show(this);
+        }
+
+        /// <summary>匹配：框选匹配（PipeiTool），及当前楼层的参照（竖向编辑中设为参照的 PipeiS），点选后用到选中的柱</summary>
+        void FillMatchMenu(ToolStripMenuItem match)
+        {
+            match.DropDownItems.Clear();
+            match.DropDownItems.Add("框选匹配", null, (s, e) => drawing.Tool = new PipeiTool());
+            if (WallData.CurrentFloor == null) return;
+            foreach (PiPei p in WallData.CurrentFloor.PipeiS)
+            {
+                PiPei t = p;
+                match.DropDownItems.Add(t.Text, null, (s, e) =>
+                {
+                    if (drawing.Selections == null) return;
+                    foreach (QuaveroT dy in drawing.Selections.OfType<QuaveroT>().ToList()) { t.SetObject(dy); dy.Created(); }
+                    drawing.DPaint();
+                });
+            }
         }
 
         /// <summary>当前楼层可用的大样，点选后随光标放置</summary>

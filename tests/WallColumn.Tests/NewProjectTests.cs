@@ -14,19 +14,14 @@ namespace WallColumn.Tests
             string dir = Path.Combine(Path.GetTempPath(), "wallcolumn-new-" + System.Guid.NewGuid().ToString("N"));
             Engineering.StartupPath = dir;
             ToCAD.Document.Clear();
-            ToCAD.Document.AddText("2F", new double[] { 0, 1000 }, 300);
-            ToCAD.Document.AddText("3.000", new double[] { 1500, 1000 }, 300);
-            ToCAD.Document.AddText("3.0", new double[] { 3000, 1000 }, 300);
-            ToCAD.Document.AddText("1F", new double[] { 0, 0 }, 300);
-            ToCAD.Document.AddText("0.000", new double[] { 1500, 0 }, 300);
-            ToCAD.Document.AddText("3.0", new double[] { 3000, 0 }, 300);
+            // The README's drawing for this program: two storey rows of texts and the window that picks them.
+            ToCAD.Utility.Picks.Clear();
+            ToCAD.Document.Load(Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "../../stubs/ToCAD/wallcolumn-drawing.txt"));
             FormMain form = Ui.Start();
             try
             {
                 Ui.When<窗体.Form楼层表>(t =>
                 {
-                    // The user's selection as AutoCAD hands it over: newest first.
-                    ToCAD.Utility.Picks.Enqueue(ToCAD.Document.Entities.AsEnumerable().Reverse().ToList());
                     ((Button)Ui.Field(t, "buttonCAD")).PerformClick();
                     ((ComboBox)Ui.Field(t, "ComboBox_kz")).SelectedIndex = 0;
                     ((ComboBox)Ui.Field(t, "ComboBox_tong")).SelectedIndex = 0;

@@ -557,6 +557,11 @@ namespace BasePlate
                 {
                 field = sender.GetType().GetField(eventName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.ExactBinding);
                 }
+            // Mono names the same keys <Name>Event (EVENT_CLICK is ClickEvent there).
+            if (field == null)
+                {
+                field = Array.Find(typeof(Control).GetFields(BindingFlags.Static | BindingFlags.NonPublic), f => f.Name.ToUpperInvariant() == eventName.Substring(6) + "EVENT");
+                }
 
             if (info == null || field == null)
                 {

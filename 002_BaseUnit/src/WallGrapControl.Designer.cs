@@ -9,6 +9,7 @@ namespace BaseUnit
         private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
         private System.Windows.Forms.Button button5;
         private System.Windows.Forms.Button button3;
+        private System.Windows.Forms.Button button4;
         private System.Windows.Forms.ToolStripMenuItem 匹配ToolStripMenuItem;
         private System.Windows.Forms.Button button1;
         private System.Windows.Forms.Button button2;
@@ -42,6 +43,7 @@ namespace BaseUnit
             this.button1 = new System.Windows.Forms.Button();
             this.button2 = new System.Windows.Forms.Button();
             this.button3 = new System.Windows.Forms.Button();
+            this.button4 = new System.Windows.Forms.Button();
             this.TableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.button5 = new System.Windows.Forms.Button();
             this.tabControl1 = new System.Windows.Forms.TabControl();
@@ -138,7 +140,7 @@ namespace BaseUnit
             // 
             this.TableLayoutPanel1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right));
-            this.TableLayoutPanel1.ColumnCount = 4;
+            this.TableLayoutPanel1.ColumnCount = 5;
             this.TableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
             this.TableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 33.33333F));
             this.TableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 33.33333F));
@@ -147,12 +149,22 @@ namespace BaseUnit
             this.TableLayoutPanel1.Controls.Add(this.button2, 1, 0);
             this.TableLayoutPanel1.Controls.Add(this.button3, 2, 0);
             this.TableLayoutPanel1.Controls.Add(this.button5, 3, 0);
+            this.TableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+            this.TableLayoutPanel1.Controls.Add(this.button4, 4, 0);
             this.TableLayoutPanel1.Location = new System.Drawing.Point(3, 246);
             this.TableLayoutPanel1.Name = "TableLayoutPanel1";
             this.TableLayoutPanel1.RowCount = 1;
             this.TableLayoutPanel1.RowStyles.Add(new System.Windows.Forms.RowStyle(System.Windows.Forms.SizeType.Percent, 50F));
             this.TableLayoutPanel1.Size = new System.Drawing.Size(300, 34);
             this.TableLayoutPanel1.TabIndex = 9;
+            // 
+            // button4: the wall schedule (输出料表墙料表)
+            // 
+            this.button4.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.button4.Name = "button4";
+            this.button4.Text = "墙料表";
+            this.button4.UseVisualStyleBackColor = true;
+            this.button4.Click += new System.EventHandler(this.button4_Click);
             // 
             // button5
             // 

@@ -28,7 +28,7 @@ namespace BasePlate.Tests
             MForm f = Start();
             Ribbon ribbon = Find<Ribbon>(f).Single();
             string[] tabs = ribbon.TabControl.TabPages.Cast<TabPage>().Select(p => p.Text).ToArray();
-            Assert.Equal(new[] { "文件", "构 件", "识  别", "编 辑", "图  库", "帮助" }, tabs);
+            Assert.Equal(new[] { "文件", "构 件", "识  别", "编 辑", "分布筋", "图  库", "帮助" }, tabs);
             Assert.Single(Find<FileCatalog>(f));
             Assert.NotEmpty(Find<PropertyGrid>(f));
         }

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BasePlate;
+using BaseUnit;
+using Grand;
+using OfficeToolStrip;
+using Rebar.Tests;
+using Snow;
+using Xunit;
+
+namespace BaseLib.Tests
+{
+    /// <summary>BaseLib's panels and tools, reached from the main window as Program.Main makes it, with
+    /// BaseLib.dll loaded from DLL/EditDll.dat.</summary>
+    public class PanelTests
+    {
+        static IEnumerable<T> Find<T>(Control c) where T : Control
+        {
+            foreach (Control k in c.Controls)
+            {
+                if (k is T) yield return (T)k;
+                foreach (T t in Find<T>(k)) yield return t;
+            }
+        }
+
+        // The panel of the push panel, as the main window placed it.
+        static T Panel<T>() where T : Control => Find<T>(MainProgram.Start()).Single();
+
+        // A new drawing from the catalogue, opened in the drawing area and given the entities.
+        static SnowDraw NewDrawing(params Entity[] es)
+        {
+            FileCatalog catalog = Find<FileCatalog>(MainProgram.Start()).Single();
+            TreeView tree = Find<TreeView>(catalog).Single();
+            catalog.AddDrawing("添加新图纸", null);
+            TreeNode node = tree.Nodes[tree.Nodes.Count - 1];
+            typeof(FileCatalog).GetMethod("treeView1_AfterSelect", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(object), typeof(TreeNodeMouseClickEventArgs) }, null)
+                .Invoke(catalog, new object[] { tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0) });
+            Pump(100);
+            SnowDraw d = (SnowDraw)SnowAttribute.Command("GetSnowDraw", null);
+            foreach (Entity e in es) d.AddEntity(e);
+            d.ShowAll();
+            return d;
+        }
+
+        static void Click(SnowDraw d, double x, double y, MouseButtons b = MouseButtons.Left)
+        {
+            System.Drawing.Point p = d.FormPoint(new Point3d(x, y, 0));
+            Mouse(d, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
+            Mouse(d, "OnMouseDown", new MouseEventArgs(b, 1, p.X, p.Y, 0));
+            Pump(200);
+        }
+
+        static void Mouse(SnowDraw d, string m, MouseEventArgs e) =>
+            typeof(SnowDraw).GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(d, new object[] { e });
+
+        static List<T> All<T>(SnowDraw d) { var l = new List<T>(); d.ForEach(e => { if (e is T t) l.Add(t); }); return l; }
+
+        static void Until(Func<bool> done, int ms = 5000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!done() && DateTime.Now < end) Pump(50);
+        }
+
+        static void Pump(int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
+        [Fact]
+        public void PanelsShowInTheMainWindow()
+        {
+            MForm f = MainProgram.Start();
+            string[] items = Find<XPanel.PushPanelItem>(f).Select(i => i.Text).ToArray();
+            Assert.Contains("自由画", items);
+            Assert.Contains("钢筋修改", items);
+            Assert.Contains("墙计算", items);
+            Assert.Contains("平板配筋", items);
+            Ribbon ribbon = Find<Ribbon>(f).Single();
+            Assert.Contains(ribbon.Tabs, t => t.Text == "分布筋" && t.Panels.Count > 0);
+        }
+
+        // 自由画: a C18@200 bar from two points (50 cover each end), six bars over the 1000 picked (50 start distance each side).
+        [Fact]
+        public void FreeDrawPlacesABarBetweenTwoPoints()
+        {
+            SnowDraw d = NewDrawing(new AcPolyline2D(new[] { new Point2d(0, 0), new Point2d(3000, 0), new Point2d(3000, 1000), new Point2d(0, 1000) }));
+            Panel<FreeDrawControl>().OK_Button_Click(null, null); Pump(300);
+            Click(d, 0, 0); Click(d, 3000, 0); Click(d, 0, 0); Click(d, 0, 1000);
+            Until(() => All<SteelLine>(d).Count > 0);
+            SteelLine l = All<SteelLine>(d).Single();
+            Assert.Equal(2900, (l.EndPoint - l.StartPoint).Length(), 0);
+            Assert.Equal(6, l.SL);
+        }
+
+        // 钢筋修改: a bar drawn for it gets the next number of "A1+" by a pick, then is broken in two at a point.
+        [Fact]
+        public void BarNumberedAndBrokenFromTheEditPanel()
+        {
+            SteelLine bar = new SteelLine(new SL_2JB_2ZJ("3C12"), new Point2d(0, 0), new Point2d(3000, 0));
+            SnowDraw d = NewDrawing(bar, new AcLine2D(new Point2d(0, -500), new Point2d(3000, 500)));
+            XuGaiControl x = Panel<XuGaiControl>();
+            x.Setup.BHao = "A1+";
+            x.修改编号_Click(null, null); Pump(300);
+            Click(d, 1000, 0); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => bar.NumString == "A1");
+            Assert.Equal("A1", bar.NumString);
+            Assert.Equal("A2+", x.Setup.BHao);
+
+            x.button3_Click(null, null); Pump(300);
+            Click(d, 1000, 0);
+            Until(() => All<SteelLine>(d).Count == 2);
+            Assert.Equal(new[] { 1000.0, 2000.0 }, All<SteelLine>(d).Select(l => Math.Round((l.EndPoint - l.StartPoint).Length() / 100) * 100).OrderBy(v => v));
+        }
+
+        // 墙计算: horizontal bars along a wall drawn as its two faces, vertical bars across it, then the
+        // wall schedule button sends the rows to the receiving program.
+        [Fact]
+        public void WallBarsPlacedAndScheduleReachesTheReceiver()
+        {
+            SnowDraw d = NewDrawing(new AcLine2D(new Point2d(0, 0), new Point2d(5000, 0)), new AcLine2D(new Point2d(0, 200), new Point2d(5000, 200)));
+            WallGrapControl w = Panel<WallGrapControl>();
+            w.Setup.LijinTJE = "1200";
+            w.button1_Click(null, null); Pump(300);
+            Click(d, 0, 100); Click(d, 5000, 100); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => All<WallGrap>(d).Count > 0);
+            Click(d, 0, 0, MouseButtons.Right);
+            Assert.Single(All<WallGrap>(d));
+            w.button2_Click(null, null); Pump(300);
+            Click(d, 1000, 100); Click(d, 4000, 100); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => All<WallGrapPoint>(d).Count > 0);
+            Assert.Single(All<WallGrapPoint>(d));
+
+            var got = System.Threading.Tasks.Task.Run(() => ScheduleReceiver.Receiver.ReceiveOne("JianTuP"));
+            Button schedule = Find<Button>(w).Single(b => b.Text == "墙料表");
+            typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(schedule, new object[] { EventArgs.Empty });
+            Pump(300);
+            Click(d, 5100, 300); Click(d, -100, -100); Click(d, 0, 0, MouseButtons.Right);
+            Assert.True(got.Wait(10000));
+            string rows = ScheduleReceiver.Receiver.Describe(got.Result);
+            Assert.Contains("|0101|100;4900;100|C8|16|@200|", rows);
+            Assert.Contains("|0000|1200|C8|32|立筋@200|", rows);
+        }
+    }
+}

@@ -144,5 +144,63 @@ namespace BaseLib.Tests
             Assert.Contains("|0101|100;4900;100|C8|16|@200|", rows);
             Assert.Contains("|0000|1200|C8|32|立筋@200|", rows);
         }
+
+        // AxillaForm, placed by the main window as its other [Snow] panels: 底筋 on a haunched slab drawn
+        // as six lines each way (supports, haunches, middle) gives its bottom bars.
+        [Fact]
+        public void HaunchedSlabBarsFromTheirPanel()
+        {
+            List<Entity> ls = new List<Entity>();
+            foreach (int v in new[] { 0, 300, 900, 3900, 4500, 4800 })
+            {
+                ls.Add(new AcLine2D(new Point2d(-200, v), new Point2d(5000, v)));
+                ls.Add(new AcLine2D(new Point2d(v, -200), new Point2d(v, 5000)));
+            }
+            SnowDraw d = NewDrawing(ls.ToArray());
+            Assert.Contains("加腋板底钢筋计算", Find<XPanel.PushPanelItem>(MainProgram.Start()).Select(i => i.Text));
+            Button bottom = Find<Button>(Panel<BaseUnit.平板筋.AxillaForm>()).Single(b => b.Text == "底筋");
+            typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bottom, new object[] { EventArgs.Empty });
+            Pump(300);
+            Click(d, 5100, 5100); Click(d, -300, -300); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => All<SteelMLine>(d).Count > 0);
+            Click(d, 0, 0, MouseButtons.Right);
+            Assert.NotEmpty(All<SteelMLine>(d));
+        }
+
+        // 分布筋 as its ribbon panel: picking 按板厚 in the mirrored spec box opens ScopeForm, whose row is
+        // kept as the thickness lookup; the mirrored 点选布置 starts the control's pick on the drawing.
+        [Fact]
+        public void DistributionBarRibbonPanelEditsItsLookupAndStartsItsPick()
+        {
+            SnowDraw d = NewDrawing(new AcLine2D(new Point2d(0, 0), new Point2d(3000, 0)));
+            RibbonItem[] items = Find<Ribbon>(MainProgram.Start()).Single().Tabs.Single(t => t.Text == "分布筋").Panels.SelectMany(p => p.Items).ToArray();
+            RibbonComboBox spec = items.OfType<RibbonComboBox>().Single(c => ((ComboBox)c.Tag).Items.Contains("按钢筋直径"));
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (o, e) =>
+            {
+                ScopeForm f = Application.OpenForms.OfType<ScopeForm>().FirstOrDefault();
+                if (f == null) return;
+                timer.Stop();
+                DataGridView g = Find<DataGridView>(f).Single();
+                foreach (var c in new[] { Tuple.Create(0, "<=120"), Tuple.Create(1, "C8@200") })
+                {
+                    g.CurrentCell = g[c.Item1, 0];
+                    g.BeginEdit(true);
+                    g.EditingControl.Text = c.Item2;
+                    g.EndEdit();
+                }
+                f.Close();
+            };
+            timer.Start();
+            Delegate clicked = (Delegate)typeof(RibbonComboBox).GetField("DropDownItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(spec);
+            clicked.DynamicInvoke(spec, new RibbonItemEventArgs(spec.DropDownItems[1]));
+            Assert.Equal(1, ((ComboBox)spec.Tag).SelectedIndex);
+            Assert.Equal(new[] { "<=120\t" + ((Grand.JB_ZJ_JJ)"C8@200").ToString() }, ConfigKeeper.GetValues<string>("ZL/FenBuJin/SpecH", new string[0]));
+
+            items.OfType<RibbonButton>().Single(b => b.Text == "点选布置").PerformClick();
+            Pump(300);
+            Assert.Equal("Point_Draw", ((Delegate)typeof(SnowDraw).GetField("CurrentCommand", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d)).Method.Name);
+            Click(d, 0, 0, MouseButtons.Right);
+        }
     }
 }

@@ -202,5 +202,33 @@ namespace BaseLib.Tests
             Assert.Equal("Point_Draw", ((Delegate)typeof(SnowDraw).GetField("CurrentCommand", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d)).Method.Name);
             Click(d, 0, 0, MouseButtons.Right);
         }
+
+        // 匹配 from the property panel (its tool is handed over by 钢筋修改): the stock length shown for
+        // one bar is copied onto a picked bar.
+        [Fact]
+        public void PropertyPanelMatchCopiesAValueOntoAPickedBar()
+        {
+            SteelLine a = new SteelLine(new SL_2JB_2ZJ("3C12"), new Point2d(0, 0), new Point2d(3000, 0)) { YuanCai = 6000 };
+            SteelLine b = new SteelLine(new SL_2JB_2ZJ("3C12"), new Point2d(0, 1000), new Point2d(3000, 1000)) { YuanCai = 9000 };
+            SnowDraw d = NewDrawing(a, b);
+            EntityPropertyControl panel = Find<EntityPropertyControl>(MainProgram.Start()).Single();
+            PropertyGrid grid = panel.PropertyGrid;
+            grid.SelectedObject = a;
+            GridItem item = grid.SelectedGridItem;
+            while (item.Parent != null) item = item.Parent;
+            Func<GridItem, GridItem> find = null;
+            find = g => g.PropertyDescriptor != null && g.PropertyDescriptor.Name == "YuanCai" ? g : g.GridItems.Cast<GridItem>().Select(find).FirstOrDefault(x => x != null);
+            grid.SelectedGridItem = find(item);
+            ContextMenuStrip menu = grid.ContextMenuStrip;
+            // As a right click on the grid opens it: the grid is the menu's source.
+            typeof(ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { grid });
+            menu.Show(grid, new System.Drawing.Point(10, 10));
+            Pump(100);
+            menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "匹配").PerformClick();
+            Pump(300);
+            Click(d, 1500, 1000); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => b.YuanCai == 6000);
+            Assert.Equal(6000, b.YuanCai);
+        }
     }
 }

@@ -41,6 +41,9 @@ namespace BaseUnit
         public WallGrapControl()
         {
             InitializeComponent();
+            // The main window ends the process on closing (Environment.Exit), so this panel is never
+            // disposed: the preset list is saved as the process exits.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => SaveFile();
         }
 
         #region 菜单

@@ -203,6 +203,21 @@ namespace BaseLib.Tests
             Click(d, 0, 0, MouseButtons.Right);
         }
 
+        // 墙计算's preset list: a preset added from the 列表 menu is in 设置\WallList.data once the program
+        // exits (the main window ends the process on closing, so the panel's exit handler saves it).
+        [Fact]
+        public void WallPresetAddedIsSavedAsTheProgramExits()
+        {
+            WallGrapControl w = Panel<WallGrapControl>();
+            ContextMenuStrip list = Find<TreeView>(w).Single().ContextMenuStrip;
+            list.Items.Cast<ToolStripItem>().Single(i => i.Text == "添加").PerformClick();
+            EventHandler exit = (EventHandler)typeof(AppDomain).GetField("ProcessExit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AppDomain.CurrentDomain);
+            foreach (EventHandler h in exit.GetInvocationList().Where(h => h.Method.DeclaringType.Assembly == typeof(WallGrapControl).Assembly))
+                h(AppDomain.CurrentDomain, EventArgs.Empty);
+            string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.StartupPath, "设置", "WallList.data"));
+            Assert.Contains("<Q", saved);
+        }
+
         // 匹配 from the property panel (its tool is handed over by 钢筋修改): the stock length shown for
         // one bar is copied onto a picked bar.
         [Fact]

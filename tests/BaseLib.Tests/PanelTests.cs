@@ -26,8 +26,14 @@ namespace BaseLib.Tests
             }
         }
 
-        // The panel of the push panel, as the main window placed it.
-        static T Panel<T>() where T : Control => Find<T>(MainProgram.Start()).Single();
+        // The panel of the push panel, as the main window placed it, opened as a click on its caption does.
+        static T Panel<T>() where T : Control
+        {
+            T c = Find<T>(MainProgram.Start()).Single();
+            XPanel.PushPanelItem item = Find<XPanel.PushPanelItem>(MainProgram.Start()).Single(i => Find<T>(i).Contains(c));
+            if (!item.Expanded) { item.Expanded = true; Pump(100); }
+            return c;
+        }
 
         // A new drawing from the catalogue, opened in the drawing area and given the entities.
         static SnowDraw NewDrawing(params Entity[] es)
@@ -68,6 +74,34 @@ namespace BaseLib.Tests
         {
             DateTime end = DateTime.Now.AddMilliseconds(ms);
             while (DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
+        // A 200 wide wall drawn as its two faces, 5000 long.
+        static SnowDraw WallDrawing() => NewDrawing(new AcLine2D(new Point2d(0, 0), new Point2d(5000, 0)), new AcLine2D(new Point2d(0, 200), new Point2d(5000, 200)));
+
+        // 水平筋 along the wall's axis.
+        static WallGrap HorizontalBars(SnowDraw d, WallGrapControl w)
+        {
+            w.button1_Click(null, null); Pump(300);
+            Click(d, 0, 100); Click(d, 5000, 100); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => All<WallGrap>(d).Count > 0);
+            Click(d, 0, 0, MouseButtons.Right);
+            return All<WallGrap>(d).Single();
+        }
+
+        // A right click on a property grid's row (the grid is the menu's source), then the menu item.
+        static void Menu(PropertyGrid grid, string property, string text)
+        {
+            GridItem root = (GridItem)typeof(PropertyGrid).GetProperty("RootGridItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid);
+            Func<GridItem, GridItem> find = null;
+            find = g => g.PropertyDescriptor != null && g.PropertyDescriptor.Name == property ? g : g.GridItems.Cast<GridItem>().Select(find).FirstOrDefault(x => x != null);
+            grid.SelectedGridItem = find(root);
+            ContextMenuStrip menu = grid.ContextMenuStrip;
+            typeof(ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { grid });
+            menu.Show(grid, new System.Drawing.Point(10, 10));
+            Pump(100);
+            menu.Items.Cast<ToolStripItem>().Single(i => i.Text == text).PerformClick();
+            Pump(300);
         }
 
         [Fact]
@@ -121,14 +155,10 @@ namespace BaseLib.Tests
         [Fact]
         public void WallBarsPlacedAndScheduleReachesTheReceiver()
         {
-            SnowDraw d = NewDrawing(new AcLine2D(new Point2d(0, 0), new Point2d(5000, 0)), new AcLine2D(new Point2d(0, 200), new Point2d(5000, 200)));
+            SnowDraw d = WallDrawing();
             WallGrapControl w = Panel<WallGrapControl>();
             w.Setup.LijinTJE = "1200";
-            w.button1_Click(null, null); Pump(300);
-            Click(d, 0, 100); Click(d, 5000, 100); Click(d, 0, 0, MouseButtons.Right);
-            Until(() => All<WallGrap>(d).Count > 0);
-            Click(d, 0, 0, MouseButtons.Right);
-            Assert.Single(All<WallGrap>(d));
+            HorizontalBars(d, w);
             w.button2_Click(null, null); Pump(300);
             Click(d, 1000, 100); Click(d, 4000, 100); Click(d, 0, 0, MouseButtons.Right);
             Until(() => All<WallGrapPoint>(d).Count > 0);
@@ -203,6 +233,38 @@ namespace BaseLib.Tests
             Click(d, 0, 0, MouseButtons.Right);
         }
 
+        // 墙计算's 修 改 (WallModifyForm: spec C10) on a picked wall, then 删除水平筋 on one of its bars (drawn
+        // beside the wall, the first 800 above its axis).
+        [Fact]
+        public void WallBarsModifiedThenOneDeleted()
+        {
+            SnowDraw d = WallDrawing();
+            WallGrapControl w = Panel<WallGrapControl>();
+            WallGrap wall = HorizontalBars(d, w);
+            Func<string[]> rows = () => { var o = new List<object>(); wall.GetLiaoBiao_1(o, true, 0); return o.Select(r => ((JianTu)r).JB.ToString()).ToArray(); };
+
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (o, e) =>
+            {
+                WallModifyForm f = Application.OpenForms.OfType<WallModifyForm>().FirstOrDefault();
+                if (f == null) return;
+                timer.Stop();
+                Find<CheckBox>(f).Single(c => c.Text == "规格").Checked = true;
+                Find<TextBox>(f).ElementAt(2).Text = "C10";
+                Find<Button>(f).Single().PerformClick();
+            };
+            timer.Start();
+            w.button5_Click(null, null); Pump(300);
+            Click(d, 5100, 300); Click(d, -100, -100); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => rows().All(r => r == "C10"));
+            Assert.Equal(new[] { "C10", "C10" }, rows());
+
+            w.button3_Click(null, null); Pump(300);
+            Click(d, 2500, 800); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => rows().Length == 1);
+            Assert.Single(rows());
+        }
+
         // 墙计算's preset list: a preset added from the 列表 menu is in 设置\WallList.data once the program
         // exits (the main window ends the process on closing, so the panel's exit handler saves it).
         [Fact]
@@ -229,17 +291,7 @@ namespace BaseLib.Tests
             EntityPropertyControl panel = Find<EntityPropertyControl>(MainProgram.Start()).Single();
             PropertyGrid grid = panel.PropertyGrid;
             grid.SelectedObject = a;
-            GridItem item = grid.SelectedGridItem;
-            while (item.Parent != null) item = item.Parent;
-            Func<GridItem, GridItem> find = null;
-            find = g => g.PropertyDescriptor != null && g.PropertyDescriptor.Name == "YuanCai" ? g : g.GridItems.Cast<GridItem>().Select(find).FirstOrDefault(x => x != null);
-            grid.SelectedGridItem = find(item);
-            ContextMenuStrip menu = grid.ContextMenuStrip;
-            // As a right click on the grid opens it: the grid is the menu's source.
-            typeof(ContextMenuStrip).GetMethod("SetSourceControl", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { grid });
-            menu.Show(grid, new System.Drawing.Point(10, 10));
-            Pump(100);
-            menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "匹配").PerformClick();
+            Menu(grid, "YuanCai", "匹配");
             Pump(300);
             Click(d, 1500, 1000); Click(d, 0, 0, MouseButtons.Right);
             Until(() => b.YuanCai == 6000);

@@ -130,6 +130,34 @@ namespace BaseLib.Tests
             Assert.Equal(6, l.SL);
         }
 
+        // 自由画's 异形板: C18@200 bars between a straight and a slanted slab edge, laid over a picked 1000
+        // less the 50 start distance at each end.
+        [Fact]
+        public void FreeDrawBarsAnIrregularSlab()
+        {
+            SnowDraw d = NewDrawing(new AcLine2D(new Point2d(0, 0), new Point2d(0, 3000)), new AcLine2D(new Point2d(3000, 0), new Point2d(4000, 1000)));
+            Panel<FreeDrawControl>().button1_Click(null, null); Pump(300);
+            Click(d, 4100, 3100); Click(d, -100, -100); Click(d, 0, 0, MouseButtons.Right);
+            Click(d, 1000, 0); Click(d, 1000, 1000);
+            Until(() => All<SpecialLine>(d).Count > 0);
+            List<object> rows = new List<object>();
+            All<SpecialLine>(d).Single().GetLiaoBiao(rows);
+            Assert.Equal(5, ((JianTu)rows[0]).SL);
+        }
+
+        // 自由画's 线变筋: a picked line becomes a C18 bar in its place.
+        [Fact]
+        public void FreeDrawTurnsALineIntoABar()
+        {
+            SnowDraw d = NewDrawing(new AcLine2D(new Point2d(0, 0), new Point2d(3000, 0)), new AcLine2D(new Point2d(0, 2000), new Point2d(100, 2000)));
+            Panel<FreeDrawControl>().button2_Click(null, null); Pump(300);
+            Click(d, 1500, 0); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => All<SteelLine>(d).Count > 0);
+            SteelLine bar = All<SteelLine>(d).Single();
+            Assert.Equal("C18", bar.JBZJ.ToString().Substring(bar.JBZJ.ToString().IndexOf('C')));
+            Assert.Single(All<AcLine2D>(d));
+        }
+
         // 钢筋修改: a bar drawn for it gets the next number of "A1+" by a pick, then is broken in two at a point.
         [Fact]
         public void BarNumberedAndBrokenFromTheEditPanel()

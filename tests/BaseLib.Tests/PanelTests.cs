@@ -178,6 +178,48 @@ namespace BaseLib.Tests
             Assert.Equal(new[] { 1000.0, 2000.0 }, All<SteelLine>(d).Select(l => Math.Round((l.EndPoint - l.StartPoint).Length() / 100) * 100).OrderBy(v => v));
         }
 
+        // 钢筋修改: 修改直径或数量 (5C16) on a picked bar, 反向钢筋 swaps its ends, 炸开钢筋 splits its count into a
+        // reversed copy placed at a picked point.
+        [Fact]
+        public void BarRespecifiedReversedAndSplit()
+        {
+            SteelLine bar = new SteelLine(new SL_2JB_2ZJ("3C12"), new Point2d(0, 0), new Point2d(3000, 0));
+            SnowDraw d = NewDrawing(bar, new AcLine2D(new Point2d(0, -500), new Point2d(3000, 1500)));
+            XuGaiControl x = Panel<XuGaiControl>();
+            x.Setup.ZJ = "5C16";
+            x.修改直径数量_Click(null, null); Pump(300);
+            Click(d, 1000, 0); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => bar.JBZJ.SL == 5);
+            Assert.Equal("5C16", bar.JBZJ.ToString());
+            Click(d, 0, 0, MouseButtons.Right);
+
+            x.button2_Click(null, null); Pump(300);
+            Click(d, 1000, 0); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => bar.StartPoint.X > 1500);
+            Assert.Equal(3000, bar.StartPoint.X, 0);
+
+            x.button1_Click(null, null); Pump(300);
+            Click(d, 1000, 0); Click(d, 1000, 1000); Click(d, 0, 0, MouseButtons.Right);
+            Until(() => All<SteelLine>(d).Count == 2);
+            Assert.Equal(new[] { 2, 3 }, All<SteelLine>(d).Select(l => l.JBZJ.SL).OrderBy(n => n));
+        }
+
+        // 钢筋修改: 修改弯钩 gives the end inside a crossing window the hook set in the panel, the other end none.
+        [Fact]
+        public void BarEndGetsTheHookOfThePanel()
+        {
+            SteelLine bar = new SteelLine(new SL_2JB_2ZJ("3C12"), new Point2d(0, 0), new Point2d(3000, 0));
+            SnowDraw d = NewDrawing(bar, new AcLine2D(new Point2d(0, -500), new Point2d(3000, 1500)));
+            XuGaiControl x = Panel<XuGaiControl>();
+            x.Setup.LEnd = SteelEnd.NewEnd("2,1,45,700,0,200,0");
+            x.修改弯钩_Click(null, null); Pump(300);
+            Click(d, 3100, 100); Click(d, 2900, -100);
+            Until(() => bar.REnd != null);
+            Assert.Equal(x.Setup.LEnd.GetString(), bar.REnd.GetString());
+            Assert.Null(bar.LEnd);
+            Click(d, 0, 0, MouseButtons.Right);
+        }
+
         // 墙计算: horizontal bars along a wall drawn as its two faces, vertical bars across it, then the
         // wall schedule button sends the rows to the receiving program.
         [Fact]

@@ -220,6 +220,21 @@ namespace BaseLib.Tests
             Click(d, 0, 0, MouseButtons.Right);
         }
 
+        // 钢筋修改: 放置接头 (the grid row's menu) puts a lap joint of the panel's length where the bar is picked.
+        [Fact]
+        public void BarGetsAJointWhereItIsPicked()
+        {
+            SteelLine bar = new SteelLine(new SL_2JB_2ZJ("3C12"), new Point2d(0, 0), new Point2d(3000, 0));
+            SnowDraw d = NewDrawing(bar, new AcLine2D(new Point2d(0, -500), new Point2d(3000, 1500)));
+            XuGaiControl x = Panel<XuGaiControl>();
+            x.Setup.JeTou = ChineJointType.搭接;
+            x.Setup.JeTouLong = "500";
+            x.放接头_Click(null, null); Pump(300);
+            Click(d, 1000, 0);
+            Until(() => bar.JeTouCount == 1);
+            Assert.Equal(1, bar.JeTouCount);
+        }
+
         // 墙计算: horizontal bars along a wall drawn as its two faces, vertical bars across it, then the
         // wall schedule button sends the rows to the receiving program.
         [Fact]

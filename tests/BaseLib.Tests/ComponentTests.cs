@@ -9,6 +9,7 @@ using Grand;
 using OfficeToolStrip;
 using Snow;
 using Xunit;
+using static Rebar.Tests.MainProgram;
 
 namespace BaseLib.Tests
 {
@@ -18,37 +19,10 @@ namespace BaseLib.Tests
     /// </summary>
     public class ComponentTests
     {
-        static SnowDraw draw;
-
-        // A new drawing added from the catalogue and opened in the drawing area.
-        static SnowDraw NewDrawing(params Entity[] es)
-        {
-            MForm f = Rebar.Tests.MainProgram.Start();
-            FileCatalog catalog = Find<FileCatalog>(f).Single();
-            TreeView tree = Find<TreeView>(catalog).Single();
-            catalog.AddDrawing("添加新图纸", null);
-            MethodInfo click = typeof(FileCatalog).GetMethod("treeView1_AfterSelect", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(object), typeof(TreeNodeMouseClickEventArgs) }, null);
-            click.Invoke(catalog, new object[] { tree, new TreeNodeMouseClickEventArgs(tree.Nodes[tree.Nodes.Count - 1], MouseButtons.Left, 1, 0, 0) });
-            Pump(200);
-            draw = (SnowDraw)SnowAttribute.Command("getsnowdraw", null);
-            foreach (Entity e in es) draw.AddEntity(e);
-            if (es.Length > 0) draw.ShowAll();
-            return draw;
-        }
-
-        static IEnumerable<T> Find<T>(Control c) where T : Control
-        {
-            foreach (Control k in c.Controls)
-            {
-                if (k is T) yield return (T)k;
-                foreach (T t in Find<T>(k)) yield return t;
-            }
-        }
-
         // A button of the 构件 panel on the 构 件 tab.
         static void Ribbon(string text)
         {
-            Ribbon r = Find<Ribbon>(Rebar.Tests.MainProgram.Start()).Single();
+            Ribbon r = Find<Ribbon>(Main).Single();
             RibbonPanel p = r.Tabs.First(t => t.Text == "构 件").Panels.First(x => x.Text == "构件");
             p.Items.OfType<RibbonButton>().First(b => b.Text == text).PerformClick();
             Pump(200);
@@ -57,49 +31,8 @@ namespace BaseLib.Tests
         // A button of the 平板配筋 panel in the main window.
         static void Slab(string text)
         {
-            PinBanJinControl c = Find<PinBanJinControl>(Rebar.Tests.MainProgram.Start()).Single();
-            // Its caption in the push panel opens it, as a click on the caption does.
-            Find<XPanel.PushPanelItem>(Rebar.Tests.MainProgram.Start()).Single(i => i.Text == "平板配筋").Expanded = true;
-            Pump(100);
-            Find<Button>(c).First(b => b.Text == text).PerformClick();
+            Find<Button>(Panel<PinBanJinControl>()).First(b => b.Text == text).PerformClick();
             Pump(200);
-        }
-
-        static void Click(double x, double y, MouseButtons b = MouseButtons.Left)
-        {
-            System.Drawing.Point p = draw.FormPoint(new Point3d(x, y, 0));
-            Mouse("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
-            Mouse("OnMouseDown", new MouseEventArgs(b, 1, p.X, p.Y, 0));
-            Pump(200);
-        }
-
-        static void RightClick() { Click(0, 0, MouseButtons.Right); }
-
-        static void Mouse(string m, MouseEventArgs e)
-        {
-            typeof(SnowDraw).GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(draw, new object[] { e });
-        }
-
-        // Waits for the command thread of the drawing to end.
-        static void Idle()
-        {
-            DateTime end = DateTime.Now.AddSeconds(5);
-            FieldInfo fi = typeof(SnowDraw).GetField("graDecThread", BindingFlags.Instance | BindingFlags.NonPublic);
-            while (DateTime.Now < end)
-            {
-                System.Threading.Thread t = (System.Threading.Thread)fi.GetValue(draw);
-                if (t == null || !t.IsAlive) break;
-                Pump(50);
-            }
-            Pump(100);
-        }
-
-        static List<T> All<T>() where T : Entity { List<T> l = new List<T>(); draw.ForEach(e => { if (e is T) l.Add((T)e); }); return l; }
-
-        static void Pump(int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
         }
 
         // Picks by a window from (x1,y1) to (x2,y2), then ends the selection.
@@ -107,8 +40,6 @@ namespace BaseLib.Tests
         {
             Click(x1, y1); Click(x2, y2); RightClick();
         }
-
-        static AcLine2D Line(double x1, double y1, double x2, double y2) { return new AcLine2D(new Point2d(x1, y1), new Point2d(x2, y2)); }
 
         // A 6000 by 4000 slab bounded by four support lines.
         static Entity[] Box() { return new Entity[] { Line(0, 0, 6000, 0), Line(6000, 0, 6000, 4000), Line(6000, 4000, 0, 4000), Line(0, 4000, 0, 0) }; }
@@ -255,12 +186,12 @@ namespace BaseLib.Tests
             Idle();
             Assert.Single(All<PillarHat_1>());
             // Picked by a window, then double-clicked: its 3-D view opens.
-            draw.ShowAll();
+            Draw.ShowAll();
             Click(-100000, 100000); Click(100000, -100000);
             bool shown = false;
             ConfirmNext<Show3DForm>(() => shown = true);
-            System.Drawing.Point p = draw.FormPoint(new Point3d(0, 0, 0));
-            Mouse("OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0));
+            System.Drawing.Point p = Draw.FormPoint(new Point3d(0, 0, 0));
+            Call(Draw, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0));
             Assert.True(shown);
         }
 

@@ -9,6 +9,7 @@ using Grand;
 using OfficeToolStrip;
 using Snow;
 using Xunit;
+using static Rebar.Tests.MainProgram;
 
 namespace BasePlate.Tests
 {
@@ -24,80 +25,27 @@ namespace BasePlate.Tests
             Pump(100);
         }
 
-        static MForm Main => Rebar.Tests.MainProgram.Start();
-        static SnowDraw Draw => (SnowDraw)SnowAttribute.Command("editor", null);
-        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
-        static FileCatalog Catalog => All(Main).OfType<FileCatalog>().Single();
-        static TreeView Tree => All(Catalog).OfType<TreeView>().Single();
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-        static void Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, a.Select(x => x.GetType()).ToArray(), null).Invoke(o, a);
-        static List<T> Entities<T>() { var l = new List<T>(); Draw.ForEach(e => { if (e is T t) l.Add(t); }); return l; }
-
         // A new drawing holding these entities, added to the catalogue and opened by a click on its node.
         static void Open(params Entity[] es)
         {
             Catalog.AddDrawing("添加新图纸", es.ToList());
-            TreeNode node = Tree.Nodes[Tree.Nodes.Count - 1];
-            Call(Catalog, "treeView1_AfterSelect", Tree, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0));
-            Pump(200);
+            Rebar.Tests.MainProgram.Open(Tree.Nodes[Tree.Nodes.Count - 1]);
         }
 
         // Text typed into the drawing's command line, then Enter.
         static void Type(string text)
         {
-            TextBox line = All(Find<EFormMDI>().CurrentForm).OfType<TextBox>().Single();
+            TextBox line = Find<TextBox>(Find<EFormMDI>(Main).Single().CurrentForm).Single();
             line.Text = text;
             Call(line, "OnKeyDown", new KeyEventArgs(Keys.Enter));
             Pump(200);
         }
 
-        static T Find<T>() => All(Main).OfType<T>().Single();
-
         // The name the drawing registered for one of Snow's edit commands.
         static string NameOf(string method) => Field<Dictionary<string, SnowDraw.CommandVoid>>(Draw, "myCommandS").First(k => k.Value.Method.Name == method).Key;
 
-        static void Click(double x, double y, MouseButtons b = MouseButtons.Left)
-        {
-            var p = Draw.FormPoint(new Point3d(x, y, 0));
-            Call(Draw, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
-            Call(Draw, "OnMouseDown", new MouseEventArgs(b, 1, p.X, p.Y, 0));
-            Call(Draw, "OnMouseUp", new MouseEventArgs(b, 1, p.X, p.Y, 0));
-            Pump(150);
-        }
-
-        // Waits for the drawing's command thread to end.
-        static void Idle() => Until(() => { var t = Field<System.Threading.Thread>(Draw, "graDecThread"); return t == null || !t.IsAlive; });
-
-        static void Until(Func<bool> done, int ms = 5000)
-        {
-            var end = DateTime.Now.AddMilliseconds(ms);
-            while (!done() && DateTime.Now < end) Pump(50);
-        }
-
-        static void Pump(int ms)
-        {
-            var end = DateTime.Now.AddMilliseconds(ms);
-            while (DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
-        }
-
-        // Closes the next message box once it shows, as a user would, and keeps its text.
-        static string CloseMessageBox()
-        {
-            string text = null;
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name.Contains("MessageBox"));
-                if (f == null) return;
-                timer.Stop();
-                text = string.Join(" ", All(f).Select(c => c.Text)) + f.Text;
-                f.Close();
-            };
-            timer.Start();
-            return text;
-        }
-
-        static AcLine2D Line(double x1, double y1, double x2, double y2) => new AcLine2D(new Point2d(x1, y1), new Point2d(x2, y2));
+        // A click on the drawing, released as a user's is.
+        static void Click(double x, double y, MouseButtons b = MouseButtons.Left) => Rebar.Tests.MainProgram.Click(x, y, b, true);
 
         // "l" typed into the command line, three clicks and a right click draw two lines.
         [Fact]
@@ -108,7 +56,7 @@ namespace BasePlate.Tests
             Click(0, 0); Click(200, 0); Click(200, 100);
             Click(0, 0, MouseButtons.Right);
             Idle();
-            Assert.Equal(2, Entities<AcLine2D>().Count);
+            Assert.Equal(2, All<AcLine2D>().Count);
         }
 
         // A click on a line selects it, and the property panel (图属性) shows it.
@@ -116,7 +64,7 @@ namespace BasePlate.Tests
         public void ClickSelectsLineIntoPropertyPanel()
         {
             Open(Line(-200, 0, 200, 0));
-            AcLine2D line = Entities<AcLine2D>().Single();
+            AcLine2D line = All<AcLine2D>().Single();
             Click(100, 0);
             Assert.Same(line, Draw.SeleEntityS.Single());
             Assert.Same(line, All(Main).OfType<PropertyGrid>().First(g => g.SelectedObject != null).SelectedObject);
@@ -127,7 +75,7 @@ namespace BasePlate.Tests
         public void EditCommandsMoveAndDeleteSelection()
         {
             Open(Line(-200, 0, 200, 0));
-            AcLine2D line = Entities<AcLine2D>().Single();
+            AcLine2D line = All<AcLine2D>().Single();
             Click(100, 0);
             Type(NameOf("MoveSelection"));
             Click(0, 0); Click(0, 100);
@@ -136,7 +84,7 @@ namespace BasePlate.Tests
             Click(100, 100);
             Type(NameOf("DeleteSelection"));
             Idle();
-            Assert.Empty(Entities<AcLine2D>());
+            Assert.Empty(All<AcLine2D>());
         }
 
         // 红  色 picked in the colour box (编辑 tab) makes the selected line red.
@@ -144,7 +92,7 @@ namespace BasePlate.Tests
         public void ColourBoxRecoloursSelection()
         {
             Open(Line(-200, 0, 200, 0));
-            AcLine2D line = Entities<AcLine2D>().Single();
+            AcLine2D line = All<AcLine2D>().Single();
             Click(100, 0);
             ComboBox shown = All(Main).OfType<ComboBox>().Single(c => c.Items.Contains("红  色"));
             shown.SelectedIndex = shown.Items.IndexOf("红  色");

@@ -1,27 +1,16 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BasePlate;
 using EControls;
 using OfficeToolStrip;
 using Xunit;
+using static Rebar.Tests.MainProgram;
 
 namespace BasePlate.Tests
 {
     public class MainWindowTests
     {
-        static MForm Start() => Rebar.Tests.MainProgram.Start();
-
-        static IEnumerable<T> Find<T>(Control c) where T : Control
-        {
-            foreach (Control k in c.Controls)
-            {
-                if (k is T) yield return (T)k;
-                foreach (T t in Find<T>(k)) yield return t;
-            }
-        }
-
         [Fact]
         public void MainWindowShowsRibbonTabsCatalogueAndProperties()
         {
@@ -69,9 +58,7 @@ namespace BasePlate.Tests
             Assert.Equal(2, tree.Nodes.Count);
             Assert.NotEqual("", tree.Nodes[1].Text);
 
-            MethodInfo click = typeof(FileCatalog).GetMethod("treeView1_AfterSelect", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(object), typeof(TreeNodeMouseClickEventArgs) }, null);
-            click.Invoke(catalog, new object[] { tree, new TreeNodeMouseClickEventArgs(tree.Nodes[0], MouseButtons.Left, 1, 0, 0) });
-            Application.DoEvents();
+            Open(tree.Nodes[0]);
 
             EFormMDI mdi = Find<EFormMDI>(f).Single();
             Assert.IsType<JCForm>(mdi.CurrentForm);

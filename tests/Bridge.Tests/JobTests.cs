@@ -6,6 +6,7 @@ using BasePlate;
 using Grand;
 using Snow;
 using Xunit;
+using static Rebar.Tests.MainProgram;
 
 namespace Bridge.Tests
 {
@@ -14,86 +15,6 @@ namespace Bridge.Tests
     // the plug-in's commands.
     public class JobTests
     {
-        static MForm Main => Rebar.Tests.MainProgram.Start();
-
-        // The current drawing's control, as MForm answers "editor".
-        static SnowDraw Draw => (SnowDraw)SnowAttribute.Command("editor", null);
-
-        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
-
-        // A new drawing added from the catalogue and opened in the drawing area by a click on its node.
-        static SnowDraw NewDrawing()
-        {
-            FileCatalog catalog = All(Main).OfType<FileCatalog>().Single();
-            TreeView tree = All(catalog).OfType<TreeView>().Single();
-            catalog.AddDrawing("添加新图纸", null);
-            Open(tree.Nodes[tree.Nodes.Count - 1]);
-            return Draw;
-        }
-
-        static void Open(TreeNode node)
-        {
-            typeof(FileCatalog).GetMethod("treeView1_AfterSelect", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(object), typeof(TreeNodeMouseClickEventArgs) }, null)
-                .Invoke(All(Main).OfType<FileCatalog>().Single(), new object[] { node.TreeView, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0) });
-            Pump(100);
-        }
-
-        static List<T> All<T>() { var l = new List<T>(); Draw.ForEach(e => { if (e is T t) l.Add(t); }); return l; }
-
-        // The button of the plug-in's panel with this caption.
-        static void Press(string text)
-        {
-            var b = Main.OwnedForms.SelectMany(f => All(f)).OfType<Button>().First(x => x.Text == text);
-            b.PerformClick();
-            Pump(300);
-        }
-
-        static void Click(double x, double y, MouseButtons b = MouseButtons.Left)
-        {
-            var p = Draw.FormPoint(new Point3d(x, y, 0));
-            Mouse("OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X, p.Y, 0));
-            Mouse("OnMouseDown", new MouseEventArgs(b, 1, p.X, p.Y, 0));
-            Pump(200);
-        }
-
-        static void RightClick() => Click(0, 0, MouseButtons.Right);
-
-        static void Mouse(string m, MouseEventArgs e) =>
-            typeof(SnowDraw).GetMethod(m, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Draw, new object[] { e });
-
-        // A field of a window or control, by its name.
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
-
-        // Closes the next message box once it shows, as a user would.
-        static void CloseMessageBox()
-        {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                var f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name.Contains("MessageBox"));
-                if (f == null) return;
-                timer.Stop();
-                f.Close();
-            };
-            timer.Start();
-        }
-
-        // Waits for the drawing's command thread to end.
-        static void Idle() => Until(() => { var t = Field<System.Threading.Thread>(Draw, "graDecThread"); return t == null || !t.IsAlive; });
-
-        // Pumps until the command on the drawing's thread has done what is waited for.
-        static void Until(Func<bool> done, int ms = 5000)
-        {
-            var end = DateTime.Now.AddMilliseconds(ms);
-            while (!done() && DateTime.Now < end) Pump(50);
-        }
-
-        static void Pump(int ms)
-        {
-            var end = DateTime.Now.AddMilliseconds(ms);
-            while (DateTime.Now < end) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
-        }
-
         static void Line(double x1, double y1, double x2, double y2) => Draw.AddEntity(new AcLine2D(new Point2d(x1, y1), new Point2d(x2, y2)));
         static void Text(string t, double x, double y) => Draw.AddEntity(new AcText(t, new Point3d(x, y, 0), 30));
 
@@ -210,8 +131,7 @@ namespace Bridge.Tests
             SnowAttribute.Command("save", null);
 
             open.Invoke(Main, new object[] { path });
-            TreeView tree = All(All(Main).OfType<FileCatalog>().Single()).OfType<TreeView>().Single();
-            Open(tree.Nodes[tree.Nodes.Count - 1]);
+            Open(Tree.Nodes[Tree.Nodes.Count - 1]);
             string t = "C38";
             var rule = Setup.FindYCModel(JB_ZJ.Extract(ref t).Value);
             Assert.Equal("36~40", rule.JZ);

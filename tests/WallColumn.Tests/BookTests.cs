@@ -10,8 +10,7 @@ namespace WallColumn.Tests
         [Fact]
         public void ScheduleListsTheFloorsRows()
         {
-            FormMain form = Ui.Start(Sample.Project());
-            try
+            Ui.Run(Sample.Project(), form =>
             {
                 Sample.Place(form, 0, 0);
                 Ui.Menu(form, "料表", "柱表");
@@ -22,8 +21,7 @@ namespace WallColumn.Tests
                 Assert.Contains("KZ1", cells);
                 Assert.Contains(cells, c => c != null && c.Contains("25"));
                 book.Close();
-            }
-            finally { form.Dispose(); }
+            });
         }
     }
 }

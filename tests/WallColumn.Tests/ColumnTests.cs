@@ -10,19 +10,17 @@ namespace WallColumn.Tests
         [Fact]
         public void PlacedColumnIsSelectedAndEdited()
         {
-            FormMain form = Ui.Start(Sample.Project());
-            try
+            Ui.Run(Sample.Project(), form =>
             {
                 Cherry.Drawing plan = form.zhuForm.drawing;
                 Sample.Place(form, 0, 0);
                 QuaveroT col = plan.OfType<QuaveroT>().Single();
                 Assert.Null(plan.DrawEntity);
                 plan.ShowAll();
-                Ui.Mouse(plan, col.DBox().Center.X, col.DBox().Center.Y);
+                Ui.Mouse(plan, col);
                 Assert.Same(col, plan.Selections.Single());
-                Ui.Mouse(plan, col.DBox().Center.X, col.DBox().Center.Y, MouseButtons.Right);
-                ContextMenuStrip menu = (ContextMenuStrip)Ui.Field(form.zhuForm, "cMenu");
-                menu.Items.Cast<ToolStripItem>().First(i => i.Text == "编辑大样").PerformClick();
+                Ui.Mouse(plan, col, MouseButtons.Right);
+                Ui.Item(form.zhuForm, "cMenu", "编辑大样");
                 var editor = (FormDaYanEdit)form.formAct;
                 int ties = col.GuJins.Count;
                 ((ToolStripButton)Ui.Field(editor, "button_juxing_gujin")).PerformClick();
@@ -32,8 +30,7 @@ namespace WallColumn.Tests
                 Ui.Mouse(d, 500, 400, MouseButtons.Right);
                 editor.Back();
                 Assert.Equal(ties + 1, col.GuJins.Count);
-            }
-            finally { form.Dispose(); }
+            });
         }
     }
 }

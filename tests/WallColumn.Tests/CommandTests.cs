@@ -20,8 +20,7 @@ namespace WallColumn.Tests
         [Fact]
         public void TypedCommandsChangeTheBars()
         {
-            FormMain form = Ui.Start(Sample.Project());
-            try
+            Ui.Run(Sample.Project(), form =>
             {
                 Sample.Place(form, 0, 0);
                 form.zhuForm.drawing.ShowAll();
@@ -38,8 +37,7 @@ namespace WallColumn.Tests
                 Assert.Equal(bar.CY - 800, bar.SY);
                 Command(form, "ZJL3", col);
                 Assert.StartsWith("3.", col.Name);
-            }
-            finally { form.Dispose(); }
+            });
         }
     }
 }

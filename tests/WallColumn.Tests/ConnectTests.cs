@@ -10,8 +10,7 @@ namespace WallColumn.Tests
         [Fact]
         public void SpliceDiagramGoesToCad()
         {
-            FormMain form = Ui.Start(Sample.Project());
-            try
+            Ui.Run(Sample.Project(), form =>
             {
                 Ui.Menu(form, "施工图");
                 var view = (ConnectForm)form.formAct;
@@ -20,8 +19,8 @@ namespace WallColumn.Tests
                 ((ToolStripButton)Ui.Field(view, "button_toCAD")).PerformClick();
                 Assert.Contains(ToCAD.Document.Entities, e => e.ObjectName == ToCAD.Apption.TextStr && e.TextString == "1F");
                 Assert.Contains(ToCAD.Document.Entities, e => e.ObjectName == ToCAD.Apption.LineStr && e.StartPoint[1] == 20000);
-            }
-            finally { form.Dispose(); ToCAD.Document.Clear(); }
+                ToCAD.Document.Clear();
+            });
         }
     }
 }

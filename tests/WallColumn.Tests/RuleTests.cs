@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Windows.Forms;
 using Bamboo;
 using WallColumn;
 using Xunit;
@@ -23,17 +22,8 @@ namespace WallColumn.Tests
         [Fact]
         public void ScheduleRowsOfAColumn()
         {
-            var grid = new DataGridView { AllowUserToAddRows = false };
-            foreach (string c in new[] { "楼层", "底标高", "层高", "文件", "标高" }) grid.Columns.Add(c, c);
-            var e = WallData.Engineering = new Engineering(grid);
-            var floor = new Floor { Name = "1F", SBGAO = 0, CENGAO = 3, Engineering = e };
-            grid.Rows[grid.Rows.Add("1F", 0, "3", "", 0)].Tag = floor;
-            var d = new QuaveroE("KZ1");
-            d.Blocks.Add(new ColumnBox(new Point2D(0, 0), new Point2D(600, 0), new Point2D(600, 600), new Point2D(0, 600)));
-            foreach (var p in new[] { new Point2D(38, 38), new Point2D(562, 38), new Point2D(562, 562), new Point2D(38, 562) })
-                d.Blocks.Add(new Z_Bar("C25", p));
-            d.Blocks.Add(new ColumnGuJin(new Point2D(38, 38, 4), new Point2D(38, 562), new Point2D(562, 562), new Point2D(562, 38), new Point2D(38, 38)));
-            d.GuJin = new WallColumn.柱大样.JB_ZJ_2_2JJ("C8@100/200");
+            Floor floor = Sample.Storey();
+            var d = Sample.Column();
             var t = new QuaveroT(d);
             floor.SetQuaveroT(t);
             floor.Blocks.Add(t);

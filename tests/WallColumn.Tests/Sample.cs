@@ -13,21 +13,45 @@ namespace WallColumn.Tests
         public static string Project()
         {
             string dir = Path.Combine(Path.GetTempPath(), "wallcolumn-" + System.Guid.NewGuid().ToString("N")) + "/";
-            var grid = new DataGridView { AllowUserToAddRows = false };
-            foreach (string c in new[] { "楼层", "底标高", "层高", "文件", "标高" }) grid.Columns.Add(c, c);
+            Floor floor = Storey();
+            Engineering e = floor.Engineering;
+            QuaveroE d = Column();
+            d.SGao = -1;
+            d.EGao = 100;
+            e.QuaveroKu.Blocks.Add(d);
+            e.LianJie.Add(new ZuJinLineS(0, new List<Floor> { floor }, "C25", JointType.搭接));
+            e.SaveZhu(dir, false, false);
+            return dir + "主表.tiangd";
+        }
+
+        /// <summary>The storey grid of a project, with no rows.</summary>
+        public static DataGridView Grid()
+        {
+            var g = new DataGridView { AllowUserToAddRows = false };
+            foreach (string c in new[] { "楼层", "底标高", "层高", "文件", "标高" }) g.Columns.Add(c, c);
+            return g;
+        }
+
+        /// <summary>Storey 1F (3 m), the one row of a new project made the current one.</summary>
+        public static Floor Storey()
+        {
+            DataGridView grid = Grid();
             var e = WallData.Engineering = new Engineering(grid);
             var floor = new Floor { Name = "1F", SBGAO = 0, CENGAO = 3, Engineering = e };
             grid.Rows[grid.Rows.Add("1F", 0, "3", "", 0)].Tag = floor;
-            var d = new QuaveroE("KZ1") { SGao = -1, EGao = 100 };
+            return floor;
+        }
+
+        /// <summary>Detail KZ1: 600x600, 4C25, C8@100/200 ties.</summary>
+        public static QuaveroE Column()
+        {
+            var d = new QuaveroE("KZ1");
             d.Blocks.Add(new ColumnBox(new Point2D(0, 0), new Point2D(600, 0), new Point2D(600, 600), new Point2D(0, 600)));
             foreach (var p in new[] { new Point2D(38, 38), new Point2D(562, 38), new Point2D(562, 562), new Point2D(38, 562) })
                 d.Blocks.Add(new Z_Bar("C25", p));
             d.Blocks.Add(new ColumnGuJin(new Point2D(38, 38, 4), new Point2D(38, 562), new Point2D(562, 562), new Point2D(562, 38), new Point2D(38, 38)));
             d.GuJin = new WallColumn.柱大样.JB_ZJ_2_2JJ("C8@100/200");
-            e.QuaveroKu.Blocks.Add(d);
-            e.LianJie.Add(new ZuJinLineS(0, new List<Floor> { floor }, "C25", JointType.搭接));
-            e.SaveZhu(dir, false, false);
-            return dir + "主表.tiangd";
+            return d;
         }
 
         /// <summary>Places KZ1 at (x, y) on the current storey through 放置柱 and ends the tool with a right click.</summary>

@@ -9,8 +9,7 @@ namespace WallColumn.Tests
         [Fact]
         public void SettingKeepsCoversAndSpacings()
         {
-            FormMain form = Ui.Start();
-            try
+            Ui.Run("", form =>
             {
                 Ui.When<楼层设置>(f =>
                 {
@@ -26,8 +25,7 @@ namespace WallColumn.Tests
                 Assert.Contains("Bf2=\"20\"", s);
                 Assert.Contains("TJM=\"150\"", s);
                 Assert.Contains("BJM=\"200\"", s);
-            }
-            finally { form.Dispose(); }
+            });
         }
     }
 }

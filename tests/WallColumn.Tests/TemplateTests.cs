@@ -10,16 +10,15 @@ namespace WallColumn.Tests
         [Fact]
         public void TemplateFromTheEditorIsAppliedOnThePlan()
         {
-            FormMain form = Ui.Start(Sample.Project());
-            try
+            Ui.Run(Sample.Project(), form =>
             {
                 Cherry.Drawing plan = form.zhuForm.drawing;
                 Sample.Place(form, 0, 0);
                 QuaveroT source = plan.OfType<QuaveroT>().Single();
                 plan.ShowAll();
-                Ui.Mouse(plan, source.DBox().Center.X, source.DBox().Center.Y);
-                Ui.Mouse(plan, source.DBox().Center.X, source.DBox().Center.Y, MouseButtons.Right);
-                ((ContextMenuStrip)Ui.Field(form.zhuForm, "cMenu")).Items.Cast<ToolStripItem>().First(i => i.Text == "竖向编辑").PerformClick();
+                Ui.Mouse(plan, source);
+                Ui.Mouse(plan, source, MouseButtons.Right);
+                Ui.Item(form.zhuForm, "cMenu", "竖向编辑");
                 var ev = (EVForm)form.formAct;
                 Cherry.Drawing d = (Cherry.Drawing)Ui.Field(ev, "drawing2");
                 V_Bar bar = d.OfType<V_Bar>().First();
@@ -27,19 +26,18 @@ namespace WallColumn.Tests
                 Ui.Mouse(d, bar.X, (bar.SY + bar.EY) / 2);
                 Ui.When<PPForm>(p => { ((TextBox)Ui.Field(p, "textBox1")).Text = "T1"; ((Button)Ui.Field(p, "button1")).PerformClick(); });
                 Ui.Mouse(d, bar.X, (bar.SY + bar.EY) / 2 + 300, MouseButtons.Right);
-                ((ContextMenuStrip)Ui.Field(ev, "cMenuStrip_canzhao")).Items.Cast<ToolStripItem>().First(i => i.Text == "设为参照").PerformClick();
+                Ui.Item(ev, "cMenuStrip_canzhao", "设为参照");
                 ev.Back();
 
                 Sample.Place(form, 3000, 0);
                 plan.ShowAll();
                 QuaveroT target = plan.OfType<QuaveroT>().Single(q => q != source);
-                Ui.Mouse(plan, target.DBox().Center.X, target.DBox().Center.Y);
+                Ui.Mouse(plan, target);
                 var match = form.zhuForm.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "匹配");
                 match.ShowDropDown();
                 match.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text.StartsWith("T1")).PerformClick();
                 Assert.All(target.Arcs, a => Assert.Equal(3500, a.EY));
-            }
-            finally { form.Dispose(); }
+            });
         }
     }
 }

@@ -18,6 +18,14 @@ namespace WallColumn.Tests
             return form;
         }
 
+        /// <summary>Runs a job on the main window started on the project path, and closes the window after it.</summary>
+        public static void Run(string path, Action<FormMain> job)
+        {
+            FormMain form = Start(path);
+            try { job(form); }
+            finally { form.Dispose(); }
+        }
+
         /// <summary>Clicks a main-view menu item, given its path of captions.</summary>
         public static void Menu(FormMain form, params string[] path)
         {
@@ -74,6 +82,12 @@ namespace WallColumn.Tests
             Invoke(d, "OnMouseUp", new MouseEventArgs(button.Value, 1, p.X, p.Y, 0));
             Application.DoEvents();
         }
+
+        /// <summary>Presses (and releases) a button on a placed column's centre.</summary>
+        public static void Mouse(Cherry.Drawing d, QuaveroT col, MouseButtons? button = MouseButtons.Left) => Mouse(d, col.DBox().Center.X, col.DBox().Center.Y, button);
+
+        /// <summary>Clicks the item with this caption of a window's context menu, given the menu's field name.</summary>
+        public static void Item(object window, string menu, string text) => ((ContextMenuStrip)Field(window, menu)).Items.Cast<ToolStripItem>().First(i => i.Text == text).PerformClick();
 
         /// <summary>Types a command on the drawing's command line and presses Enter.</summary>
         public static void Type(Cherry.Drawing d, string text)

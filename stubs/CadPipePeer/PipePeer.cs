@@ -1,4 +1,6 @@
-// Stand-in for the CAD-side schedule program: serves the pipes the CADTool windows write to (rebarTable, textPipeal, Pipeal) and prints each schedule it receives.
+// Stand-in for the programs that receive schedules over named pipes: serves the pipes the CADTool windows write to
+// (rebarTable, textPipeal, Pipeal), or those named on its command line (JianTuP for BaseLib's rows, Roes for Grand's
+// BookOutput), and prints each schedule it receives.
 using System;
 using System.Collections;
 using System.IO.Pipes;
@@ -37,14 +39,15 @@ namespace CadPipePeer
             return sb.ToString();
         }
 
-        static void Main()
+        static void Main(string[] args)
         {
-            foreach (string name in Names)
+            string[] names = args.Length > 0 ? args : Names;
+            foreach (string name in names)
             {
                 string n = name;
                 new Thread(() => { while (true) Console.WriteLine("[" + n + "]\n" + Describe(ReceiveOne(n))); }).Start();
             }
-            Console.WriteLine("listening on " + string.Join(", ", Names));
+            Console.WriteLine("listening on " + string.Join(", ", names));
         }
     }
 }

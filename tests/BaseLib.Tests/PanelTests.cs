@@ -190,13 +190,13 @@ namespace BaseLib.Tests
             Until(() => All<WallGrapPoint>().Count > 0);
             Assert.Single(All<WallGrapPoint>());
 
-            var got = System.Threading.Tasks.Task.Run(() => ScheduleReceiver.Receiver.ReceiveOne("JianTuP"));
+            var got = System.Threading.Tasks.Task.Run(() => CadPipePeer.PipePeer.ReceiveOne("JianTuP"));
             Button schedule = Find<Button>(w).Single(b => b.Text == "墙料表");
             typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(schedule, new object[] { EventArgs.Empty });
             Pump(300);
             Click(5100, 300); Click(-100, -100); Click(0, 0, MouseButtons.Right);
             Assert.True(got.Wait(10000));
-            string rows = ScheduleReceiver.Receiver.Describe(got.Result);
+            string rows = CadPipePeer.PipePeer.Describe(got.Result);
             Assert.Contains("|0101|100;4900;100|C8|16|@200|", rows);
             Assert.Contains("|0000|1200|C8|32|立筋@200|", rows);
         }

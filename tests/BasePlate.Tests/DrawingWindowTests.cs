@@ -160,6 +160,9 @@ namespace BasePlate.Tests
         {
             string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "not-a-drawing.snd");
             System.IO.File.WriteAllText(path, "not a drawing");
+            // Mono's open dialog starts in the last folder it used, else the desktop, and refuses a name typed while
+            // that folder is missing; a user's desktop exists.
+            System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             // The open dialog answered as a user would: the file's name typed, then Open.
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>

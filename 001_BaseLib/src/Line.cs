@@ -421,7 +421,7 @@ namespace BaseLib {
 
             string s = @"^(?<JB1>" + Notation.JB + ")(?<ZJ1>" + Notation.ZJ + ")"
                 + @"(\((?<JB2>" + Notation.JB + ")?(?<ZJ2>" + Notation.ZJ + @")\))?"
-                + @"@(?<Inc>\d+)(?=(" + Notation.JB + "|$))";
+                + @"[@・](?<Inc>\d+)(?=(" + Notation.JB + "|$))";
             if (System.Text.RegularExpressions.Regex.IsMatch(v, s)) {
                 var mc = System.Text.RegularExpressions.Regex.Match(v, s);
                 _JB1 = _JB2 = (JB)mc.Groups["JB1"].Value;

@@ -68,7 +68,12 @@ namespace BaseLib.Tests
             Click(1000, 2000); Click(5000, 2000);
             RightClick();
             Idle();
-            Assert.Single(All<BaseLib.SpecialLine>());
+            BaseLib.SpecialLine bar = Assert.Single(All<BaseLib.SpecialLine>());
+            // The panel's 直径间距 C8@200, across the 4000 picked less the 50 起步距.
+            Assert.Equal("C8@200", bar.JBZJ.ToString());
+            List<object> rows = new List<object>();
+            bar.GetLiaoBiao(rows);
+            Assert.Equal(20, ((BaseLib.JianTu)rows[0]).SL);
         }
 
         [Fact]

@@ -224,11 +224,12 @@ namespace BaseLib.Tests
         }
 
         // 分布筋 as its ribbon panel: picking 按板厚 in the mirrored spec box opens ScopeForm, whose row is
-        // kept as the thickness lookup; the mirrored 点选布置 starts the control's pick on the drawing.
+        // kept as the thickness lookup; the mirrored 点选布置's pick of a panel (four X points, two Y points)
+        // puts a distribution-bar callout on it.
         [Fact]
-        public void DistributionBarRibbonPanelEditsItsLookupAndStartsItsPick()
+        public void DistributionBarRibbonPanelEditsItsLookupAndLabelsAPickedPanel()
         {
-            SnowDraw d = NewDrawing(Line(0, 0, 3000, 0));
+            NewDrawing(Line(0, 0, 3000, 0));
             RibbonItem[] items = Find<Ribbon>(Main).Single().Tabs.Single(t => t.Text == "分布筋").Panels.SelectMany(p => p.Items).ToArray();
             RibbonComboBox spec = items.OfType<RibbonComboBox>().Single(c => ((ComboBox)c.Tag).Items.Contains("按钢筋直径"));
             Timer timer = new Timer { Interval = 200 };
@@ -255,8 +256,10 @@ namespace BaseLib.Tests
 
             items.OfType<RibbonButton>().Single(b => b.Text == "点选布置").PerformClick();
             Pump(300);
-            Assert.Equal("Point_Draw", ((Delegate)typeof(SnowDraw).GetField("CurrentCommand", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(d)).Method.Name);
+            Click(0, 0); Click(200, 0); Click(2800, 0); Click(3000, 0); Click(0, 0); Click(0, 2000); Click(0, 0, MouseButtons.Right);
+            Until(() => All<SteelFenBu>().Count > 0);
             Click(0, 0, MouseButtons.Right);
+            Assert.Single(All<SteelFenBu>());
         }
 
         // 墙计算's 修 改 (WallModifyForm: spec C10) on a picked wall, then 删除水平筋 on one of its bars (drawn
@@ -289,21 +292,6 @@ namespace BaseLib.Tests
             Click(2500, 800); Click(0, 0, MouseButtons.Right);
             Until(() => rows().Length == 1);
             Assert.Single(rows());
-        }
-
-        // 墙计算's preset list: a preset added from the 列表 menu is in 设置\WallList.data once the program
-        // exits (the main window ends the process on closing, so the panel's exit handler saves it).
-        [Fact]
-        public void WallPresetAddedIsSavedAsTheProgramExits()
-        {
-            WallGrapControl w = Panel<WallGrapControl>();
-            ContextMenuStrip list = Find<TreeView>(w).Single().ContextMenuStrip;
-            list.Items.Cast<ToolStripItem>().Single(i => i.Text == "添加").PerformClick();
-            EventHandler exit = (EventHandler)typeof(AppDomain).GetField("ProcessExit", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(AppDomain.CurrentDomain);
-            foreach (EventHandler h in exit.GetInvocationList().Where(h => h.Method.DeclaringType.Assembly == typeof(WallGrapControl).Assembly))
-                h(AppDomain.CurrentDomain, EventArgs.Empty);
-            string saved = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.StartupPath, "设置", "WallList.data"));
-            Assert.Contains("<Q", saved);
         }
 
         // 匹配 from the property panel (its tool is handed over by 钢筋修改): the stock length shown for

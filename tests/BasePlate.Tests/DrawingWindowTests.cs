@@ -138,7 +138,7 @@ namespace BasePlate.Tests
             Assert.Equal(old, node.Text);
         }
 
-        // A saved project opens from the recent-file list (ribbon 打开's drop-down) into the catalogue.
+        // A saved project opens from the recent-file list (ribbon 打开's drop-down) into the catalogue, with its drawing's line.
         [Fact]
         public void RecentFileOpensProject()
         {
@@ -152,6 +152,7 @@ namespace BasePlate.Tests
             ((RibbonButton)open.DropDownItems.Cast<RibbonItem>().First(i => i.Text.Contains(System.IO.Path.GetFileName(path)))).PerformClick();
             Pump(200);
             Assert.Equal("最近", Tree.Nodes.Cast<TreeNode>().Single().Text);
+            Assert.IsType<AcLine2D>(Field<EProject>(Main, "project").DrawingS.Single().EntityS.Single());
         }
 
         // 打开 CAD on a file that is not a drawing shows its message, and the program goes on.

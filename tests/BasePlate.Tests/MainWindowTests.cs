@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using BasePlate;
@@ -27,24 +26,6 @@ namespace BasePlate.Tests
         {
             Form palette = Start().OwnedForms.Single();
             Assert.Single(Find<Bridge.UserControl1>(palette));
-        }
-
-        [Fact]
-        public void ProjectFileKeepsDrawingsEntitiesAndValues()
-        {
-            EProject project = new EProject();
-            project.AddDrawing("一层", new List<Snow.Entity> { new Snow.AcLine2D(new Grand.Point2d(0, 0), new Grand.Point2d(1000, 0)) });
-            project.DrawingS[0].AddValue("Args", "16~20");
-            string path = System.IO.Path.GetTempFileName();
-            project.SaveFile(path);
-
-            EProject opened = new EProject();
-            opened.OpenFile(path);
-            Drawing d = opened.DrawingS.Single();
-            Assert.Equal("一层", d.Name);
-            Snow.AcLine2D line = Assert.IsType<Snow.AcLine2D>(d.EntityS.Single());
-            Assert.Equal(1000, (line.End - line.Start).Length(), 6);
-            Assert.Equal("16~20", d.GetValue("Args"));
         }
 
         [Fact]

@@ -95,19 +95,7 @@ namespace Peach.Tests
         }
 
         [Fact]
-        public void SlabLabelCountsTheBarsAcrossTheSpan()
-        {
-            foreach (var p in new[] { new Point3d(0, 0, 0), new Point3d(6000, 0, 0), new Point3d(6000, 4000, 0), new Point3d(0, 4000, 0), new Point3d(0, 0, 0), new Point3d(0, 4000, 0) })
-                doc.Editor.Input.Enqueue(p);
-            doc.Editor.Command("SLABLABEL");
-
-            DBText label = Model().OfType<DBText>().Single();
-            Assert.EndsWith(" 20C10@200 400", label.TextString);
-            Assert.Equal(new Point3d(6000, 2000, 0), label.AlignmentPoint);
-        }
-
-        [Fact]
-        public void SlabLabelPrintsTheSpecTypedInTheSlabWindow()
+        public void SlabLabelCountsTheBarsAcrossTheSpanAtTheSpecTypedInTheSlabWindow()
         {
             doc.Editor.Command("SLABSETTINGS");
             var window = System.Windows.Forms.Application.OpenForms.OfType<平板窗口>().Single();
@@ -122,7 +110,9 @@ namespace Peach.Tests
                 doc.Editor.Input.Enqueue(p);
             doc.Editor.Command("SLABLABEL");
 
-            Assert.EndsWith(" 27C12@150 400", Model().OfType<DBText>().Single().TextString);
+            DBText label = Model().OfType<DBText>().Single();
+            Assert.EndsWith(" 27C12@150 400", label.TextString);
+            Assert.Equal(new Point3d(6000, 2000, 0), label.AlignmentPoint);
         }
 
         private static IEnumerable<GridItem> Items(GridItem item) => item.GridItems.Cast<GridItem>().SelectMany(g => new[] { g }.Concat(Items(g)));

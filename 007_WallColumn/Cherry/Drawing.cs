@@ -111,7 +111,7 @@ namespace Cherry
             CatchPoint = null;
             if (FindPointFunc != null) CatchPoint = FindPointFunc(e, p);
             else
-                foreach (Entity en in entities.Where(m => m.Visible))
+                foreach (Entity en in entities)
                 {
                     CatchPoint = en.FindEndCatch(e, p) ?? en.FindLatelyCatch(e, p);
                     if (CatchPoint != null) break;
@@ -166,7 +166,7 @@ namespace Cherry
             double s = SELESIZE * ZoomNum;
             Box2D e = new Box2D(p.X - s, p.Y - s, p.X + s, p.Y + s);
             if (clear || Selections == null) ClearSelect();
-            Entity hit = entities.LastOrDefault(m => m.Visible && (filter == null || filter(m)) && m.GridPick(e));
+            Entity hit = entities.LastOrDefault(m => (filter == null || filter(m)) && m.GridPick(e));
             if (hit != null && add)
             {
                 if (!Selections.Contains(hit)) Selections.Add(hit);
@@ -181,7 +181,7 @@ namespace Cherry
             if (clear || Selections == null) ClearSelect();
             foreach (Entity m in entities)
             {
-                if (!m.Visible || (filter != null && !filter(m))) continue;
+                if (filter != null && !filter(m)) continue;
                 if (inside ? m.LBoxSelect(e) : m.Select(e))
                 {
                     if (!Selections.Contains(m)) Selections.Add(m);
@@ -242,7 +242,7 @@ namespace Cherry
             base.OnPaint(e);
             ZAN.Target = this; ZAN.G = e.Graphics;
             StartDraw?.Invoke(this);
-            foreach (Entity m in entities.ToList()) if (m.Visible) m.DrawShow(m.isSelected);
+            foreach (Entity m in entities.ToList()) m.DrawShow(m.isSelected);
             DrawEntity?.DrawShow(false);
             EndDraw?.Invoke(this);
             // 命令行：提示与键入的文字

@@ -16,7 +16,8 @@ namespace Cherry
         public Color3ub Color = Color3ub.White;
         public string Layer = "0";
         public bool isSelected = false;
-        public bool Visible = true;
+        /// <summary>关（true）：图元照画，但不可框选、编辑（竖向编辑的上层/本层/下层筋开关）</summary>
+        public bool Visible = false;
         /// <summary>显示列表号（OpenGL）</summary>
         public int DrawID = 0;
         /// <summary>导出时附带的 LISP 文本</summary>

@@ -128,6 +128,22 @@ namespace WallColumn
 			get { return Varc.Z_Bar.Point; }
 		}
 
+		// The names the hook (设置弯钩) and extend (延伸钢筋) tools use for what the bar holds: the
+		// lock flag they skip on (as 设置插筋 skips on Visible), the spec whose diameter their formulas
+		// take, the joint, the top of the bar, the top (1) and bottom (2) hooks, and the redraw.
+		public bool Reinforcing { get { return Visible; } }
+		public bool MS { get { return Visible; } }
+		public JB_ZJ ZhuJin { get { return JBZJ; } }
+		public JB_ZJ AnchorType { get { return JBZJ; } }
+		public Joint JD { get { return Joint; } }
+		public double CVoffset { get { return EY; } }
+		public int WgLenB1 { get { return TWG; } set { TWG = value; } }
+		public int WgLenT1 { get { return TWG; } set { TWG = value; } }
+		public int WgLenB2 { get { return BWG; } set { BWG = value; } }
+		public int WgLenT2 { get { return BWG; } set { BWG = value; } }
+		public void Update() { Created(); }
+		public void UpdateBar() { Created(); }
+
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void DrawShowJin(Color3ub cr, double lw)
 		{

@@ -1,0 +1,54 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace WallColumn.Tests
+{
+    public class VerticalEditTests
+    {
+        /// <summary>Places KZ1, opens 竖向编辑 from its menu and clicks a toolbar button there; returns the editor's bar drawing.</summary>
+        static Cherry.Drawing Editor(FormMain form, string button)
+        {
+            Cherry.Drawing plan = form.zhuForm.drawing;
+            Sample.Place(form, 0, 0);
+            QuaveroT col = plan.OfType<QuaveroT>().Single();
+            plan.ShowAll();
+            Ui.Mouse(plan, col);
+            Ui.Mouse(plan, col, MouseButtons.Right);
+            Ui.Item(form.zhuForm, "cMenu", "竖向编辑");
+            ((ToolStripButton)Ui.Field(form.formAct, button)).PerformClick();
+            return (Cherry.Drawing)Ui.Field(form.formAct, "drawing2");
+        }
+
+        /// <summary>弯钩 with the hook formula 12*Z: a click on a C25 bar above its splice gives it a 300 top hook, one below a 300 bottom hook.</summary>
+        [Fact]
+        public void HookToolSetsTheClickedEndsHook()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Cherry.Drawing d = Editor(form, "button_wangou");
+                ((ToolStripComboBox)Ui.Field(form.formAct, "textBox_wangou")).Text = "12*Z";
+                V_Bar bar = d.OfType<V_Bar>().First();
+                Ui.Mouse(d, bar.X, bar.EY - 100);
+                Assert.Equal(300, bar.TWG);
+                Ui.Mouse(d, bar.X, bar.SY + 100);
+                Assert.Equal(300, bar.BWG);
+            });
+        }
+
+        /// <summary>延伸 with the length 500 typed: a click on a bar's upper part lengthens it by 500 at the top.</summary>
+        [Fact]
+        public void ExtendToolLengthensTheClickedEnd()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Cherry.Drawing d = Editor(form, "button_yanshen");
+                Ui.Type(d, "500");
+                V_Bar bar = d.OfType<V_Bar>().First();
+                double ey = bar.EY;
+                Ui.Mouse(d, bar.X, ey - 100);
+                Assert.Equal(ey + 500, bar.EY);
+            });
+        }
+    }
+}

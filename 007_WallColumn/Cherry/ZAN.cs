@@ -165,9 +165,10 @@ namespace Cherry
         }
         #endregion
 
-        /// <summary>取出文本中符合 pattern 的名称（del 时从文本中删去），没有时为空</summary>
+        /// <summary>取出文本中符合 pattern 的名称（del 时从文本中删去），没有时为空；pattern 为 "|YT|ET|" 这样的前缀表时，名称是表中前缀接着的字母数字</summary>
         public static string GouJinan(string pattern, ref string s, bool del)
         {
+            if (pattern.StartsWith("|")) pattern = "(?<![A-Za-z])(" + pattern.Trim('|') + ")[\\w-]*";
             Match m = Regex.Match(s ?? "", pattern);
             if (!m.Success) return "";
             if (del) s = s.Remove(m.Index, m.Length);

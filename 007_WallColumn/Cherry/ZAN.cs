@@ -75,11 +75,12 @@ namespace Cherry
             PointF a = P(o.X - r, o.Y + r); float d = (float)Math.Max(2 * r / Target.ZoomNum, 2);
             using (Brush b = new SolidBrush(c.ToColor())) G.FillEllipse(b, a.X, a.Y, d, d);
         }
-        /// <summary>文字：高度 h（图纸单位），角度 a（度），宽度系数 wf，对齐 al（0 左 1 中 2 右）</summary>
+        /// <summary>文字：高度 h（图纸单位），角度 a（度），宽度系数 wf，对齐 al（0 左 1 中 2 右）；记录（送 CAD）的文字保留控制码，屏幕上按 Post.ConnectCAD.CSymbol 显示（%%132 为 C）</summary>
         public static double DrawString(Color3ub c, string s, Point2D pt, double h, double a = 0, double wf = 0.7, double al = 0, double vl = 0)
         {
             double width = SHX.GetWidth(s, h, wf);
             if (DataS != null && !string.IsNullOrEmpty(s)) DataS.Add(new object[] { "TEXT", s, pt.X, pt.Y, h, a * Math.PI / 180 });
+            Post.ConnectCAD.CSymbol(ref s);
             if (!Ready || string.IsNullOrEmpty(s)) return width;
             float px = (float)(h / Target.ZoomNum);
             if (px < 2) return width;
@@ -258,9 +259,10 @@ namespace Cherry
             foreach (char c in s) w += c > 0x7f ? h : h * 0.7;
             return w * wf;
         }
-        /// <summary>在 GDI 画布上写字，返回文字宽度</summary>
+        /// <summary>在 GDI 画布上写字（控制码按 Post.ConnectCAD.CSymbol 显示，%%132 为 C），返回文字宽度</summary>
         public static float GDIDrawText(Graphics g, Color c, string s, PointF p, double h, double wf)
         {
+            Post.ConnectCAD.CSymbol(ref s);
             using (Font f = new Font(FontFamily.GenericSansSerif, (float)Math.Max(h, 1), GraphicsUnit.Pixel))
             using (Brush b = new SolidBrush(c))
                 g.DrawString(s, f, b, p.X, p.Y - (float)h);

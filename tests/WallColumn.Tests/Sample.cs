@@ -54,12 +54,12 @@ namespace WallColumn.Tests
             return d;
         }
 
-        /// <summary>Places KZ1 at (x, y) on the current storey through 放置柱 and ends the tool with a right click.</summary>
-        public static void Place(FormMain form, double x, double y)
+        /// <summary>Places KZ1 (or the library's detail at that index of the 放置柱 menu) at (x, y) on the current storey through 放置柱 and ends the tool with a right click.</summary>
+        public static void Place(FormMain form, double x, double y, int item = 0)
         {
             var place = form.zhuForm.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "放置柱");
             place.ShowDropDown();
-            place.DropDownItems[0].PerformClick();
+            place.DropDownItems[item].PerformClick();
             Ui.Mouse(form.zhuForm.drawing, x, y);
             Ui.Mouse(form.zhuForm.drawing, x + 5000, y + 5000, MouseButtons.Right);
         }

@@ -159,6 +159,7 @@ namespace Cherry
         /// <summary>解压 gzip 数据为文本（不是 gzip 时抛出 InvalidDataException）</summary>
         public static string Narrow(byte[] buffer)
         {
+            if (buffer.Length < 2 || buffer[0] != 0x1f || buffer[1] != 0x8b) throw new System.IO.InvalidDataException();
             using (var ms = new System.IO.MemoryStream(buffer))
             using (var gz = new System.IO.Compression.GZipStream(ms, System.IO.Compression.CompressionMode.Decompress))
             using (var r = new System.IO.StreamReader(gz, System.Text.Encoding.UTF8))

@@ -49,6 +49,26 @@ namespace WallColumn.Tests
             Directory.Delete(dir, true);
         }
 
+        /// <summary>文件 → 打开旧版 opens an old project written as plain XML (not gzip): its storey and library detail.</summary>
+        [Fact]
+        public void OldPlainXmlProjectOpens()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "wallcolumn-old-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Engineering.StartupPath = dir;
+            Floor floor = Sample.Storey();
+            floor.Engineering.QuaveroKu.Blocks.Add(Sample.Column());
+            File.WriteAllText(Path.Combine(dir, "old.xml"), "<天工单柱>" + floor + floor.Engineering.QuaveroKu + "</天工单柱>");
+            Ui.Run("", form =>
+            {
+                Ui.Open(Path.Combine(dir, "old.xml"));
+                Ui.Menu(form, "文件", "打开旧版");
+                Assert.Equal("1F", form.zhuForm.dgv.Rows[0].Cells[0].Value);
+                Assert.Equal("KZ1", WallData.Engineering.QuaveroKu.Blocks.Single().Name);
+            });
+            Directory.Delete(dir, true);
+        }
+
         /// <summary>The pixels from row top down that are inked.</summary>
         static int Ink(Bitmap b, int top, Func<Color, bool> inked) => Enumerable.Range(top * b.Width, (b.Height - top) * b.Width).Count(i => inked(b.GetPixel(i % b.Width, i / b.Width)));
 

@@ -58,6 +58,19 @@ namespace WallColumn.Tests
             timer.Start();
         }
 
+        /// <summary>Answers the next open dialog with this file: its path typed as the name, then Open.</summary>
+        public static void Open(string path)
+        {
+            // Mono's dialog starts in the desktop folder and refuses a typed name while that folder is missing.
+            System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
+            When<ComboBox>(c =>
+            {
+                Form d = c.FindForm();
+                Find<ComboBox>(d, b => b.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                Find<Button>(d, b => b.Text.Replace("&", "") == "Open").PerformClick();
+            });
+        }
+
         /// <summary>Closes every message box as it shows (the user reads it and clicks it away).</summary>
         public static Timer CloseMessages()
         {
@@ -102,9 +115,9 @@ namespace WallColumn.Tests
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
         }
 
-        static T Find<T>(Control c) where T : Control
+        static T Find<T>(Control c, Func<T, bool> which = null) where T : Control
         {
-            foreach (Control k in c.Controls) { T t = k as T ?? Find<T>(k); if (t != null) return t; }
+            foreach (Control k in c.Controls) { T t = k is T m && (which == null || which(m)) ? m : Find(k, which); if (t != null) return t; }
             return null;
         }
 

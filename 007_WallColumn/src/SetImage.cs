@@ -210,19 +210,56 @@ private static Bitmap GetImage1(Entity Boxs, List<Z_Bar> Arcs, List<string> VS, 
         
 private static int DrawRow(Graphics g, float X, float Y, int num, string vs,int gs)
         {
-            // vs is a bar's picture text (Z_Bar.ImageData): the bar spec, then from the first "▄"
-            // or "▭" the bar's shape and lengths written in those glyphs, which are drawn as text.
-            // The method returns the x position of the right edge of what it drew.
-            int k = vs.IndexOfAny(new[] { '▄', '▭' });
-            string[] str = k < 0 ? new[] { vs, "" } : new[] { vs.Substring(0, k), vs.Substring(k) };
+            // vs is a comma-separated bar entry. Field 0 is the size code and field 1 is the shape
+            // kind. Which of fields 2 to 4 are read depends on the kind. The method returns the x
+            // position of the right edge of what it drew.
+            string[] str = vs.Split(',');
+            // An entry not in that form is a bar's picture text (Z_Bar.ImageData): the size code,
+            // then from the first "▄" or "▭" the shape in those glyphs, which is drawn as text.
+            if (str.Length == 1) str = new System.Text.RegularExpressions.Regex("(?=[▄▭])").Split(vs, 2);
             string numStr = (num + 1).ToString() + "#" + Cherry.ZAN.CR(str[0]);
             X += (float)Cherry.SHX.GDIDrawText(g, Color.Black, numStr, new PointF(X, Y - 5), 15, 0.7);
             X += 5;
-            Y -= 6.5f;
-            X += (float)Cherry.SHX.GDIDrawText(g, Color.Black, str[1], new PointF(X, Y), 12, 0.7);
+            if (str.Length == 2)
+            {
+                X += (float)Cherry.SHX.GDIDrawText(g, Color.Black, str[1], new PointF(X, Y - 6.5f), 12, 0.7);
+                return (int)(gs > 0 ? X + 5 + Cherry.SHX.GDIDrawText(g, Color.Black, "×" + gs, new PointF(X + 5, Y - 6.5f), 12, 0.7) : X);
+            }
+            List<PointF> VS = new List<PointF>();
+            // Shape kind 2 sits 2 pixels higher than the default 6.5 offset.
+            Y -= str[1] == "2" ? 2 : 6.5f;
+            // Kinds 3, 7 and 8 have leading text and a short vertical leg before the main line.
+            if (str[1] == "3" || str[1] == "7" || str[1] == "8")
+            {
+                X = X + (float)Cherry.SHX.GDIDrawText(g, Color.Black, str[2], new PointF(X, Y), 12, 0.7);
+                VS.Add(new PointF(X + 2, Y - 2));
+            }
+            VS.Add(new PointF(X + 2, Y - 13));
+            VS.Add(new PointF(X + 52, Y - 13));
+            // Kinds 17 and 18 take the length text over the line from field 2; the other kinds
+            // take it from field 3.
+            string s= (str[1] == "17" || str[1] == "18") ? str[2] : str[3];
+            float wt = (float)Cherry.SHX.GetWidth(s, 12, 0.7)/2;
+            Cherry.SHX.GDIDrawText(g, Color.Black, s, new PointF(X + 27-wt, Y), 12, 0.7);
+            X += 52;
+            // Kinds 13, 14 and 15 have a trailing leg and text. Kind 15 turns upward and lifts the
+            // text by 10.
+            if (str[1] == "13" || str[1] == "14" || str[1] == "15")
+            {
+                if (str[1] == "15")
+                {
+                    VS.Add(new PointF(X, Y - 23));
+                    Y -= 10;
+                }
+                else
+                    VS.Add(new PointF(X, Y - 2));
+                string zhishu = str[1] == "14" ? str[3] : str[4];
+                X = X + (float)Cherry.SHX.GDIDrawText(g, Color.Black, zhishu, new PointF(X + 3, Y), 12, 0.7) + 2;
+            }
             // The "×n" count is shown only when n is positive.
             if (gs > 0)
                 X += (float)Cherry.SHX.GDIDrawText(g, Color.Black, "×" + gs, new PointF(X + 5, Y), 12, 0.7) + 5;
+            g.DrawLines(new Pen(Color.Black, 1), VS.ToArray());
             return (int)X;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

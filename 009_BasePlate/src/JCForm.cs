@@ -115,7 +115,7 @@ namespace BasePlate
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(1010, 550);
-            this.commandLine.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.commandLine.Dock = System.Windows.Forms.DockStyle.Top;
             this.commandLine.Name = "commandLine";
             this.commandLine.TabIndex = 1;
             this.commandLine.KeyDown += new System.Windows.Forms.KeyEventHandler(this.commandLine_KeyDown);

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 namespace XPanel
 {
     /// <summary>
-    /// 抽屉面板：各项自上而下排列，点击标题栏展开或收起，最后一个展开的项占满余下高度
+    /// 抽屉面板：各项自上而下排列，点击标题栏展开或收起，最后一个展开的项占满余下高度，放不下时其上的展开项让出高度
     /// </summary>
     public class PushPanel : Control, ISupportInitialize
     {
@@ -31,19 +31,32 @@ namespace XPanel
         protected override void OnLayout(LayoutEventArgs levent)
         {
             base.OnLayout(levent);
-            int last = -1;
+            int last = -1, need = 0, room = 0;
             for (int i = 0; i < Items.Count; i++)
             {
+                need += PushPanelItem.CaptionHeight;
                 if (Items[i].Expanded)
                 {
                     last = i;
+                    need += Items[i].PanelHeight;
+                    room += Items[i].PanelHeight;
                 }
             }
+            // 放不下时，最后一个展开项之上的展开项按各自高度让出多出的部分
+            if (last >= 0)
+            {
+                room -= Items[last].PanelHeight;
+            }
+            int over = Math.Min(need - ClientSize.Height, room);
             int y = 0;
             for (int i = 0; i < Items.Count; i++)
             {
                 PushPanelItem it = Items[i];
                 int h = it.Expanded ? PushPanelItem.CaptionHeight + it.PanelHeight : PushPanelItem.CaptionHeight;
+                if (over > 0 && it.Expanded && i != last)
+                {
+                    h -= over * it.PanelHeight / room;
+                }
                 if (i == last)
                 {
                     int rest = 0;
@@ -85,6 +98,7 @@ namespace XPanel
             it.Text = text;
             it.ImageA = image;
             it.Expanded = expand;
+            it.PanelHeight = c.Height;
             it.AddControl(c);
             Add(it);
             return it;

@@ -32,10 +32,12 @@ namespace BasePlate.Tests
             Rebar.Tests.MainProgram.Open(Tree.Nodes[Tree.Nodes.Count - 1]);
         }
 
-        // Text typed into the drawing's command line, then Enter.
+        // Text typed into the drawing's command line (clear of the main window's status strip), then Enter.
         static void Type(string text)
         {
             TextBox line = Find<TextBox>(Find<EFormMDI>(Main).Single().CurrentForm).Single();
+            StatusStrip strip = Field<StatusStrip>(Main, "statusStrip1");
+            Assert.False(line.RectangleToScreen(line.ClientRectangle).IntersectsWith(strip.RectangleToScreen(strip.ClientRectangle)));
             line.Text = text;
             Call(line, "OnKeyDown", new KeyEventArgs(Keys.Enter));
             Pump(200);

@@ -50,10 +50,10 @@ namespace BaseLib
         {
             if (string.IsNullOrWhiteSpace(v)) return "";
              
-            // Each line is kept only if it starts with count, optional C plus 型 or Φ, diameter,
+            // Each line is kept only if it starts with count, grade (JB.Exp), diameter,
             // "-" and length. Anything after the length is dropped and the line is rebuilt without
             // spaces, so " 12 Φ 16- 3500 x" becomes "12Φ16-3500".
-            string format = @"^\s*(?<Count>\d+)\s*(?<Ch1>C?[型Φ])\s*(?<Diameter>\d+)-\s*(?<Len>\d+)";
+            string format = @"^\s*(?<Count>\d+)\s*(?<Ch1>" + JB.Exp + @")\s*(?<Diameter>\d+)-\s*(?<Len>\d+)";
             // 根据 format 校正 txt
             string[] vs = v.Split('\n');
             string txt = "";
@@ -266,7 +266,7 @@ namespace BaseLib
             if (string.IsNullOrWhiteSpace(text)) return;
             // This pattern and the zero filter must stay the same as in SetString, or the schedule
             // would list rows the stored text cannot hold.
-            string format = @"^\s*(?<Count>\d+)\s*(?<Ch1>C?[型Φ])\s*(?<Diameter>\d+)-\s*(?<Len>\d+)";
+            string format = @"^\s*(?<Count>\d+)\s*(?<Ch1>" + JB.Exp + @")\s*(?<Diameter>\d+)-\s*(?<Len>\d+)";
             string[] vs = text.Split('\n');
 
             foreach (string s in vs)

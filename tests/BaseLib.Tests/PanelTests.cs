@@ -230,7 +230,7 @@ namespace BaseLib.Tests
 
         // 分布筋 as its ribbon panel: picking 按板厚 in the mirrored spec box opens ScopeForm, whose row is
         // kept as the thickness lookup; the mirrored 点选布置's pick of a panel (four X points, two Y points)
-        // puts a distribution-bar callout on it.
+        // puts a distribution-bar callout with the lookup's C8 on it.
         [Fact]
         public void DistributionBarRibbonPanelEditsItsLookupAndLabelsAPickedPanel()
         {
@@ -264,7 +264,7 @@ namespace BaseLib.Tests
             Click(0, 0); Click(200, 0); Click(2800, 0); Click(3000, 0); Click(0, 0); Click(0, 2000); Click(0, 0, MouseButtons.Right);
             Until(() => All<SteelFenBu>().Count > 0);
             Click(0, 0, MouseButtons.Right);
-            Assert.Single(All<SteelFenBu>());
+            Assert.Matches("^\\d+C8-\\d+", All<SteelFenBu>().Single().Text2);
         }
 
         // 墙计算's 修 改 (WallModifyForm: spec C10) on a picked wall, then 删除水平筋 on one of its bars (drawn

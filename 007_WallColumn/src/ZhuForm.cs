@@ -55,7 +55,7 @@ namespace WallColumn
             var book = new ToolStripMenuItem("料表");
             book.DropDownItems.Add("柱表", null, (s, e) => ShowBook(f => f.OutRowS_T(true, true, false)));
             book.DropDownItems.Add("配筋表", null, (s, e) => ShowBook(f => f.OutRowS_B(null, true, true, false)));
-            book.DropDownItems.Add("加长表", null, (s, e) => ShowBook(f => f.OutRowS_N(new SortedList<string, int[]>(), true, null, true, true, false)));
+            book.DropDownItems.Add("加长表", null, (s, e) => ShowBook(f => f.OutRowS_N(AskLengths(), true, null, true, true, false)));
             book.DropDownItems.Add("固定箍", null, (s, e) => new 输出料表.Form固定箍().ShowDialog());
             menu.Items.Add(book);
             var match = new ToolStripMenuItem("匹配");
@@ -136,6 +136,21 @@ namespace WallColumn
             var f = new Form { Text = "料表 " + WallData.CurrentFloor.Name, Size = new System.Drawing.Size(900, 600) };
             f.Controls.Add(grid);
             f.Show(this);
+        }
+
+        /// <summary>加长表的各筋：键为规格加 C（角筋）或 F（其余），或只写规格，或只写 C/F；值为底弯钩、长度、顶弯钩</summary>
+        SortedList<string, int[]> AskLengths()
+        {
+            var LS = new SortedList<string, int[]>();
+            var grid = new DataGridView { Dock = DockStyle.Fill, RowHeadersVisible = false };
+            foreach (string c in new[] { "钢筋", "底弯钩", "长度", "顶弯钩" }) grid.Columns.Add(c, c);
+            var f = new Form { Text = "加长表", Size = new System.Drawing.Size(420, 300) };
+            f.Controls.Add(grid);
+            f.Controls.Add(new Button { Text = "确定", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK });
+            if (f.ShowDialog(this) != DialogResult.OK) return LS;
+            foreach (DataGridViewRow r in grid.Rows)
+                if (!r.IsNewRow) LS[string.Concat(r.Cells[0].Value).Trim()] = new[] { 1, 2, 3 }.Select(i => (int)ZAN.CDbl(r.Cells[i].Value)).ToArray();
+            return LS;
         }
 
         /// <summary>匹配：框选匹配（PipeiTool），及当前楼层的参照（竖向编辑中设为参照的 PipeiS），点选后用到选中的柱</summary>

@@ -40,15 +40,15 @@ namespace WallColumn.Tests
             Application.DoEvents();
         }
 
-        /// <summary>Answers the next dialog of type T (found by its form, or for common dialogs by a control of type T) once it shows.</summary>
-        public static void When<T>(Action<T> answer) where T : Control
+        /// <summary>Answers the next dialog of type T (found by its form, or for common dialogs by a control of type T, optionally one that fits which) once it shows.</summary>
+        public static void When<T>(Action<T> answer, Func<T, bool> which = null) where T : Control
         {
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    T t = f as T ?? Find<T>(f);
+                    T t = f as T ?? Find(f, which);
                     if (t == null || !f.Visible) continue;
                     timer.Stop();
                     answer(t);

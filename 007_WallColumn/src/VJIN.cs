@@ -130,7 +130,8 @@ namespace WallColumn
 
 		// The names the hook (设置弯钩) and extend (延伸钢筋) tools use for what the bar holds: the
 		// lock flag they skip on (as 设置插筋 skips on Visible), the spec whose diameter their formulas
-		// take, the joint, the top of the bar, the top (1) and bottom (2) hooks, and the redraw.
+		// take, the joint, the top of the bar, the top (1) and bottom (2) hooks, and the redraw;
+		// the end-cap tool (设置封头) gives the capped top its hook.
 		public bool Reinforcing { get { return Visible; } }
 		public bool MS { get { return Visible; } }
 		public JB_ZJ ZhuJin { get { return JBZJ; } }
@@ -141,6 +142,7 @@ namespace WallColumn
 		public int WgLenT1 { get { return TWG; } set { TWG = value; } }
 		public int WgLenB2 { get { return BWG; } set { BWG = value; } }
 		public int WgLenT2 { get { return BWG; } set { BWG = value; } }
+		public int LengthDataJS { get { return TWG; } set { TWG = value; } }
 		public void Update() { Created(); }
 		public void UpdateBar() { Created(); }
 

@@ -50,5 +50,20 @@ namespace WallColumn.Tests
                 Assert.Equal(ey + 500, bar.EY);
             });
         }
+
+        /// <summary>封顶 with the hook formula 12*l1: a click on a C25 bar gives it a 300 top hook and moves its splice up to the storey's top (3000) plus the cap height (-100).</summary>
+        [Fact]
+        public void CapToolEndsTheBarWithAHook()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Cherry.Drawing d = Editor(form, "button_fengding");
+                ((ToolStripComboBox)Ui.Field(form.formAct, "textBox_wangou")).Text = "12*l1";
+                V_Bar bar = d.OfType<V_Bar>().First();
+                Ui.Mouse(d, bar.X, bar.EY - 100);
+                Assert.Equal(300, bar.TWG);
+                Assert.Equal(2900, bar.CY);
+            });
+        }
     }
 }

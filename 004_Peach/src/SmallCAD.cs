@@ -141,6 +141,7 @@ namespace Peach
             {
                 var state = g.Save();
                 g.TranslateTransform(InPoint.X * zoom, InPoint.Y * zoom);
+                g.ScaleTransform(1, -1); // glyphs upright on the turned canvas
                 g.RotateTransform(Angle);
                 SizeF size = g.MeasureString(Text, font);
                 g.DrawString(Text, font, Brushes.Black, Align == 1 ? -size.Width / 2 : 0, -size.Height);
@@ -155,7 +156,7 @@ namespace Peach
     }
 
     /// <summary>
-    /// The small drawing canvas: draws its shapes at Zoom, hands mouse events to the current Tool.
+    /// The small drawing canvas: draws its shapes at Zoom with world Y up, hands mouse events to the current Tool.
     /// SeleBase[0] is the picked shape, SeleBase[1] the picked part of it.
     /// </summary>
     public class SmallCAD : UserControl
@@ -172,17 +173,20 @@ namespace Peach
             BackColor = Color.White;
         }
 
-        public PointF ToScreen(PointF p) => new PointF(p.X * Zoom, p.Y * Zoom);
+        public PointF ToScreen(PointF p) => new PointF(p.X * Zoom, ClientSize.Height - p.Y * Zoom);
 
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
+            // World Y runs up, as in the drawing: the canvas is turned over about its bottom edge.
+            e.Graphics.TranslateTransform(0, ClientSize.Height);
+            e.Graphics.ScaleTransform(1, -1);
             foreach (BaseShape s in Shapes) s.Draw(e.Graphics, Zoom);
         }
 
         private void Track(MouseEventArgs e)
         {
-            MousePoint = new PointF(e.X / Zoom, e.Y / Zoom);
+            MousePoint = new PointF(e.X / Zoom, (ClientSize.Height - e.Y) / Zoom);
         }
 
         protected override void OnMouseDown(MouseEventArgs e) { Track(e); Tool?.MouseDown(e); Invalidate(); base.OnMouseDown(e); }

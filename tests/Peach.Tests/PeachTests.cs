@@ -153,6 +153,34 @@ namespace Peach.Tests
             }
         }
 
+        // A wall drawn up to the right shows up to the right in the editor (world Y up, as in the drawing).
+        [Fact]
+        public void WallOutlineEditorShowsTheWallTheWayUpOfTheDrawing()
+        {
+            doc.Editor.Input.Enqueue(new Point3d(0, 0, 0));
+            doc.Editor.Input.Enqueue(new Point3d(3000, 1500, 0));
+            var ink = new List<Point>();
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var window = System.Windows.Forms.Application.OpenForms.OfType<牆面窗口>().FirstOrDefault();
+                if (window == null) return;
+                timer.Stop();
+                using (var b = new Bitmap(window.CAD.Width, window.CAD.Height))
+                {
+                    window.CAD.DrawToBitmap(b, new Rectangle(0, 0, b.Width, b.Height));
+                    for (int x = 0; x < b.Width; x++)
+                        for (int y = 0; y < b.Height; y++)
+                            if (b.GetPixel(x, y).R < 128) ink.Add(new Point(x, y));
+                }
+                window.Close();
+            };
+            timer.Start();
+            doc.Editor.Command("WALLOUTLINE");
+
+            Assert.True(ink.Last().Y < ink.First().Y);
+        }
+
         private static void Mouse(SmallCAD cad, string method, PointF at) =>
             typeof(SmallCAD).GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(cad, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (int)at.X, (int)at.Y, 0) });
 

@@ -75,10 +75,10 @@ namespace Peach
             return new X_LineD(s, e);
         }
 
-        /// <summary>Turns the segment a quarter turn about its start, in place.</summary>
+        /// <summary>Turns the segment a quarter turn clockwise about its start, in place.</summary>
         public void RotationS()
         {
-            this = Rotation(SPoint);
+            this = Rotation(SPoint, -Math.PI / 2);
         }
 
         /// <summary>Side of the line pt lies on: sign of (pt - P1) × (P2 - P1).</summary>

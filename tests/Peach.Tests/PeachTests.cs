@@ -212,6 +212,23 @@ namespace Peach.Tests
             Assert.Equal(new Point3d(0, -250, 0), line.StartPoint);
         }
 
+        // A bar (kind 6) with a 300 hook and a 100 tail at its start: the tail's grip pulled 100 further out.
+        [Fact]
+        public void DraggingAHookTailGripOutLengthensTheTailWhereItIsDropped()
+        {
+            var line = new Line(new Point3d(0, 0, 0), new Point3d(6000, 0, 0));
+            line.XData = new ResultBuffer(new TypedValue(1001, "Steel"), new TypedValue(1071, 6), new TypedValue(1041, 300.0), new TypedValue(1000, "C20@200"),
+                new TypedValue(1012, new Point3d(0, 300, 100)), new TypedValue(1013, new Point3d(0, 0, 0)));
+            Add(line);
+            var grips = new GripDataCollection();
+            line.GetGripPoints(grips, 1, 5, new Vector3d(0, 0, 1), GetGripPointsFlags.GripPointsOnly);
+            var drag = new GripDataCollection();
+            drag.Add(grips.OfType<ArcOffsetGrip>().Single(g => g.Num == 0));
+            line.MoveGripPointsAt(drag, new Vector3d(-100, 0, 0), MoveGripPointsFlags.Polar);
+
+            Assert.Equal(new Point3d(0, 300, 200), line.XData.AsArray()[4].Value);
+        }
+
         [Fact]
         public void MovingAWallMovesItsPointsAndLabels()
         {

@@ -196,7 +196,7 @@ namespace Peach
             return (int)Math.Round(Math.Sqrt(hook.X * hook.X + hook.Y * hook.Y) + Math.Abs(hook.Z) - GetBendFactor(hook) * diameter);
         }
 
-        /// <summary>The mark of a joint at (x, y): a lap bar of length joint.Z beside the bar ending there, or a cut tick.</summary>
+        /// <summary>The mark of a joint at (x, y): a lap bar of length joint.Z beside the bar centred there (the explode's piece lengths take half a lap each side), or a cut tick.</summary>
         public static Polyline[] CreateJointMarks(TransInfo info, double x, double y, Point3d joint)
         {
             Point2d at = new Point2d(x, y);
@@ -204,8 +204,8 @@ namespace Peach
             Polyline mark = new Polyline();
             if (joint.Z > 0)
             {
-                mark.AddVertexAt(0, at - side, 0, 100, 100);
-                mark.AddVertexAt(1, at - side - info.Direction * joint.Z, 0, 100, 100);
+                mark.AddVertexAt(0, at - side + info.Direction * (joint.Z / 2), 0, 100, 100);
+                mark.AddVertexAt(1, at - side - info.Direction * (joint.Z / 2), 0, 100, 100);
             }
             else
             {

@@ -197,6 +197,24 @@ namespace Peach.Tests
             Assert.Equal(new[] { "11C10", "4000" }, pieces.OfType<DBText>().Select(t => t.TextString));
         }
 
+        // A slab top bar (kind 11) 8000 long with one joint 3000 from its start lapped 600: its
+        // pieces are labelled 3300 and 5300, so the lap mark spans 2700 to 3300.
+        [Fact]
+        public void ExplodeOfAJointedBarCentresTheLapMarkOnTheJoint()
+        {
+            var line = new Line(new Point3d(0, 0, 0), new Point3d(8000, 0, 0));
+            line.XData = new ResultBuffer(new TypedValue(1001, "Steel"), new TypedValue(1071, 11), new TypedValue(1000, "10C12"), new TypedValue(1000, "GJ1"),
+                new TypedValue(1000, ""), new TypedValue(1010, new Point3d()), new TypedValue(1010, new Point3d()), new TypedValue(1010, new Point3d(300, 300, 300)),
+                new TypedValue(1040, 4000.0), new TypedValue(1010, new Point3d(3000, 0, 600)));
+            Add(line);
+            var pieces = new DBObjectCollection();
+            line.Explode(pieces);
+
+            Assert.Equal(new[] { "10%%13212GJ1", "3300", "5300" }, pieces.OfType<DBText>().Select(t => t.TextString));
+            Polyline lap = pieces.OfType<Polyline>().First();
+            Assert.Equal(new[] { 2700.0, 3300.0 }, new[] { lap.GetPoint2dAt(0).X, lap.GetPoint2dAt(1).X }.OrderBy(x => x));
+        }
+
         [Fact]
         public void DraggingAWidthGripStoresTheNewWidthAndCentresTheLine()
         {

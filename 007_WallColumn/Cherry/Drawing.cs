@@ -26,7 +26,7 @@ namespace Cherry
         public Action<Drawing> EndDraw;
         /// <summary>特征点捕捉方法（null 时用图元自身的端点、最近点捕捉）</summary>
         public Func<Box2D, Point2D, CatchPt> FindPointFunc;
-        /// <summary>双击处的文本编辑框</summary>
+        /// <summary>双击处的文本编辑框（没有时由选中的图元 GetTextBox 给出）</summary>
         public Func<Point2D, TextBox> GetTextBox;
         public CatchPt CatchPoint;
         /// <summary>基点（正交、对齐参照）</summary>
@@ -302,7 +302,7 @@ namespace Cherry
         protected override void OnMouseDoubleClick(MouseEventArgs e)
         {
             base.OnMouseDoubleClick(e);
-            GetTextBox?.Invoke(ScreenToModel(e.X, e.Y));
+            if (GetTextBox?.Invoke(ScreenToModel(e.X, e.Y)) == null) FistSelect?.GetTextBox();
         }
     }
 }

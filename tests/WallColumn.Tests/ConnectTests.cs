@@ -22,5 +22,22 @@ namespace WallColumn.Tests
                 ToCAD.Document.Clear();
             });
         }
+
+        /// <summary>施工图: a double click on a run's bar label opens its text for editing; C28 typed there, and the toolbar clicked, is the run's bar.</summary>
+        [Fact]
+        public void RunLabelIsEdited()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Ui.Menu(form, "施工图");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing1");
+                ZuJinLineS run = d.OfType<ZuJinLineS>().Single();
+                Ui.DoubleClick(d, run.X + 500, run.Bottom - 350);
+                d.Controls.OfType<TextBox>().Single().Text = "C28";
+                form.formAct.ActiveControl = (ToolStrip)Ui.Field(form.formAct, "toolStrip1");
+                Application.DoEvents();
+                Assert.Equal("C28", run.JBZJ.ToString());
+            });
+        }
     }
 }

@@ -96,6 +96,15 @@ namespace WallColumn.Tests
             Application.DoEvents();
         }
 
+        /// <summary>Clicks a drawing point twice, the second time as a double click.</summary>
+        public static void DoubleClick(Cherry.Drawing d, double x, double y)
+        {
+            Mouse(d, x, y);
+            System.Drawing.Point p = d.ModeFormPoint(new Bamboo.Point3D(x, y, 0));
+            Invoke(d, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0));
+            Application.DoEvents();
+        }
+
         /// <summary>Presses (and releases) a button on a placed column's centre.</summary>
         public static void Mouse(Cherry.Drawing d, QuaveroT col, MouseButtons? button = MouseButtons.Left) => Mouse(d, col.DBox().Center.X, col.DBox().Center.Y, button);
 

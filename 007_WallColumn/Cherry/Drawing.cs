@@ -223,7 +223,7 @@ namespace Cherry
             ZoomNum = Math.Max(Math.Max(b.Width / w, b.Height / h), 1e-3);
             DPaint();
         }
-        /// <summary>在图纸范围 box 处建一个文本编辑框</summary>
+        /// <summary>在图纸范围 box 处建一个文本编辑框（离开时移去）</summary>
         public TextBox CreateTextBox(Box2D box, double h, string text, bool multi = false)
         {
             var p1 = ModeFormPoint(new Point3D(box.X1, box.Y2, 0));
@@ -231,6 +231,7 @@ namespace Cherry
             TextBox t = new TextBox { Text = text, Multiline = multi, Location = p1 };
             t.Size = new System.Drawing.Size(Math.Max(p2.X - p1.X, 40), Math.Max(p2.Y - p1.Y, 20));
             Controls.Add(t);
+            t.Leave += (s, e) => BeginInvoke((Action)(() => { Controls.Remove(t); DPaint(); }));
             t.Focus();
             return t;
         }

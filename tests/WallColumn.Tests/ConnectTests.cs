@@ -23,7 +23,7 @@ namespace WallColumn.Tests
             });
         }
 
-        /// <summary>施工图: a double click on a run's bar label opens its text for editing; C28 typed there, and the toolbar clicked, is the run's bar.</summary>
+        /// <summary>施工图: a double click on a run's bar label opens its text for editing; C28 typed there, and the toolbar clicked, is the run's bar and the text box goes.</summary>
         [Fact]
         public void RunLabelIsEdited()
         {
@@ -37,6 +37,7 @@ namespace WallColumn.Tests
                 form.formAct.ActiveControl = (ToolStrip)Ui.Field(form.formAct, "toolStrip1");
                 Application.DoEvents();
                 Assert.Equal("C28", run.JBZJ.ToString());
+                Assert.Empty(d.Controls.OfType<TextBox>());
             });
         }
     }

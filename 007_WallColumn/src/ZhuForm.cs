@@ -43,7 +43,7 @@ namespace WallColumn
             menu.Items.Add("设置", null, (s, e) => new 楼层设置(WallData.Engineering).ShowDialog());
             menu.Items.Add("保存", null, (s, e) => { SyncFloor(); WallData.Engineering.Save_new(); });
             menu.Items.Add("墙柱大样", null, (s, e) => OpenDaYan());
-            menu.Items.Add("施工图", null, (s, e) => { if (formMain != null) formMain.AddForm(new ConnectForm()); });
+            menu.Items.Add("施工图", null, (s, e) => new ConnectForm().Show(this));
             menu.Items.Add("三维", null, (s, e) => Open3D(null));
             var file = new ToolStripMenuItem("文件");
             file.DropDownItems.Add("打开", null, (s, e) => OpenProject(false));

@@ -134,7 +134,6 @@ namespace Cherry
         public void Remove(Entity e)
         {
             entities.Remove(e);
-            if (Selections != null) Selections.Remove(e);
             e.Document = null;
         }
         public void Clear()

@@ -1,0 +1,28 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace WallColumn.Tests
+{
+    public class DetailTests
+    {
+        /// <summary>墙柱大样 → KZ1 → 删除: a box round a corner bar, which the tie also crosses, deletes both.</summary>
+        [Fact]
+        public void BoxDeleteRemovesEverythingBoxed()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Ui.Menu(form, "墙柱大样");
+                var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
+                tree.SelectedNode = tree.Nodes[0];
+                ((ToolStripButton)Ui.Field(form.formAct, "button_delete")).PerformClick();
+                Ui.Mouse(d, 500, 500);
+                Ui.Mouse(d, 620, 620);
+                Ui.Mouse(d, 620, 620, MouseButtons.Right);
+                Assert.Empty(d.OfType<ColumnGuJin>());
+                Assert.Equal(3, d.OfType<Z_Bar>().Count);
+            });
+        }
+    }
+}

@@ -26,7 +26,7 @@ namespace Cherry
         public Action<Drawing> EndDraw;
         /// <summary>特征点捕捉方法（null 时用图元自身的端点、最近点捕捉）</summary>
         public Func<Box2D, Point2D, CatchPt> FindPointFunc;
-        /// <summary>双击处的文本编辑框</summary>
+        /// <summary>双击处的文本编辑框（没有时由选中的图元 GetTextBox 给出）</summary>
         public Func<Point2D, TextBox> GetTextBox;
         public CatchPt CatchPoint;
         /// <summary>基点（正交、对齐参照）</summary>
@@ -134,7 +134,6 @@ namespace Cherry
         public void Remove(Entity e)
         {
             entities.Remove(e);
-            if (Selections != null) Selections.Remove(e);
             e.Document = null;
         }
         public void Clear()
@@ -223,7 +222,7 @@ namespace Cherry
             ZoomNum = Math.Max(Math.Max(b.Width / w, b.Height / h), 1e-3);
             DPaint();
         }
-        /// <summary>在图纸范围 box 处建一个文本编辑框</summary>
+        /// <summary>在图纸范围 box 处建一个文本编辑框（离开时移去）</summary>
         public TextBox CreateTextBox(Box2D box, double h, string text, bool multi = false)
         {
             var p1 = ModeFormPoint(new Point3D(box.X1, box.Y2, 0));
@@ -231,6 +230,7 @@ namespace Cherry
             TextBox t = new TextBox { Text = text, Multiline = multi, Location = p1 };
             t.Size = new System.Drawing.Size(Math.Max(p2.X - p1.X, 40), Math.Max(p2.Y - p1.Y, 20));
             Controls.Add(t);
+            t.Leave += (s, e) => BeginInvoke((Action)(() => { Controls.Remove(t); DPaint(); }));
             t.Focus();
             return t;
         }
@@ -302,7 +302,7 @@ namespace Cherry
         protected override void OnMouseDoubleClick(MouseEventArgs e)
         {
             base.OnMouseDoubleClick(e);
-            GetTextBox?.Invoke(ScreenToModel(e.X, e.Y));
+            if (GetTextBox?.Invoke(ScreenToModel(e.X, e.Y)) == null) FistSelect?.GetTextBox();
         }
     }
 }

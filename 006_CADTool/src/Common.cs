@@ -214,9 +214,9 @@ namespace CADTool
 			if(obj!=null)
 			{
 				string a_string =obj.ToString();
-				if(a_string!="" && Regex.IsMatch(a_string,@"[0-9]\d*\.?\d+"))
+				if(a_string!="" && Regex.IsMatch(a_string,@"[0-9]\d*\.?\d*"))
 				{
-					Match ma = Regex.Match(a_string,@"[0-9]\d*\.?\d+");//7.5x8
+					Match ma = Regex.Match(a_string,@"[0-9]\d*\.?\d*");//7.5x8
 					float i=float.Parse(ma.Value);
 					if(len>0)i=(float)Math.Round(i,len);
 					return i;

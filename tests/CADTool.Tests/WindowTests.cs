@@ -79,6 +79,20 @@ namespace CADTool.Tests
         }
 
         [Fact]
+        public void Cage_DenseZoneInWholeMetres_CountsItsHoopsAtTheDenseSpacing()
+        {
+            ArrayList sent = SendThroughPipe(() => RunAsProgramMain("Cage", f =>
+            {
+                Set(f, "textBox_zhuj", "(20×C25)"); Set(f, "textBox_zjc", "12"); Set(f, "textBox_zzj", "1200"); Set(f, "textBox_bhc", "50");
+                Set(f, "textBox_jmq", "6"); Set(f, "textBox_lxg1", "(C8:100/200H,分2)"); Set(f, "textBox_lxg2", ""); Set(f, "textBox_jjg", "(C16:2000/2000H,分0)"); Set(f, "textBox_ftccc", "");
+                F<Button>(f, "生成料表").PerformClick();
+            }));
+            Hashtable hoops = (Hashtable)sent[2];
+            Assert.Equal("C8", hoops["774"]);
+            Assert.Equal(new[] { "1100", "124", "96" }, (string[])hoops["864"]);   // (11890−6000)/200 + 6000/100 + 4.35 → 94, + 2
+        }
+
+        [Fact]
         public void CushionCapForm_RectangularCapSchedule_ReachesThePipe()
         {
             using (CushionCapForm f = new CushionCapForm())

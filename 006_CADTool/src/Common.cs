@@ -465,7 +465,7 @@ namespace CADTool
 		}
 		public static void 画多段线(string layerName,double[] pt,float width,int color=-1)
 		{
-			if(layerName!="")ToCAD.Document.ActiveLayer(layerName);
+			if(layerName!=""){Layers.Add(layerName);ToCAD.Document.ActiveLayer(layerName);}
 			ToCAD.Entity en =ToCAD.Document.AddLightWeightPolyline(pt);
 			en.ConstantWidth=width;
 			if(color>-1)en.Color =color;

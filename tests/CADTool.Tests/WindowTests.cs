@@ -136,6 +136,20 @@ namespace CADTool.Tests
         }
 
         [Fact]
+        public void Hooping_BarLengthDiagram_DrawsASectionLinePerElevation()
+        {
+            foreach (double[] p in new[] { P(0, 0), P(0, 300), P(3000, 300), P(3000, 600), P(6000, 600) }) Utility.Picks.Enqueue(p);
+            Utility.Picks.Enqueue(null);   // Enter ends the steps
+            Entity low = Document.AddText("3.500", P(1000, 0), 300), high = Document.AddText("4.100", P(4000, 0), 300);
+            Utility.Picks.Enqueue(P(1000, 300)); Utility.Picks.Enqueue(low); Utility.Picks.Enqueue(P(4000, 600)); Utility.Picks.Enqueue(high);
+            Utility.Picks.Enqueue(null);   // Enter ends the elevations
+            Utility.Picks.Enqueue(P(10000, 10000));
+            RunAsProgramMain("Hooping", f => F<Button>(f, "尺寸与标高").PerformClick());
+            var sections = Document.Entities.Where(e => e.Layer == "剖面线").Select(e => e.Coordinates[3] - e.Coordinates[1]);
+            Assert.Equal(new double[] { 1500, 2100 }, sections.Select(h => Math.Round(h)));   // 1500 + (elevation − lowest) × 1000
+        }
+
+        [Fact]
         public void SyntheticalForm_BeamNumbering_NumbersEachBeamNameOnce()
         {
             Document.AddText("JL1 300x600", P(0, 5000), 300);

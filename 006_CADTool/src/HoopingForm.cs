@@ -645,9 +645,9 @@ namespace CADTool
 
             //向上非向右
             int xy = 0;
-            // The axis that changes more along the first segment becomes the horizontal axis of
-            // the diagram.
-            if (System.Math.Abs(p_list[1][0] - p_list[0][0]) < System.Math.Abs(p_list[1][1] - p_list[0][1]))
+            // The axis that changes less along the first (upward) segment, the axis of the
+            // rightward runs, becomes the horizontal axis of the diagram.
+            if (System.Math.Abs(p_list[1][0] - p_list[0][0]) > System.Math.Abs(p_list[1][1] - p_list[0][1]))
                 xy = 1;
 
             for (int i = 0; i < p_list.Count; i++)

@@ -136,7 +136,7 @@ namespace CADTool.Tests
         }
 
         [Fact]
-        public void Hooping_BarLengthDiagram_DrawsASectionLinePerElevation()
+        public void Hooping_BarLengthDiagram_DrawsASectionLinePerElevationAndStepLinesAlongEachRun()
         {
             foreach (double[] p in new[] { P(0, 0), P(0, 300), P(3000, 300), P(3000, 600), P(6000, 600) }) Utility.Picks.Enqueue(p);
             Utility.Picks.Enqueue(null);   // Enter ends the steps
@@ -147,6 +147,8 @@ namespace CADTool.Tests
             RunAsProgramMain("Hooping", f => F<Button>(f, "尺寸与标高").PerformClick());
             var sections = Document.Entities.Where(e => e.Layer == "剖面线").Select(e => e.Coordinates[3] - e.Coordinates[1]);
             Assert.Equal(new double[] { 1500, 2100 }, sections.Select(h => Math.Round(h)));   // 1500 + (elevation − lowest) × 1000
+            var steps = Document.Entities.Where(e => e.Layer == "下台阶").Select(e => Math.Round(e.Coordinates[0]));
+            Assert.Equal(new double[] { 10750, 12250, 13750, 15250 }, steps);   // a quarter and three quarters along each 3000 run
         }
 
         [Fact]

@@ -459,8 +459,8 @@ namespace CADTool
                 }
             }
 
-            // The schedule is written only when more than one entry has been collected.
-            if (Common.arrL.Count > 1)
+            // The schedule is written only when an entry has been collected.
+            if (Common.arrL.Count > 0)
                 Common.写入料表2020();
         }
 

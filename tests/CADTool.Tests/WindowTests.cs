@@ -32,7 +32,9 @@ namespace CADTool.Tests
             t.Start();
             Thread.Sleep(300);
             click();
-            Assert.True(t.Join(5000));
+            bool came = t.Join(5000);
+            if (!came) { Common.arrL.Clear(); Common.写入料表2020(); t.Join(); }   // nothing came: release the waiting peer
+            Assert.True(came);
             return (ArrayList)got;
         }
 
@@ -149,6 +151,15 @@ namespace CADTool.Tests
             Assert.Equal(new double[] { 1500, 2100 }, sections.Select(h => Math.Round(h)));   // 1500 + (elevation − lowest) × 1000
             var steps = Document.Entities.Where(e => e.Layer == "下台阶").Select(e => Math.Round(e.Coordinates[0]));
             Assert.Equal(new double[] { 10750, 12250, 13750, 15250 }, steps);   // a quarter and three quarters along each 3000 run
+        }
+
+        [Fact]
+        public void Hooping_PickStirrupData_SendsASingleStirrupNote()
+        {
+            Utility.Picks.Enqueue(new[] { Document.AddText("|KZ1 8@100,C8", P(0, 0), 300) });
+            Utility.Picks.Enqueue(new Entity[0]);   // an empty selection ends the picking
+            ArrayList sent = SendThroughPipe(() => RunAsProgramMain("Hooping", f => F<Button>(f, "拾取箍筋数据").PerformClick()));
+            Assert.Equal("8Λ100", ((string[])Assert.Single(sent))[2]);
         }
 
         [Fact]

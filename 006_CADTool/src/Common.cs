@@ -214,9 +214,9 @@ namespace CADTool
 			if(obj!=null)
 			{
 				string a_string =obj.ToString();
-				if(a_string!="" && Regex.IsMatch(a_string,@"[0-9]\d*\.?\d+"))
+				if(a_string!="" && Regex.IsMatch(a_string,@"[0-9]\d*\.?\d*"))
 				{
-					Match ma = Regex.Match(a_string,@"[0-9]\d*\.?\d+");//7.5x8
+					Match ma = Regex.Match(a_string,@"[0-9]\d*\.?\d*");//7.5x8
 					float i=float.Parse(ma.Value);
 					if(len>0)i=(float)Math.Round(i,len);
 					return i;
@@ -465,7 +465,7 @@ namespace CADTool
 		}
 		public static void 画多段线(string layerName,double[] pt,float width,int color=-1)
 		{
-			if(layerName!="")ToCAD.Document.ActiveLayer(layerName);
+			if(layerName!=""){Layers.Add(layerName);ToCAD.Document.ActiveLayer(layerName);}
 			ToCAD.Entity en =ToCAD.Document.AddLightWeightPolyline(pt);
 			en.ConstantWidth=width;
 			if(color>-1)en.Color =color;

@@ -32,7 +32,9 @@ namespace CADTool.Tests
             t.Start();
             Thread.Sleep(300);
             click();
-            Assert.True(t.Join(5000));
+            bool came = t.Join(5000);
+            if (!came) { Common.arrL.Clear(); Common.写入料表2020(); t.Join(); }   // nothing came: release the waiting peer
+            Assert.True(came);
             return (ArrayList)got;
         }
 
@@ -79,6 +81,20 @@ namespace CADTool.Tests
         }
 
         [Fact]
+        public void Cage_DenseZoneInWholeMetres_CountsItsHoopsAtTheDenseSpacing()
+        {
+            ArrayList sent = SendThroughPipe(() => RunAsProgramMain("Cage", f =>
+            {
+                Set(f, "textBox_zhuj", "(20×C25)"); Set(f, "textBox_zjc", "12"); Set(f, "textBox_zzj", "1200"); Set(f, "textBox_bhc", "50");
+                Set(f, "textBox_jmq", "6"); Set(f, "textBox_lxg1", "(C8:100/200H,分2)"); Set(f, "textBox_lxg2", ""); Set(f, "textBox_jjg", "(C16:2000/2000H,分0)"); Set(f, "textBox_ftccc", "");
+                F<Button>(f, "生成料表").PerformClick();
+            }));
+            Hashtable hoops = (Hashtable)sent[2];
+            Assert.Equal("C8", hoops["774"]);
+            Assert.Equal(new[] { "1100", "124", "96" }, (string[])hoops["864"]);   // (11890−6000)/200 + 6000/100 + 4.35 → 94, + 2
+        }
+
+        [Fact]
         public void CushionCapForm_RectangularCapSchedule_ReachesThePipe()
         {
             using (CushionCapForm f = new CushionCapForm())
@@ -119,6 +135,31 @@ namespace CADTool.Tests
             var labels = Document.Entities.Where(e => e.ObjectName == Apption.TextStr).Select(e => e.TextString).ToList();
             Assert.Contains("1000", labels);
             Assert.Contains("600", labels);
+        }
+
+        [Fact]
+        public void Hooping_BarLengthDiagram_DrawsASectionLinePerElevationAndStepLinesAlongEachRun()
+        {
+            foreach (double[] p in new[] { P(0, 0), P(0, 300), P(3000, 300), P(3000, 600), P(6000, 600) }) Utility.Picks.Enqueue(p);
+            Utility.Picks.Enqueue(null);   // Enter ends the steps
+            Entity low = Document.AddText("3.500", P(1000, 0), 300), high = Document.AddText("4.100", P(4000, 0), 300);
+            Utility.Picks.Enqueue(P(1000, 300)); Utility.Picks.Enqueue(low); Utility.Picks.Enqueue(P(4000, 600)); Utility.Picks.Enqueue(high);
+            Utility.Picks.Enqueue(null);   // Enter ends the elevations
+            Utility.Picks.Enqueue(P(10000, 10000));
+            RunAsProgramMain("Hooping", f => F<Button>(f, "尺寸与标高").PerformClick());
+            var sections = Document.Entities.Where(e => e.Layer == "剖面线").Select(e => e.Coordinates[3] - e.Coordinates[1]);
+            Assert.Equal(new double[] { 1500, 2100 }, sections.Select(h => Math.Round(h)));   // 1500 + (elevation − lowest) × 1000
+            var steps = Document.Entities.Where(e => e.Layer == "下台阶").Select(e => Math.Round(e.Coordinates[0]));
+            Assert.Equal(new double[] { 10750, 12250, 13750, 15250 }, steps);   // a quarter and three quarters along each 3000 run
+        }
+
+        [Fact]
+        public void Hooping_PickStirrupData_SendsASingleStirrupNote()
+        {
+            Utility.Picks.Enqueue(new[] { Document.AddText("|KZ1 8@100,C8", P(0, 0), 300) });
+            Utility.Picks.Enqueue(new Entity[0]);   // an empty selection ends the picking
+            ArrayList sent = SendThroughPipe(() => RunAsProgramMain("Hooping", f => F<Button>(f, "拾取箍筋数据").PerformClick()));
+            Assert.Equal("8Λ100", ((string[])Assert.Single(sent))[2]);
         }
 
         [Fact]

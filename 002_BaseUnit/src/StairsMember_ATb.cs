@@ -20,8 +20,8 @@ namespace BaseUnit
         /// </summary>
         enum DrawText
         {
-            ZiYuan = 1, SiYuan, Dijin, Mianjin, FenBu, FenBuH, FenBuW, AddJin, BaoHu, BiaoTi,
-            MaoGu, ShuLiang, ZhongGao, ZhouJu, ZongDuan
+            ZiYuan = 1, SiYuan, ZongDuan, Dijin, Mianjin, FenBu, FenBuH, FenBuW, AddJin, BaoHu,
+            BiaoTi, MaoGu, ShuLiang, ZhongGao, ZhouJu
         }
         private string _name = "ATb";
         private string Lae = "35*d";

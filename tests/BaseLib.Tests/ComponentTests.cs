@@ -244,5 +244,30 @@ namespace BaseLib.Tests
             Idle();
             Assert.Single(All<StairsMember_AT>());
         }
+
+        // A double click on the text drawn at (x,y), the new text typed over it, then a click away.
+        static void EditText(double x, double y, string text)
+        {
+            Draw.ShowAll();
+            Click(x, y);
+            System.Drawing.Point p = Draw.FormPoint(new Point3d(x, y, 0));
+            Call(Draw, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0));
+            MethodInfo wndProc = typeof(SnowDraw).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (char c in text) wndProc.Invoke(Draw, new object[] { Message.Create(Draw.Handle, 0x102, (IntPtr)c, IntPtr.Zero) });
+            Click(-20000, -20000);
+        }
+
+        // ATb's 底筋 label (placed at 1000,2000, C14@150) edited to C12@100 gives the bottom bar that spec.
+        [Fact]
+        public void StairBottomBarSpecEditedOnItsLabel()
+        {
+            NewDrawing();
+            Ribbon("ATb梯板");
+            Click(1000, 2000);
+            Idle();
+            StairsMember_ATb stair = Assert.Single(All<StairsMember_ATb>());
+            EditText(2750, 2490, "C12@100");
+            Assert.Equal("C12@100", Field<BaseLib.JB_ZJ_JJ>(stair, "B_jj").ToString());
+        }
     }
 }

@@ -19,7 +19,7 @@ namespace BaseUnit
         /// </summary>
         enum Enu
         {
-            JJ_LENGTH = 1, JJ_WIDTH, JJ_TH, JJ_TW, JJ_STN, JJ_DZ1, JJ_DZ2, JJ_BG1, JJ_BG2,
+            JJ_DZ1 = 1, JJ_DZ2, JJ_WIDTH, JJ_LENGTH, JJ_TH, JJ_TW, JJ_STN, JJ_BG1, JJ_BG2,
             JJ_BHC, JJ_BJ, JJ_MGCD, JJ_TJ, JJ_JSBF, JJ_JSBJ, JJ_JSSL
         }
         /// <summary>

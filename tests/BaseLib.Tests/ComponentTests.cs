@@ -269,5 +269,18 @@ namespace BaseLib.Tests
             EditText(2750, 2490, "C12@100");
             Assert.Equal("C12@100", Field<BaseLib.JB_ZJ_JJ>(stair, "B_jj").ToString());
         }
+
+        // CTb's landing width (placed at 1000,2000, 800 dimensioned under it) edited to 1000 widens the landing.
+        [Fact]
+        public void StairLandingWidthEditedOnItsDimension()
+        {
+            NewDrawing();
+            Ribbon("CTb梯板");
+            Click(1000, 2000);
+            Idle();
+            StairsMember_CTb stair = Assert.Single(All<StairsMember_CTb>());
+            EditText(1400, 1770, "1000");
+            Assert.Equal(1000, Field<int>(stair, "_tbw"));
+        }
     }
 }

@@ -409,7 +409,7 @@ namespace BaseUnit
                 // The anchorage expression is trial-evaluated with d = 10 only to reject text that
                 // yields no positive length. The real length is evaluated per bar diameter in
                 // Jishan.
-                int n = (int)Exp.Eval(txt, false, new object[] { 'd', 10 });
+                int n = (int)Exp.Eval(txt, false, new object[] { "d", 10 });
                 if (n <= 0) return false;
                 Lae = txt.Trim();
                 m_ps = null;
@@ -555,7 +555,7 @@ namespace BaseUnit
 
             // Anchorage length comes from the Lae expression with d set to the bar diameter, e.g.
             // "35*d" with a 14 bar gives 490.
-            int an = (int)Exp.Eval(Lae, false, new object[] { 'd', bzj });
+            int an = (int)Exp.Eval(Lae, false, new object[] { "d", bzj });
 
             {
                 Point2d pt1_0 = new Line2d(pt0, g_A).IntersectPoint(new Line2d(new Point2d(m_ps[1].X - _tlw + _BF, m_ps[1].Y), Vector2d.YAxis));
@@ -618,7 +618,7 @@ namespace BaseUnit
 
             }
 
-            an = (int)Exp.Eval(Lae, false, new object[] { 'd', tzj });
+            an = (int)Exp.Eval(Lae, false, new object[] { "d", tzj });
 
 
             {

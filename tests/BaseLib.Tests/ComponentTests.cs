@@ -282,5 +282,18 @@ namespace BaseLib.Tests
             EditText(1400, 1770, "1000");
             Assert.Equal(1000, Field<int>(stair, "_tbw"));
         }
+
+        // ATb's 锚固长度 (placed at 1000,2000, 35*d) edited to 40*d: the formula is taken with d as the bar's diameter.
+        [Fact]
+        public void StairAnchorageFormulaEditedOnItsText()
+        {
+            NewDrawing();
+            Ribbon("ATb梯板");
+            Click(1000, 2000);
+            Idle();
+            StairsMember_ATb stair = Assert.Single(All<StairsMember_ATb>());
+            EditText(3030, 1290, "40*d");
+            Assert.Equal("40*d", Field<string>(stair, "Lae"));
+        }
     }
 }

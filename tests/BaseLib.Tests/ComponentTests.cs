@@ -153,6 +153,25 @@ namespace BaseLib.Tests
             Assert.NotEmpty(All<BaseLib.SteelLine>());
         }
 
+        // 筏板延伸 with 100 typed at its prompt lengthens the net's lines crossed by the picked line at the end nearer it.
+        [Fact]
+        public void RaftLinesExtendedByTypedLength()
+        {
+            NewDrawing(Box());
+            Slab("筏板网");
+            Click(0, 0); Click(6000, 0); Click(6000, 4000); Click(0, 4000);
+            RightClick();
+            Idle();
+            double low = All<FaBanLine>().Min(l => l.StartPoint().Y);
+            Slab("筏板延伸");
+            Type("100");
+            Call(Draw, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            Pump(300);
+            Click(-100, 1000); Click(6100, 1000);
+            Idle();
+            Assert.Equal(low - 100, All<FaBanLine>().Min(l => l.StartPoint().Y), 0);
+        }
+
         [Fact]
         public void SectionTemplateDrawnAlongCentreLine()
         {
@@ -252,9 +271,15 @@ namespace BaseLib.Tests
             Click(x, y);
             System.Drawing.Point p = Draw.FormPoint(new Point3d(x, y, 0));
             Call(Draw, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0));
+            Type(text);
+            Click(-20000, -20000);
+        }
+
+        // Characters typed on the drawing.
+        static void Type(string text)
+        {
             MethodInfo wndProc = typeof(SnowDraw).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
             foreach (char c in text) wndProc.Invoke(Draw, new object[] { Message.Create(Draw.Handle, 0x102, (IntPtr)c, IntPtr.Zero) });
-            Click(-20000, -20000);
         }
 
         // ATb's 底筋 label (placed at 1000,2000, C14@150) edited to C12@100 gives the bottom bar that spec.

@@ -172,10 +172,10 @@ public enum PromptStatus {
 	/// </summary>
 	Key = 7,
 	/// <summary>
-	/// The names the other parts use for OK, Key and Keyword.
+	/// The names the other parts use for OK and Keyword (typed input).
 	/// </summary>
 	Normal = OK, Ok = OK, Return = OK, ResultEnd = OK, ES_Value = OK,
-	Keyboard = Key,
+	Keyboard = Keyword,
 	ES_Keyword = Keyword
 }
 }

@@ -191,6 +191,19 @@ namespace BaseLib.Tests
             Assert.Single(All<CrossObject>());
         }
 
+        // 剖面框 keeps each picked corner in order (the prompt's jig moves the frame's last point with the cursor).
+        [Fact]
+        public void SectionFrameKeepsEachPickedCorner()
+        {
+            NewDrawing();
+            Ribbon("剖面框");
+            Click(0, 0); Click(600, 0); Click(600, 400); Click(0, 400);
+            RightClick();
+            Idle();
+            CrossFrame frame = Assert.Single(All<CrossFrame>());
+            Assert.Equal(new[] { "0,0", "600,0", "600,400", "0,400" }, frame.Points.Select(p => Math.Round(p.X / 100) * 100 + "," + Math.Round(p.Y / 100) * 100));
+        }
+
         [Fact]
         public void PileCapPlacedAtPickedPoint()
         {

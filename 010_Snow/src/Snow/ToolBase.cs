@@ -665,6 +665,7 @@ namespace Snow.Prompts
         public override void MouseMove(Point a)
         {
             PointResult.pointValue = Doc.FindPoint();
+            if (entityJig != null) entityJig(jigEntity, PointResult.pointValue);
             // The point search restarts only after the cursor moves more than 5 pixels on one axis
             // from the last restart, which keeps small moves cheap.
             if (Math.Abs(lastMousePoint.X - a.X) > 5 || Math.Abs(lastMousePoint.Y - a.Y) > 5)

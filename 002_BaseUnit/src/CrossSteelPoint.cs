@@ -14,7 +14,7 @@ namespace BaseUnit
         /// <summary>
         /// The last size the user typed is kept for the next dot commands in this session.
         /// </summary>
-        static JB_ZJ _DangJb = (JB_ZJ)"c8";
+        static JB_ZJ _DangJb = (JB_ZJ)"C8";
         public Point2d InPoint;
         public JB_ZJ JBZJ = (JB_ZJ)"C10";
         public CrossSteelPoint() { }

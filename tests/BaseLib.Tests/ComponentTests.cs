@@ -204,6 +204,19 @@ namespace BaseLib.Tests
             Assert.Equal(new[] { "0,0", "600,0", "600,400", "0,400" }, frame.Points.Select(p => Math.Round(p.X / 100) * 100 + "," + Math.Round(p.Y / 100) * 100));
         }
 
+        // 剖面点筋 puts a dot of the default spec, C8.
+        [Fact]
+        public void SectionDotPlacedAtPickedPoint()
+        {
+            NewDrawing();
+            Ribbon("剖面点筋");
+            Click(100, 100);
+            RightClick();
+            Idle();
+            CrossSteelPoint dot = Assert.Single(All<CrossSteelPoint>());
+            Assert.Equal("C8", dot.JBZJ.ToString());
+        }
+
         [Fact]
         public void PileCapPlacedAtPickedPoint()
         {

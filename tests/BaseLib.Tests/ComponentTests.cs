@@ -153,6 +153,25 @@ namespace BaseLib.Tests
             Assert.NotEmpty(All<BaseLib.SteelLine>());
         }
 
+        // 筏板延伸 with 100 typed at its prompt lengthens the net's lines crossed by the picked line at the end nearer it.
+        [Fact]
+        public void RaftLinesExtendedByTypedLength()
+        {
+            NewDrawing(Box());
+            Slab("筏板网");
+            Click(0, 0); Click(6000, 0); Click(6000, 4000); Click(0, 4000);
+            RightClick();
+            Idle();
+            double low = All<FaBanLine>().Min(l => l.StartPoint().Y);
+            Slab("筏板延伸");
+            Type("100");
+            Call(Draw, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            Pump(300);
+            Click(-100, 1000); Click(6100, 1000);
+            Idle();
+            Assert.Equal(low - 100, All<FaBanLine>().Min(l => l.StartPoint().Y), 0);
+        }
+
         [Fact]
         public void SectionTemplateDrawnAlongCentreLine()
         {
@@ -170,6 +189,32 @@ namespace BaseLib.Tests
             RightClick();
             Idle();
             Assert.Single(All<CrossObject>());
+        }
+
+        // 剖面框 keeps each picked corner in order (the prompt's jig moves the frame's last point with the cursor).
+        [Fact]
+        public void SectionFrameKeepsEachPickedCorner()
+        {
+            NewDrawing();
+            Ribbon("剖面框");
+            Click(0, 0); Click(600, 0); Click(600, 400); Click(0, 400);
+            RightClick();
+            Idle();
+            CrossFrame frame = Assert.Single(All<CrossFrame>());
+            Assert.Equal(new[] { "0,0", "600,0", "600,400", "0,400" }, frame.Points.Select(p => Math.Round(p.X / 100) * 100 + "," + Math.Round(p.Y / 100) * 100));
+        }
+
+        // 剖面点筋 puts a dot of the default spec, C8.
+        [Fact]
+        public void SectionDotPlacedAtPickedPoint()
+        {
+            NewDrawing();
+            Ribbon("剖面点筋");
+            Click(100, 100);
+            RightClick();
+            Idle();
+            CrossSteelPoint dot = Assert.Single(All<CrossSteelPoint>());
+            Assert.Equal("C8", dot.JBZJ.ToString());
         }
 
         [Fact]
@@ -243,6 +288,63 @@ namespace BaseLib.Tests
             Click(1000, 2000);
             Idle();
             Assert.Single(All<StairsMember_AT>());
+        }
+
+        // A double click on the text drawn at (x,y), the new text typed over it, then a click away.
+        static void EditText(double x, double y, string text)
+        {
+            Draw.ShowAll();
+            Click(x, y);
+            System.Drawing.Point p = Draw.FormPoint(new Point3d(x, y, 0));
+            Call(Draw, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0));
+            Type(text);
+            Click(-20000, -20000);
+        }
+
+        // Characters typed on the drawing.
+        static void Type(string text)
+        {
+            MethodInfo wndProc = typeof(SnowDraw).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (char c in text) wndProc.Invoke(Draw, new object[] { Message.Create(Draw.Handle, 0x102, (IntPtr)c, IntPtr.Zero) });
+        }
+
+        // ATb's 底筋 label (placed at 1000,2000, C14@150) edited to C12@100 gives the bottom bar that spec.
+        [Fact]
+        public void StairBottomBarSpecEditedOnItsLabel()
+        {
+            NewDrawing();
+            Ribbon("ATb梯板");
+            Click(1000, 2000);
+            Idle();
+            StairsMember_ATb stair = Assert.Single(All<StairsMember_ATb>());
+            EditText(2750, 2490, "C12@100");
+            Assert.Equal("C12@100", Field<BaseLib.JB_ZJ_JJ>(stair, "B_jj").ToString());
+        }
+
+        // CTb's landing width (placed at 1000,2000, 800 dimensioned under it) edited to 1000 widens the landing.
+        [Fact]
+        public void StairLandingWidthEditedOnItsDimension()
+        {
+            NewDrawing();
+            Ribbon("CTb梯板");
+            Click(1000, 2000);
+            Idle();
+            StairsMember_CTb stair = Assert.Single(All<StairsMember_CTb>());
+            EditText(1400, 1770, "1000");
+            Assert.Equal(1000, Field<int>(stair, "_tbw"));
+        }
+
+        // ATb's 锚固长度 (placed at 1000,2000, 35*d) edited to 40*d: the formula is taken with d as the bar's diameter.
+        [Fact]
+        public void StairAnchorageFormulaEditedOnItsText()
+        {
+            NewDrawing();
+            Ribbon("ATb梯板");
+            Click(1000, 2000);
+            Idle();
+            StairsMember_ATb stair = Assert.Single(All<StairsMember_ATb>());
+            EditText(3030, 1290, "40*d");
+            Assert.Equal("40*d", Field<string>(stair, "Lae"));
         }
     }
 }

@@ -78,11 +78,11 @@ namespace Bridge
                 switch (p)
                 {
                     case 0: return p0;
-                    case 1: return p0 + TAngle * (width + 5);
-                    // Corner 2 is the diagonal opposite corner 0: width+5 along TAngle, then
-                    // length+10 against the normal. For width 100 and length 40 that is 105 along
+                    case 1: return p0 + TAngle * (width + 10);
+                    // Corner 2 is the diagonal opposite corner 0: width+10 along TAngle, then
+                    // length+10 against the normal. For width 100 and length 40 that is 110 along
                     // and 50 down from p0.
-                    case 2: return p0 + TAngle * (width + 5) - TAngle.Rotate90() * (length + 10);
+                    case 2: return p0 + TAngle * (width + 10) - TAngle.Rotate90() * (length + 10);
                     default: return p0 - TAngle.Rotate90() * (length + 10);
                 }
 

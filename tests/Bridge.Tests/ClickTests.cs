@@ -35,5 +35,26 @@ namespace Bridge.Tests
             Assert.DoesNotContain(first, All<OcrEditEntity>());
             Assert.Single(All<OcrEditEntity>());
         }
+
+        // A label's corner grip dragged to a point puts that corner there.
+        [Fact]
+        public void LabelCornerDraggedToPoint()
+        {
+            NewDrawing();
+            Draw.AddEntity(new AcCircle2D(new Point2d(300, 150), 120));
+            Draw.ShowAll();
+            Press("水平识别");
+            Click(100, 350); Click(500, -50);
+            Until(() => All<OcrEditEntity>().Count > 0);
+            Click(0, 0, MouseButtons.Right);
+            var label = All<OcrEditEntity>().Single();
+            Point2d c = label.mPoints[2];
+            Idle();
+            Click(300, c.Y);
+            Click(c.X, c.Y);
+            Click(c.X + 100, c.Y);
+            Idle();
+            Assert.InRange(label.mPoints[2].X, c.X + 98, c.X + 102);
+        }
     }
 }

@@ -828,7 +828,7 @@ namespace Bridge
         public override void GetGripPoints(List<Grip> grips)
         {
             if (zhiJinH > 0 && nameTextH > 0)
-                grips.Add(new Grip(this.NPoint1.To3d(), "团"));
+                grips.Add(new Grip(this.NPoint1.To3d(), "名Ids"));
             this.DrawLength(grips);
             Draw9(grips);
         }

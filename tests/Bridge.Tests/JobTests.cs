@@ -260,5 +260,26 @@ namespace Bridge.Tests
             Assert.True(f.Visible);
             f.Close();
         }
+
+        // A bar's leader grip drags the leader's corner to the picked point.
+        [Fact]
+        public void BarLeaderDraggedByGrip()
+        {
+            NewDrawing();
+            Line(0, 0, 0, 3000);
+            Line(0, 3000, 20000, 3000);
+            Draw.ShowAll();
+            Press("钢筋");
+            Click(10000, 3000);
+            Until(() => All<MultiLines>().Count > 0);
+            var bar = All<MultiLines>().Single();
+            Point2d p = bar.NPoint1;
+            Idle();
+            Click(5000, 3000);
+            Click(p.X, p.Y);
+            Click(p.X + 2000, p.Y + 1000);
+            Idle();
+            Assert.True((bar.NPoint1 - new Point2d(p.X + 2000, p.Y + 1000)).Length() < 50);
+        }
     }
 }

@@ -100,9 +100,9 @@ namespace Bridge
             // OcrEditEntity for the cast below.
             snow = (SnowDraw)ocrs[0].Doc();
 
-            ocrProof1.LoadData(ocrs.Select(ent => (OcrEditEntity)ent).ToList(), snow);
-
             ocrProof1.ShowFun = new OcrProof.ShowBound(showBound);
+
+            ocrProof1.LoadData(ocrs.Select(ent => (OcrEditEntity)ent).ToList(), snow);
 
             ocrProof1.ConfirmFun = new OcrProof.ConfirmResult(close);
 

@@ -281,5 +281,28 @@ namespace Bridge.Tests
             Idle();
             Assert.True((bar.NPoint1 - new Point2d(p.X + 2000, p.Y + 1000)).Length() < 50);
         }
+
+        // The proofreading window brings the label it selects first to the middle of the drawing.
+        [Fact]
+        public void ProofWindowShowsFirstLabel()
+        {
+            NewDrawing();
+            Draw.AddEntity(new AcCircle2D(new Point2d(3000, 3000), 120));
+            Line(-20000, -20000, 20000, 20000);
+            Draw.ShowAll();
+            Press("水平识别");
+            Click(2800, 3200); Click(3200, 2800);
+            Until(() => All<OcrEditEntity>().Count > 0);
+            RightClick();
+            Press("校对");
+            Click(2700, 3300); Click(3300, 2700);
+            RightClick();
+            Until(() => Application.OpenForms.OfType<ProofForm>().Any());
+            Pump(300);
+            var p = Draw.FormPoint(new Point3d(3000, 3000, 0));
+            Application.OpenForms.OfType<ProofForm>().Single().Close();
+            Assert.InRange(p.X, Draw.ClientSize.Width / 2 - 5, Draw.ClientSize.Width / 2 + 5);
+            Assert.InRange(p.Y, Draw.ClientSize.Height / 2 - 5, Draw.ClientSize.Height / 2 + 5);
+        }
     }
 }

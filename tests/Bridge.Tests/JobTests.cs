@@ -225,7 +225,7 @@ namespace Bridge.Tests
             Click(-100, 400); Click(800, -100);
             RightClick();
             Until(() => All<OcrEditEntity>().Count > 0);
-            Assert.Contains("O", All<OcrEditEntity>().Single().Text);
+            Assert.Equal("LO7", All<OcrEditEntity>().Single().Text);
             Until(() => !Application.OpenForms.OfType<Etable.OcrDialog>().Any());
             Assert.Empty(Application.OpenForms.OfType<Etable.OcrDialog>());
         }

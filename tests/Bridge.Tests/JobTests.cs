@@ -225,7 +225,7 @@ namespace Bridge.Tests
             Click(-100, 400); Click(800, -100);
             RightClick();
             Until(() => All<OcrEditEntity>().Count > 0);
-            Assert.Contains("O", All<OcrEditEntity>().Single().Text);
+            Assert.Equal("LO7", All<OcrEditEntity>().Single().Text);
             Until(() => !Application.OpenForms.OfType<Etable.OcrDialog>().Any());
             Assert.Empty(Application.OpenForms.OfType<Etable.OcrDialog>());
         }
@@ -259,6 +259,50 @@ namespace Bridge.Tests
             var f = Main.OwnedForms.OfType<Etable.FeaturesFom>().Single();
             Assert.True(f.Visible);
             f.Close();
+        }
+
+        // A bar's leader grip drags the leader's corner to the picked point.
+        [Fact]
+        public void BarLeaderDraggedByGrip()
+        {
+            NewDrawing();
+            Line(0, 0, 0, 3000);
+            Line(0, 3000, 20000, 3000);
+            Draw.ShowAll();
+            Press("钢筋");
+            Click(10000, 3000);
+            Until(() => All<MultiLines>().Count > 0);
+            var bar = All<MultiLines>().Single();
+            Point2d p = bar.NPoint1;
+            Idle();
+            Click(5000, 3000);
+            Click(p.X, p.Y);
+            Click(p.X + 2000, p.Y + 1000);
+            Idle();
+            Assert.True((bar.NPoint1 - new Point2d(p.X + 2000, p.Y + 1000)).Length() < 50);
+        }
+
+        // The proofreading window brings the label it selects first to the middle of the drawing.
+        [Fact]
+        public void ProofWindowShowsFirstLabel()
+        {
+            NewDrawing();
+            Draw.AddEntity(new AcCircle2D(new Point2d(3000, 3000), 120));
+            Line(-20000, -20000, 20000, 20000);
+            Draw.ShowAll();
+            Press("水平识别");
+            Click(2800, 3200); Click(3200, 2800);
+            Until(() => All<OcrEditEntity>().Count > 0);
+            RightClick();
+            Press("校对");
+            Click(2700, 3300); Click(3300, 2700);
+            RightClick();
+            Until(() => Application.OpenForms.OfType<ProofForm>().Any());
+            Pump(300);
+            var p = Draw.FormPoint(new Point3d(3000, 3000, 0));
+            Application.OpenForms.OfType<ProofForm>().Single().Close();
+            Assert.InRange(p.X, Draw.ClientSize.Width / 2 - 5, Draw.ClientSize.Width / 2 + 5);
+            Assert.InRange(p.Y, Draw.ClientSize.Height / 2 - 5, Draw.ClientSize.Height / 2 + 5);
         }
     }
 }

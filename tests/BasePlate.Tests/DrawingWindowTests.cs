@@ -89,6 +89,31 @@ namespace BasePlate.Tests
             Assert.Empty(All<AcLine2D>());
         }
 
+        // With the view turned by view rotation's number and a typed 30, the line command still snaps to a line's end
+        // (the mouse rests a little off where the view shows it, then clicks).
+        [Fact]
+        public void TurnedViewSnapsToLineEnd()
+        {
+            Open(Line(-200, 0, 200, 0), Line(-200, -100, -200, 100));
+            Type(NameOf("SetUcsRotation"));
+            Draw.SetMouseString("30", 0);
+            Call(Draw, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            Idle();
+            Type("l");
+            System.Drawing.Point p = Draw.FormPoint(Matrax3d.CreateRotate(Vector3d.ZAxis, Math.PI / 6) * new Point3d(200, 0, 0));
+            var at = new MouseEventArgs(MouseButtons.Left, 1, p.X + 3, p.Y - 2, 0);
+            Call(Draw, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
+            Pump(500);
+            Call(Draw, "OnMouseDown", at);
+            Call(Draw, "OnMouseUp", at);
+            Pump(200);
+            Click(0, 100); Click(0, 0, MouseButtons.Right);
+            Idle();
+            AcLine2D drawn = All<AcLine2D>().Single(l => l.Start.X > -200);
+            Assert.Equal(200, drawn.Start.X, 6);
+            Assert.Equal(0, drawn.Start.Y, 6);
+        }
+
         // 红  色 picked in the colour box (编辑 tab) makes the selected line red.
         [Fact]
         public void ColourBoxRecoloursSelection()

@@ -1113,17 +1113,14 @@ namespace Snow
             {
                 dPt = HoveredCatchPoint.getPoint();
 
-                // Screen convert
-                Point mPt = FormPoint(dPt);
+                // Screen convert: the snapped point is in drawing coordinates, shown turned by the view rotation
+                Point mPt = FormPoint(Grand.Matrax3d.CreateRotate(Grand.Vector3d.ZAxis, View.ViewRotation) * dPt);
 
                 // The snapped point is used only while the cursor is within 10 px of it on both
                 // axes. Otherwise the raw mouse point is used.
                 if (Math.Abs(mPt.X - MouseLocation.X) < 10 && Math.Abs(mPt.Y - MouseLocation.Y) < 10)
                 {
                     dPt = HoveredCatchPoint.getPoint();
-                    // 旋转视图后的变换
-                    if (View.ViewRotation != 0)
-                        dPt = Grand.Matrax3d.CreateRotate(Grand.Vector3d.ZAxis, -View.ViewRotation) * dPt;
                     return dPt;
                 }
             }

@@ -114,6 +114,21 @@ namespace BasePlate.Tests
             Assert.Equal(0, drawn.Start.Y, 6);
         }
 
+        // A clicked circle scaled by the scale command's number, a base point and a typed 2 has twice the radius.
+        [Fact]
+        public void ScaleCommandScalesCircleRadius()
+        {
+            Open(new AcCircle2D(new Point2d(0, 0), 100), Line(-300, -300, 300, 300));
+            AcCircle2D circle = All<AcCircle2D>().Single();
+            Click(100, 0);
+            Type(NameOf("ScaleSelection"));
+            Click(0, 0);
+            Draw.SetMouseString("2", 0);
+            Call(Draw, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            Idle();
+            Assert.Equal(200, circle.Radius, 6);
+        }
+
         // 红  色 picked in the colour box (编辑 tab) makes the selected line red.
         [Fact]
         public void ColourBoxRecoloursSelection()

@@ -198,8 +198,9 @@ namespace Snow
         /// <param name="m"></param>
         public override void Transform(Matrax3d m)
         {
-            // Only the centre is transformed; the radius stays unchanged even under scaling.
+            // The radius follows the matrix zoom, so a doubling transform doubles it.
             this.mCircle = m * this.mCircle;
+            this.mRadius *= m.Zoom();
         }
 
         /// <summary>

@@ -129,6 +129,18 @@ namespace BasePlate.Tests
             Assert.Equal(200, circle.Radius, 6);
         }
 
+        // A clicked polyline whose segment bends clockwise (bulge -1) explodes, by the explode command's number, into
+        // the arc it shows.
+        [Fact]
+        public void ExplodeKeepsClockwiseArc()
+        {
+            Open(new AcPolyline2D(new[] { new PolyPoint(-100, 0, -1), new PolyPoint(100, 0) }, 1, false), Line(-300, -300, 300, 300));
+            Click(0, 100);
+            Type(NameOf("ExplodeSelection"));
+            Idle();
+            Assert.Equal(100, All<DbArc>().Single().MidPoint.Y, 6);
+        }
+
         // 红  色 picked in the colour box (编辑 tab) makes the selected line red.
         [Fact]
         public void ColourBoxRecoloursSelection()

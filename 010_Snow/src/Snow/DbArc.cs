@@ -69,10 +69,10 @@ namespace Snow
 					DbArc arc = new DbArc();
 					arc.Circle = pc.To3d();
 					arc.Radius = (sp - pc).Length();
-					// The angles come from the end points, so the arc always runs from sp to ep,
-					// whatever the bulge sign.
-					arc.StartAngle = (sp - pc).Angle();
-					arc.EndAngle = (ep - pc).Angle();
+					// The angles come from the end points: a positive bulge runs counterclockwise
+					// from sp to ep, a negative one clockwise, so its arc runs from ep to sp.
+					arc.StartAngle = ((tu > 0 ? ep : sp) - pc).Angle();
+					arc.EndAngle = ((tu > 0 ? sp : ep) - pc).Angle();
 					en = arc;
 				}
 			}

@@ -89,29 +89,52 @@ namespace BasePlate.Tests
             Assert.Empty(All<AcLine2D>());
         }
 
-        // With the view turned by view rotation's number and a typed 30, the line command still snaps to a line's end
-        // (the mouse rests a little off where the view shows it, then clicks).
-        [Fact]
-        public void TurnedViewSnapsToLineEnd()
+        // The view turned by view rotation's number and a typed 30.
+        static void TurnView()
         {
-            Open(Line(-200, 0, 200, 0), Line(-200, -100, -200, 100));
             Type(NameOf("SetUcsRotation"));
             Draw.SetMouseString("30", 0);
             Call(Draw, "OnKeyDown", new KeyEventArgs(Keys.Enter));
             Idle();
-            Type("l");
-            System.Drawing.Point p = Draw.FormPoint(Matrax3d.CreateRotate(Vector3d.ZAxis, Math.PI / 6) * new Point3d(200, 0, 0));
-            var at = new MouseEventArgs(MouseButtons.Left, 1, p.X + 3, p.Y - 2, 0);
-            Call(Draw, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, at.X, at.Y, 0));
+        }
+
+        // A click where the turned view shows a drawing point (a few pixels off it), the mouse resting there first.
+        static void ClickTurned(double x, double y)
+        {
+            System.Drawing.Point p = Draw.FormPoint(Matrax3d.CreateRotate(Vector3d.ZAxis, Math.PI / 6) * new Point3d(x, y, 0));
+            Call(Draw, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X + 3, p.Y - 2, 0));
             Pump(500);
-            Call(Draw, "OnMouseDown", at);
-            Call(Draw, "OnMouseUp", at);
+            Call(Draw, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, p.X + 3, p.Y - 2, 0));
+            Call(Draw, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, p.X + 3, p.Y - 2, 0));
             Pump(200);
+        }
+
+        // In a turned view the line command still snaps to a line's end.
+        [Fact]
+        public void TurnedViewSnapsToLineEnd()
+        {
+            Open(Line(-200, 0, 200, 0), Line(-200, -100, -200, 100));
+            TurnView();
+            Type("l");
+            ClickTurned(200, 0);
             Click(0, 100); Click(0, 0, MouseButtons.Right);
             Idle();
             AcLine2D drawn = All<AcLine2D>().Single(l => l.Start.X > -200);
             Assert.Equal(200, drawn.Start.X, 6);
             Assert.Equal(0, drawn.Start.Y, 6);
+        }
+
+        // In a turned view a clicked line's end grip takes the click where the view shows it, and the next click moves it.
+        [Fact]
+        public void TurnedViewGripMovesLineEnd()
+        {
+            Open(Line(-200, 0, 200, 0), Line(-200, -100, -200, 100));
+            AcLine2D line = All<AcLine2D>().First(l => l.End.X == 200);
+            TurnView();
+            ClickTurned(0, 0);
+            ClickTurned(200, 0);
+            ClickTurned(100, 100);
+            Assert.True(line.End.Y > 90);
         }
 
         // A clicked circle scaled by the scale command's number, a base point and a typed 2 has twice the radius.

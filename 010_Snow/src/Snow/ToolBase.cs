@@ -131,7 +131,8 @@ namespace Snow
                     foreach (Grip gp in Doc.grips)
                     {
 
-                        Point p = Doc.FormPoint(gp.Point);
+                        // The grip is drawn where the view's rotation turns its point.
+                        Point p = Doc.FormPoint(Grand.Matrax3d.CreateRotate(Grand.Vector3d.ZAxis, Doc.View.ViewRotation) * gp.Point);
                         // The Y offset is taken as p.Y - pt.Y, the reverse of the panel hit test
                         // above, because grips measure upward from their point while panels
                         // measure downward in screen pixels.

@@ -27,9 +27,10 @@ namespace BasePlate
             ClientSize = new Size(600, 480);
             document.PrintPage += (o, e) =>
             {
-                editor.PrintingEntity(e.Graphics, entityS, minPt, maxPt, e.MarginBounds, true, 0, 1, 1);
+                editor.PrintingEntity(e.Graphics, entityS, minPt, maxPt, e.MarginBounds, false, 0, 1, 1);
             };
-            // The preview draws the region on a white sheet, as the page gets it (no printer is needed to show it).
+            // The preview draws the region on a white sheet, as the page gets it (no printer is needed to show it), at one
+            // scale on both axes, centred.
             Panel preview = new Panel();
             preview.Dock = DockStyle.Fill;
             preview.BackColor = Color.White;
@@ -37,7 +38,7 @@ namespace BasePlate
             {
                 Rectangle r = preview.ClientRectangle;
                 r.Inflate(-20, -20);
-                editor.PrintingEntity(e.Graphics, entityS, minPt, maxPt, r, true, 0, 1, 1);
+                editor.PrintingEntity(e.Graphics, entityS, minPt, maxPt, r, false, 0, 1, 1);
             };
             Button print = new Button();
             print.Text = "打印";

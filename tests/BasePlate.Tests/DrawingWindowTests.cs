@@ -176,12 +176,14 @@ namespace BasePlate.Tests
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), line.Color.ToArgb());
         }
 
-        // 打印 on an open drawing asks for the region's corners and shows the print window (closed as a user would).
+        // 打印 on an open drawing asks for the region's corners and shows the print window (closed as a user would);
+        // its sheet shows the region at one scale on both axes (the 400 x 200 line inks twice as wide as high).
         [Fact]
         public void PrintShowsPrintingForm()
         {
             Open(Line(-200, -100, 200, 100));
             bool shown = false;
+            double ratio = 0;
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
@@ -189,6 +191,12 @@ namespace BasePlate.Tests
                 if (f == null || !f.Visible) return;
                 timer.Stop();
                 shown = true;
+                Panel sheet = f.Controls.OfType<Panel>().Single();
+                var page = new System.Drawing.Bitmap(sheet.Width, sheet.Height);
+                sheet.DrawToBitmap(page, sheet.ClientRectangle);
+                var ink = (from x in Enumerable.Range(0, page.Width) from y in Enumerable.Range(0, page.Height)
+                           where page.GetPixel(x, y).ToArgb() != System.Drawing.Color.White.ToArgb() select new System.Drawing.Point(x, y)).ToList();
+                ratio = (double)(ink.Max(p => p.X) - ink.Min(p => p.X)) / (ink.Max(p => p.Y) - ink.Min(p => p.Y));
                 f.Close();
             };
             timer.Start();
@@ -198,6 +206,7 @@ namespace BasePlate.Tests
             Until(() => shown);
             Idle();
             Assert.True(shown);
+            Assert.Equal(2, ratio, 1);
         }
 
         // A name Drawing.Name refuses (with a space) leaves the old name in the tree.

@@ -164,6 +164,18 @@ namespace BasePlate.Tests
             Assert.Equal(100, All<DbArc>().Single().MidPoint.Y, 6);
         }
 
+        // A clicked arc (as explode or a CAD file gives it) follows its end grip dragged to a new place.
+        [Fact]
+        public void ArcEndGripMovesArcEnd()
+        {
+            Open(new DbArc(new Point3d(0, 0, 0), 100, 0, Math.PI / 2), Line(-300, 300, 300, -300));
+            DbArc arc = All<DbArc>().Single();
+            Click(70.7, 70.7);
+            Click(0, 100);
+            Click(-100, 0);
+            Assert.InRange(arc.EndPoint.X, -102, -98);
+        }
+
         // 红  色 picked in the colour box (编辑 tab) makes the selected line red.
         [Fact]
         public void ColourBoxRecoloursSelection()

@@ -116,8 +116,8 @@ namespace Snow
 			}
 			else
 			{
-				// The end and mid points are copied and offset here but never assigned back, so
-				// grips 1 to 3 leave the arc as it was; only grip 0 moves it.
+				// The moved end or mid point and the other two rebuild the arc; three points in
+				// a line leave it as it was.
 				Point2d p = this.StartPoint.To2d();
 				Point2d pMid = this.MidPoint.To2d();
 				Point2d p2 = this.EndPoint.To2d();
@@ -132,6 +132,11 @@ namespace Snow
 				else if (i == 3)
 				{
 					pMid = pMid + offset;
+				}
+				AcArc2D arc = AcArc2D.Creator(p, pMid, p2);
+				if (arc != null)
+				{
+					Circle = arc.Center.To3d(); Radius = arc.Radius; StartAngle = arc.StartAngle; EndAngle = arc.EndAngle;
 				}
 			}
 		}//end method

@@ -176,6 +176,34 @@ namespace BasePlate.Tests
             Assert.InRange(arc.EndPoint.X, -102, -98);
         }
 
+        // A vertical aligned dimension drawn by d from top to bottom shows its number upright, outside its line: a click
+        // there selects it.
+        [Fact]
+        public void AlignedDimensionDrawnDownwardsShowsNumberOutside()
+        {
+            NewDrawing(Line(-2000, -2000, 2000, 2000));
+            Type("d");
+            Click(0, 1000); Click(0, -1000); Click(-500, 0);
+            Idle();
+            Click(-630, 0);
+            Assert.IsType<AcDimAligned>(Draw.SeleEntityS.Single());
+        }
+
+        // A vertical linear dimension measured from top to bottom keeps its number outside its line when moved by the
+        // move command's number: a click there selects it.
+        [Fact]
+        public void MovedLinearDimensionKeepsNumberOutside()
+        {
+            NewDrawing(Line(-2000, -2000, 2000, 2000), new AcDimLinear(Math.PI / 2, new Point2d(0, 1000), new Point2d(0, -1000), new Point2d(-500, 0)));
+            Click(-500, 500);
+            Type(NameOf("MoveSelection"));
+            Click(0, 500); Click(100, 500);
+            Idle();
+            Call(Draw, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+            Click(-530, 0);
+            Assert.IsType<AcDimLinear>(Draw.SeleEntityS.Single());
+        }
+
         // 红  色 picked in the colour box (编辑 tab) makes the selected line red.
         [Fact]
         public void ColourBoxRecoloursSelection()

@@ -143,7 +143,7 @@ namespace Snow
             Point2d pos = s1 + nm;
             if (!tp.TextColor.IsEmpty) { g.SetColor(tp.TextColor); }
             // 计算旋转角度
-            double a = v.Angle();
+            double a = Arc2d.NormalizeAngle(v.Angle());
             // Text angles between about 92° and 272° are turned half a turn so the text is not
             // upside down. The text offset then switches side to stay on the same side of the
             // line.
@@ -274,7 +274,7 @@ namespace Snow
             Vector2d nm = v * 0.5 * len;
             Point2d pos = s1 + nm;
             // 计算旋转角度
-            double a = v.Angle();
+            double a = Arc2d.NormalizeAngle(v.Angle());
             if ((a > Math.PI * 0.51) && (a < Math.PI * 1.51))
             {
                 a -= Math.PI;

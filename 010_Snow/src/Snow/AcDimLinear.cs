@@ -362,7 +362,7 @@ namespace Snow {
 			length = dir * (endBase - basePoint);
 			startOffset = normal * (startPoint - basePoint);
 			endOffset = normal * (endPoint - basePoint);
-			rotation = (float)(dir.Angle());
+			rotation = (float)(Arc2d.NormalizeAngle(dir.Angle()));
 		}
 		
 		[MethodImpl]

@@ -89,6 +89,121 @@ namespace BasePlate.Tests
             Assert.Empty(All<AcLine2D>());
         }
 
+        // The view turned by view rotation's number and a typed 30.
+        static void TurnView()
+        {
+            Type(NameOf("SetUcsRotation"));
+            Draw.SetMouseString("30", 0);
+            Call(Draw, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            Idle();
+        }
+
+        // A click where the turned view shows a drawing point (a few pixels off it), the mouse resting there first.
+        static void ClickTurned(double x, double y)
+        {
+            System.Drawing.Point p = Draw.FormPoint(Matrax3d.CreateRotate(Vector3d.ZAxis, Math.PI / 6) * new Point3d(x, y, 0));
+            Call(Draw, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, p.X + 3, p.Y - 2, 0));
+            Pump(500);
+            Call(Draw, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, p.X + 3, p.Y - 2, 0));
+            Call(Draw, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, p.X + 3, p.Y - 2, 0));
+            Pump(200);
+        }
+
+        // In a turned view the line command still snaps to a line's end.
+        [Fact]
+        public void TurnedViewSnapsToLineEnd()
+        {
+            Open(Line(-200, 0, 200, 0), Line(-200, -100, -200, 100));
+            TurnView();
+            Type("l");
+            ClickTurned(200, 0);
+            Click(0, 100); Click(0, 0, MouseButtons.Right);
+            Idle();
+            AcLine2D drawn = All<AcLine2D>().Single(l => l.Start.X > -200);
+            Assert.Equal(200, drawn.Start.X, 6);
+            Assert.Equal(0, drawn.Start.Y, 6);
+        }
+
+        // In a turned view a clicked line's end grip takes the click where the view shows it, and the next click moves it.
+        [Fact]
+        public void TurnedViewGripMovesLineEnd()
+        {
+            Open(Line(-200, 0, 200, 0), Line(-200, -100, -200, 100));
+            AcLine2D line = All<AcLine2D>().First(l => l.End.X == 200);
+            TurnView();
+            ClickTurned(0, 0);
+            ClickTurned(200, 0);
+            ClickTurned(100, 100);
+            Assert.True(line.End.Y > 90);
+        }
+
+        // A clicked circle scaled by the scale command's number, a base point and a typed 2 has twice the radius.
+        [Fact]
+        public void ScaleCommandScalesCircleRadius()
+        {
+            Open(new AcCircle2D(new Point2d(0, 0), 100), Line(-300, -300, 300, 300));
+            AcCircle2D circle = All<AcCircle2D>().Single();
+            Click(100, 0);
+            Type(NameOf("ScaleSelection"));
+            Click(0, 0);
+            Draw.SetMouseString("2", 0);
+            Call(Draw, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+            Idle();
+            Assert.Equal(200, circle.Radius, 6);
+        }
+
+        // A clicked polyline whose segment bends clockwise (bulge -1) explodes, by the explode command's number, into
+        // the arc it shows.
+        [Fact]
+        public void ExplodeKeepsClockwiseArc()
+        {
+            Open(new AcPolyline2D(new[] { new PolyPoint(-100, 0, -1), new PolyPoint(100, 0) }, 1, false), Line(-300, -300, 300, 300));
+            Click(0, 100);
+            Type(NameOf("ExplodeSelection"));
+            Idle();
+            Assert.Equal(100, All<DbArc>().Single().MidPoint.Y, 6);
+        }
+
+        // A clicked arc (as explode or a CAD file gives it) follows its end grip dragged to a new place.
+        [Fact]
+        public void ArcEndGripMovesArcEnd()
+        {
+            Open(new DbArc(new Point3d(0, 0, 0), 100, 0, Math.PI / 2), Line(-300, 300, 300, -300));
+            DbArc arc = All<DbArc>().Single();
+            Click(70.7, 70.7);
+            Click(0, 100);
+            Click(-100, 0);
+            Assert.InRange(arc.EndPoint.X, -102, -98);
+        }
+
+        // A vertical aligned dimension drawn by d from top to bottom shows its number upright, outside its line: a click
+        // there selects it.
+        [Fact]
+        public void AlignedDimensionDrawnDownwardsShowsNumberOutside()
+        {
+            NewDrawing(Line(-2000, -2000, 2000, 2000));
+            Type("d");
+            Click(0, 1000); Click(0, -1000); Click(-500, 0);
+            Idle();
+            Click(-630, 0);
+            Assert.IsType<AcDimAligned>(Draw.SeleEntityS.Single());
+        }
+
+        // A vertical linear dimension measured from top to bottom keeps its number outside its line when moved by the
+        // move command's number: a click there selects it.
+        [Fact]
+        public void MovedLinearDimensionKeepsNumberOutside()
+        {
+            NewDrawing(Line(-2000, -2000, 2000, 2000), new AcDimLinear(Math.PI / 2, new Point2d(0, 1000), new Point2d(0, -1000), new Point2d(-500, 0)));
+            Click(-500, 500);
+            Type(NameOf("MoveSelection"));
+            Click(0, 500); Click(100, 500);
+            Idle();
+            Call(Draw, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+            Click(-530, 0);
+            Assert.IsType<AcDimLinear>(Draw.SeleEntityS.Single());
+        }
+
         // 红  色 picked in the colour box (编辑 tab) makes the selected line red.
         [Fact]
         public void ColourBoxRecoloursSelection()
@@ -101,12 +216,14 @@ namespace BasePlate.Tests
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), line.Color.ToArgb());
         }
 
-        // 打印 on an open drawing asks for the region's corners and shows the print window (closed as a user would).
+        // 打印 on an open drawing asks for the region's corners and shows the print window (closed as a user would);
+        // its sheet shows the region at one scale on both axes (the 400 x 200 line inks twice as wide as high).
         [Fact]
         public void PrintShowsPrintingForm()
         {
             Open(Line(-200, -100, 200, 100));
             bool shown = false;
+            double ratio = 0;
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
@@ -114,6 +231,12 @@ namespace BasePlate.Tests
                 if (f == null || !f.Visible) return;
                 timer.Stop();
                 shown = true;
+                Panel sheet = f.Controls.OfType<Panel>().Single();
+                var page = new System.Drawing.Bitmap(sheet.Width, sheet.Height);
+                sheet.DrawToBitmap(page, sheet.ClientRectangle);
+                var ink = (from x in Enumerable.Range(0, page.Width) from y in Enumerable.Range(0, page.Height)
+                           where page.GetPixel(x, y).ToArgb() != System.Drawing.Color.White.ToArgb() select new System.Drawing.Point(x, y)).ToList();
+                ratio = (double)(ink.Max(p => p.X) - ink.Min(p => p.X)) / (ink.Max(p => p.Y) - ink.Min(p => p.Y));
                 f.Close();
             };
             timer.Start();
@@ -123,6 +246,7 @@ namespace BasePlate.Tests
             Until(() => shown);
             Idle();
             Assert.True(shown);
+            Assert.Equal(2, ratio, 1);
         }
 
         // A name Drawing.Name refuses (with a space) leaves the old name in the tree.

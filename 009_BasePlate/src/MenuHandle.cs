@@ -455,6 +455,7 @@ namespace BasePlate
                     {
                     (item.Tag as TextBox).Text = item.TextBoxText;
                     Implement("EVENT_TEXTCHANGED", item.Tag, e);
+                    Implement("EVENT_VALIDATED", item.Tag, e);
 
                     item.TextBoxText = (item.Tag as TextBox).Text;
                     }
@@ -471,6 +472,7 @@ namespace BasePlate
                     {
                     (item.Tag as ComboBox).Text = item.TextBoxText;
                     Implement("EVENT_TEXTCHANGED", item.Tag, e);
+                    Implement("EVENT_VALIDATED", item.Tag, e);
                     item.TextBoxText = (item.Tag as ComboBox).Text;
 
                     // Keeps the text of the selected drop-down entry equal to the validated text.

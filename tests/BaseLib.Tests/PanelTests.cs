@@ -267,6 +267,27 @@ namespace BaseLib.Tests
             Assert.Matches("^\\d+C8-\\d+", All<SteelFenBu>().Single().Text2);
         }
 
+        // 分布筋's ribbon spec box, on its fixed-spec entry, takes a typed C8@150 when the edit is left:
+        // the callout 点选布置 puts on a picked panel carries it.
+        [Fact]
+        public void DistributionBarRibbonSpecTypedIsUsed()
+        {
+            NewDrawing(Line(0, 0, 3000, 0));
+            RibbonItem[] items = Find<Ribbon>(Main).Single().Tabs.Single(t => t.Text == "分布筋").Panels.SelectMany(p => p.Items).ToArray();
+            RibbonComboBox spec = items.OfType<RibbonComboBox>().Single(c => ((ComboBox)c.Tag).Items.Contains("按钢筋直径"));
+            Delegate clicked = (Delegate)typeof(RibbonComboBox).GetField("DropDownItemClicked", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(spec);
+            clicked.DynamicInvoke(spec, new RibbonItemEventArgs(spec.DropDownItems[0]));
+            spec.TextBoxText = "C8@150";
+            typeof(RibbonTextBox).GetMethod("OnTextBoxValidated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(spec, new object[] { EventArgs.Empty });
+
+            items.OfType<RibbonButton>().Single(b => b.Text == "点选布置").PerformClick();
+            Pump(300);
+            Click(0, 0); Click(200, 0); Click(2800, 0); Click(3000, 0); Click(0, 0); Click(0, 2000); Click(0, 0, MouseButtons.Right);
+            Until(() => All<SteelFenBu>().Count > 0);
+            Click(0, 0, MouseButtons.Right);
+            Assert.Matches("^\\d+C8-\\d+", All<SteelFenBu>().Single().Text2);
+        }
+
         // 墙计算's 修 改 (WallModifyForm: spec C10) on a picked wall, then 删除水平筋 on one of its bars (drawn
         // beside the wall, the first 800 above its axis).
         [Fact]

@@ -1137,7 +1137,8 @@ namespace BaseUnit
                     }
                 }
             }
-            // Rescans the trimmed box; if several texts match, the last one read sets gao.
+            // Rescans the trimmed box: its callouts are replaced, and if several texts match, the last
+            // one read sets gao.
             if (xc > 1 && yc > 1)
             {
                 pts[0] = pt + xN * Xout[0].D1;
@@ -1162,6 +1163,7 @@ namespace BaseUnit
                                 gao = int.Parse(match.Groups["A"].Value);
                             }
                         }
+                        else dels.Add(a);
                     }
                 }
             }

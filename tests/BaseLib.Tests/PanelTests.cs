@@ -288,6 +288,27 @@ namespace BaseLib.Tests
             Assert.Matches("^\\d+C8-\\d+", All<SteelFenBu>().Single().Text2);
         }
 
+        // 分布筋's 选择布置 run twice on a panel (four top bars boxed, one from each support) leaves one
+        // callout: the second replaces the first, as 点选布置 does.
+        [Fact]
+        public void DistributionBarSelectionReplacesThePanelsCallout()
+        {
+            Func<double, double, double, double, SteelLine> bar = (x1, y1, x2, y2) => new SteelLine(new SL_2JB_2ZJ("10C10"), new Point2d(x1, y1), new Point2d(x2, y2));
+            NewDrawing(Line(0, -500, 0, 4500), Line(6000, -500, 6000, 4500), Line(-500, 0, 6500, 0), Line(-500, 4000, 6500, 4000),
+                bar(-200, 2000, 1200, 2000), bar(4800, 2000, 6200, 2000), bar(3000, -200, 3000, 1000), bar(3000, 3000, 3000, 4200));
+            RibbonButton select = Find<Ribbon>(Main).Single().Tabs.Single(t => t.Text == "分布筋").Panels.SelectMany(p => p.Items).OfType<RibbonButton>().Single(b => b.Text == "选择布置");
+            for (int i = 1; i <= 2; i++)
+            {
+                select.PerformClick();
+                Pump(300);
+                Click(6600, 4600); Click(-600, -600); Click(0, 0, MouseButtons.Right);
+                Until(() => All<SteelFenBu>().Count >= i, 2000);
+                Click(0, 0, MouseButtons.Right);
+                Idle();
+            }
+            Assert.Single(All<SteelFenBu>());
+        }
+
         // 墙计算's 修 改 (WallModifyForm: spec C10) on a picked wall, then 删除水平筋 on one of its bars (drawn
         // beside the wall, the first 800 above its axis).
         [Fact]

@@ -34,7 +34,7 @@ namespace BaseUnit
             p.Dock = DockStyle.Top;
             p.Height = 220;
             AddButton(p, "单向底筋", delegate { PingBanDiJinDanXiangTool.ZJ1 = GSpec; Run(PingBanDiJinDanXiangTool.SetValue, PingBanDiJinDanXiangTool.Draw); });
-            AddButton(p, "L形底筋", delegate { PingBanDiJinTool_L.ZJ1 = PingBanDiJinTool_L.ZJ2 = GSpec; Run(PingBanDiJinTool_L.SetValue, PingBanDiJinTool_L.Draw); });
+            AddButton(p, "L形底筋", delegate { PingBanDiJinTool_L.ZJ1 = GSpec; PingBanDiJinTool_L.ZJ2 = GSpec.Substring(GSpec.LastIndexOf(' ') + 1); Run(PingBanDiJinTool_L.SetValue, PingBanDiJinTool_L.Draw); });
             AddButton(p, "双向盖筋", delegate { Run(PingBanShangXiangGaiJinTool.SetValue, PingBanShangXiangGaiJinTool.Draw); });
             AddButton(p, "盖筋", delegate { Run((s, f) => PingGaiJinTool.SetValue(s, f, false), PingGaiJinTool.Draw); });
             AddButton(p, "连续盖筋", delegate { Run((s, f) => PingGaiJinTool.SetValue(s, f, true), PingGaiJinTool.Draw); });

@@ -87,6 +87,27 @@ namespace BaseLib.Tests
             Assert.True(All<BaseLib.SteelLine>().Count >= 2);
         }
 
+        // L形底筋 with two specs in 直径间距 (typed C8@200C10@150): the bars along X take the first, those
+        // along Y the second.
+        [Fact]
+        public void SlabBottomBarsBothWaysTakeTheirOwnSpecs()
+        {
+            NewDrawing(Box());
+            object setting = Find<PropertyGrid>(Panel<PinBanJinControl>()).Single().SelectedObject;
+            setting.GetType().GetProperty("JJB").SetValue(setting, "C8@200C10@150");
+            try
+            {
+                Slab("L形底筋");
+                Window(-100, 4100, 6100, -100);
+                RightClick();
+                Idle();
+            }
+            finally { setting.GetType().GetProperty("JJB").SetValue(setting, "C8@200"); }
+            BaseLib.SteelLine y = All<BaseLib.SteelLine>().Single(l => Math.Abs(l.StartPoint.X - l.EndPoint.X) < 1);
+            Assert.Equal("C10", y.JBZJ.ToString().Substring(y.JBZJ.ToString().IndexOf('C')));
+            Assert.Equal("@150", y.BZstring);
+        }
+
         [Fact]
         public void SlabTopBarsOnSupportGrid()
         {

@@ -204,7 +204,7 @@ namespace BaseUnit {
         }
         //-----------------------------------------------------------------------------------------------------------------
         private static bool ChaoBianHao(string txt, ref JB_2ZJ_JJ? jb) {
-            // A numbered note must resolve to at least "x,mode,length". Mode 1 or 2 takes one
+            // A numbered note must resolve to at least "spec,mode,length". Mode 1 or 2 takes one
             // length; mode 3 takes "A+B". Lengths under 10 are rejected, and the static fields are
             // written only when every check passes.
             string fs = FuHaoList.FindText(txt);
@@ -229,6 +229,7 @@ namespace BaseUnit {
             Len_A = Len1_A;
             Len_B = Len1_B;
             //
+            fs = fs.Split(new char[] { ',' })[0].Trim();
             jb = JB_2ZJ_JJ.Extract(ref fs, false);
             return true;
         }

@@ -131,6 +131,28 @@ namespace BaseLib.Tests
             Assert.NotEmpty(All<BaseLib.SteelLine>());
         }
 
+        // 盖筋 over a beam labelled K1, with K1 in 盖筋编号转换 as C10@150,1,1500 (规格,方式,长度): the bar
+        // takes the row's spec.
+        [Fact]
+        public void SlabTopBarTakesTheSpecOfItsMark()
+        {
+            NewDrawing(Line(0, 0, 6000, 0), Line(0, 300, 6000, 300), new AcText("K1", new Point3d(3000, 700, 0), 250));
+            object setting = Find<PropertyGrid>(Panel<PinBanJinControl>()).Single().SelectedObject;
+            setting.GetType().GetProperty("盖筋编号").SetValue(setting, new FuHaoList("K1\tC10@150,1,1500"));
+            try
+            {
+                Slab("盖筋");
+                Window(-100, 1000, 6100, -100);
+                Click(1000, 150); Click(5000, 150);
+                RightClick();
+                Idle();
+            }
+            finally { setting.GetType().GetProperty("盖筋编号").SetValue(setting, new FuHaoList("")); }
+            BaseLib.SteelLine bar = All<BaseLib.SteelLine>().Single();
+            Assert.Equal("C10", bar.JBZJ.ToString().Substring(bar.JBZJ.ToString().IndexOf('C')));
+            Assert.Equal("@150", bar.BZstring);
+        }
+
         [Fact]
         public void SlabDistributionBarsBetweenTopBars()
         {

@@ -66,6 +66,8 @@ namespace Cherry
         public override bool GridPick(Box2D e) { return Lines().Any(l => e.Intersection(l)); }
         public override bool Select(Box2D e) { return GridPick(e); }
         public override bool Intersect(Line2D L) { return Lines().Any(l => l.Intersect(L) == InterType.相交); }
+        /// <summary>点在围成的区域内</summary>
+        public override bool isAbove(Point2D p) { return Enumerable.Range(0, Count).Count(i => (this[i].Y > p.Y) != (this[i + 1].Y > p.Y) && p.X < this[i].X + (this[i + 1].X - this[i].X) * (p.Y - this[i].Y) / (this[i + 1].Y - this[i].Y)) % 2 == 1; }
         public override CatchPt FindEndCatch(Box2D e, Point2D p)
         {
             foreach (Point2D c in Coordinates) if (e.Intersection(c)) return new CatchEndPoint(c);

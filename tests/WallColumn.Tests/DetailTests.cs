@@ -24,5 +24,21 @@ namespace WallColumn.Tests
                 Assert.Equal(3, d.OfType<Z_Bar>().Count);
             });
         }
+
+        /// <summary>墙柱大样 → KZ1 → 交筋 with C20: the corner bars go 38 inside the outline's corners, where KZ1's bars already stand, so none is added.</summary>
+        [Fact]
+        public void CornerBarsGoInsideTheOutline()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Ui.Menu(form, "墙柱大样");
+                var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
+                tree.SelectedNode = tree.Nodes[0];
+                ((ToolStripComboBox)Ui.Field(form.formAct, "textBox_jbzj")).Text = "C20";
+                ((ToolStripButton)Ui.Field(form.formAct, "button_jiaojin")).PerformClick();
+                Assert.Equal(4, d.OfType<Z_Bar>().Count);
+            });
+        }
     }
 }

@@ -27,13 +27,13 @@ namespace Enchor
         public static int goInt10(this double v) { return (int)goLong10(v); }
         public static int goInt10(this float v) { return (int)goLong10(v); }
         public static int goInt10(this int v) { return (int)goLong10(v); }
-        /// <summary>取出第一个匹配（del 时从原文中删去）</summary>
+        /// <summary>取出第一个匹配（del 时从原文中删去），没有时为 null</summary>
         public static Match GetMatch(ref string s, string pattern, bool del)
         {
             Regex r = new Regex(pattern);
             Match m = r.Match(s ?? "");
             if (m.Success && del) s = s.Remove(m.Index, m.Length);
-            return m;
+            return m.Success ? m : null;
         }
         /// <summary>逗号、分号或空格分隔的数组</summary>
         public static T[] StrToArr<T>(this string s)

@@ -42,5 +42,25 @@ namespace WallColumn.Tests
             }
             finally { form.Dispose(); Directory.Delete(dir, true); }
         }
+
+        /// <summary>楼层表: a storey height typed without a number is refused at 保存修改 (its cell is marked), so closing the table makes no storey.</summary>
+        [Fact]
+        public void StoreyHeightWithoutNumberIsRefused()
+        {
+            Ui.Run("", form =>
+            {
+                Ui.When<窗体.Form楼层表>(t =>
+                {
+                    var grid = (DataGridView)Ui.Field(t, "dgv1");
+                    grid.Rows.Add("1F", "0", "层高");
+                    ((ComboBox)Ui.Field(t, "ComboBox_kz")).SelectedIndex = 0;
+                    ((ComboBox)Ui.Field(t, "ComboBox_tong")).SelectedIndex = 0;
+                    ((Button)Ui.Field(t, "buttonYes")).PerformClick();
+                    t.Close();
+                });
+                Ui.Menu(form, "楼层表");
+                Assert.Equal(0, form.zhuForm.dgv.Rows.Count);
+            });
+        }
     }
 }

@@ -57,7 +57,7 @@ namespace WallColumn
             startPoint = sp; endPoint = ep;Text = s;
             Color = new Color3ub(255, 255, 255);
         }
-        Box2D ThisBox;
+        Box2D ThisBox = new Box2D();
         public override void DrawShow(bool boo = true)
         {
             ZAN.DrawArc(Color3ub.Cyan, startPoint, 10);

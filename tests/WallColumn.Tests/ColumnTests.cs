@@ -32,5 +32,23 @@ namespace WallColumn.Tests
                 Assert.Equal(ties + 1, col.GuJins.Count);
             });
         }
+
+        /// <summary>编辑大样 on a column whose detail has a label (放标注) opens the editor framed round the outline (300 margin, 500 on the right for the tie texts).</summary>
+        [Fact]
+        public void EditorOpensOnALabelledColumn()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                WallData.Engineering.QuaveroKu.Blocks[0].Blocks.Add(new Labeling(new Bamboo.Point2D(300, 300), new Bamboo.Point2D(900, 300), "C10@150"));
+                Cherry.Drawing plan = form.zhuForm.drawing;
+                Sample.Place(form, 0, 0);
+                QuaveroT col = plan.OfType<QuaveroT>().Single();
+                Ui.Mouse(plan, col);
+                Ui.Mouse(plan, col, MouseButtons.Right);
+                Ui.Item(form.zhuForm, "cMenu", "编辑大样");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
+                Assert.Equal(new Bamboo.Point2D(400, 300), d.ViewCenter);
+            });
+        }
     }
 }

@@ -294,6 +294,8 @@ namespace Cherry
             if (e.KeyCode == Keys.Back && InputString != "") { InputString = InputString.Substring(0, InputString.Length - 1); DPaint(); return; }
             tool?.KeyDown(e);
         }
+        /// <summary>方向键交给工具（放置柱的镜像），不用来切换焦点</summary>
+        protected override bool IsInputKey(Keys k) { return (k & Keys.KeyCode) >= Keys.Left && (k & Keys.KeyCode) <= Keys.Down || base.IsInputKey(k); }
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);

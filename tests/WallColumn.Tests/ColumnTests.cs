@@ -50,5 +50,22 @@ namespace WallColumn.Tests
                 Assert.Equal(new Bamboo.Point2D(400, 300), d.ViewCenter);
             });
         }
+
+        /// <summary>放置柱: the left arrow, pressed while KZ1 follows the cursor, mirrors it, so the column placed stands to the left of the picked point.</summary>
+        [Fact]
+        public void ArrowKeyMirrorsThePlacedColumn()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Cherry.Drawing plan = form.zhuForm.drawing;
+                var place = form.zhuForm.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "放置柱");
+                place.ShowDropDown();
+                place.DropDownItems[0].PerformClick();
+                Ui.Mouse(plan, 0, 0, null);
+                Ui.Key(plan, Keys.Left);
+                Ui.Mouse(plan, 0, 0);
+                Assert.Equal(-600, plan.OfType<QuaveroT>().Single().Boxs.DBox().X1);
+            });
+        }
     }
 }

@@ -119,6 +119,15 @@ namespace WallColumn.Tests
             Application.DoEvents();
         }
 
+        /// <summary>Presses a key on a control as the message loop hands it over: first as a dialog key, then to the control.</summary>
+        public static void Key(Control c, Keys k)
+        {
+            c.Focus();
+            var m = Message.Create(c.Handle, 0x100, (IntPtr)k, IntPtr.Zero);
+            if (!c.PreProcessMessage(ref m)) typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { m });
+            Application.DoEvents();
+        }
+
         static void Invoke(Control c, string method, EventArgs e)
         {
             typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });

@@ -286,8 +286,9 @@ namespace Cherry
         public double Height, A, WidthFactor;
         public double Align;
         public object Tag;
+        /// <summary>在绘制中建成时即写出文字（之后 A 另作他用）</summary>
         public SHXBox(Color3ub c, string text, Point2D p, double h, double a, double al, double wf)
-        { Color = c; Text = text; Point = p; Height = h; A = a; Align = al; WidthFactor = wf; }
+        { Color = c; Text = text; Point = p; Height = h; A = a; Align = al; WidthFactor = wf; Draw(); }
         /// <summary>文字范围</summary>
         public Box2D B
         {

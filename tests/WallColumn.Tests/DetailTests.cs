@@ -40,5 +40,22 @@ namespace WallColumn.Tests
                 Assert.Equal(4, d.OfType<Z_Bar>().Count);
             });
         }
+
+        /// <summary>墙柱大样 → KZ1: the outline's width, 600, is written under its dimension line (the text a double click edits).</summary>
+        [Fact]
+        public void OutlineDimensionIsWritten()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Ui.Menu(form, "墙柱大样");
+                var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
+                tree.SelectedNode = tree.Nodes[0];
+                var b = new System.Drawing.Bitmap(d.Width, d.Height);
+                d.DrawToBitmap(b, new System.Drawing.Rectangle(0, 0, b.Width, b.Height));
+                System.Drawing.Point p1 = d.ModeFormPoint(new Bamboo.Point3D(250, -110, 0)), p2 = d.ModeFormPoint(new Bamboo.Point3D(350, -185, 0));
+                Assert.Contains(Enumerable.Range(p1.X, p2.X - p1.X).SelectMany(x => Enumerable.Range(p1.Y, p2.Y - p1.Y).Select(y => b.GetPixel(x, y))), c => c.G > 200 && c.R < 100);
+            });
+        }
     }
 }

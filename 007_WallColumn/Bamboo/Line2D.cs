@@ -30,11 +30,11 @@ namespace Bamboo
             if (l == 0) return new double[] { 0, 1 };
             return new double[] { (Y2 - Y1) / l, (X2 - X1) / l };
         }
-        /// <summary>向左侧（沿方向的法向）平移 d</summary>
+        /// <summary>向右侧（Position 为 -1 的一侧）平移 d</summary>
         public Line2D Offset(double d)
         {
             double[] sc = SinCos();
-            Point2D v = new Point2D(-sc[0] * d, sc[1] * d);
+            Point2D v = new Point2D(sc[0] * d, -sc[1] * d);
             return new Line2D(StartPoint + v, EndPoint + v);
         }
         /// <summary>起点向外延长 d 的点</summary>

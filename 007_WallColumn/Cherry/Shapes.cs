@@ -38,7 +38,7 @@ namespace Cherry
             int n = Closed ? Count : Count - 1;
             return Enumerable.Range(0, Math.Max(n, 0)).Select(i => Line(i)).ToList();
         }
-        /// <summary>整体平移后的折线偏移：各段向左平移 d，相邻段求交</summary>
+        /// <summary>整体平移后的折线偏移：各段向右平移 d，相邻段求交</summary>
         public Point2D[] Offset(double d)
         {
             List<Line2D> ls = Lines().Select(l => l.Offset(d)).ToList();

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -55,6 +56,29 @@ namespace WallColumn.Tests
                 d.DrawToBitmap(b, new System.Drawing.Rectangle(0, 0, b.Width, b.Height));
                 System.Drawing.Point p1 = d.ModeFormPoint(new Bamboo.Point3D(250, -110, 0)), p2 = d.ModeFormPoint(new Bamboo.Point3D(350, -185, 0));
                 Assert.Contains(Enumerable.Range(p1.X, p2.X - p1.X).SelectMany(x => Enumerable.Range(p1.Y, p2.Y - p1.Y).Select(y => b.GetPixel(x, y))), c => c.G > 200 && c.R < 100);
+            });
+        }
+
+        /// <summary>墙柱大样 → KZ1: a line drawn with 画直线, then 偏移 by 100 typed, clicking the line and then above it, is copied 100 above it, on the side clicked.</summary>
+        [Fact]
+        public void OffsetCopiesTheLineOnTheSideClicked()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Ui.Menu(form, "墙柱大样");
+                var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
+                tree.SelectedNode = tree.Nodes[0];
+                ((ToolStripButton)Ui.Field(form.formAct, "button_line")).PerformClick();
+                Ui.Mouse(d, 100, 300);
+                Ui.Mouse(d, 500, 300);
+                Ui.Mouse(d, 500, 300, MouseButtons.Right);
+                ((ToolStripButton)Ui.Field(form.formAct, "button_pianyi")).PerformClick();
+                Ui.Type(d, "100");
+                Ui.Mouse(d, 300, 300);
+                Ui.Mouse(d, 300, 450);
+                double[] ys = d.OfType<DBLine2>().Select(l => l.StartPoint.Y).ToArray();
+                Assert.Equal(100, Math.Round(ys[1] - ys[0]));
             });
         }
     }

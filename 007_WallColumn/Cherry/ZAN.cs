@@ -58,13 +58,13 @@ namespace Cherry
         }
         /// <summary>三维填充面：平面视图中按 XY 投影</summary>
         public static void DrawFillLineS(Color3ub c, IList<Point2D> ps, Point3D o, VECTOR3D n) { DrawFillLineS(c, ps.Select(p => new Point2D(p.X + o.X, p.Y + o.Y)).ToList()); }
-        /// <summary>圆弧（角度为弧度）</summary>
+        /// <summary>圆弧：起始角 sa、转过的角 ea（弧度）</summary>
         public static void DrawArc(Color3ub c, Point2D o, double r, double sa = 0, double ea = Math.PI * 2, double w = 0)
         {
             if (DataS != null && r > 0) DataS.Add(new object[] { "CIRCLE", o.X, o.Y, r });
             if (!Ready || r <= 0) return;
             PointF a = P(o.X - r, o.Y + r); float d = (float)(2 * r / Target.ZoomNum);
-            float s = (float)(-sa * 180 / Math.PI), sw = (float)(-(ea - sa) * 180 / Math.PI);
+            float s = (float)(-sa * 180 / Math.PI), sw = (float)(-ea * 180 / Math.PI);
             using (Pen p = Pen(c, w)) G.DrawArc(p, a.X, a.Y, Math.Max(d, 1), Math.Max(d, 1), s, sw);
         }
         public static void DrawWidthArc(Color3ub c, Point2D o, double r, double w) { DrawArc(c, o, r, 0, Math.PI * 2, w); }

@@ -81,5 +81,23 @@ namespace WallColumn.Tests
                 Assert.Equal(100, Math.Round(ys[1] - ys[0]));
             });
         }
+
+        /// <summary>墙柱大样 → KZ1: the tie is drawn round the outside of the corner bar at (38, 562), its arc closing the corner (the point at 135° on the arc is inked red).</summary>
+        [Fact]
+        public void TieCornerIsDrawnRoundTheBar()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Ui.Menu(form, "墙柱大样");
+                var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
+                tree.SelectedNode = tree.Nodes[0];
+                d.ShowAll(new Bamboo.Box2D(-20, 480, 100, 620));
+                var b = new System.Drawing.Bitmap(d.Width, d.Height);
+                d.DrawToBitmap(b, new System.Drawing.Rectangle(0, 0, b.Width, b.Height));
+                System.Drawing.Point p = d.ModeFormPoint(new Bamboo.Point3D(38 - 20 / Math.Sqrt(2), 562 + 20 / Math.Sqrt(2), 0));
+                Assert.Contains(Enumerable.Range(-2, 5).SelectMany(i => Enumerable.Range(-2, 5).Select(j => b.GetPixel(p.X + i, p.Y + j))), c => c.R > 200 && c.G < 50 && c.B < 50);
+            });
+        }
     }
 }

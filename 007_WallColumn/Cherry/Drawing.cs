@@ -270,6 +270,8 @@ namespace Cherry
         {
             base.OnMouseUp(e);
             tool?.MouseUp(e.X, e.Y);
+            // 松开鼠标即放下拖动的夹点
+            SelePinchS.Clear();
         }
         protected override void OnMouseWheel(MouseEventArgs e)
         {

@@ -11,7 +11,9 @@ namespace Cherry
     public class Pinch
     {
         public Entity Entity;
-        public Point2D Point;
+        Point2D point;
+        /// <summary>夹点位置（拖动时改变，即调用 Operation）</summary>
+        public Point2D Point { get { return point; } set { point = value; Run(); } }
         public int ID;
         public Action<Pinch, Entity> Operation;
         /// <summary>夹点名称</summary>

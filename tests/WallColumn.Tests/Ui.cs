@@ -96,6 +96,18 @@ namespace WallColumn.Tests
             Application.DoEvents();
         }
 
+        /// <summary>Presses the left button at one drawing point, moves to another with it held and releases it there.</summary>
+        public static void Drag(Cherry.Drawing d, double x1, double y1, double x2, double y2)
+        {
+            Mouse(d, x1, y1, null);
+            System.Drawing.Point p = d.ModeFormPoint(new Bamboo.Point3D(x1, y1, 0)), q = d.ModeFormPoint(new Bamboo.Point3D(x2, y2, 0));
+            Invoke(d, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+            Cursor.Position = d.PointToScreen(q);
+            Invoke(d, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, q.X, q.Y, 0));
+            Invoke(d, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, q.X, q.Y, 0));
+            Application.DoEvents();
+        }
+
         /// <summary>Clicks a drawing point twice, the second time as a double click.</summary>
         public static void DoubleClick(Cherry.Drawing d, double x, double y)
         {

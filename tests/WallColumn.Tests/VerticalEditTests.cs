@@ -65,5 +65,28 @@ namespace WallColumn.Tests
                 Assert.Equal(2900, bar.CY);
             });
         }
+
+        /// <summary>竖向编辑: the ties' column clicked, its dense zone's top grip dragged from 1900 down to 1500 widens the top dense zone, so KZ1 takes 26 ties (24 before).</summary>
+        [Fact]
+        public void DraggingTheDenseZoneGripCountsMoreTies()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Cherry.Drawing plan = form.zhuForm.drawing;
+                Sample.Place(form, 0, 0);
+                QuaveroT col = plan.OfType<QuaveroT>().Single();
+                plan.ShowAll();
+                Ui.Mouse(plan, col);
+                Ui.Mouse(plan, col, MouseButtons.Right);
+                Ui.Item(form.zhuForm, "cMenu", "竖向编辑");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing2");
+                GuJinData ties = d.OfType<GuJinData>().Single();
+                Ui.Mouse(d, ties.X + 100, 1200);
+                Ui.Drag(d, ties.X + 100, ties.Jm1Y, ties.X + 100, 1500);
+                Ui.Mouse(d, ties.X + 100, 2500, null);
+                Assert.InRange(ties.Jm1Y, 1450, 1550);
+                Assert.Equal(26, col.GuJinDataS.Single().SL);
+            });
+        }
     }
 }

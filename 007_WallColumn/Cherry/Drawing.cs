@@ -270,6 +270,8 @@ namespace Cherry
         {
             base.OnMouseUp(e);
             tool?.MouseUp(e.X, e.Y);
+            // 松开鼠标即放下拖动的夹点
+            SelePinchS.Clear();
         }
         protected override void OnMouseWheel(MouseEventArgs e)
         {
@@ -294,6 +296,8 @@ namespace Cherry
             if (e.KeyCode == Keys.Back && InputString != "") { InputString = InputString.Substring(0, InputString.Length - 1); DPaint(); return; }
             tool?.KeyDown(e);
         }
+        /// <summary>方向键交给工具（放置柱的镜像），不用来切换焦点</summary>
+        protected override bool IsInputKey(Keys k) { return (k & Keys.KeyCode) >= Keys.Left && (k & Keys.KeyCode) <= Keys.Down || base.IsInputKey(k); }
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
             base.OnKeyPress(e);

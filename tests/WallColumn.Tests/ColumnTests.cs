@@ -32,5 +32,40 @@ namespace WallColumn.Tests
                 Assert.Equal(ties + 1, col.GuJins.Count);
             });
         }
+
+        /// <summary>编辑大样 on a column whose detail has a label (放标注) opens the editor framed round the outline (300 margin, 500 on the right for the tie texts).</summary>
+        [Fact]
+        public void EditorOpensOnALabelledColumn()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                WallData.Engineering.QuaveroKu.Blocks[0].Blocks.Add(new Labeling(new Bamboo.Point2D(300, 300), new Bamboo.Point2D(900, 300), "C10@150"));
+                Cherry.Drawing plan = form.zhuForm.drawing;
+                Sample.Place(form, 0, 0);
+                QuaveroT col = plan.OfType<QuaveroT>().Single();
+                Ui.Mouse(plan, col);
+                Ui.Mouse(plan, col, MouseButtons.Right);
+                Ui.Item(form.zhuForm, "cMenu", "编辑大样");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
+                Assert.Equal(new Bamboo.Point2D(400, 300), d.ViewCenter);
+            });
+        }
+
+        /// <summary>放置柱: the left arrow, pressed while KZ1 follows the cursor, mirrors it, so the column placed stands to the left of the picked point.</summary>
+        [Fact]
+        public void ArrowKeyMirrorsThePlacedColumn()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Cherry.Drawing plan = form.zhuForm.drawing;
+                var place = form.zhuForm.MainMenuStrip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "放置柱");
+                place.ShowDropDown();
+                place.DropDownItems[0].PerformClick();
+                Ui.Mouse(plan, 0, 0, null);
+                Ui.Key(plan, Keys.Left);
+                Ui.Mouse(plan, 0, 0);
+                Assert.Equal(-600, plan.OfType<QuaveroT>().Single().Boxs.DBox().X1);
+            });
+        }
     }
 }

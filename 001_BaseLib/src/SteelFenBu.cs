@@ -208,9 +208,7 @@ namespace BaseLib
         [EntityAttribute(Matching = true), Category("钢筋文字"), DisplayName("角度")]
         public int Angle
         {
-            // The cast truncates the value toward zero, so an angle stored in radians can read
-            // back one degree lower after rounding error.
-            get { return (int)(angle / Math.PI * 180); }
+            get { return (int)Math.Round(angle / Math.PI * 180); }
             set { angle = value / 180.0 * Math.PI; }
         }
         #endregion

@@ -316,5 +316,20 @@ namespace BaseLib.Tests
             Until(() => b.YuanCai == 6000);
             Assert.Equal(6000, b.YuanCai);
         }
+
+        // 匹配 of a distribution-bar callout's 角度 (49°) onto a picked callout gives it the same 49°.
+        [Fact]
+        public void PropertyPanelMatchCopiesACalloutAngle()
+        {
+            SteelFenBu a = new SteelFenBu(new Point2d(0, 0), 49 / 180.0 * Math.PI, "F1", "12C8-3500");
+            SteelFenBu b = new SteelFenBu(new Point2d(0, 3000), 0, "F2", "10C8-2000");
+            NewDrawing(a, b);
+            PropertyGrid grid = Find<EntityPropertyControl>(Main).Single().PropertyGrid;
+            grid.SelectedObject = a;
+            Menu(grid, "Angle", "匹配");
+            Click(-1500, 2500); Click(1500, 4500); Click(0, 0, MouseButtons.Right);
+            Until(() => b.Angle != 0);
+            Assert.Equal(49, b.Angle);
+        }
     }
 }

@@ -711,8 +711,7 @@ namespace BaseLib
             // The side of the click decides the direction. A click ahead of the start moves the
             // start forward, which shortens the bar by len.
             double b1 = vl * (pf.To2d() - s.startPoint);
-            // startPoint is set directly, which skips custom-length clamping and splice updates.
-            if (b1 >= 0) { s.startPoint = s.startPoint + vl * len; } else { s.startPoint = s.startPoint - vl * len; }
+            if (b1 >= 0) { s.StartPoint = s.startPoint + vl * len; } else { s.StartPoint = s.startPoint - vl * len; }
             return true;
         }
         public static bool EndGripInput(Entity e, Grip g, string txt, Point3d pf)
@@ -725,7 +724,7 @@ namespace BaseLib
             // start.
             Vector2d vl = -s.Vector.Normal();
             double b1 = vl * (pf.To2d() - s.endPoint);
-            if (b1 >= 0) { s.endPoint = s.endPoint + vl * len; } else { s.endPoint = s.endPoint - vl * len; }
+            if (b1 >= 0) { s.EndPoint = s.endPoint + vl * len; } else { s.EndPoint = s.endPoint - vl * len; }
             return true;
         }
         public override void GetGripPoints(List<Grip> grips)

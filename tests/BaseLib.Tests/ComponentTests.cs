@@ -302,7 +302,7 @@ namespace BaseLib.Tests
         }
 
         // Characters typed on the drawing.
-        static void Type(string text)
+        internal static void Type(string text)
         {
             MethodInfo wndProc = typeof(SnowDraw).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
             foreach (char c in text) wndProc.Invoke(Draw, new object[] { Message.Create(Draw.Handle, 0x102, (IntPtr)c, IntPtr.Zero) });

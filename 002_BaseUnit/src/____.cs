@@ -215,7 +215,6 @@ namespace BaseUnit
             }
             //重新切割
             int[] len = getLens(LongText);
-            if (len == null) return;
             // All picks in this loop share one undo record, closed only when picking is cancelled.
             t.StartRecord();
             while (true)
@@ -342,8 +341,8 @@ namespace BaseUnit
                 txa(la);
                 la = BaseLib.UtilityB.Extract(ref txt, @"\d{3,5}", " ");
             }
-            // Returns null when no usable length is found, which stops Draw before any record is
-            // opened.
+            // Returns null when no usable length is found (the default 原材), so each bar is cut at
+            // its own stock length.
             if (vs.Count == 0) return null;
             return vs.ToArray();
         }

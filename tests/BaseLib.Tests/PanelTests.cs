@@ -176,6 +176,24 @@ namespace BaseLib.Tests
             Assert.Equal(1, bar.JeTouCount);
         }
 
+        // 钢筋修改: 重算 with its prompt's default (原材) recuts a picked 20000 bar at the bar's own 9000 stock
+        // length: splices 8750 from the start and 8500 after it (half the 500 lap each side).
+        [Fact]
+        public void RecutAtTheBarsOwnStockLength()
+        {
+            SteelLine bar = new SteelLine(new SL_2JB_2ZJ("3C12"), new Point2d(0, 0), new Point2d(20000, 0)) { YuanCai = 9000 };
+            NewDrawing(bar);
+            XuGaiControl x = Panel<XuGaiControl>();
+            x.Setup.JeTou = ChineJointType.搭接;
+            x.Setup.JeTouLong = "500";
+            x.重算接头_Click(null, null); Pump(300);
+            Click(0, 0, MouseButtons.Right); Pump(300);
+            Click(5000, 0); Click(0, 0, MouseButtons.Right); Pump(300);
+            Click(0, 0, MouseButtons.Right);
+            Until(() => bar.JeTouCount > 0);
+            Assert.Equal(new[] { 8750.0, 8500.0 }, Enumerable.Range(0, bar.JeTouCount).Select(i => bar.GetJeTou(i).X));
+        }
+
         // 墙计算 opened with only 目录 and 图属性 open: horizontal bars along a wall drawn as its two faces,
         // vertical bars across it, then the wall schedule button (shown clear of the panel's tabs, within the
         // push panel and clear of the status strip) sends the rows to the receiving program.

@@ -252,8 +252,8 @@ namespace Grand
 
         /// <summary>
         /// Writes the segment lengths ("len") and the bar shape points ("pts", x,y,bulge after
-        /// ZPoint) into the table. The end pieces (套/丝/反 with their lengths) fill the start and
-        /// end points where those are not set yet: the first is the start, the second the end.
+        /// ZPoint) into the table. The end pieces (套/丝/反 with their lengths, one per point) fill the
+        /// start and end points where those are not set yet: the first is the start, the last the end.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void GetData(System.Collections.Hashtable ret, ref TypePoint sp, ref TypePoint ep)
@@ -264,7 +264,8 @@ namespace Grand
             }
             for (int i = 0; i < Jtous.Count && i < 2; i++)
             {
-                TypePoint t = Jlens[i] > 0 ? new TypePoint(Jtous[i], Jlens[i]) : new TypePoint(Jtous[i]);
+                int k = i == 0 ? 0 : Jtous.Count - 1;
+                TypePoint t = Jlens[k] > 0 ? new TypePoint(Jtous[k], Jlens[k]) : new TypePoint(Jtous[k]);
                 if (i == 0 && sp == null) sp = t;
                 else if (i == 1 && ep == null) ep = t;
             }

@@ -42,6 +42,24 @@ namespace Grand.Tests
             Assert.Equal(2, book.Position);
         }
 
+        // A bar hands one end piece per point (MultiLines: its left end's, "" between, its right
+        // end's); the row's pt1/pt2 are its first and last.
+        [Fact]
+        public void ScheduleRowTakesTheBarsLastPointsEndPiece()
+        {
+            var book = new BookOutput();
+            book.Start();
+            book.SLJBZJ = "4C25";
+            book.AddPoint(0, 0, 0); book.AddJentou("T", 35); book.AddLength(3000);
+            book.AddPoint(3000, 0, 0); book.AddJentou(""); book.AddLength(500);
+            book.AddPoint(3000, 500, 0); book.AddJentou("S", 40);
+            book.End();
+            var row = (System.Collections.Hashtable)((System.Collections.Generic.List<object>)typeof(BookOutput)
+                .GetField("arrL", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(book))[1];
+            Assert.Equal(new[] { "套", "35" }, (string[])row["pt1"]);
+            Assert.Equal(new[] { "丝", "40" }, (string[])row["pt2"]);
+        }
+
         [Fact]
         public void RecordedImageReplaysOnGraphics()
         {

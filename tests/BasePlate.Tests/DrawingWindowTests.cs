@@ -176,6 +176,19 @@ namespace BasePlate.Tests
             Assert.InRange(arc.EndPoint.X, -102, -98);
         }
 
+        // A clicked quarter arc mirrored, by the mirror command's number, across the vertical axis through its centre is
+        // the quarter on the other side (not the rest of the circle).
+        [Fact]
+        public void MirrorGivesMirroredArc()
+        {
+            Open(new AcArc2D(new Point2d(0, 0), 100, 0, Math.PI / 2), Line(-300, 300, 300, -300));
+            Click(70.7, 70.7);
+            Type(NameOf("MirrorSelection"));
+            Click(0, 0); Click(0, 200);
+            Idle();
+            Assert.InRange(All<AcArc2D>().Last().MidPoint.X, -75, -65);
+        }
+
         // A vertical aligned dimension drawn by d from top to bottom shows its number upright, outside its line: a click
         // there selects it.
         [Fact]

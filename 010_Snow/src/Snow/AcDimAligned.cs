@@ -256,10 +256,11 @@ namespace Snow
         // 变换
         public override void Transform(Matrax3d m)
         {
-            // Only the endpoints are transformed. The offset distance keeps its value even under
-            // scaling or mirroring.
+            // Only the endpoints are transformed. The offset distance keeps its value under
+            // scaling; a mirror turns its side.
             mStart = m * mStart;
             mEnd = m * mEnd;
+            if (m.V0 * m.V5 < m.V1 * m.V4) mDist = -mDist;
         }
 
         public AcText ToText()

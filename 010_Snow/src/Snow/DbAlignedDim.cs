@@ -157,9 +157,12 @@ namespace Snow
 		/// </summary>
 		public override void Transform(Matrax3d m)
 		{
-			// Only the two end points are transformed; LineOff keeps its value under scaling.
+			// Only the two end points are transformed; LineOff keeps its value under scaling, and
+			// a mirror turns the side it gives (with Geometry.Reading's factor before and after).
+			Vector2d vn = (EndPoint - StartPoint).Normal();
 			StartPoint = StartPoint.Transform(m);
 			EndPoint = EndPoint.Transform(m);
+			if (m.V0 * m.V5 < m.V1 * m.V4) LineOff *= -Geometry.Reading(vn) * Geometry.Reading((EndPoint - StartPoint).Normal());
 		}//end method
 		/// <summary>
 		/// 标注数值

@@ -133,10 +133,10 @@ namespace Snow
                 Point2d ptt = ckp.Point().Transform(m);
                 ckp.X = ptt.X;
                 ckp.Y = ptt.Y;
+                if (m.V0 * m.V5 < m.V1 * m.V4) ckp.Bulge = -ckp.Bulge;
                 this._pts[i] = ckp;
             }
-            // Only positions are transformed; bulges are kept, and the width is scaled by the
-            // matrix zoom.
+            // A mirror turns each bulge's sign, and the width is scaled by the matrix zoom.
             w *= m.Zoom();
         }
         [MethodImpl(MethodImplOptions.NoInlining)] public override bool Explode(List<Entity> es)

@@ -189,6 +189,21 @@ namespace BasePlate.Tests
             Assert.InRange(All<AcArc2D>().Last().MidPoint.X, -75, -65);
         }
 
+        // A two-line text whose lines break as Windows' Enter breaks them (\r\n), edited in place (a click and a double
+        // click on it, a character typed, a click away), keeps its two lines.
+        [Fact]
+        public void InPlaceEditKeepsTextLines()
+        {
+            Open(new DbMText(new Point3d(0, 0, 0), "12\r\n34", 100, 0, 0, 0.7), Line(-300, 300, 300, -300));
+            Click(10, 50);
+            System.Drawing.Point p = Draw.FormPoint(new Point3d(10, 50, 0));
+            Call(Draw, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0));
+            Call(Draw, "OnKeyDown", new KeyEventArgs(Keys.Right));
+            typeof(SnowDraw).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Draw, new object[] { Message.Create(Draw.Handle, 0x102, (IntPtr)'5', IntPtr.Zero) });
+            Click(-250, -250);
+            Assert.Equal(new[] { "152", "34" }, All<DbMText>().Single().text.Split('\n'));
+        }
+
         // A vertical aligned dimension drawn by d from top to bottom shows its number upright, outside its line: a click
         // there selects it.
         [Fact]

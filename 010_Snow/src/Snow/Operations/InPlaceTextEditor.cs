@@ -62,9 +62,9 @@ namespace Snow.Operations
 
         public InPlaceTextEditor(Entity text, TextCapturer textForm)
         {
-            // Line breaks are stored as the "\\P" marker, so comparing against originalText later
-            // sees only real edits.
-            originalText = textForm.capturedText.Replace("\r\n", "\\P");
+            // Line breaks are edited as the '\n' the drawing and GetTextBound break lines at, and
+            // handed back so.
+            originalText = textForm.capturedText.Replace("\r\n", "\n");
             textValue = originalText;
             Payload = textForm.textObject;
             // Rotates the captured position by -BaseScale about Z, turning it back into the

@@ -390,6 +390,7 @@ namespace BasePlate
                 project = new EProject();
                 FileCatalog.AddDrawing = project.AddDrawing;
                 project.AddDrawingEvent += new AddDrawingEvent( AddDrawing );
+                AddDrawing();
                 MessageBox.Show( ex.Message , "打开该文件" );
             }
             PushPanelItem pan = (PushPanelItem)FileCatalog.Parent;

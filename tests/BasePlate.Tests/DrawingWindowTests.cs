@@ -281,6 +281,23 @@ namespace BasePlate.Tests
             Assert.IsType<AcLine2D>(Field<EProject>(Main, "project").DrawingS.Single().EntityS.Single());
         }
 
+        // A recent file that no longer reads as a project shows its message and leaves the catalogue as empty as the
+        // project then is, so no drawing shows there that 保存 would not write.
+        [Fact]
+        public void FailedRecentFileEmptiesCatalogue()
+        {
+            Open(Line(0, 0, 100, 0));
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "broken-" + Guid.NewGuid().ToString("N") + ".db");
+            System.IO.File.WriteAllText(path, "not a project");
+            Call(Main, "AddPath", path);
+            Call(Main, "AddPathMenuItem");
+            CloseMessageBox();
+            RibbonButton open = Field<RibbonButton>(Main, "Button_OpenFile");
+            ((RibbonButton)open.DropDownItems.Cast<RibbonItem>().First(i => i.Text.Contains(System.IO.Path.GetFileName(path)))).PerformClick();
+            Pump(300);
+            Assert.Empty(Tree.Nodes);
+        }
+
         // 打开 CAD on a file that is not a drawing shows its message, and the program goes on.
         [Fact]
         public void BadCadFileShowsMessage()

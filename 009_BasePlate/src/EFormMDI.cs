@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace EControls
 {
     /// <summary>
-    /// 多文档区：每个窗体占一个标签页，当前标签页的窗体为当前窗体
+    /// 多文档区：每个窗体占一个标签页，当前标签页的窗体为当前窗体，双击标签页关闭它
     /// </summary>
     public class EFormMDI : Control
     {
@@ -15,6 +15,11 @@ namespace EControls
         {
             tabs.Dock = DockStyle.Fill;
             Controls.Add(tabs);
+            // 双击当前标签页关闭其窗体
+            tabs.MouseDoubleClick += (s, e) =>
+            {
+                if (tabs.SelectedIndex >= 0 && tabs.GetTabRect(tabs.SelectedIndex).Contains(e.Location)) CurrentForm.Close();
+            };
         }
 
         /// <summary>

@@ -249,6 +249,21 @@ namespace BasePlate.Tests
             Assert.Equal(2, ratio, 1);
         }
 
+        // A double click on a drawing's tab closes the drawing's window and its tab.
+        [Fact]
+        public void DoubleClickedTabClosesDrawing()
+        {
+            Open();
+            TabControl tabs = Find<TabControl>(Find<EFormMDI>(Main).Single()).Single();
+            TabPage page = tabs.SelectedTab;
+            Form form = Find<EFormMDI>(Main).Single().CurrentForm;
+            System.Drawing.Rectangle r = tabs.GetTabRect(tabs.SelectedIndex);
+            Call(tabs, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
+            Pump(200);
+            Assert.DoesNotContain(page, tabs.TabPages.Cast<TabPage>());
+            Assert.True(form.IsDisposed);
+        }
+
         // A name Drawing.Name refuses (with a space) leaves the old name in the tree.
         [Fact]
         public void RefusedRenameKeepsOldName()

@@ -120,9 +120,11 @@ namespace BasePlate
         /// Drops the closing form's drawing from Current, keeping the order of the rest. If that
         /// was the last one, Current becomes null rather than an empty array. A drawing not in the
         /// list leaves Current unchanged.
+        /// The property grid lets go of the entity it shows, whose drawing control is about to be disposed.
         /// </summary>
         private void FormClosing_EventHandler(object sender, FormClosingEventArgs e)
         {
+            SeleEntityChanged(null);
             JCForm fm = (JCForm)sender;
             Drawing doc = fm.GetDrawing;
             if (Current == null)

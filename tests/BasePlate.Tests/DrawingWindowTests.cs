@@ -264,6 +264,19 @@ namespace BasePlate.Tests
             Assert.True(form.IsDisposed);
         }
 
+        // A line shown in the property panel is let go when its drawing's window closes, so no edit there reaches the
+        // closed drawing (its disposed control crashed the program on the edit's undo record).
+        [Fact]
+        public void ClosedDrawingLeavesPropertyPanel()
+        {
+            Open(Line(-200, 0, 200, 0));
+            Click(100, 0);
+            PropertyGrid grid = All(Main).OfType<PropertyGrid>().Single(g => g.SelectedObject is AcLine2D);
+            Catalog.CloseForm();
+            Pump(200);
+            Assert.Null(grid.SelectedObject);
+        }
+
         // A name Drawing.Name refuses (with a space) leaves the old name in the tree.
         [Fact]
         public void RefusedRenameKeepsOldName()

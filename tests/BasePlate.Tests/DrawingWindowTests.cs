@@ -277,6 +277,34 @@ namespace BasePlate.Tests
             Assert.Equal(2, ratio, 1);
         }
 
+        // A double click on a drawing's tab closes the drawing's window and its tab.
+        [Fact]
+        public void DoubleClickedTabClosesDrawing()
+        {
+            Open();
+            TabControl tabs = Find<TabControl>(Find<EFormMDI>(Main).Single()).Single();
+            TabPage page = tabs.SelectedTab;
+            Form form = Find<EFormMDI>(Main).Single().CurrentForm;
+            System.Drawing.Rectangle r = tabs.GetTabRect(tabs.SelectedIndex);
+            Call(tabs, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
+            Pump(200);
+            Assert.DoesNotContain(page, tabs.TabPages.Cast<TabPage>());
+            Assert.True(form.IsDisposed);
+        }
+
+        // A line shown in the property panel is let go when its drawing's window closes, so no edit there reaches the
+        // closed drawing (its disposed control crashed the program on the edit's undo record).
+        [Fact]
+        public void ClosedDrawingLeavesPropertyPanel()
+        {
+            Open(Line(-200, 0, 200, 0));
+            Click(100, 0);
+            PropertyGrid grid = All(Main).OfType<PropertyGrid>().Single(g => g.SelectedObject is AcLine2D);
+            Catalog.CloseForm();
+            Pump(200);
+            Assert.Null(grid.SelectedObject);
+        }
+
         // A name Drawing.Name refuses (with a space) leaves the old name in the tree.
         [Fact]
         public void RefusedRenameKeepsOldName()
@@ -307,6 +335,23 @@ namespace BasePlate.Tests
             Pump(200);
             Assert.Equal("最近", Tree.Nodes.Cast<TreeNode>().Single().Text);
             Assert.IsType<AcLine2D>(Field<EProject>(Main, "project").DrawingS.Single().EntityS.Single());
+        }
+
+        // A recent file that no longer reads as a project shows its message and leaves the catalogue as empty as the
+        // project then is, so no drawing shows there that 保存 would not write.
+        [Fact]
+        public void FailedRecentFileEmptiesCatalogue()
+        {
+            Open(Line(0, 0, 100, 0));
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "broken-" + Guid.NewGuid().ToString("N") + ".db");
+            System.IO.File.WriteAllText(path, "not a project");
+            Call(Main, "AddPath", path);
+            Call(Main, "AddPathMenuItem");
+            CloseMessageBox();
+            RibbonButton open = Field<RibbonButton>(Main, "Button_OpenFile");
+            ((RibbonButton)open.DropDownItems.Cast<RibbonItem>().First(i => i.Text.Contains(System.IO.Path.GetFileName(path)))).PerformClick();
+            Pump(300);
+            Assert.Empty(Tree.Nodes);
         }
 
         // 打开 CAD on a file that is not a drawing shows its message, and the program goes on.

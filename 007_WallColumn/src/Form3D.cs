@@ -509,7 +509,7 @@ namespace WallColumn
             this.button_allGujin.Margin = new System.Windows.Forms.Padding(5, 1, 0, 2);
             this.button_allGujin.Name = "button_allGujin";
             this.button_allGujin.Size = new System.Drawing.Size(84, 23);
-            this.button_allGujin.Text = "非全升高";
+            this.button_allGujin.Text = "全升高";
             this.button_allGujin.Click += new System.EventHandler(this.button_allGujin_Click);
             //
             // Form3D

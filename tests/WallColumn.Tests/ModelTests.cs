@@ -1,0 +1,28 @@
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace WallColumn.Tests
+{
+    public class ModelTests
+    {
+        /// <summary>三维 of a column: its first click on 全升高 builds the column with all its ties.</summary>
+        [Fact]
+        public void AllTiesButtonShowsAllTies()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Cherry.Drawing plan = form.zhuForm.drawing;
+                Sample.Place(form, 0, 0);
+                QuaveroT col = plan.OfType<QuaveroT>().Single();
+                plan.ShowAll();
+                Ui.Mouse(plan, col);
+                Ui.Mouse(plan, col, MouseButtons.Right);
+                Ui.Item(form.zhuForm, "cMenu", "三维");
+                ((ToolStripButton)Ui.Field(form.formAct, "button_allGujin")).PerformClick();
+                var model = ((Cherry.Drawing)Ui.Field(form.formAct, "drawing")).OfType<柱大样.Quavero3D>().Single();
+                Assert.True((bool)Ui.Field(model, "drawAllGujin"));
+            });
+        }
+    }
+}

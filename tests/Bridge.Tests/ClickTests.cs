@@ -16,9 +16,8 @@ namespace Bridge.Tests
         // A click on the drawing, released as a user's is.
         static void Click(double x, double y, MouseButtons b = MouseButtons.Left) => Rebar.Tests.MainProgram.Click(x, y, b, true);
 
-        // Reading an area again replaces the label read there before (the window pick finds it).
-        [Fact]
-        public void ReReadReplacesLabel()
+        // 水平识别 of a window round a circle drawn on a new drawing; returns the one label read.
+        static OcrEditEntity ReadLabel()
         {
             NewDrawing();
             Draw.AddEntity(new AcCircle2D(new Point2d(300, 150), 120));
@@ -27,7 +26,14 @@ namespace Bridge.Tests
             Click(100, 350); Click(500, -50);
             Until(() => All<OcrEditEntity>().Count > 0);
             Click(0, 0, MouseButtons.Right);
-            OcrEditEntity first = All<OcrEditEntity>().Single();
+            return All<OcrEditEntity>().Single();
+        }
+
+        // Reading an area again replaces the label read there before (the window pick finds it).
+        [Fact]
+        public void ReReadReplacesLabel()
+        {
+            OcrEditEntity first = ReadLabel();
             Press("水平识别");
             Click(100, 350); Click(500, -50);
             Until(() => !All<OcrEditEntity>().Contains(first));
@@ -40,14 +46,7 @@ namespace Bridge.Tests
         [Fact]
         public void LabelCornerDraggedToPoint()
         {
-            NewDrawing();
-            Draw.AddEntity(new AcCircle2D(new Point2d(300, 150), 120));
-            Draw.ShowAll();
-            Press("水平识别");
-            Click(100, 350); Click(500, -50);
-            Until(() => All<OcrEditEntity>().Count > 0);
-            Click(0, 0, MouseButtons.Right);
-            var label = All<OcrEditEntity>().Single();
+            var label = ReadLabel();
             Point2d c = label.mPoints[2];
             Idle();
             Click(300, c.Y);

@@ -7,16 +7,22 @@ namespace WallColumn.Tests
 {
     public class DetailTests
     {
+        /// <summary>Opens 墙柱大样 with the library's KZ1 selected; returns its drawing.</summary>
+        static Cherry.Drawing KZ1(FormMain form)
+        {
+            Ui.Menu(form, "墙柱大样");
+            var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
+            tree.SelectedNode = tree.Nodes[0];
+            return (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
+        }
+
         /// <summary>墙柱大样 → KZ1 → 删除: a box round a corner bar, which the tie also crosses, deletes both.</summary>
         [Fact]
         public void BoxDeleteRemovesEverythingBoxed()
         {
             Ui.Run(Sample.Project(), form =>
             {
-                Ui.Menu(form, "墙柱大样");
-                var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
-                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
-                tree.SelectedNode = tree.Nodes[0];
+                Cherry.Drawing d = KZ1(form);
                 ((ToolStripButton)Ui.Field(form.formAct, "button_delete")).PerformClick();
                 Ui.Mouse(d, 500, 500);
                 Ui.Mouse(d, 620, 620);
@@ -32,10 +38,7 @@ namespace WallColumn.Tests
         {
             Ui.Run(Sample.Project(), form =>
             {
-                Ui.Menu(form, "墙柱大样");
-                var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
-                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
-                tree.SelectedNode = tree.Nodes[0];
+                Cherry.Drawing d = KZ1(form);
                 ((ToolStripComboBox)Ui.Field(form.formAct, "textBox_jbzj")).Text = "C20";
                 ((ToolStripButton)Ui.Field(form.formAct, "button_jiaojin")).PerformClick();
                 Assert.Equal(4, d.OfType<Z_Bar>().Count);
@@ -48,10 +51,7 @@ namespace WallColumn.Tests
         {
             Ui.Run(Sample.Project(), form =>
             {
-                Ui.Menu(form, "墙柱大样");
-                var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
-                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
-                tree.SelectedNode = tree.Nodes[0];
+                Cherry.Drawing d = KZ1(form);
                 var b = new System.Drawing.Bitmap(d.Width, d.Height);
                 d.DrawToBitmap(b, new System.Drawing.Rectangle(0, 0, b.Width, b.Height));
                 System.Drawing.Point p1 = d.ModeFormPoint(new Bamboo.Point3D(250, -110, 0)), p2 = d.ModeFormPoint(new Bamboo.Point3D(350, -185, 0));
@@ -65,10 +65,7 @@ namespace WallColumn.Tests
         {
             Ui.Run(Sample.Project(), form =>
             {
-                Ui.Menu(form, "墙柱大样");
-                var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
-                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
-                tree.SelectedNode = tree.Nodes[0];
+                Cherry.Drawing d = KZ1(form);
                 ((ToolStripButton)Ui.Field(form.formAct, "button_line")).PerformClick();
                 Ui.Mouse(d, 100, 300);
                 Ui.Mouse(d, 500, 300);
@@ -88,10 +85,7 @@ namespace WallColumn.Tests
         {
             Ui.Run(Sample.Project(), form =>
             {
-                Ui.Menu(form, "墙柱大样");
-                var tree = (TreeView)Ui.Field(form.formAct, "treeView1");
-                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
-                tree.SelectedNode = tree.Nodes[0];
+                Cherry.Drawing d = KZ1(form);
                 d.ShowAll(new Bamboo.Box2D(-20, 480, 100, 620));
                 var b = new System.Drawing.Bitmap(d.Width, d.Height);
                 d.DrawToBitmap(b, new System.Drawing.Rectangle(0, 0, b.Width, b.Height));

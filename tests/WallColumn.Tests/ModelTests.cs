@@ -12,13 +12,7 @@ namespace WallColumn.Tests
         {
             Ui.Run(Sample.Project(), form =>
             {
-                Cherry.Drawing plan = form.zhuForm.drawing;
-                Sample.Place(form, 0, 0);
-                QuaveroT col = plan.OfType<QuaveroT>().Single();
-                plan.ShowAll();
-                Ui.Mouse(plan, col);
-                Ui.Mouse(plan, col, MouseButtons.Right);
-                Ui.Item(form.zhuForm, "cMenu", "三维");
+                Sample.PlaceAndOpen(form, "三维");
                 ((ToolStripButton)Ui.Field(form.formAct, "button_allGujin")).PerformClick();
                 var model = ((Cherry.Drawing)Ui.Field(form.formAct, "drawing")).OfType<柱大样.Quavero3D>().Single();
                 Assert.True((bool)Ui.Field(model, "drawAllGujin"));

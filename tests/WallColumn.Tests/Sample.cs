@@ -63,5 +63,18 @@ namespace WallColumn.Tests
             Ui.Mouse(form.zhuForm.drawing, x, y);
             Ui.Mouse(form.zhuForm.drawing, x + 5000, y + 5000, MouseButtons.Right);
         }
+
+        /// <summary>Places KZ1 at the origin, clicks it on the plan and picks the item named from its right-click menu; returns the placed column.</summary>
+        public static QuaveroT PlaceAndOpen(FormMain form, string item)
+        {
+            Cherry.Drawing plan = form.zhuForm.drawing;
+            Place(form, 0, 0);
+            QuaveroT col = plan.OfType<QuaveroT>().Single();
+            plan.ShowAll();
+            Ui.Mouse(plan, col);
+            Ui.Mouse(plan, col, MouseButtons.Right);
+            Ui.Item(form.zhuForm, "cMenu", item);
+            return col;
+        }
     }
 }

@@ -12,13 +12,8 @@ namespace WallColumn.Tests
         {
             Ui.Run(Sample.Project(), form =>
             {
+                QuaveroT source = Sample.PlaceAndOpen(form, "竖向编辑");
                 Cherry.Drawing plan = form.zhuForm.drawing;
-                Sample.Place(form, 0, 0);
-                QuaveroT source = plan.OfType<QuaveroT>().Single();
-                plan.ShowAll();
-                Ui.Mouse(plan, source);
-                Ui.Mouse(plan, source, MouseButtons.Right);
-                Ui.Item(form.zhuForm, "cMenu", "竖向编辑");
                 var ev = (EVForm)form.formAct;
                 Cherry.Drawing d = (Cherry.Drawing)Ui.Field(ev, "drawing2");
                 V_Bar bar = d.OfType<V_Bar>().First();

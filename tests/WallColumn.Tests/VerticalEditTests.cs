@@ -9,13 +9,7 @@ namespace WallColumn.Tests
         /// <summary>Places KZ1, opens 竖向编辑 from its menu and clicks a toolbar button there; returns the editor's bar drawing.</summary>
         static Cherry.Drawing Editor(FormMain form, string button)
         {
-            Cherry.Drawing plan = form.zhuForm.drawing;
-            Sample.Place(form, 0, 0);
-            QuaveroT col = plan.OfType<QuaveroT>().Single();
-            plan.ShowAll();
-            Ui.Mouse(plan, col);
-            Ui.Mouse(plan, col, MouseButtons.Right);
-            Ui.Item(form.zhuForm, "cMenu", "竖向编辑");
+            Sample.PlaceAndOpen(form, "竖向编辑");
             ((ToolStripButton)Ui.Field(form.formAct, button)).PerformClick();
             return (Cherry.Drawing)Ui.Field(form.formAct, "drawing2");
         }
@@ -72,13 +66,7 @@ namespace WallColumn.Tests
         {
             Ui.Run(Sample.Project(), form =>
             {
-                Cherry.Drawing plan = form.zhuForm.drawing;
-                Sample.Place(form, 0, 0);
-                QuaveroT col = plan.OfType<QuaveroT>().Single();
-                plan.ShowAll();
-                Ui.Mouse(plan, col);
-                Ui.Mouse(plan, col, MouseButtons.Right);
-                Ui.Item(form.zhuForm, "cMenu", "竖向编辑");
+                QuaveroT col = Sample.PlaceAndOpen(form, "竖向编辑");
                 var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing2");
                 GuJinData ties = d.OfType<GuJinData>().Single();
                 Ui.Mouse(d, ties.X + 100, 1200);

@@ -84,6 +84,15 @@ namespace Grand
         }//method
 
         /// <summary>
+        /// Whether the transform mirrors the XY plane (its determinant there is negative), which
+        /// turns the sense of arcs and bulges.
+        /// </summary>
+        public bool IsMirror()
+        {
+            return V0 * V5 < V1 * V4;
+        }//method
+
+        /// <summary>
         /// The direction angle a (in the XY plane) after the transform.
         /// </summary>
         public double TAngle(double a)

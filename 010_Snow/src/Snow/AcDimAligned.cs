@@ -260,7 +260,7 @@ namespace Snow
             // scaling; a mirror turns its side.
             mStart = m * mStart;
             mEnd = m * mEnd;
-            if (m.V0 * m.V5 < m.V1 * m.V4) mDist = -mDist;
+            if (m.IsMirror()) mDist = -mDist;
         }
 
         public AcText ToText()

@@ -231,7 +231,7 @@ namespace Snow
             v1 = m * v1;
             v2 = m * v2;
             Radius = v1.Length();
-            if (m.V0 * m.V5 < m.V1 * m.V4) { Vector2d t = v1; v1 = v2; v2 = t; }
+            if (m.IsMirror()) { Vector2d t = v1; v1 = v2; v2 = t; }
             mStartAngle = (float)v1.Angle();
             mEndAngle = (float)v2.Angle();
         }

@@ -162,7 +162,7 @@ namespace Snow
 			Vector2d vn = (EndPoint - StartPoint).Normal();
 			StartPoint = StartPoint.Transform(m);
 			EndPoint = EndPoint.Transform(m);
-			if (m.V0 * m.V5 < m.V1 * m.V4) LineOff *= -Geometry.Reading(vn) * Geometry.Reading((EndPoint - StartPoint).Normal());
+			if (m.IsMirror()) LineOff *= -Geometry.Reading(vn) * Geometry.Reading((EndPoint - StartPoint).Normal());
 		}//end method
 		/// <summary>
 		/// 标注数值

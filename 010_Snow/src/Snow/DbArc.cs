@@ -175,7 +175,7 @@ namespace Snow
 			Point2d pc = m * Circle.To2d();
 			Point2d pstart = m * this.StartPoint.To2d();
 			Point2d pend = m * this.EndPoint.To2d();
-			if (m.V0 * m.V5 < m.V1 * m.V4) { Point2d t = pstart; pstart = pend; pend = t; }
+			if (m.IsMirror()) { Point2d t = pstart; pstart = pend; pend = t; }
 			Circle = pc.To3d();
 			Radius = (pstart - pc).Length();
 			StartAngle = (pstart - pc).Angle();

@@ -133,7 +133,7 @@ namespace Snow
                 Point2d ptt = ckp.Point().Transform(m);
                 ckp.X = ptt.X;
                 ckp.Y = ptt.Y;
-                if (m.V0 * m.V5 < m.V1 * m.V4) ckp.Bulge = -ckp.Bulge;
+                if (m.IsMirror()) ckp.Bulge = -ckp.Bulge;
                 this._pts[i] = ckp;
             }
             // A mirror turns each bulge's sign, and the width is scaled by the matrix zoom.

@@ -195,7 +195,7 @@ namespace Snow
                 Point2d pt = p.Point().Transform(m);
                 p.X = pt.X;
                 p.Y = pt.Y;
-                if (m.V0 * m.V5 < m.V1 * m.V4) p.Bulge = -p.Bulge;
+                if (m.IsMirror()) p.Bulge = -p.Bulge;
                 pts[n] = p;
             }
 

@@ -200,7 +200,7 @@ namespace Bridge
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Lines[0].Vn;
+                return Lines[0].Vr;
             }
         }
     }

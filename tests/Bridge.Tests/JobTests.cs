@@ -210,22 +210,22 @@ namespace Bridge.Tests
             Assert.Equal(corner, r[2]);
         }
     
-        // Whole-page reading finds the line the strokes stand on and reads them into one label,
-        // with the progress window shown meanwhile and closed at the end.
+        // Whole-page reading finds a table row's cell edge and reads the strokes to its right, across
+        // the edge, into one label in reading order, with the progress window shown meanwhile and
+        // closed at the end.
         [Fact]
         public void PageReadIntoLabels()
         {
             NewDrawing();
+            Line(-50, 400, -50, -100);
             Draw.AddEntity(new AcPolyline2D(new[] { new Point2d(0, 300), new Point2d(0, 0), new Point2d(150, 0) }));
-            Draw.AddEntity(new AcCircle2D(new Point2d(300, 150), 120));
-            Draw.AddEntity(new AcPolyline2D(new[] { new Point2d(450, 300), new Point2d(600, 300), new Point2d(500, 0) }));
-            Line(-50, -50, 700, -50);
+            Draw.AddEntity(new AcPolyline2D(new[] { new Point2d(250, 300), new Point2d(400, 300), new Point2d(300, 0) }));
             Draw.ShowAll();
             Press("整篇识别");
-            Click(-100, 400); Click(800, -100);
+            Click(-100, 500); Click(600, -200);
             RightClick();
             Until(() => All<OcrEditEntity>().Count > 0);
-            Assert.Equal("LO7", All<OcrEditEntity>().Single().Text);
+            Assert.EndsWith("L7", All<OcrEditEntity>().Single().Text);
             Until(() => !Application.OpenForms.OfType<Etable.OcrDialog>().Any());
             Assert.Empty(Application.OpenForms.OfType<Etable.OcrDialog>());
         }

@@ -1802,8 +1802,8 @@ namespace BasePlate
             this.panel1.Anchor = (System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right));
-            this.panel1.Controls.Add(this.statusStrip1);
             this.panel1.Controls.Add(this.splitContainer1);
+            this.panel1.Controls.Add(this.statusStrip1);
             this.panel1.Controls.Add(this.ribbon1);
             this.panel1.Location = new System.Drawing.Point(0, 25);
             this.panel1.Name = "panel1";

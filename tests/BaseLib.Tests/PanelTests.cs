@@ -194,14 +194,18 @@ namespace BaseLib.Tests
             Assert.Equal(new[] { 8750.0, 8500.0 }, Enumerable.Range(0, bar.JeTouCount).Select(i => bar.GetJeTou(i).X));
         }
 
-        // 墙计算 opened with only 目录 and 图属性 open: horizontal bars along a wall drawn as its two faces,
-        // vertical bars across it, then the wall schedule button (shown clear of the panel's tabs, within the
-        // push panel and clear of the status strip) sends the rows to the receiving program.
+        // 墙计算 opened with only 目录 and 图属性 open (the last panel's caption then lies above the status strip):
+        // horizontal bars along a wall drawn as its two faces, vertical bars across it, then the wall schedule
+        // button (shown clear of the panel's tabs, within the push panel and clear of the status strip) sends the
+        // rows to the receiving program.
         [Fact]
         public void WallBarsPlacedAndScheduleReachesTheReceiver()
         {
             WallDrawing();
             foreach (XPanel.PushPanelItem i in Find<XPanel.PushPanelItem>(Main).Skip(2)) i.Expanded = false;
+            Func<Control, System.Drawing.Rectangle> shown = c => c.RectangleToScreen(c.ClientRectangle);
+            XPanel.PushPanelItem last = Find<XPanel.PushPanelItem>(Main).OrderBy(i => i.Top).Last();
+            Assert.True(last.RectangleToScreen(new System.Drawing.Rectangle(0, 0, last.Width, 24)).Bottom <= shown(Field<StatusStrip>(Main, "statusStrip1")).Top);
             WallGrapControl w = Panel<WallGrapControl>();
             w.Setup.LijinTJE = "1200";
             HorizontalBars(w);
@@ -212,7 +216,6 @@ namespace BaseLib.Tests
 
             var got = System.Threading.Tasks.Task.Run(() => CadPipePeer.PipePeer.ReceiveOne("JianTuP"));
             Button schedule = Find<Button>(w).Single(b => b.Text == "墙料表");
-            Func<Control, System.Drawing.Rectangle> shown = c => c.RectangleToScreen(c.ClientRectangle);
             Assert.True(shown(Find<XPanel.PushPanel>(Main).Single()).Contains(shown(schedule)));
             Assert.False(shown(schedule).IntersectsWith(shown(Find<TabControl>(w).Single())) || shown(schedule).IntersectsWith(shown(Field<StatusStrip>(Main, "statusStrip1"))));
             typeof(Button).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(schedule, new object[] { EventArgs.Empty });

@@ -266,8 +266,7 @@ namespace Cherry
             Post.ConnectCAD.CSymbol(ref s);
             using (Font f = new Font(FontFamily.GenericSansSerif, (float)Math.Max(h, 1), GraphicsUnit.Pixel))
             using (Brush b = new SolidBrush(c))
-                g.DrawString(s, f, b, p.X, p.Y - (float)h);
-            return (float)GetWidth(s, h, wf);
+            { g.DrawString(s, f, b, p.X, p.Y - (float)h); return g.MeasureString(s, f).Width; }
         }
         public static float GDIDrawText(Graphics g, Color c, string s, Point2D p, double h, double wf) { return GDIDrawText(g, c, s, new PointF((float)p.X, (float)p.Y), h, wf); }
         /// <summary>三维视图中的文字：按 XY 投影写</summary>

@@ -26,7 +26,8 @@ namespace WallColumn.Tests
             });
         }
 
-        /// <summary>料表 → 加长表, given the length 1200 (no hooks) for C25 bars, lists the library detail YT1 that a plan label names, with its C25 bars.</summary>
+        /// <summary>料表 → 加长表, given the length 1200 (no hooks) for C25 bars, lists the library detail YT1 that a plan label names, with its C25 bars;
+        /// its picture draws the bars' entry with each piece (number and size, shape, count) clear of the next.</summary>
         [Fact]
         public void ExtensionScheduleListsTheLabelledDetails()
         {
@@ -51,6 +52,12 @@ namespace WallColumn.Tests
                 var cells = ((DataGridView)book.Controls[0]).Rows.Cast<DataGridViewRow>().SelectMany(r => r.Cells.Cast<DataGridViewCell>().Skip(1)).Select(c => c.Value as string).ToList();
                 Assert.Contains("YT1", cells);
                 Assert.Contains("C25", cells);
+                // Its picture's entry 1#C25▄1200×4, between the section and the detail, in the columns inked across the middle and not
+                // 30 pixels above or below (where the outlines' sides run): three pieces, each clear of the next by 5 or more blank columns.
+                var p = (System.Drawing.Bitmap)((DataGridView)book.Controls[0]).Rows[0].Cells[0].Value;
+                Func<int, int, bool> ink = (x, y) => p.GetPixel(x, p.Height / 2 + y).R < 128;
+                string row = new string(Enumerable.Range(0, p.Width).Select(x => Enumerable.Range(-15, 30).Any(y => ink(x, y)) && !ink(x, -30) && !ink(x, 30) ? '#' : '.').ToArray());
+                Assert.Equal(3, System.Text.RegularExpressions.Regex.Split(row.Trim('.'), @"\.{5,}").Length);
                 book.Close();
             });
             Directory.Delete(dir, true);

@@ -27,6 +27,8 @@ namespace Enchor
         public static int goInt10(this double v) { return (int)goLong10(v); }
         public static int goInt10(this float v) { return (int)goLong10(v); }
         public static int goInt10(this int v) { return (int)goLong10(v); }
+        /// <summary>取整后的文本，不带小数，如 89.9999 为 "90"</summary>
+        public static string ToStringNF(this double v) { return ((long)Math.Round(v)).ToString(); }
         /// <summary>取出第一个匹配（del 时从原文中删去），没有时为 null</summary>
         public static Match GetMatch(ref string s, string pattern, bool del)
         {

@@ -128,6 +128,12 @@ namespace WallColumn
 			get { return Varc.Z_Bar.Point; }
 		}
 
+		// The bar's angle in its column, in degrees from 0 to 360 round the detail's origin, as
+		// ColumnArc lays its bars out: the lower segment's at the place the bar takes from the bar
+		// below (SBPoint), the upper segment's at the bar's own point.
+		public double GAngle0 { get { return EvmeFen.ToDu(Varc.Z_Bar.SBPoint.Angle + 2 * Math.PI) % 360; } }
+		public double GAngle1 { get { return EvmeFen.ToDu(Point.Angle + 2 * Math.PI) % 360; } }
+
 		// The names the hook (设置弯钩) and extend (延伸钢筋) tools use for what the bar holds: the
 		// lock flag they skip on (as 设置插筋 skips on Visible), the spec whose diameter their formulas
 		// take, the joint, the top of the bar, the top (1) and bottom (2) hooks, and the redraw;
@@ -205,7 +211,7 @@ namespace WallColumn
 				LineS.Add(new Line2D(fX, CY - Joint.Length, fX, EY));
 				if (Joint.Length > 10) ZAN.DrawString(Color3ub.Green, Joint.Length.ToString(), new Point2D(fX + 10, CY - Joint.Length / 2, 0), 100, 1.5707963267948966, 1, 0.7);
 
-				ZAN.DrawString(Color3ub.Lime, "", new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
+				ZAN.DrawString(Color3ub.Lime, GAngle1.ToStringNF(), new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
 				DrawTg(EY);
 				if (Joint.Type == JointType.套筒)
 					ZAN.DrawLineS(Color3ub.Red, new double[] { X, CY - 50, X, CY + 50 }, 80);
@@ -221,7 +227,7 @@ namespace WallColumn
 				DrawWg(SY);
 				ZAN.DrawLineS(cr, new double[] { X, SY, X, CY }, lw);
 				LineS.Add(new Line2D(X, SY, X, CY));
-				ZAN.DrawString(Color3ub.Lime, "", new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
+				ZAN.DrawString(Color3ub.Lime, GAngle0.ToStringNF(), new Point2D(X + 150, (SY + CY) / 2, 0), 120, 90, 1, 1);
 				DrawZJ("", X, SY, CY, 3);
 				DrawTg(CY);
 			}

@@ -14,7 +14,7 @@ namespace WallColumn.Tests
             return (Cherry.Drawing)Ui.Field(form.formAct, "drawing2");
         }
 
-        /// <summary>弯钩 with the hook formula 12*Z: a click on a C25 bar above its splice gives it a 300 top hook, one below a 300 bottom hook.</summary>
+        /// <summary>弯钩 with the hook formula 12*Z: a click on a C25 bar above its splice gives it a 300 top hook, one below a 300 bottom hook; the bar at (38, 38) is labelled 45 (its angle round the detail's origin) right of its lower segment.</summary>
         [Fact]
         public void HookToolSetsTheClickedEndsHook()
         {
@@ -23,6 +23,12 @@ namespace WallColumn.Tests
                 Cherry.Drawing d = Editor(form, "button_wangou");
                 ((ToolStripComboBox)Ui.Field(form.formAct, "textBox_wangou")).Text = "12*Z";
                 V_Bar bar = d.OfType<V_Bar>().First();
+                Cherry.ZAN.StartData();
+                d.DrawToBitmap(new System.Drawing.Bitmap(d.Width, d.Height), d.ClientRectangle);
+                var texts = Cherry.ZAN.DataS.Where(t => "TEXT".Equals(t[0]) && (double)t[2] == bar.X + 150 && (double)t[3] == (bar.SY + bar.CY) / 2).Select(t => t[1]).ToList();
+                Cherry.ZAN.EndData();
+                Assert.Equal(new Bamboo.Point2D(38, 38), bar.Point);
+                Assert.Equal(new object[] { "45" }, texts);
                 Ui.Mouse(d, bar.X, bar.EY - 100);
                 Assert.Equal(300, bar.TWG);
                 Ui.Mouse(d, bar.X, bar.SY + 100);

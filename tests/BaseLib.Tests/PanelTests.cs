@@ -280,6 +280,12 @@ namespace BaseLib.Tests
             Assert.Equal(1, ((ComboBox)spec.Tag).SelectedIndex);
             Assert.Equal(new[] { "<=120\t" + ((Grand.JB_ZJ_JJ)"C8@200").ToString() }, ConfigKeeper.GetValues<string>("ZL/FenBuJin/SpecH", new string[0]));
 
+            PanelPickedCalloutIsC8(items);
+        }
+
+        // 分布筋's 点选布置 picks a 3000 x 2000 panel (four X points, two Y points); its callout carries C8.
+        static void PanelPickedCalloutIsC8(RibbonItem[] items)
+        {
             items.OfType<RibbonButton>().Single(b => b.Text == "点选布置").PerformClick();
             Pump(300);
             Click(0, 0); Click(200, 0); Click(2800, 0); Click(3000, 0); Click(0, 0); Click(0, 2000); Click(0, 0, MouseButtons.Right);
@@ -301,12 +307,7 @@ namespace BaseLib.Tests
             spec.TextBoxText = "C8@150";
             typeof(RibbonTextBox).GetMethod("OnTextBoxValidated", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(spec, new object[] { EventArgs.Empty });
 
-            items.OfType<RibbonButton>().Single(b => b.Text == "点选布置").PerformClick();
-            Pump(300);
-            Click(0, 0); Click(200, 0); Click(2800, 0); Click(3000, 0); Click(0, 0); Click(0, 2000); Click(0, 0, MouseButtons.Right);
-            Until(() => All<SteelFenBu>().Count > 0);
-            Click(0, 0, MouseButtons.Right);
-            Assert.Matches("^\\d+C8-\\d+", All<SteelFenBu>().Single().Text2);
+            PanelPickedCalloutIsC8(items);
         }
 
         // 分布筋's 选择布置 run twice on a panel (four top bars boxed, one from each support) leaves one

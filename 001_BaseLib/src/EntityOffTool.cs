@@ -47,9 +47,9 @@ namespace BaseLib
    
         static Entity OFFV(Entity Obj,Grand.Point2d fp1,Grand.Point2d fp,double of)
         {
-            // Distances of 10 or less, including negatives, return null, which ends the selection
+            // A zero distance returns null, which ends the selection
             // loop.
-            if (Obj == null || of <= 10)
+            if (Obj == null || of == 0)
                 return null;
 
             if (Obj is ISegment2D)

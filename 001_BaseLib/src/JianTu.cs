@@ -370,7 +370,14 @@ namespace BaseLib
             {
                 if (a is JianTu)
                 {
-                    ((JianTu)a).SL += ((JianTu)b).SL;
+                    if (((JianTu)a).isSuoCi)
+                    {
+                        ((JianTu)a).jSL += ((JianTu)b).jSL;
+                    }
+                    else
+                    {
+                        ((JianTu)a).SL += ((JianTu)b).SL;
+                    }
                 }
                 else if (a is String[])
                 {
@@ -890,8 +897,8 @@ namespace BaseLib
                 }
             }
 
-            // Datas is cleared and reused for the wall output.
-            Datas.Clear();
+            // Only the JianTu rows are cleared; other rows stay and go out with the wall output.
+            Datas.RemoveAll(delegate(Object o) { return o is JianTu; });
             if (wg.Count > 0 || wgp.Count > 0)
             {
                 BaseUnit.WallGrap.OutBook(Datas, wg, wgp, t);

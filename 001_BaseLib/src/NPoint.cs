@@ -260,6 +260,10 @@ namespace BaseLib
                     pts.Add(over[i].SP);
                     pts.Add(over[i].EP);
                 }
+                foreach (NPoint p in pts) p.Dit = lx.N * (p.Point - lx.SP.Point);
+                pts = pts.Distinct().OrderBy(k => k.Dit).ToList();
+                for (int i = 1; i < pts.Count; i++)
+                    Lines.Add(new NLine(pts[i - 1], pts[i]));
             }
         }
         public NPointS()

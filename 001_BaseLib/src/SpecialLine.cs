@@ -430,13 +430,17 @@ namespace BaseLib
 
         public override void Transform(Grand.Matrax3d m)
         {
-            // The line directions and FV are re-normalised after transforming. SP, EP and JP are
-            // kept as stored, because they are measured along FV from LL.Point.
+            // The line directions and FV are re-normalised after transforming. SP and EP are
+            // measured again along FV from LL.Point, and JP is kept as stored.
+            Point2d sp = (LL.Point + FV * SP).Transform(m);
+            Point2d ep = (LL.Point + FV * EP).Transform(m);
             LL.Point = LL.Point.Transform(m);
             LL.Vector = LL.Vector.Transform(m).Normal();
             RL.Point = RL.Point.Transform(m);
             RL.Vector = RL.Vector.Transform(m).Normal();
             FV = FV.Transform(m).Normal();
+            SP = FV * (sp - LL.Point);
+            EP = FV * (ep - LL.Point);
         }
 
         public override void WriteFiele(SnowFile f)

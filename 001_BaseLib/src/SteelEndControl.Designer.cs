@@ -84,7 +84,7 @@ namespace BaseLib
             this.listBox1.Items.AddRange(new object[] {
             "自由端",
             "节点上刚下铰端",
-            "节点上刚下铰端",
+            "节点上铰下刚端",
             "上端简支",
             "上端固端",
             "上端和下端为半固接",

@@ -242,10 +242,9 @@ namespace BaseLib
                         gs.DrawLine(Pens.Red, 10, b.Y + 4, 10, b.Y + b.Height - 4);
                         gs.DrawLine(Pens.Red, 10, b.Y + b.Height - 4, 50, b.Y + b.Height - 4);
                         break;
-                    //节点上刚下铰端
+                    //节点上铰下刚端
                     case 2:
-                        // Items 1 and 2 share the same text, so this short top stub is what tells
-                        // them apart in the list.
+                        // This short top stub is what tells items 1 and 2 apart in the list.
                         gs.DrawLine(Pens.Red, 4, b.Y + 4, 10, b.Y + 4);
                         gs.DrawLine(Pens.Red, 10, b.Y + 4, 10, b.Y + b.Height - 4);
                         gs.DrawLine(Pens.Red, 10, b.Y + b.Height - 4, 50, b.Y + b.Height - 4);
@@ -530,6 +529,7 @@ namespace BaseLib
             }
             bufferedGraphics.Render(gs1);//输出
             bufferedGraphics.Dispose();
+            gs1.Dispose();
         }
         void dataGridView1_CellEndEdit(object sender, DataGridViewCellEventArgs e)
         {
@@ -586,7 +586,7 @@ namespace BaseLib
         }
         void dataGridView1_CellPainting(object sender, DataGridViewCellPaintingEventArgs e)
         {
-            if (e.ColumnIndex != 1)
+            if (e.ColumnIndex != 1 || e.RowIndex < 0)
             {
                 return;
             }
@@ -600,6 +600,10 @@ namespace BaseLib
         }
         void dataGridView1_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
+            if (e.ColumnIndex < 0 || e.RowIndex < 0)
+            {
+                return;
+            }
             DataGridViewCell dataGridViewCell = dataGridView1[e.ColumnIndex, e.RowIndex];
             if (dataGridViewCell.Tag != null && dataGridViewCell.Tag is DrawCellClass)
             {

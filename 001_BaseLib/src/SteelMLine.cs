@@ -266,7 +266,7 @@ namespace BaseLib
                     g.DrawString(JB_string(), tp.To3d(), 100, vec_y.Angle(), 0.7, 1);
                     // A mark ending in '&' is drawn inside the main label by JB_string. Otherwise
                     // it goes on its own line above.
-                    if (mName != null && mName.Length > 1 && mName[mName.Length - 1] != '&')
+                    if (mName != null && mName.Length > 0 && mName[mName.Length - 1] != '&')
                     {
 
                         g.DrawString(mName, (tp + vec_y.Rotate90() * 100).To3d(), 100, vec_y.Angle(), 0.7, 1);

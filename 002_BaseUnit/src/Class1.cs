@@ -327,9 +327,9 @@ namespace BaseUnit
         }
 
         /// <summary>
-        /// Starts as OUTSIDE and casts a ray along +Z from the centroid; a single hit strictly
-        /// below the centroid marks INSIDE. Later faces are not tested once the status changes,
-        /// except that SAME can still be set.
+        /// Starts as OUTSIDE and casts a ray along +Z from the centroid; an odd count of distinct
+        /// hits strictly below the centroid marks INSIDE. Every face is tested, and SAME can still
+        /// be set.
         /// </summary>
         public void TraceClassify(Solid3d solid)
         {
@@ -337,6 +337,7 @@ namespace BaseUnit
             var normal = Normal;
             var core = CorePoint;
             Line3d line = new Line3d(core, new Vector3d(0, 0, 1));
+            var zs = new List<double>();
             for (int i = 0; i < solid.Faces.Count; i++)
             {
                 var f = solid.Faces[i];
@@ -366,11 +367,17 @@ namespace BaseUnit
                     {
                         if (inter.Value.Z < core.Z && f.HasPoint(inter.Value))
                         {
-                            Status = FaceStatus.INSIDE;
+                            zs.Add(core.Z - inter.Value.Z);
                         }
                     }
                 }
 
+            }
+
+            var dz = Overt.Distinct<double>(zs, (a1, a2) => { return Math.Abs(a1 - a2) < TOL; });
+            if (dz.Count % 2 > 0)
+            {
+                Status = FaceStatus.INSIDE;
             }
         }
 
@@ -415,9 +422,9 @@ namespace BaseUnit
 
             if (ds.Count > 0)
             {
-                // Hits closer than 1 unit are merged, so a ray through a shared edge is counted
-                // once; this also merges genuinely separate walls less than 1 apart.
-                var dd = Overt.Distinct<double>(ds, (a1, a2) => { return Math.Abs(a1 - a2) < 1; });
+                // Hits closer than TOL are merged, so a ray through a shared edge is counted
+                // once.
+                var dd = Overt.Distinct<double>(ds, (a1, a2) => { return Math.Abs(a1 - a2) < TOL; });
                 if (dd.Count % 2 > 0)
                 {
                     Status = FaceStatus.INSIDE;

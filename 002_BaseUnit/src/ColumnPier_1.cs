@@ -329,8 +329,8 @@ using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
             // clearance are taken off.
             double jjvec = v * (p1 - p0) - jjlen - _Start[1];
             JB_2ZJ_JJ jj2z = X_jj_p ?? X_jj;
-            double Xjjd = (int)jj2z.JJ;
-            int Xsl = GetSL(jjvec, v, ref Xjjd);
+            double Xjjd = (int)jj2z.JJ, XjjdSL = Xjjd;
+            int Xsl = GetSL(jjvec, v, ref XjjdSL);
             //计算X方向的尺寸标注
             _xjlen[0] = Xsl + 1;	//总数
             // Lengths are rounded to the nearest 10. For example, 2183 becomes 2180.

@@ -50,7 +50,7 @@ namespace BaseUnit
                 var e_pt = t.GetPoint("指定下一点", new FaBanBoxJig(tp.To2d(), pts.ToArray()));
                 // Cancel discards the whole outline; any other non-OK status, such as a right
                 // click or Enter, ends input and keeps the points.
-                if (e_pt.Status == PromptStatus.Cancel) return;
+                if (e_pt.Status == PromptStatus.Cancel) { t.EndRecord(); return; }
                 if (e_pt.Status != PromptStatus.OK) break;
                 tp = e_pt.Value;
                 pts[pts.Count - 1] = tp.To2d();
@@ -58,7 +58,7 @@ namespace BaseUnit
             }
             // The trailing rubber-band point is still included here, so fewer than four entries
             // means fewer than three real corners.
-            if (pts.Count < 4) return;
+            if (pts.Count < 4) { t.EndRecord(); return; }
             pts.RemoveAt(pts.Count - 1);
             var es = new List<Entity>();
            

@@ -187,7 +187,7 @@ namespace BaseUnit
                 e.DrawBackground();
                 StringFormat sf = new StringFormat();
                 sf.LineAlignment = StringAlignment.Center;
-                e.Graphics.DrawString(comboBox.Items[0].ToString(), e.Font, (e.State & DrawItemState.Selected) == DrawItemState.Selected ? Brushes.White : Brushes.Black, e.Bounds, sf);
+                e.Graphics.DrawString(comboBox.Items[e.Index].ToString(), e.Font, (e.State & DrawItemState.Selected) == DrawItemState.Selected ? Brushes.White : Brushes.Black, e.Bounds, sf);
             }
         }
 

@@ -584,6 +584,8 @@ namespace BaseUnit
             var ifHav = f.ReadByte();
             if (ifHav != 0)
                 FBJ = BaseLib.JB_ZJ_JJ.Read(f);
+            else
+                FBJ = null;
 
             // Version 0 files hold no hook record. They get a default hook whose first length is
             // ten times the main bar diameter.
@@ -653,6 +655,7 @@ namespace BaseUnit
                 else
                 {
                     var i = v.Value;
+                    if (i.JJ == 0) return false;
                     if (i.JJ > 350) i.JJ = 350;
                     this.FBJ = i;
                 }

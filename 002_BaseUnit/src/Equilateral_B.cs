@@ -277,6 +277,7 @@ namespace BaseUnit
                 else
                 {
                     var k = p.Value;
+                    if (k.JJ == 0) return false;
                     if (k.JJ > ConstParam.MaxJJ_2) k.JJ = (uint)ConstParam.MaxJJ_2;
                     FBJ = k;
                 }
@@ -348,6 +349,10 @@ namespace BaseUnit
             {
                 FBJ = BaseLib.JB_ZJ_JJ.Read(f);
             }
+            else
+            {
+                FBJ = null;
+            }
             // Version 0 has no hook record. A default 90-degree hook of ten bar diameters is built
             // from the main-bar size.
             if (v > 0)
@@ -366,6 +371,10 @@ namespace BaseUnit
 
         public List<object> WriteSheet()
         {
+            if (mData == null)
+            {
+                mData = new M_Data(this);
+            }
             var outPut = new BookOutputF();
             // When the count exceeds 1, it is appended to the name as <n>.
             outPut.Name = mName + (SL > 1 ? ("<" + SL + ">") : "");

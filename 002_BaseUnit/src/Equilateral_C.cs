@@ -767,6 +767,7 @@ namespace BaseUnit
                 else
                 {
                     JB_ZJ_JJ bbb2 = bbb.Value;
+                    if (bbb2.JJ == 0) { return false; }
                     if (bbb2.JJ > 350) { bbb2.JJ = 350; }
                     this.FBJ = bbb2;
                 }
@@ -832,6 +833,10 @@ namespace BaseUnit
             {
                 this.FBJ = JB_ZJ_JJ.Read(f);
             }
+            else
+            {
+                this.FBJ = null;
+            }
             // Version 0 stored no hook, so a default hook of 10 times the main bar diameter is
             // used.
             if (v > 0)
@@ -862,6 +867,7 @@ namespace BaseUnit
             ///边筋线
             ///
             ///分布筋线（顶部，左侧，验收左侧，横向全部，左侧全部，右侧全部）
+            if (this.mData == null) { this.mData = new M_Data(this); }
             BookOutputF book = new BookOutputF();
             book.Name = mName + (this.SL > 1 ? "<" + SL + ">" : "");
             int qd = mLend == null ? 0 : mLend.GetNumber();

@@ -162,6 +162,7 @@ namespace BaseUnit
         void Create_3(Editor t,bool isS)
         {
             bool isS1 = true;
+            var z = (Count - 1) * Last.m_JJ;
             var set1 = new FaBanLineSet();
             var set2 = new FaBanLineSet();
             for (int i = 0; i < Count; i++)
@@ -178,7 +179,6 @@ namespace BaseUnit
                 }
                 isS1 = !isS1; 
             }
-            var z = (Count - 1) * Last.m_JJ;
             // Offset of each half-set line from the centre is a sixth of the total width, capped
             // at 300. For 5 lines at a spacing of 400, 4*400/6 gives 266.
             var j = z / 3/2 ;
@@ -219,6 +219,10 @@ namespace BaseUnit
             Grand.Overt.Swap(ref FaBanLine.StartWg, ref FaBanLine.EndWg);
             set2.Create(t, false);
             Grand.Overt.Swap(ref FaBanLine.StartWg, ref FaBanLine.EndWg);
+            for (int i = 0; i < Count; i++)
+            {
+                mFbs[i].m_JJ /= 2;
+            }
 
 
         }

@@ -137,7 +137,7 @@ namespace BaseUnit
                     if (ri_n == 0)
                         ri_n = data.FindLenghtTextB(sl[sl.Count - 1].D);
                     if (ri_n == 0)
-                        ri_n = data.LL;
+                        ri_n = data.RL;
                     if (ri_n != 0)
                         AddJin(data, -1, ri_n, l_n);
                     return Output(t, data);
@@ -282,9 +282,9 @@ namespace BaseUnit
                     {
                         AddJin(data, data.LL, 0, l_n);
                     }
-                    else if (type == 3 && data.LL > 0)
+                    else if (type == 3 && data.RL > 0)
                     {
-                        AddJin(data, 0, data.LL, l_n);
+                        AddJin(data, 0, data.RL, l_n);
                     }
                     else
                     {

@@ -478,12 +478,13 @@ public class GuJinRoad : Entity
     }
 
     /// <summary>
-    /// N is not updated here. It keeps its old value until the next grip move or load.
+    /// N is rebuilt from the transformed endpoints.
     /// </summary>
     public override void Transform(Matrax3d m)
     {
         Start = Start.Transform(m);
         End = End.Transform(m);
+        N = (End - Start).Normal();
     }
 
     /// <summary>

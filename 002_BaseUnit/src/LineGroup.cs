@@ -221,9 +221,7 @@ namespace BaseUnit
             {
                 int dv1 = Math.Abs(StartLens[0] - EndLens[0]) > 25 ? EndLens[0] : 0;
                 int dv2 = Math.Abs(StartLens[1] - EndLens[1]) > 25 ? EndLens[1] : 0;
-                // The third offset is compared, but the second offset's end value is what gets
-                // written.
-                int dv3 = Math.Abs(StartLens[2] - EndLens[2]) > 25 ? EndLens[1] : 0;
+                int dv3 = Math.Abs(StartLens[2] - EndLens[2]) > 25 ? EndLens[2] : 0;
                 return SteelEnd.NewEnd(string.Format("4,1,{0},{1},{2},{3},{4},{5},{6}",
                     wgtype[1], StartLens[0], dv1, StartLens[1], dv2, -StartLens[2], dv3));
             }
@@ -232,7 +230,7 @@ namespace BaseUnit
             {
                 int dv1 = Math.Abs(StartLens[0] - EndLens[0]) > 25 ? EndLens[0] : 0;
                 int dv2 = Math.Abs(StartLens[1] - EndLens[1]) > 25 ? EndLens[1] : 0;
-                int dv3 = Math.Abs(StartLens[2] - EndLens[2]) > 25 ? EndLens[1] : 0;
+                int dv3 = Math.Abs(StartLens[2] - EndLens[2]) > 25 ? EndLens[2] : 0;
                 return SteelEnd.NewEnd(string.Format("4,1,{0},{1},{2},{3},{4},{5},{6}",
                     wgtype[1], StartLens[0], dv1, StartLens[1], dv2, StartLens[2], dv3));
             }

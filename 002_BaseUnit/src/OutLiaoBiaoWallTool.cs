@@ -133,11 +133,10 @@ namespace BaseUnit
                 }
                 B1 = BaseLib.JianTu.MergeJianTu(B1);
                 B2 = BaseLib.JianTu.MergeJianTu(B2);
-                if (B1 == null && B2 == null)
+                if (B1 != null || B2 != null)
                 {
-                    return;
+                    B3 = BaseLib.JianTu.MergeJianTu(B3);
                 }
-                B3 = BaseLib.JianTu.MergeJianTu(B3);
 
                 // The label is written only once per group, on the first entry of the first
                 // non-empty list in the order B1, B2, B3.

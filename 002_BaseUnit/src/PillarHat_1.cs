@@ -839,6 +839,7 @@ namespace BaseUnit
                 uint num = (uint)Grand.Text.Val((string)txt);
                 if (num == 0 || num == this._jansl) return false;
                 this._jansl = num;
+                return true;
             }
 
             //栏杆尺寸

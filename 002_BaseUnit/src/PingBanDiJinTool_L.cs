@@ -560,9 +560,9 @@ namespace BaseUnit
                 // one further along X wins, otherwise the upper one.
                 if (Math.Abs(list[0].Angle - list[1].Angle) < 4)
                 {
-                    // The offset is signed, so a text further down along Y also takes this branch.
+                    // The offset is signed; only its size decides whether the texts share a line.
                     var d = yV * (list[1].Point - list[0].Point);
-                    if (d < 10)
+                    if (Math.Abs(d) < 10)
                     {
                         d = xV * (list[1].Point - list[0].Point);
                         if (d < 0)

@@ -135,10 +135,10 @@ namespace BaseUnit {
 			// Outer spans (Xs[0]..Xs[1] and Xs[2]..Xs[3]) less the start distance give the width
 			// over which bars of the other direction are counted, so X bars are counted from the
 			// Y-side spans and the reverse.
-			int xyysx = (int)(Xs[1] - Xs[0] - qb1);
-			int xyysx1 = (int)(Xs[3] - Xs[2] - qb1);
-			int xyysy = (int)(Ys[1] - Ys[0] - qb2);
-			int xyysy1 = (int)(Ys[3] - Ys[2] - qb2);
+			int xyysx = (int)(Xs[1] - Xs[0] - qb2);
+			int xyysx1 = (int)(Xs[3] - Xs[2] - qb2);
+			int xyysy = (int)(Ys[1] - Ys[0] - qb1);
+			int xyysy1 = (int)(Ys[3] - Ys[2] - qb1);
 
 			int xsl = 0;
 			if(xyysy > ZJ1.Value.JJ) {

@@ -421,7 +421,7 @@ namespace BaseUnit
                 if (Math.Abs(ss[0].Angle - ss[1].Angle) < 4)
                 {
                     Double d = yV * (ss[1].Point - ss[0].Point);
-                    if (d < 10)
+                    if (Math.Abs(d) < 10)
                     {
                         d = xV * (ss[1].Point - ss[0].Point);
                         if (d < 0)

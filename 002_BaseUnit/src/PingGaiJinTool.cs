@@ -600,7 +600,7 @@ namespace BaseUnit {
                     IPolyline2D d = e as IPolyline2D;
                     for (int i = 0; i < d.Count; i++) {
                         double Len0 = N * (d[i] - JiPot);
-                        if (i == 0) y1 = y2 = Len0;
+                        if (i == 0 && e == PolylineS[0]) y1 = y2 = Len0;
                         else {
                             y1 = Math.Min(y1, Len0);
                             y2 = Math.Max(y2, Len0);
@@ -625,9 +625,9 @@ namespace BaseUnit {
                     IPolyline2D d = e as IPolyline2D;
                     for (int i = 0; i < d.Count; i++) {
                         double Len0 = N * (d[i] - JiPot);
-                        // Extremes restart at each polyline's first vertex, so only the last
-                        // polyline's range survives the loop.
-                        if (i == 0) y1 = y2 = Len0;
+                        // Extremes start at the first polyline's first vertex and then cover
+                        // every selected polyline.
+                        if (i == 0 && e == PolylineS[0]) y1 = y2 = Len0;
                         else {
                             y1 = Math.Min(y1, Len0);
                             y2 = Math.Max(y2, Len0);

@@ -434,12 +434,12 @@ namespace BaseUnit
             op = new SegmentLine2d(f.P2.Point.To2d(), f.P3.Point.To2d()).IntersectPoint(lx);
             if (op != null) pts[n++] = op[0];
 
-            // The third edge is only tested when fewer than two hits were found, so a line passing
-            // through a vertex does not overflow the two-slot array.
-            if (n < 2)
+            // The third edge is only tested when fewer than two distinct hits were found; a second
+            // hit equal to the first is replaced, so the two-slot array never overflows.
+            if (n < 2 || pts[0] == pts[1])
             {
                 op = new SegmentLine2d(f.P3.Point.To2d(), f.P1.Point.To2d()).IntersectPoint(lx);
-                if (op != null) pts[n++] = op[0];
+                if (op != null) pts[n < 2 ? n++ : 1] = op[0];
             }
 
             // Returns null for a miss, a single touch, or a zero-length cut; the segment is

@@ -165,7 +165,7 @@ namespace BaseUnit
         /// </summary>
         public bool Merge(PuddleSolid s)
         {
-            if (Solid == null)
+            if (Solid == null || s.Solid == null)
             {
                 return false;
             }

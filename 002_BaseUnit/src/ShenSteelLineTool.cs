@@ -30,7 +30,7 @@ namespace BaseUnit
                 Editor.Remove(r.Value);
                 while (AllLines.Count > 0)
                 {
-                    mLine lx = AllLines[0]; AllLines.RemoveAt(0);
+                    mLine lx = AllLines[0]; AllLines.RemoveAt(0); lx.Len = 0;
                     List<mLine> Buffer = AllLines.Where(d => d.KuaYue(lx)).ToList();
                     foreach (var a in Buffer)
                     {
@@ -228,16 +228,16 @@ namespace BaseUnit
                 double BL = kkk1 / (kkk1 - kkk2);
                 lx.IP = lx.SP + (lx.EP - lx.SP) * BL;
                 // This stores on the candidate, not on lx, its offset from lx measured across lx's
-                // direction. The caller sorts the group by this value, and lx itself keeps the Len
-                // from its last test as a candidate.
+                // direction. The caller sorts the group by this value and sets lx's own Len to
+                // zero.
                 Len = lx.N.Rotate90() * (SP - lx.SP);
-                // This flips lx so it runs the same way as this line. FenXI and AddE pair up start
+                // This flips this line so it runs the same way as lx. FenXI and AddE pair up start
                 // points with start points, so a reversed line would skew the distributed bar. The
                 // flip changes the shared object and remains in effect for later tests.
                 if (lx.N * N < 0)
                 {
-                    Point2d sp = lx.SP;
-                    lx.SP = lx.EP; lx.EP = sp; lx.N = lx.N.R();
+                    Point2d sp = SP;
+                    SP = EP; EP = sp; N = N.R();
                 }
                 return true;
             }
@@ -367,11 +367,11 @@ namespace BaseUnit
                 kkk2 = n * (lx.EP - MP);
                 double BL = kkk1 / (kkk1 - kkk2);
                 lx.IP = lx.SP + (lx.EP - lx.SP) * BL;
-                lx.Len = n * (lx.IP - MP);
+                Len = lx.N.Rotate90() * (SP - lx.SP);
                 if (lx.N * N < 0)
                 {
-                    Point2d sp = lx.SP;
-                    lx.SP = lx.EP; lx.EP = sp; lx.N = lx.N.R();
+                    Point2d sp = SP;
+                    SP = EP; EP = sp; N = N.R();
                 }
                 return true;
             }

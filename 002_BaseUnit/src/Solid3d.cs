@@ -803,6 +803,7 @@ namespace BaseUnit
                     if (Faces[j].isLine)
                     {
                         Faces.RemoveAt(j--);
+                        fi--;
                     }
                     if (Faces[i].isLine) break;
                 }
@@ -941,7 +942,7 @@ namespace BaseUnit
 
             // Twelve triangles, two per side: the base (0,1,2,3), four walls, and the top
             // (4,5,6,7).
-            int[] farr = new int[36] { 0, 1, 2, 0, 2, 3, 0, 1, 5, 0, 5, 4, 1, 2, 6, 1, 6, 5, 2, 3, 6, 3, 7, 6, 3, 0, 4, 3, 4, 7, 4, 5, 6, 4, 6, 7 };
+            int[] farr = new int[36] { 0, 2, 1, 0, 3, 2, 0, 1, 5, 0, 5, 4, 1, 2, 6, 1, 6, 5, 2, 3, 6, 3, 7, 6, 3, 0, 4, 3, 4, 7, 4, 5, 6, 4, 6, 7 };
             for (int i = 0; i < 36; i += 3)
             {
                 bl.AddFace(farr[i], farr[i + 1], farr[i + 2]);
@@ -1190,6 +1191,7 @@ namespace BaseUnit
                     EDGE edge1 = item, edge2 = item;
                     while (edge1 != null)
                     {
+                        if (edge1.Prev.Equals(edge1.GetNext)) break;
                         // When three points are nearly in line, the middle one is unlinked and
                         // marked used. The walk steps back to recheck the previous point, and
                         // edge2 becomes the new stop, so the loop ends only after a full pass with

@@ -275,14 +275,14 @@ namespace BaseUnit
 
         /// <summary>
         /// Returns a new plane in which runs of collinear outline edges are joined into single
-        /// edges. The source plane's edges are not changed, because new pLine objects are not
-        /// created here; Add mutates the listed ones in place.
+        /// edges. The source plane's edges are not changed, because new pLine objects are
+        /// created here; Add mutates only these copies in place.
         /// </summary>
         public SolidPlane Merge()
         {
             SolidPlane p = new SolidPlane();
             p.Vector = Vector;
-            List<pLine> ls = Lines.ToList();
+            List<pLine> ls = Lines.Select(o => new pLine(Points, o.SI, o.EI)).ToList();
             while (ls.Count > 0)
             {
                 pLine l = ls[0];

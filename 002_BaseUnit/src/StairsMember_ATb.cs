@@ -663,8 +663,8 @@ namespace BaseUnit
 
             pp.Add(bps[0]);
             pp.Add(bps[1]);
-            minx = Math.Min(minx, pp[1].X);
-            miny = Math.Min(miny, pp[1].Y);
+            minx = Math.Min(minx, bps[1].X);
+            miny = Math.Min(miny, bps[1].Y);
 
             name.Add(UtilityB.GetLen_1((int)(bps[0] - bps[1]).Length()).ToString());
 
@@ -716,7 +716,7 @@ namespace BaseUnit
 
             if (sl0 > 0)
             {
-                buf.Add(getJing(_BJ_PT, _BJ_TG, _BJ_BG, sl0 - 2, B_jj.JBZJ, "底筋@" + B_jj.JJ, false));
+                buf.Add(getJing(_BJ_PT, _BJ_TG, _BJ_BG, sl0, B_jj.JBZJ, "底筋@" + B_jj.JJ, false));
             }
             if (J_jj != B_jj.JBZJ)
             { buf.Add(getJing(bps, btg, bbg, 2, J_jj, "底加筋", false)); }
@@ -726,7 +726,7 @@ namespace BaseUnit
             { sl0 = sl0 - 2; }
             if (sl0 > 0)
             {
-                buf.Add(getJing(_TJ_PT, _TJ_TG, _TJ_BG, sl0 - 2, T_jj.JBZJ, "面筋@" + T_jj.JJ, false));
+                buf.Add(getJing(_TJ_PT, _TJ_TG, _TJ_BG, sl0, T_jj.JBZJ, "面筋@" + T_jj.JJ, false));
             }
             if (J_jj != T_jj.JBZJ)
             { buf.Add(getJing(tps, ttg, tbg, 2, J_jj, "面加筋", true)); }

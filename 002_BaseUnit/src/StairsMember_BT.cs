@@ -572,7 +572,7 @@ namespace BaseUnit
 					m_tjps[3]=ppe1+Vector2d.XAxis*(double)w;
 					m_tjps[2]=ppe1;
 					m_tjps[1]=ppe2-v*(k_x*(XLen/4));
-					m_tjps[0]=m_tjps[1]-vx*(_TB[0]-_BF*2);
+					m_tjps[0]=m_tjps[1]-vx*(_TB[1]-_BF*2);
 
 				}
 				else

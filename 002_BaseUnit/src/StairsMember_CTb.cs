@@ -620,10 +620,12 @@ namespace BaseUnit
             }
 
             ps.AddRange(bps);
-            // ps[1] is the first bar point when there is a start hook, otherwise the second.
-            // Either way it lies on the bar.
-            ax = Math.Min(ax, ps[1].X);
-            ay = Math.Min(ay, ps[1].Y);
+            // Every bar point is included in the minimum.
+            foreach (var bp in bps)
+            {
+                ax = Math.Min(ax, bp.X);
+                ay = Math.Min(ay, bp.Y);
+            }
             sl2.Add(GetLen_1((int)(bps[0] - bps[1]).Length(), false).ToString());
             if (bps.Length > 2)
             {

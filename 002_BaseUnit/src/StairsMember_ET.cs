@@ -508,7 +508,7 @@ namespace BaseUnit
             len = (int)vx2.Length();
             m_jps2[2] = m_jps2[3];
             m_jps2[3] = m_jps2[2] - v1*Math.Max(ss - len, 50);
-            m_jps2[0] = new Line2d(m_jps2[1], v1).IntersectPoint(new Line2d(new Point2d(X_3 +_LW[2]/2+25,0),Vector2d.YAxis));
+            m_jps2[0] = new Line2d(m_jps2[1], v2).IntersectPoint(new Line2d(new Point2d(X_3 +_LW[2]/2+25,0),Vector2d.YAxis));
 
             //-----盖筋-----
            ss = (int)Exp.Eval(Lae, false, "d", _GJ[1].ZJ);

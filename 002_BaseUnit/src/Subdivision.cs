@@ -165,6 +165,7 @@ namespace BaseUnit
             if (mMode == GL_TRIANGLES)
             {
                 mFaces.Add(new Face(mList, Points[0], Points[1], i));
+                State = 0;
             }
             else if (mMode == GL_TRIANGLE_STRIP)
             {

@@ -385,11 +385,14 @@ namespace BaseUnit
                     // and new face directions. The sign of the cross product wj1 % wj2 picks the
                     // turn direction. Corners 1 and 2 compare against the reversed axis because
                     // their face vector runs from the far end back toward the moved start.
-                    double d = Math.Acos(wj1 * wj2);
+                    double d = Math.Acos(Math.Max(-1.0, Math.Min(1.0, wj1 * wj2)));
                     Matrax3d m = Matrax3d.CreateTranslated(new Vector3d(e0.X, e0.Y, 0));
-                    m *= Matrax3d.CreateRotate(new Vector3d(0, 0, wj1 % wj2), d);
-                    for (int j = 0; j < steels.Count; j++)
+                    Matrax3d m0 = Matrax3d.CreateTranslated(new Vector3d(-e0.X, -e0.Y, 0));
+                    Matrax3d r0 = Matrax3d.CreateRotate(new Vector3d(0, 0, wj1 % wj2), d);
+                    for (int j = 0; j < steels.Count && d > 0; j++)
                     {
+                        steels[j].Transform(m0);
+                        steels[j].Transform(r0);
                         steels[j].Transform(m);
                     }
 

@@ -53,7 +53,7 @@ namespace BaseUnit
             // or the preset grid.
             PropertyGrid gp = (PropertyGrid)contextMenuStrip1.SourceControl;
             GridItem gg = gp.SelectedGridItem;
-            System.Reflection.PropertyInfo p这 = gp.SelectedObject.GetType().GetProperty(gg.PropertyDescriptor.Name);
+            System.Reflection.PropertyInfo p这 = (gg == null || gg.PropertyDescriptor == null || gp.SelectedObject == null) ? null : gp.SelectedObject.GetType().GetProperty(gg.PropertyDescriptor.Name);
             if (p这 != null && p这.CanWrite && p这.CanRead)
             {
                 Snow.EntityAttribute[] ps = (Snow.EntityAttribute[])(p这.GetCustomAttributes(typeof(Snow.EntityAttribute), false));

@@ -408,7 +408,7 @@ namespace BaseUnit
                     // Only when isdl is set is the whole matched spec removed from the caller's
                     // string, which lets a second call read the next spec.
                     if (isdl)
-                        m = new System.Text.RegularExpressions.Regex(r).Replace(m, " ", 1);
+                        m = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(r)).Replace(m, " ", 1);
                 }
             }
             string CTao(uint v)

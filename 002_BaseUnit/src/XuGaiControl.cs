@@ -452,6 +452,10 @@ namespace BaseUnit
                                 bool s1;
                                 bool s2;
                                 XuGaiWanGou2(en.Bound, core, ss[i], end, out s1, out s2);
+                                if ((s1 || s2) && !revok)
+                                {
+                                    t.AddRecord(new RevokeModify(e));
+                                }
                                 if (s1 || s2)
                                 {
                                     revok = true;
@@ -469,7 +473,6 @@ namespace BaseUnit
                         }
                         if (revok)
                         {
-                            t.AddRecord(new RevokeModify(e));
                             e.Created();
                         }
                     }
@@ -805,6 +808,10 @@ namespace BaseUnit
                                 bool s1;
                                 bool s2;
                                 WanGouFanXiang(en.Bound, core, ss[i], out s1, out s2);
+                                if ((s1 || s2) && !revok)
+                                {
+                                    t.AddRecord(new RevokeModify(e));
+                                }
                                 if (s1 || s2)
                                 {
                                     revok = true;
@@ -822,7 +829,6 @@ namespace BaseUnit
                         }
                         if (revok)
                         {
-                            t.AddRecord(new RevokeModify(e));
                             e.Created();
                         }
                     }

@@ -1160,6 +1160,12 @@ namespace BaseUnit.平板筋
             {
                 return;
             }
+            string err = _Option.GetErr();
+            if (err != "")
+            {
+                System.Windows.Forms.MessageBox.Show(err);
+                return;
+            }
             Snow.SnowDraw.CommandVoid cmd = new Snow.SnowDraw.CommandVoid(Draw);
             draw.Command(cmd, true);
         }

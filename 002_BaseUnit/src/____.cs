@@ -285,11 +285,10 @@ namespace BaseUnit
             // later pieces lose a full ln.
             int ln2 = ln / 2;
 
-            // All existing joints are removed before recutting.
-            j.DelJointAll(0);
             //创建一个切割的接头
             int n = 0;
             double xs = 0, ys = j.Length;
+            var pcs = new List<int>();
             do
             {
                 // Example: stock 9000, lap 400 gives a first piece of 8800 and then 8600 each
@@ -302,9 +301,16 @@ namespace BaseUnit
                 {
                     mxx -= j.LEnd.Length((int)j.JBZJ.ZJ1);
                 }
-                j.AddJoint(new BaseLib.Joint(JTY, ln, mxx));
+                if (mxx <= 0) return false;
+                pcs.Add(mxx);
                 xs += mxx;
             } while (xs < ys);
+            // All existing joints are removed before recutting.
+            j.DelJointAll(0);
+            foreach (var m in pcs)
+            {
+                j.AddJoint(new BaseLib.Joint(JTY, ln, m));
+            }
             j.UpdateJoint();
             j.Created();
             return true;

@@ -92,7 +92,7 @@ namespace BaseUnit
         private static void ExtractIdentity(Snow.Editor t)
         {
             var p1 = t.SelectEntity("选择标注", (e) => e is Snow.IText);
-            if (p1.Status != Snow.PromptStatus.OK) return;
+            if (p1.Status != Snow.PromptStatus.OK) { _PropertyDescriptor = null; return; }
 
             OutText = Grand.JB.Replace((p1.Value as Snow.IText).Text, true);
         }

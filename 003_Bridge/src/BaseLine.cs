@@ -441,11 +441,12 @@ namespace Bridge
             // Equal distances mean Line is parallel to this line, so there is no crossing point.
             if (l == M) return false;
             double d = l / (l - M);
-            Point2d Po = Line.SP + (Line.EP - Line.SP) * d;
-            double dT = (Po - Line.SP) * this.N;
-            // The crossing counts if its projection on this.N falls between -wcJL and Line.Len +
-            // wcJL.
-            return (dT >= wcJL * -1 && dT < Line.Len + wcJL);//误差
+            Point2d Ps = Line.SP - Line.N * wcJL;
+            Point2d Po = Ps + (Line.EP + Line.N * wcJL - Ps) * d;
+            double dT = (Po - SP) * this.N;
+            // The crossing counts if its position along this.N from SP falls between -wcJL and
+            // Len + wcJL.
+            return (dT >= wcJL * -1 && dT < this.Len + wcJL);//误差
         }
 
         /// <summary>

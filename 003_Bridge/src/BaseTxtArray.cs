@@ -165,6 +165,7 @@ namespace Bridge
                     if (txt.Bound.X1 < box.X2 && txt.Bound.X2 > box.X1)
                     {
                         txt.Add(text);
+                        txt.box.Merge(box);
                         isadd = false;
                         break;
                     }

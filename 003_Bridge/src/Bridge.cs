@@ -305,7 +305,11 @@ namespace Bridge
             // Fraction along the first segment where the signed distance to the candidate line
             // reaches zero. Example: a = 6, b = -2 gives k = 6 / 8 = 0.75, so the crossing sits
             // three quarters of the way from point to eError.
-            var k = a / (a - b);
+            // The fraction is kept within the segment, so a nearly parallel pair cannot place the
+            // crossing far beyond either end.
+            if (a == b)
+                return new FCrossPoint();
+            var k = Math.Max(0.0, Math.Min(1.0, a / (a - b)));
             var cx = point.X + V0.X * k;
             var cy = point.Y + V0.Y * k;
             return new FCrossPoint(cx, cy);

@@ -60,7 +60,7 @@ namespace Bridge {
         protected override void OnPaint(PaintEventArgs e) {
             if(lData == null || lData.Count == 0) return;
             var drawer = e.Graphics;
-            var rect = e.ClipRectangle;
+            var rect = this.ClientRectangle;
             // Three swatches per row. For a 206-pixel width, csize is 65 and wsize is 67, and each
             // column or row step is 69 pixels.
             int csize = rect.Width / 3 - 3;

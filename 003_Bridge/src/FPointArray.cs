@@ -1527,18 +1527,19 @@ namespace Bridge {
                         P1 = P;
                     }
                 }
-                // This line tests P2 rather than P3. Once a top-left end has been found, later
-                // ends no longer fill P3.
-                if (P2 == null && P.Y < Bound.Y1 + 3 && P.X > Bound.Width * 0.4 && P.X < Bound.Width * 0.6) {
+                // The foot is the first end near the middle of the bottom row.
+                if (P3 == null && P.Y < Bound.Y1 + 3 && P.X > Bound.Width * 0.4 && P.X < Bound.Width * 0.6) {
                     P3 = P;
                 }
             }
             if (P2 == null || P1 == null || P3 == null) {
                 return false;
             }
-            // P3.Next is read without a null check. The foot's stroke must not end level with the
-            // top row.
-            if (Math.Abs(P3.Next.Y - P2.Y) < 3) {
+            // The foot's stroke must not end level with the top row.
+            FPoint next3 = P3.Next;
+            if (next3 == null) next3 = P3.Pro;
+            if (next3 == null) return false;
+            if (Math.Abs(next3.Y - P2.Y) < 3) {
                 return false;
             }
             Vector2d p2p3 = P2.Vector.Normal();
@@ -2043,7 +2044,7 @@ namespace Bridge {
         }
 
         /// <summary>
-        /// Pro and Next are not null-checked here. The top arm must lead back to the right edge and
+        /// Pro and Next are not null-checked here. The top arm must lead across to the left edge and
         /// then down to the bottom end.
         /// </summary>
         private bool setLeftJKH(FPoint[] fps) {
@@ -2056,7 +2057,7 @@ namespace Bridge {
             if (xl.IsSingle) {
                 return false;
             }
-            if (xl.X < Bound.X2 - 1) {
+            if (xl.X > Bound.X1 + 1) {
                 return false;
             }
             if (Math.Abs(xl.X - fps[0].X) <= Bound.Width - 5) {//垂线距离必须较长

@@ -46,10 +46,10 @@ namespace Bridge
                 _data.GroupType = 2;
                 foreach (var item in this.Items)
                 {
-                    // This cast expects LayerListBoxItem rows, while LoadFirstLevel fills the list
-                    // with FeaturesListBoxItem.
-                    LayerListBoxItem data = (LayerListBoxItem)item;
-                    if (data.IsSelect)
+                    // Only LayerListBoxItem rows are collected; LoadFirstLevel fills the list
+                    // with FeaturesListBoxItem, which are skipped.
+                    LayerListBoxItem data = item as LayerListBoxItem;
+                    if (data != null && data.IsSelect)
                         ((List<BaseData>)_data).Add(data.model);
                 }
                 return _data;

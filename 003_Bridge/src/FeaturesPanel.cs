@@ -135,7 +135,7 @@ namespace Bridge
             // With no data loaded, or an empty list, nothing is drawn over the background.
             if (lData == null || lData.Count == 0) return;
             Graphics graphics = e.Graphics;
-            Rectangle bounds = e.ClipRectangle;
+            Rectangle bounds = ClientRectangle;
             // Each swatch is a third of the paint area minus a margin. For a width of 311 this
             // gives 311 / 3 - 3 = 100 pixels of colour, a 102-pixel cell with a 1-pixel black
             // frame, and an icon offset of 51 - 7 = 44.

@@ -62,9 +62,8 @@ namespace Bridge
             }
             catch (Exception ex)
             {
-                // A failure here calls WriteLog again with the same path, so a failure that keeps
-                // recurring repeats until the stack overflows.
-                WriteLog(LogFile.Error, ex.Message.ToString());
+                // A failure here is reported to the trace listeners instead of the log file.
+                System.Diagnostics.Trace.WriteLine(LogFile.Error.ToString() + ": " + ex.Message.ToString());
             }
         }
         #endregion

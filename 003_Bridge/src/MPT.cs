@@ -85,6 +85,7 @@ namespace Bridge
                 Reverse();
                 SetX(0, 0, len);
                 Reverse();
+                return;
             }
             if (Jtous[i].X <= 0 || Jtous[i].X >= 1) { Remove(i);  return; }
             double xx = len * Jtous[i].X;

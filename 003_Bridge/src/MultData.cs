@@ -1342,9 +1342,13 @@ namespace Bridge
                 if (bj)
                 {
 
-                    // The hook length follows the first point's entry, so MEnd_L must parse as an
-                    // integer here.
-                    book.AddLength(int.Parse(MEnd_L), 0);
+                    // The hook length follows the first point's entry; text that is not an integer
+                    // is exported as 0.
+                    int lenL;
+
+                    int.TryParse(MEnd_L, out lenL);
+
+                    book.AddLength(lenL, 0);
 
                     bj = false;
 
@@ -1394,7 +1398,11 @@ namespace Bridge
 
                 book.AddJentou("", 0);
 
-                book.AddLength(int.Parse(MEnd_R), 0);
+                int lenR;
+
+                int.TryParse(MEnd_R, out lenR);
+
+                book.AddLength(lenR, 0);
 
             }
 

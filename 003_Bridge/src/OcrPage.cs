@@ -151,16 +151,15 @@ namespace Bridge
 
                     XEOCR oc = new XEOCR(newgrp.Select(F => F.Entity.EntModel).ToList(), vn);
                     OcrEntityArray arr = oc.ShiBie(OcrControl.IsShuJu, true);
-                    // Disposed before ToString and CalcInPt are read; those still read its values
-                    // afterwards.
-                    arr.Dispose();
+                    // Disposed once ToString and CalcInPt have been read.
 
                     string str = arr.ToString();
                     // Groups with blank text are skipped and never recorded as base lines.
-                    if (string.IsNullOrWhiteSpace(str.Trim())) continue;
+                    if (string.IsNullOrWhiteSpace(str.Trim())) { arr.Dispose(); continue; }
 
                     arr.CalcInPt();
                     entities.Add(new OcrEditEntity(arr.Bound, str, arr.InPt, arr.Angle, arr.TextHeight));
+                    arr.Dispose();
 
                     if (pages != null)
                     {
@@ -235,9 +234,9 @@ namespace Bridge
                 }
             }
 
-            // The sum is divided by normalCount - 1, not normalCount. With fewer than two in-range
+            // The sum is divided by normalCount. With fewer than two in-range
             // extents the fallback is a third of the base length.
-            double avgLen = normalCount < 2 ? baseEntity.Lines[0].Len * 0.3333 : sumL/(normalCount-1);
+            double avgLen = normalCount < 2 ? baseEntity.Lines[0].Len * 0.3333 : sumL/normalCount;
             // A gap of 3.5 average extents or more ends the table; with an average of 10 the limit
             // is 35.
             double cha = avgLen * 3.5;

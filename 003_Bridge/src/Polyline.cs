@@ -233,7 +233,7 @@ namespace Bridge
                     {
                         break;
                     }
-                    if (K > 0 && K > Points.Count -1 && (Points[K].To2d() - Points[K - 1].To2d()).Length() > 10)
+                    if (K > 0 && K <= Points.Count -1 && (Points[K].To2d() - Points[K - 1].To2d()).Length() > 10)
                     {
                         K--;
                         break;

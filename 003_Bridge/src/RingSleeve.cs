@@ -812,7 +812,7 @@ namespace Bridge
 
       /// <summary>
       /// Stirrups with a count of zero are skipped. Shape "5-321" is used only when opposite sides
-      /// are equal after rounding the squared lengths, and the dot product of the unit sides at
+      /// are equal after rounding the squared lengths, and the absolute dot product of the unit sides at
       /// corner 0 is below 0.01745. Otherwise the stirrup goes out as a closed polyline.
       /// </summary>
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -826,7 +826,7 @@ namespace Bridge
             {
                Vector2d v = (this.mPoint[1] - this.mPoint[0]).Normal();
                Vector2d v2 = (this.mPoint[3] - this.mPoint[0]).Normal();
-               bool flag3 = v * v2 < 0.01745;
+               bool flag3 = Math.Abs(v * v2) < 0.01745;
                if (flag3)
                {
                   bk.Start();
@@ -873,7 +873,7 @@ namespace Bridge
             {
                Vector2d v = (this.mPoint[1] - this.mPoint[0]).Normal();
                Vector2d v2 = (this.mPoint[3] - this.mPoint[0]).Normal();
-               bool flag3 = v * v2 < 0.01745;
+               bool flag3 = Math.Abs(v * v2) < 0.01745;
                if (flag3)
                {
                   Hashtable hashtable = new Hashtable();

@@ -256,9 +256,10 @@ internal class ComTable:IFileObject
                    lst.Add("NO");
                    break;
                case "名称":
-                   // Any of the JianTuTitle headings counts as the name column, so it is matched
-                   // before the length and quantity keywords can claim one of those texts.
-                   lst = JianTuTitle.ToList();  
+                   // Any JianTuTitle heading other than the length and quantity ones, or its own
+                   // heading text, counts as the name column.
+                   lst = JianTuTitle.Except(new[] { "长度", "数量" }).ToList();
+                   lst.Add("名称");
                    break;
                case "长度(cm)":
                    lst.Add("长度");

@@ -40,6 +40,8 @@ namespace Bridge
                         g.Point = new Point3d(g.Point.X, my, 0);
                 }
                 g.CZpt = new Point2d(mx, my);
+                g.X = g.CZpt.X - g.Point.X;
+                g.Y = g.CZpt.Y - g.Point.Y;
 
             }
         }
@@ -50,8 +52,8 @@ namespace Bridge
             rowIndex = data[1];
             gtype = data[2];
             CZpt = czpt;
-            // X and Y are the grip's offset to the reference point, fixed at creation and used as
-            // the baseline for dragging.
+            // X and Y are the grip's offset to the reference point, set at creation, refreshed when
+            // the reference point moves, and used as the baseline for dragging.
             X = CZpt.X - Point.X;
             Y = CZpt.Y - Point.Y;
             this.HideEntity = true;

@@ -465,10 +465,9 @@ namespace Bridge
                 if (nr[0] != null && nr[0].Text != null) book.Name = nr[0].Text.ToString();
                 book.BeiZhu = bz;
                 book.SLJBZJ = co.Value;
-                // Column 1 is cast straight to MultData; an exporting row with no sketch throws,
-                // and the catch in OutBook stops the rest of the export.
-                MultData md = (MultData)nr[1].Text;
-                md.SendOut(book);
+                // Column 1's sketch, when the row has one, is sent along with the row.
+                MultData md = nr[1] != null ? nr[1].Text as MultData : null;
+                if (md != null) md.SendOut(book);
                 book.End();
             }
         }

@@ -29,6 +29,7 @@ namespace Bridge
         internal static bool IsFileInUse(string vFileName)
         {
             IntPtr vHandle = _lopen(vFileName, (int)OpenFileStyle.OF_READWRITE | (int)OpenFileStyle.OF_SHARE_DENY_NONE);
+            vHandle = new IntPtr(unchecked((int)vHandle.ToInt64()));
             if (vHandle == HFILE_ERROR) return true;
             // The handle is closed at once; this is only a probe.
             CloseHandle(vHandle);

@@ -209,7 +209,7 @@ namespace Peach
                         }
 
                         double restShift = restLength / 2.0d - lastHalf;
-                        if (restLength > 0)
+                        if (restLength > 0 && textSizes.X > 50.0d)
                         {
                             DBText restText = BarCounter.CreateText(Conversions.ToString(restLength), AcadHelper.ToPoint3d(current + info.Direction * restShift - labelOffset), textSizes.X, AcadHelper.ToVector3d(info.TextDirection), text.Layer, text.Color, 1);
                             restText.WidthFactor = 0.7;
@@ -219,10 +219,13 @@ namespace Peach
                     else
                     {
                         // With no joint entries, one label shows the whole rounded bar length.
-                        long totalLength = checked((long)Math.Round(info.Length));
-                        DBText lengthText = BarCounter.CreateText(Conversions.ToString(totalLength), AcadHelper.ToPoint3d(textPosition + info.Direction * offset), textSizes.X, AcadHelper.ToVector3d(info.TextDirection), text.Layer, text.Color, 1);
-                        lengthText.WidthFactor = 0.7;
-                        entitySet.Add(lengthText);
+                        if (textSizes.X > 50.0d)
+                        {
+                            long totalLength = checked((long)Math.Round(info.Length));
+                            DBText lengthText = BarCounter.CreateText(Conversions.ToString(totalLength), AcadHelper.ToPoint3d(textPosition + info.Direction * offset), textSizes.X, AcadHelper.ToVector3d(info.TextDirection), text.Layer, text.Color, 1);
+                            lengthText.WidthFactor = 0.7;
+                            entitySet.Add(lengthText);
+                        }
                     }
 
                     // Index 0 is the start flag and index 1 is the end flag, in the order
@@ -725,6 +728,8 @@ namespace Peach
 
             var polyline = new Polyline();
             polyline.SetDatabaseDefaults();
+            polyline.Layer = line.Layer;
+            polyline.Color = line.Color;
             int num2 = 0;
             // Here a hook is added only when its leg is non-zero; there is no default stub. The
             // vertex index is advanced only after each vertex that is added.

@@ -119,15 +119,15 @@ namespace Peach
 	            else
 	            {
 	                //第一组元素
-	                V_X.Add(a[1]);
-	                V_X.Add(b[1]);
-	                V_X.Add(c[1]);
-	                V_X.Add(d[1]);
+	                V_Y.Add(a[1]);
+	                V_Y.Add(b[1]);
+	                V_Y.Add(c[1]);
+	                V_Y.Add(d[1]);
 	                //第二组元素
-	                V_Y.Add(e[0]);
-	                V_Y.Add(f[0]);
-	                V_Y.Add(g[0]);
-	                V_Y.Add(h[0]);
+	                V_X.Add(e[0]);
+	                V_X.Add(f[0]);
+	                V_X.Add(g[0]);
+	                V_X.Add(h[0]);
 	            }
 
 	            //sort对数列按升序排序

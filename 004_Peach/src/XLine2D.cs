@@ -240,16 +240,16 @@ namespace Peach
             // Returns 1; touching and collinear cases fall through to the checks below.
             if ((c1 > 0 & c2 < 0 | c1 < 0 & c2 > 0) & (c3 > 0 & c4 < 0 | c3 < 0 & c4 > 0))
                 return 1;
-            // An endpoint on the other's line counts only if it is inside this segment's bounding
-            // box. Returns 3 when both endpoints of one segment sit on the other's line (collinear
+            // An endpoint on the other's line counts only if it is inside the other segment's
+            // bounding box. Returns 3 when both endpoints of one segment sit on the other's line (collinear
             // overlap), else 2 for a touch.
             if (c1 == 0 & Contains(line.StartPoint))
                 return c2 == 0 ? 3 : 2;
             if (c2 == 0 & Contains(line.EndPoint))
                 return c1 == 0 ? 3 : 2;
-            if (c3 == 0 & Contains(StartPoint))
+            if (c3 == 0 & line.Contains(StartPoint))
                 return c4 == 0 ? 3 : 2;
-            if (c4 == 0 & Contains(EndPoint))
+            if (c4 == 0 & line.Contains(EndPoint))
                 return c3 == 0 ? 3 : 2;
             return 0;
         }

@@ -27,8 +27,8 @@ namespace Forming
         List<int> m_fs;
         int m_swg = 3;
         int m_ewg = 3;
-        Action<Arcf, int> AddArc;
-        Action<Pointf, Pointf> AddLine;
+        Action<Arcf, int> AddArc = (a, b) => { };
+        Action<Pointf, Pointf> AddLine = (a, b) => { };
         /// <summary>
         /// swg and ewg set the start and end hooks in eighth turns: 0 draws none, and a negative
         /// value draws the hook the other way round.
@@ -74,9 +74,9 @@ namespace Forming
                 // Two straight segments whose unit directions have a dot product above 0.9998,
                 // about one degree apart, are merged. The middle vertex is removed and the new
                 // point is tried again against the vertex before it.
-                if (Math.Abs(m_vs[m_vs.Count - 1] * v) > 0.9998f
-                   && m_pts[m_pts.Count - 1].Bulge == 0
-                   && pt.Bulge == 0)
+                if (m_vs[m_vs.Count - 1] * v > 0.9998f
+                   && m_pts[m_pts.Count - 2].Bulge == 0
+                   && m_pts[m_pts.Count - 1].Bulge == 0)
                 {
                     m_pts.RemoveAt(m_pts.Count - 1);
                     m_vs.RemoveAt(m_vs.Count - 1);

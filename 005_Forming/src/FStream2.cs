@@ -218,14 +218,14 @@ namespace Forming
 
                 // Bit 0 of m_mode hides the original while a preview is shown; XOR clears the bit
                 // that the preview branch set.
-                if (mHide) Entity.m_mode ^= 1;
+                if (mHide && (Entity.m_mode & 1) != 0) Entity.m_mode ^= 1;
             }
             else
             {
                 if (v.X == 0 && v.Y == 0)
                 {
                     Entity2 = null;
-                    if (mHide) Entity.m_mode ^= 1;
+                    if (mHide && (Entity.m_mode & 1) != 0) Entity.m_mode ^= 1;
                 }
                 else
                 {

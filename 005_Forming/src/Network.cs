@@ -522,7 +522,7 @@ namespace Forming
                     return 0;
                 }
 
-                float f = Line.N * (pt - (Pointf)Line.Start);
+                float f = Line.N.R90 * (pt - (Pointf)Line.Start);
 
                 return Three(f);
             }

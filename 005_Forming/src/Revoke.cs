@@ -144,6 +144,7 @@ namespace Forming
             RevokeSet rv = new RevokeSet(m, fs.Length);
             for (Int32 i = 0; i < fs.Length; i++) rv[i] = new ModRevoke(fs[i]);
             Left.Push(rv);
+            Right = new RevokeStack();
         }
 
         /// <summary>
@@ -154,11 +155,13 @@ namespace Forming
             RevokeSet rv = new RevokeSet(mForm.Target.Transform, fs.Count);
             for (Int32 i = 0; i < fs.Count; i++) rv[i] = add ? (Revoke)new IncrRevoke(fs[i]) : new DeleRevoke(fs[i]);
             Left.Push(rv);
+            Right = new RevokeStack();
         }
 
         internal void Add(RevokeSet item)
         {
             Left.Push(item);
+            Right = new RevokeStack();
         }
 
         internal void Revoke()

@@ -109,12 +109,12 @@ namespace Forming
                     return new Pointf[] { pSail };
                 }
                 // Half-chord length. The hits lie at sailDist ± d along the line and are kept only
-                // within 0 to lineLength.
+                // within 0 to lineLength and on the arc.
                 d = (float)Math.Sqrt(Radius * Radius - pSailDist * pSailDist);
                 pSailDist = sailDist - d;
                 sailDist += d;
-                bool b1 = pSailDist >= 0 && pSailDist <= lineLength;
-                bool b2 = sailDist >= 0 && sailDist <= lineLength;
+                bool b1 = pSailDist >= 0 && pSailDist <= lineLength && Contains(l2.Start + nm * pSailDist);
+                bool b2 = sailDist >= 0 && sailDist <= lineLength && Contains(l2.Start + nm * sailDist);
                 if (b1)
                 {
                     if (b2)
@@ -149,7 +149,7 @@ namespace Forming
                 // line, kept only if it lies on both arcs.
                 if (Math.Abs(d - se2.Radius - Radius) < 1e-10 || Math.Abs(d - Math.Abs(se2.Radius - Radius)) < 1e-10)
                 {
-                    var pt = Center + ((v / (float)d) * Radius);
+                    var pt = Center + ((v / (float)d) * (Radius < se2.Radius && d < se2.Radius ? -Radius : Radius));
                     if (Contains(pt) && se2.Contains(pt))
                     {
                         return new Pointf[] { pt };

@@ -108,10 +108,12 @@ namespace Forming
                             if (Point.Bulge < 0)
                             {
                                 A.Radius += w;
+                                LPt = RPt = new VertexF(A.EndPoint, 0);
                             }
                             else
                             {
                                 A.Radius -= w;
+                                LPt = RPt = new VertexF(A.StartPoint, 0);
                             }
                         }
                     }

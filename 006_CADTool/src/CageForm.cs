@@ -78,9 +78,9 @@ namespace CADTool
             // description on this run. Only the part before '*' is used as the main bar count.
             js = (sl_.Length > 1) ? StringResolver.Lookup.SoftInfo(300)+sl_[1]:"";
             if(js==StringResolver.Lookup.SoftInfo(306)) js = "";
-            // The cage length is entered in metres and stored in mm. float.Parse throws on empty
-            // or non-numeric text, and unlike the other fields it has no fallback.
-            zjc = (int)(float.Parse(textBox_zjc.Text) * 1000);
+            // The cage length is entered in metres and stored in mm. Empty or non-numeric text
+            // falls back to 0, as with the other fields.
+            zjc = (int)(Common.TextToNum(textBox_zjc.Text, 0) * 1000);
             zzj = Common.TextToInt(textBox_zzj.Text); 
             bhc = Common.TextToInt(textBox_bhc.Text);
             jmq = Common.TextToNum(textBox_jmq.Text, 0) * 1000;

@@ -1015,7 +1015,7 @@ namespace CADTool
                 else array[4] = gangJinS.Number.ToString();
                 array[5] = "A";
                 Common.arrL.Add(array);
-                if (gangJinS2 != null && gangJinS2.Number > 1)
+                if (gangJinS2 != null && (gangJinS2.Number > 1 || (gangJinS2.Number == 0 && gangJinS2.FirstCode > 50)))
                 {
                     array = new string[]
                     {
@@ -1032,7 +1032,7 @@ namespace CADTool
                     array[2] = ((num11 > 0) ? (num11 + "*(") : "") + (num - num5) + ((num11 > 0) ? ("-2*" + num11) : "");
                     array[3] = gangJinS2.Key;
                     // Waist bars are counted per side and doubled for both faces.
-                    if (gangJinS2.Number == 0 && gangJinS2.FirstCode > 50) gangJinS2.Number = Common.Round(((float)(num3 - num7) - (float)gangJinS4.Value * 2f - (float)gangJinS.Value) / (float)gangJinS.FirstCode - 0.7, 1) * 2;
+                    if (gangJinS2.Number == 0 && gangJinS2.FirstCode > 50) gangJinS2.Number = Common.Round(((float)(num3 - num7) - (float)gangJinS4.Value * 2f - (float)gangJinS2.Value) / (float)gangJinS2.FirstCode - 0.7, 1) * 2;
                     if (this.sl > 1) array[4] = string.Concat(new object[]
                     {
                         gangJinS2.Number,
@@ -1126,7 +1126,7 @@ namespace CADTool
                         array[5] = "A@" + num13 + "(柱侧5-9#)";
                         Common.arrL.Add(array);
                     }
-                    else if (this.checkBox_dxg.Checked && this.ez_ngtgs.TextLength == 3 && this.ez_ngtgs.Text.Contains("/"))
+                    else if (this.checkBox_dxg.Checked && this.ez_ngtgs.Text.Contains("/"))
                     {
                         string text = this.ez_ngtgs.Text;
                         char[] separator = new char[]
@@ -1172,7 +1172,6 @@ namespace CADTool
                         array[1] = "22420";
                         array[2] = Common.Round(num12 * (float)(Common.TextToInt(array2[1]) - 1) + (float)gangJinS.Value + (float)gangJinS4.Value * 2f + 10f, 10) + "*(" + (num3 - num7);
                         array[3] = gangJinS4.Key;
-                        gangJinS4.Number = ((gangJinS4.Index == 10) ? (gangJinS4.Number * 2) : gangJinS4.Number);
                         if (this.sl > 1) array[4] = string.Concat(new object[]
                         {
                             gangJinS4.Number,
@@ -1380,7 +1379,7 @@ namespace CADTool
             SelectionSet selectionSet = Common.mySelectionSets("TEXT,MTEXT", "");
 
             int count = selectionSet.Count;
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < Math.Min(count, array.Length); i++)
             {
                 string text = "";
                 // From MText only the part after the last ';' is kept, so inline format codes

@@ -223,7 +223,7 @@ namespace CADTool
                 {
                     // The zone length is the member height times the factor typed in the box,
                     // rounded with 5.
-                    ql_1[0] = Common.Round(wh[1] * float.Parse(comboBox_jmgd.Text), 5);
+                    ql_1[0] = Common.Round(wh[1] * Common.TextToNum(comboBox_jmgd.Text, 0), 5);
                     ql_1[1] = ql_1[0];
                 }
             }
@@ -602,12 +602,14 @@ namespace CADTool
                     }
 
                     string str = Common.拾取文字("请点选标高文本", 0);
-                    // A value of zero is treated as missing and asked for again until a non-zero
-                    // number is given.
-                    while (Common.TextToNum(str, 0) == 0)
+                    // Text without any digit is treated as missing and asked for again. An empty
+                    // answer ends the picking.
+                    while (!Regex.IsMatch(str ?? "", @"\d"))
                     {
                         str = Common.PromptInputString("请输入标高", "");
+                        if (string.IsNullOrEmpty(str)) break;
                     }
+                    if (string.IsNullOrEmpty(str)) break;
 
                     bg_list2.Add(Common.TextToNum(str, 0));
 

@@ -110,7 +110,7 @@ namespace CADTool
 			guliang.Add(new string[]{TextBox1.Text,//系统名称
 			                                          lglxcg[0],lglxcg[1],
 			                                          gjs.Label+gjs.Value,weigui.ToString(),//钢筋类型及直径、数量
-			                                          ComboBox2.Text+"布置"+gjs.FirstCode+"*"+gjs.FirstCode,//布筋信息
+			                                          ComboBox2.Text+"布置"+gjs.FirstCode+"*"+gjs.SecondCode,//布筋信息
 			                                          ""});
 			Common.写入料表2020();
 			}

@@ -565,7 +565,14 @@ namespace CADTool
 			string[] jgmz={"上部筋文字","下部筋文字"};
 			// Inputs under 10 fall back to 35 as the non-rebar line width, taken off both ends of
 			// the span.
-			int fgxljgxk=Utility.GetInteger("请输入非钢筋线的宽度");if(fgxljgxk<10)fgxljgxk=35;
+			int fgxljgxk;
+			try {
+				fgxljgxk=Utility.GetInteger("请输入非钢筋线的宽度");
+			} catch {
+				BackColor=Color.FromKnownColor(KnownColor.Control);
+				return;
+			}
+			if(fgxljgxk<10)fgxljgxk=35;
 			for(int i=1;i<100;i++){
 				try {
 					for(int j=0;j<2;j++){
@@ -692,9 +699,8 @@ namespace CADTool
 				dtGj.Rows.Add(dr);
 			}
 			// The overlap box uses the height of the last text read, so all texts are compared
-			// with one tolerance; with an empty selection c_Text may hold an earlier entity or
-			// none.
-			int jg=(int)c_Text.Height/2;
+			// with one tolerance; with an empty selection there is nothing to compare.
+			int jg=sscount>0?(int)c_Text.Height/2:0;
 			dtGj.DefaultView.Sort="A, X asc, Y asc";
 			DataTable dtGj2=dtGj.DefaultView.ToTable();
 			// After sorting by text, X and Y, each duplicate is compared only with its neighbour;
@@ -808,7 +814,7 @@ namespace CADTool
 			var qsh=int.Parse(textBox_qsh.Text);
 			if(ss!=null){
 				var xdzf="W";if(comboBox_xdzf.Text=="＃"){
-					comboBox_xdzf.Text="@";
+					comboBox_xdzf.Text="#";
 					xdzf="@";
 				}
 				DataTable dt1=NewDataTable();

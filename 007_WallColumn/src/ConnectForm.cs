@@ -241,12 +241,17 @@ namespace WallColumn
 
             ZAN.AddTextTypeData("GZCLRD", 200, "Times New Roman", "Times New Roman");
 
-            // Each entity is cast to ZuJinLineS for the extents, so any other entity type makes
-            // the cast null and throws here.
-            double MinX = drawing1.ToList().Min(j => (j as ZuJinLineS).X);
-            double MinY = drawing1.ToList().Min(j => (j as ZuJinLineS).Bottom);
+            // Only ZuJinLineS entities are used for the extents; other entity types are skipped.
+            List<ZuJinLineS> bars = drawing1.ToList().OfType<ZuJinLineS>().ToList();
+            if (bars.Count == 0)
+            {
+                ZAN.EndData();
+                return;
+            }
+            double MinX = bars.Min(j => j.X);
+            double MinY = bars.Min(j => j.Bottom);
             // Leaves 1500 on the right so storey lines reach past the rightmost bar.
-            double MaxX = drawing1.ToList().Max(j => (j as ZuJinLineS).X) + 1500;
+            double MaxX = bars.Max(j => j.X) + 1500;
 
             List<Floor> floors = WallData.Engineering.GetAllFloors();
             for (int i = 0; i < floors.Count; i++)

@@ -842,7 +842,7 @@ namespace WallColumn
             // on every side.
             if (closBox == null)
             {
-                if (Quavero.Blocks.Count == 0)
+                if (drawing.Count == 0)
                 {
                     Point2D[] p1 = new Point2D[4];
                     p1[0] = new Point2D();
@@ -853,7 +853,7 @@ namespace WallColumn
                 }
                 else
                 {
-                    List<Box2D> bottomList = Quavero.Blocks.Select(w => w.DBox()).ToList();
+                    List<Box2D> bottomList = drawing.ToList().Select(w => w.DBox()).ToList();
                     double left = bottomList.Min(b => b.X1);
                     double right = bottomList.Max(b => b.X2);
                     double bottom = bottomList.Min(b => b.Y1);

@@ -178,7 +178,7 @@ namespace WallColumn.Distinguish
 			// 读取选择集
 			dynamic xuanz = ConnectCAD.SelectionSet(acSelectionSetLast);
 			// Filter group code 0 with <OR limits the selection by entity type.
-			xuanz.Select(new short[] { 0 }, new object[] { "<OR" });
+			xuanz.Select(new short[] { -4, 0, 0, -4 }, new object[] { "<OR", "TEXT", "MTEXT", "OR>" });
 			if (xuanz.Count == 0)
 				return null;
 			// 读取文本
@@ -645,7 +645,7 @@ namespace WallColumn.Distinguish
 		{
 			List<SL_JB_ZJ> JB = new List<SL_JB_ZJ>();
 			// Only the b separator is parsed here.
-			string pat = @"#(\d+)b(\d+)";
+			string pat = @"#(?<SL>\d+)(?<JB>b)(?<ZJ>\d+)";
 			while (Regex.IsMatch(v, pat))
 			{
 				Match m = Regex.Match(v, pat);

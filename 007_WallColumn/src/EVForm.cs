@@ -202,7 +202,7 @@ namespace WallColumn
             //箍筋
             if (QuaveroT.GuJins == null)
                 System.Windows.Forms.MessageBox.Show("错误！箍筋信息为空！");
-            for (int i = 0; i < QuaveroT.GuJins.Count; i++)
+            for (int i = 0; QuaveroT.GuJins != null && i < QuaveroT.GuJins.Count; i++)
             {
                 ColumnGuJinV guan = new ColumnGuJinV(QuaveroT.GuJins[i]);
                 guan.Move(dx1, dy1, 0);
@@ -1063,7 +1063,7 @@ namespace WallColumn
             {
                 if (dps != null && dps.Count > 0)
                 {
-                    zhuchen = 1;
+                    zhuchen = 2;
                     foreach (Point2D dp in dps)
                     {
                         // A bar counts as a corner bar when the & value between it and any corner
@@ -1071,7 +1071,7 @@ namespace WallColumn
                         // every bar as a corner bar.
                         if ((dp & u.Point) < 100)
                         {
-                            zhuchen = 2;
+                            zhuchen = 1;
                             break;
                         }
                     }

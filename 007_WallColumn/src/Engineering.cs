@@ -286,8 +286,8 @@ namespace WallColumn
             if (to == "") return;
             string name = EngName;
             if (name == "") name = "新建工程";
-            // The clash check looks for name + "_天工", but the folder actually created is to\name.
-            while (Directory.Exists(to + "\\" + name + "_天工"))
+            // The clash check looks for the same to\name folder that is created below.
+            while (Directory.Exists(to + "\\" + name))
             {
                 name += "（重）";
             }
@@ -317,11 +317,6 @@ namespace WallColumn
         public void OpenFile_new(string path)
         {
             FileInfo fi = new FileInfo(path);
-            // The static path becomes the project folder. GetAllFloors, GetFloorIndex,
-            // FindFloor_B/T and Get_dy_lj_sz all build file names from it, so it must be set
-            // before they are called.
-            Engineering.path = fi.Directory.FullName;
-            EngName = fi.Directory.Name;
             XmlDocument doc = new XmlDocument();
             //防止因为软件升级，读取失败
             try
@@ -340,6 +335,11 @@ namespace WallColumn
                 return;
             }
 
+            // The static path becomes the project folder. GetAllFloors, GetFloorIndex,
+            // FindFloor_B/T and Get_dy_lj_sz all build file names from it, so it must be set
+            // before they are called.
+            Engineering.path = fi.Directory.FullName;
+            EngName = fi.Directory.Name;
             dgv1.RowCount = 0;
             var node = list[0];
             if (!node.HasChildNodes) return;

@@ -41,7 +41,7 @@ namespace WallColumn
 			f1.Dock = DockStyle.Fill;
 			f1.Show();
 			formAct = f1;
-			zhuForm.SetTimer(false);
+			zhuForm.SetTimer(f1 as ZhuForm != null);
 		}
 		/// <summary>
 		/// Hides f1 and returns to the main view, which is redrawn and gets its timer back.

@@ -208,7 +208,7 @@ namespace WallColumn
             if(匹配原柱 == null)
             {
                 Doc.AloneSelect(x, y, true, true);
-                if(Doc.Selections[0] is QuaveroT)
+                if(Doc.Selections != null && Doc.Selections.Count > 0 && Doc.Selections[0] is QuaveroT)
                 {
                     匹配原柱 = (QuaveroT)Doc.Selections[0];
                     Doc.Tool = new RectSelTool(new System.Action(pipei),fe);
@@ -323,7 +323,7 @@ namespace WallColumn
             if (LL == null)
             {
                 Doc.AloneSelect(x,y,false,true);
-                if (Doc.Selections != null && Doc.Selections[0] is DBLine)
+                if (Doc.Selections != null && Doc.Selections.Count > 0 && Doc.Selections[0] is DBLine)
                 {
                     LL = (DBLine)Doc.Selections[0];
                     Doc.CoomString = "输入偏移量 - " + string.Format("[{0}]", U);

@@ -61,7 +61,10 @@ namespace WallColumn
 		/// <returns></returns>
 		public override Entity Copy()
 		{
-			return new GuJinData(JJ1, JJ2, JJ3) { X = this.X, TY = this.TY, LY = this.LY, Jm1Y = this.Jm1Y, Jm2Y = this.Jm2Y, BY = this.BY };
+			return new GuJinData(JJ1, JJ2, JJ3) { X = this.X, TY = this.TY, LY = this.LY, Jm1Y = this.Jm1Y, Jm2Y = this.Jm2Y, BY = this.BY,
+				gsJG = this.gsJG,
+				arr_jiage = this.arr_jiage == null ? null : (double[])this.arr_jiage.Clone(),
+				lisY_jiagu = this.lisY_jiagu == null ? null : (double[])this.lisY_jiagu.Clone() };
 		}
 
 
@@ -155,7 +158,7 @@ namespace WallColumn
 			{
 				// The result is assigned to gs4 even on the branch that returns 0, so reading SL2
 				// changes the stored count.
-				this.gs4 = ceiling((LH - 100) / (hexinJJ) + 0.1, 1) + 1;
+				this.gs4 = LH > 100 ? ceiling((LH - 100) / (hexinJJ) + 0.1, 1) + 1 : 0;
 				if (JJ3 > 0 && gs4 > 0)
 				{
 					Text2 = ("非加密区计价,1根," + ceiling(this.LH, 10) + "," + JJ3);
@@ -285,13 +288,14 @@ namespace WallColumn
 			{
 				var l20 = arr[i * 2];
 				var l21 = arr[i * 2 + 1];
-				// A span removed here shifts the next pair into slot i, and that pair is then
-				// skipped because i still increases. The max check below also reads l20 and l21
-				// taken before the removal.
+				// A span removed here shifts the next pair into slot i, so i is stepped back and
+				// that pair is checked on the next pass.
 				if (l21 <= minY)
 				{
 					arr.RemoveAt(i * 2 + 1);
 					arr.RemoveAt(i * 2);
+					i--;
+					continue;
 				}
 				else if (l20 < minY && minY < l21)
 				{
@@ -302,6 +306,7 @@ namespace WallColumn
 				{
 					arr.RemoveAt(i * 2 + 1);
 					arr.RemoveAt(i * 2);
+					i--;
 				}
 				else if (l20 < maxY && maxY < l21)
 				{
@@ -371,7 +376,7 @@ namespace WallColumn
 				}
 				else
 					arr.RemoveAt(arr.Count - 1);
-				var l3 = 0;
+				var l3 = arr.Count / 2;
 				var l3b = false;
 				for (i = 0; i < arr.Count / 2; i++)
 				{

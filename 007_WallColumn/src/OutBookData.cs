@@ -213,8 +213,9 @@ namespace WallColumn
                 else if (B.Name == "码墙")
                 {
                     if (A.W < B.W) return -1;
-                    // The height comparison applies even when A.W is larger than B.W, so this is
-                    // not a strict width-then-height order.
+                    if (A.W > B.W) return 1;
+                    // The height comparison applies only when the widths are equal, giving a
+                    // width-then-height order.
                     if (A.H < B.H) return -1;
                     return 1;
                 }

@@ -354,7 +354,7 @@ namespace WallColumn
                 int dbJjLit = LY / jmt;
                 dbJjLit = Math.Max(dbJjLit, 500);
                 xbjJjLit = Math.Max(xbjJjLit, 500);
-                var box = Blocks.First(m => m is ColumnLine) as ColumnLine;
+                var box = Blocks.FirstOrDefault(m => m is ColumnLine) as ColumnLine;
                 if (box != null)
                 {
                     var db = box.DBox();

@@ -113,8 +113,8 @@ namespace WallColumn
         }
         public override Entity Copy()
         {
-            // The copy keeps only the corners, so value resets to 0 and isNormal resets to true.
-            return new RectBGao(this.sp, this.ep);
+            // The copy keeps the corners, value and isNormal.
+            return new RectBGao(this.sp, this.ep, this.isNormal) { value = this.value };
         }
 
 

@@ -58,12 +58,13 @@ public static Image GetImage(object dy, List<string> TxtS)
             if (x > 0) x = 1;
             if (y > 0) x = x + y / 4;
             int h1 = 30 * x;
-            // With x fixed at 2, y is 0, so h2 always comes to 20 here.
-            x = 2;
-            y = 2 - x;
+            // The wide notes also hold four entries per 30-pixel row, counted the same way as h1,
+            // with the title entry left out.
+            x = (TxtS.Count - 1) % 4;
+            y = TxtS.Count - 1 - x;
             if (x > 0) x = 1;
             if (y > 0) x = x + y / 4;
-            int h2 = 20 * x;
+            int h2 = 30 * x;
             // wlj is the total width if all four pictures sit side by side, and hlj is the taller
             // of the section and the detail.
             int wlj = bp1.Width + bp4.Width + bp2.Width + bp3.Width;
@@ -615,9 +616,9 @@ private static Image OutImage_E(Bitmap bp1, Bitmap bp2, Bitmap bp3, Bitmap bp4)
             else
             {
                 // Each slice of the schedule is the section's height rounded down to whole
-                // 30-pixel rows, so no entry is cut in half. hw moves the source up one slice per
-                // pass, and each slice goes to the right of the one before.
-                int h1 = bp1.Height - (bp1.Height % 30);
+                // 30-pixel rows, and at least one row, so no entry is cut in half. hw moves the
+                // source up one slice per pass, and each slice goes to the right of the one before.
+                int h1 = Math.Max(30, bp1.Height - (bp1.Height % 30));
                 int h2 = h1 * 30;
                 int nh = bp2.Height;
                 int nw = bp1.Width + 10;
@@ -654,7 +655,7 @@ private static Image OutImage_E(Bitmap bp1, Bitmap bp2, Bitmap bp3, Bitmap bp4)
                     Graphics rg = Graphics.FromImage(r);
                     rg.Clear(Color.White);
                     rg.DrawImage(bp4, 0, hw);
-                    g.DrawImage(r, nw, hy);
+                    g.DrawImage(r, nw, bp1.Height + 10);
                     nh -= h1;
                     hw -= h1;
                     nw = nw + bp4.Width + 10;

@@ -157,7 +157,7 @@ namespace WallColumn
                             if (length == 0)
                                 zjBo = -dy2.BGaoX; 
                             else
-                                zjBo = length;
+                                zjBo = length - dy2.BGaoX;
                             if (zjBo != 0)
  
                                 ChangeZhujin(dy2, zjBo,true);

@@ -473,7 +473,7 @@ namespace WallColumn {
 		{
 			string lsp = TexLsp;
 			string LT = "(command \"TEXT\" \"STYLE\" \"FZZJW\"  20 \"0\" (list {0} {1} 0.0) 300 0 \"{2}\")";
-			LT = string.Format(LT, (Point.X + x).ToString(), (Point.Y + y).ToString());
+			LT = string.Format(LT, (Point.X + x).ToString(), (Point.Y + y).ToString(), JBZJ.ToString());
 			string TS = string.Format(lsp, JBZJ.ZJ.ToString(), (Point.X + x).ToString(), (Point.Y + y).ToString());
 			lsp = "(command \"TEXT\" \"STYLE\" \"FZZJW\" 35 \"0\" (list {0} {1} 0.0) 300 0 {2})";
 
@@ -509,7 +509,7 @@ namespace WallColumn {
 					}
 					else if (TWG != 0)
 						s = "S" + s;
-					TS += string.Format(lsp, s, tx, ty);
+					TS += string.Format(lsp, tx, ty, s);
 				}
 			}
 			else
@@ -523,7 +523,7 @@ namespace WallColumn {
 					string s = div.ToString();
 					if (BWG != 0)
 						s = "X" + s;
-					TS += string.Format(lsp, s, tx, ty);
+					TS += string.Format(lsp, tx, ty, s);
 				}
 			}
 			return LT + TS;
@@ -604,9 +604,8 @@ namespace WallColumn {
 			if (Document == null)
 				return null;
 			List<Z_Bar> lzb = Document.OfType<Z_Bar>();
-			// A "coincident" bar is one within squared distance 570. Because this bar is in the
-			// document, it can match itself.
-			return lzb.FirstOrDefault(a => (a.Point & Point) < 570);
+			// A "coincident" bar is one within squared distance 570. The bar itself is skipped.
+			return lzb.FirstOrDefault(a => a != this && (a.Point & Point) < 570);
 		}
 
 		public string ImageData { [MethodImpl(MethodImplOptions.NoInlining)] get => ls; [MethodImpl(MethodImplOptions.NoInlining)] set => ls = value; }

@@ -62,7 +62,7 @@ namespace WallColumn
 					// The text is resolved to a library name. If no name is found, the raw text is
 					// tried as a name below.
 					var N=ZAN.GouJinan("平面",ref s,false);
-					if(N==""&&s.Length>3&&s.Substring(0,3).ToString()=="Z")
+					if(N==""&&s.Length>3&&s.Substring(0,1).ToString()=="Z")
 						N=s;
 					if(N!="")
 					{

@@ -100,6 +100,7 @@ namespace WallColumn
 		public override void KeyDown(KeyEventArgs e)
 		{
 			QuaveroT d=Doc.DrawEntity as QuaveroT;
+			if(d==null) return;
 			// The closed state at the reference end is recorded before the transform and compared
 			// after it. If a rotation moves a different arc into that position, all arc flags are
 			// flipped to keep the column ends consistent.
@@ -145,6 +146,7 @@ namespace WallColumn
 			double sin=Math.Sin(dx);
 			double cos=Math.Cos(dx);
 			QuaveroT d=Doc.DrawEntity as QuaveroT;
+			if(d==null) return;
 			bool IsC0=IsC(d);
 			d.Transform(sin,cos);
 			bool IsC1=IsC(d);

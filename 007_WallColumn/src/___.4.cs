@@ -37,9 +37,9 @@ namespace WallColumn
             if (iss)
             {
                 Doc.AloneSelect(x, y, true, true, null);
-                // Assumes AloneSelect leaves at least one slot in Selections. A pick that is not a
+                // An empty pick leaves the current line as it is. A pick that is not a
                 // line clears both the line and the selection.
-                if (Doc.Selections[0] != null)
+                if (Doc.Selections != null && Doc.Selections.Count > 0 && Doc.Selections[0] != null)
                 {
                     if (Doc.Selections[0] is DBLine)
                     {

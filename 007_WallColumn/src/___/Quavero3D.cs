@@ -168,8 +168,8 @@ namespace WallColumn.柱大样
 				if (TJ != null)
 				{
 					Point3D zj_pt = (Point3D)TJ.Point + (Point3D)TJ.QuaveroT.iPoint;
-					if (EY > quaveroT.GetEBGAO && Math.Abs(zj_pt.X - ptbase.X) > 0
-						|| Math.Abs(zj_pt.Y - ptbase.Y) > 0)
+					if (EY > quaveroT.GetEBGAO && (Math.Abs(zj_pt.X - ptbase.X) > 0
+						|| Math.Abs(zj_pt.Y - ptbase.Y) > 0))
 					{
 						// The bar runs up to the beam bottom, crosses to the upper bar's plan
 						// position at the top level, then rises to EY.
@@ -285,7 +285,10 @@ namespace WallColumn.柱大样
 			float PolyR1 = Math.Max((float)10, quaveroT.Arcs.Max(u => u.JBZJ.ZJ)) / 2;
 			// No stirrup data means no stirrups and no round-column rings.
 			if (quaveroT.GuJinDataS.Count == 0)
+			{
+				VGL.glTranslated(0, 0, Zcenter);
 				return;
+			}
 			var gj = quaveroT.GuJinDataS[0];
 
 			float r1 = quaveroT.GuJinZJ.ZJ;
@@ -355,7 +358,7 @@ namespace WallColumn.柱大样
 
 			#region 圆柱箍筋
 
-			if (quaveroT.Boxs is ColumnArc)
+			if (quaveroT.Boxs is ColumnArc && ys.Count > 0)
 			{
 				VGL.glPushMatrix();
 				double r = (quaveroT.Boxs as ColumnArc).Radius;

@@ -441,8 +441,14 @@ namespace WallColumn
 				{
 					WallData.xtSetting.timerVal = (int)numeric_Time.Value;
 				}
-				// int.Parse throws on an empty box; the "00" mask limits input to digits.
-				setting.lgZJ = int.Parse(textBox_lagouZJ.Text);
+				// An empty box is reported as bad input; the "00" mask limits input to digits.
+				int lgZJ;
+				if (!int.TryParse(textBox_lagouZJ.Text, out lgZJ))
+				{
+					MessageBox.Show("输入有误，请输入拉勾钢筋直径如14", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+					return;
+				}
+				setting.lgZJ = lgZJ;
 				setting.Ngqz = textBox_neigu_quz.Text;
 				setting.Ngkd = (int)textBox_neigu_width.Text.CDbl();
 				setting.jiagu=comboBox_jiagu.Text;

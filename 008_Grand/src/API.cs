@@ -201,7 +201,7 @@ namespace Grand {
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static bool FileOccupy(string filename) {
             IntPtr vHandle = _lopen(filename, OF_READWRITE | OF_SHARE_DENY_NONE);
-            if (vHandle == HFILE_ERROR)
+            if (unchecked((int)vHandle.ToInt64()) == -1)
                 return true;
 
             //ファイルを閉じる
@@ -220,7 +220,7 @@ namespace Grand {
             lpFileOp.fFlags = (ushort)(API.FO_FLAGS.FOF_ALLOWUNDO // ごみ箱に入れる
                 | API.FO_FLAGS.FOF_NOCONFIRMATION // 問い合わせしない
                 );
-            lpFileOp.pFrom = directory; // 削除したい対象のパスを指定
+            lpFileOp.pFrom = directory + "\0"; // 削除したい対象のパスを指定
             lpFileOp.pTo = null;
             lpFileOp.wFunc = (uint)API.FO_Func.FO_DELETE; // 削除する指定
 
@@ -239,8 +239,8 @@ namespace Grand {
             lpFileOp.fFlags = (ushort)(API.FO_FLAGS.FOF_NOCONFIRMATION // 問い合わせしない
                 | API.FO_FLAGS.FOF_NOCONFIRMMKDIR // フォルダー作成確認を行わない
                 );
-            lpFileOp.pFrom = pFrom; // コピーしたい対象のフォルダーのパスを指定
-            lpFileOp.pTo = pTo;
+            lpFileOp.pFrom = pFrom + "\0"; // コピーしたい対象のフォルダーのパスを指定
+            lpFileOp.pTo = pTo + "\0";
             lpFileOp.wFunc = (uint)API.FO_Func.FO_COPY; // コピーする指定
 
             return API.SHFileOperation32(ref lpFileOp) == 0;
@@ -258,8 +258,8 @@ namespace Grand {
             lpFileOp.fFlags = (ushort)(API.FO_FLAGS.FOF_NOCONFIRMATION // 問い合わせしない
                 | API.FO_FLAGS.FOF_NOCONFIRMMKDIR // フォルダー作成確認を行わない
                 );
-            lpFileOp.pFrom = pFrom; // 移動したい対象のパスを指定
-            lpFileOp.pTo = pTo;
+            lpFileOp.pFrom = pFrom + "\0"; // 移動したい対象のパスを指定
+            lpFileOp.pTo = pTo + "\0";
             lpFileOp.wFunc = (uint)API.FO_Func.FO_MOVE; // 移動する指定
 
             return API.SHFileOperation32(ref lpFileOp) == 0;
@@ -276,8 +276,8 @@ namespace Grand {
             API.SHFILEOPSTRUCT lpFileOp = new API.SHFILEOPSTRUCT();
             lpFileOp.fFlags = (ushort)(API.FO_FLAGS.FOF_NOCONFIRMATION // 問い合わせしない
                 );
-            lpFileOp.pFrom = pFrom; // 名前を変更したい対象のパスを指定
-            lpFileOp.pTo = pTo;
+            lpFileOp.pFrom = pFrom + "\0"; // 名前を変更したい対象のパスを指定
+            lpFileOp.pTo = pTo + "\0";
             lpFileOp.wFunc = (uint)API.FO_Func.FO_RENAME; // 名前を変更する指定
 
             return API.SHFileOperation32(ref lpFileOp) == 0;

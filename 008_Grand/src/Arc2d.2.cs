@@ -186,10 +186,10 @@ namespace Grand
 					return null;
 				}
 
-				// Assumes the circle intersection gives two points. A single touching point would
-				// make ret[1] out of range.
+				// The circle intersection gives one or two points. A single touching point has no
+				// ret[1].
 				bool p0 = Contain(ret[0]);
-				bool p1 = Contain(ret[1]);
+				bool p1 = ret.Length > 1 && Contain(ret[1]);
 
 				if (p0 && p1)
 				{
@@ -264,7 +264,8 @@ namespace Grand
 			{
 				if (ps.Length == 1)
 				{
-					return ps[0];
+					Point2d e = (pt - StartPoint).LengthSqrd() > (pt - EndPoint).LengthSqrd() ? EndPoint : StartPoint;
+					return (pt - e).LengthSqrd() < (pt - ps[0]).LengthSqrd() ? e : ps[0];
 				}
 				else
 				{

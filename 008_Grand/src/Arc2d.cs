@@ -805,7 +805,9 @@ namespace Grand
 			if ((Math.Abs(dc - A.Radius - Radius) < m_precision)
 			    || (Math.Abs(dc - Math.Abs(A.Radius - Radius)) < m_precision))
 			{
-				var pt = Center + (D/dc*Radius);
+				var pt = ((A.Radius > Radius) && (Math.Abs(dc - (A.Radius - Radius)) < m_precision))
+					         ? Center - (D/dc*Radius)
+					         : Center + (D/dc*Radius);
 				return new Pointf[] {pt};
 			}
 			if (dc > (A.Radius + Radius) || dc < Math.Abs(A.Radius - Radius))
@@ -835,7 +837,7 @@ namespace Grand
 			{
 				return null;
 			}
-			Vectorf v = (pt - Center)/4;
+			Vectorf v = pt - Center;
 			float d = v.Length();
 			if (d < Radius)
 			{
@@ -845,7 +847,7 @@ namespace Grand
 			{
 				return new Pointf[] {Center + v};
 			}
-			var C = new Circlef(Center + v, d);
+			var C = new Circlef(Center + v/2, d/2);
 			return Intersections(C);
 		}
 

@@ -334,8 +334,9 @@ namespace Grand
             {
                 var bs = e.GetBytes(s);
                 // The length prefix is two bytes, so text whose encoded form is longer than 65535
-                // bytes has its length truncated by the cast, and the prefix will not match the
-                // bytes that follow.
+                // bytes is rejected before anything is written.
+                if (bs.Length > UInt16.MaxValue)
+                    throw new ArgumentException("文本过长", "s");
                 WriteUInt16((ushort)bs.Length);
                 Write(bs, 0, bs.Length);
                 return;

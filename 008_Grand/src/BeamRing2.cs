@@ -107,7 +107,8 @@ namespace Grand
                 // Z. The second zone may follow in parentheses after "=" or straight after the
                 // first.
                 var BzExp = JB_ZJ.Exp + @"\s*(?:JJ?=(?<jj1>[0-9]+))?\s*(?:Zhi|Zj|Z)?=(?<zj1>[0-9]+)";
-                var exp = JB_2ZJ.Exp + @"\s*(?:=\s*\((?<s2>" + BzExp + ")\\s*\\))?(?:" + BzExp + ")?";
+                var BzExp2 = BzExp.Replace("<jj1>", "<jj2>").Replace("<zj1>", "<zj2>");
+                var exp = JB_2ZJ.Exp + @"\s*(?:=\s*\((?<s2>" + BzExp2 + ")\\s*\\))?(?:" + BzExp + ")?";
                 // The regex is built once on first use and cached. Concurrent first calls may each
                 // build it, which gives the same pattern.
                 ExpRegex = new Regex(exp);

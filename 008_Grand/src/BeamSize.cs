@@ -63,10 +63,10 @@ namespace Grand
             {
                 var m = ExpRegex.Match(txt);
                 // Group numbers count only the unnamed group first, then the named groups s1, s2,
-                // s3 in order. That makes 1 the width, 2 the first height and 4 the optional
+                // s3 in order. That makes 2 the width, 3 the first height and 4 the optional
                 // second height.
-                var w = int.Parse(m.Groups[1].Value);
-                var h1 = int.Parse(m.Groups[2].Value);
+                var w = int.Parse(m.Groups[2].Value);
+                var h1 = int.Parse(m.Groups[3].Value);
                 var h2 = (m.Groups[4].Value == "") ? 0 : int.Parse(m.Groups[4].Value);
                 if (del) txt = ExpRegex.Replace(txt, "", 1);
                 return new BeamSize(w, h1, h2);
@@ -90,7 +90,7 @@ namespace Grand
             if (mWidth == 0 || mHeight1 == 0) return "";
             return mHeight2 == 0
                 ? mWidth + "x" + mHeight1
-                : mWidth + "x" + mHeight1 + "x" + mHeight2;
+                : mWidth + "x" + mHeight1 + "/" + mHeight2;
         }
 
         public int Width

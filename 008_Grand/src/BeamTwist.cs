@@ -125,7 +125,7 @@ namespace Grand
 			{
 				BeamTwist tw = new BeamTwist();
 				Match mt = ExpRegex.Match(txt);
-				char c = mt.Groups["N"].Value[0];
+				char c = mt.Groups["N"].Value.Length > 0 ? mt.Groups["N"].Value[0] : '\0';
 				if (c == 'N' || c == 'n')
 				{
 					tw.IsN = true;

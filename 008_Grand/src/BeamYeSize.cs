@@ -102,9 +102,9 @@ namespace Grand
             }
             if (this.Type == BeamYeType.PY)
             {
-                return "[压筋PY" + this.Width + "*" + this.Height;
+                return "[压筋PY" + this.Width + "*" + this.Height + "]";
             }
-            return "[压筋Y" + this.Width + "*" + this.Height;
+            return "[压筋Y" + this.Width + "*" + this.Height + "]";
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -166,9 +166,8 @@ namespace Grand
         }
         internal bool IsShi()
         {
-            // Throws on an empty type, because the first character is checked before the
-            // comparison with "".
-            return m_type[0] == '套' || m_type[0] == '丝' || m_type == "比例" || m_type == "";
+            // An empty type is compared with "" before the first character is checked.
+            return m_type == "" || m_type[0] == '套' || m_type[0] == '丝' || m_type == "比例";
         }
     }
 }

@@ -81,9 +81,9 @@ namespace Grand.CAD
                     // ByBlock colour is returned as white, since no block is looked up here.
                     return System.Drawing.Color.FromArgb(255, 255, 255);
                 }
-                else if (tc == 195)
+                else if (tc == 195 || tc == 194)
                 {
-                    // Only the ACI colour method reads the red, green and blue parts of the colour
+                    // The ACI and RGB colour methods read the red, green and blue parts of the colour
                     // object.
                     int r = Conversions.ToInteger(NewLateBinding.LateGet(color, null, "Red", new object[0], null, null, null));
                     int g = Conversions.ToInteger(NewLateBinding.LateGet(color, null, "Green", new object[0], null, null, null));
@@ -141,7 +141,7 @@ namespace Grand.CAD
             }
             // Items are read by index from 0 to Count-1. Each one is wrapped as a plain
             // AcadEntity, whatever its actual type.
-            int num = Conversions.ToInteger(NewLateBinding.LateGet(obj, null, "Count", new object[0], null, null, null));
+            int num = ((Array)obj).Length;
             for (int i = 0; i <= num - 1; i++)
             {
                 object newObj = RuntimeHelpers.GetObjectValue(LateIndexGet(obj, i));
@@ -695,13 +695,13 @@ namespace Grand.CAD
             lispStr.Append(sep);
             lispStr.Append(mark2);
             lispStr.Append(sep);
-            lispStr.Append(mark2);
+            lispStr.Append("(rtos (car (cdr (nth 1 datalist))) 2 15) ");
             lispStr.Append(sep);
-            lispStr.Append(mark2);
+            lispStr.Append("(rtos (cadr (cdr (nth 1 datalist))) 2 15) ");
             lispStr.Append(sep);
-            lispStr.Append(mark2);
+            lispStr.Append("(rtos (car (cdr (nth 2 datalist))) 2 15) ");
             lispStr.Append(sep);
-            lispStr.Append(mark2);
+            lispStr.Append("(rtos (cadr (cdr (nth 2 datalist))) 2 15) ");
             lispStr.Append(sep);
             lispStr.Append(mark2);
             lispStr.Append("))" + Constants.vbCrLf);
@@ -757,7 +757,7 @@ namespace Grand.CAD
             this.Document.SendCommand(lispStr.ToString());
 
             // Reads back the value that the script just stored in GRAND:lispData.
-            return (double)Document.GetVariable("GRAND:lispData");
+            return Text.Val((string)Document.GetVariable("GRAND:lispData"));
 
         }
 

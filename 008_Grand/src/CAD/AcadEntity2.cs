@@ -385,12 +385,14 @@ namespace Grand.CAD
 			{
 				stream.WriteInt64(Hwnd);
 				stream.Position = 0;
-				// The reply is not checked, so on failure the three points are read from whatever
-				// the buffer holds, starting with the handle bytes just written.
-				AcadApption2.Send(21, 255);
-				points[0] = stream.ReadPoint2d();
-				points[1] = stream.ReadPoint2d();
-				points[2] = stream.ReadPoint2d();
+				// A zero reply means the lookup failed, so the three points stay at their defaults
+				// rather than reading stale request bytes.
+				if (AcadApption2.Send(21, 255) != 0)
+				{
+					points[0] = stream.ReadPoint2d();
+					points[1] = stream.ReadPoint2d();
+					points[2] = stream.ReadPoint2d();
+				}
 			}
 			return points;
 		}

@@ -519,9 +519,9 @@ namespace Grand.CAD
         [MethodImpl(MethodImplOptions.NoInlining)]
 	    public virtual object GetVariable(string name)
 	    {
-            // Reads the variable as a property of the document, so a name the document does not
-            // expose yields null rather than an error.
-            return this.GetObjectValue(name);
+            // Reads the variable through the document's GetVariable call, so a failed read
+            // yields null rather than an error.
+            return this.GetObjectValue("GetVariable", new object[] { name });
 	    }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -539,8 +539,8 @@ namespace Grand.CAD
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual AcadEntity HandleToObject(string value)
         {
-            // The handle text is used as a property name.
-            object @object = GetObjectValue(value);
+            // The handle text is passed to the document's HandleToObject call.
+            object @object = GetObjectValue("HandleToObject", new object[] { value });
             if (@object == null)
             {
                 return null;

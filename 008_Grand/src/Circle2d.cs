@@ -107,7 +107,7 @@ namespace Grand
                 // through both centres.
                 if (Math.Abs(lOc - pt2.Radius - this.Radius) < 1e-14 || Math.Abs(lOc - Math.Abs(pt2.Radius - this.Radius)) < 1e-14)
                 {
-                    var pt = this.Circle + oc / lOc * this.Radius;
+                    var pt = this.Circle + oc / lOc * (this.Radius < pt2.Radius && lOc < pt2.Radius ? -this.Radius : this.Radius);
                     return new Point2d[] { pt };
                 }
                 var R2 = this.Radius * this.Radius;

@@ -128,7 +128,7 @@ namespace Grand
 				throw new ArithmeticException(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6162));
 			}
 			XmlNode node = this.GetNode(key);
-			string text = value.ToString();
+			string text = (value == null) ? null : value.ToString();
 			// A blank string value deletes the node instead of storing empty text; reading it back
 			// then returns the caller's default.
 			if (string.IsNullOrWhiteSpace(text))

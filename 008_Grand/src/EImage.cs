@@ -321,7 +321,7 @@ namespace Grand
             else
             {
                 Pointf[] pts = _getCircle(cpt, r);
-                // Arc points written through _DrawArc are not added to Bound.
+                // Arc points written through _DrawArc are added to Bound.
                 _DrawArc(pts);
             }
         }
@@ -344,7 +344,7 @@ namespace Grand
         }
         /// <summary>
         /// Opcode 8 is followed by a one-byte count, so at most 255 points fit. The points are
-        /// transformed but not added to the bounds.
+        /// transformed and added to the bounds.
         /// </summary>
         private void _DrawArc(Pointf[] pts)
         {
@@ -352,7 +352,9 @@ namespace Grand
             Datas.WriteByte((byte)(pts.Length));
             for (int i = 0; i < pts.Length; i++)
             {
-                Datas.WritePointf(Matrix * pts[i]);
+                Pointf ptf = Matrix * pts[i];
+                Datas.WritePointf(ptf);
+                Bound.Add(ptf);
             }
         }
         /// <summary>
@@ -368,6 +370,11 @@ namespace Grand
             {
                 if(bts[i]==0)
                 {
+                    if (bl)
+                    {
+                        this._EndTo(false);
+                        bl = false;
+                    }
                     this.Datas.WriteByte(cn);
                     this._MoveTo((Pointf)pts[i]);
                 }
@@ -378,6 +385,7 @@ namespace Grand
                 }
                 else if(bts[i]==0x81)
                 {
+                    this._LineTo((Pointf)pts[i]);
                     this._EndTo(true);
                     bl = false;
                 }else if(bts[i]==3)

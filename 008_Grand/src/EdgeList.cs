@@ -33,6 +33,7 @@ namespace Grand {
         public void Add(Point2d sp, Point2d ep) {
             EP spep = AddPoint(sp);
             EP epep = AddPoint(ep);
+            spep.SetNext(epep);
         }
 
         /// <summary>

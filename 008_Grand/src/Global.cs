@@ -42,8 +42,8 @@ namespace Grand
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static IEnumerable<T> GetDistinct<T>(IList<T> pts, Func<T, T, bool> F)
         {
-            // The comparer hashes with the objects' own GetHashCode, so F is only consulted for
-            // items whose hash codes match.
+            // The comparer gives every item the same hash code, so F decides equality for every
+            // pair.
             return pts.Distinct(new DistClass<T>(F));
         }
 
@@ -63,7 +63,7 @@ namespace Grand
             [MethodImpl(MethodImplOptions.NoInlining)]
             public int GetHashCode(T obj)
             {
-                return (obj != null) ? obj.GetHashCode() : 0;
+                return 0;
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Reflection;
+using System.Globalization;
 
 namespace Grand
 {
@@ -136,7 +137,7 @@ namespace Grand
                     return re;
                 case CodeType.Number:
                     token.Adopt();
-                    return double.Parse(val.Value);
+                    return double.Parse(val.Value, CultureInfo.InvariantCulture);
                 case CodeType.Letter:
                     // Not adopted here because ReadVariableOrFun reads the same name token again.
                     return ReadVariableOrFun(token);
@@ -248,7 +249,7 @@ namespace Grand
             // The target is null, so only static methods can be invoked successfully.
             object re = method.Invoke(null, values.ToArray());
             if (re == null) throw new Exception("Function return null");
-            return (double)re;
+            return Convert.ToDouble(re);
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

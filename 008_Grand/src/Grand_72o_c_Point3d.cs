@@ -131,7 +131,7 @@ namespace Grand
             return false;
         }//method
         /// <summary>
-        /// When all three coordinates are equal this returns true, while &lt; returns false for the
+        /// When all three coordinates are equal this returns false, as &lt; does for the
         /// same pair.
         /// </summary>
         public static bool operator >(Point3d p1, Point3d p2)
@@ -146,7 +146,7 @@ namespace Grand
             if (p1.Y < p2.Y) return false;
             if (p1.Y > p2.Y) return true;
 
-            return true;
+            return false;
         }//method
 
         public double Distance(Point3d pt)
@@ -188,6 +188,11 @@ namespace Grand
         public Point3dConverter()
         {
         }//constructor
+
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
 
         public override object ConvertFrom(
             ITypeDescriptorContext context,

@@ -15,7 +15,7 @@ namespace Grand
         const uint if_511 = 511, if131071 = 131071, if131072 = 131072, if262143 = 262143;
         static string JBZJ2JJ2_t = @"^\s*(?<JB>[^-*/~`_\d\s\(].*?)\s*(?<ZJ1>[-+]?\d+(\.\d+)?)(\s*,\s*(?<ZJ2>[-+]?\d+(\.\d+)?)(\s*(?<CorLR>[CLR]))?)?\s*((=>(?<JJ1>\d+)(\,(?<JJ2>\d+))?)|(@\s*$|\s*$))
                                     # (?<JB>.*?)、(?<ZJ1>[-+]?\d+(\.\d+)?)、((=>(?<JJ1>\d+(\.\d+)?)|\s*$))";
-        static Regex JBZJ2JJ2_m = new Regex(JBZJ2JJ2_t);
+        static Regex JBZJ2JJ2_m = new Regex(JBZJ2JJ2_t, RegexOptions.IgnorePatternWhitespace);
         public JB_2ZJ_2JJ_BTE(string txt)
         { var re = Extract(ref txt);
             if (re != null) { mJB = re.Value.mJB; mValue = re.Value.mValue; return; }

@@ -299,9 +299,10 @@ namespace Grand
                     pts.Add(this[s] + (this[e] - this[s]) * (ds[s] / (ds[s] - ds[e])));
                 }
             }
+            return;
 
-            // This second pass appends crossings again using a different rule, so pts can receive
-            // duplicates of the first pass.
+            // This second pass would append crossings again using a different rule; it is not
+            // reached, since the first pass already appends every crossing.
             double d0 = n * (this[-1] - pt);
             int s0 = ThreeStates(d0);
             for (int e = 0, s = Count - 1; e < Count; s = e++)

@@ -223,8 +223,17 @@ namespace Grand
 				return;
 			}
 			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(s);
-			// The length prefix is one byte, so text must encode to at most 255 UTF-8 bytes; for
-			// example 300 bytes is stored with prefix 44 while all 300 bytes are written.
+			// The length prefix is one byte, so text longer than 255 UTF-8 bytes is cut to at most
+			// 255 bytes, ending on a whole character.
+			if (bytes.Length > 255)
+			{
+				int len = 255;
+				while (len > 0 && (bytes[len] & 0xC0) == 0x80)
+				{
+					len--;
+				}
+				Array.Resize(ref bytes, len);
+			}
 			this.WriteByte((byte)bytes.Length);
 			this.Write(bytes);
 		}

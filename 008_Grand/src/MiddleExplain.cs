@@ -164,8 +164,7 @@ namespace Grand
             {
                 if (xfx > 0)
                 {
-                    // The flipped direction is never read again, because the loop below overwrites
-                    // xfx and xfy with each point's coordinates.
+                    // The flipped direction sets the rotation angle computed below.
                     if (xfy < -0.9986)
                     {
                         xfx = -xfx;
@@ -178,10 +177,9 @@ namespace Grand
                     xfy = -xfy;
                 }
 
-                // Angle is fixed at 0, so cos is 1 and sin is 0 and the rotation leaves
-                // coordinates unchanged; only the shift to the winning segment's start point takes
-                // effect.
-                double angle = 0;
+                // Angle turns the winning direction onto the X axis; points are shifted to the
+                // winning segment's start point and then rotated.
+                double angle = -Math.Atan2(xfy, xfx);
 
                 double cos = Math.Cos(angle);
 

@@ -417,6 +417,7 @@ namespace Grand
 
                     se.SetNext(ipt.Ea.Next, false);
                     se.V = ipt.Ea.V;
+                    se.Bound = new Bound2d(se.Sp, se.Ep);
                     ee.SetNext(ipt.Eb.Next, false);
                     ee.V = ipt.Eb.V;
 
@@ -486,6 +487,7 @@ namespace Grand
                     se = new Edge(ee.Sp);
                     se.SetNext(ipt.Ea.Next, false);
                     se.V = ipt.Ea.V;
+                    se.Bound = new Bound2d(se.Sp, se.Ep);
                     ipt.Ea.SetNext(se, false);
                     se.StartState = State.Edge;
                     se.Point.Spouse = ee;
@@ -769,9 +771,18 @@ namespace Grand
 
                 Polygons pd = new Polygons();
 
-                // Tracing starts only from A's edges. B's edges are reached only through Spouse
-                // jumps.
+                // Tracing starts from A's edges. B's edges not reached through Spouse jumps are
+                // traced afterwards.
                 foreach (var edge in psdv.edgesA)
+                {
+                    if (edge.State == State.Outside)
+                    {
+                        var pol = Extract(edge);
+                        if (pol != null)
+                            pd.mList.Add(pol);
+                    }
+                }
+                foreach (var edge in psdv.edgesB)
                 {
                     if (edge.State == State.Outside)
                     {

@@ -538,7 +538,9 @@ namespace Grand
         internal PropertyGridViewAttribute(PropertyGridViewItem parent, PropertyInfo property) : this(parent, property, null, null)
         {
             //获取类型转换器
-            this.Converter = (TypeConverter)FindAttribute(property, typeof(TypeConverterAttribute));
+            TypeConverterAttribute convAttr = (TypeConverterAttribute)FindAttribute(property, typeof(TypeConverterAttribute));
+            Type convType = convAttr == null ? null : Type.GetType(convAttr.ConverterTypeName);
+            this.Converter = convType == null ? null : (TypeConverter)Activator.CreateInstance(convType);
             // Model transformer
             if (this.Converter == null && !this.Property.PropertyType.IsClass)
             {
@@ -693,7 +695,9 @@ namespace Grand
                     else if (properties[i].PropertyType.IsClass)
                     {
                         //获取类型转换器
-                        TypeConverter converter = (TypeConverter)PropertyGridViewItem.FindAttribute(properties[i], typeof(TypeConverterAttribute));
+                        TypeConverterAttribute convAttr = (TypeConverterAttribute)PropertyGridViewItem.FindAttribute(properties[i], typeof(TypeConverterAttribute));
+                        Type convType = convAttr == null ? null : Type.GetType(convAttr.ConverterTypeName);
+                        TypeConverter converter = convType == null ? null : (TypeConverter)Activator.CreateInstance(convType);
                         // Type editor
                         UITypeEditor edit = PropertyGridViewItem.FindEditor(properties[i]);
                         // Only those with converters and editors will be exposed as sub items
@@ -729,7 +733,9 @@ namespace Grand
         internal PropertyGridViewList(PropertyGridViewItem parent, PropertyInfo property) : base(parent, property, null, null)
         {
             // Get the type converter
-            this.Converter = (TypeConverter)PropertyGridViewItem.FindAttribute(property, typeof(TypeConverterAttribute));
+            TypeConverterAttribute convAttr = (TypeConverterAttribute)PropertyGridViewItem.FindAttribute(property, typeof(TypeConverterAttribute));
+            Type convType = convAttr == null ? null : Type.GetType(convAttr.ConverterTypeName);
+            this.Converter = convType == null ? null : (TypeConverter)Activator.CreateInstance(convType);
             // Only has value conversion class
             if (this.Converter != null && !this.Converter.CanConvertTo(typeof(string)))
             {
@@ -787,7 +793,7 @@ namespace Grand
             // Default names follow the index, for example "Item[2]" for the third entry.
             this.Name = nm == null ? string.Format("Item[{0}]", item) : nm.GetItemName(data, item);
             // Judge the type of subitem
-            Type type = data[item].GetType();
+            Type type = data[item] == null ? null : data[item].GetType();
             TypeCode code = Type.GetTypeCode(type);
             // Basic type conversion
             if (4 <= (int)code && (int)code <= 18)
@@ -797,7 +803,9 @@ namespace Grand
             else
             {
                 // Others
-                this.Converter = (TypeConverter)PropertyGridViewItem.FindAttribute(type, typeof(TypeConverterAttribute));
+                TypeConverterAttribute convAttr = (TypeConverterAttribute)PropertyGridViewItem.FindAttribute(type, typeof(TypeConverterAttribute));
+                Type convType = convAttr == null ? null : Type.GetType(convAttr.ConverterTypeName);
+                this.Converter = convType == null ? null : (TypeConverter)Activator.CreateInstance(convType);
             }
             // Only has value conversion class
             if (this.Converter != null && !this.Converter.CanConvertTo(typeof(string)))

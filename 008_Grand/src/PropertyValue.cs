@@ -101,7 +101,7 @@ namespace Grand
 
             // The version record comes first so the file always starts with it; the string is
             // never empty, so the length check below never returns.
-            Document.Append(string.Format("/version({0})", version));
+            Document.Append(string.Format("(version {0})", version));
             foreach (KeyValuePair<string, SettingsValue> kv in m_sett)
             {
                 kv.Value.InString(kv.Key, Document);
@@ -321,8 +321,8 @@ namespace Grand
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private static object ReadNumber(LBuilder n)
         {
-            int Integer = 0;
-            int Fractional = 0;
+            long Integer = 0;
+            double Fractional = 0;
             int pow = 0;
             bool flag = false;
             bool No = false;
@@ -370,7 +370,12 @@ namespace Grand
             // is 1.05.
             if (pow == 0)
             {
-                return No ? -Integer : Integer;
+                long r = No ? -Integer : Integer;
+                if (r >= int.MinValue && r <= int.MaxValue)
+                {
+                    return (int)r;
+                }
+                return r;
             }
 
             double val = Integer;

@@ -255,10 +255,10 @@ namespace Grand
             int a2 = a.mLen2 != 0 ? a.mLen2 : a.mLen1;
             int b1 = b.mLen1 != 0 ? b.mLen1 : b.mLen2;
             int b2 = b.mLen2 != 0 ? b.mLen2 : b.mLen1;
-            // A result below zero wraps in the ushort constructor instead of clamping: (3,0)-(5,0)
-            // gives 65534.
-            a1 -= b1;
-            a2 -= b2;
+            // A result below zero is clamped to zero: (3,0)-(5,0)
+            // gives 0.
+            a1 = Math.Max(0, a1 - b1);
+            a2 = Math.Max(0, a2 - b2);
             if (a1 == a2)
                 a2 = 0;
             return new SLength(a1, a2);

@@ -139,7 +139,7 @@ namespace Grand
             double s = N * (StartPoint - Lx.Point);
             double e = N * (EndPoint - Lx.Point);
 
-            if (Math.Abs(s) < 0.0 && Math.Abs(s) < 0.0) return null;
+            if (Math.Abs(s) == 0.0 && Math.Abs(e) == 0.0) return null;
             if (((s > 0.0) && (e > 0.0)) ||
                 ((s < 0.0) && (e < 0.0))) return null;	//2 be coll
 
@@ -237,7 +237,7 @@ namespace Grand
                 Vector2d u = Vector();
                 double f = u.Length();
                 // f keeps the full length measured before u is used as the direction.
-                u.Normal();
+                u = u.Normal();
 
                 double d = u * (cir.Circle - StartPoint);
                 Point2d fpt = StartPoint + (u * d);

@@ -580,7 +580,7 @@ namespace Grand
             {
                 return m.Groups["data"].Value;
             };
-            Regex m_rx = new Regex(@"(^|(\D)*)+((?<number>\d+)(\.))+(?<data>.*)");
+            Regex m_rx = new Regex(@"(^|(\D)*)((?<number>\d+)(\.))+(?<data>.*)");
 
             // f is the text with the leading numbering removed, and txt gets that number raised by
             // one. Example: "3.abc" returns "abc" and sets txt to "4.abc".

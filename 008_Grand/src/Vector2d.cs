@@ -163,8 +163,8 @@ namespace Grand
       if(isZero() || v.isZero()) return 0;
       double len = Length() * v.Length();
       // Unsigned angle in [0, π]; either vector zero gives 0. Rounding can push the cosine just
-      // past ±1, which makes Acos return NaN.
-      return Math.Acos((X * v.X + Y * v.Y) / len);
+      // past ±1, so it is clamped to that range before Acos.
+      return Math.Acos(Math.Max(-1.0,Math.Min(1.0,(X * v.X + Y * v.Y) / len)));
     }
 
     public double SAngle(Vector2d v)
@@ -175,7 +175,7 @@ namespace Grand
       // The sign comes from the cross product, so a counter-clockwise turn from this vector to v
       // is positive and a collinear pair counts as positive.
       if(X * v.Y - Y * v.X >= 0) s = 1; else s = -1;
-      return Math.Acos((X * v.X + Y * v.Y) / len) * s;
+      return Math.Acos(Math.Max(-1.0,Math.Min(1.0,(X * v.X + Y * v.Y) / len))) * s;
     }
 
     public Vector2d Rotate(double angle)
@@ -302,6 +302,10 @@ namespace Grand
   {
     public Vector2dConverter()
     {
+    }
+    public override bool CanConvertFrom(ITypeDescriptorContext context,Type sourceType)
+    {
+      return sourceType == typeof(string) || base.CanConvertFrom(context,sourceType);
     }
     public override object ConvertFrom(ITypeDescriptorContext context,System.Globalization.CultureInfo culture,object value)
     {

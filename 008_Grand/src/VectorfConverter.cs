@@ -7,6 +7,11 @@ namespace Grand
 {
     public class VectorfConverter : System.ComponentModel.TypeConverter
     {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, System.Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
         public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value)
         {
             // A non-string value or fewer than two numbers gives the zero vector; numbers after

@@ -100,13 +100,14 @@ namespace Grand.控件
                 {
                     name = dn.DisplayName;
                 }
+                list.mName = name;
                 foreach(var info in obj.GetType().GetProperties())
                 {
                     if(info.CanRead && info.CanWrite)
                     {
-                        var prop = (DisplayNameAttribute)Attribute.GetCustomAttribute(typeof(PropertyInfo),
+                        var prop = (DisplayNameAttribute)Attribute.GetCustomAttribute(info,
                             typeof(DisplayNameAttribute));
-                        if(prop != null  &&  prop.DisplayName == "")
+                        if(prop != null  &&  prop.DisplayName != "")
                         {
                             var pt = info.PropertyType;
                             switch(Type.GetTypeCode(pt))

@@ -213,6 +213,10 @@ namespace BasePlate
                     }
 
                     nam = nam + ".重复";
+                    while (this.DimTypeS.ContainsKey(nam))
+                    {
+                        nam = nam + ".重复";
+                    }
                     this.DimTypeS.Add(nam, dt);
                     return nam;
                 }
@@ -381,7 +385,10 @@ namespace BasePlate
             }
 
             //读取动态字段，版本3新增
-            this.ReadDictS(f);
+            if (ver > 2)
+            {
+                this.ReadDictS(f);
+            }
 
             return null;
         }

@@ -180,18 +180,27 @@ namespace BasePlate
             // second open within the same second overwrites that copy.
             if (DrawingS.Count > 0 && entityCount > 10)
             {
-                string path2 = Application.StartupPath + "\\StartUp";
-
-                if (!Directory.Exists(path2))
+                try
                 {
-                    Directory.CreateDirectory(path2);
+                    string path2 = Application.StartupPath + "\\StartUp";
+
+                    if (!Directory.Exists(path2))
+                    {
+                        Directory.CreateDirectory(path2);
+                    }
+
+                    path2 = path2 + "\\Open" + Path.GetFileNameWithoutExtension(path);
+
+                    path2 = path2 + DateTime.Now.ToString("yyyyMMddHHmmss") + ".db";
+
+                    File.Copy(path, path2, true);
                 }
-
-                path2 = path2 + "\\Open" + Path.GetFileNameWithoutExtension(path);
-
-                path2 = path2 + DateTime.Now.ToString("yyyyMMddHHmmss") + ".db";
-
-                File.Copy(path, path2, true);
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
 
             if (AddDrawingEvent != null)
@@ -259,18 +268,27 @@ namespace BasePlate
 
             if (DrawingS.Count > 0 && entityCount > 10)
             {
-                string path2 = Application.StartupPath + "\\StartUp";
-
-                if (!Directory.Exists(path2))
+                try
                 {
-                    Directory.CreateDirectory(path2);
+                    string path2 = Application.StartupPath + "\\StartUp";
+
+                    if (!Directory.Exists(path2))
+                    {
+                        Directory.CreateDirectory(path2);
+                    }
+
+                    path2 = path2 + "\\Open" + Path.GetFileNameWithoutExtension(path);
+
+                    path2 = path2 + DateTime.Now.ToString("yyyyMMddHHmmss") + ".db";
+
+                    File.Copy(path, path2, true);
                 }
-
-                path2 = path2 + "\\Open" + Path.GetFileNameWithoutExtension(path);
-
-                path2 = path2 + DateTime.Now.ToString("yyyyMMddHHmmss") + ".db";
-
-                File.Copy(path, path2, true);
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
             }
 
             if (AddDrawingEvent != null)

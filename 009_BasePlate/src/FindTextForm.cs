@@ -143,7 +143,7 @@ namespace BasePlate
                 {
                     for (int i = 0; i < e2.Length; i++)
                     {
-                        if (isPipen(((IText)e2[i]).Text, textBox1.Text))
+                        if (e2[i] is IText && isPipen(((IText)e2[i]).Text, textBox1.Text))
                         {
                             es.Add(e2[i]);
                         }
@@ -251,9 +251,9 @@ namespace BasePlate
         }
         void Replace(Entity e, string txt)
         {
-            IText t = (IText)e;
+            IText t = e as IText;
 
-            if (isPipen(t.Text, textBox1.Text))
+            if (t != null && isPipen(t.Text, textBox1.Text))
             {
                 // The undo record is added before the text changes, so it holds the original
                 // state.

@@ -60,7 +60,7 @@ namespace BasePlate
                 FileData = dt.ToString("yyyy-MM-dd");
                 // The same date fills both slots, for example 2024-05-01 gives
                 // Log\2024-05-01\2024-05-01.txt.
-                string file = string.Format(FilePath, FileData);
+                string file = string.Format(FilePath, FileData, FileData);
                 if (!File.Exists(file) && !Directory.Exists(file))
                 {
                     Directory.CreateDirectory(file.Substring(0, file.LastIndexOf("\\")));

@@ -106,9 +106,9 @@ namespace BasePlate
 
                     if ( directoryName != @"" )                                                          //判断压缩文件下是否有文件夹
                     {
-                        if ( !Directory.Exists( fileDir + @"\" + directoryName ) )
+                        path = fileDir + @"\" + directoryName;                                           //解压文件保存的路径
+                        if ( !Directory.Exists( path ) )
                         {
-                            path = fileDir + @"\" + directoryName;                                       //解压文件保存的路径
                             //解压文件夹
                             Directory.CreateDirectory( path );
 

@@ -145,17 +145,17 @@ namespace BasePlate
             if (tab == null)
                 {
                 tab = new RibbonTab(menu);
-                // The position of a new tab is clamped to 1..Count-1. For example, id 7 with 4
-                // tabs gives 3, and id 0 or -2 gives 1, so a new tab never goes in front of the
-                // first one.
+                // The position of a new tab is clamped to 1..Count-1, or to the end when fewer
+                // than two tabs exist. For example, id 7 with 4 tabs gives 3, and id 0 or -2
+                // gives 1, so a new tab never goes in front of the first one.
                 int index = id;
-                if (index < 1)
-                    {
-                    index = 1;
-                    }
-                else if (index > mRibbon.Tabs.Count - 1)
+                if (index > mRibbon.Tabs.Count - 1)
                     {
                     index = mRibbon.Tabs.Count - 1;
+                    }
+                if (index < 1)
+                    {
+                    index = Math.Min(1, mRibbon.Tabs.Count);
                     }
                 mRibbon.Tabs.Insert(index, tab);
                 }

@@ -27,17 +27,21 @@ namespace App.Drawing.Polygons
             if (pline == IntPtr.Zero)
                 return;
 
+            var beginCallback = new GlInteropWrappers.OpenGlInterop.TessBeginIdCallback(GlInteropWrappers.OpenGlInterop.GlBegin);
+            var vertexCallback = new GlInteropWrappers.OpenGlInterop.TessVertexDataCallback(this.OnVertex);
+            var endCallback = new GlInteropWrappers.OpenGlInterop.TessEndCallback(GlInteropWrappers.OpenGlInterop.GlEnd);
+
             GlInteropWrappers.OpenGlInterop.GluTessCallback(pline,
                 GlInteropWrappers.OpenGlInterop.TessBeginCallbackId,
-                new GlInteropWrappers.OpenGlInterop.TessBeginIdCallback(GlInteropWrappers.OpenGlInterop.GlBegin));
+                beginCallback);
 
             GlInteropWrappers.OpenGlInterop.GluTessCallback(pline,
                 GlInteropWrappers.OpenGlInterop.TessVertexCallbackId,
-                new GlInteropWrappers.OpenGlInterop.TessVertexDataCallback(this.OnVertex));
+                vertexCallback);
 
             GlInteropWrappers.OpenGlInterop.GluTessCallback(pline,
                 GlInteropWrappers.OpenGlInterop.TessEndCallbackId,
-                new GlInteropWrappers.OpenGlInterop.TessEndCallback(GlInteropWrappers.OpenGlInterop.GlEnd));
+                endCallback);
 
             // Callbacks must be registered before the polygon begins, because GLU emits the begin,
             // vertex and end calls while the polygon is processed.
@@ -61,6 +65,9 @@ namespace App.Drawing.Polygons
             // tessellator is deleted only after this.
             GlInteropWrappers.OpenGlInterop.GluTessEndPolygon(pline);
             GlInteropWrappers.OpenGlInterop.GluDeleteTess(pline);
+            GC.KeepAlive(beginCallback);
+            GC.KeepAlive(vertexCallback);
+            GC.KeepAlive(endCallback);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -291,7 +291,7 @@ namespace App.StrokeFonts
             state.cos = cos;
 
             localGeometry = geometry;
-            state.Scale = shxFile.SpacingFactor * height;
+            state.Scale = (shxFile == null ? 0.038461538461538464 : shxFile.SpacingFactor) * height;
             if (localGeometry.Length == 0)
             {
                 return 0;

@@ -68,12 +68,12 @@ flag = true;
 flag = true;
 }
 // The in-memory load failed with FileLoadException or BadImageFormatException, so the bytes are
-// written to a temp folder named after the resource and loaded from that file.
+// written to a per-user application data folder named after the resource and loaded from that file.
 if (flag) {
-string text3 = Path.Combine(Path.GetTempPath(), name);
+string text3 = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), name);
 string path = Path.Combine(text3, text2 + ".dll");
-// An existing file is reused as it is and never overwritten on later runs.
-if (!File.Exists(path)) {
+// An existing file is reused only when its bytes match the bundled copy; otherwise it is rewritten.
+if (!File.Exists(path) || Convert.ToBase64String(File.ReadAllBytes(path)) != Convert.ToBase64String(array)) {
 Directory.CreateDirectory(Path.GetDirectoryName(path));
 FileStream fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
 fileStream.Write(array, 0, array.Length);

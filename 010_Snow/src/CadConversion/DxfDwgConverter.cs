@@ -30,8 +30,8 @@ namespace CadConversion
                     return;
                 }
                 DxfModel dxfModel = CadReader.Read(ofd.FileName);
-                // Any drawing whose version is AC1021 or lower is refused.
-                if (dxfModel.Header.AcadVersion <= DxfVersion.AC1021)
+                // Any drawing whose version is lower than AC1021 is refused.
+                if (dxfModel.Header.AcadVersion < DxfVersion.AC1021)
                 {
                     MessageBox.Show("版本过低，请转换到R2007及以上版本(AC1021)，再进行本操作");
                     return;

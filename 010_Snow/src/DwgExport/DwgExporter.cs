@@ -435,10 +435,8 @@ namespace DwgExport
 		{
 			if (!IsNotDwg())
 			{
-				start = matrix * start;
-				end = matrix * end;
-				// The bulge sits on the start vertex so the single segment curves. The points are
-				// already transformed here, yet DrawPolyline applies the matrix a second time.
+				// The bulge sits on the start vertex so the single segment curves. DrawPolyline
+				// applies the matrix to the points.
 				IList<PolyPoint> ps = new PolyPoint[2]
 				{
 					new PolyPoint(start.X, start.Y, bulge),

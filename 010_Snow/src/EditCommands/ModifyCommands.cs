@@ -31,11 +31,15 @@ namespace EditCommands
             if (entities != null)
             {
                 editor.Remove(entities);
+                editor.EndRecord();
                 return;
             }
             PromptEntitySResult s = editor.SelectEntityS(Resources.StringTable.GetString(5380),null);
             if (s.Status != PromptStatus.OK)
+            {
+                editor.EndRecord();
                 return;
+            }
             editor.Remove(s.Value);
             editor.EndRecord();
         }
@@ -88,7 +92,10 @@ namespace EditCommands
             editor.StartRecord();
             PromptPointResult target = editor.GetPoint(Resources.StringTable.GetString(5454), new CopyEntityJig(r.Value, entities, 0));
             if (target.Status != PromptStatus.OK)
+            {
+                editor.EndRecord();
                 return;
+            }
             foreach (Entity e in entities)
             {
                 // The undo snapshot must be taken before Transform so it holds the old state.
@@ -117,7 +124,10 @@ namespace EditCommands
             CopyEntityJig jig = new CopyEntityJig(r.Value, entities, 1);
             PromptPointResult target = editor.GetPoint(Resources.StringTable.GetString(5492), jig);
             if (target.Status != PromptStatus.OK)
+            {
+                editor.EndRecord();
                 return;
+            }
             // Mirrored copies are added and the originals are kept.
             Matrax3d m = jig.Mirror(target.Value);
             Entity[] copies = entities.Select(u => { Entity e = u.Copy(); e.Transform(m); return e; }).ToArray();

@@ -69,9 +69,9 @@ namespace EntityOffsetTools
             {
                 return null;
             }
-            // Distances of 10 or less, including all negative ones, give no result, which ends the
+            // Zero and negative distances give no result, which ends the
             // pick loop in the caller.
-            if (distance <= 10.0)
+            if (distance <= 0.0)
             {
                 return null;
             }

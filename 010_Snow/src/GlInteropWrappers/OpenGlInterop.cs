@@ -481,9 +481,12 @@ namespace GlInteropWrappers {
          // The begin and end callbacks go straight to glBegin and glEnd. The vertex callback turns
          // the stored pointer back into a point, so the emitted primitives reach the current GL
          // context unchanged.
-         GluTessCallback(tessellator, TessBeginCallbackId, GlBegin);
-         GluTessCallback(tessellator, TessVertexCallbackId, OnTessVertex3d);
-         GluTessCallback(tessellator, TessEndCallbackId, GlEnd);
+         TessBeginIdCallback beginCallback = GlBegin;
+         TessVertexDataCallback vertexCallback = OnTessVertex3d;
+         TessEndCallback endCallback = GlEnd;
+         GluTessCallback(tessellator, TessBeginCallbackId, beginCallback);
+         GluTessCallback(tessellator, TessVertexCallbackId, vertexCallback);
+         GluTessCallback(tessellator, TessEndCallbackId, endCallback);
 
          GluTessBeginPolygon(tessellator, IntPtr.Zero);
 
@@ -506,6 +509,9 @@ namespace GlInteropWrappers {
          GluTessEndPolygon(tessellator);
 
          GluDeleteTess(tessellator);
+         GC.KeepAlive(beginCallback);
+         GC.KeepAlive(vertexCallback);
+         GC.KeepAlive(endCallback);
 
          // Buffers are released only after the tessellator is deleted, once no callback can still
          // refer to them.

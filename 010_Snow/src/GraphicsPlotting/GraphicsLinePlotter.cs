@@ -56,8 +56,13 @@ namespace GraphicsPlotting
 		}
         internal override void CurveTo(Point2d a, Point2d b, Point2d c)
 		{
-			// Control points are joined by straight segments, not sampled as a curve.
-			LineTo(a); LineTo(b); LineTo(c);
+			// Control points are mapped like LineTo ends and drawn as a cubic Bezier curve.
+			Point2d p0=transform*new Point2d(offset.X+currentPoint.X*scaleX, offset.Y-currentPoint.Y*scaleY);
+			Point2d p1=transform*new Point2d(offset.X+a.X*scaleX, offset.Y-a.Y*scaleY);
+			Point2d p2=transform*new Point2d(offset.X+b.X*scaleX, offset.Y-b.Y*scaleY);
+			Point2d p3=transform*new Point2d(offset.X+c.X*scaleX, offset.Y-c.Y*scaleY);
+			graphics.DrawBezier(pen, (float)p0.X, (float)p0.Y, (float)p1.X, (float)p1.Y, (float)p2.X, (float)p2.Y, (float)p3.X, (float)p3.Y);
+			currentPoint=c;
 		}
 	}
 }

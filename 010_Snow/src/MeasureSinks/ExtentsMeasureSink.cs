@@ -64,11 +64,13 @@ namespace MeasureSinks
         }
 
         /// <summary>
-        /// Curve points are not tracked, so only the move, line and close points count toward the
-        /// extents.
+        /// Curve control points and the end point are tracked, so they count toward the extents.
         /// </summary>
         internal override void CurveTo(Point2d p1, Point2d p2, Point2d p3)
         {
+            Track(p1);
+            Track(p2);
+            Track(p3);
         }
 
         internal override void AppendGlyph(GlyphPathSink sink, bool flag)

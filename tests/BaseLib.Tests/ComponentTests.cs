@@ -270,6 +270,21 @@ namespace BaseLib.Tests
             Assert.Single(All<Equilateral_A>());
         }
 
+        // A pile cap whose distribution bars were cleared (text that is no spec) is saved and loaded back:
+        // its schedule, asked before any drawing, has the same rows, without distribution bars.
+        [Fact]
+        public void PileCapLoadedBackSchedulesAsSaved()
+        {
+            Equilateral_B cap = new Equilateral_B();
+            Assert.True(cap.ReceiveInput("无", 8));
+            Snow.SnowFile f = new Snow.SnowFile();
+            cap.WriteFiele(f);
+            f.Position = 0;
+            Equilateral_B r = new Equilateral_B();
+            r.ReadFiele(f);
+            Assert.Equal(cap.WriteSheet(), r.WriteSheet());
+        }
+
         [Fact]
         public void ColumnCapPlacedAndShownIn3D()
         {
@@ -310,6 +325,15 @@ namespace BaseLib.Tests
             Window(-2000, 3500, 4000, -2000);
             Idle();
             Assert.Single(All<PuddleSolid>());
+        }
+
+        // A box standing on another and rising 500 above it: the union keeps the part above, up to its top.
+        [Fact]
+        public void SolidUnionKeepsThePartAboveTheOther()
+        {
+            Solid3d low = Solid3d.CreateCube(new Point3d(0, 0, 0), 1000, 1000, 1000);
+            Solid3d high = Solid3d.CreateCube(new Point3d(250, 250, 500), 500, 500, 1000);
+            Assert.Equal(1500, Solid3d.Union(low, high).Bound.Z2, 6);
         }
 
         [Fact]

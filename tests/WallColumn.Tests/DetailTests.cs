@@ -93,5 +93,26 @@ namespace WallColumn.Tests
                 Assert.Contains(Enumerable.Range(-2, 5).SelectMany(i => Enumerable.Range(-2, 5).Select(j => b.GetPixel(p.X + i, p.Y + j))), c => c.R > 200 && c.G < 50 && c.B < 50);
             });
         }
+
+        /// <summary>墙柱大样 → 拾取柱大样 from a CAD drawing (scale 30) holding only four C25 bars, 800 by 400 apart, and no outline: the outline made for them is their box grown by 38 on every side, 900 by 500.</summary>
+        [Fact]
+        public void PickedBarsWithoutOutlineGetTheirBox()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                ToCAD.Document.Clear();
+                foreach (var p in new[] { new[] { 0, 0 }, new[] { 24000, 0 }, new[] { 24000, 12000 }, new[] { 0, 12000 } })
+                    ToCAD.Document.AddCircle(p[0], p[1], 300);
+                ToCAD.Document.AddText("4C25", new double[] { 1000, 1000, 0 }, 300);
+                Ui.Menu(form, "墙柱大样");
+                ((ToolStripItem)Ui.Field(form.formAct, "textBox_bili")).Text = "30";
+                ((ToolStripButton)Ui.Field(form.formAct, "button_shiqu")).PerformClick();
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing");
+                Bamboo.Box2D b = d.OfType<ColumnBox>().Single().DBox();
+                Assert.Equal(900, b.Width);
+                Assert.Equal(500, b.Height);
+                ToCAD.Document.Clear();
+            });
+        }
     }
 }

@@ -18,6 +18,15 @@ namespace WallColumn.Tests
             Assert.Equal(6, g.gs3);
         }
 
+        /// <summary>The same pier strengthened at @100 from 400 up to the top: the one gap left, 50 to 400, is filled at @100 only (3 ties), so 11 extra ties, not 12.</summary>
+        [Fact]
+        public void StrengthenedSpanToTheTopFillsTheGapOnce()
+        {
+            var g = new GuJinData(100, 200, 0) { BY = 0, TY = 3000, LY = 3000, Jm2Y = 550, Jm1Y = 2450 };
+            g.Cal_Jiagu_SL(new System.Collections.Generic.List<double> { 400, 3000 }, 100);
+            Assert.Equal(11, g.gsJG);
+        }
+
         /// <summary>Schedule of a 600x600 column with 4C25 and C8@100/200 ties on a 3 m storey: one bar row, one tie row.</summary>
         [Fact]
         public void ScheduleRowsOfAColumn()

@@ -82,5 +82,17 @@ namespace WallColumn.Tests
                 Assert.Equal(26, col.GuJinDataS.Single().SL);
             });
         }
+
+        /// <summary>角筋植锚 with the anchor formula 500: KZ1's four bars stand at the outline's corners, so each is re-anchored, its start put 500 below the storey base.</summary>
+        [Fact]
+        public void CornerAnchorMovesTheCornerBars()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                WallData.Engineering.Setting.zm_Cr = "500";
+                Cherry.Drawing d = Editor(form, "button_jiaojin_zhimao");
+                Assert.All(d.OfType<V_Bar>(), bar => Assert.Equal(-500, bar.SY));
+            });
+        }
     }
 }

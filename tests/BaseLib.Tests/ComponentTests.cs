@@ -413,5 +413,21 @@ namespace BaseLib.Tests
             EditText(3030, 1290, "40*d");
             Assert.Equal("40*d", Field<string>(stair, "Lae"));
         }
+
+        // ATb's schedule (placed at 1000,2000, 1500 wide less 20 cover each side, C14@150, extra bars C16):
+        // the 11 bottom bars across are 9 底筋 and the 2 底加筋, and the bar shapes start at 0,0.
+        [Fact]
+        public void StairScheduleCountsBottomBarsOnceAndShapesStartAtZero()
+        {
+            NewDrawing();
+            Ribbon("ATb梯板");
+            Click(1000, 2000);
+            Idle();
+            List<object> rows = Assert.Single(All<StairsMember_ATb>()).WriteSheet();
+            string[] head = (string[])((System.Collections.ArrayList)rows[0])[0];
+            Assert.Equal("9", head[4]);
+            foreach (int[] zc in rows.OfType<System.Collections.ArrayList>().Select(r => (int[])r[1]))
+                for (int i = 0; i < zc.Length; i += 2) Assert.True(zc[i] >= 0 && zc[i + 1] <= 0);
+        }
     }
 }

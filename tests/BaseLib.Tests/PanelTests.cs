@@ -363,6 +363,27 @@ namespace BaseLib.Tests
             Assert.Single(rows());
         }
 
+        // 墙计算: the wall's end corner on its + side dragged 500 up turns the wall about its start corner
+        // on that side; the bars (drawn beside it) turn with it, keeping their places measured along and across it.
+        [Fact]
+        public void WallCornerDraggedTurnsItsBarsWithIt()
+        {
+            WallDrawing();
+            WallGrap wall = HorizontalBars(Panel<WallGrapControl>());
+            Func<double[]> local = () =>
+            {
+                Point2d sp = Field<Point2d>(wall, "startPoint");
+                Vector2d v = (Field<Point2d>(wall, "endPoint") - sp).Normal();
+                return Field<List<SteelLine>>(wall, "steels").SelectMany(s => new[] { s.StartPoint, s.EndPoint })
+                    .SelectMany(p => new[] { v * (p - sp), v.Rotate90() * (p - sp) }).ToArray();
+            };
+            double[] before = local();
+            List<Grip> grips = new List<Grip>();
+            wall.GetGripPoints(grips);
+            wall.MoveGripPoints(grips.Single(g => g.Data is int i && i == 3), new Vector3d(0, 500, 0));
+            Assert.All(before.Zip(local(), (a, b) => a - b), d => Assert.InRange(d, -1, 1));
+        }
+
         // 匹配 from the property panel (its tool is handed over by 钢筋修改): the stock length shown for
         // one bar is copied onto a picked bar.
         [Fact]

@@ -56,5 +56,17 @@ namespace BaseLib.Tests
             Assert.Single(rows);
             Assert.Equal("9", ((string[])rows[0])[4]);
         }
+
+        // Tapering (count-tied) bars keep their count; merging equal sets counts the sets, as WriteList does.
+        [Fact]
+        public void EqualTaperingBarsMergeIntoASetCount()
+        {
+            JianTu a = Row(new Point2d(0, 0), new Point2d(6000, 0), new SteelEnd_1(200), new SteelEnd_1(150));
+            JianTu b = Row(new Point2d(0, 500), new Point2d(6000, 500), new SteelEnd_1(200), new SteelEnd_1(150));
+            a.isSuoCi = b.isSuoCi = true;
+
+            JianTu m = (JianTu)Assert.Single(JianTu.MergeJianTu(new List<object> { a, b }));
+            Assert.Equal("3(2", ((string[])m.Data(true))[4]);
+        }
     }
 }

@@ -138,6 +138,19 @@ namespace Forming.Tests
         }
 
         [Fact]
+        public void ANewEditAfterUndoLeavesNothingToRedo()
+        {
+            var v = new View();
+            v.Editor.Add(new fLine(new Pointf(0, 0), new Pointf(100, 0)));
+            v.Revoke();
+            var l = new fLine(new Pointf(0, -50), new Pointf(100, -50));
+            v.Editor.Add(l);
+            v.Redo();
+            Assert.Equal(1, v.Entitys.Count);
+            Assert.Same(l, v.Entitys[0]);
+        }
+
+        [Fact]
         public void GripMoveIsUndoneAndRedone()
         {
             var v = new View();

@@ -115,6 +115,21 @@ namespace Peach.Tests
             Assert.Equal(new Point3d(6000, 2000, 0), label.AlignmentPoint);
         }
 
+        // A two-way slab picked first across its lower and upper supports (a-d, a vertical first
+        // edge), then across its left and right ones (e-h): both labels sit at the slab's centre.
+        [Fact]
+        public void SlabLabelOfATwoWaySlabPickedUpwardsSitsAtTheSlabCentre()
+        {
+            foreach (var p in new[] { new Point3d(3000, 0, 0), new Point3d(3000, 200, 0), new Point3d(3000, 4000, 0), new Point3d(3000, 4200, 0),
+                new Point3d(0, 2000, 0), new Point3d(200, 2000, 0), new Point3d(6000, 2000, 0), new Point3d(6200, 2000, 0) })
+                doc.Editor.Input.Enqueue(p);
+            doc.Editor.Command("SLABLABEL");
+
+            Point3d[] at = Model().OfType<DBText>().Select(t => t.AlignmentPoint).ToArray();
+            Assert.Equal(2, at.Length);
+            Assert.Equal(new Point3d(3100, 2100, 0), new Point3d((at[0].X + at[1].X) / 2, (at[0].Y + at[1].Y) / 2, 0));
+        }
+
         private static IEnumerable<GridItem> Items(GridItem item) => item.GridItems.Cast<GridItem>().SelectMany(g => new[] { g }.Concat(Items(g)));
 
         // The wall's far end typed 4000 from its start; the outline is written up to the first of

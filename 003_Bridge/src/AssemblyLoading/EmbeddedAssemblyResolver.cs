@@ -92,14 +92,14 @@ namespace Bridge.AssemblyLoading
 							{
 								loadFailed = true;
 							}
-							// When loading from bytes fails, the bytes go to a file under the temp
-							// folder and load from there; an existing file is reused, not
-							// rewritten.
+							// When loading from bytes fails, the bytes go to a file under the per-user
+							// application data folder and load from there; an existing file is reused
+							// only when its bytes match, else rewritten.
 							if (loadFailed)
 							{
-								string directory = Path.Combine(Path.GetTempPath(), resourceName);
+								string directory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), resourceName);
 								string filePath = Path.Combine(directory, assemblyName + etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10566));
-								if (!File.Exists(filePath))
+								if (!File.Exists(filePath) || Convert.ToBase64String(File.ReadAllBytes(filePath)) != Convert.ToBase64String(buffer))
 								{
 									Directory.CreateDirectory(Path.GetDirectoryName(filePath));
 									FileStream fileStream = new FileStream(filePath, FileMode.Create, FileAccess.Write);

@@ -616,11 +616,14 @@ namespace Snow
 
                 IntPtr tess = OpenGlInterop.GluNewTess();
 
-                // The delegates passed as callbacks are only referenced during this call; the
-                // tessellator is deleted before returning, so they are not needed afterwards.
-                OpenGlInterop.GluTessCallback(tess, OpenGlInterop.TessBeginCallbackId, new OpenGlInterop.TessBeginIdCallback(OnBegin));
-                OpenGlInterop.GluTessCallback(tess, OpenGlInterop.TessVertexCallbackId, new OpenGlInterop.TessVertexDataCallback(OnVertex));
-                OpenGlInterop.GluTessCallback(tess, OpenGlInterop.TessEndCallbackId, new OpenGlInterop.TessEndCallback(OnEnd));
+                // The delegates passed as callbacks are only referenced during this call; they are kept
+                // alive until the tessellator is deleted, since GluTessEndPolygon calls them.
+                var beginCallback = new OpenGlInterop.TessBeginIdCallback(OnBegin);
+                var vertexCallback = new OpenGlInterop.TessVertexDataCallback(OnVertex);
+                var endCallback = new OpenGlInterop.TessEndCallback(OnEnd);
+                OpenGlInterop.GluTessCallback(tess, OpenGlInterop.TessBeginCallbackId, beginCallback);
+                OpenGlInterop.GluTessCallback(tess, OpenGlInterop.TessVertexCallbackId, vertexCallback);
+                OpenGlInterop.GluTessCallback(tess, OpenGlInterop.TessEndCallbackId, endCallback);
 
                 OpenGlInterop.GluTessBeginPolygon(tess, IntPtr.Zero);
                 OpenGlInterop.GluTessBeginContour(tess);
@@ -634,6 +637,9 @@ namespace Snow
                 OpenGlInterop.GluTessEndContour(tess);
                 OpenGlInterop.GluTessEndPolygon(tess);
                 OpenGlInterop.GluDeleteTess(tess);
+                GC.KeepAlive(beginCallback);
+                GC.KeepAlive(vertexCallback);
+                GC.KeepAlive(endCallback);
             }
 
         }

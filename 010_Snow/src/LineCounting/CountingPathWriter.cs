@@ -32,13 +32,19 @@ namespace LineCounting {
         internal override void LineTo(Point2d a)
 		{
 			currentPoint=a;
-			// Only LineTo counts, so each curve adds three and moves add nothing.
+			// Only LineTo counts, so each curve adds eight and moves add nothing.
 			LineCount++;
 			sink.LineTo(new Point2d(offset.X+a.X*scaleX,offset.Y+a.Y*scaleY));
 		}
         internal override void CurveTo(Point2d a, Point2d b, Point2d c)
 		{
-			LineTo(a); LineTo(b); LineTo(c);
+			// The cubic Bezier from the current point is flattened into 8 straight segments.
+			Point2d p=currentPoint;
+			for(int i=1; i<=8; i++)
+			{
+				double t=i/8.0, u=1-t;
+				LineTo(new Point2d(u*u*u*p.X+3*u*u*t*a.X+3*u*t*t*b.X+t*t*t*c.X, u*u*u*p.Y+3*u*u*t*a.Y+3*u*t*t*b.Y+t*t*t*c.Y));
+			}
 		}
 		/// <summary>
 		/// Left empty so appending a glyph and closing a figure neither draw nor count lines.

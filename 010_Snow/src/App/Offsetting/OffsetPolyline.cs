@@ -69,10 +69,10 @@ namespace App.Offsetting
                     vector = vector.Normal();
                     if (directions.Count > 0)
                     {
-                        // Two straight segments whose unit directions have a dot product within
-                        // about 0.0002 of ±1 are merged. The middle point is removed and a is
+                        // Two straight segments whose unit directions have a dot product above
+                        // 0.9998 are merged. The middle point is removed and a is
                         // added again, so it is tested against the new last segment.
-                        if (Math.Abs(directions[directions.Count - 1] * vector) > 0.9998000264167786 && points[points.Count - 2].Bulge == 0.0 && points[points.Count - 1].Bulge == 0.0)
+                        if (directions[directions.Count - 1] * vector > 0.9998000264167786 && points[points.Count - 2].Bulge == 0.0 && points[points.Count - 1].Bulge == 0.0)
                         {
                             points.RemoveAt(points.Count - 1);
                             directions.RemoveAt(directions.Count - 1);

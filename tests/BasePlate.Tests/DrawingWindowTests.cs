@@ -232,6 +232,22 @@ namespace BasePlate.Tests
             Assert.IsType<AcDimLinear>(Draw.SeleEntityS.Single());
         }
 
+        // Dimensions from three drawings whose style of one name differs in each open in one drawing, each keeping a
+        // style of its own.
+        [Fact]
+        public void ClashingDimensionStylesOpenInOneDrawing()
+        {
+            Open(Enumerable.Range(0, 3).Select(i =>
+            {
+                var from = new SnowDraw();
+                from.DimTypeS["d"] = new DimType(0, 50, 100 + i);
+                var dim = new AcDimAligned(new Point2d(0, 0), new Point2d(1000, 0), new Point2d(500, 300)) { DimTypeName = "d" };
+                from.AddEntity(dim);
+                return (Entity)dim;
+            }).ToArray());
+            Assert.Equal(3, All<AcDimAligned>().Select(d => d.DimTypeName).Distinct().Count());
+        }
+
         // 红  色 picked in the colour box (编辑 tab) makes the selected line red.
         [Fact]
         public void ColourBoxRecoloursSelection()
@@ -335,6 +351,25 @@ namespace BasePlate.Tests
             Pump(200);
             Assert.Equal("最近", Tree.Nodes.Cast<TreeNode>().Single().Text);
             Assert.IsType<AcLine2D>(Field<EProject>(Main, "project").DrawingS.Single().EntityS.Single());
+        }
+
+        // A project whose drawings were saved in format version 2 (no dynamic fields after the entities) opens with all
+        // of them.
+        [Fact]
+        public void Version2ProjectOpensEveryDrawing()
+        {
+            var f = new SnowFile();
+            f.Write(new byte[20]); f.WriteInt32(1); f.WriteColor(Entity.DefaultColor); f.WriteInt32(0);
+            f.WriteInt32(2);
+            foreach (string name in new[] { "甲", "乙" })
+            {
+                f.WriteInt32(2); f.WriteString(name); f.WriteBool(true); f.WriteBool(true); f.WriteInt32(0); f.WriteInt32(0);
+            }
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "v2-" + Guid.NewGuid().ToString("N") + ".db");
+            System.IO.File.WriteAllBytes(path, f.ToArray());
+            EProject p = new EProject();
+            p.OpenFile(path);
+            Assert.Equal(new[] { "甲", "乙" }, p.DrawingS.Select(d => d.Name));
         }
 
         // A recent file that no longer reads as a project shows its message and leaves the catalogue as empty as the

@@ -74,6 +74,15 @@ namespace Snow2.Tests
             var lines = d.GetEditor.FindEntityAll(e => true).OfType<AcLine2D>().Where(l => l.Start.Y == l.End.Y).ToList();
             Assert.Equal(2, lines.Count);
             Assert.Contains(lines, l => l.Start.Y == 50 && l.End.Y == 50 && l.End.X == 1000);
+            // A small distance such as 5 gives its copy too.
+            d.Command(Command("EntityOffsetTools.OffsetCommands", "OffsetEntities"));
+            TestDraw.Pump(300);
+            d.SetMouseString("5", 0);
+            d.Click(Point.Empty, MouseButtons.Right);
+            d.Click(d.FormPoint(new Point3d(500, 0, 0)));
+            d.Click(d.FormPoint(new Point3d(500, -300, 0)));
+            d.Click(Point.Empty, MouseButtons.Right);
+            Assert.Contains(d.GetEditor.FindEntityAll(e => true).OfType<AcLine2D>(), l => l.Start.Y == -5 && l.End.Y == -5);
             d.Form.Close();
         }
     

@@ -404,6 +404,7 @@ namespace Snow
             // A failed read/write open that denies no sharing is taken to mean another process
             // holds the file. A file that does not exist also reports true.
             IntPtr vHandle = _lopen(filename, OF_READWRITE | OF_SHARE_DENY_NONE);
+            vHandle = new IntPtr(unchecked((int)vHandle.ToInt64()));
 
             if (vHandle == HFILE_ERROR)
                 return true;

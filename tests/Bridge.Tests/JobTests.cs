@@ -18,15 +18,15 @@ namespace Bridge.Tests
         static void Line(double x1, double y1, double x2, double y2) => Draw.AddEntity(new AcLine2D(new Point2d(x1, y1), new Point2d(x2, y2)));
         static void Text(string t, double x, double y) => Draw.AddEntity(new AcText(t, new Point3d(x, y, 0), 30));
 
-        // A schedule drawn as lines and texts (编号/长度/数量 header, two rows), picked for table recognition.
-        static TableEntity Schedule()
+        // A schedule drawn as lines and texts (编号/长度/数量 header, two rows, or the nine given
+        // texts row by row, "" for an empty cell), picked for table recognition.
+        static TableEntity Schedule(params string[] cells)
         {
+            if (cells.Length == 0) cells = new[] { "编号", "长度", "数量", "N1", "1200", "4", "N2", "800", "6" };
             NewDrawing();
             foreach (var y in new[] { 300, 200, 100, 0 }) Line(0, y, 900, y);
             foreach (var x in new[] { 0, 300, 600, 900 }) Line(x, 0, x, 300);
-            Text("编号", 50, 230); Text("长度", 350, 230); Text("数量", 650, 230);
-            Text("N1", 50, 130); Text("1200", 350, 130); Text("4", 650, 130);
-            Text("N2", 50, 30); Text("800", 350, 30); Text("6", 650, 30);
+            for (int i = 0; i < 9; i++) if (cells[i] != "") Text(cells[i], 50 + 300 * (i % 3), 230 - 100 * (i / 3));
             Draw.ShowAll();
             Press("表格识别");
             Click(-100, 400); Click(1000, -100);
@@ -46,6 +46,25 @@ namespace Bridge.Tests
             Assert.Equal("6", t[3, 1].Text);
             Assert.IsType<MultData>(t[1, 0].Text);
             Assert.Equal(new Point3d(0, 300, 0), te.inPt);
+        }
+
+        // A 名称 heading is the sketch column; the 长度 heading beside it stays the length column.
+        [Fact]
+        public void ScheduleNameHeadingKeepsLengthColumn()
+        {
+            var t = Schedule("名称", "长度", "数量", "N1", "1200", "4", "N2", "800", "6").DataTable;
+            Assert.IsType<MultData>(t[1, 0].Text);
+            Assert.Equal("1200", t[2, 0].Text);
+        }
+
+        // A row with an empty sketch cell is sent to the schedule, and so are the rows after it.
+        [Fact]
+        public void ScheduleRowWithoutSketchSent()
+        {
+            var te = Schedule("编号", "长度", "数量", "", "C16", "4", "N2", "C20", "6");
+            var book = new BookOutput();
+            Call(te, "SendOut", book);
+            Assert.Equal(3, book.Position);
         }
 
         // A recognised table's column grip drags that column's width.

@@ -203,6 +203,11 @@ namespace Grand
         {
         }//constructor
 
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
         public override object ConvertFrom(
             ITypeDescriptorContext context,
             CultureInfo culture,

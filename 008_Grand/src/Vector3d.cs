@@ -124,9 +124,9 @@ namespace Grand
     {
       if(isZero() || v.isZero()) return 0;
       double len = Length() * v.Length();
-      // Result in [0, π]; either vector zero gives 0. A cosine rounded past ±1 makes Acos return
-      // NaN.
-      return Math.Acos((X * v.X + Y * v.Y + Z * v.Z) / len);
+      // Result in [0, π]; either vector zero gives 0. A cosine rounded past ±1 is clamped to that
+      // range before Acos.
+      return Math.Acos(Math.Max(-1.0,Math.Min(1.0,(X * v.X + Y * v.Y + Z * v.Z) / len)));
     }
     
     public Vector3d Transform(Matrax3d m)

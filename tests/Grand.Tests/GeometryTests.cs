@@ -44,6 +44,16 @@ namespace Grand.Tests
         }
 
         [Fact]
+        public void SegmentMeetsCircleWhateverItsLength()
+        {
+            var seg = new SegmentLine2d(new Point2d(-10, 3), new Point2d(10, 3));
+            Point2d[] ps = seg.IntersectPoint(new Circle2d(new Point2d(0, 0), 5));
+            Assert.Equal(2, ps.Length);
+            Near(-4, 3, ps[0]);
+            Near(4, 3, ps[1]);
+        }
+
+        [Fact]
         public void ArcFromBulgeRunsCounterClockwise()
         {
             // bulge 1 = half circle; positive bulge turns counter-clockwise from start to end
@@ -78,6 +88,29 @@ namespace Grand.Tests
             Assert.Equal(0, pol.PointInPolygon(new Point2d(150, 50)));
             Assert.Equal(-1, pol.PointInPolygon(new Point2d(100, 50)));
             Assert.Null(Polygon.Create(new[] { new Point2d(0, 0), new Point2d(1, 0), new Point2d(2, 0) }));
+        }
+
+        static Polygons Rect(double x1, double y1, double x2, double y2)
+        {
+            var p = new Polygons();
+            p.Add(new[] { new Point2d(x1, y1), new Point2d(x2, y1), new Point2d(x2, y2), new Point2d(x1, y2) });
+            return p;
+        }
+
+        [Fact]
+        public void PolygonSetsUniteCrossingBarsAndCutInnerHoles()
+        {
+            // two bars crossing in a plus shape: one outline of 12 corners
+            Polygons plus = Rect(0, 40, 100, 60) + Rect(40, 0, 60, 100);
+            Assert.Equal(1, plus.Count);
+            Assert.Equal(12, plus[0].Count);
+            Assert.Equal(1, plus.PointInPolygon(new Point2d(50, 90)));
+            Assert.Equal(0, plus.PointInPolygon(new Point2d(10, 10)));
+
+            // a hole wholly inside the outline is cut out
+            Polygons cut = Rect(0, 0, 100, 100) - Rect(40, 40, 60, 60);
+            Assert.Equal(0, cut.PointInPolygon(new Point2d(50, 50)));
+            Assert.Equal(1, cut.PointInPolygon(new Point2d(20, 50)));
         }
 
         [Fact]

@@ -68,6 +68,16 @@ namespace Grand.Tests
         }
 
         [Fact]
+        public void BeamSizeReadsWidthAndHeightsAndPrintsWhatItReads()
+        {
+            BeamSize s = "KL1 300x500/700";
+            Assert.Equal(300, s.Width);
+            Assert.Equal(500, s.Height1);
+            Assert.Equal(700, s.Height2);
+            Assert.Equal(700, ((BeamSize)s.ToString()).Height2);
+        }
+
+        [Fact]
         public void BarValuesSurviveTheFileStream()
         {
             var f = new FStream();

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using Grand;
 using Xunit;
 
@@ -56,6 +57,26 @@ namespace Grand.Tests
                     EImage.Draw(g, im.GetData(), 0, 0, 1, 1);
                 Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(10, 5).ToArgb());
                 Assert.Equal(0, bmp.GetPixel(10, 12).A);
+            }
+        }
+
+        [Fact]
+        public void FilledRectanglePathKeepsItsLastCorner()
+        {
+            var im = new EImage();
+            im.SetColor(Color.Red);
+            using (var path = new GraphicsPath())
+            {
+                path.AddRectangle(new RectangleF(0, 0, 19, 19));
+                im.FillPath(path);
+            }
+
+            using (var bmp = new Bitmap(20, 20))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                    EImage.Draw(g, im.GetData(), 0, 0, 1, 1);
+                // below the diagonal: lost when the closing corner (0,19) is dropped
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(3, 16).ToArgb());
             }
         }
     }

@@ -44,13 +44,18 @@ namespace Grand.Tests
         }
 
         [Fact]
-        public void SegmentMeetsCircleWhateverItsLength()
+        public void CircleMeetsALongSegmentAndACircleTouchingInside()
         {
             var seg = new SegmentLine2d(new Point2d(-10, 3), new Point2d(10, 3));
             Point2d[] ps = seg.IntersectPoint(new Circle2d(new Point2d(0, 0), 5));
             Assert.Equal(2, ps.Length);
             Near(-4, 3, ps[0]);
             Near(4, 3, ps[1]);
+
+            // radius 2 at (3,0) inside radius 5 at the origin: they touch at (5,0)
+            ps = new Circle2d(new Point2d(3, 0), 2).IntersectPoint(new Circle2d(new Point2d(0, 0), 5));
+            Assert.Single(ps);
+            Near(5, 0, ps[0]);
         }
 
         [Fact]

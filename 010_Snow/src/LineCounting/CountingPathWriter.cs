@@ -39,12 +39,7 @@ namespace LineCounting {
         internal override void CurveTo(Point2d a, Point2d b, Point2d c)
 		{
 			// The cubic Bezier from the current point is flattened into 8 straight segments.
-			Point2d p=currentPoint;
-			for(int i=1; i<=8; i++)
-			{
-				double t=i/8.0, u=1-t;
-				LineTo(new Point2d(u*u*u*p.X+3*u*u*t*a.X+3*u*t*t*b.X+t*t*t*c.X, u*u*u*p.Y+3*u*u*t*a.Y+3*u*t*t*b.Y+t*t*t*c.Y));
-			}
+			FlattenCurve(a, b, c);
 		}
 		/// <summary>
 		/// Left empty so appending a glyph and closing a figure neither draw nor count lines.

@@ -56,13 +56,7 @@ namespace SketchSinks
         internal override void CurveTo(Point2d p1, Point2d p2, Point2d p3)
         {
             // The cubic Bezier from the current point is flattened into 8 straight segments.
-            Point2d p0 = currentPoint;
-            for (int i = 1; i <= 8; i++)
-            {
-                double t = i / 8.0, u = 1 - t;
-                LineTo(new Point2d(u * u * u * p0.X + 3 * u * u * t * p1.X + 3 * u * t * t * p2.X + t * t * t * p3.X,
-                    u * u * u * p0.Y + 3 * u * u * t * p1.Y + 3 * u * t * t * p2.Y + t * t * t * p3.Y));
-            }
+            FlattenCurve(p1, p2, p3);
         }
 
         internal override void AppendGlyph(GlyphPathSink sink, bool flag)

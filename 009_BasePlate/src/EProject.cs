@@ -180,32 +180,40 @@ namespace BasePlate
             // second open within the same second overwrites that copy.
             if (DrawingS.Count > 0 && entityCount > 10)
             {
-                try
-                {
-                    string path2 = Application.StartupPath + "\\StartUp";
-
-                    if (!Directory.Exists(path2))
-                    {
-                        Directory.CreateDirectory(path2);
-                    }
-
-                    path2 = path2 + "\\Open" + Path.GetFileNameWithoutExtension(path);
-
-                    path2 = path2 + DateTime.Now.ToString("yyyyMMddHHmmss") + ".db";
-
-                    File.Copy(path, path2, true);
-                }
-                catch (IOException)
-                {
-                }
-                catch (UnauthorizedAccessException)
-                {
-                }
+                CopyToStartUp(path);
             }
 
             if (AddDrawingEvent != null)
             {
                 AddDrawingEvent();
+            }
+        }
+
+        /// <summary>
+        /// Copies an opened file to StartUp under the program folder; a copy that fails is skipped.
+        /// </summary>
+        private static void CopyToStartUp(string path)
+        {
+            try
+            {
+                string path2 = Application.StartupPath + "\\StartUp";
+
+                if (!Directory.Exists(path2))
+                {
+                    Directory.CreateDirectory(path2);
+                }
+
+                path2 = path2 + "\\Open" + Path.GetFileNameWithoutExtension(path);
+
+                path2 = path2 + DateTime.Now.ToString("yyyyMMddHHmmss") + ".db";
+
+                File.Copy(path, path2, true);
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
             }
         }
         /// <summary>
@@ -268,27 +276,7 @@ namespace BasePlate
 
             if (DrawingS.Count > 0 && entityCount > 10)
             {
-                try
-                {
-                    string path2 = Application.StartupPath + "\\StartUp";
-
-                    if (!Directory.Exists(path2))
-                    {
-                        Directory.CreateDirectory(path2);
-                    }
-
-                    path2 = path2 + "\\Open" + Path.GetFileNameWithoutExtension(path);
-
-                    path2 = path2 + DateTime.Now.ToString("yyyyMMddHHmmss") + ".db";
-
-                    File.Copy(path, path2, true);
-                }
-                catch (IOException)
-                {
-                }
-                catch (UnauthorizedAccessException)
-                {
-                }
+                CopyToStartUp(path);
             }
 
             if (AddDrawingEvent != null)

@@ -136,7 +136,7 @@ namespace SectionTracking
 		/// </summary>
 		void BulgeTo(Point2d point, double bulge)
 		{
-			currentPoint = point;
+			currentPoint = currentMatrix * point;
 		}
 
 		int Sign(double value)

@@ -170,10 +170,9 @@ namespace SnapTracing
 						footScreen = ToScreenPoint(foot);
 						if (Utility.IsPointOnSegment(clipMin, clipMax, footScreen))
 						{
-							// The foot is computed from segments already in model coordinates, yet
-							// modelMatrix is applied again here, unlike the intersection and
-							// nearest results.
-							return new VerticalPoint(modelMatrix*foot);
+							// The foot is computed from segments already in model coordinates, so
+							// it is returned as is, like the intersection and nearest results.
+							return new VerticalPoint(foot);
 						}
 					}
 				}
@@ -401,9 +400,9 @@ namespace SnapTracing
 			{
 				// Nearest rim point: the unit direction from the centre toward the cursor, scaled
 				// by the radius. With centre (0,0), radius 2 and cursor (3,4), this gives
-				// (1.2,1.6). The stored point has no modelMatrix applied, unlike the arc case.
+				// (1.2,1.6). The stored point has modelMatrix applied, as in the arc case.
 				Vector2d offset = (cursorPoint.To2d() - center.To2d()).Normal()*radius;
-				catchPoint = new LatelyPoint((center.To2d() + offset).To3d());
+				catchPoint = new LatelyPoint(modelMatrix*(center.To2d() + offset).To3d());
 				isCaught = true;
 			}
 		}
@@ -518,8 +517,8 @@ namespace SnapTracing
 			{
 				if (polygons != null)
 				{
-					// A list with only one polygon is skipped entirely.
-					if (polygons.Count >= 2)
+					// Every polygon in the list is traced in order.
+					if (polygons.Count >= 1)
 					{
 						for (int index = 0; index < polygons.Count; index++)
 						{

@@ -247,8 +247,8 @@ namespace Snow
                 r = (pt.To2d() - pp2.Value.To2d()).Length();
             }
 
-            // Radii of 10 or less, whether typed or picked, create no circle.
-            if (r > 10)
+            // A zero radius, whether typed or picked, creates no circle.
+            if (r > 0)
             {
                 var cle = new AcCircle2D(pp1.Value.To2d(), r);
                 // The add is wrapped in a record so it can be undone as one step.

@@ -306,11 +306,13 @@ namespace Snow
             PromptPointResult ppr2 = ed.GetPoint(Strings.EndPoint, new RubberLineJig(null, ppr1.Value));
             if (ppr2.Status != PromptStatus.OK)
             {
+                ed.EndRecord();
                 return;
             }
             PromptPointResult ppr3 = ed.GetPoint(Strings.OutPoint, new AlignedDimensionPreviewJig(ppr1.Value.To2d(), ppr2.Value.To2d()));
             if (ppr3.Status != PromptStatus.OK)
             {
+                ed.EndRecord();
                 return;
             }
             AcDimAligned al = new AcDimAligned(ppr1.Value.To2d(), ppr2.Value.To2d(), ppr3.Value.To2d());

@@ -299,17 +299,19 @@ namespace Snow
             PromptPointResult ppr2 = ed.GetPoint(Strings.EndPoint, new RubberLineJig(null, ppr1.Value));
             if (ppr2.Status != PromptStatus.OK)
             {
+                ed.EndRecord();
                 return;
             }
             PromptPointResult ppr3;
             AcArc2D ac;
             // Keeps asking for the third point until it forms a valid arc. A cancel at any prompt
-            // returns without calling EndRecord.
+            // ends the record and returns.
             do
             {
                 ppr3 = ed.GetPoint(Strings.OutPoint, new ArcPreviewJig(ppr1.Value.To2d(), ppr2.Value.To2d()));
                 if (ppr3.Status != PromptStatus.OK)
                 {
+                    ed.EndRecord();
                     return;
                 }
                 Point3d pt1 = ppr1.Value;

@@ -199,7 +199,7 @@ namespace Snow
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return this.head != null;
+                return this.head == null;
             }
         }
 

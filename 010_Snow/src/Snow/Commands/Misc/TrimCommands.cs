@@ -88,21 +88,27 @@ namespace Snow.Commands.Misc
 				array[i].CollectCutters(borders);
 			}
 			System.Collections.Generic.List<global::Snow.Entity> list = new System.Collections.Generic.List<global::Snow.Entity>();
+			bool trimmed = false;
 			int j;
 			for (j = 0; j < entitys.Length; j++)
 			{
-				// BuildPieces returns null when an entity is left as it is. Those entities still
-				// get removed later if any other picked entity produced pieces.
+				// BuildPieces returns null when an entity is left as it is. Those entities are
+				// added back as copies if any other picked entity produced pieces.
 				global::Snow.Entity[] array2 = array[j].BuildPieces(selectionbb);
 				bool flag2 = array2 != null;
 				if (flag2)
 				{
 					list.AddRange(array2);
+					trimmed = true;
+				}
+				else
+				{
+					list.Add(entitys[j].Copy());
 				}
 			}
 			// Null tells the caller to leave the picked entities alone. An empty list would
 			// instead remove them and add nothing.
-			bool flag3 = list.Count == 0;
+			bool flag3 = !trimmed;
 			System.Collections.Generic.List<global::Snow.Entity> result;
 			if (flag3)
 			{

@@ -229,7 +229,7 @@ namespace Snow
                 // passed as fully transparent.
                 if (0 < LastColor_A && LastColor_A < 255)
                 {
-                    OpenGlInterop.GlColor4d(LastColor_R, LastColor_G, LastColor_B, LastColor_A / 255.0);
+                    OpenGlInterop.GlColor4d(LastColor_R / 255.0, LastColor_G / 255.0, LastColor_B / 255.0, LastColor_A / 255.0);
                 }
                 else
                 {
@@ -258,7 +258,7 @@ namespace Snow
             {
                 if (0 < a && a < 255)
                 {
-                    OpenGlInterop.GlColor4d(r, g, b, a / 255.0);
+                    OpenGlInterop.GlColor4d(r / 255.0, g / 255.0, b / 255.0, a / 255.0);
                 }
                 else
                 {
@@ -548,12 +548,12 @@ namespace Snow
             {
                 return;
             }
-            // Three arrays sized by the character count: glyphs, their advances, and the width of
-            // each line (array3). The number of lines is at most newlines + 1 ≤ txt.Length, so
-            // array3 cannot overflow.
+            // Three arrays: glyphs, their advances, and the width of each line (array3). The
+            // number of lines is at most newlines + 1 ≤ txt.Length + 1, so array3 has one extra
+            // slot and cannot overflow.
             StrokeGlyph[] array = new StrokeGlyph[txt.Length];
             double[] array2 = new double[txt.Length];
-            double[] array3 = new double[txt.Length];
+            double[] array3 = new double[txt.Length + 1];
             double num = 0.0;
             double num2 = 0.0;
             double num3 = 0.0;

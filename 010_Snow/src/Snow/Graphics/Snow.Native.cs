@@ -99,9 +99,13 @@ namespace Snow.Graphics
 
 		internal void RecreateContext()
 		{
-			// The returned context is not stored, so renderContext still refers to the previous
-			// one.
-			GlInteropWrappers.OpenGlInterop.WglCreateContext(deviceContext);
+			// renderContext is kept: the view's texture and display list live in it. The context
+			// made here is deleted again at once, so none is left behind.
+			IntPtr createdContext = GlInteropWrappers.OpenGlInterop.WglCreateContext(deviceContext);
+			if (createdContext != IntPtr.Zero)
+			{
+				GlInteropWrappers.OpenGlInterop.WglDeleteContext(createdContext);
+			}
 		}
 
 		internal void MakeCurrent()
@@ -153,10 +157,9 @@ namespace Snow.Graphics
 		internal void ApplyViewState(Rectangle bounds)
 		{
 			ProjectionMatrix = new Matrax3d(2.0 / (Zoom * (double)bounds.Width), 0.0, 0.0, 0.0, 0.0, 2.0 / (Zoom * (double)bounds.Height), 0.0, 0.0, 0.0, 0.0, 2.0 / (FarPlane - NearPlane), (0.0 - (FarPlane + NearPlane)) / (FarPlane - NearPlane), 0.0, 0.0, 0.0, 1.0);
-			// Unlike the render methods, this releases the current context before loading
-			// matrices, so the GL calls that follow act on whichever context is current on the
-			// thread, if any.
-			GlInteropWrappers.OpenGlInterop.WglMakeCurrent(IntPtr.Zero, IntPtr.Zero);
+			// Like the render methods, this makes the renderer's context current before loading
+			// matrices, so the GL calls that follow act on this renderer's context.
+			GlInteropWrappers.OpenGlInterop.WglMakeCurrent(deviceContext, renderContext);
 			GlInteropWrappers.OpenGlInterop.GlLoadIdentity();
 			GlInteropWrappers.OpenGlInterop.GlViewport(0, 0, bounds.Width, bounds.Height);
 			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5889);

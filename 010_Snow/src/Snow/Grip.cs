@@ -409,6 +409,7 @@ namespace Snow
             drawing.StartRecord();
             drawing.AddRecord(revokeModify);
             drawing.EndRecord();
+            revokeModify = null;
         }
     }
 

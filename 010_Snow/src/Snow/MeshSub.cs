@@ -158,10 +158,9 @@ namespace Snow
               near = edge;
             else
             {
-              // Among vertices inside the triangle, the one nearest this vertex is kept; on equal
-              // distance the earlier one stays.
-              Vector3d diag = Point.GetPoint() - edge.Point.GetPoint();
-              if (diag.LengthSqrd() < (Point.GetPoint() - near.Point.GetPoint()).LengthSqrd())
+              // Among vertices inside the triangle, the one farthest from the line through the
+              // neighbours is kept; on equal depth the earlier one stays.
+              if (LineDepth(edge) < LineDepth(near))
                 near = edge;
             }
           }
@@ -172,6 +171,25 @@ namespace Snow
       bool IsDiagonalSelfPoly(RingNode diag)
       {
         return QuadrangleOneTriang(Point.GetPoint(), Next.Point.GetPoint(), Prev.Point.GetPoint(), diag.Point.GetPoint());
+      }
+
+      /// <summary>
+      /// Sum of the barycentric weights of the neighbours for diag; smaller means nearer this vertex
+      /// across the line through Prev and Next.
+      /// </summary>
+      double LineDepth(RingNode diag)
+      {
+        Point3d a = Point.GetPoint();
+        Vector3d v2 = Prev.Point.GetPoint() - a;
+        Vector3d v1 = Next.Point.GetPoint() - a;
+        Vector3d v0 = diag.Point.GetPoint() - a;
+        double dot00 = (v2 * v2);
+        double dot01 = (v2 * v1);
+        double dot02 = (v2 * v0);
+        double dot11 = (v1 * v1);
+        double dot12 = (v1 * v0);
+        double invDenom = 1.0 / (dot00 * dot11 - dot01 * dot01);
+        return (dot11 * dot02 - dot01 * dot12 + dot00 * dot12 - dot01 * dot02) * invDenom;
       }
 
 

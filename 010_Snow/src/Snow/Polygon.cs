@@ -189,7 +189,7 @@ namespace Snow
             // remains.
             PolygonOffsetter wl = new PolygonOffsetter(2.0, 0.25);
             //  计算
-            wl.LoadData(this, JoinType.Miter, EndType.OpenButt);
+            wl.LoadData(this, JoinType.Miter, EndType.ClosedPolygon);
 
             List<List<Point2d>> newObj = new List<List<Point2d>>();
             wl.Offset(ref newObj, v);
@@ -347,9 +347,9 @@ namespace Snow
         [MethodImpl(MethodImplOptions.NoInlining)]
         static private void Divide(List<int> datas, Vertex start)
         {
-            // A ring with 3 vertices, where Next and Prev coincide, is output as a single
+            // A ring with 3 vertices, where Next.Next and Prev coincide, is output as a single
             // triangle.
-            if (start.Next == start.Prev)
+            if (start.Next.Next == start.Prev)
             {
                 datas.Add(start.Index);
                 datas.Add(start.Next.Index);
@@ -460,13 +460,18 @@ namespace Snow
             {
                 // The cross-product signs require the points a, b, c to be counter-clockwise.
                 // Points on an edge count as inside.
-                if ((b - a) * (d - a) < 0)
+                if (Cross(a, b, d) < 0)
                     return (false);
-                if ((c - b) * (d - b) < 0)
+                if (Cross(b, c, d) < 0)
                     return (false);
-                if ((a - c) * (d - c) < 0)
+                if (Cross(c, a, d) < 0)
                     return (false);
                 return (true);
+            }
+
+            private static double Cross(Point2d o, Point2d p, Point2d q)
+            {
+                return ((p.X - o.X) * (q.Y - o.Y) - (p.Y - o.Y) * (q.X - o.X));
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]

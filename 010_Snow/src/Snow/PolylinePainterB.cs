@@ -36,9 +36,9 @@ namespace Snow
             double x = bnd.X1 / size1;
             double y = bnd.Y1 / size1;
 
-            x = Math.Truncate(x);
-            y = Math.Truncate(y);
-            // The parity of the truncated lattice index is kept so the start lands on an even
+            x = Math.Floor(x);
+            y = Math.Floor(y);
+            // The parity of the floored lattice index is kept so the start lands on an even
             // cell. That keeps the pattern anchored in world space.
             bool isx = (int)Math.Abs(x) % 2 == 0;
             bool isy = (int)Math.Abs(y) % 2 == 0;

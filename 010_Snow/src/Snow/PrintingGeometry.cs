@@ -333,7 +333,7 @@ using LineDrawing;
 
                     var css = new StrokeGlyph[txt.Length];
                     var widths = new double[txt.Length];
-                    var wa = new double[txt.Length];
+                    var wa = new double[txt.Length + 1];
 
                     double lastWidth = 0;
                     double allWidth = 0;
@@ -341,7 +341,7 @@ using LineDrawing;
                     int getLineCount = 0;
                     // First pass: measures each line. Every '\n' adds a line height of H*1.2
                     // downward and stores the finished line's width in wa. wa has one slot per
-                    // character, so it can always hold the line count plus one.
+                    // character plus one more, so it can always hold the line count plus one.
                     for (var ii = 0; ii < txt.Length; ii++)
                     {
                         css[ii] = TextStyle.Default.GetGlyph(txt[ii]);

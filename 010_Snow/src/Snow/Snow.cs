@@ -596,7 +596,7 @@ namespace Snow
                 if (Regex.IsMatch(p2.StringResult, @"^\(?(-?\d+(\.\d+)?),"))
                 {
                     var re = Regex.Match(p2.StringResult, @"^\s*\(?(-?\d+(\.\d+)?),(-?\d+(\.\d+)?)");
-                    int wi = (int)Grand.Text.Val(re.Groups[1].Value), hei = (int)Grand.Text.Val(re.Groups[2].Value);
+                    int wi = (int)Grand.Text.Val(re.Groups[1].Value), hei = (int)Grand.Text.Val(re.Groups[3].Value);
                     // The signs follow the cursor position. With start (100,100), typed "30,20"
                     // and cursor (80,150), the corner is (70,80).
                     if (p2.Point.X < p1.Point.X) wi = -wi;

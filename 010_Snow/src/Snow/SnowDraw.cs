@@ -845,28 +845,31 @@ namespace Snow
             visibleScanThread = Thread.CurrentThread;
             try
             {
-                visibleEntities.Clear();
-                Point minPt = new Point(0, 0);
-                Point maxPt = new Point(ClientRectangle.Width, ClientRectangle.Height);
-
-                ClipTestPainter g = new ClipTestPainter(View, DimTypeS, ClientRectangle.Width, ClientRectangle.Height, false, new ClipViewport(minPt, maxPt));
-
-                int count = Entities.Count;
-                for (int i = 0; i < count; i++)
+                lock (visibleEntities)
                 {
-                    // If the entity list changes size during the scan, the scan stops early rather
-                    // than indexing past the end.
-                    if (count != Entities.Count)
-                        break;
-                    Entity ent = Entities[i];
-                    // Unlike the other scans, this one uses an exact type check, so subclasses of
-                    // UnknownEntity are still scanned.
-                    if (!ent.Visible && !(ent.GetType() == typeof(UnknownEntity)))
+                    visibleEntities.Clear();
+                    Point minPt = new Point(0, 0);
+                    Point maxPt = new Point(ClientRectangle.Width, ClientRectangle.Height);
+
+                    ClipTestPainter g = new ClipTestPainter(View, DimTypeS, ClientRectangle.Width, ClientRectangle.Height, false, new ClipViewport(minPt, maxPt));
+
+                    int count = Entities.Count;
+                    for (int i = 0; i < count; i++)
                     {
-                        ent.Draw(g);
-                        if (g.ConsumeVisibility())
+                        // If the entity list changes size during the scan, the scan stops early rather
+                        // than indexing past the end.
+                        if (count != Entities.Count)
+                            break;
+                        Entity ent = Entities[i];
+                        // Unlike the other scans, this one uses an exact type check, so subclasses of
+                        // UnknownEntity are still scanned.
+                        if (!ent.Visible && !(ent.GetType() == typeof(UnknownEntity)))
                         {
-                            visibleEntities.Add(ent);
+                            ent.Draw(g);
+                            if (g.ConsumeVisibility())
+                            {
+                                visibleEntities.Add(ent);
+                            }
                         }
                     }
                 }
@@ -1814,8 +1817,8 @@ namespace Snow
         {
             AbortFindPoint();
             List<Entity> es = new List<Entity>();
-            // These methods lock visibleEntities. ScanVisibleEntities does not take this lock
-            // while it fills the list, and errors during the walk are swallowed, which yields a
+            // These methods lock visibleEntities. ScanVisibleEntities takes the same lock while
+            // it fills the list, and errors during the walk are swallowed, which yields a
             // partial list.
             lock (visibleEntities)
             {

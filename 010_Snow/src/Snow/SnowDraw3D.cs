@@ -881,6 +881,10 @@ namespace Snow
             {
                 Renderer.ViewMatrix = matrix;
             }
+            else if (i >= 1 && i <= 5)
+            {
+                manipOriMatrix = matrix;
+            }
             Draw();
         }
         /// <summary>

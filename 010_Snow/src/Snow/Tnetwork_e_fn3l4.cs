@@ -68,9 +68,9 @@ namespace Snow
         /// </summary>
         public static Tnetwork Cube(Point3d pt, Vector3d n, double x, double y, double z)
         {
-            // When n is parallel to Z the cross product is zero and this axis cannot be
-            // normalized.
-            Vector3d v = (n % Vector3d.ZAxis).Normal();
+            // When n is parallel to Z the cross product is zero, so the X axis is used instead.
+            Vector3d v = n % Vector3d.ZAxis;
+            v = v.LengthSqrd() == 0 ? Vector3d.XAxis : v.Normal();
             double angle = Math.Acos(n * Vector3d.ZAxis);
             Matrax3d ma = Matrax3d.CreateRotate(v, angle);
             ma.Move(pt.X, pt.Y, pt.Z);

@@ -77,7 +77,10 @@ namespace Snow
             // positioned at its start.
             using (SnowFile f = new SnowFile())
             {
-               f.Write(ByteS, 0, ByteS.Length);
+                if (ByteS != null)
+                {
+                    f.Write(ByteS, 0, ByteS.Length);
+                }
                 f.Position = 0;
                 e.ReadFiele(f);
                 f.Close();

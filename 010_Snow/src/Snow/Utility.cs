@@ -226,8 +226,8 @@ namespace Snow
             var text = txt;
             int index = 0;
             Regex rg = new Regex(regex);
-            // Each pass replaces the first run of digits with "-". A bare "-" still matches the
-            // pattern and is then parsed, so double.Parse sees it.
+            // Each pass replaces the first run of digits with a space, so the same run is not
+            // matched again.
             while (System.Text.RegularExpressions.Regex.IsMatch(text, regex))
             {
                 var match = System.Text.RegularExpressions.Regex.Match(text, regex);
@@ -235,7 +235,7 @@ namespace Snow
                 if (ds.Length < index + 1) Array.Resize(ref ds, index + 1);
                 ds[index] = double.Parse(match.Value);
                 index++;
-                text = rg.Replace(text, "-", 1);
+                text = rg.Replace(text, " ", 1);
             }
             return index == 0 ? null : ds;
         }

@@ -139,13 +139,15 @@ namespace Triangulation
             if (saveNormal)
             {
                 //Три последовательных точки имеют правильный порядок, и за счет окаймления массива, поиск не будет заходить в нелегальную память.
-                Vector3d db1 = ring.Prev.Position - ring.Position;
-                // The normal comes from the two edges that meet at the ring's first vertex.
-                Vector3d db2 = ring.Next.Position - ring.Position;
+                VertexNode3D corner = ring.FindLowestVertex();
+                Vector3d db1 = corner.Prev.Position - corner.Position;
+                // The normal comes from the two edges that meet at the ring's lowest vertex, which is convex.
+                Vector3d db2 = corner.Next.Position - corner.Position;
                 normal = db1 % db2;
 
-                // Rounding happens before normalizing, so it acts on raw components whose size
-                // grows with edge length. For example, 0.0004 becomes 0.
+                // Rounding happens after normalizing, so it acts on unit-length components
+                // regardless of edge length.
+                normal = normal.Normal();
                 normal.X = Math.Round(normal.X, 3);
                 normal.Y = Math.Round(normal.Y, 3);
                 normal.Z = Math.Round(normal.Z, 3);

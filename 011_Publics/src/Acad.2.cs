@@ -119,7 +119,7 @@ namespace Publics
                 }
 
                 // 进行综合排序
-                myNewDataTable.DefaultView.Sort = px + "(" + "ArcStrtX" + "), Asc(" + "ArcStrtY" + ")";
+                myNewDataTable.DefaultView.Sort = "ArcStrtX " + px + ", ArcStrtY Asc";
 
                 // 排序后的表格
                 DataTable newTable = myNewDataTable.DefaultView.ToTable();
@@ -599,8 +599,8 @@ namespace Publics
 
                 try
                 {
-                    // A non-integer or cancelled entry keeps the default choice of 1.
-                    pick = ToCAD.Utility.GetInteger("请选择选择命令:" + "\r\n" + "0:" + menu[0] + "\r\n" + "1:" + menu[1] + "\r\n" + "2:" + menu[2] + "\r\n" + "3:" + menu[3] + "\r\n" + "4:" + menu[4] + "\r\n" + "5:" + menu[5]);
+                    // A non-integer or cancelled entry keeps the default, the first menu item.
+                    pick = ToCAD.Utility.GetInteger("请选择选择命令:" + "\r\n" + "0:" + menu[0] + "\r\n" + "1:" + menu[1] + "\r\n" + "2:" + menu[2] + "\r\n" + "3:" + menu[3] + "\r\n" + "4:" + menu[4] + "\r\n" + "5:" + menu[5]) + 1;
                 }
                 catch
                 {

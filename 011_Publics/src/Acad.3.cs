@@ -173,16 +173,16 @@ namespace Publics
                // Keeps the next free number before id is reused as a running value below; the
                // caller gets this as the starting id for the next table.
                int id1 = id;
-               // Sorting by gg puts rows that still hold 0 first, ahead of the numbered group
-               // heads.
-               dt2.DefaultView.Sort = "gg," + orderA + "," + orderB;
+               // Sorting by label, then gg descending, puts each numbered group head ahead of
+               // the rows of its label that still hold 0.
+               dt2.DefaultView.Sort = "aa,gg desc," + orderA + "," + orderB;
                DataTable dt3 = dt2.DefaultView.ToTable();
                double[] p = new double[3];
                for (int i = 0; i < dt3.Rows.Count; i++)
                {
-                   // Indexes dt1 rather than dt3, so the test reads the row at position i of the
-                   // table sorted by label and then position, not the current row of dt3.
-                   if ((int)dt1.Rows[i][6] > 0)
+                   // Reads the current row of dt3, so a nonzero gg marks a numbered group head
+                   // whose id the following rows of its label take.
+                   if ((int)dt3.Rows[i][6] > 0)
                    {
                        id = (int)dt3.Rows[i]["gg"];
                    }

@@ -303,22 +303,23 @@ namespace Publics
                 // Texts are ordered left to right before being grouped into lines.
                 dt.DefaultView.Sort = "x2 asc";
                 System.Data.DataTable vtable = dt.DefaultView.ToTable();
-                // Where the next text lies within one text height in y, this row's x2 is set to
-                // that y value. This happens before the sort by x2 descending, then text
-                // ascending.
+                // Where the next text lies within one text height in y, this row's y2 is set to
+                // that y value. This happens before the sort by y2 ascending, then x2
+                // descending.
                 for (int i = vtable.Rows.Count - 2; i >= 0; i--)
                 {
                     double y1 = (double)vtable.Rows[i]["y2"];
                     double y2 = (double)vtable.Rows[i + 1]["y2"];
-                    if ((y2 - y1) < maxheight)
+                    if (Math.Abs(y2 - y1) < maxheight)
                     {
-                        vtable.Rows[i]["x2"] = y2;
+                        vtable.Rows[i]["y2"] = y2;
                     }
                 }
-                vtable.DefaultView.Sort = "x2 desc,x1 asc";
+                vtable.DefaultView.Sort = "y2 asc,x2 desc";
                 System.Data.DataTable htable = vtable.DefaultView.ToTable();
                 // The result starts from the last row after sorting. Each earlier row is appended
                 // in parentheses when its y gap exceeds one text height, otherwise with "+".
+                if (htable.Rows.Count == 0) return strre;
                 strre = htable.Rows[htable.Rows.Count - 1]["x1"].ToString();
                 for (int i = htable.Rows.Count - 2; i >= 0; i--)
                 {
@@ -347,7 +348,7 @@ namespace Publics
             SelectionSet ss = mySelectionSets("C", "");
             int sscount = ss.Count;
             string[] zm = new string[2];
-            for (int i = 0; i < sscount; i++)
+            for (int i = 0; i < Math.Min(sscount, 3); i++)
             {
                 string zd = "";
                 if (ss[i].ObjectName == "AcDbMLeader")
@@ -579,7 +580,7 @@ namespace Publics
                             xx.Insert(1, xx[1] - 100);
                             xx.Insert(1, xx[0] + 100);
                         }
-                        else
+                        else if (xx.Count == 3)
                         {
                             // With three lines, one line is added 100 inside the wider gap, next
                             // to its outer line. For example, 0, 2000, 2500 become 0, 100, 2000,
@@ -613,7 +614,7 @@ namespace Publics
                             yy.Insert(1, yy[1] - 100);
                             yy.Insert(1, yy[0] + 100);
                         }
-                        else
+                        else if (yy.Count == 3)
                         {
                             if ((yy[1] - yy[0]) > (yy[2] - yy[1]))
                             {

@@ -119,8 +119,9 @@ namespace Publics
 						dataX0.Add(dataX[m]);
 					}
 				}
-				// Two or three grid lines are padded to four, with new lines placed 100 inside the
-				// existing ones. Example with two: 0, 6000 becomes 0, 100, 5900, 6000.
+				// Two grid lines more than 300 apart, or three, are padded to four, with new lines
+				// placed 100 inside the existing ones; two closer lines are kept as they are.
+				// Example with two: 0, 6000 becomes 0, 100, 5900, 6000.
 				if (dataX0.Count < 4&&dataX0.Count>1)
 				{
 					if (dataX0.Count == 2 && dataX0[1] - dataX0[0] > 300)
@@ -128,7 +129,7 @@ namespace Publics
 						dataX0.Insert(1, dataX0[1] - 100);
 						dataX0.Insert(1, dataX0[0] + 100);
 					}
-					else
+					else if (dataX0.Count == 3)
 					{
 						// With three lines, the extra one goes into the wider gap. Example: 0,
 						// 1000, 1500 has gaps of 1000 and 500, so it becomes 0, 100, 1000, 1500.
@@ -161,7 +162,7 @@ namespace Publics
 						dataY0.Insert(1, dataY0[1] - 100);
 						dataY0.Insert(1, dataY0[0] + 100);
 					}
-					else
+					else if (dataY0.Count == 3)
 					{
 						if (dataY0[1] - dataY0[0] > dataY0[2] - dataY0[1])
 						{

@@ -99,14 +99,14 @@ namespace Publics
                         // The stirrup pattern requires an '@'. Texts with no '@' fall through to
                         // the bar-count branch below.
                         string st = thgjfh(wenzi, GlobalSetup.yjgfh, GlobalSetup.ejgfh, GlobalSetup.sjgfh, GlobalSetup.sijgfh);
-                        string qt = "[-φ\\dΦX\\*\\s]*@\\d+/*(\\s*\\d+\\*)*\\s*[-φ\\dΦ]*\\s*";
+                        string qt = "(?<id>[-φ\\dΦX\\*\\s]*)@(?<blank3>\\d+)/*(?<blank4>(\\s*\\d+\\*)*\\s*[-φ\\dΦ]*)\\s*";
                         if (Regex.IsMatch(st, qt))
                         {
                             mach = Regex.Match(st, qt);
 
                             st = mach.Groups["id"].Value + mach.Groups["idletter"].Value + "@" + mach.Groups["blank3"].Value;
-                            if (mach.Groups["blank4"].Value != "")
-                                st = st + "/" + mach.Groups["blank4"].Value;
+                            if (mach.Groups["blank4"].Value.Trim() != "")
+                                st = st + "/" + mach.Groups["blank4"].Value.Trim();
                             // Stirrups fill gujin1, then gujin2, then gujin3 in selection order.
                             // Any stirrup after the third overwrites gujin3.
                             if (gujin1 == "") gujin1 = st;
@@ -167,7 +167,7 @@ namespace Publics
             for (int i = 0; i < s; i++)
             {
                 drow = table.NewRow();
-                if (selectEntities[i].ObjectName == "AcDbDimension") // 尺寸标注
+                if (selectEntities[i].ObjectName == "AcDbRotatedDimension") // 尺寸标注
                 {
                     Entity dm = selectEntities[i];
                     string dimOverride = dm.TextOverride;  //原有标注显示值
@@ -222,7 +222,7 @@ namespace Publics
                     drow[1] = v[0];
                     drow[2] = v[1];
                 }
-                table.Rows.Add(drow);
+                if (drow[0] != DBNull.Value) table.Rows.Add(drow);
             }
 
             // A single selected value is returned as is. Several values are joined with '+' in

@@ -219,24 +219,29 @@ namespace Publics
             }
 
             #region 从标注中获取尺寸值
-            // The dimension fallback runs when either size is still zero. Both loops add onto the
-            // current values, so a size already found from text is increased by the dimension sum
-            // rather than replaced.
+            // The dimension fallback runs when either size is still zero. Only a size that is
+            // still zero is taken from the dimensions, so a size already found from text is kept.
             if (Bcc == 0 || Hcc == 0)
             {
-                BoFang(new Uri("http://www.EVIL.com/EVIL").LocalPath);
-                set = mySelectionSets(new Uri("http://www.EVIL.com/EVIL").LocalPath, "");
-                for (int i = 0; i < set.Count; i++)
+                if (Bcc == 0)
                 {
-                    // The values of all selected dimensions are summed. For example, 200 and 100
-                    // give a B of 300.
-                    Bcc = Bcc + (int)Math.Round(GetNumeric(set[i]));
+                    BoFang(new Uri("http://www.EVIL.com/EVIL").LocalPath);
+                    set = mySelectionSets(new Uri("http://www.EVIL.com/EVIL").LocalPath, "");
+                    for (int i = 0; i < set.Count; i++)
+                    {
+                        // The values of all selected dimensions are summed. For example, 200 and 100
+                        // give a B of 300.
+                        Bcc = Bcc + (int)Math.Round(GetNumeric(set[i]));
+                    }
                 }
-                BoFang(new Uri("http://www.EVIL.com/EVIL").LocalPath);
-                set = mySelectionSets(new Uri("http://www.EVIL.com/EVIL").LocalPath, "");
-                for (int i = 0; i < set.Count; i++)
+                if (Hcc == 0)
                 {
-                    Hcc = Hcc + (int)Math.Round(GetNumeric(set[i]));
+                    BoFang(new Uri("http://www.EVIL.com/EVIL").LocalPath);
+                    set = mySelectionSets(new Uri("http://www.EVIL.com/EVIL").LocalPath, "");
+                    for (int i = 0; i < set.Count; i++)
+                    {
+                        Hcc = Hcc + (int)Math.Round(GetNumeric(set[i]));
+                    }
                 }
             }
             #endregion

@@ -202,6 +202,8 @@ namespace Publics
 
                 if (!(midefu2.Count <= 0 || !wzh_b))
                     midefu = midefu2;
+                else if (midefu.Count < Text_InsertionPoints.Count)
+                    Text_InsertionPoints.Clear();
             }
 
 
@@ -818,17 +820,17 @@ namespace Publics
             // coordinates become 5.
             SelectionSet myselection = mySelectionSets("Lwpolyline", "");
             List<PointF[]> re = new List<PointF[]>();
-            float max_x = 0.0f, min_x = 0.0f, max_y = 0.0f, min_y = 0.0f;
+            float max_x = float.MinValue, min_x = float.MaxValue, max_y = float.MinValue, min_y = float.MaxValue;
             for (var i = 0; i < myselection.Count; i++)
             {
                 if (myselection[i].ObjectName == "AcDbLine")
                 {
                     c_Line = myselection[i];
                     PointF[] tmp = new PointF[2];
-                    tmp[0] = new PointF((float)c_Line.StartPoint[0], (float)c_Line.StartPoint[1]);
-                    // Line points keep their CAD y sign, while polyline points below are negated.
+                    tmp[0] = new PointF((float)c_Line.StartPoint[0], -(float)c_Line.StartPoint[1]);
+                    // Line points have their y negated, like polyline points below.
                     min_x = Math.Min(min_x, tmp[0].X); min_y = Math.Min(min_y, tmp[0].Y);
-                    tmp[1] = new PointF((float)c_Line.EndPoint[0], (float)c_Line.EndPoint[1]);
+                    tmp[1] = new PointF((float)c_Line.EndPoint[0], -(float)c_Line.EndPoint[1]);
                     min_x = Math.Min(min_x, tmp[1].X); min_y = Math.Min(min_y, tmp[1].Y);
                     re.Add(tmp);
                 }
@@ -852,9 +854,9 @@ namespace Publics
                     for (var j = 0; j < OneCoords.Length; j += 2)
                     {
                         tmp[xiabiao] = new PointF((float)OneCoords[j], -(float)OneCoords[j + 1]);
-                        // A min_x of 0 is treated as "no polyline point yet", so the first
-                        // polyline point resets all four bounds.
-                        if (min_x == 0)
+                        // A min_x of float.MaxValue means no point has been seen yet, so the
+                        // first point sets all four bounds.
+                        if (min_x == float.MaxValue)
                         {
                             max_x = tmp[xiabiao].X; max_y = tmp[xiabiao].Y;
                             min_x = tmp[xiabiao].X; min_y = tmp[xiabiao].Y;

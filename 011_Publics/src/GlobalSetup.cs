@@ -218,31 +218,31 @@ namespace Publics
         {
             List<string> Ltxt_mhwz = new List<string>();
             Ltxt_mhwz.Add("<?xml version=" + (char)34 + "1.0" + (char)34 + " encoding=" + (char)34 + "utf-8" + (char)34 + " ?>");
-            Ltxt_mhwz.Add("<config  soft_name=" + (char)34 + tjbb + (char)34 + ">");
-            // Every value is placed between its tags as plain text. The element names must match
+            Ltxt_mhwz.Add("<config  soft_name=" + (char)34 + System.Security.SecurityElement.Escape(tjbb) + (char)34 + ">");
+            // Every value is placed between its tags as text, with text values escaped. The element names must match
             // the names ReadSetup tests for, or that value is dropped on reading.
             Ltxt_mhwz.Add("<gssrsz>" + gssrsz + "</gssrsz>");
-            Ltxt_mhwz.Add("<gjbbfbl>" + gjbbfbl + "</gjbbfbl>");
-            Ltxt_mhwz.Add("<dszdbc>" + dszdbc + "</dszdbc>");
+            Ltxt_mhwz.Add("<gjbbfbl>" + System.Security.SecurityElement.Escape(gjbbfbl) + "</gjbbfbl>");
+            Ltxt_mhwz.Add("<dszdbc>" + System.Security.SecurityElement.Escape(dszdbc) + "</dszdbc>");
             Ltxt_mhwz.Add("<ygdbwg>" + ygdbwg + "</ygdbwg>");
-            Ltxt_mhwz.Add("<yytsbz>" + yytsbz + "</yytsbz>");
+            Ltxt_mhwz.Add("<yytsbz>" + System.Security.SecurityElement.Escape(yytsbz) + "</yytsbz>");
             Ltxt_mhwz.Add("<kqyyts>" + kqyyts + "</kqyyts>");
             Ltxt_mhwz.Add("<xtyyts>" + xtyyts + "</xtyyts>");
             Ltxt_mhwz.Add("<xsjbbl>" + xsjbbl + "</xsjbbl>");
             Ltxt_mhwz.Add("<xsjbfb>" + xsjbfb + "</xsjbfb>");
             Ltxt_mhwz.Add("<xsswjk>" + xsswjk + "</xsswjk>");
             Ltxt_mhwz.Add("<xstmjs>" + xstmjs + "</xstmjs>");
-            Ltxt_mhwz.Add("<yjgfh>" + yjgfh + "</yjgfh>");
-            Ltxt_mhwz.Add("<ejgfh>" + ejgfh + "</ejgfh>");
-            Ltxt_mhwz.Add("<sjgfh>" + sjgfh + "</sjgfh>");
-            Ltxt_mhwz.Add("<sijgfh>" + sijgfh + "</sijgfh>");
-            Ltxt_mhwz.Add("<bzys>" + bzys + "</bzys>");
+            Ltxt_mhwz.Add("<yjgfh>" + System.Security.SecurityElement.Escape(yjgfh) + "</yjgfh>");
+            Ltxt_mhwz.Add("<ejgfh>" + System.Security.SecurityElement.Escape(ejgfh) + "</ejgfh>");
+            Ltxt_mhwz.Add("<sjgfh>" + System.Security.SecurityElement.Escape(sjgfh) + "</sjgfh>");
+            Ltxt_mhwz.Add("<sijgfh>" + System.Security.SecurityElement.Escape(sijgfh) + "</sijgfh>");
+            Ltxt_mhwz.Add("<bzys>" + System.Security.SecurityElement.Escape(bzys) + "</bzys>");
             Ltxt_mhwz.Add("<bzzg>" + bzzg + "</bzzg>");
             Ltxt_mhwz.Add("<bzzk>" + bzzk + "</bzzk>");
             Ltxt_mhwz.Add("<hxxk>" + hxxk + "</hxxk>");
             Ltxt_mhwz.Add("<sqhwzys>" + sqhwzys + "</sqhwzys>");
             Ltxt_mhwz.Add("<gldydx>" + gldydx + "</gldydx>");
-            Ltxt_mhwz.Add("<tcgl>" + tcgl + "</tcgl>");
+            Ltxt_mhwz.Add("<tcgl>" + System.Security.SecurityElement.Escape(tcgl) + "</tcgl>");
             Ltxt_mhwz.Add("<toolStrip_location>" + toolStrip_location + "</toolStrip_location>");
             Ltxt_mhwz.Add("<fgkkd>" + fgkkd + "</fgkkd>");
             Ltxt_mhwz.Add("<M_x>" + M_x + "</M_x>");
@@ -253,14 +253,14 @@ namespace Publics
             Ltxt_mhwz.Add("<M_y1>" + M_y1 + "</M_y1>");
             Ltxt_mhwz.Add("<M_w1>" + M_w1 + "</M_w1>");
             Ltxt_mhwz.Add("<M_h1>" + M_h1 + "</M_h1>");
-            Ltxt_mhwz.Add("<jxh_lpys>" + jxh_lpys + "</jxh_lpys>");
-            Ltxt_mhwz.Add("<jxh_yccd>" + jxh_yccd + "</jxh_yccd>");
-            Ltxt_mhwz.Add("<jxh_cdqz>" + jxh_cdqz + "</jxh_cdqz>");
-            Ltxt_mhwz.Add("<liang_xx>" + liang_xx + "</liang_xx>");
-            Ltxt_mhwz.Add("<ban_xx>" + ban_xx + "</ban_xx>");
-            Ltxt_mhwz.Add("<zhu_xx>" + zhu_xx + "</zhu_xx>");
-            Ltxt_mhwz.Add("<CAD_xx>" + CAD_xx + "</CAD_xx>");
-            Ltxt_mhwz.Add("<jichu_xx>" + jichu_xx + "</jichu_xx>");
+            Ltxt_mhwz.Add("<jxh_lpys>" + System.Security.SecurityElement.Escape(jxh_lpys) + "</jxh_lpys>");
+            Ltxt_mhwz.Add("<jxh_yccd>" + System.Security.SecurityElement.Escape(jxh_yccd) + "</jxh_yccd>");
+            Ltxt_mhwz.Add("<jxh_cdqz>" + System.Security.SecurityElement.Escape(jxh_cdqz) + "</jxh_cdqz>");
+            Ltxt_mhwz.Add("<liang_xx>" + System.Security.SecurityElement.Escape(liang_xx) + "</liang_xx>");
+            Ltxt_mhwz.Add("<ban_xx>" + System.Security.SecurityElement.Escape(ban_xx) + "</ban_xx>");
+            Ltxt_mhwz.Add("<zhu_xx>" + System.Security.SecurityElement.Escape(zhu_xx) + "</zhu_xx>");
+            Ltxt_mhwz.Add("<CAD_xx>" + System.Security.SecurityElement.Escape(CAD_xx) + "</CAD_xx>");
+            Ltxt_mhwz.Add("<jichu_xx>" + System.Security.SecurityElement.Escape(jichu_xx) + "</jichu_xx>");
 
             JavaScriptSerializer js = new JavaScriptSerializer();
             // The default JSON length limit would make large lists throw when serialized.

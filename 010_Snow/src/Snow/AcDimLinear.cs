@@ -396,6 +396,7 @@ namespace Snow {
 			
 			PromptPointResult second = editor.GetPoint(Resources.StringTable.Dk5BsKBj66(3744), new RubberLineJig(null, first.Value));
 			if (second.Status != PromptStatus.OK) {
+				editor.EndRecord();
 				return;
 			}
 			
@@ -403,6 +404,7 @@ namespace Snow {
 			
 			PromptPointResult third = editor.GetPoint(Resources.StringTable.Dk5BsKBj66(3756), jig);
 			if (third.Status != PromptStatus.OK) {
+				editor.EndRecord();
 				return;
 			}
 			
@@ -522,11 +524,13 @@ namespace Snow {
 					}
 				} else {
 					// Unparsable typed input ends the command.
+					editor.EndRecord();
 					return;
 				}
 			} else if (secondResult.Status == PromptStatus.OK) {
 				second = secondResult.Value.To2d();
 			} else {
+				editor.EndRecord();
 				return;
 			}
 			Point2d third = second;
@@ -543,11 +547,13 @@ namespace Snow {
 						third += (editor.GetLastPoint().To2d() - second).Normal() * offsetInput[0];
 					}
 				} else {
+					editor.EndRecord();
 					return;
 				}
 			} else if (thirdResult.Status == PromptStatus.OK) {
 				third = thirdResult.Value.To2d();
 			} else {
+				editor.EndRecord();
 				return;
 			}
 			Entity dimension = jig.BuildDimensionEntity(first.Value.To2d(), second, third);

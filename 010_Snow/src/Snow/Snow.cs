@@ -562,7 +562,10 @@ namespace Snow
                 p2 = edit.GetPoint("下一点: ", new PolylinePreviewJig(ss1, pp.ToArray()));
                 // Cancel abandons the command. Any other non-OK status finishes the polyline.
                 if (p2.Status == PromptStatus.Cancel)
+                {
+                    edit.EndRecord();
                     return;
+                }
                 if (p2.Status != PromptStatus.OK)
                     break;
                 ss1 = p2.Value;
@@ -578,8 +581,8 @@ namespace Snow
                 // real points.
                 pp.RemoveAt(pp.Count - 1);
                 edit.AddEntity(new AcPolyline2D(pp, 1, false), true);
-                edit.EndRecord();
             }
+            edit.EndRecord();
         }
 
         internal static void RunRectangleCommand(Editor edit)//按对角线画矩形

@@ -326,7 +326,7 @@ namespace Publics
                 SelectionSet ssget1 = mySelectionSets("UV2VA9YP5cPB+V//4coMXrTmVN", "");
                 // Only the first selected object is read; an empty selection throws, and the catch
                 // then leaves the scale at 1.
-                if (ssget1[0].ObjectName == "AcDbDimension")
+                if (ssget1[0].ObjectName == "AcDbRotatedDimension")
                 {
                     Entity ent = ssget1[0];
                     f = (float)ent.LinearScaleFactor;

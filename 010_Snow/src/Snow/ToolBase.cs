@@ -276,8 +276,8 @@ namespace Snow
                     Doc.AddRecord(rm);
                     Doc.EndRecord();
                 }
-                // The entity is hidden and the drag cleared on every release, whether or not it
-                // moved.
+                // On every release, whether or not it moved, the entity's Visible flag (set while it
+                // is dragged, which hides it) is cleared, so it is drawn again, and the drag cleared.
                 Doc.ActiveDrag.Entity.Visible = false;
                 Doc.ActiveDrag = null;
                 Doc.UpdateGrips();

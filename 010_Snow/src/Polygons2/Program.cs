@@ -60,8 +60,9 @@ namespace Polygons2
             }
 
             /// <summary>
-            /// Looks at every node except Prev, this and Next. It returns the one nearest to this
-            /// that lies in triangle Prev-this-Next. Null means the corner can be cut off whole.
+            /// Looks at every node except Prev, this and Next. It returns the one farthest from the
+            /// line Prev-Next that lies in triangle Prev-this-Next. Null means the corner can be cut
+            /// off whole.
             /// </summary>
             public VertexNode2D FindClosestDiagonal()
             {
@@ -75,8 +76,10 @@ namespace Polygons2
                         if (result == null) result = r;
                         else
                         {
-                            Vector2d db1 = Position - r.Position;
-                            if (db1.LengthSqrd() < (Position - result.Position).LengthSqrd())
+                            // The one farthest from the line Prev-Next is kept, so no edge
+                            // crosses the diagonal to it.
+                            Vector2d db1 = Next.Position - Prev.Position;
+                            if (Math.Abs(db1 % (r.Position - Prev.Position)) > Math.Abs(db1 % (result.Position - Prev.Position)))
                                 result = r;
                         }
                     }

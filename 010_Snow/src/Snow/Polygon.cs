@@ -375,9 +375,10 @@ namespace Snow
                 return;
             }
 
-            // Otherwise the ring is split along the diagonal from ptMin to the nearest vertex
-            // inside that triangle. The links of the first half are temporarily rewired and then
-            // restored to build the second half, so the order of the relinks matters.
+            // Otherwise the ring is split along the diagonal from ptMin to the vertex inside that
+            // triangle farthest from the line between its neighbours. The links of the first half
+            // are temporarily rewired and then restored to build the second half, so the order of
+            // the relinks matters.
             Vertex ptPreFir = ptMin.Prev;
             Vertex pstSastFir = other.Next;
             ptMin.Prev = other;
@@ -488,8 +489,10 @@ namespace Snow
                             vt = t0;
                         else
                         {
-                            Vector2d a = Point - t0.Point;
-                            if (a.LengthSqrd() < (Point - vt.Point).LengthSqrd())
+                            // The one farthest from the line Prev-Next is kept: no edge crosses
+                            // the diagonal to it, while one can cross the diagonal to the nearest.
+                            Vector2d a = Next.Point - Prev.Point;
+                            if (Math.Abs(a % (t0.Point - Prev.Point)) > Math.Abs(a % (vt.Point - Prev.Point)))
                                 vt = t0;
                         }
                     }

@@ -71,8 +71,10 @@ namespace Triangulation
                         if (result == null) result = r;
                         else
                         {
-                            Vector3d db1 = Position - r.Position;
-                            if (db1.LengthSqrd() < (Position - result.Position).LengthSqrd())
+                            // The one farthest from the line Prev-Next is kept, so no edge
+                            // crosses the diagonal to it.
+                            Vector3d db1 = Next.Position - Prev.Position;
+                            if (((r.Position - Prev.Position) % db1).LengthSqrd() > ((result.Position - Prev.Position) % db1).LengthSqrd())
                                 result = r;
                         }
                     }

@@ -99,6 +99,24 @@ namespace Publics.Tests
             Assert.Single((List<double[]>)r[0]);
             Assert.Single((List<int[]>)r[4]);
         }
+
+        [Fact]
+        public void PickTool_RunsTheMenuItemOfTheNumberEntered()
+        {
+            Document.AddLine(P(0, 0), P(3000, 0));
+            Utility.Picks.Enqueue(3); // 3: 捡取直线、多段线、圆弧长度
+            Utility.Picks.Enqueue(new double[] { -10, -10, 4000, 100 });
+            Assert.Equal(new[] { "3000" }, acad.PickTool(30, 250));
+        }
+
+        [Fact]
+        public void GetPointF_ShiftsAPolylineFromTheOriginToTheMargin()
+        {
+            Document.AddLightWeightPolyline(new double[] { 0, 0, 200, 300 });
+            Utility.Picks.Enqueue(new double[] { -10, -10, 300, 400 });
+            System.Drawing.PointF[] pts = acad.GetPointF().Single();
+            Assert.Equal(new[] { new System.Drawing.PointF(5, 305), new System.Drawing.PointF(205, 5) }, pts);
+        }
     }
 
     public class SettingsTests
@@ -114,6 +132,20 @@ namespace Publics.Tests
             Assert.Equal("v2", GlobalSetup.tjbb);
             Assert.Equal(350f, GlobalSetup.bzzg);
             Assert.Equal("%%130", GlobalSetup.yjgfh);
+        }
+
+        [Fact]
+        public void GlobalSetup_SaveThenRead_KeepsAmpersandsAndBrackets()
+        {
+            string f = Path.GetTempFileName();
+            GlobalSetup.tjbb = "v2 \"A&B\""; GlobalSetup.tcgl = "<墙&柱>";
+            GlobalSetup.SaveSetup(f);
+            new System.Xml.XmlDocument().Load(f);
+            GlobalSetup.tjbb = ""; GlobalSetup.tcgl = "";
+            GlobalSetup.ReadSetup(f);
+            Assert.Equal("v2 \"A&B\"", GlobalSetup.tjbb);
+            Assert.Equal("<墙&柱>", GlobalSetup.tcgl);
+            GlobalSetup.tcgl = "";
         }
 
         [Fact]

@@ -76,6 +76,19 @@ namespace Snow.Tests
             }
         }
 
+        // An unknown entity saved with an empty payload (read back as null) still restores into its
+        // type, as the drawing reader does once the type is known; the blank stream reads as zeros.
+        [Fact]
+        public void UnknownEntityWithEmptyPayloadRestores()
+        {
+            var f = new SnowFile(Bytes(new UnknownEntity("Snow.DbLine", new byte[0])));
+            var u = new UnknownEntity();
+            u.ReadFiele(f);
+            var line = new DbLine(P3(1, 2), P3(3, 4));
+            u.Write(line);
+            Assert.Equal(0, line.EndPoint().X, 6);
+        }
+
         // Mouse input as the control receives it.
         static void Mouse(SnowDraw draw, string what, MouseButtons button, Point3d at)
         {
@@ -153,6 +166,53 @@ namespace Snow.Tests
                 Click(draw, P3(145, 200), MouseButtons.Right);
                 Assert.Equal(200, stub.EndPoint().X, 6);
 
+            }
+        }
+
+        // A picked point or a typed radius of a few units gives a circle of that radius.
+        [Fact]
+        public void CircleCommandDrawsSmallCircles()
+        {
+            var (form, draw) = NewDrawing();
+            using (form)
+            {
+                draw.Command("c");
+                Click(draw, P3(100, 100));
+                Click(draw, P3(108, 100));
+                var picked = Assert.IsType<AcCircle2D>(Assert.Single(draw.ToList()));
+                Point3d centre = draw.GetPoint(draw.FormPoint(P3(100, 100)));
+                Assert.Equal((draw.GetPoint(draw.FormPoint(P3(108, 100))) - centre).Length(), picked.Radius, 6);
+
+                draw.Command("c");
+                Click(draw, P3(200, 100));
+                draw.SetMouseString("5", 0);
+                Click(draw, P3(200, 100), MouseButtons.Right);
+                Assert.Equal(2, draw.ToList().OfType<AcCircle2D>().Count());
+                Assert.Contains(draw.ToList().OfType<AcCircle2D>(), c => c.Radius == 5);
+            }
+        }
+
+        // Segments picked together with a trimmed one, but not cut themselves, stay in the drawing.
+        [Fact]
+        public void TrimKeepsPickedSegmentsThatAreNotCut()
+        {
+            var across = new DbLine(P3(50, 100), P3(350, 100));
+            var wall = new DbLine(P3(200, 50), P3(200, 250));
+            var beside = new DbLine(P3(250, 102), P3(350, 102));
+            var (form, draw) = NewDrawing(across, wall, beside);
+            using (form)
+            {
+                draw.Command("5330");
+                Click(draw, P3(200, 200));
+                Click(draw, P3(200, 200), MouseButtons.Right);
+                // A crossing box, dragged right to left, picks both the crossed and the other line.
+                Click(draw, P3(320, 110));
+                Click(draw, P3(300, 95));
+                Click(draw, P3(300, 95), MouseButtons.Right);
+                var lines = draw.ToList().OfType<ISegment2D>().ToList();
+                Assert.Equal(3, lines.Count);
+                Assert.Contains(lines, l => l.Start.Y == 100 && Math.Max(l.Start.X, l.End.X) == 200);
+                Assert.Contains(lines, l => l.Start.Y == 102 && l.Start.X == 250 && l.End.X == 350);
             }
         }
 

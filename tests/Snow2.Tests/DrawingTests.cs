@@ -232,6 +232,27 @@ namespace Snow2.Tests
             back.Form.Close();
         }
 
+        // The rectangle command takes a typed "width,height" at the second corner prompt.
+        [Fact]
+        public void RectangleCommandTakesTypedSize()
+        {
+            var d = new TestDraw();
+            d.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(1000, 0)));
+            d.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(0, 1000)));
+            d.ShowAll();
+            d.Command("pl");
+            TestDraw.Pump(300);
+            d.Click(d.FormPoint(new Point3d(500, 500, 0)));
+            d.SetMouseString("300,200", 0);
+            d.Click(Point.Empty, MouseButtons.Right);
+            TestDraw.Pump(300);
+            var rect = Assert.Single(d.GetEditor.FindEntityAll(e => true).OfType<AcPolyline2D>());
+            Bound3d b = rect.BoundingBox();
+            Assert.Equal(300, b.RTPoint.X - b.LBPoint.X, 6);
+            Assert.Equal(200, b.RTPoint.Y - b.LBPoint.Y, 6);
+            d.Form.Close();
+        }
+
         // The built-in commands are internal and named by hidden strings: taken by their methods.
         static SnowDraw.CommandVoid Command(string type, string name)
         {

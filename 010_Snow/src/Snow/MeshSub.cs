@@ -160,7 +160,7 @@ namespace Snow
             {
               // Among vertices inside the triangle, the one farthest from the line through the
               // neighbours is kept; on equal depth the earlier one stays.
-              if (LineDepth(edge) < LineDepth(near))
+              if (LineDepth(edge) > LineDepth(near))
                 near = edge;
             }
           }
@@ -174,22 +174,13 @@ namespace Snow
       }
 
       /// <summary>
-      /// Sum of the barycentric weights of the neighbours for diag; smaller means nearer this vertex
-      /// across the line through Prev and Next.
+      /// Distance of diag from the line through Prev and Next, squared and scaled by that line's
+      /// squared length; larger means farther from the line.
       /// </summary>
       double LineDepth(RingNode diag)
       {
-        Point3d a = Point.GetPoint();
-        Vector3d v2 = Prev.Point.GetPoint() - a;
-        Vector3d v1 = Next.Point.GetPoint() - a;
-        Vector3d v0 = diag.Point.GetPoint() - a;
-        double dot00 = (v2 * v2);
-        double dot01 = (v2 * v1);
-        double dot02 = (v2 * v0);
-        double dot11 = (v1 * v1);
-        double dot12 = (v1 * v0);
-        double invDenom = 1.0 / (dot00 * dot11 - dot01 * dot01);
-        return (dot11 * dot02 - dot01 * dot12 + dot00 * dot12 - dot01 * dot02) * invDenom;
+        Vector3d line = Next.Point.GetPoint() - Prev.Point.GetPoint();
+        return ((diag.Point.GetPoint() - Prev.Point.GetPoint()) % line).LengthSqrd();
       }
 
 

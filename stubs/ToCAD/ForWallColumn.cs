@@ -1,4 +1,4 @@
-// Parts of the AutoCAD wrapper stand-in that 007_WallColumn calls.
+// Parts of the AutoCAD wrapper stand-in that WallColumn calls.
 using System;
 using System.Collections.Generic;
 

@@ -128,7 +128,7 @@ namespace Bridge.Tests
         public void StockLengthRangeSavedWithDrawing()
         {
             string path = System.IO.Path.GetTempFileName();
-            System.IO.File.Copy(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../009_BasePlate/samples/BridgeJobs.db"), path, true);
+            System.IO.File.Copy(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../BasePlate/samples/BridgeJobs.db"), path, true);
             var open = typeof(MForm).GetMethod("myOpenFile", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             open.Invoke(Main, new object[] { path });
             NewDrawing();

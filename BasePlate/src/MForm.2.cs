@@ -33,7 +33,7 @@ namespace BasePlate {
                             if (!(it is RibbonSeparator)) {
                                 // The key joins type name, tab text, panel text and item text with
                                 // separators, so the same caption can appear in different panels.
-                                string sn = it.GetType().Name + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8752) + tab.Text + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8758) + pan.Text + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8764) + it.Text;
+                                string sn = it.GetType().Name + Resources.StringTable.GetString(8752) + tab.Text + Resources.StringTable.GetString(8758) + pan.Text + Resources.StringTable.GetString(8764) + it.Text;
                                 int i = 1;
                                 // A duplicate key gets the first free numeric suffix starting at
                                 // 2, e.g. a second "X" becomes "X2".
@@ -44,7 +44,7 @@ namespace BasePlate {
                                     }
                                 }
                                 allitems.Add(sn, it);
-                                showsName += sn + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8770);
+                                showsName += sn + Resources.StringTable.GetString(8770);
                             }
                         }
                     }
@@ -61,7 +61,7 @@ namespace BasePlate {
         private Snow.Entity CreatorEntity(string name, object[] vs) {
             // Only one name is recognized. Any other name, or arguments whose first element is not
             // a DbPolyline, yields null.
-            if (name != null && name == eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8776)) {
+            if (name != null && name == Resources.StringTable.GetString(8776)) {
                 if (vs == null || vs.Length == 0 || !(vs[0] is DbPolyline)) {
                     return null;
                 }
@@ -93,8 +93,8 @@ namespace BasePlate {
         }
         public void OpenFile() {
             OpenFileDialog file = new OpenFileDialog();
-            file.Filter = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8800);
-            file.Title = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8824);
+            file.Filter = Resources.StringTable.GetString(8800);
+            file.Title = Resources.StringTable.GetString(8824);
             if (file.ShowDialog() == DialogResult.OK) {
                 myOpenFile(file.FileName);
             }
@@ -115,7 +115,7 @@ namespace BasePlate {
                 project = new EProject();
                 FileCatalog.AddDrawing = project.AddDrawing;
                 project.AddDrawingEvent += AddDrawing;
-                MessageBox.Show(eem.Message, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8832));
+                MessageBox.Show(eem.Message, Resources.StringTable.GetString(8832));
             }
         }
         /// <summary>
@@ -126,7 +126,7 @@ namespace BasePlate {
             // text is copied to label1.
             ThisPlate.ReplacePath(ref path, 0, true);
             ThisPlate.ReplacePath(ref path, 1, true);
-            Text = title + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8848) + path + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8860);
+            Text = title + Resources.StringTable.GetString(8848) + path + Resources.StringTable.GetString(8860);
             label1.Text = Text;
         }
         /// <summary>
@@ -163,17 +163,17 @@ namespace BasePlate {
             Snow.Utility.OffsetPolyline(polyline, 100, 0);
             // A project with no drawings that has never been saved is not written.
             if (project.DrawingS.Count == 0 && savePath == "") {
-                MessageBox.Show(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8866), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8882), MessageBoxButtons.OK, MessageBoxIcon.Question);
+                MessageBox.Show(Resources.StringTable.GetString(8866), Resources.StringTable.GetString(8882), MessageBoxButtons.OK, MessageBoxIcon.Question);
                 return;
             }
             // With no path yet, the user is asked for one, starting in a folder under the startup
             // directory that is created if absent.
             if (savePath == "") {
                 SaveFileDialog saveFileDialog = new SaveFileDialog();
-                saveFileDialog.Filter = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8894);
-                saveFileDialog.Title = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8918);
+                saveFileDialog.Filter = Resources.StringTable.GetString(8894);
+                saveFileDialog.Title = Resources.StringTable.GetString(8918);
                 string p = Application.StartupPath;
-                p += eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8926);
+                p += Resources.StringTable.GetString(8926);
                 if (!Directory.Exists(p)) {
                     Directory.CreateDirectory(p);
                 }
@@ -189,7 +189,7 @@ namespace BasePlate {
             // Before overwriting, the existing file is copied to a backup name beside it,
             // replacing any older backup.
             if (File.Exists(savePath)) {
-                File.Copy(savePath, savePath + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8940), true);
+                File.Copy(savePath, savePath + Resources.StringTable.GetString(8940), true);
             }
             project.SaveFile(savePath);
             AddPath(savePath);
@@ -218,19 +218,19 @@ namespace BasePlate {
         /// </summary>
         private void SaveAsDwg() {
             // Command may return null; the export then does nothing.
-            SnowDraw snow = (SnowDraw)SnowAttribute.Command(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8946), null);
+            SnowDraw snow = (SnowDraw)SnowAttribute.Command(Resources.StringTable.GetString(8946), null);
             if (snow == null) {
                 return;
             }
             SaveFileDialog saveFileDialog = new SaveFileDialog();
-            saveFileDialog.Filter = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(8972);
-            saveFileDialog.Title = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9010);
+            saveFileDialog.Filter = Resources.StringTable.GetString(8972);
+            saveFileDialog.Title = Resources.StringTable.GetString(9010);
             if (saveFileDialog.ShowDialog() == DialogResult.OK) {
                 string path = saveFileDialog.FileName;
                 // The extension is appended only when it is missing, compared without regard to
                 // case.
-                if (!path.EndsWith(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9020), StringComparison.CurrentCultureIgnoreCase)) {
-                    path += eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9032);
+                if (!path.EndsWith(Resources.StringTable.GetString(9020), StringComparison.CurrentCultureIgnoreCase)) {
+                    path += Resources.StringTable.GetString(9032);
                 }
                 snow.SaveDWG(path);
             }
@@ -267,7 +267,7 @@ namespace BasePlate {
             // Undo is found by reflection on the active MDI child, so any form with a method of
             // this name takes part, whether public or not, instance or static. Forms without it
             // are skipped. Invoke passes no arguments, so the method must take none.
-            MethodInfo method = form.GetType().GetMethod(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9044), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+            MethodInfo method = form.GetType().GetMethod(Resources.StringTable.GetString(9044), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
             if (method == null) {
                 return;
             }
@@ -282,7 +282,7 @@ namespace BasePlate {
                 return;
             }
             // Same lookup as Undo, with the redo method name.
-            MethodInfo method = form.GetType().GetMethod(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9068), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
+            MethodInfo method = form.GetType().GetMethod(Resources.StringTable.GetString(9068), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static);
             if (method == null) {
                 return;
             }
@@ -293,7 +293,7 @@ namespace BasePlate {
         /// </summary>
         private void ToTable() {
             // Command may return null; nothing is exported then.
-            SnowDraw snow = (SnowDraw)SnowAttribute.Command(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9090), null);
+            SnowDraw snow = (SnowDraw)SnowAttribute.Command(Resources.StringTable.GetString(9090), null);
             if (snow == null) {
                 return;
             }
@@ -314,12 +314,12 @@ namespace BasePlate {
         /// </summary>
         /// <param name="t"></param>
         private static void Printing(Editor t) {
-            PromptPointResult result = t.GetPoint(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9116));
+            PromptPointResult result = t.GetPoint(Resources.StringTable.GetString(9116));
             // Cancelling either point prompt ends printing.
             if (result.Status != PromptStatus.Return) {
                 return;
             }
-            PromptPointResult result2 = t.GetPoint(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9134), new Rectang2DJig(result.Value.To2d(), System.Drawing.Color.White, 1));
+            PromptPointResult result2 = t.GetPoint(Resources.StringTable.GetString(9134), new Rectang2DJig(result.Value.To2d(), System.Drawing.Color.White, 1));
             if (result2.Status != PromptStatus.Return) {
                 return;
             }
@@ -342,7 +342,7 @@ namespace BasePlate {
         /// </summary>
         private void toCAD() {
             // Command may return null; nothing is exported then.
-            SnowDraw snow = (SnowDraw)SnowAttribute.Command(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9148), null);
+            SnowDraw snow = (SnowDraw)SnowAttribute.Command(Resources.StringTable.GetString(9148), null);
             if (snow == null) {
                 return;
             }
@@ -353,7 +353,7 @@ namespace BasePlate {
         /// </summary>
         private void Copy() {
             // Nothing is copied without a drawing or without a selection.
-            SnowDraw snow = (SnowDraw)SnowAttribute.Command(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9174), null);
+            SnowDraw snow = (SnowDraw)SnowAttribute.Command(Resources.StringTable.GetString(9174), null);
             if (snow == null || snow.SeleEntityS.Count == 0) {
                 return;
             }
@@ -382,7 +382,7 @@ namespace BasePlate {
         /// 粘贴图纸
         /// </summary>
         private void Paste() {
-            SnowDraw snow = (SnowDraw)SnowAttribute.Command(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9200), null);
+            SnowDraw snow = (SnowDraw)SnowAttribute.Command(Resources.StringTable.GetString(9200), null);
             if (snow == null) {
                 return;
             }
@@ -437,15 +437,15 @@ namespace BasePlate {
             // The label text doubles as the fold state. Folding saves the current splitter
             // distance in left and collapses the panel to 25 pixels; unfolding restores the saved
             // distance.
-            if (toolStripLabel_fold.Text == eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9226)) {
+            if (toolStripLabel_fold.Text == Resources.StringTable.GetString(9226)) {
                 left = splitContainer1.SplitterDistance;
                 splitContainer1.SplitterDistance = 25;
-                toolStripLabel_fold.Text = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9234);
+                toolStripLabel_fold.Text = Resources.StringTable.GetString(9234);
                 toolStripLabel_fold.Image = BasePlate.Properties.Resources.left2;
             }
             else {
                 splitContainer1.SplitterDistance = left;
-                toolStripLabel_fold.Text = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9242);
+                toolStripLabel_fold.Text = Resources.StringTable.GetString(9242);
                 toolStripLabel_fold.Image = BasePlate.Properties.Resources.left;
             }
         }
@@ -464,21 +464,21 @@ namespace BasePlate {
             form.ShowDialog();
         }
         private void Button_help_Click(object sender, EventArgs e) {
-            string path = Application.StartupPath + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9250);
+            string path = Application.StartupPath + Resources.StringTable.GetString(9250);
             bool notOpen = true;
             // Every matching help file in the folder is opened. The online page is used only when
             // none matched or the folder does not exist.
             if (Directory.Exists(path)) {
                 string[] files = Directory.GetFiles(path);
                 foreach (string file in files) {
-                    if (file.Contains(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9266)) && file.EndsWith(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9282))) {
+                    if (file.Contains(Resources.StringTable.GetString(9266)) && file.EndsWith(Resources.StringTable.GetString(9282))) {
                         Process.Start(file);
                         notOpen = false;
                     }
                 }
             }
             if (notOpen) {
-                openUrl(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9294));
+                openUrl(Resources.StringTable.GetString(9294));
             }
         }
         /// <summary>
@@ -487,19 +487,19 @@ namespace BasePlate {
         /// <param name="url"></param>
         public static void openUrl(string url) {
             if (!NetworkInterface.GetIsNetworkAvailable()) {
-                MessageBox.Show(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9354));
+                MessageBox.Show(Resources.StringTable.GetString(9354));
             }
             // Starts a hidden process with redirected streams, writes one formatted command line
             // to it and waits for it to exit. The caller is blocked until then.
             using (Process process = new Process()) {
-                process.StartInfo.FileName = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9398);
+                process.StartInfo.FileName = Resources.StringTable.GetString(9398);
                 process.StartInfo.UseShellExecute = false;
                 process.StartInfo.RedirectStandardInput = true;
                 process.StartInfo.RedirectStandardOutput = true;
                 process.StartInfo.RedirectStandardError = true;
                 process.StartInfo.CreateNoWindow = true;
                 process.Start();
-                string cmdExe = string.Format(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9416), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9546), url);
+                string cmdExe = string.Format(Resources.StringTable.GetString(9416), Resources.StringTable.GetString(9546), url);
                 process.StandardInput.WriteLine(cmdExe);
                 process.StandardInput.AutoFlush = true;
                 process.WaitForExit();
@@ -508,8 +508,8 @@ namespace BasePlate {
         private void Button_xiaoE_Click(object sender, EventArgs e) {
             // If the companion process is already running, the user is asked whether to go on; No
             // stops here.
-            if (Process.GetProcessesByName(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9560)).Length > 0) {
-                DialogResult result = MessageBox.Show(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9574), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9618), MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+            if (Process.GetProcessesByName(Resources.StringTable.GetString(9560)).Length > 0) {
+                DialogResult result = MessageBox.Show(Resources.StringTable.GetString(9574), Resources.StringTable.GetString(9618), MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
                 if (result == DialogResult.No) {
                     return;
                 }
@@ -518,16 +518,16 @@ namespace BasePlate {
             // offered, defaulting to No, and it needs an internet connection. Otherwise the local
             // program is started.
             if (files()) {
-                if (MessageBox.Show(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9630), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9652), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes) {
+                if (MessageBox.Show(Resources.StringTable.GetString(9630), Resources.StringTable.GetString(9652), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes) {
                     if (!IsConnectedInternet()) {
-                        MessageBox.Show(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9660), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9704));
+                        MessageBox.Show(Resources.StringTable.GetString(9660), Resources.StringTable.GetString(9704));
                         return;
                     }
                     down();
                 }
             }
             else {
-                Process process = Process.Start(localPath + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9716));
+                Process process = Process.Start(localPath + Resources.StringTable.GetString(9716));
                 process.Dispose();
                 process.Close();
             }
@@ -539,15 +539,15 @@ namespace BasePlate {
                 return true;
             }
             List<string> list = new List<string> {
-                eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9738),eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9770),
-                eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9792),eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9846),
-                eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9886),eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9908),
-                eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9944),eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(9966),
-                eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10008),eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10042),
-                eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10074),eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10114),
-                eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10164),eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10214),
-                eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10262),eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10292),
-                eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10330),eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10366)
+                Resources.StringTable.GetString(9738),Resources.StringTable.GetString(9770),
+                Resources.StringTable.GetString(9792),Resources.StringTable.GetString(9846),
+                Resources.StringTable.GetString(9886),Resources.StringTable.GetString(9908),
+                Resources.StringTable.GetString(9944),Resources.StringTable.GetString(9966),
+                Resources.StringTable.GetString(10008),Resources.StringTable.GetString(10042),
+                Resources.StringTable.GetString(10074),Resources.StringTable.GetString(10114),
+                Resources.StringTable.GetString(10164),Resources.StringTable.GetString(10214),
+                Resources.StringTable.GetString(10262),Resources.StringTable.GetString(10292),
+                Resources.StringTable.GetString(10330),Resources.StringTable.GetString(10366)
             };
             foreach (string safe in list) {
                 if (!File.Exists(localPath + safe)) {
@@ -556,7 +556,7 @@ namespace BasePlate {
                             File.Delete(localPath + local);
                         }
                     }
-                    string dirlocal = localPath + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10404);
+                    string dirlocal = localPath + Resources.StringTable.GetString(10404);
                     if (Directory.Exists(dirlocal)) {
                         DirectoryInfo info = new DirectoryInfo(dirlocal);
                         FileInfo[] fs = info.GetFiles();
@@ -574,12 +574,12 @@ namespace BasePlate {
             // message. The thread is a background thread, so it does not keep the process alive on
             // exit.
             if (myThread != null && myThread.IsAlive) {
-                MessageBox.Show(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10424), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10452));
+                MessageBox.Show(Resources.StringTable.GetString(10424), Resources.StringTable.GetString(10452));
                 return;
             }
             myThread = new Thread(ThreadMethod) {
                 IsBackground = true,
-                Name = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10464)
+                Name = Resources.StringTable.GetString(10464)
             };
             myThread.Start();
         }

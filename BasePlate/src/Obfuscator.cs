@@ -1,9 +1,9 @@
 // Stand-in for the obfuscator's string class: the hidden strings are not recovered; each call gives its number as text.
-namespace eTx3cVImML9DIa6P9h
+namespace Resources
 {
-    internal static class etN7ru9NaY2PIZ7XEE
+    internal static class StringTable
     {
-        internal static string ejmAsiCMZ(int id)
+        internal static string GetString(int id)
         {
             return id.ToString();
         }

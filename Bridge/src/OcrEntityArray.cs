@@ -133,13 +133,13 @@ namespace Bridge
             // already built.
             if (image == null) Image();
             string dn = XEOCR.DefaultName();
-            string di = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3172) + dn + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3182);
+            string di = Resources.StringTable.GetString(3172) + dn + Resources.StringTable.GetString(3182);
             if (!System.IO.Directory.Exists(di))
             {
                 System.IO.Directory.CreateDirectory(di);
             }
-            image.Save(di + dn + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3188));
-            System.IO.FileStream fs = new System.IO.FileStream(di + dn + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3204), System.IO.FileMode.OpenOrCreate);
+            image.Save(di + dn + Resources.StringTable.GetString(3188));
+            System.IO.FileStream fs = new System.IO.FileStream(di + dn + Resources.StringTable.GetString(3204), System.IO.FileMode.OpenOrCreate);
             System.IO.StreamWriter str = new System.IO.StreamWriter(fs);
             str.WriteLine(this.ToString());
             str.Close();
@@ -356,7 +356,7 @@ namespace Bridge
         public override string ToString()
         {
             if (this == null || this.Count == 0) return "";
-            return String.Join(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3220), this);
+            return String.Join(Resources.StringTable.GetString(3220), this);
         }
         #endregion
 

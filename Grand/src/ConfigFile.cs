@@ -54,7 +54,7 @@ namespace Grand
 					// root element is created and appended.
 					foreach (XmlNode node in this.Doc.ChildNodes)
 					{
-						if (node.Name == eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6076))
+						if (node.Name == Resources.StringTable.GetString(6076))
 						{
 							this.Root = node;
 							break;
@@ -62,7 +62,7 @@ namespace Grand
 					}
 					if (this.Root == null)
 					{
-						this.Root = this.Doc.CreateElement(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6088));
+						this.Root = this.Doc.CreateElement(Resources.StringTable.GetString(6088));
 						this.Doc.AppendChild(this.Root);
 					}
 					// FileName is set on both paths so Save always writes back to the path given
@@ -75,9 +75,9 @@ namespace Grand
 			{
 			}
 			this.Doc = new XmlDocument();
-			XmlDeclaration newXmlDeclaration = this.Doc.CreateXmlDeclaration(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6100), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6110), null);
+			XmlDeclaration newXmlDeclaration = this.Doc.CreateXmlDeclaration(Resources.StringTable.GetString(6100), Resources.StringTable.GetString(6110), null);
 			this.Doc.AppendChild(newXmlDeclaration);
-			this.Root = this.Doc.CreateElement(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6124));
+			this.Root = this.Doc.CreateElement(Resources.StringTable.GetString(6124));
 			this.Doc.AppendChild(this.Root);
 			this.FileName = fileName;
 		}
@@ -98,7 +98,7 @@ namespace Grand
 				// two levels, for example "Window/Width".
 				if (array.Length < 2)
 				{
-					throw new ArithmeticException(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6136));
+					throw new ArithmeticException(Resources.StringTable.GetString(6136));
 				}
 				xmlNode = this.Root.SelectSingleNode(array[0]);
 				if (xmlNode == null)
@@ -125,7 +125,7 @@ namespace Grand
 		{
 			if (this.Doc == null || this.Root == null)
 			{
-				throw new ArithmeticException(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6162));
+				throw new ArithmeticException(Resources.StringTable.GetString(6162));
 			}
 			XmlNode node = this.GetNode(key);
 			string text = (value == null) ? null : value.ToString();
@@ -151,7 +151,7 @@ namespace Grand
 		{
 			if (this.Doc == null || this.Root == null)
 			{
-				throw new ArithmeticException(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6178));
+				throw new ArithmeticException(Resources.StringTable.GetString(6178));
 			}
 			if (values == null || values.Count == 0)
 			{
@@ -164,7 +164,7 @@ namespace Grand
 			xmlNode.RemoveAll();
 			for (int i = 0; i < values.Count; i++)
 			{
-				XmlNode newChild = this.Doc.CreateElement(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6194));
+				XmlNode newChild = this.Doc.CreateElement(Resources.StringTable.GetString(6194));
 				T t = values[i];
 				newChild.InnerText = t.ToString();
 				xmlNode.AppendChild(newChild);
@@ -177,7 +177,7 @@ namespace Grand
 		{
 			if (this.Doc == null || this.Root == null)
 			{
-				throw new ArithmeticException(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6206));
+				throw new ArithmeticException(Resources.StringTable.GetString(6206));
 			}
 			// Reads never create nodes; a missing key returns defaultValue, while a node present
 			// with bad text throws from conversion.
@@ -194,7 +194,7 @@ namespace Grand
 		{
 			if (this.Doc == null || this.Root == null)
 			{
-				throw new ArithmeticException(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6222));
+				throw new ArithmeticException(Resources.StringTable.GetString(6222));
 			}
 			XmlNode xmlNode = this.Root.SelectSingleNode(key);
 			// A list node with no children counts as missing and returns defaultValue.
@@ -225,7 +225,7 @@ namespace Grand
 			{
 				return (T)((object)converter.ConvertFrom(text));
 			}
-			MethodInfo method = typeof(T).GetMethod(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6238), new Type[]
+			MethodInfo method = typeof(T).GetMethod(Resources.StringTable.GetString(6238), new Type[]
 				{
 					typeof(string)
 				});
@@ -240,7 +240,7 @@ namespace Grand
 					return (T)((object)obj);
 				}
 			}
-			method = typeof(T).GetMethod(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6264), new Type[]
+			method = typeof(T).GetMethod(Resources.StringTable.GetString(6264), new Type[]
 				{
 					typeof(string)
 				});
@@ -255,7 +255,7 @@ namespace Grand
 					return (T)((object)obj);
 				}
 			}
-			throw new ArithmeticException(string.Format(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6290), typeof(T).Name));
+			throw new ArithmeticException(string.Format(Resources.StringTable.GetString(6290), typeof(T).Name));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -263,7 +263,7 @@ namespace Grand
 		{
 			if (this.Doc == null || this.Root == null)
 			{
-				throw new ArithmeticException(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6334));
+				throw new ArithmeticException(Resources.StringTable.GetString(6334));
 			}
 			// Skips disk access when no setter changed anything since loading.
 			if (!this.IsEdit)

@@ -59,7 +59,7 @@ namespace Grand
 			// A second Create throws, so the settings file cannot be swapped after start-up.
 			if (Config != null)
 			{
-				throw new ArithmeticException(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(6350));
+				throw new ArithmeticException(Resources.StringTable.GetString(6350));
 			}
 			Config = new ConfigFile(fileName);
 		}

@@ -67,7 +67,7 @@ namespace Grand
             return j1.JZ != j2.JZ || j1.JJ1 != j2.JJ1 || j1.JJ2 != j2.JJ2;
         }
 
-        internal static readonly string Exp = string.Format( eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x2206), Grand.JB.Exp, Grand.ZJ.Exp, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x2268) );
+        internal static readonly string Exp = string.Format( Resources.StringTable.GetString(0x2206), Grand.JB.Exp, Grand.ZJ.Exp, Resources.StringTable.GetString(0x2268) );
         internal static System.Text.RegularExpressions.Regex ExpRegex = null;
         public static BeamRachel? Extract( ref string txt , bool del = false )
         {
@@ -87,7 +87,7 @@ namespace Grand
                 int jj_2 = ( match_.Groups[7].Value == "" ? 0 : int.Parse( match_.Groups[7].Value ) );
                 // Only the first match is replaced when del is set, so later notations in the same
                 // text are left for further calls.
-                if( del ) txt = ExpRegex.Replace( txt, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x2200), 1 );
+                if( del ) txt = ExpRegex.Replace( txt, Resources.StringTable.GetString(0x2200), 1 );
                 return new BeamRachel( jb_ , zj_ , jj_1 , jj_2 );
             }
             else return null;
@@ -138,7 +138,7 @@ namespace Grand
             }
         }
 
-        internal static readonly string Exp = JB_2ZJ.Exp+eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x230A);
+        internal static readonly string Exp = JB_2ZJ.Exp+Resources.StringTable.GetString(0x230A);
         internal static System.Text.RegularExpressions.Regex ExpRegex = null;
         public static BeamRing? Extract( ref string txt , bool del = false )
         {
@@ -147,29 +147,29 @@ namespace Grand
             {
                 var ret = new BeamRing();
                 System.Text.RegularExpressions.Match match_ = ExpRegex.Match( txt );
-                JB jb_ = match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x2292)].Value;
-                ZJ zj_ = float.Parse( match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x2298)].Value );
+                JB jb_ = match_.Groups[Resources.StringTable.GetString(0x2292)].Value;
+                ZJ zj_ = float.Parse( match_.Groups[Resources.StringTable.GetString(0x2298)].Value );
                 // The second bar type and spacing default to the first, so a notation with a
                 // single pair gives a JB_2ZJ whose two halves are equal.
                 JB jb2_ = jb_;
                 ZJ zj2_ = zj_;
-                if( match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x229E)].Value != "" )
+                if( match_.Groups[Resources.StringTable.GetString(0x229E)].Value != "" )
                 {
-                    jb2_ = (JB)match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x22A4)].Value;
+                    jb2_ = (JB)match_.Groups[Resources.StringTable.GetString(0x22A4)].Value;
                 }
-                if( match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x22AA)].Value != "" )
+                if( match_.Groups[Resources.StringTable.GetString(0x22AA)].Value != "" )
                 {
-                    zj2_ = float.Parse( match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x22B0)].Value );
+                    zj2_ = float.Parse( match_.Groups[Resources.StringTable.GetString(0x22B0)].Value );
                 }
                 ret.mJbzj = new JB_2ZJ( jb_ , zj_ , jb2_ , zj2_ );
                 // ushort.Parse throws on a group number above 65535 or on non-digit text, so
                 // Extract can fail rather than return null.
-                ret.mJJ1 = ushort.Parse( match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x22B6)].Value );
-                ret.mJJ2 = ( match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x22BC)].Value != "" ? ushort.Parse( match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x22C2)].Value ) : (ushort)0 );
+                ret.mJJ1 = ushort.Parse( match_.Groups[Resources.StringTable.GetString(0x22B6)].Value );
+                ret.mJJ2 = ( match_.Groups[Resources.StringTable.GetString(0x22BC)].Value != "" ? ushort.Parse( match_.Groups[Resources.StringTable.GetString(0x22C2)].Value ) : (ushort)0 );
                 // When the gap-count group is empty the count defaults to 2, which matches
                 // BZString omitting the gap part unless the count exceeds 2.
-                ret.mZI = ( match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x22C8)].Value != "" ? byte.Parse( match_.Groups[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x22CE)].Value ) : (byte)2 );
-                if( del ) txt = ExpRegex.Replace( txt, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x22D4), 1 );
+                ret.mZI = ( match_.Groups[Resources.StringTable.GetString(0x22C8)].Value != "" ? byte.Parse( match_.Groups[Resources.StringTable.GetString(0x22CE)].Value ) : (byte)2 );
+                if( del ) txt = ExpRegex.Replace( txt, Resources.StringTable.GetString(0x22D4), 1 );
                 return ret;
             }
             else return null;
@@ -190,7 +190,7 @@ namespace Grand
             if( txt == "" ) return txt;
             txt += "◇" + mJJ1;
             if( mJJ2 > 0 ) txt += "1" + mJJ2;
-            txt += "◆" + mZI + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x22EC);
+            txt += "◆" + mZI + Resources.StringTable.GetString(0x22EC);
             return txt;
         }
 
@@ -202,7 +202,7 @@ namespace Grand
             if( mJJ1 == 0 ) return "";
             string txt = "◇" + mJJ1;
             if( mJJ2 > 0 ) txt += "1" + mJJ2;
-            if( mZI > 2 ) txt += "◆" + mZI + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(0x2304);
+            if( mZI > 2 ) txt += "◆" + mZI + Resources.StringTable.GetString(0x2304);
             return txt;
         }
 

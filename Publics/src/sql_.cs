@@ -15,7 +15,7 @@ namespace Publics
 		{
 			CONNECTOIN_STRING = "";
 			// arr needs at least four elements, used in this fixed order.
-			CONNECTOIN_STRING = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(20988) + arr[0] + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(21016) + arr[1] + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(21054) + arr[2] + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(21130) + arr[3];
+			CONNECTOIN_STRING = StringTable.GetString(20988) + arr[0] + StringTable.GetString(21016) + arr[1] + StringTable.GetString(21054) + arr[2] + StringTable.GetString(21130) + arr[3];
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

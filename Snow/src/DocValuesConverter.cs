@@ -17,7 +17,7 @@ class DocValuesConverter : StringConverter {
 			Type[] parameterTypes = new Type[] { typeof(List<string>) };
 			// The list filler is found by name on the document, taking a List<string>; if the
 			// document lacks it, or the entity has no document, the list stays empty.
-			MethodInfo method = a.Doc().GetType().GetMethod(Resources.StringTable.Dk5BsKBj66(4798), parameterTypes);
+			MethodInfo method = a.Doc().GetType().GetMethod(Resources.StringTable.GetString(4798), parameterTypes);
 			if(method != null) {
 				object[] arguments = new object[] { ls };
 				method.Invoke(a.Doc(), arguments);

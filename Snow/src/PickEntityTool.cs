@@ -24,7 +24,7 @@ class PickEntityTool : Snow.ToolBase {
 	public override bool Initialization() {
 		// A keyword with this leading marker is shown without its first character, and the host is
 		// switched before the prompt text is set.
-		if (Keyword.StartsWith(Resources.StringTable.Dk5BsKBj66(4786))) {
+		if (Keyword.StartsWith(Resources.StringTable.GetString(4786))) {
 			Keyword = Keyword.Substring(1);
 			DrawHost.SetNonUndoable(true);
 		}

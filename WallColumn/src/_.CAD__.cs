@@ -33,7 +33,7 @@ namespace WallColumn
             Doc.Selections = null;
             Doc.DrawEntity = null;
             Doc.CursorV = 2;
-            Doc.CoomString = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4478);
+            Doc.CoomString = Resources.StringTable.GetString(4478);
         }
         /// <summary>
         /// 鼠标左键按下后的事件
@@ -46,7 +46,7 @@ namespace WallColumn
             if (CF == 0) {
                 // The snapped point is used as the base point, not the raw mouse point.
                 CADPT = Doc.FindMousePoint;
-                Doc.CoomString = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4490);
+                Doc.CoomString = Resources.StringTable.GetString(4490);
                 CF = 1;
             } else if (CF == 2) {
                 if (Doc.DrawEntity == null) {
@@ -76,11 +76,11 @@ namespace WallColumn
             // A right click at step 0 skips picking a base point. CADPT then stays unset until the
             // export step.
             if (CF == 0) {
-                Doc.CoomString = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4520);
+                Doc.CoomString = Resources.StringTable.GetString(4520);
                 CF = 1;
             } else if (CF == 1) {
                 Doc.CursorV = 1;
-                Doc.CoomString = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4550);
+                Doc.CoomString = Resources.StringTable.GetString(4550);
                 CF = 2;
             } else {
                 if (Doc.Selections != null && Doc.Selections.Count > 0) {
@@ -128,10 +128,10 @@ namespace WallColumn
                 double num = Math.Abs(ZAN.CDbl(e));
                 // Only one exact input string switches Yuan on. Any other text, including numbers,
                 // still advances the command to the selection step.
-                if (e == eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4562)) {
+                if (e == Resources.StringTable.GetString(4562)) {
                     Yuan = true;
                 }
-                Doc.CoomString = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4568);
+                Doc.CoomString = Resources.StringTable.GetString(4568);
                 CF = 2;
             }
         }

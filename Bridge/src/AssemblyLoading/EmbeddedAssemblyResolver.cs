@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
-using eTx3cVImML9DIa6P9h;
+using Resources;
 
 namespace Bridge.AssemblyLoading
 {
@@ -67,7 +67,7 @@ namespace Bridge.AssemblyLoading
 					byte[] bytes = Encoding.Unicode.GetBytes(assemblyName);
 					// Resource name is a fixed prefix plus Base64 of a transform of the UTF-16
 					// short name.
-					string resourceName = etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10534) + Convert.ToBase64String(etN7ru9NaY2PIZ7XEE.eOIhJZwaj(bytes));
+					string resourceName = StringTable.GetString(10534) + Convert.ToBase64String(StringTable.eOIhJZwaj(bytes));
 					Stream stream = typeof(EmbeddedAssemblyResolver).Assembly.GetManifestResourceStream(resourceName);
 					if (stream != null)
 					{
@@ -98,7 +98,7 @@ namespace Bridge.AssemblyLoading
 							if (loadFailed)
 							{
 								string directory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), resourceName);
-								string filePath = Path.Combine(directory, assemblyName + etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(10566));
+								string filePath = Path.Combine(directory, assemblyName + StringTable.GetString(10566));
 								if (!File.Exists(filePath) || Convert.ToBase64String(File.ReadAllBytes(filePath)) != Convert.ToBase64String(buffer))
 								{
 									Directory.CreateDirectory(Path.GetDirectoryName(filePath));

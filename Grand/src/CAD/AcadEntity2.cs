@@ -30,7 +30,7 @@ namespace Grand.CAD
 				string name = "";
 				// Request layout: handle at offset 0, then the stream is rewound so the reply
 				// overwrites the same buffer from the start.
-				using (MappedFileStream stream = MappedFileStream.Create(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3166), 255L))
+				using (MappedFileStream stream = MappedFileStream.Create(Resources.StringTable.GetString(3166), 255L))
 				{
 					stream.WriteInt64(Hwnd);
 					stream.Position = 0;
@@ -47,46 +47,46 @@ namespace Grand.CAD
 
 		public override string Handle
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3184)); }
+			get { throw new Exception(Resources.StringTable.GetString(3184)); }
 		}
 
 		public override AcadDocument Document
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3196)); }
+			get { throw new Exception(Resources.StringTable.GetString(3196)); }
 		}
 
 		public override int Color
 		{
-			get { return AcadApption2.Get_Objest_String_Property<int>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3208)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3232)); }
+			get { return AcadApption2.Get_Objest_String_Property<int>(new IntPtr(Hwnd), Resources.StringTable.GetString(3208)); }
+			set { throw new Exception(Resources.StringTable.GetString(3232)); }
 		}
 
 		public override System.Drawing.Color TrueColor
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3244)); }
+			get { throw new Exception(Resources.StringTable.GetString(3244)); }
 		}
 
 		public override string Layer
 		{
-			get { return AcadApption2.Get_Objest_String_Property<string>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3256)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3270)); }
+			get { return AcadApption2.Get_Objest_String_Property<string>(new IntPtr(Hwnd), Resources.StringTable.GetString(3256)); }
+			set { throw new Exception(Resources.StringTable.GetString(3270)); }
 		}
 
 		public override bool Visible
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3282)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3294)); }
+			get { throw new Exception(Resources.StringTable.GetString(3282)); }
+			set { throw new Exception(Resources.StringTable.GetString(3294)); }
 		}
 
 		public override double Rotation
 		{
-			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3308)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3328)); }
+			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), Resources.StringTable.GetString(3308)); }
+			set { throw new Exception(Resources.StringTable.GetString(3328)); }
 		}
 
 		public override List<AcadEntity> Explode()
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3342));
+			throw new Exception(Resources.StringTable.GetString(3342));
 		}
 
 		public override Bound2d GetBoundingBox()
@@ -94,7 +94,7 @@ namespace Grand.CAD
 			// Stays all zeros when the request fails, so callers cannot tell a failed lookup from
 			// a box at the origin.
 			Bound2d bound = default(Bound2d);
-			using (MappedFileStream stream = MappedFileStream.Create(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3356), 255L))
+			using (MappedFileStream stream = MappedFileStream.Create(Resources.StringTable.GetString(3356), 255L))
 			{
 				stream.WriteInt64(Hwnd);
 				stream.Position = 0;
@@ -114,64 +114,64 @@ namespace Grand.CAD
 
 		public override void Move(Point2d pt1, Point2d pt2)
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3374));
+			throw new Exception(Resources.StringTable.GetString(3374));
 		}
 
 		public override AcadEntity Offset(double distance)
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3388));
+			throw new Exception(Resources.StringTable.GetString(3388));
 		}
 
 		public override AcadEntity Mirror(Point2d pt1, Point2d pt2)
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3402));
+			throw new Exception(Resources.StringTable.GetString(3402));
 		}
 
 		public override void Rotate(Point2d pt1, double angle)
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3416));
+			throw new Exception(Resources.StringTable.GetString(3416));
 		}
 
 		public override string TextString
 		{
-			get { return AcadApption2.Get_Objest_String_Property<string>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3430)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3454)); }
+			get { return AcadApption2.Get_Objest_String_Property<string>(new IntPtr(Hwnd), Resources.StringTable.GetString(3430)); }
+			set { throw new Exception(Resources.StringTable.GetString(3454)); }
 		}
 
 		public override string TextOverride
 		{
-			get { return AcadApption2.Get_Objest_String_Property<string>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3468)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3498)); }
+			get { return AcadApption2.Get_Objest_String_Property<string>(new IntPtr(Hwnd), Resources.StringTable.GetString(3468)); }
+			set { throw new Exception(Resources.StringTable.GetString(3498)); }
 		}
 
 		public override Point3d InsertionPoint
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3512)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3526)); }
+			get { throw new Exception(Resources.StringTable.GetString(3512)); }
+			set { throw new Exception(Resources.StringTable.GetString(3526)); }
 		}
 
 		public override Point2d TextAlignmentPoint
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3540)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3554)); }
+			get { throw new Exception(Resources.StringTable.GetString(3540)); }
+			set { throw new Exception(Resources.StringTable.GetString(3554)); }
 		}
 
 		public override int HorizontalAlignment
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3568)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3582)); }
+			get { throw new Exception(Resources.StringTable.GetString(3568)); }
+			set { throw new Exception(Resources.StringTable.GetString(3582)); }
 		}
 
 		public override int VerticalAlignment
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3596)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3610)); }
+			get { throw new Exception(Resources.StringTable.GetString(3596)); }
+			set { throw new Exception(Resources.StringTable.GetString(3610)); }
 		}
 
 		public override double Height
 		{
-			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3624)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3640)); }
+			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), Resources.StringTable.GetString(3624)); }
+			set { throw new Exception(Resources.StringTable.GetString(3640)); }
 		}
 
 		public override double TextHeight
@@ -179,13 +179,13 @@ namespace Grand.CAD
 			// Fixed value returned without asking the drawing application, whatever the entity
 			// holds.
 			get { return 200d; }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3654)); }
+			set { throw new Exception(Resources.StringTable.GetString(3654)); }
 		}
 
 		public override double Angle
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3668)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3682)); }
+			get { throw new Exception(Resources.StringTable.GetString(3668)); }
+			set { throw new Exception(Resources.StringTable.GetString(3682)); }
 		}
 
 		public override double ScaleFactor
@@ -193,73 +193,73 @@ namespace Grand.CAD
 			// Fixed value returned without asking the drawing application, whatever the entity
 			// holds.
 			get { return 0.7; }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3696)); }
+			set { throw new Exception(Resources.StringTable.GetString(3696)); }
 		}
 
 		public override string StyleName
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3710)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3724)); }
+			get { throw new Exception(Resources.StringTable.GetString(3710)); }
+			set { throw new Exception(Resources.StringTable.GetString(3724)); }
 		}
 
 		public override Point2d StartPoint
 		{
 			get
 			{
-				Point3d point = AcadApption2.Get_Objest_String_Property<Point3d>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3738));
+				Point3d point = AcadApption2.Get_Objest_String_Property<Point3d>(new IntPtr(Hwnd), Resources.StringTable.GetString(3738));
 				// The Z component is dropped.
 				return point.To2d();
 			}
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3762)); }
+			set { throw new Exception(Resources.StringTable.GetString(3762)); }
 		}
 
 		public override Point2d EndPoint
 		{
 			get
 			{
-				Point3d point = AcadApption2.Get_Objest_String_Property<Point3d>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3776));
+				Point3d point = AcadApption2.Get_Objest_String_Property<Point3d>(new IntPtr(Hwnd), Resources.StringTable.GetString(3776));
 				return point.To2d();
 			}
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3796)); }
+			set { throw new Exception(Resources.StringTable.GetString(3796)); }
 		}
 
 		public override double ConstantWidth
 		{
-			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3810)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3840)); }
+			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), Resources.StringTable.GetString(3810)); }
+			set { throw new Exception(Resources.StringTable.GetString(3840)); }
 		}
 
 		public override double Length
 		{
-			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3854)); }
+			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), Resources.StringTable.GetString(3854)); }
 		}
 
 		public override double LinearScaleFactor
 		{
-			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3870)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3888)); }
+			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), Resources.StringTable.GetString(3870)); }
+			set { throw new Exception(Resources.StringTable.GetString(3888)); }
 		}
 
 		public override double Area
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3902)); }
+			get { throw new Exception(Resources.StringTable.GetString(3902)); }
 		}
 
 		public override double Measurement
 		{
-			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3916)); }
+			get { return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), Resources.StringTable.GetString(3916)); }
 		}
 
 		public override Point2d Coordinate(int i)
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3942));
+			throw new Exception(Resources.StringTable.GetString(3942));
 		}
 
 		public override Point2d[] Coordinates
 		{
 			get
 			{
-				using (MappedFileStream stream = MappedFileStream.Create(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3956), 255L))
+				using (MappedFileStream stream = MappedFileStream.Create(Resources.StringTable.GetString(3956), 255L))
 				{
 					stream.WriteInt64(Hwnd);
 					stream.Position = 0;
@@ -284,23 +284,23 @@ namespace Grand.CAD
 
 		public override double[] CoordinatesDoubleArray
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3974)); }
+			get { throw new Exception(Resources.StringTable.GetString(3974)); }
 		}
 
 		public override bool Closed
 		{
-			get { return AcadApption2.Get_Objest_String_Property<bool>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3988)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4004)); }
+			get { return AcadApption2.Get_Objest_String_Property<bool>(new IntPtr(Hwnd), Resources.StringTable.GetString(3988)); }
+			set { throw new Exception(Resources.StringTable.GetString(4004)); }
 		}
 
 		public override void AddVertex(int index, Point2d point)
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4018));
+			throw new Exception(Resources.StringTable.GetString(4018));
 		}
 
 		public override double GetBulge(int index)
 		{
-			using (MappedFileStream stream = MappedFileStream.Create(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4032), 255L))
+			using (MappedFileStream stream = MappedFileStream.Create(Resources.StringTable.GetString(4032), 255L))
 			{
 				stream.WriteInt64(Hwnd);
 				// Vertex index follows the handle at offset 8; the 4-byte int must keep that
@@ -320,68 +320,68 @@ namespace Grand.CAD
 
 		public override void SetBulge(int index, double value)
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4050));
+			throw new Exception(Resources.StringTable.GetString(4050));
 		}
 
 		public override double ArcLength
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4064)); }
+			get { throw new Exception(Resources.StringTable.GetString(4064)); }
 		}
 
 		public override Point2d Center
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4078)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4092)); }
+			get { throw new Exception(Resources.StringTable.GetString(4078)); }
+			set { throw new Exception(Resources.StringTable.GetString(4092)); }
 		}
 
 		public override double EndAngle
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4106)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4120)); }
+			get { throw new Exception(Resources.StringTable.GetString(4106)); }
+			set { throw new Exception(Resources.StringTable.GetString(4120)); }
 		}
 
 		public override double StartAngle
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4134)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4148)); }
+			get { throw new Exception(Resources.StringTable.GetString(4134)); }
+			set { throw new Exception(Resources.StringTable.GetString(4148)); }
 		}
 
 		public override double TotalAngle
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4162)); }
+			get { throw new Exception(Resources.StringTable.GetString(4162)); }
 		}
 
 		public override double Radius
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4176)); }
-			set { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4190)); }
+			get { throw new Exception(Resources.StringTable.GetString(4176)); }
+			set { throw new Exception(Resources.StringTable.GetString(4190)); }
 		}
 
 		public override int NumberOfLoops
 		{
-			get { throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4204)); }
+			get { throw new Exception(Resources.StringTable.GetString(4204)); }
 		}
 
 		public override AcadEntity Copy()
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4218));
+			throw new Exception(Resources.StringTable.GetString(4218));
 		}
 
 		public override void Delete()
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4232));
+			throw new Exception(Resources.StringTable.GetString(4232));
 		}
 
 		public override void Update()
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4246));
+			throw new Exception(Resources.StringTable.GetString(4246));
 		}
 
 		public override Point2d[] DimPoint()
 		{
 			// Three points: 48 bytes of the buffer.
 			Point2d[] points = new Point2d[3];
-			using (MappedFileStream stream = MappedFileStream.Create(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4260), 255L))
+			using (MappedFileStream stream = MappedFileStream.Create(Resources.StringTable.GetString(4260), 255L))
 			{
 				stream.WriteInt64(Hwnd);
 				stream.Position = 0;
@@ -399,12 +399,12 @@ namespace Grand.CAD
 
 		public override double DimRotation()
 		{
-			return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4278));
+			return AcadApption2.Get_Objest_String_Property<double>(new IntPtr(Hwnd), Resources.StringTable.GetString(4278));
 		}
 
 		public override void SetWidth(int segmentIndex, double startWidth, double endWidth)
 		{
-			throw new Exception(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4298));
+			throw new Exception(Resources.StringTable.GetString(4298));
 		}
 	}
 }

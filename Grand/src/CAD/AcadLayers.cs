@@ -17,7 +17,7 @@ namespace Grand.CAD
 			get
 			{
 				// The late-bound result is converted to int, so a non-numeric reply throws here.
-				int count = Conversions.ToInteger(LateGet(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4312)));
+				int count = Conversions.ToInteger(LateGet(Resources.StringTable.GetString(4312)));
 				return count;
 			}
 		}
@@ -28,7 +28,7 @@ namespace Grand.CAD
 			{
 				// Integer lookup goes through LateGet; the string indexer below uses
 				// GetObjectValue instead.
-				object layer = LateGet(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4326), new object[] { item });
+				object layer = LateGet(Resources.StringTable.GetString(4326), new object[] { item });
 				return new AcadLayer(layer);
 			}
 		}
@@ -37,7 +37,7 @@ namespace Grand.CAD
 		{
 			get
 			{
-				object layer = GetObjectValue(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4338), new object[] { item });
+				object layer = GetObjectValue(Resources.StringTable.GetString(4338), new object[] { item });
 				return new AcadLayer(layer);
 			}
 		}
@@ -57,7 +57,7 @@ namespace Grand.CAD
 					return existing;
 				}
 			}
-			object layer = GetObjectValue(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4350), new object[] { name });
+			object layer = GetObjectValue(Resources.StringTable.GetString(4350), new object[] { name });
 			// A null result from creation gives null rather than a wrapper around nothing.
 			if (layer == null)
 			{

@@ -55,7 +55,7 @@ namespace Publics.Properties
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				object obj = ResourceManager.GetObject(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(20904), resourceCulture);
+				object obj = ResourceManager.GetObject(StringTable.GetString(20904), resourceCulture);
 				return (byte[])obj;
 			}
 		}

@@ -29,7 +29,7 @@ namespace Publics.Properties
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return (string)this[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(20916)];
+				return (string)this[StringTable.GetString(20916)];
 			}
 		}
 
@@ -41,12 +41,12 @@ namespace Publics.Properties
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return (string)this[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(20964)];
+				return (string)this[StringTable.GetString(20964)];
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				this[eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(20976)] = value;
+				this[StringTable.GetString(20976)] = value;
 			}
 		}
 

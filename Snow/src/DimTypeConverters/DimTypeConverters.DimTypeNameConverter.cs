@@ -19,7 +19,7 @@ namespace DimTypeConverters {
 			var entity = (Snow.Entity)context.Instance;
 			// The leading character 130 marks this entry as "no style". The DimTypeName setter
 			// turns a value starting with it into null.
-			string noneItem = ('\u0082' + Resources.StringTable.Dk5BsKBj66(3716));
+			string noneItem = ('\u0082' + Resources.StringTable.GetString(3716));
 			var names = new List<string>() { noneItem };
 			SnowDraw drawing;
 			

@@ -19,9 +19,9 @@ namespace EntityOffsetTools
             double dist = lastOffset;
             PromptInputString input = editor.InputString(String.Concat(new object[]
 			{
-				Resources.StringTable.Dk5BsKBj66(4656),
+				Resources.StringTable.GetString(4656),
 				lastOffset,
-				Resources.StringTable.Dk5BsKBj66(4674)
+				Resources.StringTable.GetString(4674)
 			}));
             if (input.Status == PromptStatus.OK)
             {
@@ -39,12 +39,12 @@ namespace EntityOffsetTools
             editor.StartRecord();
             for (;;)
             {
-                PromptEntityResult picked = editor.SelectEntity(Resources.StringTable.Dk5BsKBj66(4680), (Func<Entity, bool>)IsOffsetCandidate);
+                PromptEntityResult picked = editor.SelectEntity(Resources.StringTable.GetString(4680), (Func<Entity, bool>)IsOffsetCandidate);
                 if (picked.Status != PromptStatus.OK)
                 {
                     break;
                 }
-                PromptPointResult direction = editor.GetPoint(Resources.StringTable.Dk5BsKBj66(4700));
+                PromptPointResult direction = editor.GetPoint(Resources.StringTable.GetString(4700));
                 if (direction.Status != PromptStatus.OK)
                 {
                     break;

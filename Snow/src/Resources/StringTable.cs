@@ -13,11 +13,6 @@ namespace Resources
             return id.ToString();
         }
 
-        internal static string Dk5BsKBj66(int id)
-        {
-            return GetString(id);
-        }
-
         internal static byte[] vGeBRun5Q1(byte[] data)
         {
             using (SHA1 sha = SHA1.Create())

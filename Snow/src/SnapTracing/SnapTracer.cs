@@ -388,7 +388,7 @@ namespace SnapTracing
 			if (viewport.Contains(centerScreen))
 			{
 				catchPoint = new CatchPoint(modelMatrix*center);
-				catchPoint.name = StringTable.Dk5BsKBj66(1236);
+				catchPoint.name = StringTable.GetString(1236);
 				isCaught = true;
 				return ;
 			}
@@ -427,7 +427,7 @@ namespace SnapTracing
 			if (viewport.Contains(screenPoint))
 			{
 				catchPoint = new CatchPoint(modelMatrix*center);
-				catchPoint.name = StringTable.Dk5BsKBj66(1244);
+				catchPoint.name = StringTable.GetString(1244);
 				isCaught = true;
 			}
 			else

@@ -249,7 +249,7 @@ namespace Snow {
 			if (overrideText == null) {
 			} else {
 				// Regex matches inside the override text are replaced by the measured value.
-				text = new Regex(Resources.StringTable.Dk5BsKBj66(3724)).Replace(overrideText, text);
+				text = new Regex(Resources.StringTable.GetString(3724)).Replace(overrideText, text);
 			}
 			g.DrawString(text, textPos.To3d(), style.TextHeight, textAngle, style.Xz, 1);
 		}
@@ -387,14 +387,14 @@ namespace Snow {
 		
 		[MethodImpl]
 		internal static void PlaceLinearDimension(Editor editor) {
-			PromptPointResult first = editor.GetPoint(Resources.StringTable.Dk5BsKBj66(3732));
+			PromptPointResult first = editor.GetPoint(Resources.StringTable.GetString(3732));
 			if (first.Status != PromptStatus.OK) {
 				return;
 			}
 			// Recording starts only after a first point is accepted.
 			editor.StartRecord();
 			
-			PromptPointResult second = editor.GetPoint(Resources.StringTable.Dk5BsKBj66(3744), new RubberLineJig(null, first.Value));
+			PromptPointResult second = editor.GetPoint(Resources.StringTable.GetString(3744), new RubberLineJig(null, first.Value));
 			if (second.Status != PromptStatus.OK) {
 				editor.EndRecord();
 				return;
@@ -402,7 +402,7 @@ namespace Snow {
 			
 			DimLinePlacementJig jig = new DimLinePlacementJig(first.Value.To2d(), second.Value.To2d());
 			
-			PromptPointResult third = editor.GetPoint(Resources.StringTable.Dk5BsKBj66(3756), jig);
+			PromptPointResult third = editor.GetPoint(Resources.StringTable.GetString(3756), jig);
 			if (third.Status != PromptStatus.OK) {
 				editor.EndRecord();
 				return;
@@ -504,14 +504,14 @@ namespace Snow {
 		
 		[MethodImpl]
 		internal static void PlaceAutoDimension(Editor editor) {
-			PromptPointResult first = editor.GetPoint(Resources.StringTable.Dk5BsKBj66(3774));
+			PromptPointResult first = editor.GetPoint(Resources.StringTable.GetString(3774));
 			if (first.Status != PromptStatus.OK) {
 				return;
 			}
 			editor.StartRecord();
 			
 			Point2d second = first.Value.To2d();
-			PromptPointResult secondResult = editor.GetPoint(Resources.StringTable.Dk5BsKBj66(3786), new RubberLineJig(null, first.Value));
+			PromptPointResult secondResult = editor.GetPoint(Resources.StringTable.GetString(3786), new RubberLineJig(null, first.Value));
 			if (secondResult.Status == PromptStatus.Keyword) {
 				// Typed input of two numbers is a relative offset. One number is a distance from
 				// the first point toward the editor's last point.
@@ -536,7 +536,7 @@ namespace Snow {
 			Point2d third = second;
 			DimLinePreviewJig jig = new DimLinePreviewJig(first.Value.To2d(), second);
 			
-			PromptPointResult thirdResult = editor.GetPoint(Resources.StringTable.Dk5BsKBj66(3798), jig);
+			PromptPointResult thirdResult = editor.GetPoint(Resources.StringTable.GetString(3798), jig);
 			if (thirdResult.Status == PromptStatus.Keyword) {
 				double[] offsetInput = Utility.CoordinateFormat(thirdResult.StringResult);
 				if (offsetInput != null) {

@@ -66,7 +66,7 @@ namespace Snow
 			// The string-table entry is passed to the geometry before drawing, and Explode runs
 			// the same Draw into a recorder, so the order here also sets what an exploded entity
 			// receives.
-			e.EditText(Resources.StringTable.Dk5BsKBj66(4396));
+			e.EditText(Resources.StringTable.GetString(4396));
 			e.DrawMString(text, Pt, height, oblique, xscale, alignment);
 		}//end method
 		/// <summary>

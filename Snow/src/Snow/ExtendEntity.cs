@@ -79,7 +79,7 @@ namespace Snow
             extender.editor = e;
             // A keyword reply stores the text instead of boundaries; cancelling here ends the
             // command.
-            PromptEntitySResult boundarySelection = e.SelectEntityS(Resources.StringTable.Dk5BsKBj66(4728), (Func<Entity, bool>)((Entity en) => en is ISegment2D || en is IPolyline2D));
+            PromptEntitySResult boundarySelection = e.SelectEntityS(Resources.StringTable.GetString(4728), (Func<Entity, bool>)((Entity en) => en is ISegment2D || en is IPolyline2D));
             if (boundarySelection.Status == PromptStatus.Keyword)
             {
                 extender.expression = boundarySelection.StringResult;
@@ -94,7 +94,7 @@ namespace Snow
             }
             while (true)
             {
-                PromptEntitySResult picked = e.PickEntityS(Resources.StringTable.Dk5BsKBj66(4752) + extender.expression, null);
+                PromptEntitySResult picked = e.PickEntityS(Resources.StringTable.GetString(4752) + extender.expression, null);
                 if (picked.Status == PromptStatus.Keyword)
                 {
                     extender.expression = picked.StringResult;

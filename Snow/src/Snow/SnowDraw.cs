@@ -267,18 +267,18 @@ namespace Snow
             AddCommand("v", AcDimLinear.PlaceAutoDimension); // LinearDimension
             // The remaining command names come from the string table. If a name repeats one
             // registered above, AddCommand lets the later registration replace the earlier one.
-            AddCommand(StringTable.Dk5BsKBj66(5204), ModifyCommands.DeleteSelection);
-            AddCommand(StringTable.Dk5BsKBj66(5218), ModifyCommands.CopyMultiple);
-            AddCommand(StringTable.Dk5BsKBj66(5230), ModifyCommands.MoveSelection);
-            AddCommand(StringTable.Dk5BsKBj66(5242), ModifyCommands.MirrorSelection);
-            AddCommand(StringTable.Dk5BsKBj66(5258), ModifyCommands.ScaleSelection);
-            AddCommand(StringTable.Dk5BsKBj66(5272), ModifyCommands.RotateSelection);
-            AddCommand(StringTable.Dk5BsKBj66(5288), ModifyCommands.ExplodeSelection);
-            AddCommand(StringTable.Dk5BsKBj66(5306), ModifyCommands.InsertTextRepeatedly);
-            AddCommand(StringTable.Dk5BsKBj66(5320), ModifyCommands.SetUcsRotation);
-            AddCommand(StringTable.Dk5BsKBj66(5330), TrimCommands.TrimEntities);
-            AddCommand(StringTable.Dk5BsKBj66(5342), ExtendEntity.ExtendEntities);
-            AddCommand(StringTable.Dk5BsKBj66(5358), OffsetCommands.OffsetEntities);
+            AddCommand(StringTable.GetString(5204), ModifyCommands.DeleteSelection);
+            AddCommand(StringTable.GetString(5218), ModifyCommands.CopyMultiple);
+            AddCommand(StringTable.GetString(5230), ModifyCommands.MoveSelection);
+            AddCommand(StringTable.GetString(5242), ModifyCommands.MirrorSelection);
+            AddCommand(StringTable.GetString(5258), ModifyCommands.ScaleSelection);
+            AddCommand(StringTable.GetString(5272), ModifyCommands.RotateSelection);
+            AddCommand(StringTable.GetString(5288), ModifyCommands.ExplodeSelection);
+            AddCommand(StringTable.GetString(5306), ModifyCommands.InsertTextRepeatedly);
+            AddCommand(StringTable.GetString(5320), ModifyCommands.SetUcsRotation);
+            AddCommand(StringTable.GetString(5330), TrimCommands.TrimEntities);
+            AddCommand(StringTable.GetString(5342), ExtendEntity.ExtendEntities);
+            AddCommand(StringTable.GetString(5358), OffsetCommands.OffsetEntities);
         }
 
         public void DrawTipsRect(Grand.Bound2d box, Color color, float lineWidth, bool inter = true)
@@ -745,7 +745,7 @@ namespace Snow
         [Obsolete]
         public void GetListAll(List<string> wuliliang)
         {
-            wuliliang.Add(StringTable.Dk5BsKBj66(5374));
+            wuliliang.Add(StringTable.GetString(5374));
             foreach (Entity e in Entities)
             {
                 // Layers named by the empty string are left out, and each layer name is added only

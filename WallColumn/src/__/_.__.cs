@@ -60,7 +60,7 @@ namespace WallColumn.设置
 				// A document whose inner XML is 10 characters or fewer is treated as empty and
 				// ignored, leaving the defaults in place.
 				if (doc.InnerXml.Length > 10) {
-					XmlNodeList nodes = doc.GetElementsByTagName(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(2980));
+					XmlNodeList nodes = doc.GetElementsByTagName(Resources.StringTable.GetString(2980));
 					// Only the first matching element is read; any later elements with the same
 					// tag are ignored.
 					if (nodes != null && nodes.Count > 0)
@@ -74,32 +74,32 @@ namespace WallColumn.设置
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Read(System.Xml.XmlNode Node)
 		{
-			timerVal = ZAN.AttrVal<int>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3002));
-			select = ZAN.AttrVal<int>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3022));
-			zjLen = ZAN.AttrVal<int>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3038));
-			EVForm_w = ZAN.AttrVal<int>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3052));
-			EVForm_h = ZAN.AttrVal<int>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3072));
-			DYForm_w = ZAN.AttrVal<int>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3092));
-			DYForm_h = ZAN.AttrVal<int>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3112));
-			GetStr(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3132), ref EVForm_wangou);
-			GetStr(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3162), ref zoom);
-			GetStr(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3174), ref zj);
-			GetStr(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3182), ref lis);
-			GetStr(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3192), ref yanshen);
-			GetStr(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3210), ref shuchu_gao);
-			GetStr(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3234), ref shuchu_di);
-			GetStr(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3256), ref shuchu_tiaojian);
-			GetStr(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3290), ref shuchu_dwGu);
-			GetStr(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3316), ref lianjie);
-			applyLJ = ZAN.AttrVal<bool>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3334));
-			ZuoChang = ZAN.AttrVal<bool>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3352));
-			liandong = ZAN.AttrVal<bool>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3372));
+			timerVal = ZAN.AttrVal<int>(Node, Resources.StringTable.GetString(3002));
+			select = ZAN.AttrVal<int>(Node, Resources.StringTable.GetString(3022));
+			zjLen = ZAN.AttrVal<int>(Node, Resources.StringTable.GetString(3038));
+			EVForm_w = ZAN.AttrVal<int>(Node, Resources.StringTable.GetString(3052));
+			EVForm_h = ZAN.AttrVal<int>(Node, Resources.StringTable.GetString(3072));
+			DYForm_w = ZAN.AttrVal<int>(Node, Resources.StringTable.GetString(3092));
+			DYForm_h = ZAN.AttrVal<int>(Node, Resources.StringTable.GetString(3112));
+			GetStr(Node, Resources.StringTable.GetString(3132), ref EVForm_wangou);
+			GetStr(Node, Resources.StringTable.GetString(3162), ref zoom);
+			GetStr(Node, Resources.StringTable.GetString(3174), ref zj);
+			GetStr(Node, Resources.StringTable.GetString(3182), ref lis);
+			GetStr(Node, Resources.StringTable.GetString(3192), ref yanshen);
+			GetStr(Node, Resources.StringTable.GetString(3210), ref shuchu_gao);
+			GetStr(Node, Resources.StringTable.GetString(3234), ref shuchu_di);
+			GetStr(Node, Resources.StringTable.GetString(3256), ref shuchu_tiaojian);
+			GetStr(Node, Resources.StringTable.GetString(3290), ref shuchu_dwGu);
+			GetStr(Node, Resources.StringTable.GetString(3316), ref lianjie);
+			applyLJ = ZAN.AttrVal<bool>(Node, Resources.StringTable.GetString(3334));
+			ZuoChang = ZAN.AttrVal<bool>(Node, Resources.StringTable.GetString(3352));
+			liandong = ZAN.AttrVal<bool>(Node, Resources.StringTable.GetString(3372));
 
-			chalen = ZAN.AttrVal<int>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3392));
+			chalen = ZAN.AttrVal<int>(Node, Resources.StringTable.GetString(3392));
 
-			CADfs1 = ZAN.AttrVal<int>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3408));
+			CADfs1 = ZAN.AttrVal<int>(Node, Resources.StringTable.GetString(3408));
 
-			CADfs2 = ZAN.AttrVal<int>(Node, eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3424));
+			CADfs2 = ZAN.AttrVal<int>(Node, Resources.StringTable.GetString(3424));
 			// A zero in either scale resets both together to 400 and 200, the constructor
 			// defaults, so the pair is never half-restored.
 			if (CADfs1 == 0 || CADfs2 == 0) {
@@ -136,36 +136,36 @@ namespace WallColumn.设置
 		string ToStr()
 		{
 			string str = "";
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3440) + timerVal + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3466);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3472) + select + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3494);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3500) + zjLen + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3520);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3526) + EVForm_w + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3552);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3558) + EVForm_h + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3584);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3590) + DYForm_w + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3616);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3622) + DYForm_h + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3648);
+			str = str + Resources.StringTable.GetString(3440) + timerVal + Resources.StringTable.GetString(3466);
+			str = str + Resources.StringTable.GetString(3472) + select + Resources.StringTable.GetString(3494);
+			str = str + Resources.StringTable.GetString(3500) + zjLen + Resources.StringTable.GetString(3520);
+			str = str + Resources.StringTable.GetString(3526) + EVForm_w + Resources.StringTable.GetString(3552);
+			str = str + Resources.StringTable.GetString(3558) + EVForm_h + Resources.StringTable.GetString(3584);
+			str = str + Resources.StringTable.GetString(3590) + DYForm_w + Resources.StringTable.GetString(3616);
+			str = str + Resources.StringTable.GetString(3622) + DYForm_h + Resources.StringTable.GetString(3648);
 
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3654) + EVForm_wangou + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3690);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3696) + zoom + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3714);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3720) + zj + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3734);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3740) + yanshen + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3764);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3770) + shuchu_gao + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3800);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3806) + shuchu_di + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3834);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3840) + shuchu_tiaojian + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3880);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3886) + shuchu_dwGu + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3918);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3924) + lianjie + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3948);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3954) + applyLJ + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3978);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(3984) + ZuoChang + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4010);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4016) + liandong + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4042);
+			str = str + Resources.StringTable.GetString(3654) + EVForm_wangou + Resources.StringTable.GetString(3690);
+			str = str + Resources.StringTable.GetString(3696) + zoom + Resources.StringTable.GetString(3714);
+			str = str + Resources.StringTable.GetString(3720) + zj + Resources.StringTable.GetString(3734);
+			str = str + Resources.StringTable.GetString(3740) + yanshen + Resources.StringTable.GetString(3764);
+			str = str + Resources.StringTable.GetString(3770) + shuchu_gao + Resources.StringTable.GetString(3800);
+			str = str + Resources.StringTable.GetString(3806) + shuchu_di + Resources.StringTable.GetString(3834);
+			str = str + Resources.StringTable.GetString(3840) + shuchu_tiaojian + Resources.StringTable.GetString(3880);
+			str = str + Resources.StringTable.GetString(3886) + shuchu_dwGu + Resources.StringTable.GetString(3918);
+			str = str + Resources.StringTable.GetString(3924) + lianjie + Resources.StringTable.GetString(3948);
+			str = str + Resources.StringTable.GetString(3954) + applyLJ + Resources.StringTable.GetString(3978);
+			str = str + Resources.StringTable.GetString(3984) + ZuoChang + Resources.StringTable.GetString(4010);
+			str = str + Resources.StringTable.GetString(4016) + liandong + Resources.StringTable.GetString(4042);
 
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4048) + lis + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4064);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4070) + chalen + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4092);
+			str = str + Resources.StringTable.GetString(4048) + lis + Resources.StringTable.GetString(4064);
+			str = str + Resources.StringTable.GetString(4070) + chalen + Resources.StringTable.GetString(4092);
 
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4098) + CADfs1 + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4120);
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4126) + CADfs2 + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4148);
+			str = str + Resources.StringTable.GetString(4098) + CADfs1 + Resources.StringTable.GetString(4120);
+			str = str + Resources.StringTable.GetString(4126) + CADfs2 + Resources.StringTable.GetString(4148);
 
 			// The startup path is written out but never read back by Read.
-			str = str + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4154) + Engineering.StartupPath + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4186);
-			return string.Format(eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4192), str);
+			str = str + Resources.StringTable.GetString(4154) + Engineering.StartupPath + Resources.StringTable.GetString(4186);
+			return string.Format(Resources.StringTable.GetString(4192), str);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -178,19 +178,19 @@ namespace WallColumn.设置
 			EVForm_h = 595;
 			DYForm_w = 1100;
 			DYForm_h = 688;
-			EVForm_wangou = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4226);
-			zoom = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4236);
-			zj = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4246);
-			yanshen = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4256);
-			shuchu_gao = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4262);
-			shuchu_di = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4274);
+			EVForm_wangou = Resources.StringTable.GetString(4226);
+			zoom = Resources.StringTable.GetString(4236);
+			zj = Resources.StringTable.GetString(4246);
+			yanshen = Resources.StringTable.GetString(4256);
+			shuchu_gao = Resources.StringTable.GetString(4262);
+			shuchu_di = Resources.StringTable.GetString(4274);
 			shuchu_tiaojian = "";
-			shuchu_dwGu = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4286);
+			shuchu_dwGu = Resources.StringTable.GetString(4286);
 			lis = "";
 			applyLJ = false;
 			ZuoChang = true;//做偿
 			liandong = true;//联动
-			lianjie = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4292);//联接方式
+			lianjie = Resources.StringTable.GetString(4292);//联接方式
 			chalen = 100;
 			CADfs1 = 400;
 			CADfs2 = 200;
@@ -203,8 +203,8 @@ namespace WallColumn.设置
 			isBook1 = true;
 			// The path is concatenated directly with file in Open and Save, so path must end with
 			// a directory separator.
-			path = Engineering.StartupPath + eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4304);
-			file = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4316);
+			path = Engineering.StartupPath + Resources.StringTable.GetString(4304);
+			file = Resources.StringTable.GetString(4316);
 		}
 	}
 }

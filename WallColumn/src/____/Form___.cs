@@ -50,21 +50,21 @@ namespace WallColumn.输出料表
 			// textBox_gdgu
 			// 
 			this.textBox_gdgu.Location = new System.Drawing.Point(55, 59);
-			this.textBox_gdgu.Mask = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4352);
-			this.textBox_gdgu.Name = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4360);
+			this.textBox_gdgu.Mask = Resources.StringTable.GetString(4352);
+			this.textBox_gdgu.Name = Resources.StringTable.GetString(4360);
 			this.textBox_gdgu.PromptChar = ' ';
 			this.textBox_gdgu.Size = new System.Drawing.Size(50, 21);
 			this.textBox_gdgu.TabIndex = 110;
-			this.textBox_gdgu.Text = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4388);
+			this.textBox_gdgu.Text = Resources.StringTable.GetString(4388);
 			this.textBox_gdgu.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
 			// 
 			// buttonOK
 			// 
 			this.buttonOK.Location = new System.Drawing.Point(46, 104);
-			this.buttonOK.Name = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4394);
+			this.buttonOK.Name = Resources.StringTable.GetString(4394);
 			this.buttonOK.Size = new System.Drawing.Size(76, 27);
 			this.buttonOK.TabIndex = 111;
-			this.buttonOK.Text = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4414);
+			this.buttonOK.Text = Resources.StringTable.GetString(4414);
 			this.buttonOK.UseVisualStyleBackColor = true;
 			this.buttonOK.Click += new System.EventHandler(buttonOK_Click);
 			// 
@@ -72,10 +72,10 @@ namespace WallColumn.输出料表
 			// 
 			this.label3.AutoSize = true;
 			this.label3.Location = new System.Drawing.Point(53, 34);
-			this.label3.Name = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4422);
+			this.label3.Name = Resources.StringTable.GetString(4422);
 			this.label3.Size = new System.Drawing.Size(65, 12);
 			this.label3.TabIndex = 112;
-			this.label3.Text = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4438);
+			this.label3.Text = Resources.StringTable.GetString(4438);
 			// 
 			// Form固定箍
 			// 
@@ -85,9 +85,9 @@ namespace WallColumn.输出料表
 			this.Controls.Add(this.label3);
 			this.Controls.Add(this.buttonOK);
 			this.Controls.Add(this.textBox_gdgu);
-			this.Name = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4452);
+			this.Name = Resources.StringTable.GetString(4452);
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-			this.Text = eTx3cVImML9DIa6P9h.etN7ru9NaY2PIZ7XEE.ejmAsiCMZ(4470);
+			this.Text = Resources.StringTable.GetString(4470);
 			this.ResumeLayout(false);
 			this.PerformLayout();
 

@@ -5,14 +5,14 @@ namespace Snow.Commands.Misc
 		internal static void TrimEntities(global::Snow.Editor editor)
 		{
 			global::Snow.Entity[] array = null;
-			global::Snow.PromptEntitySResult promptEntitySResult = editor.SelectEntityS(global::Resources.StringTable.Dk5BsKBj66(5714), (global::Snow.Entity a) => a is global::Snow.ISegment2D || a is global::Snow.IPolyline2D);
+			global::Snow.PromptEntitySResult promptEntitySResult = editor.SelectEntityS(global::Resources.StringTable.GetString(5714), (global::Snow.Entity a) => a is global::Snow.ISegment2D || a is global::Snow.IPolyline2D);
 			if (promptEntitySResult.Status == global::Snow.PromptStatus.OK)
 			{
 				array = promptEntitySResult.Value;
 			}
 			for (;;)
 			{
-				global::Snow.PromptEntitySResult promptEntitySResult2 = editor.PickEntityS(global::Resources.StringTable.Dk5BsKBj66(5726), (global::Snow.Entity a) => a is global::Snow.ISegment2D);
+				global::Snow.PromptEntitySResult promptEntitySResult2 = editor.PickEntityS(global::Resources.StringTable.GetString(5726), (global::Snow.Entity a) => a is global::Snow.ISegment2D);
 				if (promptEntitySResult2.Status != global::Snow.PromptStatus.OK)
 				{
 					break;

@@ -108,12 +108,9 @@ namespace WallColumn
 
                             SP = new Cherry.Polyline(Coords);
 
-                            Cherry.Polyline dssd = SP;
-                            dssd.Color = new Cherry.Color3ub(Post.ConnectCAD.ColorToLisp(obj[i]));
-                            Cherry.Polyline dssd2 = SP;
-                            dssd2.Layer = (string)obj[i].Layer;
-                            Cherry.Polyline dsdd3 = SP;
-                            dsdd3.Closed = (bool)obj[i].Closed;
+                            SP.Color = new Cherry.Color3ub(Post.ConnectCAD.ColorToLisp(obj[i]));
+                            SP.Layer = (string)obj[i].Layer;
+                            SP.Closed = (bool)obj[i].Closed;
 
                             //添加
                             double width;

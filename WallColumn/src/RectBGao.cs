@@ -104,8 +104,7 @@ namespace WallColumn
         }
         public override Box2D DBox()
         {
-            Box2D rect = new Box2D(Math.Min(this.sp.X, this.ep.X), Math.Min(this.sp.Y, this.ep.Y), Math.Max(this.sp.X, this.ep.X), Math.Max(this.sp.Y, this.ep.Y));
-            return rect;
+            return new Box2D(Math.Min(this.sp.X, this.ep.X), Math.Min(this.sp.Y, this.ep.Y), Math.Max(this.sp.X, this.ep.X), Math.Max(this.sp.Y, this.ep.Y));
         }
         public override bool GridPick(Box2D e)
         {

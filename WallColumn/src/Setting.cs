@@ -352,8 +352,7 @@ namespace WallColumn
             {
                 string[] ls = this.Select(J => J.ToString()).ToArray();
                 // Values are joined with "/", so 150 and 200 give "150/200".
-                string R = string.Join("/", ls);
-                return R;
+                return string.Join("/", ls);
             }
         }
     }

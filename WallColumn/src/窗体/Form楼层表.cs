@@ -384,19 +384,19 @@ namespace WallColumn.窗体
         //插入行，处理的是DataGridView
         private void 插入行ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            System.Collections.Generic.List<int> icap7 = new System.Collections.Generic.List<int>();
+            System.Collections.Generic.List<int> selectedIndexes = new System.Collections.Generic.List<int>();
             for (int i = 0; i < this.dgv1.SelectedRows.Count; i++)
             {
-                icap7.Add(this.dgv1.SelectedRows[i].Index);
+                selectedIndexes.Add(this.dgv1.SelectedRows[i].Index);
             }
 
-            if (icap7.Count == 0) return;
+            if (selectedIndexes.Count == 0) return;
 
-            icap7.Sort();
+            selectedIndexes.Sort();
             // Inserts as many blank rows as are selected, above the topmost selected row.
             // Inserting raises no CellValueChanged, so the new rows are not checked yet.
-            this.dgv1.Rows.Insert(icap7[0], this.dgv1.SelectedRows.Count);
-            icap7.Clear();
+            this.dgv1.Rows.Insert(selectedIndexes[0], this.dgv1.SelectedRows.Count);
+            selectedIndexes.Clear();
         }
 
         //删除行，处理的是DataGridView

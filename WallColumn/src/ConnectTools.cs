@@ -151,7 +151,7 @@ namespace WallColumn
         {
             Doc.Selections = null;
             Doc.DrawEntity = null;
-            Doc.CursorV = 2;
+            Doc.CursorV = CursorV.十字光标;
             Doc.CoomString = "点击左键放置增加钢筋：";
         }
         public ConnectToolGJ(string jbzj1, string jt1)
@@ -273,7 +273,7 @@ namespace WallColumn
                     ZuJinLineS cjS = (ZuJinLineS)Doc.Selections[0];
                     ZuJinLineS cjSS = new ZuJinLineS(ZAN.XmlNode(cjS.ToString()));
                     Doc.DrawEntity = cjSS;
-                    Doc.CursorV = 2;
+                    Doc.CursorV = CursorV.十字光标;
                     // Grips of the source are cleared so that only the moving preview stays
                     // editable.
                     Doc.Pinchs.Clear();

@@ -18,7 +18,7 @@ namespace WallColumn
             Doc.Selections = null;
             Doc.DrawEntity = null;
             Doc.CoomString = "柱大样线起点:";
-            Doc.CursorV = 2;
+            Doc.CursorV = CursorV.十字光标;
             Doc.FindPointFunc = FindPoint;
         }
 
@@ -139,7 +139,7 @@ namespace WallColumn
         {
             Doc.Selections = null;
             Doc.DrawEntity = null;
-            Doc.CursorV = 2;
+            Doc.CursorV = CursorV.十字光标;
             Doc.CoomString = ("柱大样偏移输入:(选择线) " + PAN.ToString()) + "左键偏移:";
 
             Doc.FindPointFunc = FindPoint;
@@ -186,7 +186,7 @@ namespace WallColumn
                     Doc.AloneSelect(x, y);
                     if (Doc.Selections == null || Doc.Selections.Count == 0 ||
                     Doc.Selections[0] == null) return;
-                    Doc.CursorV = 2;
+                    Doc.CursorV = CursorV.十字光标;
                     Doc.CoomString = ("柱大样一条线(按右键结束转换模式):");
                 }
                 else

@@ -223,12 +223,12 @@ namespace WallColumn
 				
 				if(VW.SY >= VW.CY)
 				{
-				  if (new Line2D(VW.X, VW.CY, VW.X, VW.EY).Intersect(L2) == 0) continue;
+				  if (new Line2D(VW.X, VW.CY, VW.X, VW.EY).Intersect(L2) == InterType.不相交) continue;
                   SetWg(VW, L2.Y1);
 				}
 				else
 				{
-                  if (new Line2D(VW.X, VW.SY, VW.X, VW.EY).Intersect(L2) == 0) continue;
+                  if (new Line2D(VW.X, VW.SY, VW.X, VW.EY).Intersect(L2) == InterType.不相交) continue;
                   SetWg(VW, L2.Y1);
 				}
             }
@@ -239,12 +239,12 @@ namespace WallColumn
 
 				if(VW.SY >= VW.CY)
 				{
-				  if (new Line2D(VW.X, VW.CY, VW.X, VW.EY).Intersect(L2) == 0) continue;
+				  if (new Line2D(VW.X, VW.CY, VW.X, VW.EY).Intersect(L2) == InterType.不相交) continue;
                   SetWg(VW, L2.Y1);
 				}
 				else
 				{
-                  if (new Line2D(VW.X, VW.SY, VW.X, VW.EY).Intersect(L2) == 0) continue;
+                  if (new Line2D(VW.X, VW.SY, VW.X, VW.EY).Intersect(L2) == InterType.不相交) continue;
                   SetWg(VW, L2.Y1);				
 				}
             }
@@ -254,12 +254,12 @@ namespace WallColumn
                 V_BarT VW = VBT[j];
 				if(VW.SY >= VW.CY)
 				{
-				  if (new Line2D(VW.X, VW.CY, VW.X, VW.EY).Intersect(L2) == 0) continue;
+				  if (new Line2D(VW.X, VW.CY, VW.X, VW.EY).Intersect(L2) == InterType.不相交) continue;
                   SetWg(VW, L2.Y1);
 				}
 				else
 				{
-                  if (new Line2D(VW.X, VW.SY, VW.X, VW.EY).Intersect(L2) == 0) continue;
+                  if (new Line2D(VW.X, VW.SY, VW.X, VW.EY).Intersect(L2) == InterType.不相交) continue;
                   SetWg(VW, L2.Y1);				
 				}
             }

@@ -24,7 +24,7 @@ namespace WallColumn
         public override void Initialization()
         {
             Doc.Selections = null;
-            Doc.CursorV = 2;
+            Doc.CursorV = CursorV.十字光标;
             Doc.DrawEntity = new Labeling(Doc.MousePoint, Doc.MousePoint, Text);
             Doc.CoomString = "点击第一个角点";
         }

@@ -17,7 +17,7 @@ namespace WallColumn
             Doc.Selections = null;
             Doc.DrawEntity = null;
             Doc.CoomString = "请选择柱子矩形角点： ";
-            Doc.CursorV = 2;
+            Doc.CursorV = CursorV.十字光标;
         }
         public override void LMouseDown(int x, int y)
         {

@@ -12,7 +12,7 @@ namespace WallColumn
         {
             Doc.DrawEntity = null;
             Doc.Selections = null;
-            Doc.CursorV = 2;
+            Doc.CursorV = CursorV.十字光标;
             Doc.CoomString = "请选择柱子角点： ";
         }
 

@@ -187,13 +187,13 @@ namespace WallColumn
                 {
                     // A bar with no starter is tested from CY to EY, and a bar with a starter from
                     // SY to EY, so the whole length drawn can be hit.
-                    if (new Line2D(V.X, V.CY, V.X, V.EY).Intersect(LL) == 0)
+                    if (new Line2D(V.X, V.CY, V.X, V.EY).Intersect(LL) == InterType.不相交)
                         continue;
                     SetWg(V, LL.Y1);
                 }
                 else
                 {
-                    if (new Line2D(V.X, V.SY, V.X, V.EY).Intersect(LL) == 0)
+                    if (new Line2D(V.X, V.SY, V.X, V.EY).Intersect(LL) == InterType.不相交)
                         continue;
                     SetWg(V, LL.Y1);
                 }
@@ -203,13 +203,13 @@ namespace WallColumn
                 V_BarB V = VBB[i];
                 if (V.SY >= V.CY)
                 {
-                    if (new Line2D(V.X, V.CY, V.X, V.EY).Intersect(LL) == 0)
+                    if (new Line2D(V.X, V.CY, V.X, V.EY).Intersect(LL) == InterType.不相交)
                         continue;
                     SetWg(V, LL.Y1);
                 }
                 else
                 {
-                    if (new Line2D(V.X, V.SY, V.X, V.EY).Intersect(LL) == 0)
+                    if (new Line2D(V.X, V.SY, V.X, V.EY).Intersect(LL) == InterType.不相交)
                         continue;
                     SetWg(V, LL.Y1);
                 }
@@ -219,13 +219,13 @@ namespace WallColumn
                 V_BarT V = VBT[i];
                 if (V.SY >= V.CY)
                 {
-                    if (new Line2D(V.X, V.CY, V.X, V.EY).Intersect(LL) == 0)
+                    if (new Line2D(V.X, V.CY, V.X, V.EY).Intersect(LL) == InterType.不相交)
                         continue;
                     SetWg(V, LL.Y1);
                 }
                 else
                 {
-                    if (new Line2D(V.X, V.SY, V.X, V.EY).Intersect(LL) == 0)
+                    if (new Line2D(V.X, V.SY, V.X, V.EY).Intersect(LL) == InterType.不相交)
                         continue;
                     SetWg(V, LL.Y1);
                 }

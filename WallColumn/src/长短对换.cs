@@ -139,7 +139,7 @@ namespace WallColumn
                 V_Bar V = VB[i];
                 // The extra 500 above EY lets a line drawn just over the top of a bar still select
                 // it for the top swap.
-                if (new Line2D(V.X, V.SY, V.X, V.EY + 500).Intersect(LL) == 0)
+                if (new Line2D(V.X, V.SY, V.X, V.EY + 500).Intersect(LL) == InterType.不相交)
                     continue;
                 SetCD(V, LL.Y1);
             }

@@ -233,7 +233,7 @@ namespace WallColumn
         /// </summary>
         public override Box2D DBox()
         {
-            return new Box2D(Point.X - EVForm.xishu * (double)12.0, Point.Y - EVForm.xishu * (double)12.0, Point.X + EVForm.xishu * (double)12.0, Point.Y + EVForm.xishu * (double)12.0);
+            return new Box2D(Point.X - EVForm.xishu * 12.0, Point.Y - EVForm.xishu * 12.0, Point.X + EVForm.xishu * 12.0, Point.Y + EVForm.xishu * 12.0);
         }
         public override bool Select(Box2D e)
         {
@@ -258,8 +258,8 @@ namespace WallColumn
 
             try
             {
-                if (isC) ZAN.DrawCake(Color3ub.White, Point, EVForm.xishu * (double)12.0);
-                else ZAN.DrawCake(Color3ub.SlateGray, Point, EVForm.xishu * (double)12.0);
+                if (isC) ZAN.DrawCake(Color3ub.White, Point, EVForm.xishu * 12.0);
+                else ZAN.DrawCake(Color3ub.SlateGray, Point, EVForm.xishu * 12.0);
 
 
 
@@ -268,8 +268,8 @@ namespace WallColumn
                 string BarSize = JBZJ.ZJ.ToString();
                 // The width ratio squeezes the size label into a fixed width of 72, so longer bar
                 // names are drawn narrower.
-                double width = SHX.GetWidth(BarSize, (double)67.88, 1.0);
-                double widthms = (double)72 / width;
+                double width = SHX.GetWidth(BarSize, 67.88, 1.0);
+                double widthms = 72 / width;
 
                 ZAN.DrawString(Color3ub.Red, BarSize, new Point2D(Point.X - EVForm.xishu * 8.5, Point.Y - EVForm.xishu * 8.5), EVForm.xishu * 16.97, 0, (ushort)0, widthms);
 
@@ -468,8 +468,8 @@ namespace WallColumn
                 //绘制钢筋名称
 
                 string BarSize = JBZJ.ZJ.ToString();
-                double width = SHX.GetWidth(BarSize, (double)67.88, 1.0);
-                double widthms = (double)72 / width;
+                double width = SHX.GetWidth(BarSize, 67.88, 1.0);
+                double widthms = 72 / width;
 
                 ZAN.DrawString(color, BarSize, new Point2D(Point.X - EVForm.xishu * 8.5, Point.Y - EVForm.xishu * 8.5), EVForm.xishu * 16.97, 0, (ushort)0, widthms);
 
@@ -529,16 +529,16 @@ namespace WallColumn
 
             try
             {
-                if (isC) ZAN.DrawCake(Color3ub.White, Point, EVForm.xishu * (double)12.0);
-                else ZAN.DrawCake(Color3ub.SlateGray, Point, EVForm.xishu * (double)12.0);
+                if (isC) ZAN.DrawCake(Color3ub.White, Point, EVForm.xishu * 12.0);
+                else ZAN.DrawCake(Color3ub.SlateGray, Point, EVForm.xishu * 12.0);
 
 
 
                 //绘制钢筋名称
 
                 string BarSize = JBZJ.ZJ.ToString();
-                double width = SHX.GetWidth(BarSize, (double)67.88, 1.0);
-                double widthms = (double)72 / width;
+                double width = SHX.GetWidth(BarSize, 67.88, 1.0);
+                double widthms = 72 / width;
 
                 ZAN.DrawString(Color3ub.Red, BarSize, new Point2D(Point.X - EVForm.xishu * 8.5, Point.Y - EVForm.xishu * 8.5), EVForm.xishu * 16.97, 0, (ushort)0, widthms);
 

@@ -197,15 +197,15 @@ namespace WallColumn
                     {
                         i = n;
                         ii = VS[n];
-                        string zzzz = "";
+                        string lisp = "";
                         //锚 锚标 特殊处理
                         if (isCa && VS[n] is QuaveroT)
-                            zzzz = VS[n].LispText(pt0[0], pt0[1], "Ca*");
+                            lisp = VS[n].LispText(pt0[0], pt0[1], "Ca*");
                         else
-                            zzzz = VS[n].LispText(pt0[0], pt0[1], "");
+                            lisp = VS[n].LispText(pt0[0], pt0[1], "");
 
-                        if (zzzz != "")
-                            S += zzzz;
+                        if (lisp != "")
+                            S += lisp;
                     }
                 }
                 S += "(print))";

@@ -95,16 +95,16 @@ namespace WallColumn
 			{
 				//计算出交点;然后按交点作全局平移
 				Point2D Pt=LS[0].Line.IntersectPt(LS[1].Line);
-				string doks="";
+				string moveLog="";
 				foreach(Entity e in Doc.ToList())
 				{
-					doks=doks+e.GetType().ToString()+"\n";
+					moveLog=moveLog+e.GetType().ToString()+"\n";
 					// Every entity is shifted by the negated crossing point, so that point lands
 					// on (0,0). For example, a crossing at (1200,800) moves each entity by
 					// (-1200,-800).
 					e.Move(-Pt.X,-Pt.Y,0);
 					DateTime dt=DateTime.Now;
-					doks=doks+dt.Minute+"分"+dt.Second+"秒\n";
+					moveLog=moveLog+dt.Minute+"分"+dt.Second+"秒\n";
 				}
 				Doc.ShowAll();
 			}

@@ -917,9 +917,9 @@ namespace WallColumn
         /// </summary>
         public void InsertArc()
         {
-            ColumnLine bqbk = (ColumnLine)drawing.First(m => m is ColumnLine);
-            if (bqbk != null)
-                bqbk.InsertArc();
+            ColumnLine columnLine = (ColumnLine)drawing.First(m => m is ColumnLine);
+            if (columnLine != null)
+                columnLine.InsertArc();
         }
         private void 框选删除()
         {

@@ -1,870 +1,590 @@
-#region Using directives
-
 using System;
-using System.Drawing;
-
-#endregion
 
 namespace Grand
 {
-	public struct Arcf
+// 圆园类
+	public struct Arc2d : Linear2d
 	{
-		public Pointf Center;
-		public float Radius;
-		public float SAngle;
-		public float EAngle;
+		public Point2d Circle;// 圆心平面点
+		private double mStartAngle;
+		private double mEndAngle;
 
-		private static float WC = 0.0000000000000008881784F;
+		public double Radius;// 圆半径
 
-		public Arcf(Pointf cpt, float r, float sa, float ea)
-		{
-			Center = cpt;
-			Radius = r;
-			SAngle = sa;
-			EAngle = ea;
-		}
+		private static double[] ANGLES_1 = new double[] { 0, Math.PI * 0.5, Math.PI, Math.PI * 1.5, Math.PI * 2 };
 
 		/// <summary>
-		///     根据两点和弦高确定一个圆弧
+		/// Angles are stored normalized, so an arc always runs counterclockwise from StartAngle to
+		/// EndAngle.
 		/// </summary>
-		/// <param name="sp"></param>
-		/// <param name="ep"></param>
-		/// <param name="bulge"></param>
-		public Arcf(Pointf sp, Pointf ep, float bulge)
+		public Arc2d(Point2d pt, double sa, double ea, double r)
 		{
-			Pointf pt;
+			this.Circle = pt;
+			this.mStartAngle = this.mEndAngle = 0;
+			this.Radius = r;
+			StartAngle = sa;
+			EndAngle = ea;
+		}
+
+		public double StartAngle
+		{
+			get
+			{
+				return mStartAngle;
+			}
+			set
+			{
+				// Normalized into [0, 2π]. Contain, TotalAngle and Bounds rely on this range.
+				mStartAngle = NormalizeAngle(value);
+			}
+		}
+		public double EndAngle
+		{
+			get
+			{
+				return mEndAngle;
+			}
+			set
+			{
+				mEndAngle = NormalizeAngle(value);
+			}
+		}
+		public Point2d GetPoint(double angle)
+		{
+			return new Point2d(Circle.X + Radius * Math.Cos(angle), Circle.Y + Radius * Math.Sin(angle));
+		}
+		// 创建圆弧，sp起点，ep终点，最终得到的圆弧路径是逆时针的。
+		public static Arc2d? CreatorArc(Point2d sp, Point2d ep, double bulge)
+		{
+			// Equal end points or a near-zero bulge give a straight segment, so no arc is
+			// returned.
+			if (sp == ep || System.Math.Abs(bulge) < 1e-10)
+			{
+				return null;
+			}
+
+			// A negative bulge is handled by swapping the ends, so the returned arc always runs
+			// counterclockwise from sp to ep.
 			if (bulge < 0)
 			{
-				pt = sp;
+				Point2d temp = sp;
 				sp = ep;
-				ep = pt;
+				ep = temp;
 				bulge = -bulge;
 			}
 
-			// A negative bulge swaps the endpoints and flips the sign, so the rest of the
-			// constructor only handles a positive bulge. The bulge must not be zero, because v2
-			// divides by it.
-			Vectorf v = (ep - sp)*0.5F;
-			Vectorf h = -v.R90*bulge;
-			Vectorf v1 = (v + h)*0.5F;
-			Vectorf v2 = v1.R90/bulge;
-			Vectorf v0 = v1 + v2;
-			Center = sp + v0;
-			Radius = v0.Length();
-			SAngle = (sp - Center).Angle();
-			EAngle = (ep - Center).Angle();
-		}
+			// 交换后的起点终点向量
+			Vector2d v0 = (ep - sp) * 0.5;
+			Vector2d v1 = (v0.Rotate90()) * bulge;
+			Vector2d v2 = v1.R();
+			Vector2d v3 = (v0 + v2) * 0.5;
+			Vector2d v4 = v3.Rotate90() / bulge;
+			Vector2d v5 = (v3 + v4);
+			double radius = v5.Length();
 
-		/// <summary>
-		/// This is the counterclockwise sweep from SAngle to EAngle, in the range [0, 2π). For
-		/// example, SAngle 3π/2 and EAngle π/2 give 5π/2 − 3π/2 = π. Equal angles give 0, not a
-		/// full circle.
-		/// </summary>
-		public float TotalAngle
-		{
-			get
+			// A degenerate construction can yield NaN. It is reported as null rather than as an
+			// arc with an invalid radius.
+			if (double.IsNaN(radius))
 			{
-				var ea = EAngle;
-				while (ea < SAngle)
-				{
-					ea += (float) (Math.PI*2);
-				}
-				ea -= SAngle;
-				return ea;
-			}
-		}
-
-		public static float SweepAngle(float start, float end)
-		{
-			var ea = end;
-			while (ea < start)
-			{
-				ea = ea + (float) (Math.PI*2);
-			}
-			ea -= start;
-			return ea;
-		}
-
-		/// <summary>
-		/// The ends are widened by WC so that angles computed from endpoints still count as inside.
-		/// When sa &gt; ea the arc wraps through 0, so the angle is tested against two ranges.
-		/// </summary>
-		public bool ContainsAngle(double angle)
-		{
-			angle = Arc2d.NormalizeAngle(angle);
-			double sa = Arc2d.NormalizeAngle(SAngle);
-			double ea = Arc2d.NormalizeAngle(EAngle);
-			if (sa <= ea)
-			{
-				return (angle >= (sa - WC)) && (angle <= (ea + WC));
-			}
-			if ((angle >= 0) && (angle <= (ea + WC)))
-			{
-				return true;
-			}
-			return (angle >= (sa - WC)) && (angle <= Math.PI*2);
-		}
-
-		public Pointf GetPointAtAngle(float angle)
-		{
-			var pt = new Pointf((float) (Center.X + (Radius*Math.Cos(angle))), (float) (Center.Y + (Radius*Math.Sin(angle))));
-			return pt;
-		}
-
-		public Pointf StartPoint
-		{
-			get { return GetPointAtAngle(SAngle); }
-		}
-
-		public Pointf EndPoint
-		{
-			get { return GetPointAtAngle(EAngle); }
-		}
-
-		public Pointf MidPoint
-		{
-			get { return GetPointAtAngle(MidAngle); }
-		}
-
-		public float MidAngle
-		{
-			get
-			{
-				float v = EAngle;
-				while (v < SAngle)
-				{
-					v += (float) (Math.PI*2);
-				}
-				v = (v - SAngle)/2;
-				return SAngle + v;
-			}
-		}
-
-		/// <summary>
-		/// A bulge is the tangent of a quarter of the sweep. A half circle (sweep π) gives tan(π/4)
-		/// = 1.
-		/// </summary>
-		public double GetBulge()
-		{
-			return Math.Tan((TotalAngle)/4);
-		}
-
-		/// <summary>
-		/// The box starts at Center and then takes points at the quadrant boundaries 0, π/2, π, …
-		/// that fall inside the sweep, plus the arc's start and end. Extreme X and Y can only occur
-		/// at those angles.
-		/// </summary>
-		public Boundf GetBound()
-		{
-			var bound = new Boundf(Center);
-
-			float sa = SAngle;
-			float ea = EAngle;
-			// SAngle is shifted into non-negative range, and EAngle with it so the sweep is kept.
-			// The quadrant walk starts at a = 0.
-			while (sa < 0)
-			{
-				sa = (float) (sa + (Math.PI*2));
-				ea = (float) (ea + (Math.PI*2));
-			}
-			while (ea < sa)
-			{
-				ea = (float) (ea + (Math.PI*2));
-			}
-			const float d = (float) (Math.PI/2);
-			float a = 0;
-			while (a < ea)
-			{
-				if ((a < ea) && (a + d > sa))
-				{
-					bound.Add(GetPointAtAngle(Math.Max(a, sa)));
-					if (ea <= (a + d))
-					{
-						bound.Add(GetPointAtAngle(ea));
-					}
-				}
-				a += d;
+				return null;
 			}
 
-			return bound;
+			Point2d center = sp + v5;
+			return new Arc2d(center, (sp - center).Angle(), (ep - center).Angle(), radius);
 		}
-
-		/// <summary>
-		/// This returns 1 when the whole circle lies inside the box, 0 when there is no contact,
-		/// and 2 when the arc crosses the box edges.
-		/// </summary>
-		public int Intersect(Boundf box)
+		public bool isParallel(Linear2d L, double tol)
 		{
-			//外接矩形是否相交
-			if (Center.X - Radius <= box.X2 && box.X1 <= Center.X + Radius && Center.Y - Radius <= box.Y2 && box.Y1 <= Center.Y + Radius)
-			{
-				//判断圆是否完全在矩形中
-				if (Center.X - Radius >= box.X1 && box.X2 >= Center.X + Radius && Center.Y - Radius >= box.Y1 && box.Y2 >= Center.Y + Radius)
-				{
-					return 1;
-				}
-
-				//判断矩形是否完全在圆内
-				var v = (float) (Radius*Math.Sin(Math.PI/4));
-				if (Center.X - v < box.X1 && box.X2 < Center.X + v && Center.Y - v < box.Y1 && box.Y2 < Center.Y + v)
-				{
-					return 0;
-				}
-
-				float sa = SAngle;
-				float ea = EAngle;
-				while (sa < 0)
-				{
-					sa = (float) (sa + (Math.PI*2));
-					ea = (float) (ea + (Math.PI*2));
-				}
-				while (ea < sa)
-				{
-					ea = (float) (ea + (Math.PI*2));
-				}
-				const float d = (float) (Math.PI/2);
-				float a = 0;
-				// u is the quadrant index of a (0 to 3). Intersect2 uses it to pick which box
-				// diagonal to test against the arc piece in that quadrant.
-				int u = 0;
-				while (a < ea)
-				{
-					if ((a < ea) && (a + d > sa) && Intersect2(box, Math.Max(a, sa), Math.Min(a + d, ea), u))
-					{
-						return 2;
-					}
-					a += d;
-					u = (u >= 3) ? 0 : (u + 1);
-				}
-			}
-
-			return 0;
-		}
-
-		/// <summary>
-		/// Inside one quadrant the arc is monotone in X and Y, so the box around its two end points
-		/// bounds it. On partial overlap, the box crosses the arc if the diagonal corner chosen by
-		/// u lies within the radius and the opposite corner lies on or beyond it.
-		/// </summary>
-		private bool Intersect2(Boundf box, float sa, float ea, int u)
-		{
-			Pointf sp = GetPointAtAngle(sa);
-			Pointf ep = GetPointAtAngle(ea);
-			var bound = new Boundf(sp, ep);
-			switch (box.Intersect(bound))
-			{
-				case 0:
-
-					break;
-				case 1:
-					return true;
-				case 2:
-					if (u == 0)
-					{
-						sp = new Pointf(box.X1, box.Y1);
-						ep = new Pointf(box.X2, box.Y2);
-					}
-					else if (u == 1)
-					{
-						sp = new Pointf(box.X2, box.Y1);
-						ep = new Pointf(box.X1, box.Y2);
-					}
-					else if (u == 2)
-					{
-						sp = new Pointf(box.X2, box.Y2);
-						ep = new Pointf(box.X1, box.Y1);
-					}
-					else
-					{
-						sp = new Pointf(box.X1, box.Y2);
-						ep = new Pointf(box.X2, box.Y1);
-					}
-					var v = sp - Center;
-					if (v.Length() <= Radius)
-					{
-						v = ep - Center;
-						if (v.Length() >= Radius)
-						{
-							return true;
-						}
-					}
-					break;
-			}
 			return false;
 		}
-
-		public Pointf[] Intersections(Pointf sp, Vectorf v)
+		// 与直线交点
+		public Point2d[] IntersectPoint(Line2d L)
 		{
-			var arc = new Arc2d(new Point2d(Center.X, Center.Y), SAngle, EAngle, Radius);
-			Point2d[] ps = arc.IntersectPoint(new Line2d(new Point2d(sp.X, sp.Y), new Vector2d(v.X, v.Y)));
+			// The points found on the full circle are filtered down to those lying within the
+			// arc's angular span.
+			Point2d[] ps = (new Circle2d(Circle, Radius)).IntersectPoint(L);
 			if (ps == null)
 			{
 				return null;
 			}
-			var fs = new Pointf[ps.Length];
-			for (int i = 0; i < ps.Length; i++)
-			{
-				fs[i] = new Pointf((float) ps[i].X, (float) ps[i].Y);
-			}
-			return fs;
-		}
 
-		public Pointf[] Bezier()
-		{
-			Pointf[] pts = null;
-			using (var gp = new System.Drawing.Drawing2D.GraphicsPath())
+			if (ps.Length == 1)
 			{
-				// GraphicsPath.AddArc takes degrees, so the sweep is converted. The arc is built
-				// at the origin starting from angle 0, then rotated by SAngle and moved to Center.
-				gp.AddArc(new RectangleF(-Radius, -Radius, Radius*2, Radius*2), 0, (float) (TotalAngle/Math.PI*180));
-				PointF[] pfs = gp.PathData.Points;
-				MatrixF m = MatrixF.Rotation(SAngle);
-				m.M31 = Center.X;
-				m.M32 = Center.Y;
-				pts = new Pointf[pfs.Length];
-				for (int i = 0; i < pfs.Length; i++)
+				if (Contain(ps[0]))
 				{
-					pts[i] = m*new Pointf(pfs[i].X, pfs[i].Y);
+					return ps;
 				}
 			}
-			return pts;
-		}
-	}
-
-	public struct Boundf
-	{
-		public float X1, Y1, X2, Y2;
-
-		/// <summary>
-		/// The box is inverted (min &gt; max), so IsEmpty is true and the first Add sets all four
-		/// sides.
-		/// </summary>
-		public static Boundf Infinity()
-		{
-			var box = new Boundf();
-			box.X1 = box.Y1 = float.MaxValue;
-			box.X2 = box.Y2 = float.MinValue;
-			return box;
-		}
-
-		public Boundf(Pointf pt)
-		{
-			X1 = X2 = pt.X;
-			Y1 = Y2 = pt.Y;
-		}
-
-		public Boundf(Pointf spt, Pointf ept)
-		{
-			X1 = X2 = spt.X;
-			Y1 = Y2 = spt.Y;
-			Add(ept);
-		}
-
-		internal Boundf(float x1, float y1, float x2, float y2)
-		{
-			X1 = x1;
-			Y1 = y1;
-			X2 = x2;
-			Y2 = y2;
-		}
-
-		/// <summary>
-		/// Needs at least one point; pts[0] is read without a check.
-		/// </summary>
-		public Boundf(System.Collections.Generic.IList<Pointf> pts)
-		{
-			X1 = X2 = pts[0].X;
-			Y1 = Y2 = pts[0].Y;
-			for (int i = 1; i < pts.Count; i++)
+			else if (ps.Length == 2)
 			{
-				Add(pts[i]);
-			}
-		}
-
-		public Boundf(Pointf pt, float r)
-		{
-			X1 = pt.X - r;
-			Y1 = pt.Y - r;
-			X2 = pt.X + r;
-			Y2 = pt.Y + r;
-		}
-
-		public Pointf CorePoint
-		{
-			get
-			{
-				var pt = new Pointf(X1 + Width*0.5F, Y1 + Height*0.5F);
-				return pt;
-			}
-		}
-
-		public bool IsEmpty
-		{
-			get { return (X1 > X2) || (Y1 > Y2); }
-		}
-
-		public Boundf Expand(float xlen, float ylen)
-		{
-			Boundf newb;
-			newb.X1 = X1 - xlen;
-			newb.Y1 = Y1 - ylen;
-			newb.X2 = X2 + xlen;
-			newb.Y2 = Y2 + ylen;
-			return newb;
-		}
-
-		public bool Contains(Pointf pt)
-		{
-			return (pt.X >= X1) && (pt.X <= X2) && (pt.Y >= Y1) && (pt.Y <= Y2);
-		}
-
-		public void Add(Pointf pt)
-		{
-			if (X1 > pt.X)
-			{
-				X1 = pt.X;
-			}
-			if (Y1 > pt.Y)
-			{
-				Y1 = pt.Y;
-			}
-
-			if (X2 < pt.X)
-			{
-				X2 = pt.X;
-			}
-			if (Y2 < pt.Y)
-			{
-				Y2 = pt.Y;
-			}
-		}
-
-		public void Update(Boundf box)
-		{
-			if (X1 > box.X1)
-			{
-				X1 = box.X1;
-			}
-			if (X2 < box.X2)
-			{
-				X2 = box.X2;
-			}
-
-			if (Y1 > box.Y1)
-			{
-				Y1 = box.Y1;
-			}
-			if (Y2 < box.Y2)
-			{
-				Y2 = box.Y2;
-			}
-		}
-
-		public static Boundf operator +(Boundf b, Vectorf v)
-		{
-			return new Boundf(b.X1 + v.X, b.Y1 + v.Y, b.X2 + v.X, b.Y2 + v.Y);
-		}
-
-		public static Boundf operator -(Boundf b, Vectorf v)
-		{
-			return new Boundf(b.X1 - v.X, b.Y1 - v.Y, b.X2 - v.X, b.Y2 - v.Y);
-		}
-
-		public static explicit operator RectangleF(Boundf b)
-		{
-			return new RectangleF(new PointF(b.X1, b.Y1), new SizeF(b.Width, b.Height));
-		}
-
-		public static explicit operator Boundf(RectangleF b)
-		{
-			Boundf nb;
-			nb.X1 = b.X;
-			nb.Y1 = b.Y;
-			nb.X2 = b.Right;
-			nb.Y2 = b.Bottom;
-			return nb;
-		}
-
-		public float Left
-		{
-			get { return X1; }
-		}
-
-		public float Bottom
-		{
-			get { return Y1; }
-		}
-
-		public float Right
-		{
-			get { return X2; }
-		}
-
-		public float Top
-		{
-			get { return Y2; }
-		}
-
-		public float Width
-		{
-			get { return X2 - X1; }
-		}
-
-		public float Height
-		{
-			get { return Y2 - Y1; }
-		}
-
-		public Pointf Point1
-		{
-			get { return new Pointf(X1, Y1); }
-		}
-
-		public Pointf Point2
-		{
-			get { return new Pointf(X2, Y2); }
-		}
-
-		public PointF[] GetPoints()
-		{
-			var pts = new PointF[4] {new PointF(X1, Y1), new PointF(X1, Y2), new PointF(X2, Y2), new PointF(X2, Y1)};
-			return pts;
-		}
-
-		/// <summary>
-		/// This returns 0 when the boxes are disjoint, 1 when box lies inside this box, and 2 for
-		/// any other overlap. Boxes that only touch at an edge count as overlapping.
-		/// </summary>
-		public int Intersect(Boundf box)
-		{
-			if ((Math.Max(X1, box.X1) > Math.Min(X2, box.X2)) ||
-			    (Math.Max(Y1, box.Y1) > Math.Min(Y2, box.Y2)))
-			{
-				return 0;
-			}
-			if ((box.X1 >= X1) && (box.X2 <= X2) && (box.Y1 >= Y1) && (box.Y2 <= Y2))
-			{
-				return 1;
-			}
-			return 2;
-		}
-
-		/// <summary>
-		///     线条与矩形的相交状态（0：不相交，1：矩形完全包含线条，2：相交）
-		/// </summary>
-		public int Intersect(Segment l)
-		{
-			Boundf b = l.Bound;
-			int t = Intersect(b);
-			if (t != 2)
-			{
-				return t;
-			}
-
-			//根据'矩形任意两个对角线的方向与线条的方向一致'条件判断
-			if ((l.Start.X == l.End.X) || (l.Start.Y == l.End.Y))
-			{
-				return 2;
-			}
-			if (l.Start.X < l.End.X)
-			{
-				if (l.Start.Y < l.End.Y)
+				bool p0 = Contain(ps[0]);
+				bool p1 = Contain(ps[1]);
+				if (p0 && p1)
 				{
-					//做矩形的左下点到右上点的方向与线条的方向一致判断
-					if (l.Position(new Pointf(Left, Top)) == l.Position(new Pointf(Right, Bottom)))
+					return ps;
+				}
+				else if (p0)
+				{
+					return new Point2d[] { ps[0] };
+				}
+				else if (p1)
+				{
+					return new Point2d[] { ps[1] };
+				}
+			}
+			return null;
+		}
+		// 与线段或者圆弧的交点
+		public Point2d[] IntersectPoint(Linear2d L)
+		{
+			// In the two-arc case, a point counts only if it lies within the span of both arcs.
+			if (L is Arc2d)
+			{
+				Arc2d l = (Arc2d)L;
+				Circle2d ca = new Circle2d(Circle, Radius);
+				Circle2d cb = new Circle2d(l.Circle, l.Radius);
+				Point2d[] ps = ca.IntersectPoint(cb);
+
+				if (ps == null)
+				{
+					return null;
+				}
+
+				if (ps.Length == 1)
+				{
+					if (Contain(ps[0]) && l.Contain(ps[0]))
 					{
-						return 0; //不相交
+						return ps;
 					}
-					return 2;
 				}
-				//做矩形的左上点到右下点的方向与线条的方向一致判断
-				if (l.Position(new Pointf(Left, Bottom)) == l.Position(new Pointf(Right, Top)))
+				else
 				{
-					return 0; //不相交
+					bool p0 = (Contain(ps[0]) && l.Contain(ps[0]));
+					bool p1 = (Contain(ps[1]) && l.Contain(ps[1]));
+
+					if (p0 && p1)
+					{
+						return ps;
+					}
+					else if (p0)
+					{
+						return new Point2d[] { ps[0] };
+					}
+					else if (p1)
+					{
+						return new Point2d[] { ps[1] };
+					}
 				}
-				return 2;
+				return null;
 			}
-			if (l.Start.Y < l.End.Y)
+			else if (L is Circle2d)
 			{
-				//做矩形的左上点到右下点的方向与线条的方向一致判断
-				if (l.Position(new Pointf(Left, Bottom)) == l.Position(new Pointf(Right, Top)))
+				Circle2d ca2 = new Circle2d(Circle, Radius);
+				Circle2d cb2 = (Circle2d)L;
+				Point2d[] ret = ca2.IntersectPoint(cb2);
+				if (ret == null)
 				{
-					return 0; //不相交
+					return null;
 				}
-				return 2;
+
+				// The circle intersection gives one or two points. A single touching point has no
+				// ret[1].
+				bool p0 = Contain(ret[0]);
+				bool p1 = ret.Length > 1 && Contain(ret[1]);
+
+				if (p0 && p1)
+				{
+					return ret;
+				}
+				else if (p0)
+				{
+					return new Point2d[] { ret[0] };
+				}
+				else if (p1)
+				{
+					return new Point2d[] { ret[1] };
+				}
+				return null;
 			}
-			//做矩形的左下点到右上点的方向与线条的方向一致判断
-			if (l.Position(new Pointf(Left, Top)) == l.Position(new Pointf(Right, Bottom)))
+			else if (L is SegmentLine2d)
 			{
-				return 0; //不相交
+				SegmentLine2d sg = (SegmentLine2d)L;
+				// The segment's own arc test is reused so that both directions give the same
+				// result.
+				return sg.IntersectPoint(this);
 			}
-			return 2;
+			return null;
 		}
 
-		public int Intersect(Arcf arc)
+		public double Length()
 		{
-			return arc.Intersect(this);
+			return Radius * TotalAngle;
 		}
 
-		/// <summary>
-		///     移动
-		/// </summary>
-		/// <param name="x"></param>
-		/// <param name="y"></param>
-		public void Move(float x, float y)
+		public double Area()
 		{
-			X1 = X1 + x;
-			X2 = X2 + x;
-			Y1 = Y1 + y;
-			Y2 = Y2 + y;
+			// The segment area is the sector minus the triangle between the chord and the centre.
+			// Past π, X is negative, so the triangle is added instead. Example: a quarter arc with
+			// r=1 gives 0.785 − 0.5 = 0.285.
+			double tmp = TotalAngle * Radius * Radius / 2.0; // 扇形
+			double InAngle = TotalAngle;
+			if (InAngle == Math.PI)
+			{
+				return tmp;
+			}
+			InAngle *= 0.5;
+			double X = Radius * Math.Cos(InAngle);
+			double y = Math.Sqrt(Radius * Radius - X * X);
+			double area = y * X;
+			return tmp - area;
 		}
-
-		/// <summary>
-		/// This uses the same 0/1/2 codes as Intersect, with the disc first reduced to its bounding
-		/// square.
-		/// </summary>
-		public int IntersectDisc(Pointf pt, float r)
+		// 高
+		public double Height()
 		{
-			int r0 = Intersect(new Boundf(pt, r));
-			if (r0 != 2)
+			// Sagitta R − R·cos(θ/2). A half circle with r=1 gives 1.
+			double a = TotalAngle * 0.5;
+			double x = Radius * Math.Cos(a);
+			return Radius - x;
+		}
+		public double ChordLength()
+		{
+			// Chord is 2R·sin(θ/2). The square root keeps y positive for spans beyond π.
+			double a = TotalAngle * 0.5;
+			double x = Radius * Math.Cos(a);
+			double y = Math.Sqrt(Radius * Radius - x * x);
+			return y * 2;
+		}
+		// 圆弧上距离指定点最近的点
+		public Point2d DistLatelyPoint(Point2d pt)
+		{
+			// The line through pt and the centre meets the circle at its nearest and farthest
+			// points. If neither lies on the arc, the closer end point is the nearest.
+			Line2d l = new Line2d(pt, Circle);
+			Point2d[] ps = IntersectPoint(l);
+			if (ps != null && ps.Length > 0)
 			{
-				return r0;
-			}
-
-			if (Contains(pt))
-			{
-				return 2;
-			}
-
-			// A centre level with the box, vertically or horizontally, means the square overlap
-			// already implies contact with the disc.
-			if ((Y1 <= pt.Y) && (Y2 >= pt.Y) || //圆心在矩形的左右边内侧，
-			    (X1 <= pt.X) && (X2 >= pt.X)) //圆心在矩形的上下边内侧
-			{
-				return 2;
-			}
-
-			Pointf pt0;
-			// Otherwise the centre lies off a corner, so only the nearest corner decides.
-			if (X1 > pt.X)
-			{
-				pt0 = (Y1 > pt.Y) ? new Pointf(X1, Y1) : new Pointf(X1, Y2);
+				if (ps.Length == 1)
+				{
+					Point2d e = (pt - StartPoint).LengthSqrd() > (pt - EndPoint).LengthSqrd() ? EndPoint : StartPoint;
+					return (pt - e).LengthSqrd() < (pt - ps[0]).LengthSqrd() ? e : ps[0];
+				}
+				else
+				{
+					Vector2d v0 = pt - ps[0];
+					Vector2d v1 = pt - ps[1];
+					if (v0.LengthSqrd() > v1.LengthSqrd())
+					{
+						return ps[1];
+					}
+					return ps[0];
+				}
 			}
 			else
 			{
-				pt0 = (Y1 > pt.Y) ? new Pointf(X2, Y1) : new Pointf(X2, Y2);
+				Point2d a = StartPoint;
+				Point2d b = EndPoint;
+				Vector2d v0 = pt - a;
+				Vector2d v1 = pt - b;
+				if (v0.LengthSqrd() > v1.LengthSqrd())
+				{
+					return b;
+				}
+				return a;
 			}
-
-			Vectorf v = pt0 - pt;
-			// Squares are formed in double to keep precision for large coordinates.
-			double v1 = v.X*(double) v.X + v.Y*(double) v.Y;
-			double r1 = r*(double) r;
-			if (v1 <= r1)
-			{
-				return 2;
-			}
-
-			return 0;
 		}
-
-		public override string ToString()
+		public Point2d StartPoint
 		{
-			return String.Format("({0},{1}),({2},{3})", X1, Y1, X2, Y2);
+			get
+			{
+				Vector2d v = new Vector2d(Math.Cos(StartAngle), Math.Sin(StartAngle));
+				Vector2d v2 = v * Radius;
+				return Circle + v2;
+			}
+			set
+			{
+				Vector2d d = value - Circle;
+				StartAngle = d.Angle();
+			}
 		}
-
-		public Pointf[] Intersect(Pointf pt, Vectorf v)
+		public Point2d EndPoint
 		{
-			var pts = new Pointf[4] {new Pointf(X1, Y1), new Pointf(X2, Y1), new Pointf(X2, Y2), new Pointf(X1, Y2)};
+			get
+			{
+				Vector2d v = new Vector2d(Math.Cos(EndAngle), Math.Sin(EndAngle));
+				Vector2d v2 = v * Radius;
+				return Circle + v2;
+			}
+			set
+			{
+				Vector2d d = value - Circle;
+				EndAngle = d.Angle();
+			}
+		}
+		public Point2d MidPoint
+		{
+			get
+			{
+				// Rotates the start direction by half the span, so the result stays on the arc
+				// even when it wraps past 0.
+				double tmp = InAngle() * 0.5;
 
-			// k holds the side of the line (−1, 0 or 1) for each corner, from the cross product of
-			// v with the corner offset.
-			var k = new[] {Overt.ThreeState((v%(pts[0] - pt)), 0.0),
-			               Overt.ThreeState((v%(pts[1] - pt)), 0.0),
-			               Overt.ThreeState((v%(pts[2] - pt)), 0.0),
-			               Overt.ThreeState((v%(pts[3] - pt)), 0.0)};
-
-			// No crossing is reported when all corners lie on one side, when the line only touches
-			// a single corner, or when it runs along an edge.
-			if ((k[0] == 0) && (k[1] == 0) && (k[2] == 0) && (k[3] == 0))
-			{
-				return null;
+				Vector2d v = new Vector2d(Math.Cos(StartAngle), Math.Sin(StartAngle));
+				double x = Math.Cos(tmp);
+				double y = Math.Sin(tmp);
+				Vector2d v2 = new Vector2d(v.X * x - v.Y * y, v.X * y + v.Y * x);
+				Vector2d v3 = v2 * Radius;
+				return Circle + v3;
 			}
-			if ((k[0] == k[1]) && (k[1] == k[2]) && (k[2] == k[3]))
+		}
+		public double InAngle()
+		{
+			return TotalAngle;
+		}
+		public double TotalAngle
+		{
+			get
 			{
-				return null;
-			}
-			if ((k[0] == 0) && (k[1] == k[2]) && (k[2] == k[3]))
-			{
-				return null;
-			}
-			if ((k[1] == 0) && (k[2] == k[3]) && (k[3] == k[0]))
-			{
-				return null;
-			}
-			if ((k[2] == 0) && (k[0] == k[1]) && (k[1] == k[3]))
-			{
-				return null;
-			}
-			if ((k[3] == 0) && (k[0] == k[1]) && (k[1] == k[2]))
-			{
-				return null;
-			}
-
-			if (k[0] == 0)
-			{
-				if ((k[1] == 0) || (k[3] == 0))
+				double ea = mEndAngle;
+				// If the end angle is below the start, the arc wraps through 0. For example, start
+				// 3π/2 and end π/2 gives a span of π. Equal angles give 0.
+				while (ea < mStartAngle)
 				{
-					return null;
+					ea += 2 * Math.PI;
+				}
+				return ea - mStartAngle;
+			}
+		}
+		public bool Contain(double angle)
+		{
+			double s = StartAngle;
+			double e = EndAngle;
+			// Equal start and end angles are treated as a full circle, so every angle is
+			// contained.
+			if (s == e)
+			{
+				return true;
+			}
+			angle = NormalizeAngle(angle);
+			// A wrapped arc is tested as two ranges: [0, e] and [s, 2π].
+			if (s > e)
+			{
+				if ((angle >= 0 && angle <= e) || (angle >= s && angle <= Math.PI * 2))
+				{
+					return true;
 				}
 			}
-			if (k[1] == 0)
+			else if (angle >= s && angle <= e)
 			{
-				if ((k[0] == 0) || (k[2] == 0))
+				return true;
+			}
+			return false;
+		}
+		// 检测角度是否在角度内
+		public bool Contain(double angle, double precision)
+		{
+			double s = StartAngle;
+			double e = EndAngle;
+			if (s == e)
+			{
+				return true;
+			}
+			angle = NormalizeAngle(angle);
+			if (s > e)
+			{
+				// The tolerance widens only the outer ends of the span.
+				if ((angle >= 0 && angle <= e + precision) || (angle >= s - precision && angle <= Math.PI * 2))
 				{
-					return null;
+					return true;
 				}
 			}
-			if (k[2] == 0)
+			else if (angle >= s - precision && angle <= e + precision)
 			{
-				if ((k[1] == 0) || (k[3] == 0))
-				{
-					return null;
-				}
+				return true;
 			}
-			if (k[3] == 0)
+			return false;
+		}
+		// 包含点，检测点相对圆心的角度是否在角度内
+		public bool Contain(Point2d pt)
+		{
+			Vector2d v = pt - Circle;
+			double a = Math.Atan2(v.Y, v.X);
+			return Contain(a);
+		}
+		public bool ClipPoint(Point2d pt)
+		{
+			return false;
+		}
+		public Point2d[] Subdivision(uint len)
+		{
+			return null;
+		}
+		private static Bound2d GetBounds(Point2d cpt, double r, double sa, double ea)
+		{
+			// Starts from the inverted empty box, so the first Merge sets real bounds.
+			Bound2d ret = Bound2d.Infinity;
+			Point2d pt0 = cpt + new Vector2d(sa) * r;
+			// v points at the circle's extreme point for ANGLES_1[i]. It starts at π/2 and rotates
+			// a quarter turn per step. Requires 0 ≤ sa ≤ ea ≤ 2π.
+			Vector2d v = Vector2d.YAxis;
+			for (int i = 1; i < ANGLES_1.Length; i++)
 			{
-				if ((k[0] == 0) || (k[2] == 0))
+				if (sa < ANGLES_1[i])
 				{
-					return null;
-				}
-			}
-
-			int u = 0;
-			var pfs = new Pointf[2];
-
-			// Each edge whose end signs differ contributes one crossing. A corner lying on the
-			// line is taken as is. Walking stops after two points.
-			Func<int, int, bool> bb = (s, e) =>
-				{
-					if (k[s] != k[e])
+					// A quadrant boundary crossed by the arc adds its extreme point. Otherwise the
+					// walk stops at the arc's end point.
+					Point2d pt1 = cpt + (ea >= ANGLES_1[i] ? v : new Vector2d(ea)) * r;
+					ret.Merge(new Bound2d(pt0, pt1));
+					pt0 = pt1;
+					if (ea <= ANGLES_1[i])
 					{
-						if (k[s] == 0)
-						{
-							pfs[u] = pts[s];
-						}
-						else if (k[e] == 0)
-						{
-							pfs[u] = pts[e];
-						}
-						else
-						{
-							var sg = new Segment(pts[s], pts[e]);
-							Pointf? p = sg.IntersectsWith(pt, v);
-							pfs[u] = p.Value;
-						}
-						u = u + 1;
+						break;
 					}
-					return (u == 2);
-				};
+				}
+				v = v.Rotate90();
+			}
+			return ret;
+		}
 
-			for (int i = 0; i < 4; i++)
+		public Bound2d Bounds()
+		{
+			double sa = NormalizeAngle(StartAngle);
+			double ea = NormalizeAngle(EndAngle);
+			// A wrapped arc is split at angle 0 into two non-wrapping pieces.
+			if (sa > ea)
 			{
-				int j = ((i != 3) ? (i + 1) : 0);
-				if (bb(i, j))
+				Bound2d ret = GetBounds(Circle, Radius, 0, ea);
+				ret.Merge(GetBounds(Circle, Radius, sa, (2 * Math.PI)));
+				return ret;
+			}
+			return GetBounds(Circle, Radius, sa, ea);
+		}
+
+		public static double NormalizeAngle(double angle)
+		{
+			double ret = (2 * Math.PI);
+			// Maps any angle into [0, 2π], for example −π/2 → 3π/2 and 5π → π. Exactly 2π is left
+			// unchanged.
+			if (angle < 0)
+			{
+				angle -= (ret * Math.Floor(angle / ret));
+			}
+			else if (angle > ret)
+			{
+				angle -= (ret * Math.Floor(angle / ret));
+			}
+			return angle;
+		}
+
+		public static Point2d[] AnalysisArc(Point2d spt, Point2d ept, double bulge, uint pointCount)
+		{
+			// limit min value to 3
+			if (pointCount < 3)
+			{
+				pointCount = 3;
+			}
+
+			// decrease, get more precise result; 
+			// power of 2, normalize arc; 
+			int temppc = (int)pointCount - 1;
+			int len = 0;
+			// len = floor(log2(pointCount − 1)). For example, 9 points give len 3. The minimum of
+			// 3 points guarantees len ≥ 1, so rb[0] exists.
+			for (; temppc > 1; temppc >>= 1, ++len)
+			{
+			}
+
+			int rpc = 3;
+			double[] rb = new double[len];
+			rb[0] = bulge;
+			for (int i = 1; i < len; ++i)
+			{
+				// Halves the sub-arc angle: a bulge of tan(θ/4) becomes tan(θ/8). Point count
+				// grows 3, 5, 9, …, so the result has 2^k + 1 points, not exactly pointCount.
+				bulge = (Math.Sqrt(1 + bulge * bulge) - 1) / bulge;
+				if (Math.Abs(bulge) < 0.017 || double.IsNaN(bulge))
 				{
+					len = i + 1;
 					break;
 				}
+				rpc = rpc * 2 - 1;
+				rb[i] = bulge;
 			}
-			return (u == 2) ? pfs : null;
-		}
-	}
 
-	public struct Circlef
-	{
-		public Pointf Center;
-		public float Radius;
-		private static float m_precision = 0.0000000000000008881784F;
+			Point2d[] rps = new Point2d[rpc];
+			rpc -= 1;
+			rps[0] = spt;
+			rps[rpc] = ept;
+			int step = rpc >> 1, ps = step;
+			for (int fsi = 0; fsi < len; ++fsi)
+			{
+				for (int i = step; i < rpc; i += ps)
+				{
+					Vector2d v = (rps[i + step] - rps[i - step]) * 0.5;
+					Point2d p = rps[i - step];
+					// Each new point is the chord midpoint offset perpendicular by bulge × half
+					// chord, which is the sagitta of that sub-arc.
+					rps[i] = new Point2d(p.X + v.X + v.Y * rb[fsi], p.Y + v.Y - v.X * rb[fsi]);
+				}
 
-		public Circlef(Pointf cp, float r)
-		{
-			Center = cp;
-			Radius = r;
-		}
-
-		public Pointf[] Intersections(Circlef A)
-		{
-			var D = A.Center - Center;
-			float dc = D.Length();
-			// Concentric circles give null, whether they coincide or not.
-			if (dc <= m_precision)
-			{
-				return null;
+				ps = step;
+				step >>= 1;
 			}
-			// Tangency, outer or inner, yields a single point along the centre line at this
-			// circle's radius.
-			if ((Math.Abs(dc - A.Radius - Radius) < m_precision)
-			    || (Math.Abs(dc - Math.Abs(A.Radius - Radius)) < m_precision))
-			{
-				var pt = ((A.Radius > Radius) && (Math.Abs(dc - (A.Radius - Radius)) < m_precision))
-					         ? Center - (D/dc*Radius)
-					         : Center + (D/dc*Radius);
-				return new Pointf[] {pt};
-			}
-			if (dc > (A.Radius + Radius) || dc < Math.Abs(A.Radius - Radius))
-			{
-				return null;
-			}
-			float r1 = Radius*Radius;
-			// t places the chord foot along D. For r = 5, A.r = 5 and dc = 6: t = 0.5, |m| = 3, h
-			// = 4.
-			float t = ((r1 - A.Radius*A.Radius)/(dc*dc) + 1)/2;
-			Vectorf m = D*t;
-			float p = m.Length();
-			var h = (float) Math.Sqrt(r1 - p*p);
-			Vectorf s = (D/dc).R90*h;
-			return new Pointf[] {Center + (m - s), Center + (s + m)};
+			return rps;
 		}
 
-		/// <summary>
-		///     经过一点求切线
-		/// </summary>
-		/// <param name="pt"></param>
-		/// <returns></returns>
-		public Pointf[] Tangent(Pointf pt)
+		public static Point2d[] AnalysisArc(Point2d pt, double r, double sa, double ea, uint pointCount)
 		{
-			// A zero or negative radius has no tangent points.
-			if (Radius <= 0)
+			Arc2d tmp = new Arc2d(pt, sa, ea, r);
+			double total_angle = tmp.TotalAngle;
+			double step_angle = total_angle / (2 * Math.PI);
+			// The point count is scaled by the fraction of a full turn. For example, pointCount 36
+			// on a half circle gives 18 steps and 19 points.
+			int step_count = (int)(pointCount * step_angle);
+
+			// 将'360/pointCount'度拆分为'pointCount'份，每份的角度是step_angle
+			if (step_count < 1)
 			{
-				return null;
+				step_count = 1;
 			}
-			Vectorf v = pt - Center;
-			float d = v.Length();
-			if (d < Radius)
+			step_angle = total_angle / step_count;
+
+			// 加一是为了满足最后一个点，保证数组大小为step_count + 1
+			step_count += 1;
+			Point2d[] ps = new Point2d[step_count];
+			for (int i = 0; i < step_count; ++i)
 			{
-				return null;
+				ps[i] = pt + (new Vector2d(sa) * r);
+				sa += step_angle;
 			}
-			if (d == Radius)
-			{
-				return new Pointf[] {Center + v};
-			}
-			var C = new Circlef(Center + v/2, d/2);
-			return Intersections(C);
+
+			return ps;
 		}
 
-		public Pointf[] IntersectPoint(Pointf sp, Vectorf v)
+		public int Intersect(Bound2d box)
 		{
-			var circle = new Circle2d((Point2d) Center, Radius);
-			Point2d[] ps = circle.IntersectPoint(new Line2d((Vector2d) v, (Point2d) sp));
-			if (ps == null)
+			// Returns 0 when the full circle's box misses the box. Returns 1 when that box lies
+			// entirely inside it.
+			Bound2d m = new Bound2d(
+				new Point2d(Circle.X - Radius, Circle.Y - Radius),
+				new Point2d(Circle.X + Radius, Circle.Y + Radius));
+
+			if (!(box.IsUnion(m)))
 			{
-				return null;
+				return 0;
 			}
-			var fs = new Pointf[ps.Length];
-			for (int i = 0; i < ps.Length; i++)
+
+			if (m.X1 >= box.X1 && m.X2 <= box.X2 && m.Y1 >= box.Y1 && m.Y2 <= box.Y2)
 			{
-				fs[i] = (Pointf) ps[i];
+				return 1;
 			}
-			return fs;
+
+			m = this.Bounds();
+			if (!box.IsUnion(m))
+			{
+				return 0;
+			}
+
+			int ret = 0;
+			return ret;
 		}
 	}
 }

@@ -18,7 +18,7 @@ namespace Grand.Loader
 			{
 				attached = true;
 				AppDomain domain = AppDomain.CurrentDomain;
-				domain.AssemblyResolve += new ResolveEventHandler(eE1WHvTxgC);
+				domain.AssemblyResolve += new ResolveEventHandler(ResolveAssembly);
 			}
 		}
 

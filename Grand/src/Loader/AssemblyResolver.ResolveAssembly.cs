@@ -6,7 +6,7 @@ namespace Grand.Loader
 {
 	internal partial class AssemblyResolver
 	{
-		private static Assembly eE1WHvTxgC(object sender, ResolveEventArgs args)
+		private static Assembly ResolveAssembly(object sender, ResolveEventArgs args)
 		{
 			return loadedAssemblies[GetSimpleName(args.Name)] as Assembly;
 		}

@@ -229,8 +229,7 @@ namespace Grand
       // With no first diameter the whole text is empty, even if a spacing is set.
       if (str1 == "")
         return "";
-      string str2 = str1 + this.JJString();
-      return str2;
+      return str1 + this.JJString();
     }
 
     public string JBZJString(bool isABC)
@@ -260,8 +259,7 @@ namespace Grand
         string str1 = jb.RepString + zj1.ToString();
         if (!zj2.IsZero)
           str1 = str1 + "-" + zj2.ToString();
-        string str2 = str1 + this.JJString();
-        return str2;
+        return str1 + this.JJString();
       }
     }
 
@@ -270,8 +268,7 @@ namespace Grand
       int num = this.JJ;
       if (num == 0)
         return "";
-      string str = "・" + (object) num;
-      return str;
+      return "・" + num;
     }
 
     /// <summary>
@@ -283,7 +280,7 @@ namespace Grand
       byte[] numArray = new byte[5];
       numArray[0] = this.mJB;
       byte[] bytes = BitConverter.GetBytes(this.mValue);
-      Array.Copy((Array) bytes, 0, (Array) numArray, 1, bytes.Length);
+      Array.Copy(bytes, 0, numArray, 1, bytes.Length);
       return numArray;
     }
 
@@ -301,8 +298,7 @@ namespace Grand
       JB_2ZJ_JJ? nullable = JB_2ZJ_JJ.Extract(ref v, false);
       if (nullable.HasValue)
         return nullable.Value;
-      JB_2ZJ_JJ jb2ZjJj = new JB_2ZJ_JJ();
-      return jb2ZjJj;
+      return new JB_2ZJ_JJ();
     }
 
     /// <summary>

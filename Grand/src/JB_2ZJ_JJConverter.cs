@@ -31,22 +31,22 @@ namespace Grand
       {
         JB_2ZJ_JJ? nullable = JB_2ZJ_JJ.Extract(ref v, false);
         if (nullable.HasValue)
-          return (object) nullable.Value;
+          return nullable.Value;
       }
       // If the text does not parse, the grid's current value is read through its Value property,
       // so a bad edit keeps the old value instead of clearing it.
       if (context != null)
       {
         PropertyInfo property = context.GetType().GetProperty("Value");
-        if (property != (PropertyInfo) null)
+        if (property != null)
         {
-          object obj = property.GetValue((object) context, (object[]) null);
+          object obj = property.GetValue(context, (object[]) null);
           if (obj != null && obj is JB_2ZJ_JJ)
-            return (object) (JB_2ZJ_JJ) obj;
+            return (JB_2ZJ_JJ) obj;
         }
       }
       // With neither a parse nor a current value, the result is the all-zero default.
-      return (object) new JB_2ZJ_JJ();
+      return new JB_2ZJ_JJ();
     }
   }
 }

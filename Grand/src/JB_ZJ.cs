@@ -54,8 +54,7 @@ namespace Grand
           txt = JB_ZJ.ExpRegex.Replace(txt, "", 1);
         return new JB_ZJ?(new JB_ZJ(jb, zj));
       }
-      JB_ZJ? nullable2 = new JB_ZJ?();
-      return nullable2;
+      return new JB_ZJ?();
     }
 
     public static implicit operator JB_ZJ(string v)
@@ -63,8 +62,7 @@ namespace Grand
       JB_ZJ? nullable = JB_ZJ.Extract(ref v, false);
       if (nullable.HasValue)
         return nullable.Value;
-      JB_ZJ jbZj = new JB_ZJ();
-      return jbZj;
+      return new JB_ZJ();
     }
 
     public string RepString
@@ -159,7 +157,7 @@ namespace Grand
     static JB_ZJ()
     {
       // The combined pattern is JB.Exp followed directly by ZJ.Exp, with nothing between them.
-      JB_ZJ.Exp = string.Format("(?<tag>{0}{1})", (object) JB.Exp, (object) ZJ.Exp);
+      JB_ZJ.Exp = string.Format("(?<tag>{0}{1})", JB.Exp, ZJ.Exp);
       JB_ZJ.ExpRegex = null;
     }
   }

@@ -15,9 +15,9 @@ namespace Grand
         string v = (string) value;
         JB_ZJ? nullable = JB_ZJ.Extract(ref v, false);
         if (nullable.HasValue)
-          return (object) nullable.Value;
+          return nullable.Value;
       }
-      return (object) new JB_ZJ();
+      return new JB_ZJ();
     }
   }
 }

@@ -130,8 +130,7 @@ namespace Grand
       // ToString needs both a diameter and a spacing, while RepString needs only the diameter.
       if ((int) this.mJB.ZJ == 0 || (int) this.mJJ == 0)
         return "";
-      string str = this.mJB.ToString() + this.JJString();
-      return str;
+      return this.mJB.ToString() + this.JJString();
     }
 
     public string RepString
@@ -143,8 +142,7 @@ namespace Grand
         if (zj.IsZero)
           return "";
         string str1 = jb.RepString + zj.ToString();
-        string str2 = str1 + this.JJString();
-        return str2;
+        return str1 + this.JJString();
       }
     }
 
@@ -153,8 +151,7 @@ namespace Grand
       int num = this.JJ;
       if (num == 0)
         return "";
-      string str = "・" + (object) num;
-      return str;
+      return "・" + num;
     }
 
     public static implicit operator JB_ZJ_JJ(string v)
@@ -162,8 +159,7 @@ namespace Grand
       JB_ZJ_JJ? nullable = JB_ZJ_JJ.Extract(ref v, false);
       if (nullable.HasValue)
         return nullable.Value;
-      JB_ZJ_JJ jbZjJj = new JB_ZJ_JJ();
-      return jbZjJj;
+      return new JB_ZJ_JJ();
     }
 
     public static bool operator ==(JB_ZJ_JJ j1, JB_ZJ_JJ j2)

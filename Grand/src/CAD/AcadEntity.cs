@@ -54,7 +54,7 @@ namespace Grand.CAD
         public virtual int Color
         {
             get { return Conversions.ToInteger(LateGet("Color")); }
-            set { LateSet("Color", (object)value); }
+            set { LateSet("Color", value); }
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace Grand.CAD
         public virtual string Layer
         {
             get { return Conversions.ToString(LateGet("Layer")); }
-            set { LateSet("Layer", (object)value); }
+            set { LateSet("Layer", value); }
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace Grand.CAD
         public virtual bool Visible
         {
             get { return Conversions.ToBoolean(LateGet("Visible")); }
-            set { LateSet("Visible", (object)value); }
+            set { LateSet("Visible", value); }
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace Grand.CAD
         public virtual double Rotation
         {
             get { return Conversions.ToDouble(LateGet("Rotation")); }
-            set { LateSet("Rotation", (object)value); }
+            set { LateSet("Rotation", value); }
         }
 
         /// <summary>
@@ -254,7 +254,7 @@ namespace Grand.CAD
         public virtual string TextString
         {
             get { return Conversions.ToString(LateGet("TextString")); }
-            set { LateSet("TextString", (object)value); }
+            set { LateSet("TextString", value); }
         }
 
         /// <summary>
@@ -263,7 +263,7 @@ namespace Grand.CAD
         public virtual string TextOverride
         {
             get { return Conversions.ToString(LateGet("TextOverride")); }
-            set { LateSet("TextOverride", (object)value); }
+            set { LateSet("TextOverride", value); }
         }
 
         /// <summary>
@@ -313,7 +313,7 @@ namespace Grand.CAD
         public virtual int HorizontalAlignment
         {
             get { return Conversions.ToInteger(LateGet("HorizontalAlignment")); }
-            set { LateSet("HorizontalAlignment", (object)value); }
+            set { LateSet("HorizontalAlignment", value); }
         }
 
         /// <summary>
@@ -322,7 +322,7 @@ namespace Grand.CAD
         public virtual int VerticalAlignment
         {
             get { return Conversions.ToInteger(LateGet("VerticalAlignment")); }
-            set { LateSet("VerticalAlignment", (object)value); }
+            set { LateSet("VerticalAlignment", value); }
         }
 
         /// <summary>
@@ -331,7 +331,7 @@ namespace Grand.CAD
         public virtual double Height
         {
             get { return Conversions.ToDouble(LateGet("Height")); }
-            set { LateSet("Height", (object)value); }
+            set { LateSet("Height", value); }
         }
 
         /// <summary>
@@ -340,7 +340,7 @@ namespace Grand.CAD
         public virtual double TextHeight
         {
             get { return Conversions.ToDouble(LateGet("TextHeight")); }
-            set { LateSet("TextHeight", (object)value); }
+            set { LateSet("TextHeight", value); }
         }
 
         /// <summary>
@@ -349,7 +349,7 @@ namespace Grand.CAD
         public virtual double Angle
         {
             get { return Conversions.ToDouble(LateGet("Angle")); }
-            set { LateSet("Angle", (object)value); }
+            set { LateSet("Angle", value); }
         }
 
         /// <summary>
@@ -358,7 +358,7 @@ namespace Grand.CAD
         public virtual double ScaleFactor
         {
             get { return Conversions.ToDouble(LateGet("ScaleFactor")); }
-            set { this.LateSet("ScaleFactor", (object)value); }
+            set { this.LateSet("ScaleFactor", value); }
         }
 
         /// <summary>
@@ -367,7 +367,7 @@ namespace Grand.CAD
         public virtual string StyleName
         {
             get { return Conversions.ToString(LateGet("StyleName")); }
-            set { LateSet("StyleName", (object)value); }
+            set { LateSet("StyleName", value); }
         }
 
         /// <summary>
@@ -412,7 +412,7 @@ namespace Grand.CAD
         public virtual double ConstantWidth
         {
             get { return Conversions.ToDouble(LateGet("ConstantWidth")); }
-            set { LateSet("ConstantWidth", (object)value); }
+            set { LateSet("ConstantWidth", value); }
         }
 
         /// <summary>
@@ -429,7 +429,7 @@ namespace Grand.CAD
         public virtual double LinearScaleFactor
         {
             get { return Conversions.ToDouble(LateGet("LinearScaleFactor")); }
-            set { LateSet("LinearScaleFactor", (object)value); }
+            set { LateSet("LinearScaleFactor", value); }
         }
 
         /// <summary>
@@ -528,7 +528,7 @@ namespace Grand.CAD
         public virtual bool Closed
         {
             get { return Conversions.ToBoolean(LateGet("Closed")); }
-            set { LateSet("Closed", (object)value); }
+            set { LateSet("Closed", value); }
         }
 
         /// <summary>
@@ -598,7 +598,7 @@ namespace Grand.CAD
         public virtual double EndAngle
         {
             get { return Conversions.ToDouble(LateGet("EndAngle")); }
-            set { LateSet("EndAngle", (object)value); }
+            set { LateSet("EndAngle", value); }
         }
 
         /// <summary>
@@ -607,7 +607,7 @@ namespace Grand.CAD
         public virtual double StartAngle
         {
             get { return Conversions.ToDouble(LateGet("StartAngle")); }
-            set { LateSet("StartAngle", (object)value); }
+            set { LateSet("StartAngle", value); }
         }
 
         /// <summary>
@@ -624,7 +624,7 @@ namespace Grand.CAD
         public virtual double Radius
         {
             get { return Conversions.ToDouble(LateGet("Radius")); }
-            set { LateSet("Radius", (object)value); }
+            set { LateSet("Radius", value); }
         }
 
         /// <summary>

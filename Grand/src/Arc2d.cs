@@ -583,8 +583,7 @@ namespace Grand
 				return 0;
 			}
 
-			int ret = 0;
-			return ret;
+			return 0;
 		}
 	}
 }

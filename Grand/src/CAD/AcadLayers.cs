@@ -17,8 +17,7 @@ namespace Grand.CAD
 			get
 			{
 				// The late-bound result is converted to int, so a non-numeric reply throws here.
-				int count = Conversions.ToInteger(LateGet(Resources.StringTable.GetString(4312)));
-				return count;
+				return Conversions.ToInteger(LateGet(Resources.StringTable.GetString(4312)));
 			}
 		}
 

@@ -56,7 +56,7 @@ namespace Peach
 			this.Controls.Add(rightText);
 			this.Controls.Add(sideText);
 			// This lays out the initial shape from the given points.
-			this.zmrKA9qYpL();
+			this.PlaceSideText();
 		}
 		[IndexerName("Point")]
 		public Y_Point this[int i]
@@ -124,7 +124,7 @@ namespace Peach
 			this[1].X = j.X;
 			this[1].Y = j.Y;
 			// Pt2 has moved, so this recomputes and then re-snaps Pt1 to the new corner.
-			this.zmrKA9qYpL();
+			this.PlaceSideText();
 			this.onMove_Pt1(null);
 		}
 		//Pt3 坐標事件
@@ -136,7 +136,7 @@ namespace Peach
 			PointF nearest = guideLine.RecentlyPt(this[2].Point);
 			this[2].X = nearest.X;
 			this[2].Y = nearest.Y;
-			this.zmrKA9qYpL();
+			this.PlaceSideText();
 			this.onMove_Pt4(null);
 		}
 		//Pt4 坐標事件
@@ -199,7 +199,7 @@ namespace Peach
 				this[1].Y = (float)(this[2].Y - Math.Sin(angle) * length);
 				this[0].X += this[1].X - oldX;
 				this[0].Y += this[1].Y - oldY;
-				this.zmrKA9qYpL();
+				this.PlaceSideText();
 				this.onMove_Pt1(null);
 			}
 		}
@@ -219,7 +219,7 @@ namespace Peach
 				this[2].Y = (float)(this[1].Y + Math.Sin(angle) * length);
 				this[3].X += this[2].X - oldX;
 				this[3].Y += this[2].Y - oldY;
-				this.zmrKA9qYpL();
+				this.PlaceSideText();
 				this.onMove_Pt4(null);
 			}
 		}

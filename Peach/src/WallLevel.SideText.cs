@@ -6,7 +6,7 @@ namespace Peach
     public partial class WallLevel
     {
         /// <summary>Puts the wall's side label beside the middle of the wall Pt2-Pt3, along the wall.</summary>
-        private void zmrKA9qYpL()
+        private void PlaceSideText()
         {
             X_LineF wallLine = new X_LineF(this[1].Point, this[2].Point);
             PointF middle = wallLine.Middle;

@@ -80,11 +80,11 @@ namespace Peach
         public static Database GetDatabase() => Application.DocumentManager.MdiActiveDocument.Database;
         public static Transaction StartTransaction() => GetDatabase().TransactionManager.StartTransaction();
         public static Transaction GetTransaction() => StartTransaction();
-        public static Editor SwQTShMb2j() => Application.DocumentManager.MdiActiveDocument.Editor;
+        public static Editor GetEditor() => Application.DocumentManager.MdiActiveDocument.Editor;
         public static Point3d ToPoint3d(Point2d p) => new Point3d(p.X, p.Y, 0);
-        public static Point2d ai0Tmlj1Ol(Point3d p) => new Point2d(p.X, p.Y);
+        public static Point2d ToPoint2d(Point3d p) => new Point2d(p.X, p.Y);
         public static Vector3d ToVector3d(Vector2d v) => new Vector3d(v.X, v.Y, 0);
-        public static Vector2d eJ2TPWAZq9(Vector3d v) => new Vector2d(v.X, v.Y);
+        public static Vector2d ToVector2d(Vector3d v) => new Vector2d(v.X, v.Y);
         /// <summary>v turned a quarter turn anticlockwise.</summary>
         public static Vector2d GetPerpendicular(Vector2d v) => new Vector2d(-v.Y, v.X);
     }
@@ -101,7 +101,7 @@ namespace Peach
         }
 
         /// <summary>Rounds value up as RoundDigits does and returns what was added.</summary>
-        public static double H9g0BrKYD2(int mode, ref double value)
+        public static double RoundDigitsAdded(int mode, ref double value)
         {
             double old = value;
             RoundDigits(mode, ref value);
@@ -114,7 +114,7 @@ namespace Peach
         public static long GetLengthText(Line line) => (long)Math.Round(line.Length);
 
         /// <summary>The diameter and spacing of the first marker that carries bar data, or null.</summary>
-        public static int[] ae6TlMFOhh(List<X_LineD> markers, List<ResultBuffer> data)
+        public static int[] GetMarkerSpec(List<X_LineD> markers, List<ResultBuffer> data)
         {
             for (int i = 0; i < markers.Count && i < data.Count; i++)
             {
@@ -167,8 +167,8 @@ namespace Peach
 
             public TransInfo(Line line)
             {
-                StartPoint = AcadHelper.ai0Tmlj1Ol(line.StartPoint);
-                EndPoint = AcadHelper.ai0Tmlj1Ol(line.EndPoint);
+                StartPoint = AcadHelper.ToPoint2d(line.StartPoint);
+                EndPoint = AcadHelper.ToPoint2d(line.EndPoint);
                 Length = StartPoint.GetDistanceTo(EndPoint);
                 Direction = (EndPoint - StartPoint).GetNormal();
                 int num = 1;
@@ -233,7 +233,7 @@ namespace Peach
         /// Bar data: app name, kind, size label, mark, second label, start and end hooks, text
         /// heights, label offset; the joints follow.
         /// </summary>
-        public static ResultBuffer aGEv8VobgB(int kind, string label, string mark, string label2, Point3d startHook, Point3d endHook, int offset, Point3d textSizes)
+        public static ResultBuffer CreateBarData(int kind, string label, string mark, string label2, Point3d startHook, Point3d endHook, int offset, Point3d textSizes)
         {
             return BarCounter.FromIndex(kind, new object[]
             {

@@ -37,7 +37,7 @@ namespace Peach
                 values.SetValue(new TypedValue((int)DxfCode.Operator, StringTable.Get(42750)), 7);
                 SelectionFilter selection_filter = new SelectionFilter(values);
                 //执行选择
-                PromptSelectionResult result = AcadHelper.SwQTShMb2j().GetSelection(selection_filter);
+                PromptSelectionResult result = AcadHelper.GetEditor().GetSelection(selection_filter);
                 if (result.Status != PromptStatus.OK)
                 {
                     return false;
@@ -217,7 +217,7 @@ namespace Peach
                     if (DJ_F)
                     {
                         //从板筋标记线中找到最接近的钢筋线数据
-                        int[] zk = ConfigReader.ae6TlMFOhh(trutogLmCo, gk);
+                        int[] zk = ConfigReader.GetMarkerSpec(trutogLmCo, gk);
                         if (zk != null)
                         {
                             di.Y3YtNAcdB4 = jj;
@@ -390,10 +390,10 @@ namespace Peach
                                         double tw = (zf2.MaxPoint.X - zf2.MinPoint.X) / 2d;
                                         //还原文字的方向角度
                                         dts[0].Rotation = old;
-                                        Vector2d baseV = p2d - AcadHelper.ai0Tmlj1Ol(pt);
+                                        Vector2d baseV = p2d - AcadHelper.ToPoint2d(pt);
                                         baseV = baseV.RotateBy(-k);
                                         //旋转文字坐标到标尺坐标
-                                        p2d = AcadHelper.ai0Tmlj1Ol(pt) + baseV;
+                                        p2d = AcadHelper.ToPoint2d(pt) + baseV;
                                         if (vert)
                                         {
                                             zg = vals[0] <= p2d.Y + tw & vals.Last() >= p2d.Y - tw;
@@ -549,10 +549,10 @@ namespace Peach
                         //平面上的长度，不需要偏移
                         if (fu | fd)
                         {
-                            // H9g0BrKYD2 updates bzh by ref and returns the shortfall to add. It
+                            // RoundDigitsAdded updates bzh by ref and returns the shortfall to add. It
                             // is split evenly when both ends were labelled, and added on one end
                             // otherwise.
-                            double zl = LengthAdjuster.H9g0BrKYD2(2, ref bzh);
+                            double zl = LengthAdjuster.RoundDigitsAdded(2, ref bzh);
                             if (fu & fd)
                             {
                                 dly.Y1 -= zl * 0.5d;
@@ -570,7 +570,7 @@ namespace Peach
                         else
                         {
                             //平面上标注保护层长度，钢筋长度不足图纸中长度，从末端长出短缺的部分差
-                            dly.Y2 += LengthAdjuster.H9g0BrKYD2(2, ref bzh);
+                            dly.Y2 += LengthAdjuster.RoundDigitsAdded(2, ref bzh);
                         }
                     }
                     else
@@ -588,7 +588,7 @@ namespace Peach
                         double bzh = dly.Length;
                         if (fu | fd)
                         {
-                            double zl = LengthAdjuster.H9g0BrKYD2(2, ref bzh);
+                            double zl = LengthAdjuster.RoundDigitsAdded(2, ref bzh);
                             if (fu & fd)
                             {
                                 dly.X1 -= zl * 0.5;
@@ -605,7 +605,7 @@ namespace Peach
                         }
                         else
                         {
-                            dly.X2 += LengthAdjuster.H9g0BrKYD2(2, ref bzh);
+                            dly.X2 += LengthAdjuster.RoundDigitsAdded(2, ref bzh);
                         }
                     }
                     //处理短排数标注信息，放置到中间
@@ -691,7 +691,7 @@ namespace Peach
                     if (isSupport[0] & isSupport[1] & val_n > 5 & nn > 0 & zsl > 1)
                     {
                         //在两端各自添加300长的平行线，并将直线的两端移动300距离。
-                        Vector2d v1 = AcadHelper.eJ2TPWAZq9(line.EndPoint - line.StartPoint);
+                        Vector2d v1 = AcadHelper.ToVector2d(line.EndPoint - line.StartPoint);
                         // Both lines are offset by 300 in opposite directions along the normal, so
                         // the two bars sit 600 apart and straddle the original position.
                         Vector2d pg2 = AcadHelper.GetPerpendicular(v1.GetNormal());
@@ -755,8 +755,8 @@ namespace Peach
 
                         var pDown = new Point3d(0, reul1, 0);
                         PropertyGrid.SelectedObject = 平板窗口.Settings;
-                        ResultBuffer ldd1 = CalSteelLine.aGEv8VobgB(11, jj.Text4, dhao, jj.Text3, pTop, pDown, sup, ptz);
-                        ResultBuffer ldd2 = CalSteelLine.aGEv8VobgB(11, wjj.Text4, dhao, wjj.Text3, pTop, pDown, sup, ptz);
+                        ResultBuffer ldd1 = CalSteelLine.CreateBarData(11, jj.Text4, dhao, jj.Text3, pTop, pDown, sup, ptz);
+                        ResultBuffer ldd2 = CalSteelLine.CreateBarData(11, wjj.Text4, dhao, wjj.Text3, pTop, pDown, sup, ptz);
 
                         // The layout builder fills both XData buffers before they are attached, so
                         // each line carries its own part of the split.
@@ -769,15 +769,15 @@ namespace Peach
                         //保留钢筋的长度标记
                         //处理文字的位置，放到钢筋线旁边。
                         //文字方向与原来一样
-                        Vector2d per = AcadHelper.ai0Tmlj1Ol(line.EndPoint) - AcadHelper.ai0Tmlj1Ol(line.StartPoint);
+                        Vector2d per = AcadHelper.ToPoint2d(line.EndPoint) - AcadHelper.ToPoint2d(line.StartPoint);
                         Vector2d pt1 = per.GetNormal();
                         Vector2d pt2 = AcadHelper.GetPerpendicular(pt1);
                         for (int i = 0, loopTo3 = dts.Count - 1; i <= loopTo3; i++)
                         {
                             //求解点到线的最近距离。
-                            double pqd = pt1.DotProduct(AcadHelper.ai0Tmlj1Ol(dts[i].Position) - AcadHelper.ai0Tmlj1Ol(line.StartPoint));
+                            double pqd = pt1.DotProduct(AcadHelper.ToPoint2d(dts[i].Position) - AcadHelper.ToPoint2d(line.StartPoint));
                             //求出点到写在线段上的位置坐标
-                            var p1 = AcadHelper.ai0Tmlj1Ol(line.StartPoint) + pt1.MultiplyBy(pqd);
+                            var p1 = AcadHelper.ToPoint2d(line.StartPoint) + pt1.MultiplyBy(pqd);
                             //求解移动钢筋线的距离
                             double dist = dts[i].Height + 80d + 平板窗口.Settings.字高;
                             //然后求解点到线的距离转换为偏移钢筋线坐标。

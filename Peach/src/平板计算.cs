@@ -94,7 +94,7 @@ namespace Peach
         /// <summary>Command: bar-count labels from picked points a to f, and g, h for a two-way slab.</summary>
         public static void SlabLabel()
         {
-            Editor ed = AcadHelper.SwQTShMb2j();
+            Editor ed = AcadHelper.GetEditor();
             double[][] p = new double[8][];
             for (int i = 0; i < 8; i++)
             {
@@ -123,7 +123,7 @@ namespace Peach
             trutogLmCo = new List<X_LineD>();
             gk = new List<ResultBuffer>();
             DJ_F = flag;
-            PromptSelectionResult result = AcadHelper.SwQTShMb2j().GetSelection();
+            PromptSelectionResult result = AcadHelper.GetEditor().GetSelection();
             if (result.Status != PromptStatus.OK) return trutogLmCo;
             using (Transaction t = AcadHelper.StartTransaction())
             {
@@ -172,7 +172,7 @@ namespace Peach
             string d = Convert.ToString(jj.ZJ1);
             int h1 = (int)Math.Round(Conversion.Val(NumEval.Eval(hook1, new string[] { "d", d })));
             int h2 = (int)Math.Round(Conversion.Val(NumEval.Eval(hook2, new string[] { "d", d })));
-            line.XData = CalSteelLine.aGEv8VobgB(11, jj.Text4, mark, jj.Text3, new Point3d(0, h1, 0), new Point3d(0, h2, 0), sup, new Point3d(s.字高, s.字高, s.字高));
+            line.XData = CalSteelLine.CreateBarData(11, jj.Text4, mark, jj.Text3, new Point3d(0, h1, 0), new Point3d(0, h2, 0), sup, new Point3d(s.字高, s.字高, s.字高));
             return (int)(line.Length / s.原材长度);
         }
     }

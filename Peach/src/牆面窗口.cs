@@ -28,7 +28,7 @@ namespace Peach
         /// </summary>
         public static void WallOutline()
         {
-            Editor ed = AcadHelper.SwQTShMb2j();
+            Editor ed = AcadHelper.GetEditor();
             PromptPointResult a = ed.GetPoint("");
             if (a.Status != PromptStatus.OK) return;
             PromptPointResult b = ed.GetPoint("");

@@ -13,50 +13,50 @@ namespace Peach
         private readonly List<object[]> lengths = new List<object[]>();
         private bool hasSpec;
         /// <summary>The specification read from the labels.</summary>
-        public NumericParser Y3YtNAcdB4;
+        public NumericParser Spec;
         /// <summary>Diameter and spacing taken from a marker line, when above 0.</summary>
-        public int uQKtCfGbOg;
-        public int nl7tAPq412;
+        public int MarkerDiameter;
+        public int MarkerSpacing;
         /// <summary>Where the specification label sits (Point3d[]), or null.</summary>
-        public object kn3tFKdXLy;
+        public object SpecPlace;
 
         /// <summary>Sorts a text: 2 a bar length (kept), 1 a bar specification, 0 anything else.</summary>
-        public int fu3t8nIT0y(DBText text, 平板设置 settings)
+        public int Classify(DBText text, 平板设置 settings)
         {
             string s = text.TextString.Trim();
             if (Regex.IsMatch(s, @"^\d+$"))
             {
-                ipMt2CbmiX(new object[] { text.Position, 0, int.Parse(s) });
+                AddLength(new object[] { text.Position, 0, int.Parse(s) });
                 return 2;
             }
             if (new NumericParser(ref s, false).ZJ1 > 0)
             {
-                UJYtuhJuug(s, settings);
-                kn3tFKdXLy = new Point3d[] { text.Position };
+                ReadSpec(s, settings);
+                SpecPlace = new Point3d[] { text.Position };
                 return 1;
             }
             return 0;
         }
 
         /// <summary>Adds a bar length: {place, kind, length}.</summary>
-        public void ipMt2CbmiX(object[] label)
+        public void AddLength(object[] label)
         {
             lengths.Add(label);
         }
 
         /// <summary>Reads the bar specification from a label or block attribute.</summary>
-        public void UJYtuhJuug(string text, 平板设置 settings)
+        public void ReadSpec(string text, 平板设置 settings)
         {
             NumericParser p = new NumericParser(ref text, false);
             if (p.ZJ1 > 0)
             {
-                Y3YtNAcdB4 = p;
+                Spec = p;
                 hasSpec = true;
             }
         }
 
         /// <summary>True while no specification has been read.</summary>
-        public bool CsutgLWwGJ()
+        public bool LacksSpec()
         {
             return !hasSpec;
         }
@@ -65,7 +65,7 @@ namespace Peach
         /// Puts each bar length on the side of the supports its label lies: len_[0] before the
         /// middle of the outer supports, len_[1] after it; and hands back the specification in jj.
         /// </summary>
-        public void MS0t6nvQOa(double k, Point3d pt, bool vert, List<double> vals, int[] len_, ref NumericParser jj)
+        public void SplitLengths(double k, Point3d pt, bool vert, List<double> vals, int[] len_, ref NumericParser jj)
         {
             double middle = (vals[0] + vals.Last()) / 2;
             foreach (object[] label in lengths)
@@ -76,11 +76,11 @@ namespace Peach
                 if (at < middle) len_[0] = Math.Max(len_[0], length);
                 else len_[1] = Math.Max(len_[1], length);
             }
-            if (hasSpec || uQKtCfGbOg > 0)
+            if (hasSpec || MarkerDiameter > 0)
             {
-                NumericParser spec = hasSpec ? Y3YtNAcdB4 : jj;
-                if (uQKtCfGbOg > 0) spec.ZJ1 = uQKtCfGbOg;
-                if (nl7tAPq412 > 0) spec.JJ = nl7tAPq412;
+                NumericParser spec = hasSpec ? Spec : jj;
+                if (MarkerDiameter > 0) spec.ZJ1 = MarkerDiameter;
+                if (MarkerSpacing > 0) spec.JJ = MarkerSpacing;
                 jj = spec;
             }
         }
@@ -111,7 +111,7 @@ namespace Peach
         /// joint, Z the lap. Joints go to span middles (gaps between support edges wider than 1000),
         /// at the last one a stock length reaches; the second bar's are 1.3 laps further on.
         /// </summary>
-        public void KtTicjaiUh(ResultBuffer first, ResultBuffer second)
+        public void AddJoints(ResultBuffer first, ResultBuffer second)
         {
             ResultBuffer[] bars = { first, second };
             List<double> spans = new List<double>();

@@ -106,7 +106,7 @@ namespace Peach
                         {
                             //计算文字的类型
                             DBText dt = (DBText)entity;
-                            int leixing = di.fu3t8nIT0y(dt, 平板窗口.Settings);
+                            int leixing = di.Classify(dt, 平板窗口.Settings);
                             // Texts classified as type 2 are kept as bar-length labels for
                             // repositioning or deletion. Every other text is queued for erasure.
                             if (leixing == 2)
@@ -140,7 +140,7 @@ namespace Peach
                                 if (len > 0)
                                 {
                                     Point3d point3d = rotateddimension.TextPosition;
-                                    di.ipMt2CbmiX(new object[] { point3d, 0, len });
+                                    di.AddLength(new object[] { point3d, 0, len });
                                 }
                                 // The dimension is queued for erasure only when the user chose to
                                 // delete lengths. This still happens even when its value came out
@@ -180,7 +180,7 @@ namespace Peach
                             {
                                 Point3d point3d = (rotateddimension.TextPosition);
 
-                                di.ipMt2CbmiX(new object[] { point3d, 0, len });
+                                di.AddLength(new object[] { point3d, 0, len });
                             }
                             if (平板窗口.Settings.da4tPtS0wA == 保留标注.删除长度)
                             {
@@ -197,7 +197,7 @@ namespace Peach
                             if (attributecollection.Count == 1)
                             {
                                 Autodesk.AutoCAD.DatabaseServices.AttributeReference attributereference = (Autodesk.AutoCAD.DatabaseServices.AttributeReference)transaction.GetObject(attributecollection[0], OpenMode.ForRead);
-                                di.UJYtuhJuug(attributereference.TextString, 平板窗口.Settings);
+                                di.ReadSpec(attributereference.TextString, 平板窗口.Settings);
 
                             }
                         }
@@ -212,7 +212,7 @@ namespace Peach
                 // When the labels gave no bar specification and no stored bar position, a default
                 // is filled in. It comes from the nearest marker data when DJ_F is set, and from a
                 // fixed label string otherwise.
-                if (di.CsutgLWwGJ() && di.kn3tFKdXLy == null)
+                if (di.LacksSpec() && di.SpecPlace == null)
                 {
                     if (DJ_F)
                     {
@@ -220,15 +220,15 @@ namespace Peach
                         int[] zk = ConfigReader.GetMarkerSpec(trutogLmCo, gk);
                         if (zk != null)
                         {
-                            di.Y3YtNAcdB4 = jj;
-                            di.uQKtCfGbOg = zk[0];
+                            di.Spec = jj;
+                            di.MarkerDiameter = zk[0];
                             // zk[1] is optional, so only the first element is guaranteed.
-                            if (zk.Length > 1) di.nl7tAPq412 = zk[1];
+                            if (zk.Length > 1) di.MarkerSpacing = zk[1];
                         }
                     }
                     else
                     {
-                        di.UJYtuhJuug(StringTable.Get(42808), 平板窗口.Settings);
+                        di.ReadSpec(StringTable.Get(42808), 平板窗口.Settings);
                     }
                 }
                 //判断钢筋是垂直还是水平
@@ -255,7 +255,7 @@ namespace Peach
                     {
                         Point3d point3d = (rotatedDimensions[i].TextPosition);
 
-                        di.ipMt2CbmiX(new object[] { point3d, 0, len });
+                        di.AddLength(new object[] { point3d, 0, len });
                     }
                 }
                 //节点的位置，不分方向，用于判断线段是否钢筋线
@@ -301,7 +301,7 @@ namespace Peach
                     int[] len_ = new int[2];
                     // len_ receives the left [0] and right [1] extension lengths beyond the outer
                     // supports. jj may be replaced with the parsed bar specification.
-                    di.MS0t6nvQOa(k, pt, vert, vals, len_, ref jj);
+                    di.SplitLengths(k, pt, vert, vals, len_, ref jj);
                     //第一条线
                     X_LineD xline = steelLines[0];
                     //旋转
@@ -533,11 +533,11 @@ namespace Peach
                     //必要时调整钢筋的坐标为实际坐标
                     if (vert)
                     {
-                        if (di.kn3tFKdXLy != null)
+                        if (di.SpecPlace != null)
                         {
                             // The stored bar position is indexed late-bound. A null entry falls
                             // back to the origin before it is rotated into the working frame.
-                            object zt = NewLateBinding.LateIndexGet(di.kn3tFKdXLy, new object[] { 0 }, null);
+                            object zt = NewLateBinding.LateIndexGet(di.SpecPlace, new object[] { 0 }, null);
                             Point3d ztp = zt == null ? default(Point3d) : (Point3d)zt;
                             //计算保存的钢筋线也是旋转不偏移的坐标
                             ztp = Geometry.Rotation(ztp, pt, -k);
@@ -575,9 +575,9 @@ namespace Peach
                     }
                     else
                     {
-                        if (di.kn3tFKdXLy != null)
+                        if (di.SpecPlace != null)
                         {
-                            object zt = NewLateBinding.LateIndexGet(di.kn3tFKdXLy, new object[] { 0 }, null);
+                            object zt = NewLateBinding.LateIndexGet(di.SpecPlace, new object[] { 0 }, null);
                             Point3d ztp = zt == null ? default(Point3d) : (Point3d)zt;
 
                             //计算保存的钢筋线也是旋转不偏移的坐标
@@ -760,7 +760,7 @@ namespace Peach
 
                         // The layout builder fills both XData buffers before they are attached, so
                         // each line carries its own part of the split.
-                        jjd.KtTicjaiUh(ldd1, ldd2);
+                        jjd.AddJoints(ldd1, ldd2);
                         line.XData = ldd1;
                         line2.XData = ldd2;
                     }

@@ -43,7 +43,7 @@ namespace Peach
                     return false;
                 }
                 //获取所有标记线
-                List<X_LineD> steelLines = NPWtt0Zjb0(flag);
+                List<X_LineD> steelLines = SelectMarkerLines(flag);
                 if (steelLines.Count == 0)
                 {
                     return false;
@@ -217,7 +217,7 @@ namespace Peach
                     if (DJ_F)
                     {
                         //从板筋标记线中找到最接近的钢筋线数据
-                        int[] zk = ConfigReader.GetMarkerSpec(trutogLmCo, gk);
+                        int[] zk = ConfigReader.GetMarkerSpec(markerLines, markerData);
                         if (zk != null)
                         {
                             di.Spec = jj;
@@ -282,7 +282,7 @@ namespace Peach
                 // vals.Last() are the two outer supports and neighbouring entries bound each
                 // support width.
                 vals = ((IEnumerable<double>)vals.Distinct().OrderBy(e => e)).ToList();
-                LJWtZcBwxq(ref vals);
+                MergeSupports(ref vals);
                 int val_n = vals.Count;
                 bool[] isSupport = new bool[] { false, false };
                 //求支座数量，如果只有一个支座，左右都画弯钩
@@ -295,7 +295,7 @@ namespace Peach
                     if (polys.Count > 0)
                     {
                         //只要有一个多段线，就可以用于计算距离。
-                        dly = aA6tWGTC18(polys[0], new Point2d(pt.X, pt.Y), -k);
+                        dly = GetSketchLine(polys[0], new Point2d(pt.X, pt.Y), -k);
                     }
                     //计算钢筋长度
                     int[] len_ = new int[2];
@@ -686,7 +686,7 @@ namespace Peach
                     // ref, so every drawn bar gets the next mark.
                     string dhao = Expression.RaiseNO(ref 编号);
                     平板窗口.Settings.编号 = 编号;
-                    int nn = KfktbFHo1x(line, jj, fengxiang1, fengxiang2, sup, dhao);
+                    int nn = WriteBarData(line, jj, fengxiang1, fengxiang2, sup, dhao);
                     //左右都有支座，支座多于5个，并且是非单根钢筋，就要添加第二条钢筋线
                     if (isSupport[0] & isSupport[1] & val_n > 5 & nn > 0 & zsl > 1)
                     {

@@ -77,8 +77,8 @@ namespace Peach
         private static PropertyGrid PropertyGrid => 平板窗口.Grid;
         /// <summary>Take the bar from the marker lines' data when the labels give none.</summary>
         private static bool DJ_F;
-        private static List<X_LineD> trutogLmCo = new List<X_LineD>();
-        private static List<ResultBuffer> gk = new List<ResultBuffer>();
+        private static List<X_LineD> markerLines = new List<X_LineD>();
+        private static List<ResultBuffer> markerData = new List<ResultBuffer>();
 
         private static NumericParser Spec(string text)
         {
@@ -118,30 +118,30 @@ namespace Peach
         }
 
         /// <summary>The marker lines the user selects; their bar data is kept for DJ_F.</summary>
-        private static List<X_LineD> NPWtt0Zjb0(bool flag)
+        private static List<X_LineD> SelectMarkerLines(bool flag)
         {
-            trutogLmCo = new List<X_LineD>();
-            gk = new List<ResultBuffer>();
+            markerLines = new List<X_LineD>();
+            markerData = new List<ResultBuffer>();
             DJ_F = flag;
             PromptSelectionResult result = AcadHelper.GetEditor().GetSelection();
-            if (result.Status != PromptStatus.OK) return trutogLmCo;
+            if (result.Status != PromptStatus.OK) return markerLines;
             using (Transaction t = AcadHelper.StartTransaction())
             {
                 foreach (SelectedObject it in result.Value)
                 {
                     if (t.GetObject(it.ObjectId, OpenMode.ForRead) is Line line)
                     {
-                        trutogLmCo.Add(new X_LineD(line));
-                        gk.Add(line.GetXDataForApplication(Dux.Default.Appname));
+                        markerLines.Add(new X_LineD(line));
+                        markerData.Add(line.GetXDataForApplication(Dux.Default.Appname));
                     }
                 }
                 t.Commit();
             }
-            return trutogLmCo;
+            return markerLines;
         }
 
         /// <summary>Support positions closer than 10 count as one.</summary>
-        private static void LJWtZcBwxq(ref List<double> vals)
+        private static void MergeSupports(ref List<double> vals)
         {
             List<double> merged = new List<double>();
             foreach (double v in vals)
@@ -152,7 +152,7 @@ namespace Peach
         }
 
         /// <summary>The sketched bar: first to last vertex of the polyline, turned by angle about pt.</summary>
-        private static X_LineD aA6tWGTC18(Entity entity, Point2d pt, double angle)
+        private static X_LineD GetSketchLine(Entity entity, Point2d pt, double angle)
         {
             Polyline pl = entity as Polyline;
             if (pl == null || pl.NumberOfVertices < 2) return default(X_LineD);
@@ -166,7 +166,7 @@ namespace Peach
         /// Writes the bar data onto the new bar line (hooks evaluated for its diameter) and returns
         /// how many joints its length needs in stock lengths.
         /// </summary>
-        private static int KfktbFHo1x(Line line, NumericParser jj, string hook1, string hook2, int sup, string mark)
+        private static int WriteBarData(Line line, NumericParser jj, string hook1, string hook2, int sup, string mark)
         {
             平板设置 s = 平板窗口.Settings;
             string d = Convert.ToString(jj.ZJ1);

@@ -23,7 +23,7 @@ namespace Peach
         public override void GetGripPoints(Entity entity, GripDataCollection grips, double curViewUnitSize, int gripSize, Vector3d curViewDir, GetGripPointsFlags bitFlags)
         {
             Autodesk.AutoCAD.DatabaseServices.Line ent = (Line) entity;
-            ResultBuffer rb = ent.GetXDataForApplication(Conversions.ToString(Dux.Default.Appname));
+            ResultBuffer rb = ent.GetXDataForApplication(Dux.Default.Appname);
             if ((rb != null)&& (rb.AsArray().Length >= 5))
             {
                 Point3d p_Extension;
@@ -83,7 +83,7 @@ namespace Peach
                     {
                         foreach (Point3d pointloop in tufCollection_2)
                         {
-                            jtou = (Point3d)pointloop;
+                            jtou = pointloop;
                             aJtou = new ArcMidGrip();
                             aJtou.GripPoint = jtou;
                             grips.Add(aJtou);
@@ -114,7 +114,7 @@ namespace Peach
                     {
                         foreach (Point3d pointloop in tufCollection_1)
                         {
-                            jtou = (Point3d)pointloop;
+                            jtou = pointloop;
                             aJtou = new ArcMidGrip();
                             aJtou.GripPoint = jtou;
                             grips.Add(aJtou);
@@ -346,12 +346,12 @@ namespace Peach
                     // the end of its span and then steps back one full num. So the first spacing
                     // is distance + num/2, and every later spacing is distance + num. The carry
                     // num3 from the previous rounding is also added.
-                    long value = (long)Math.Round(line.Length + (((j == 0) ? (0.5 * num) : ((double)num)) + (double)num3));
+                    long value = (long)Math.Round(line.Length + (((j == 0) ? (0.5 * num) : num) + num3));
                     if (value > 0L)
                     {
                         double value_V22 = value / 100.0;
                         long num7 = (long)Math.Round(Math.Truncate(value_V22));
-                        value_V22 -= (double)num7;
+                        value_V22 -= num7;
                         num7 = num7 * 100L;
                         // Rounds to a 50 step using the hundreds fraction. Below 0.3 rounds down,
                         // 0.3 to 0.7 goes to 50, and above 0.7 goes up to the next hundred. For
@@ -469,7 +469,7 @@ namespace Peach
                 {
                     double ccwDist = Math.Abs(Math.Sqrt((Math.Pow(x, 2.0) + Math.Pow(y, 2.0))));
                     num5 = (long)Math.Round(ccwDist);
-                    num5 = (long)Math.Round((double)(num5 + z));
+                    num5 = (long)Math.Round(num5 + z);
                     // With no extension along the line, twice the bar value is taken off. With an
                     // extension, half of it is taken off. A positive Z takes off the same amount
                     // once more.
@@ -483,10 +483,10 @@ namespace Peach
                     }
                     else
                     {
-                        num5 = (long)Math.Round((double)(num5 - 0.5 * numBar));
+                        num5 = (long)Math.Round(num5 - 0.5 * numBar);
                         if (z > 0)
                         {
-                            num5 = (long)Math.Round((double)(num5 - 0.5 * numBar));
+                            num5 = (long)Math.Round(num5 - 0.5 * numBar);
                         }
                     }
                 }
@@ -498,7 +498,7 @@ namespace Peach
                 {
                     X_LineD LC = new X_LineD(p2, tufCollection[j]);
                     X_LineD line = LC;
-                    long value = (long)Math.Round(line.Length + (((j == 0) ? (0.5 * num) : ((double)num)) + (double)num3));
+                    long value = (long)Math.Round(line.Length + (((j == 0) ? (0.5 * num) : num) + num3));
                     // num5 is added only to the first segment, so the 50-step rounding applies to
                     // the full length from the offset corner.
                     if (j == 0)
@@ -509,7 +509,7 @@ namespace Peach
                     {
                         double value_V22 = value / 100.0;
                         long num7 = (long)Math.Round(Math.Truncate(value_V22));
-                        value_V22 -= (double)num7;
+                        value_V22 -= num7;
                         num7 = num7 * 100L;
                         if (value_V22 >= 0.3 && value_V22 <= 0.7)
                         {
@@ -572,7 +572,7 @@ namespace Peach
             Autodesk.AutoCAD.DatabaseServices.Line ent = (Line)entity;
             // Only the first grip being dragged is handled. Its type (ArcGrip for width,
             // ArcMidGrip for marks, ArcOffsetGrip for offsets) picks the action.
-            ResultBuffer rb = ent.GetXDataForApplication(Conversions.ToString(Dux.Default.Appname));
+            ResultBuffer rb = ent.GetXDataForApplication(Dux.Default.Appname);
             if ((rb != null)&&(rb.AsArray().Length >= 5))
             {
                 Point3d p3d_2;

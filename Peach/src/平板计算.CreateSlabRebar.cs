@@ -97,8 +97,7 @@ namespace Peach
                                     X_LineD xline = new X_LineD(line);
                                     // Supports are rotated by -k about pt, so all later code can
                                     // work with axis-aligned X or Y values only.
-                                    X_LineD temp = xline.Rotation(pt, -k);
-                                    xlines.Add(temp);
+                                    xlines.Add(xline.Rotation(pt, -k));
                                 }
                             }
                         }
@@ -281,7 +280,7 @@ namespace Peach
                 // Duplicates are removed and the positions sorted ascending, so vals[0] and
                 // vals.Last() are the two outer supports and neighbouring entries bound each
                 // support width.
-                vals = ((IEnumerable<double>)vals.Distinct().OrderBy(e => e)).ToList();
+                vals = vals.Distinct().OrderBy(e => e).ToList();
                 MergeSupports(ref vals);
                 int val_n = vals.Count;
                 bool[] isSupport = new bool[] { false, false };
@@ -729,9 +728,7 @@ namespace Peach
 
                             NumEval.Deformation(ref jtc1);
                             sjtl = (int)System.Math.Round(Conversion.Val(NumEval.Eval(jtc1, new string[] { StringTable.Get(42850), Conversions.ToString(jj.ZJ1), StringTable.Get(42856), Conversions.ToString(jj.ZJ1) })));
-                            string jtc2 = jtc1;
-
-                            sjth = (int)System.Math.Round(Conversion.Val(NumEval.Eval(jtc2, new string[] { StringTable.Get(42862), Conversions.ToString(wjj.ZJ1), StringTable.Get(42868), Conversions.ToString(wjj.ZJ1) })));
+                            sjth = (int)System.Math.Round(Conversion.Val(NumEval.Eval(jtc1, new string[] { StringTable.Get(42862), Conversions.ToString(wjj.ZJ1), StringTable.Get(42868), Conversions.ToString(wjj.ZJ1) })));
                             if (sjtl == 0)
                             {
                                 平板窗口.Settings.接头类型 = 接头类型.套筒;
@@ -739,12 +736,8 @@ namespace Peach
                             }
                         }
 
-                        string cfull = fengxiang1;
-
-                        int reul = (int)System.Math.Round(Conversion.Val(NumEval.Eval(cfull, new string[] { StringTable.Get(42874), Conversions.ToString(jj.ZJ1), StringTable.Get(42880), Conversions.ToString(jj.ZJ1) })));
-                        string cfull1 = fengxiang2;
-
-                        int reul1 = (int)System.Math.Round(Conversion.Val(NumEval.Eval(cfull1, new string[] { StringTable.Get(42886), Conversions.ToString(wjj.ZJ1), StringTable.Get(42892), Conversions.ToString(wjj.ZJ1) })));
+                        int reul = (int)System.Math.Round(Conversion.Val(NumEval.Eval(fengxiang1, new string[] { StringTable.Get(42874), Conversions.ToString(jj.ZJ1), StringTable.Get(42880), Conversions.ToString(jj.ZJ1) })));
+                        int reul1 = (int)System.Math.Round(Conversion.Val(NumEval.Eval(fengxiang2, new string[] { StringTable.Get(42886), Conversions.ToString(wjj.ZJ1), StringTable.Get(42892), Conversions.ToString(wjj.ZJ1) })));
                         int[] jtsx = new int[] { sjtl, sjth };
                         int[] fs = new int[] { reul, reul1 };
                         int[] fn = new int[] { reul, reul1 };

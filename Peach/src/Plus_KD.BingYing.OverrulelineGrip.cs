@@ -50,10 +50,10 @@ namespace Peach
                     aGrip = new ArcGrip();
                     aGrip.GripPoint = p[1];
                     grips.Add(aGrip);
-                    List<Point3d> tufCollection_3 = this.GetMarkGripPoints(ent, rb);
-                    if (tufCollection_3 != null)
+                    List<Point3d> markPoints = this.GetMarkGripPoints(ent, rb);
+                    if (markPoints != null)
                     {
-                        foreach (Point3d pointloop in tufCollection_3)
+                        foreach (Point3d pointloop in markPoints)
                         {
                             jtou = pointloop;
                             aJtou = new ArcMidGrip();
@@ -78,10 +78,10 @@ namespace Peach
                     aGrip = new ArcGrip();
                     aGrip.GripPoint = spot;
                     grips.Add(aGrip);
-                    List<Point3d> tufCollection_2 = this.GetMarkGripPoints(ent, rb);
-                    if (tufCollection_2 != null)
+                    List<Point3d> markPoints = this.GetMarkGripPoints(ent, rb);
+                    if (markPoints != null)
                     {
-                        foreach (Point3d pointloop in tufCollection_2)
+                        foreach (Point3d pointloop in markPoints)
                         {
                             jtou = pointloop;
                             aJtou = new ArcMidGrip();
@@ -109,10 +109,10 @@ namespace Peach
                     aGrip = new ArcGrip();
                     aGrip.GripPoint = spot;
                     grips.Add(aGrip);
-                    List<Point3d> tufCollection_1 = this.GetMarkGripPoints(ent, rb);
-                    if (tufCollection_1 != null)
+                    List<Point3d> markPoints = this.GetMarkGripPoints(ent, rb);
+                    if (markPoints != null)
                     {
-                        foreach (Point3d pointloop in tufCollection_1)
+                        foreach (Point3d pointloop in markPoints)
                         {
                             jtou = pointloop;
                             aJtou = new ArcMidGrip();
@@ -267,11 +267,11 @@ namespace Peach
             List<int> ints = Expression.GetJtouS(ref jtouText);
             if (ints != null)
             {
-                List<Point3d> point3ds_V3 = new List<Point3d>();
+                List<Point3d> markPoints = new List<Point3d>();
                 string valueText = Conversions.ToString(data.Cast<TypedValue>().ElementAtOrDefault(3).Value);
                 // checked makes an out-of-range mark width throw, instead of wrapping around. Text
                 // that isn't a number reads as 0 through Conversion.Val.
-                int num = checked((int)Math.Round(Conversion.Val(Expression.GetValue(ref valueText, StringTable.Get(8452), false))));
+                int markWidth = checked((int)Math.Round(Conversion.Val(Expression.GetValue(ref valueText, StringTable.Get(8452), false))));
                 Point3d lk = target.StartPoint;
                 double xian_x = target.Angle;
                 double xian_y = Math.Sin(xian_x);
@@ -286,10 +286,10 @@ namespace Peach
                     // start of this mark. For example, with spacings 1000,1000 and width 200,
                     // grips sit at 900 and 1700 along the line.
                     lk = new Point3d(lk.X + num2 * xian_x2, lk.Y + num2 * xian_y, 0.0);
-                    point3ds_V3.Add(new Point3d(lk.X - num * 0.5 * xian_x2, lk.Y - num * 0.5 * xian_y, 0.0));
-                    lk = new Point3d(lk.X - num * xian_x2, lk.Y - num * xian_y, 0.0);
+                    markPoints.Add(new Point3d(lk.X - markWidth * 0.5 * xian_x2, lk.Y - markWidth * 0.5 * xian_y, 0.0));
+                    lk = new Point3d(lk.X - markWidth * xian_x2, lk.Y - markWidth * xian_y, 0.0);
                 }
-                return point3ds_V3;
+                return markPoints;
             }
             return null;
         }
@@ -297,35 +297,35 @@ namespace Peach
         {
 
             string text = "";
-            List<Point3d> tufCollection = this.GetMarkGripPoints(target, data);
-            if (tufCollection != null)
+            List<Point3d> markPoints = this.GetMarkGripPoints(target, data);
+            if (markPoints != null)
             {
                 string valueText = Conversions.ToString(data.Cast<TypedValue>().ElementAtOrDefault(3).Value);
-                int num = checked((int)Math.Round(Conversion.Val(Expression.GetValue(ref valueText, StringTable.Get(8488), false))));
+                int markWidth = checked((int)Math.Round(Conversion.Val(Expression.GetValue(ref valueText, StringTable.Get(8488), false))));
                 X_LineD lc = new X_LineD(target);
                 int i = 0;
-                int num2 = tufCollection.Count - 1;
+                int num2 = markPoints.Count - 1;
                 while (i <= num2)
                 {
-                    Point3d aPoint = tufCollection[i];
+                    Point3d aPoint = markPoints[i];
                     // A 2-unit tolerance matches the dragged point to the recomputed grip, because
                     // grip points are recalculated rather than kept.
                     Tolerance ucjia = new Tolerance(2.0, 2.0);
 
                     if (gripPoint.IsEqualTo(aPoint, ucjia))
                     {
-                        aPoint = tufCollection[i] + offset;
+                        aPoint = markPoints[i] + offset;
                         // The dragged mark is pulled onto the line. If its projection falls
                         // outside the line, the mark is deleted, not clamped.
                         aPoint = lc.RecentlyPt(aPoint);
                         if (lc.Contains(aPoint))
                         {
-                            tufCollection[i] = aPoint;
+                            markPoints[i] = aPoint;
                             break;
                         }
                         else
                         {
-                            tufCollection.RemoveAt(i);
+                            markPoints.RemoveAt(i);
                             break;
                         }
                     }
@@ -333,45 +333,45 @@ namespace Peach
                 }
                 Point3d p2;
                 p2 = target.StartPoint;
-                int num3 = 0;
-                int num4 = tufCollection.Count - 1;
+                int carry = 0;
+                int num4 = markPoints.Count - 1;
                 int j;
                 j = 0;
                 while (j <= num4)
                 {
-                    X_LineD LC = new X_LineD(p2, tufCollection[j]);
+                    X_LineD LC = new X_LineD(p2, markPoints[j]);
                     X_LineD line = LC;
                     // Converts the distance between neighbouring mark grips back into one stored
-                    // spacing. GetMarkGripPoints puts each grip half a mark width (num) back from
-                    // the end of its span and then steps back one full num. So the first spacing
-                    // is distance + num/2, and every later spacing is distance + num. The carry
-                    // num3 from the previous rounding is also added.
-                    long value = (long)Math.Round(line.Length + (((j == 0) ? (0.5 * num) : num) + num3));
+                    // spacing. GetMarkGripPoints puts each grip half a mark width (markWidth) back from
+                    // the end of its span and then steps back one full markWidth. So the first spacing
+                    // is distance + markWidth/2, and every later spacing is distance + markWidth. The carry
+                    // from the previous rounding is also added.
+                    long value = (long)Math.Round(line.Length + (((j == 0) ? (0.5 * markWidth) : markWidth) + carry));
                     if (value > 0L)
                     {
-                        double value_V22 = value / 100.0;
-                        long num7 = (long)Math.Round(Math.Truncate(value_V22));
-                        value_V22 -= num7;
-                        num7 = num7 * 100L;
+                        double fraction = value / 100.0;
+                        long rounded = (long)Math.Round(Math.Truncate(fraction));
+                        fraction -= rounded;
+                        rounded = rounded * 100L;
                         // Rounds to a 50 step using the hundreds fraction. Below 0.3 rounds down,
                         // 0.3 to 0.7 goes to 50, and above 0.7 goes up to the next hundred. For
                         // example, 1234 becomes 1250 with carry -16, 1275 becomes 1300 with carry
                         // -25, and 1220 becomes 1200 with carry 20.
-                        if (value_V22 >= 0.3 && value_V22 <= 0.7)
+                        if (fraction >= 0.3 && fraction <= 0.7)
                         {
-                            num7 += 50L;
+                            rounded += 50L;
                         }
-                        else if (value_V22 > 0.7)
+                        else if (fraction > 0.7)
                         {
-                            num7 += 100L;
+                            rounded += 100L;
                         }
                         // The rounding error is carried into the next segment, so the marks don't
                         // drift as errors build up along the line. Spacings of zero or less are
                         // dropped from the text, and the carry then stays as it was.
-                        num3 = (int)(value - num7);
-                        text = text + Conversions.ToString(num7) + ",";
+                        carry = (int)(value - rounded);
+                        text = text + Conversions.ToString(rounded) + ",";
                     }
-                    p2 = tufCollection[j];
+                    p2 = markPoints[j];
                     checked
                     {
                         j++;
@@ -416,31 +416,31 @@ namespace Peach
         {
 
             string text = "";
-            List<Point3d> tufCollection = this.GetMarkGripPoints(target, data);
-            if (tufCollection != null)
+            List<Point3d> markPoints = this.GetMarkGripPoints(target, data);
+            if (markPoints != null)
             {
                 string valueText = Conversions.ToString(data.Cast<TypedValue>().ElementAtOrDefault(3).Value);
-                int num = checked((int)Math.Round(Conversion.Val(Expression.GetValue(ref valueText, StringTable.Get(8592), false))));
+                int markWidth = checked((int)Math.Round(Conversion.Val(Expression.GetValue(ref valueText, StringTable.Get(8592), false))));
                 X_LineD lc = new X_LineD(target);
                 int i = 0;
-                int num2 = tufCollection.Count - 1;
+                int num2 = markPoints.Count - 1;
                 while (i <= num2)
                 {
-                    Point3d aPoint = tufCollection[i];
+                    Point3d aPoint = markPoints[i];
                     Tolerance ucjia = new Tolerance(2.0, 2.0);
 
                     if (gripPoint.IsEqualTo(aPoint, ucjia))
                     {
-                        aPoint = tufCollection[i] + offset;
+                        aPoint = markPoints[i] + offset;
                         aPoint = lc.RecentlyPt(aPoint);
                         if (lc.Contains(aPoint))
                         {
-                            tufCollection[i] = aPoint;
+                            markPoints[i] = aPoint;
                             break;
                         }
                         else
                         {
-                            tufCollection.RemoveAt(i);
+                            markPoints.RemoveAt(i);
                             break;
                         }
 
@@ -451,8 +451,8 @@ namespace Peach
 
                 Point3d p2;
                 p2 = target.StartPoint;
-                int num3 = 0;
-                long num5 = 0;
+                int carry = 0;
+                long cornerLength = 0;
                 string barText = Conversions.ToString(data.Cast<TypedValue>().ElementAtOrDefault(3).Value);
                 NumericParser parser = new NumericParser(ref barText, false);
                 int numBar = checked((int)Math.Round((double)parser.ZJ1));
@@ -462,74 +462,74 @@ namespace Peach
                 var y = p3d_4.Y;
                 var z = p3d_4.Z;
                 // When the start has a sideways offset (Y of item 4), the first spacing is
-                // measured from the offset corner, not from the start point. num5 is that extra
+                // measured from the offset corner, not from the start point. cornerLength is that extra
                 // length: the diagonal sqrt(X²+Y²), plus Z, less part of the bar value. For
                 // example, X=0, Y=300, Z=0 and bar 20 give 300 - 40 = 260.
                 if (y != 0.0)
                 {
                     double ccwDist = Math.Abs(Math.Sqrt((Math.Pow(x, 2.0) + Math.Pow(y, 2.0))));
-                    num5 = (long)Math.Round(ccwDist);
-                    num5 = (long)Math.Round(num5 + z);
+                    cornerLength = (long)Math.Round(ccwDist);
+                    cornerLength = (long)Math.Round(cornerLength + z);
                     // With no extension along the line, twice the bar value is taken off. With an
                     // extension, half of it is taken off. A positive Z takes off the same amount
                     // once more.
                     if (x == 0)
                     {
-                        num5 -= 2 * numBar;
+                        cornerLength -= 2 * numBar;
                         if (z > 0)
                         {
-                            num5 -= 2 * numBar;
+                            cornerLength -= 2 * numBar;
                         }
                     }
                     else
                     {
-                        num5 = (long)Math.Round(num5 - 0.5 * numBar);
+                        cornerLength = (long)Math.Round(cornerLength - 0.5 * numBar);
                         if (z > 0)
                         {
-                            num5 = (long)Math.Round(num5 - 0.5 * numBar);
+                            cornerLength = (long)Math.Round(cornerLength - 0.5 * numBar);
                         }
                     }
                 }
 
                 int j;
                 j = 0;
-                int num8 = tufCollection.Count - 1;
+                int num8 = markPoints.Count - 1;
                 while (j <= num8)
                 {
-                    X_LineD LC = new X_LineD(p2, tufCollection[j]);
+                    X_LineD LC = new X_LineD(p2, markPoints[j]);
                     X_LineD line = LC;
-                    long value = (long)Math.Round(line.Length + (((j == 0) ? (0.5 * num) : num) + num3));
-                    // num5 is added only to the first segment, so the 50-step rounding applies to
+                    long value = (long)Math.Round(line.Length + (((j == 0) ? (0.5 * markWidth) : markWidth) + carry));
+                    // cornerLength is added only to the first segment, so the 50-step rounding applies to
                     // the full length from the offset corner.
                     if (j == 0)
                     {
-                        value = value + num5;
+                        value = value + cornerLength;
                     }
                     if (value > 0L)
                     {
-                        double value_V22 = value / 100.0;
-                        long num7 = (long)Math.Round(Math.Truncate(value_V22));
-                        value_V22 -= num7;
-                        num7 = num7 * 100L;
-                        if (value_V22 >= 0.3 && value_V22 <= 0.7)
+                        double fraction = value / 100.0;
+                        long rounded = (long)Math.Round(Math.Truncate(fraction));
+                        fraction -= rounded;
+                        rounded = rounded * 100L;
+                        if (fraction >= 0.3 && fraction <= 0.7)
                         {
-                            num7 += 50L;
+                            rounded += 50L;
                         }
-                        else if (value_V22 > 0.7)
+                        else if (fraction > 0.7)
                         {
-                            num7 += 100L;
+                            rounded += 100L;
                         }
-                        num3 = (int)(value - num7);
-                        // After rounding, num5 is removed again, so the stored first spacing stays
+                        carry = (int)(value - rounded);
+                        // After rounding, cornerLength is removed again, so the stored first spacing stays
                         // measured from the start point. For example, 700 + 260 = 960 rounds to
                         // 1000, and 1000 - 260 = 740 is stored.
                         if (j == 0)
                         {
-                            num7 -= num5;
+                            rounded -= cornerLength;
                         }
-                        text = text + Conversions.ToString(num7) + ",";
+                        text = text + Conversions.ToString(rounded) + ",";
                     }
-                    p2 = tufCollection[j];
+                    p2 = markPoints[j];
                     checked
                     {
                         j++;
@@ -965,26 +965,26 @@ namespace Peach
 
                 }
 
-                int NR5;
-                NR5 = 0;
-                int num6 = grips.Count - 1;
-                while (NR5 <= num6)
+                int gripIndex;
+                gripIndex = 0;
+                int lastIndex = grips.Count - 1;
+                while (gripIndex <= lastIndex)
                 {
                     // All custom grips are removed before the base call, so the base only moves
                     // the line's standard grips. The index stays after each removal so the entry
                     // shifted into its place is checked next.
-                    if (grips[NR5] is ArcGrip | grips[NR5] is ArcMidGrip | grips[NR5] is ArcOffsetGrip)
+                    if (grips[gripIndex] is ArcGrip | grips[gripIndex] is ArcMidGrip | grips[gripIndex] is ArcOffsetGrip)
                     {
-                        grips.Remove(grips[NR5]);
+                        grips.Remove(grips[gripIndex]);
                         checked
                         {
-                            num6--;
+                            lastIndex--;
                             continue;
                         }
                     }
                     checked
                     {
-                        NR5++;
+                        gripIndex++;
                         continue;
                     }
                 }

@@ -23,8 +23,8 @@ namespace Peach
         /// </summary>
         public override void Explode(Entity entity, DBObjectCollection entitySet)
         {
-            Line text = (Line)entity;
-            ResultBuffer resultBuffer = text.GetXDataForApplication("Steel");
+            Line line = (Line)entity;
+            ResultBuffer resultBuffer = line.GetXDataForApplication("Steel");
             Point3d zero = default(Point3d);
             if (resultBuffer != null && resultBuffer.AsArray().Length >= 5)
             {
@@ -33,41 +33,41 @@ namespace Peach
                     // The line must be opened for write before its extended data is replaced and
                     // it is erased. The buffer was read beforehand, so the drawing below still
                     // sees the original tags after the XData is cleared.
-                    text.UpgradeOpen();
-                    text.XData = BarCounter.ClearXData();
-                    DrawBeam(text, resultBuffer, entitySet);
+                    line.UpgradeOpen();
+                    line.XData = BarCounter.ClearXData();
+                    DrawBeam(line, resultBuffer, entitySet);
                     // The source line is erased only after the replacement entities are added to
                     // entitySet. The explode result therefore fully replaces the tagged line.
-                    text.Erase(true);
+                    line.Erase(true);
                     return;
                 }
 
                 if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "Value", new object[] {}, null, null, null), 6, false))
                 {
-                    text.UpgradeOpen();
-                    text.XData = BarCounter.ClearXData();
-                    DrawMingJin(text, resultBuffer, entitySet);
-                    text.Erase(true);
+                    line.UpgradeOpen();
+                    line.XData = BarCounter.ClearXData();
+                    DrawMingJin(line, resultBuffer, entitySet);
+                    line.Erase(true);
                     return;
                 }
 
                 if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "Value", new object[] {}, null, null, null), 3, false))
                 {
-                    text.UpgradeOpen();
-                    text.XData = BarCounter.ClearXData();
-                    DrawBan(text, resultBuffer, entitySet);
-                    text.Erase(true);
+                    line.UpgradeOpen();
+                    line.XData = BarCounter.ClearXData();
+                    DrawBan(line, resultBuffer, entitySet);
+                    line.Erase(true);
                     return;
                 }
 
                 if (Operators.ConditionalCompareObjectEqual(NewLateBinding.LateGet(Enumerable.ElementAtOrDefault(resultBuffer.Cast<object>(), 1), null, "Value", new object[] {}, null, null, null), 11, false))
                 {
-                    text.UpgradeOpen();
-                    text.XData = BarCounter.ClearXData();
+                    line.UpgradeOpen();
+                    line.XData = BarCounter.ClearXData();
                     // Type 11 layout: entry 2 is the size label, 3 is its suffix, 4 is the second
                     // label, 5 and 6 are the start and end hooks, 7 holds the text heights, 8 is
                     // the label offset, and joint points start at entry 9.
-                    CalSteelLine.TransInfo info = new CalSteelLine.TransInfo(text);
+                    CalSteelLine.TransInfo info = new CalSteelLine.TransInfo(line);
                     bool startValid = true;
                     bool endValid = true;
 
@@ -103,7 +103,7 @@ namespace Peach
 
                     if (textSizes.Y > 50.0d)
                     {
-                        DBText mainText = BarCounter.CreateText(mainLabel, AcadHelper.ToPoint3d(textPosition), textSizes.Y, AcadHelper.ToVector3d(info.TextDirection), text.Layer, text.Color, 1);
+                        DBText mainText = BarCounter.CreateText(mainLabel, AcadHelper.ToPoint3d(textPosition), textSizes.Y, AcadHelper.ToVector3d(info.TextDirection), line.Layer, line.Color, 1);
                         mainText.WidthFactor = 0.7;
                         entitySet.Add(mainText);
                     }
@@ -113,7 +113,7 @@ namespace Peach
                         // The second label is stacked one main-text height plus a gap of 10
                         // further out. For example, Y = 250 moves it 260 beyond the main label.
                         textPosition += AcadHelper.GetPerpendicular(info.Direction) * ((textSizes.Y + 10.0d) * info.Side);
-                        DBText secondText = BarCounter.CreateText(secondLabel, AcadHelper.ToPoint3d(textPosition), textSizes.Z, AcadHelper.ToVector3d(info.TextDirection), text.Layer, text.Color, 1);
+                        DBText secondText = BarCounter.CreateText(secondLabel, AcadHelper.ToPoint3d(textPosition), textSizes.Z, AcadHelper.ToVector3d(info.TextDirection), line.Layer, line.Color, 1);
                         secondText.WidthFactor = 0.7;
                         entitySet.Add(secondText);
                     }
@@ -167,8 +167,8 @@ namespace Peach
                                 for (int markIndex = 0; markIndex <= marks.Length - 1; markIndex++)
                                 {
                                     marks[markIndex].SetDatabaseDefaults();
-                                    marks[markIndex].ColorIndex = text.ColorIndex;
-                                    marks[markIndex].Layer = text.Layer;
+                                    marks[markIndex].ColorIndex = line.ColorIndex;
+                                    marks[markIndex].Layer = line.Layer;
                                     entitySet.Add(marks[markIndex]);
                                 }
 
@@ -188,7 +188,7 @@ namespace Peach
                                     // Spans that round to zero or less get no text.
                                     if (segmentLength > 0)
                                     {
-                                        DBText segmentText = BarCounter.CreateText(Conversions.ToString(segmentLength), AcadHelper.ToPoint3d(textPosition + info.Direction * shift), textSizes.X, AcadHelper.ToVector3d(info.TextDirection), text.Layer, text.Color, 1);
+                                        DBText segmentText = BarCounter.CreateText(Conversions.ToString(segmentLength), AcadHelper.ToPoint3d(textPosition + info.Direction * shift), textSizes.X, AcadHelper.ToVector3d(info.TextDirection), line.Layer, line.Color, 1);
                                         segmentText.WidthFactor = 0.7;
                                         entitySet.Add(segmentText);
                                     }
@@ -211,7 +211,7 @@ namespace Peach
                         double restShift = restLength / 2.0d - lastHalf;
                         if (restLength > 0 && textSizes.X > 50.0d)
                         {
-                            DBText restText = BarCounter.CreateText(Conversions.ToString(restLength), AcadHelper.ToPoint3d(current + info.Direction * restShift - labelOffset), textSizes.X, AcadHelper.ToVector3d(info.TextDirection), text.Layer, text.Color, 1);
+                            DBText restText = BarCounter.CreateText(Conversions.ToString(restLength), AcadHelper.ToPoint3d(current + info.Direction * restShift - labelOffset), textSizes.X, AcadHelper.ToVector3d(info.TextDirection), line.Layer, line.Color, 1);
                             restText.WidthFactor = 0.7;
                             entitySet.Add(restText);
                         }
@@ -222,7 +222,7 @@ namespace Peach
                         if (textSizes.X > 50.0d)
                         {
                             long totalLength = checked((long)Math.Round(info.Length));
-                            DBText lengthText = BarCounter.CreateText(Conversions.ToString(totalLength), AcadHelper.ToPoint3d(textPosition + info.Direction * offset), textSizes.X, AcadHelper.ToVector3d(info.TextDirection), text.Layer, text.Color, 1);
+                            DBText lengthText = BarCounter.CreateText(Conversions.ToString(totalLength), AcadHelper.ToPoint3d(textPosition + info.Direction * offset), textSizes.X, AcadHelper.ToVector3d(info.TextDirection), line.Layer, line.Color, 1);
                             lengthText.WidthFactor = 0.7;
                             entitySet.Add(lengthText);
                         }
@@ -235,10 +235,10 @@ namespace Peach
                     flags[1] = endValid;
                     Polyline barLine = CalSteelLine.CreateBarPolyline(info, values, flags);
                     barLine.SetDatabaseDefaults();
-                    barLine.ColorIndex = text.ColorIndex;
-                    barLine.Layer = text.Layer;
+                    barLine.ColorIndex = line.ColorIndex;
+                    barLine.Layer = line.Layer;
                     entitySet.Add(barLine);
-                    text.Erase(true);
+                    line.Erase(true);
                     return;
                 }
             }

@@ -531,9 +531,9 @@ namespace Forming
 						mForm.SelectionSet.Remove(list[0]);
 						Forming.SignFigure(mForm.SelectionSet, false);
 						mForm.SelectionSet.Clear();
-						// Bit 0x0004 is the selection flag that LoseFocus in OperationSeleEntitys
+						// FigureMode.Selected is the selection flag that LoseFocus in OperationSeleEntitys
 						// clears.
-						list[0].m_mode |= 0x0004;
+						list[0].m_mode |= FigureMode.Selected;
 						if (sel != list[0].IsSelect)
 							list[0].InitiationSelectStateChange();
 						mForm.SelectionSet.Add(list[0]);
@@ -793,7 +793,7 @@ namespace Forming
 			// while picking.
 			foreach (Figure i in Result.my_Entity)
 			{
-				i.m_mode &= 0xfb; 
+				i.m_mode &= unchecked((byte)~FigureMode.Selected); 
 				i.InitiationSelectStateChange();
 			}
 		}

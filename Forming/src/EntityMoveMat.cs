@@ -43,7 +43,7 @@ namespace Forming
             movPoint = pt;
             if (Entity == null) return;
             // Hides the original while the moved clone is drawn in its place.
-            Entity.m_mode |= 1;
+            Entity.m_mode |= FigureMode.Cancel;
             Vectorf v = pt - Point;
             Entity2 = Entity.Clone();
             MatrixF m = MatrixF.Translation(v.X, v.Y);
@@ -57,7 +57,7 @@ namespace Forming
             {
                 // Clears the hide bit set in Move; only reached when Move ran, since Entity2 is
                 // only set there.
-                Entity.m_mode ^= 1;
+                Entity.m_mode ^= FigureMode.Cancel;
                 Vectorf v = movPoint - Point;
                 if (v.X != 0 || v.Y != 0)
                 {

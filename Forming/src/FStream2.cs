@@ -218,20 +218,20 @@ namespace Forming
 
                 // Bit 0 of m_mode hides the original while a preview is shown; XOR clears the bit
                 // that the preview branch set.
-                if (mHide && (Entity.m_mode & 1) != 0) Entity.m_mode ^= 1;
+                if (mHide && (Entity.m_mode & FigureMode.Cancel) != 0) Entity.m_mode ^= FigureMode.Cancel;
             }
             else
             {
                 if (v.X == 0 && v.Y == 0)
                 {
                     Entity2 = null;
-                    if (mHide && (Entity.m_mode & 1) != 0) Entity.m_mode ^= 1;
+                    if (mHide && (Entity.m_mode & FigureMode.Cancel) != 0) Entity.m_mode ^= FigureMode.Cancel;
                 }
                 else
                 {
                     // OR keeps the bit set across repeated preview moves, so the final XOR clears
                     // it exactly once.
-                    if (mHide) Entity.m_mode |= 1;
+                    if (mHide) Entity.m_mode |= FigureMode.Cancel;
                     Entity2 = Entity.Clone();
                     Entity2.I_MoveGrip(this, v);
                 }

@@ -74,11 +74,11 @@ namespace Forming
             {
                 if (value)
                 {
-                    this.m_mode = (byte)(this.m_mode | 8);
+                    this.m_mode = (byte)(this.m_mode | FigureMode.Grip);
                 }
                 else
                 {
-                    this.m_mode = (byte)(this.m_mode & 0xf7);
+                    this.m_mode = (byte)(this.m_mode & ~FigureMode.Grip);
                 }
             }
         }
@@ -88,13 +88,13 @@ namespace Forming
             {
                 if (value)
                 {
-                    this.m_mode = (byte)(this.m_mode & 0xfd);
+                    this.m_mode = (byte)(this.m_mode & ~FigureMode.Instance);
                 }
                 else
                 {
                     // Hiding sets the mode to exactly 2, which also clears the selected and
                     // focused flags.
-                    this.m_mode = (byte)2;
+                    this.m_mode = FigureMode.Instance;
                 }
             }
         }

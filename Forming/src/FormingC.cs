@@ -74,7 +74,7 @@ namespace Forming
             Revokes = new RevokeList(this);
             CatchMaster = new CatchMaster(this);
             InsideTool.Load(this);
-            AddCommand("Delete", new ParameterizedThreadStart(__DeleteEntity));
+            AddCommand("Delete", new ParameterizedThreadStart(DeleteCommand));
         }
 
         public bool SelectOne
@@ -186,7 +186,7 @@ namespace Forming
             // ControlStyles.Opaque is set, the background is not erased for us, so Target.Clear
             // below must cover every pixel.
             BufferedGraphics bG = BufferedGraphicsManager.Current.Allocate(g, ClientRectangle);
-            var __g = bG.Graphics.BeginContainer();
+            var container = bG.Graphics.BeginContainer();
             g = bG.Graphics;
 
             // The visible world rectangle is rebuilt from the current transform on every frame, so
@@ -300,7 +300,7 @@ namespace Forming
             }
 
             Target.EndDraw();
-            bG.Graphics.EndContainer(__g);
+            bG.Graphics.EndContainer(container);
             bG.Render();
             // At this point g is the buffer's Graphics, not the caller's, so only the buffer's
             // Graphics is disposed here; the caller's stays with its owner.
@@ -354,7 +354,7 @@ namespace Forming
         protected override void OnMouseMove(MouseEventArgs e)
         {
             if (Entitys == null) return;
-            Boolean __isdra = Bitmap_1 != null || Bitmap_2 != null || m_Jig != null || CatchPoint != null;
+            Boolean redraw = Bitmap_1 != null || Bitmap_2 != null || m_Jig != null || CatchPoint != null;
             if (e.Button == MouseButtons.Middle)
             {
                 // A middle-button drag pans the view. Moves of 2 pixels or less are ignored, and
@@ -365,13 +365,13 @@ namespace Forming
                 {
                     MousePt = e.Location;
                     Target.Transform *= MatrixF.Translation((float)X, (float)Y);
-                    __isdra = true;
+                    redraw = true;
                 }
             }
             else if (e.Button == MouseButtons.Left && EditTextBox != null)
             {
                 EditTextBox.MouseMove(Target.GetPoint(e.Location));
-                __isdra = true;
+                redraw = true;
             }
             else
             {
@@ -380,12 +380,12 @@ namespace Forming
                 if (Math.Abs(MousePt.X - e.X) > 2 || Math.Abs(MousePt.Y - e.Y) > 2)
                 {
                     Boolean htl = mTool.MouseMove(e);
-                    if (htl) __isdra = htl;
+                    if (htl) redraw = htl;
                 }
             }
             base.OnMouseMove(e);
 
-            if (__isdra) Draw();
+            if (redraw) Draw();
         }
         protected override void OnMouseWheel(MouseEventArgs e)
         {
@@ -401,11 +401,11 @@ namespace Forming
             {
                 t = 0.67f;
             }
-            float _z = Target.Zoom;
-            float _z2 = _z * t;
+            float zoom = Target.Zoom;
+            float newZoom = zoom * t;
             // This keeps the zoom between 0.002 and 20. For example, zoom 10 × 1.5 = 15 is
             // allowed, but 15 × 1.5 = 22.5 is refused and nothing is redrawn.
-            if (_z2 < 0.002f || _z2 > 20f) return;
+            if (newZoom < 0.002f || newZoom > 20f) return;
             // Scaling happens about the cursor, so the world point under the mouse stays put.
             Target.Transform *= MatrixF.Scale(t, t, new PointF(e.X, e.Y));
             Draw();
@@ -822,10 +822,10 @@ namespace Forming
                 Command_Thread.Abort();
                 Command_Thread = null;
             }
-            Command_Thread = new Thread(new ParameterizedThreadStart(_Parameterized));
+            Command_Thread = new Thread(new ParameterizedThreadStart(RunCommand));
             Command_Thread.Start(new object[] { comm, this.Editor });
         }
-        static void _Parameterized(object obj)
+        static void RunCommand(object obj)
         {
             // The argument must be an array of exactly {Action<Editor>, Editor}, as built by
             // Command(Action<Editor>).
@@ -985,7 +985,7 @@ namespace Forming
         /// If there is a current selection it is deleted directly; otherwise the user is asked to
         /// pick objects, and anything but OK aborts.
         /// </summary>
-        static void __DeleteEntity(object ed)
+        static void DeleteCommand(object ed)
         {
             Editor e = (Editor)ed;
             Figure[] fs = e.SelectionSet;

@@ -114,7 +114,7 @@ namespace Forming
             Int32 n = bs.Length & 0xFFFFFF;
             Int32 n1 = bs[0] & 0xF;
             n |= n1 << 24;
-            WInt32((Int32)n);
+            WInt32(n);
             // After the loop the last stored byte carries only the high nibble of the last source
             // byte.
             bs[0] >>= 4;

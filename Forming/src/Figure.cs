@@ -49,10 +49,10 @@ namespace Forming
         {
             get
             {
-                int a = (int)(((uint)mColor) >> 24);
-                int r = (int)((((uint)mColor) >> 16) & 0x000000ff);
-                int g = (int)((((uint)mColor) >> 8) & 0x000000ff);
-                int b = (int)(((uint)mColor) & 0x000000ff);
+                int a = (int)(mColor >> 24);
+                int r = (int)((mColor >> 16) & 0x000000ff);
+                int g = (int)((mColor >> 8) & 0x000000ff);
+                int b = (int)(mColor & 0x000000ff);
                 var c = System.Drawing.Color.FromArgb(a, r, g, b);
                 return c;
             }

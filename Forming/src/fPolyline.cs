@@ -83,15 +83,15 @@ namespace Forming
                 {
                     if (Point.Bulge == 0 && Fist.Point.Bulge == 0)
                     {
-                        Dealing_A(w);
+                        JoinLineToLine(w);
                     }
                     else if (Point.Bulge == 0)
                     {
-                        Dealing_B(w);
+                        JoinArcToLine(w);
                     }
                     else if (Fist.Point.Bulge == 0)
                     {
-                        Dealing_C(w);
+                        JoinLineToArc(w);
                     }
                 }
                 else
@@ -144,7 +144,7 @@ namespace Forming
                     Last.Ready(w);
                 }
             }
-            private void Dealing_A(float w)
+            private void JoinLineToLine(float w)
             {
                 // At nearly straight joints the left and right points are each offset separately,
                 // because the miter below would blow up.
@@ -163,11 +163,11 @@ namespace Forming
                 C *= D;
                 LPt = RPt = Point+ C;
             }
-            private void Dealing_B(float w)
+            private void JoinArcToLine(float w)
             {
 
             }
-            private void Dealing_C(float w)
+            private void JoinLineToArc(float w)
             {
 
             }

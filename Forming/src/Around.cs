@@ -49,8 +49,7 @@ namespace Forming
             : this(pts, swg, ewg)
         {
             AddLine = addLine;
-            Action<Arcf, int> ee = (a, b) => { };
-            AddArc = ee;
+            AddArc = (a, b) => { };
         }
         private void AddPoint(VertexF pt)
         {

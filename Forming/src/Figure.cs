@@ -53,8 +53,7 @@ namespace Forming
                 int r = (int)((mColor >> 16) & 0x000000ff);
                 int g = (int)((mColor >> 8) & 0x000000ff);
                 int b = (int)(mColor & 0x000000ff);
-                var c = System.Drawing.Color.FromArgb(a, r, g, b);
-                return c;
+                return System.Drawing.Color.FromArgb(a, r, g, b);
             }
             set
             {

@@ -241,8 +241,7 @@ namespace Peach
             double[] middle;
             double x_x, y_y;
             X_LineD xline = new X_LineD(target.StartPoint, target.EndPoint);
-            X_LineD LX = xline;
-            middle = LX.Middle;
+            middle = xline.Middle;
             angle = target.Angle;
             // The two width grips sit on the line's perpendicular through its midpoint, width/2 on
             // each side. For example, a horizontal line with width 200 gives points 100 below and
@@ -339,8 +338,7 @@ namespace Peach
                 j = 0;
                 while (j <= num4)
                 {
-                    X_LineD LC = new X_LineD(p2, markPoints[j]);
-                    X_LineD line = LC;
+                    X_LineD line = new X_LineD(p2, markPoints[j]);
                     // Converts the distance between neighbouring mark grips back into one stored
                     // spacing. GetMarkGripPoints puts each grip half a mark width (markWidth) back from
                     // the end of its span and then steps back one full markWidth. So the first spacing
@@ -496,8 +494,7 @@ namespace Peach
                 int num8 = markPoints.Count - 1;
                 while (j <= num8)
                 {
-                    X_LineD LC = new X_LineD(p2, markPoints[j]);
-                    X_LineD line = LC;
+                    X_LineD line = new X_LineD(p2, markPoints[j]);
                     long value = (long)Math.Round(line.Length + (((j == 0) ? (0.5 * markWidth) : markWidth) + carry));
                     // cornerLength is added only to the first segment, so the 50-step rounding applies to
                     // the full length from the offset corner.

@@ -311,8 +311,7 @@ namespace Peach
             // Rotates pt by -Angle about the start point, into the frame where this segment runs
             // along +X.
             TmpY = -dX * Sin + dY * Cos + Y1;
-            var pr = new Point2d(TmpX, TmpY);
-            return pr;
+            return new Point2d(TmpX, TmpY);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -261,18 +261,18 @@ namespace Forming
             if (CatchPoint == null)
             {
                 #region 
-                if ((Bitmap_1 != null || Bitmap_2 != null))
+                if ((resultBitmap != null || inputBitmap != null))
                 {
                     // Prompt bitmaps sit 20 pixels right of and below the cursor. Typed input
-                    // (Bitmap_2) is shown in place of the result text (Bitmap_1) when both exist.
+                    // (inputBitmap) is shown in place of the result text (resultBitmap) when both exist.
                     g.Transform = new Matrix(1f, 0f, 0f, 1f, pt.X + 20, pt.Y + 20);
-                    if (Bitmap_2 != null)
+                    if (inputBitmap != null)
                     {
-                        g.DrawImage(Bitmap_2, new Point());
+                        g.DrawImage(inputBitmap, new Point());
                     }
                     else
                     {
-                        g.DrawImage(Bitmap_1, new Point());
+                        g.DrawImage(resultBitmap, new Point());
                     }
                 }
                 #endregion
@@ -354,7 +354,7 @@ namespace Forming
         protected override void OnMouseMove(MouseEventArgs e)
         {
             if (Entitys == null) return;
-            Boolean redraw = Bitmap_1 != null || Bitmap_2 != null || m_Jig != null || CatchPoint != null;
+            Boolean redraw = resultBitmap != null || inputBitmap != null || m_Jig != null || CatchPoint != null;
             if (e.Button == MouseButtons.Middle)
             {
                 // A middle-button drag pans the view. Moves of 2 pixels or less are ignored, and
@@ -714,12 +714,12 @@ namespace Forming
         IntPtr hIMC;
 
         #region 控件状态绘制
-        Bitmap Bitmap_1;
-        Bitmap Bitmap_2;
+        Bitmap resultBitmap;
+        Bitmap inputBitmap;
         internal void SetResultText(string t)
         {
-            if (Bitmap_1 != null) Bitmap_1.Dispose();
-            Bitmap_1 = string.IsNullOrEmpty(t) ? null : MathUtil.GetBitmap(t);
+            if (resultBitmap != null) resultBitmap.Dispose();
+            resultBitmap = string.IsNullOrEmpty(t) ? null : MathUtil.GetBitmap(t);
         }
         internal void InPutChar(char t)
         {
@@ -733,9 +733,9 @@ namespace Forming
             }
             else
                 InPut_String.Append(t);
-            if (Bitmap_2 != null) Bitmap_2.Dispose();
+            if (inputBitmap != null) inputBitmap.Dispose();
             string t2 = InPut_String.ToString().TrimStart();
-            Bitmap_2 = t2 == "" ? null : MathUtil.GetBitmap(t2);
+            inputBitmap = t2 == "" ? null : MathUtil.GetBitmap(t2);
         }
         #endregion
 

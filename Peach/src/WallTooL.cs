@@ -129,10 +129,10 @@ namespace Peach
 				if (CAD.SeleBase[1] is Y_Text)
 				{
 					// Double-clicking a text object opens a text box for editing it in place.
-					Y_Text _Point = ((Y_Text)(CAD.SeleBase[1]));
-					TextBox PBox = _Point.GetTextBox();
+					Y_Text _Text = ((Y_Text)(CAD.SeleBase[1]));
+					TextBox PBox = _Text.GetTextBox();
 					CAD.Controls.Add(PBox);
-					_Point.SetControl(PBox, CAD);
+					_Text.SetControl(PBox, CAD);
 				}
                 
 			}

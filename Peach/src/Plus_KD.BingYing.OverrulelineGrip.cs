@@ -593,20 +593,20 @@ namespace Peach
                 ResultBuffer ys;
                 int index;
                 ArcOffsetGrip aYixu;
-                Point3d p3d_16;
-                Point3d p3d2;
+                Point3d startOffset;
+                Point3d endOffset;
                 Tolerance ucjia;
                 Point3d[] p3ds;
                 int num5;
                 X_LineD LX;
                 X_LineD line;
                 X_LineD entLine;
-                double value_V2;
-                double crossled_V5;
-                double value_V4;
-                double crossled_V9;
-                double div;
-                double sub_V4;
+                double startAlong;
+                double startSide;
+                double endAlong;
+                double endSide;
+                double endHook;
+                double endHookLength;
                 if (Operators.ConditionalCompareObjectEqual(rb.Cast<TypedValue>().ElementAtOrDefault(1).Value, 3, false))
                 {
                     spot = grips[0].GripPoint;
@@ -784,7 +784,7 @@ namespace Peach
                         {
                             point2 = (Point3d)obj3;
                         }
-                        p3d_16 = point2;
+                        startOffset = point2;
                         object obj4 = rb.Cast<TypedValue>().ElementAtOrDefault(5).Value;
                         Point3d point3;
                         if (obj4 == null)
@@ -795,7 +795,7 @@ namespace Peach
                         {
                             point3 = (Point3d)obj4;
                         }
-                        p3d2 = point3;
+                        endOffset = point3;
                         entLine = new X_LineD(ent);
                         Point3d spot2 = entLine.RecentlyPt(spot_1);
                         // The grip number set in GetGripPoints chooses which offset value is
@@ -806,7 +806,7 @@ namespace Peach
                         {
                             case 0:
                                 LC = new X_LineD(spot2, ent.StartPoint);
-                                wd = LC.Length - p3d_16.X;
+                                wd = LC.Length - startOffset.X;
                                 // A hook shorter than 50 is treated as removed and stored as 0.
                                 // Otherwise it is rounded by BarCounter.RoundOffset.
                                 if (wd < 50.0)
@@ -819,7 +819,7 @@ namespace Peach
                                     // Without an extension along the line, the hook's sign records
                                     // which side of the line it was dragged to. The sign is worked
                                     // out from the cross product against the turned line.
-                                    if (p3d_16.X == 0)
+                                    if (startOffset.X == 0)
                                     {
                                         LX = new X_LineD(ent);
                                         LX.RotationS();
@@ -829,22 +829,22 @@ namespace Peach
                                         }
                                     }
                                 }
-                                p3d_16 = new Point3d(p3d_16.X, p3d_16.Y, wd);
+                                startOffset = new Point3d(startOffset.X, startOffset.Y, wd);
                                 break;
                             case 1:
                                 LC = new X_LineD(spot2, ent.StartPoint);
                                 line = LC;
-                                value_V2 = line.Length;
+                                startAlong = line.Length;
                                 LC = new X_LineD(spot2, spot_1);
                                 line = LC;
-                                crossled_V5 = line.Length;
+                                startSide = line.Length;
                                 // A sideways drag under 50 removes the offset entirely, both the
                                 // extension along the line and the sideways part. That brings back
                                 // the single 100-unit grip.
-                                if (crossled_V5 < 50.0)
+                                if (startSide < 50.0)
                                 {
-                                    value_V2 = 0.0;
-                                    crossled_V5 = 0.0;
+                                    startAlong = 0.0;
+                                    startSide = 0.0;
                                 }
                                 else
                                 {
@@ -853,80 +853,80 @@ namespace Peach
                                     // place the grip.
                                     if (entLine.CrossProduct(spot_1) == 1)
                                     {
-                                        crossled_V5 *= -1;
+                                        startSide *= -1;
                                     }
                                     // An extension along the line under 100 snaps to 0, and then
                                     // only the sideways distance is rounded. So small along-line
                                     // drags don't leave short extensions.
-                                    if (value_V2 < 100.0)
+                                    if (startAlong < 100.0)
                                     {
-                                        value_V2 = 0.0;
-                                        crossled_V5 += BarCounter.RoundOffset(crossled_V5);
+                                        startAlong = 0.0;
+                                        startSide += BarCounter.RoundOffset(startSide);
                                     }
                                 }
-                                wd = p3d_16.Z;
+                                wd = startOffset.Z;
                                 // While an extension along the line exists, the hook is kept
                                 // positive. The side-dependent sign is only used when the
                                 // extension is 0.
-                                if (value_V2 != 0.0)
+                                if (startAlong != 0.0)
                                 {
                                     wd = Math.Abs(wd);
                                 }
-                                p3d_16 = new Point3d(value_V2, crossled_V5, wd);
+                                startOffset = new Point3d(startAlong, startSide, wd);
                                 break;
                             case 2:
                                 LC = new X_LineD(spot2, ent.EndPoint);
                                 line = LC;
-                                value_V4 = line.Length;
+                                endAlong = line.Length;
                                 LC = new X_LineD(spot2, spot_1);
                                 line = LC;
-                                crossled_V9 = line.Length;
-                                if (crossled_V9 < 50.0)
+                                endSide = line.Length;
+                                if (endSide < 50.0)
                                 {
-                                    value_V4 = 0.0;
-                                    crossled_V9 = 0.0;
+                                    endAlong = 0.0;
+                                    endSide = 0.0;
                                 }
                                 else
                                 {
                                     if (entLine.CrossProduct(spot_1) == 1)
                                     {
-                                        crossled_V9 *= -1;
+                                        endSide *= -1;
                                     }
-                                    if (value_V4 < 100.0)
+                                    if (endAlong < 100.0)
                                     {
-                                        value_V4 = 0.0;
-                                        crossled_V9 += BarCounter.RoundOffset(crossled_V9);
+                                        endAlong = 0.0;
+                                        endSide += BarCounter.RoundOffset(endSide);
                                     }
                                 }
-                                div = p3d2.Z;
-                                if (value_V4 != 0.0)
+                                endHook = endOffset.Z;
+                                if (endAlong != 0.0)
                                 {
-                                    div = Math.Abs(div);
+                                    endHook = Math.Abs(endHook);
                                 }
-                                p3d2 = new Point3d(value_V4, crossled_V9, div);
+                                endOffset = new Point3d(endAlong, endSide, endHook);
                                 break;
                             case 3:
                                 LC = new X_LineD(spot2, ent.EndPoint);
                                 line = LC;
-                                sub_V4 = line.Length - p3d2.X;
-                                if (sub_V4 < 50.0)
+                                endHookLength = line.Length - endOffset.X;
+                                if (endHookLength < 50.0)
                                 {
-                                    sub_V4 = 0.0;
+                                    endHookLength = 0.0;
                                 }
                                 else
                                 {
-                                    sub_V4 += BarCounter.RoundOffset(sub_V4);
-                                    if (p3d2.X == 0)
+                                    endHookLength += BarCounter.RoundOffset(endHookLength);
+                                    if (endOffset.X == 0)
                                     {
                                         LC2 = new X_LineD(ent.EndPoint, ent.StartPoint);
                                         LC2.RotationS();
                                         if (LC2.CrossProduct(spot_1) == -1)
                                         {
-                                            sub_V4 *= -1;
+                                            endHookLength *= -1;
                                         }
                                     }
                                 }
-                                p3d2 = new Point3d(p3d2.X, p3d2.Y, sub_V4);
+                                endOffset = new Point3d(endOffset.X, endOffset.Y, endHookLength);
                                 break;
                         }
                         t3 = AcadHelper.GetTransaction();
@@ -939,9 +939,9 @@ namespace Peach
                                 1000,
                                 rb.Cast<TypedValue>().ElementAtOrDefault(3).Value,
                                 1012,
-                                p3d_16,
+                                startOffset,
                                 1013,
-                                p3d2
+                                endOffset
                             });
                             ent.XData = ys;
                             t3.Commit();

@@ -11,7 +11,7 @@ namespace Resources
         /// <summary>
         /// The obfuscator's byte transform for resource names is not recovered; the bytes pass unchanged.
         /// </summary>
-        internal static byte[] eOIhJZwaj(byte[] b)
+        internal static byte[] TransformResourceNameBytes(byte[] b)
         {
             return b;
         }

@@ -67,7 +67,7 @@ namespace Bridge.AssemblyLoading
 					byte[] bytes = Encoding.Unicode.GetBytes(assemblyName);
 					// Resource name is a fixed prefix plus Base64 of a transform of the UTF-16
 					// short name.
-					string resourceName = StringTable.GetString(10534) + Convert.ToBase64String(StringTable.eOIhJZwaj(bytes));
+					string resourceName = StringTable.GetString(10534) + Convert.ToBase64String(StringTable.TransformResourceNameBytes(bytes));
 					Stream stream = typeof(EmbeddedAssemblyResolver).Assembly.GetManifestResourceStream(resourceName);
 					if (stream != null)
 					{

@@ -372,7 +372,7 @@ namespace Bridge
 
                     // The length belongs to the earlier point, because a point's LEN describes the
                     // segment that starts at it.
-                    Points[i - 1].LEN = new ULength(UntilClass._1((points[i] - points[i - 1]).Length()));
+                    Points[i - 1].LEN = new ULength(UntilClass.RoundTo1((points[i] - points[i - 1]).Length()));
 
                 }
 
@@ -1617,7 +1617,7 @@ namespace Bridge
 
                 // The new point always sits at the rounded half length, whatever D is. Only the
                 // split of LEN follows the click position.
-                int d0 = UntilClass._1(v_n * v * 0.5);
+                int d0 = UntilClass.RoundTo1(v_n * v * 0.5);
 
                 var p0 = p2 + v_n * d0;
 

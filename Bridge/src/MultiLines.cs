@@ -68,7 +68,7 @@ namespace Bridge
 
                 if (i > 0)
                 {
-                    Points[i - 1].LEN = new ULength(UntilClass._1((pl[i - 1] - pl[i]).Length()));
+                    Points[i - 1].LEN = new ULength(UntilClass.RoundTo1((pl[i - 1] - pl[i]).Length()));
                 }
                 bound.Add(Points[i]);
             }
@@ -989,7 +989,7 @@ namespace Bridge
                 if (i > 0)
                 {
                     Vector2d rl2 = (points[i] - points[i - 1]).Normal();
-                    len += UntilClass._1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(rl2.Angle(rl)), zj));
+                    len += UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(rl2.Angle(rl)), zj));
                 }
             }
 
@@ -1016,7 +1016,7 @@ namespace Bridge
                 if (i < t)
                 {
                     var v1 = (points[i] - points[i + 1]).Normal();
-                    len -= UntilClass._1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(v1.R().Angle(rl)), JBZJ.ZJ.ToInt32()));
+                    len -= UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(v1.R().Angle(rl)), JBZJ.ZJ.ToInt32()));
                 }
             }
             return null;
@@ -1038,7 +1038,7 @@ namespace Bridge
                 if (i > 0)
                 {
                     var v1 = (points[i] - points[i + 1]).Normal();
-                    len -= UntilClass._1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(v1.Angle(rl)), JBZJ.ZJ.ToInt32()));
+                    len -= UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(v1.Angle(rl)), JBZJ.ZJ.ToInt32()));
                 }
             }
             return null;
@@ -1480,7 +1480,7 @@ namespace Bridge
                     !isend)
                 {
                     Vector2d v = Points[i + 1].PT - djj.PT;
-                    int jvlen = (int)UntilClass._1(v.Length());
+                    int jvlen = (int)UntilClass.RoundTo1(v.Length());
                     v = v.Normal();
                     double lastx = 0;
                     Point2d mp = djj.PT.To2d();
@@ -1597,7 +1597,7 @@ namespace Bridge
                     !isend)
                 {
                     Vector2d v = Points[i + 1].PT - djj.PT;
-                    int jvlen = (int)UntilClass._1(v.Length());
+                    int jvlen = (int)UntilClass.RoundTo1(v.Length());
                     v = v.Normal();
                     double lastx = 0;
                     Point2d mp = djj.PT.To2d();
@@ -1733,14 +1733,14 @@ namespace Bridge
                 if (i > 0)
                 {
                     Vector2d lastV = (Points[i].PT - Points[i - 1].PT).Normal();
-                    koujian += UntilClass._1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(lastV.Angle(v)), zj));
+                    koujian += UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(lastV.Angle(v)), zj));
                 }
                 int offset = 0;
                 // The loop runs while the piece still does not fit, so a very long segment gets
                 // several splices.
-                while ((total + segLen + UntilClass._1(koujian)).Max > maxLen)
+                while ((total + segLen + UntilClass.RoundTo1(koujian)).Max > maxLen)
                 {
-                    offset += maxLen - total.Max - UntilClass._1(koujian);
+                    offset += maxLen - total.Max - UntilClass.RoundTo1(koujian);
                     JieTou jt = new JieTou((double)offset / (double)mpt.LEN.Min, ycm.JieTou, jlLen);
                     AddJieTou(i, jt, (double)maxLen);
                     segLen = total + segLen - maxLen;
@@ -1810,7 +1810,7 @@ namespace Bridge
                     double nlen = 0;
                     foreach (int n in ANGS)
                     {
-                        nlen += UntilClass._1(BaseLib.SteelEnd.GetKoujian(n, ZJ));
+                        nlen += UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian(n, ZJ));
                     }
                     int nlen2 = (int)Math.Round(nlen);
                     llen += nlen2;

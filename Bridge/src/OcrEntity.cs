@@ -202,7 +202,7 @@ namespace Bridge
             double height = this.Bound.Height;
             this.ListEntity.ForEach((OneLevelModel F) =>
             {
-                var eOcrModel = new EOcrModel(F, vn, UntilClass._1(height));
+                var eOcrModel = new EOcrModel(F, vn, UntilClass.RoundTo1(height));
                 foreach (EOcrModel division in this.DivisionList)
                 {
                     // A stroke joins the first existing division that accepts it; only a stroke

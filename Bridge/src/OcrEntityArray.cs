@@ -273,7 +273,7 @@ namespace Bridge
             }
             // Height comes from the rotated copies, so it is measured across the text line and not
             // along the drawing's Y axis.
-            TextHeight = UntilClass._1(box.Height);
+            TextHeight = UntilClass.RoundTo1(box.Height);
         }
         internal List<Entity> OcrToList()
         {

@@ -226,7 +226,7 @@ namespace Bridge
                     maxH = n;
                 line.Remove(Xlines[i]);
             }
-            dataTable.Height = maxH._1();
+            dataTable.Height = maxH.RoundTo1();
 
             //获取表格实体行
 
@@ -265,7 +265,7 @@ namespace Bridge
                         row[j] = new ComCell() { Row = row, Text = ta.ToString() };
                 }
                 // Row height is the vertical gap between this row line and the one above.
-                dataTable.SetRowHeight(row, Math.Abs((tLines[i].SP - tLines[i - 1].SP) * Vector2d.YAxis)._1());
+                dataTable.SetRowHeight(row, Math.Abs((tLines[i].SP - tLines[i - 1].SP) * Vector2d.YAxis).RoundTo1());
             }
 
             // Insertion point is the origin lifted by the table height.
@@ -370,8 +370,8 @@ namespace Bridge
                         if (txts4.Count > txts3.Count) txts3 = txts4.ToList();
 
                         if (txts3.Count > 1) txts3.Sort((a, b) => ((a.Point - new Point2d()) * Vector2d.XAxis).CompareTo((b.Point - new Point2d()) * Vector2d.XAxis));
-                        MultData gpLines = new MultData(Math.Abs(lines[0].SP.Y - lines.Last().SP.Y)._1(),
-                                Math.Abs(vLines[0].SP.X - vLines.Last().SP.X)._1(), new ExtraData(0, txts1),
+                        MultData gpLines = new MultData(Math.Abs(lines[0].SP.Y - lines.Last().SP.Y).RoundTo1(),
+                                Math.Abs(vLines[0].SP.X - vLines.Last().SP.X).RoundTo1(), new ExtraData(0, txts1),
                                 new ExtraData(0, txts3), new ExtraData(0, txts3), MainTool.SBGuiGe);//只有一个直角符合，就可以判断是规则形状的文本块
                         return gpLines;
                     }

@@ -301,12 +301,12 @@ namespace Bridge
             return (int)Math.Round(num);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static int _1(this double num)
+        internal static int RoundTo1(this double num)
         {
             return Grand.Overt.Round(num, 1);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static int _5(this double num)
+        internal static int RoundTo5(this double num)
         {
             return Grand.Overt.Round(num, 5);
         }
@@ -436,7 +436,7 @@ namespace Bridge
         {
             // Converts radians to whole degrees, folds angles above 180 back, and rounds to the
             // nearest 5, e.g. 93 gives 95 and 92 gives 90.
-            int du = ((180 * tudu) / Math.PI)._1();
+            int du = ((180 * tudu) / Math.PI).RoundTo1();
             if (du > 180) du = 360 - du;
             if (du % 5 > 2)
                 du = (du / 5) * 5 + 5;

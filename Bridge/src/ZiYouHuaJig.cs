@@ -41,7 +41,7 @@ namespace Bridge
 
 			for(int i = 1; i < List.Count; i++)
 			{
-				Geometry.DrawLineString(e, UntilClass._1((List[i-1] - List[i]).Length()) + "", List[i-1].To2d(), List[i].To2d(), 200, 30, 0.7);
+				Geometry.DrawLineString(e, UntilClass.RoundTo1((List[i-1] - List[i]).Length()) + "", List[i-1].To2d(), List[i].To2d(), 200, 30, 0.7);
 			}
 		}
 
@@ -56,7 +56,7 @@ namespace Bridge
 			var P0 = List[List.Count-2];
 			var V0 = (P - P0).To2d();
 			var V = V0.Normal();
-			var a = UntilClass._5(V0 * V);
+			var a = UntilClass.RoundTo5(V0 * V);
 			return P0 + V.To3d()* a;
 		}
 	}

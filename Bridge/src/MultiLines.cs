@@ -989,7 +989,7 @@ namespace Bridge
                 if (i > 0)
                 {
                     Vector2d rl2 = (points[i] - points[i - 1]).Normal();
-                    len += UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(rl2.Angle(rl)), zj));
+                    len += UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian(UntilClass.ToJiaoDu(rl2.Angle(rl)), zj));
                 }
             }
 
@@ -1016,7 +1016,7 @@ namespace Bridge
                 if (i < t)
                 {
                     var v1 = (points[i] - points[i + 1]).Normal();
-                    len -= UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(v1.R().Angle(rl)), JBZJ.ZJ.ToInt32()));
+                    len -= UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian(UntilClass.ToJiaoDu(v1.R().Angle(rl)), JBZJ.ZJ.ToInt32()));
                 }
             }
             return null;
@@ -1038,7 +1038,7 @@ namespace Bridge
                 if (i > 0)
                 {
                     var v1 = (points[i] - points[i + 1]).Normal();
-                    len -= UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(v1.Angle(rl)), JBZJ.ZJ.ToInt32()));
+                    len -= UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian(UntilClass.ToJiaoDu(v1.Angle(rl)), JBZJ.ZJ.ToInt32()));
                 }
             }
             return null;
@@ -1480,7 +1480,7 @@ namespace Bridge
                     !isend)
                 {
                     Vector2d v = Points[i + 1].PT - djj.PT;
-                    int jvlen = (int)UntilClass.RoundTo1(v.Length());
+                    int jvlen = UntilClass.RoundTo1(v.Length());
                     v = v.Normal();
                     double lastx = 0;
                     Point2d mp = djj.PT.To2d();
@@ -1597,7 +1597,7 @@ namespace Bridge
                     !isend)
                 {
                     Vector2d v = Points[i + 1].PT - djj.PT;
-                    int jvlen = (int)UntilClass.RoundTo1(v.Length());
+                    int jvlen = UntilClass.RoundTo1(v.Length());
                     v = v.Normal();
                     double lastx = 0;
                     Point2d mp = djj.PT.To2d();
@@ -1733,7 +1733,7 @@ namespace Bridge
                 if (i > 0)
                 {
                     Vector2d lastV = (Points[i].PT - Points[i - 1].PT).Normal();
-                    koujian += UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian((int)UntilClass.ToJiaoDu(lastV.Angle(v)), zj));
+                    koujian += UntilClass.RoundTo1(BaseLib.SteelEnd.GetKoujian(UntilClass.ToJiaoDu(lastV.Angle(v)), zj));
                 }
                 int offset = 0;
                 // The loop runs while the piece still does not fit, so a very long segment gets
@@ -1742,7 +1742,7 @@ namespace Bridge
                 {
                     offset += maxLen - total.Max - UntilClass.RoundTo1(koujian);
                     JieTou jt = new JieTou((double)offset / (double)mpt.LEN.Min, ycm.JieTou, jlLen);
-                    AddJieTou(i, jt, (double)maxLen);
+                    AddJieTou(i, jt, maxLen);
                     segLen = total + segLen - maxLen;
                     koujian = 0;
                     total = ULength.ZERO;

@@ -191,8 +191,7 @@ namespace Bridge
       private int Length(int i)
       {
          Point2d point2d = (i == 3) ? this.mPoint[0] : this.mPoint[i + 1];
-         int num = (int)Math.Round((point2d - this.mPoint[i]).Length());
-         return num;
+         return (int)Math.Round((point2d - this.mPoint[i]).Length());
       }
 
       /// <summary>

@@ -296,8 +296,8 @@ namespace BasePlate
             FileCatalog.AddDrawing = project.AddDrawing;
             PanelItem目录.AddControl(FileCatalog);
             project.AddDrawingEvent += AddDrawing;
-            MenuHandle mmmm = new MenuHandle(ribbon1);
-            mmmm.Load();                    //加载图块
+            MenuHandle menuHandle = new MenuHandle(ribbon1);
+            menuHandle.Load();                    //加载图块
             // Si is loaded before the plugins are loaded.
             Si = Loads.LoadAssem();
             // Command and CreatorEntity are set before Loaddll runs, so plugin methods invoked
@@ -457,10 +457,10 @@ namespace BasePlate
             }
 
             
-            MenuHandle mm = new MenuHandle(ribbon1);
+            MenuHandle menuHandle = new MenuHandle(ribbon1);
             // Blocks from the DLL are loaded before its types are scanned. The assembly is then
             // recorded in the shared list.
-            mm.Load(a);                                            //加载DLL目录上的图块    
+            menuHandle.Load(a);                                            //加载DLL目录上的图块    
             BaseLib.UtilityB.AssemblyS.Add(a);
 
 

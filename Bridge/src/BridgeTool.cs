@@ -13,7 +13,7 @@ namespace Bridge
         /// 查找墩布置图
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void FF(Editor e)
+        internal static void TracePolylineBar(Editor e)
         {
             e.ClearSeleEntityS();
             PromptEntityResult ss = e.SelectEntity("选择折线", l => l is ISegment2D || l is AcArc2D);

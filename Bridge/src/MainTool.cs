@@ -641,7 +641,7 @@ namespace Bridge
         /// Only a public static method named SetFileName returning void is returned; otherwise the
         /// result is null.
         /// </summary>
-        private static System.Reflection.MethodInfo getinfo(object e)
+        private static System.Reflection.MethodInfo GetSetFileNameMethod(object e)
         {
             var oo = e.GetType().GetMethod("SetFileName", BindingFlags.Static | BindingFlags.Public);
             if (oo != null)
@@ -657,7 +657,7 @@ namespace Bridge
         /// GetMethod without flags finds public static or instance members. Overloads of
         /// OutFileName make it throw AmbiguousMatchException.
         /// </summary>
-        private static System.Reflection.MethodInfo getinfo1(object e)
+        private static System.Reflection.MethodInfo GetOutFileNameMethod(object e)
         {
             var oo = e.GetType().GetMethod("OutFileName");
             if (oo != null)

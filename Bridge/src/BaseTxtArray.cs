@@ -233,7 +233,7 @@ namespace Bridge
         /// <summary>
         /// Groups text into rows by vertical overlap; each item joins the first row it overlaps.
         /// </summary>
-        internal static List<BaseTxtArray> Discern1(IList<Snow.Entity> ents)
+        internal static List<BaseTxtArray> DiscernRows(IList<Snow.Entity> ents)
         {
             var txtArray = new List<BaseTxtArray>();
             Action<BaseTxt> add = (t) => 

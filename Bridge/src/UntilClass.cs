@@ -58,7 +58,7 @@ namespace Bridge
             TypeCode v = Type.GetTypeCode(Data.GetType());
             // Tags 3 to 18 reuse the TypeCode values directly, so the reader must switch on the
             // same numbers; changing a constant breaks existing files.
-            ushort id = (ushort)(int)v;
+            ushort id = (ushort)v;
             if (id == 1)
             {
                 //自定义类型

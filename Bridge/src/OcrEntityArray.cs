@@ -11,7 +11,7 @@ namespace Bridge
     public class OcrEntityArray : List<OcrEntity>
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private Vector2d un;
+        private Vector2d angle;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Point2d innerpt;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -20,8 +20,8 @@ namespace Bridge
         private Bitmap image;
         public Vector2d Angle//所有文字共用的角度
         {
-            get => un;
-            set => un = value;
+            get => angle;
+            set => angle = value;
         }
 
         public Point2d InPt//插入点：

@@ -94,7 +94,7 @@ namespace Bridge
             List<YCModel> list = Read();
 
             // Fallback when nothing is stored or no row matches.
-            YCModel ycm = new YCModel() { Length = 12000, JieTou = JieTouEnum.套筒, JTLength = "25.4" };
+            YCModel ycm = new YCModel() { Length = SetGlobal.DefYCLen, JieTou = JieTouEnum.套筒, JTLength = "25.4" };
 
             if (list == null || list.Count == 0) return ycm;
             int num = 0;

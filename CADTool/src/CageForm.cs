@@ -129,10 +129,10 @@ namespace CADTool
             ExtendedRecord jjg = new ExtendedRecord(textBox_jjg.Text);
             // Rounds a ratio then adds 0.2, so the stirrup count is rounded up once the fraction
             // reaches 0.3, then AuxNumber extra stirrups are added. Example: bjfw 11940 and
-            // FirstCode 2000 give 5.97, round(6.17) = 6. The cut length subtracts twice (cover +
+            // Spacing1 2000 give 5.97, round(6.17) = 6. The cut length subtracts twice (cover +
             // main bar dia + hoop dia), rounded to 5; zzj 1200, bhc 50, 25 and 10 give 1200 - 170
             // = 1030.
-            double gjsl = Math.Round((bjfw) / jjg.FirstCode + 0.2) + jjg.AuxNumber,
+            double gjsl = Math.Round((bjfw) / jjg.Spacing1 + 0.2) + jjg.AuxNumber,
                    gjcccd = (zzj - Math.Round((bhc + zj1.Value + lxg1.Value) * 2 / 5f) * 5);  //节点箍切长度，未考虑上下转换
             ht.Add(StringResolver.Lookup.SoftInfo(538), jjg.Label + jjg.Value);
             if (!checkBox2.Checked)
@@ -146,7 +146,7 @@ namespace CADTool
             ht.Add(StringResolver.Lookup.SoftInfo(602), new string[] { gjcccd + "", textBox_pzd.Text, jjg.Value * 10 + "", gjcccd + Common.TextToInt(textBox_pzd.Text) + "" });
             }
             ht.Add(StringResolver.Lookup.SoftInfo(610), gjsl + js);        //物料规格、 ，描述
-            ht.Add(StringResolver.Lookup.SoftInfo(618), StringResolver.Lookup.SoftInfo(626) + jjg.FirstCode / 1000 + StringResolver.Lookup.SoftInfo(642) + (jjg.AuxNumber > 0 ? StringResolver.Lookup.SoftInfo(650) + jjg.AuxNumber + StringResolver.Lookup.SoftInfo(658) : ""));
+            ht.Add(StringResolver.Lookup.SoftInfo(618), StringResolver.Lookup.SoftInfo(626) + jjg.Spacing1 / 1000 + StringResolver.Lookup.SoftInfo(642) + (jjg.AuxNumber > 0 ? StringResolver.Lookup.SoftInfo(650) + jjg.AuxNumber + StringResolver.Lookup.SoftInfo(658) : ""));
             Common.arrL.Add(ht);
             //按是否勾选节点箍配筋,是否自动配筋进行设置
             if (checkBox1.Checked || checkBox2.Checked)                //设置节点箍表格
@@ -181,18 +181,18 @@ namespace CADTool
             Hashtable ht = new Hashtable();
             ht.Add(StringResolver.Lookup.SoftInfo(774), lxg1.Label + lxg1.Value);
             int Sllxg1 = 0;
-            if (lxg1.SecondCode > lxg1.FirstCode)
+            if (lxg1.Spacing2 > lxg1.Spacing1)
             {
-                // With a dense zone, jmq is filled at FirstCode and the rest of bjfw at
-                // SecondCode, plus 4.35 before rounding. Example: bjfw 11940, jmq 6000, spacings
+                // With a dense zone, jmq is filled at Spacing1 and the rest of bjfw at
+                // Spacing2, plus 4.35 before rounding. Example: bjfw 11940, jmq 6000, spacings
                 // 100/200 give 29.7 + 60 + 4.35 = 94.05, which rounds to 94.
-                Sllxg1 = (int)Math.Round((bjfw - jmq) / lxg1.SecondCode + jmq / lxg1.FirstCode + 4.35);
-                ht.Add(StringResolver.Lookup.SoftInfo(786), StringResolver.Lookup.SoftInfo(794) + jmq / 1000f + StringResolver.Lookup.SoftInfo(804) + lxg1.FirstCode + StringResolver.Lookup.SoftInfo(814) + lxg1.SecondCode);
+                Sllxg1 = (int)Math.Round((bjfw - jmq) / lxg1.Spacing2 + jmq / lxg1.Spacing1 + 4.35);
+                ht.Add(StringResolver.Lookup.SoftInfo(786), StringResolver.Lookup.SoftInfo(794) + jmq / 1000f + StringResolver.Lookup.SoftInfo(804) + lxg1.Spacing1 + StringResolver.Lookup.SoftInfo(814) + lxg1.Spacing2);
             }      //环箍加密计算
             else
             {
-                Sllxg1 = (int)Math.Round(bjfw / lxg1.FirstCode + 4.35);
-                ht.Add(StringResolver.Lookup.SoftInfo(828), StringResolver.Lookup.SoftInfo(836) + lxg1.FirstCode);
+                Sllxg1 = (int)Math.Round(bjfw / lxg1.Spacing1 + 4.35);
+                ht.Add(StringResolver.Lookup.SoftInfo(828), StringResolver.Lookup.SoftInfo(836) + lxg1.Spacing1);
             }
             Sllxg1 += lxg1.AuxNumber;
             if (!checkBox2.Checked)
@@ -215,11 +215,11 @@ namespace CADTool
         {
             Hashtable ht = new Hashtable();                           //计算环箍1 加工表
             ht.Add(StringResolver.Lookup.SoftInfo(910), lxg1.Label + lxg1.Value);
-            // Only the dense zone jmq is counted here at FirstCode, plus 2.85 so a fraction of
+            // Only the dense zone jmq is counted here at Spacing1, plus 2.85 so a fraction of
             // 0.15 or more rounds up. Example: jmq 6000 at 100 gives round(62.85) = 63.
-            int Sllxg1 = (int)Math.Round(jmq / lxg1.FirstCode + 2.85); //正常部份宽度 第一部分环箍数量,向上取整
+            int Sllxg1 = (int)Math.Round(jmq / lxg1.Spacing1 + 2.85); //正常部份宽度 第一部分环箍数量,向上取整
             Sllxg1 += lxg1.AuxNumber;
-            ht.Add(StringResolver.Lookup.SoftInfo(922), StringResolver.Lookup.SoftInfo(930)+ jmq/1000f + StringResolver.Lookup.SoftInfo(942) + lxg1.FirstCode); //环箍加密计算
+            ht.Add(StringResolver.Lookup.SoftInfo(922), StringResolver.Lookup.SoftInfo(930)+ jmq/1000f + StringResolver.Lookup.SoftInfo(942) + lxg1.Spacing1); //环箍加密计算
             //加密着地尺寸+正常加密距离两行用在if和else中不一样
             if (!checkBox2.Checked)
             {
@@ -239,9 +239,9 @@ namespace CADTool
             ht.Add(StringResolver.Lookup.SoftInfo(1020), lxg2.Label + lxg2.Value);
             // The rest of the cage, bjfw - jmq, is counted at lxg2's spacing plus 1.85. If jmq
             // exceeds bjfw this goes negative.
-            int Sllxg2 = (int)Math.Round((bjfw - jmq) / lxg2.FirstCode + 1.85); //正常加密部份宽度 第二部分环箍数量,向上取整
+            int Sllxg2 = (int)Math.Round((bjfw - jmq) / lxg2.Spacing1 + 1.85); //正常加密部份宽度 第二部分环箍数量,向上取整
             Sllxg2 += lxg2.AuxNumber;
-            ht.Add(StringResolver.Lookup.SoftInfo(1032), StringResolver.Lookup.SoftInfo(1040) + lxg2.FirstCode);
+            ht.Add(StringResolver.Lookup.SoftInfo(1032), StringResolver.Lookup.SoftInfo(1040) + lxg2.Spacing1);
             //加密着地尺寸+正常加密距离两行用在if和else中不一样
             if (!checkBox2.Checked)
             {
@@ -331,10 +331,10 @@ namespace CADTool
             ht.Add(StringResolver.Lookup.SoftInfo(2322), gj.Label + gj.Value);          //钢筋类型和直径
             ht.Add(StringResolver.Lookup.SoftInfo(2334), StringResolver.Lookup.SoftInfo(2342));
             // The stirrup count uses (length - 150)/spacing + 1, and 3 more are added in the row.
-            int zjsl = Common.Round((Common.TextToNum(zx_cd.Text, 0) - 150) / gj.FirstCode + 1, 1);
-            ht.Add(StringResolver.Lookup.SoftInfo(2356), new string[] { Common.TextToInt(zx_nj.Text) - Common.TextToInt(textBox_zxbhc.Text) * 2 + "", gj.FirstCode + "", zjsl + 3 + "" });
+            int zjsl = Common.Round((Common.TextToNum(zx_cd.Text, 0) - 150) / gj.Spacing1 + 1, 1);
+            ht.Add(StringResolver.Lookup.SoftInfo(2356), new string[] { Common.TextToInt(zx_nj.Text) - Common.TextToInt(textBox_zxbhc.Text) * 2 + "", gj.Spacing1 + "", zjsl + 3 + "" });
             ht.Add(StringResolver.Lookup.SoftInfo(2364), StringResolver.Lookup.SoftInfo(2372) + js_);     //描述
-            ht.Add(StringResolver.Lookup.SoftInfo(2378), StringResolver.Lookup.SoftInfo(2386) + gj.FirstCode);
+            ht.Add(StringResolver.Lookup.SoftInfo(2378), StringResolver.Lookup.SoftInfo(2386) + gj.Spacing1);
             Common.arrL.Add(ht);
             Common.写入料表2020();
         }

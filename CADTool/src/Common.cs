@@ -672,7 +672,7 @@ namespace CADTool
 								hashtable=new Hashtable();
 								hashtable.Add("fjgs", Math.Abs(gjs.AuxNumber).ToString());
 								hashtable .Add("gjgs",gjs.Number+gjs.Label+gjs.Value);
-								if(gjs.FirstCode>0)	hashtable.Add("gjjj", "@"+gjs.FirstCode);
+								if(gjs.Spacing1>0)	hashtable.Add("gjjj", "@"+gjs.Spacing1);
 								arrL.Add(hashtable);
 								ss[h].Color = 0;
 							}
@@ -693,7 +693,7 @@ namespace CADTool
 							jjbz+= info.Split(' ')[0];
 							GangJinS gjs=new GangJinS(info);
 							base_bz=gjs.Label+gjs.Value;base_yz=gjs.Number;
-							if(gjs.FirstCode>0)base_jz=gjs.FirstCode +(gjs.SecondCode>0? "/"+gjs.SecondCode :"");
+							if(gjs.Spacing1>0)base_jz=gjs.Spacing1 +(gjs.Spacing2>0? "/"+gjs.Spacing2 :"");
 						}
 						else 
 						{
@@ -706,7 +706,7 @@ namespace CADTool
 								{
 									GangJinS gjs=new GangJinS(info);
 									base_bz=gjs.Label+gjs.Value;base_yz=gjs.Number;
-									if(gjs.FirstCode>0)base_jz=gjs.FirstCode +(gjs.SecondCode>0? "/"+gjs.SecondCode :"");
+									if(gjs.Spacing1>0)base_jz=gjs.Spacing1 +(gjs.Spacing2>0? "/"+gjs.Spacing2 :"");
 								}
 								else jchd+=info;
 							}

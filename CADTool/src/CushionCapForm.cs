@@ -310,8 +310,8 @@ namespace CADTool
             // A count of 0 means it is derived from the span less twice jx_bjqd. Example: 3000
             // span, 50 edge, spacing 200 gives (3000 - 100) / 200 + 1.3 = 15.8, which rounds to 16
             // bars.
-            if (gangJinS.Number == 0) gangJinS.Number = (int)Math.Round((double)(num6 - num7 * 2f) / (double)gangJinS.FirstCode + 1.3);
-            if (gangJinS2.Number == 0) gangJinS2.Number = (int)Math.Round((double)(num5 - num7 * 2f) / (double)gangJinS2.FirstCode + 1.3);
+            if (gangJinS.Number == 0) gangJinS.Number = (int)Math.Round((double)(num6 - num7 * 2f) / (double)gangJinS.Spacing1 + 1.3);
+            if (gangJinS2.Number == 0) gangJinS2.Number = (int)Math.Round((double)(num5 - num7 * 2f) / (double)gangJinS2.Spacing1 + 1.3);
             // A hook entry takes priority over the stagger option. Staggering is only considered
             // when jx_wg is empty.
             if (this.jx_wg.Text != "")
@@ -380,7 +380,7 @@ namespace CADTool
                 this.sl
             });
             else array2[4] = num10.ToString();
-            array2[5] = "@" + gangJinS.FirstCode;
+            array2[5] = "@" + gangJinS.Spacing1;
             // Rows are appended to the shared Common.arrL list. 写入料表2020 at the end of the method
             // writes them.
             Common.arrL.Add(array2);
@@ -450,7 +450,7 @@ namespace CADTool
                 this.sl
             });
             else array2[4] = num10.ToString();
-            array2[5] = "@" + gangJinS2.FirstCode;
+            array2[5] = "@" + gangJinS2.Spacing1;
             Common.arrL.Add(array2);
             if (num4 > 0)
             {
@@ -492,11 +492,11 @@ namespace CADTool
             // Horizontal counts are span less twice the cover over spacing, plus 1, rounded to
             // whole bars. Example: 1500 span, cover 50, spacing 150 gives 1400 / 150 + 1 = 10.3,
             // so 10 bars.
-            if (guJin.Number == 0) guJin.Number = Common.Round((num2 - (float)(this.bhc * 2)) / (float)guJin.FirstCode + 1f, 1);
-            if (guJin2.Number == 0) guJin2.Number = Common.Round((num - (float)(this.bhc * 2)) / (float)guJin2.FirstCode + 1f, 1);
+            if (guJin.Number == 0) guJin.Number = Common.Round((num2 - (float)(this.bhc * 2)) / (float)guJin.Spacing1 + 1f, 1);
+            if (guJin2.Number == 0) guJin2.Number = Common.Round((num - (float)(this.bhc * 2)) / (float)guJin2.Spacing1 + 1f, 1);
             // The vertical group spans height less dz_ztcc less one cover, with no +1. Example:
             // 1200 - 100 - 50 = 1050 at 150 gives 7.
-            if (guJin3.Number == 0) guJin3.Number = Common.Round((num3 - num4 - (float)this.bhc) / (float)guJin3.FirstCode, 1);
+            if (guJin3.Number == 0) guJin3.Number = Common.Round((num3 - num4 - (float)this.bhc) / (float)guJin3.Spacing1, 1);
             string[] array = new string[]
             {
                 "",
@@ -527,7 +527,7 @@ namespace CADTool
                     this.sl
                 });
                 else array[4] = guJin.Number.ToString();
-                array[5] = "@" + guJin.FirstCode;
+                array[5] = "@" + guJin.Spacing1;
                 Common.arrL.Add(array);
                 array = new string[]
                 {
@@ -553,7 +553,7 @@ namespace CADTool
                     this.sl
                 });
                 else array[4] = guJin2.Number.ToString();
-                array[5] = "@" + guJin2.FirstCode;
+                array[5] = "@" + guJin2.Spacing1;
                 Common.arrL.Add(array);
                 array = new string[]
                 {
@@ -579,7 +579,7 @@ namespace CADTool
                     this.sl
                 });
                 else array[4] = guJin3.Number.ToString();
-                array[5] = "@" + guJin3.FirstCode;
+                array[5] = "@" + guJin3.Spacing1;
                 Common.arrL.Add(array);
             }
             else
@@ -601,7 +601,7 @@ namespace CADTool
                     this.sl
                 });
                 else array[4] = guJin.Number.ToString();
-                array[5] = "@" + guJin.FirstCode;
+                array[5] = "@" + guJin.Spacing1;
                 Common.arrL.Add(array);
                 array = new string[]
                 {
@@ -627,7 +627,7 @@ namespace CADTool
                     this.sl
                 });
                 else array[4] = guJin2.Number.ToString();
-                array[5] = "@" + guJin2.FirstCode;
+                array[5] = "@" + guJin2.Spacing1;
                 Common.arrL.Add(array);
                 array = new string[]
                 {
@@ -653,7 +653,7 @@ namespace CADTool
                     this.sl
                 });
                 else array[4] = guJin3.Number.ToString();
-                array[5] = "@" + guJin3.FirstCode;
+                array[5] = "@" + guJin3.Spacing1;
                 Common.arrL.Add(array);
             }
             Common.写入料表2020();
@@ -736,10 +736,10 @@ namespace CADTool
                 this.sl
             });
             else array[4] = num7.ToString();
-            array[5] = "@" + gangJinS.FirstCode;
+            array[5] = "@" + gangJinS.Spacing1;
             Common.arrL.Add(array);
             // Remaining bars come in pairs, one on each side. Example: 7 bars with a 1-bar middle
-            // give (7 - 1) / 2 = 3 pair rows, A1 to A3. Each row is shorter by FirstCode * num6 *
+            // give (7 - 1) / 2 = 3 pair rows, A1 to A3. Each row is shorter by Spacing1 * num6 *
             // i.
             for (int i = 1; i < (gangJinS.Number - num7) / 2 + 1; i++)
             {
@@ -760,7 +760,7 @@ namespace CADTool
                     {
                         num10,
                         "*(2*",
-                        Common.Round((float)num8 - gangJinS.FirstCode * (float)num6 * (float)i, 10),
+                        Common.Round((float)num8 - gangJinS.Spacing1 * (float)num6 * (float)i, 10),
                         "-2*",
                         num10
                     });
@@ -768,7 +768,7 @@ namespace CADTool
                 else
                 {
                     array[1] = "12220";
-                    array[2] = Common.Round((float)num8 - gangJinS.FirstCode * (float)num6 * (float)i, 10).ToString();
+                    array[2] = Common.Round((float)num8 - gangJinS.Spacing1 * (float)num6 * (float)i, 10).ToString();
                 }
                 array[3] = gangJinS.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
@@ -783,7 +783,7 @@ namespace CADTool
                     "A",
                     i,
                     "@",
-                    gangJinS.FirstCode
+                    gangJinS.Spacing1
                 });
                 Common.arrL.Add(array);
             }
@@ -830,7 +830,7 @@ namespace CADTool
                 this.sl
             });
             else array[4] = (num11 * 2).ToString();
-            array[5] = "@" + gangJinS2.FirstCode;
+            array[5] = "@" + gangJinS2.Spacing1;
             Common.arrL.Add(array);
             for (int i = 1; i < (gangJinS2.Number - num11) / 2 + 1; i++)
             {
@@ -851,7 +851,7 @@ namespace CADTool
                     {
                         num10,
                         "*(2*",
-                        Common.Round((float)num9 - gangJinS2.FirstCode * (float)num6 * (float)i, 10),
+                        Common.Round((float)num9 - gangJinS2.Spacing1 * (float)num6 * (float)i, 10),
                         "-2*",
                         num10
                     });
@@ -859,7 +859,7 @@ namespace CADTool
                 else
                 {
                     array[1] = "12220";
-                    array[2] = Common.Round((float)num9 - gangJinS2.FirstCode * (float)num6 * (float)i, 10).ToString();
+                    array[2] = Common.Round((float)num9 - gangJinS2.Spacing1 * (float)num6 * (float)i, 10).ToString();
                 }
                 array[3] = gangJinS2.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
@@ -874,7 +874,7 @@ namespace CADTool
                     "A",
                     i,
                     "@",
-                    gangJinS2.FirstCode
+                    gangJinS2.Spacing1
                 });
                 Common.arrL.Add(array);
             }
@@ -893,7 +893,7 @@ namespace CADTool
                 array[1] = "12220";
                 // The sz_pj3 bars run across the first group, spanning (count - 1) gaps plus 100.
                 // Example: 7 bars at 150 give 1000.
-                array[2] = Common.Round((float)(gangJinS.Number - 1) * gangJinS.FirstCode + 100f, 10).ToString();
+                array[2] = Common.Round((float)(gangJinS.Number - 1) * gangJinS.Spacing1 + 100f, 10).ToString();
                 array[3] = gangJinS3.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
@@ -902,7 +902,7 @@ namespace CADTool
                     this.sl
                 });
                 else array[4] = gangJinS3.Number.ToString();
-                array[5] = "@" + gangJinS3.FirstCode;
+                array[5] = "@" + gangJinS3.Spacing1;
                 Common.arrL.Add(array);
             }
             if (this.sz_pj4.Text != "")
@@ -918,7 +918,7 @@ namespace CADTool
                     ""
                 };
                 array[1] = "12220";
-                array[2] = Common.Round((float)(gangJinS2.Number - 1) * gangJinS2.FirstCode + 100f, 10).ToString();
+                array[2] = Common.Round((float)(gangJinS2.Number - 1) * gangJinS2.Spacing1 + 100f, 10).ToString();
                 array[3] = gangJinS4.Key;
                 // sz_pj4 bars are listed twice over, one set per side.
                 if (this.sl > 1) array[4] = string.Concat(new object[]
@@ -928,7 +928,7 @@ namespace CADTool
                     this.sl
                 });
                 else array[4] = (gangJinS4.Number * 2).ToString();
-                array[5] = "@" + gangJinS4.FirstCode;
+                array[5] = "@" + gangJinS4.Spacing1;
                 Common.arrL.Add(array);
             }
             Common.写入料表2020();
@@ -981,10 +981,10 @@ namespace CADTool
                 gangJinS5 = new GangJinS(this.ez_lg.Text);
                 // The stirrup count is always derived: (length - length deduction - 100) / spacing
                 // + 1.3, rounded. Example: 3000, 100, 200 gives 14.8, so 15.
-                gangJinS4.Number = Common.Round((num - num5 - 100) / gangJinS4.FirstCode + 1.3, 1);
+                gangJinS4.Number = Common.Round((num - num5 - 100) / gangJinS4.Spacing1 + 1.3, 1);
                 // Ties get their own count only when waist bars and a tie spec are given and the
                 // tie spacing is above 10.
-                if (this.ez_yj.TextLength > 2 && this.ez_lg.TextLength > 2 && gangJinS5.FirstCode > 10) gangJinS5.Number = Common.Round((num - num5 - 100) / gangJinS5.FirstCode + 0.3, 1);
+                if (this.ez_yj.TextLength > 2 && this.ez_lg.TextLength > 2 && gangJinS5.Spacing1 > 10) gangJinS5.Number = Common.Round((num - num5 - 100) / gangJinS5.Spacing1 + 0.3, 1);
                 array = new string[]
                 {
                     "",
@@ -1005,7 +1005,7 @@ namespace CADTool
                 array[3] = gangJinS.Key;
                 // An unset count with spacing above 50 is derived from the width less deduction,
                 // less two stirrup Values and one bar Value.
-                if (gangJinS.Number == 0 && gangJinS.FirstCode > 50) gangJinS.Number = Common.Round(((float)(num2 - num6) - (float)gangJinS4.Value * 2f - (float)gangJinS.Value) / (float)gangJinS.FirstCode + 1.3, 1);
+                if (gangJinS.Number == 0 && gangJinS.Spacing1 > 50) gangJinS.Number = Common.Round(((float)(num2 - num6) - (float)gangJinS4.Value * 2f - (float)gangJinS.Value) / (float)gangJinS.Spacing1 + 1.3, 1);
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
                     gangJinS.Number,
@@ -1015,7 +1015,7 @@ namespace CADTool
                 else array[4] = gangJinS.Number.ToString();
                 array[5] = "A";
                 Common.arrL.Add(array);
-                if (gangJinS2 != null && (gangJinS2.Number > 1 || (gangJinS2.Number == 0 && gangJinS2.FirstCode > 50)))
+                if (gangJinS2 != null && (gangJinS2.Number > 1 || (gangJinS2.Number == 0 && gangJinS2.Spacing1 > 50)))
                 {
                     array = new string[]
                     {
@@ -1032,7 +1032,7 @@ namespace CADTool
                     array[2] = ((num11 > 0) ? (num11 + "*(") : "") + (num - num5) + ((num11 > 0) ? ("-2*" + num11) : "");
                     array[3] = gangJinS2.Key;
                     // Waist bars are counted per side and doubled for both faces.
-                    if (gangJinS2.Number == 0 && gangJinS2.FirstCode > 50) gangJinS2.Number = Common.Round(((float)(num3 - num7) - (float)gangJinS4.Value * 2f - (float)gangJinS2.Value) / (float)gangJinS2.FirstCode - 0.7, 1) * 2;
+                    if (gangJinS2.Number == 0 && gangJinS2.Spacing1 > 50) gangJinS2.Number = Common.Round(((float)(num3 - num7) - (float)gangJinS4.Value * 2f - (float)gangJinS2.Value) / (float)gangJinS2.Spacing1 - 0.7, 1) * 2;
                     if (this.sl > 1) array[4] = string.Concat(new object[]
                     {
                         gangJinS2.Number,
@@ -1040,7 +1040,7 @@ namespace CADTool
                         this.sl
                     });
                     else array[4] = gangJinS2.Number.ToString();
-                    array[5] = "A" + ((gangJinS2.FirstCode > 50) ? ("@" + gangJinS2.FirstCode) : "");
+                    array[5] = "A" + ((gangJinS2.Spacing1 > 50) ? ("@" + gangJinS2.Spacing1) : "");
                     Common.arrL.Add(array);
                 }
                 array = new string[]
@@ -1057,7 +1057,7 @@ namespace CADTool
                 array[1] = ((num9 > 0) ? "30202" : "10000");
                 array[2] = ((num9 > 0) ? (num9 + "*(") : "") + (num - num5) + ((num9 > 0) ? ("-2*" + num9) : "");
                 array[3] = gangJinS3.Key;
-                if (gangJinS3.Number == 0 && gangJinS3.FirstCode > 50) gangJinS3.Number = Common.Round(((float)(num2 - num6) - (float)gangJinS4.Value * 2f - (float)gangJinS3.Value) / (float)gangJinS3.FirstCode + 1.3, 1);
+                if (gangJinS3.Number == 0 && gangJinS3.Spacing1 > 50) gangJinS3.Number = Common.Round(((float)(num2 - num6) - (float)gangJinS4.Value * 2f - (float)gangJinS3.Value) / (float)gangJinS3.Spacing1 + 1.3, 1);
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
                     gangJinS3.Number,
@@ -1086,7 +1086,7 @@ namespace CADTool
                     this.sl
                 });
                 else array[4] = gangJinS4.Number.ToString();
-                array[5] = "@" + gangJinS4.FirstCode;
+                array[5] = "@" + gangJinS4.Spacing1;
                 Common.arrL.Add(array);
                 // Inner stirrup rows are added only when the stirrup Index is above 3.
                 if (gangJinS4.Index > 3)
@@ -1232,7 +1232,7 @@ namespace CADTool
                         this.sl
                     });
                     else array[4] = (gangJinS5.Number * (gangJinS2.Number / 2)).ToString();
-                    array[5] = "A@" + gangJinS5.FirstCode;
+                    array[5] = "A@" + gangJinS5.Spacing1;
                     Common.arrL.Add(array);
                 }
             }
@@ -1310,7 +1310,7 @@ namespace CADTool
             };
             // The spiral turn count is (length - 150) / spacing + 1.3, rounded. The length string
             // carries pitch × (turns + 2).
-            int num2 = Common.Round((Common.TextToNum(this.zx_cd.Text, 0) - 150f) / guJin.FirstCode + 1.3, 1);
+            int num2 = Common.Round((Common.TextToNum(this.zx_cd.Text, 0) - 150f) / guJin.Spacing1 + 1.3, 1);
             array[2] = string.Concat(new object[]
             {
                 Common.TextToInt(this.zx_nj.Text) - this.bhc * 2,
@@ -1327,7 +1327,7 @@ namespace CADTool
                 this.sl
             });
             else array[4] = "1";
-            array[5] = "A" + guJin.FirstCode;
+            array[5] = "A" + guJin.Spacing1;
             Common.arrL.Add(array);
             Common.写入料表2020();
         }

@@ -202,7 +202,7 @@ namespace CADTool
             int[] ql_1 = new int[2];
             // End-zone lengths are needed only when the second spacing is larger than the first,
             // the only case that goes to LiangGuJin.
-            if (jisuan.SecondCode > jisuan.FirstCode)
+            if (jisuan.Spacing2 > jisuan.Spacing1)
             {
                 // Each end zone is measured from two picked points, left side first, then right.
                 if (comboBox_jmgd.Text == "不计算")
@@ -233,16 +233,16 @@ namespace CADTool
             // Uniform count over the whole length: (length − 100) / spacing + 1 + 0.3. Example:
             // 3100 at 200 gives 16.3 before rounding. It is the baseline used to decide whether
             // densification is written.
-            int gjsl1 = Common.Round((ql_length - 100) / jisuan.FirstCode + 1 + 0.3, 1);
+            int gjsl1 = Common.Round((ql_length - 100) / jisuan.Spacing1 + 1 + 0.3, 1);
 
-            // SecondCode is made equal to FirstCode, so later code sees a single spacing whenever
+            // Spacing2 is made equal to Spacing1, so later code sees a single spacing whenever
             // densification does not apply.
-            if (jisuan.FirstCode >= jisuan.SecondCode)
+            if (jisuan.Spacing1 >= jisuan.Spacing2)
             {
-                jisuan.SecondCode = jisuan.FirstCode;
+                jisuan.Spacing2 = jisuan.Spacing1;
                 num = gjsl1;
             }
-            else num = LiangGuJin(ql_length, ql_1[0], ql_1[1], jisuan.FirstCode, jisuan.SecondCode, 0.3f);
+            else num = LiangGuJin(ql_length, ql_1[0], ql_1[1], jisuan.Spacing1, jisuan.Spacing2, 0.3f);
 
             string fjgj = "";
             // If the zoned count is not below the uniform count, the note is written without the

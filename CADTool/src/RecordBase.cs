@@ -45,13 +45,13 @@ namespace CADTool
     }
     public class ExtendedRecord : RecordBase
     {
-        public int FirstCode;
-        public int SecondCode;
+        public int Spacing1;
+        public int Spacing2;
         public int AuxNumber;
         public ExtendedRecord(string str)
         {
-            FirstCode = 0;
-            SecondCode = 0;
+            Spacing1 = 0;
+            Spacing2 = 0;
             AuxNumber = 0;
             string text = "^[\\(（][A-Z]*(?<jb>[a-dhprA-DHPR])\\s*(?<zj>\\d+)\\s*:\\s*(?<jj1>\\d+)[/、\\s](?<jj2>\\d+)\\s*H[，,]\\s*翟?分(?<fjgs>\\d+)[\\)）]$";
             if (Regex.IsMatch(str, text))
@@ -60,8 +60,8 @@ namespace CADTool
                 Label = match.Groups["jb"].Value ?? "";
                 Value = Common.TextToNum(match.Groups["zj"].Value, 0);
                 Key = Label + Value;
-                FirstCode = Common.TextToInt(match.Groups["jj1"].Value);
-                SecondCode = Common.TextToInt(match.Groups["jj2"].Value);
+                Spacing1 = Common.TextToInt(match.Groups["jj1"].Value);
+                Spacing2 = Common.TextToInt(match.Groups["jj2"].Value);
                 AuxNumber = Common.TextToInt(match.Groups["fjgs"].Value);
             }
         }
@@ -69,15 +69,15 @@ namespace CADTool
     }
     public class GangJinS : RecordBase
     {
-        public int FirstCode;
-        public int SecondCode;
+        public int Spacing1;
+        public int Spacing2;
         public int Index;
         public int AuxNumber;
 
         public GangJinS(string str)
         {
-            FirstCode = 0;
-            SecondCode = 0;
+            Spacing1 = 0;
+            Spacing2 = 0;
             Index = 0;
             AuxNumber = 0;
             string text = "^[\\(（](?<gs>\\d+)(槽|梅花槽)(?<jb>[A-DHPRa-dhpr])\\s*(?<zj>\\d+)\\s*:\\s*(?<jj1>\\d+)[、\\s](?<jj2>\\d+)[,，]?(指数(?<zhishu>\\d+))?(\\s*分.?\\s*(?<fjgs>\\d+))?[\\)）]$";
@@ -87,9 +87,9 @@ namespace CADTool
                 Number = Common.TextToInt(match.Groups["gs"].Value);
                 Label = match.Groups["jb"].Value ?? "";
                 Value = Common.TextToNum(match.Groups["zj"].Value, 0);
-                FirstCode = Common.TextToInt(match.Groups["jj1"].Value);
+                Spacing1 = Common.TextToInt(match.Groups["jj1"].Value);
                 Key = Label + Value;
-                SecondCode = Common.TextToInt(match.Groups["jj2"].Value);
+                Spacing2 = Common.TextToInt(match.Groups["jj2"].Value);
                 Index = Common.TextToInt(match.Groups["zhishu"].Value);
                 AuxNumber = Common.TextToInt(match.Groups["fjgs"].Value);
             }

@@ -21,21 +21,21 @@ namespace CADTool
 			Document.ActiveLayer("拉钩马凳圆圈");
 			GangJinS gjs=new GangJinS(ComboBox1.Text);
 			// A missing second spacing reuses the first, so both directions share one spacing.
-			if(gjs.SecondCode==0)gjs.SecondCode=gjs.FirstCode;
+			if(gjs.Spacing2==0)gjs.Spacing2=gjs.Spacing1;
 			int 排距1=Common.IsNumeric(ComboBox3.Text);
 			// A number in the spacing box is doubled; the two named choices derive it from the
 			// spacing of the rebar code instead.
 			if(排距1>0)排距1=排距1*2;
 			else if(ComboBox3.Text=="箍直径")
-				排距1=gjs.FirstCode*2;
+				排距1=gjs.Spacing1*2;
 			else if(ComboBox3.Text=="S1×箍直径")
-				排距1=gjs.FirstCode;
+				排距1=gjs.Spacing1;
 			int 排距2=Common.IsNumeric(ComboBox4.Text);
 			if(排距2>0)排距2=排距2*2;
 			else if(ComboBox4.Text=="箍直径")
-				排距2=gjs.SecondCode*2;
+				排距2=gjs.Spacing2*2;
 			else if(ComboBox4.Text=="S1×箍直径")
-				排距2=gjs.SecondCode;
+				排距2=gjs.Spacing2;
 			float S1=0.51f-(Common.TextToNum(ComboBox5.Text,0));
 			int weigui=0;
 			bool continueflag=true;
@@ -50,11 +50,11 @@ namespace CADTool
 						// Count per direction is (length - edge gap) / spacing + 1 + S1, rounded
 						// by Common.Round; S1 is 0.51 less the shortfall option and tips the
 						// rounding.
-						x = Common.Round((x1-排距1)/gjs.FirstCode+1+S1,1);
-						y = Common.Round((y1-排距2)/gjs.SecondCode+1+S1,1);
+						x = Common.Round((x1-排距1)/gjs.Spacing1+1+S1,1);
+						y = Common.Round((y1-排距2)/gjs.Spacing2+1+S1,1);
 					}else {
-						var x2=Common.Round((x1-排距1)/(gjs.FirstCode/2)+1+S1,1);
-						var y2=Common.Round((y1-排距2)/(gjs.SecondCode/2)+1+S1,1);
+						var x2=Common.Round((x1-排距1)/(gjs.Spacing1/2)+1+S1,1);
+						var y2=Common.Round((y1-排距2)/(gjs.Spacing2/2)+1+S1,1);
 						if(x2>1&&y2>1){
 							// The centred option counts at half spacing, then splits into a main
 							// grid of x2/2 plus one for odd counts and a shifted inner grid of
@@ -72,12 +72,12 @@ namespace CADTool
 						var yPt=pt1[1]+排距2/2;
 						for(int j=0;j<y;j++){
 							for(int i=0;i<x;i++)
-								Document.AddCircle(xPt+i*gjs.FirstCode,yPt+j*gjs.SecondCode,10);
+								Document.AddCircle(xPt+i*gjs.Spacing1,yPt+j*gjs.Spacing2,10);
 						}if(ComboBox2.Text ==("归中布置")&&xShu>0&&yShu>0){
-							xPt+=gjs.FirstCode/2;yPt+=gjs.SecondCode/2;
+							xPt+=gjs.Spacing1/2;yPt+=gjs.Spacing2/2;
 							for(int j=0;j<yShu;j++){
 								for(int i=0;i<xShu;i++)
-									Document.AddCircle(xPt+i*gjs.FirstCode,yPt+j*gjs.SecondCode,10);
+									Document.AddCircle(xPt+i*gjs.Spacing1,yPt+j*gjs.Spacing2,10);
 							}
 						}
 					}
@@ -110,7 +110,7 @@ namespace CADTool
 			guliang.Add(new string[]{TextBox1.Text,//系统名称
 			                                          lglxcg[0],lglxcg[1],
 			                                          gjs.Label+gjs.Value,weigui.ToString(),//钢筋类型及直径、数量
-			                                          ComboBox2.Text+"布置"+gjs.FirstCode+"*"+gjs.SecondCode,//布筋信息
+			                                          ComboBox2.Text+"布置"+gjs.Spacing1+"*"+gjs.Spacing2,//布筋信息
 			                                          ""});
 			Common.写入料表2020();
 			}

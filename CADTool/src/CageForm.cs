@@ -90,7 +90,7 @@ namespace CADTool
             bjfw = zjc - bhc - 60; gjcc = (zzj - bhc * 2).ToString(); 
             // Lae under 100 is treated as a multiple of bar diameter, so each bar set scales by
             // its own diameter. Example: 35 × 25 gives 875. At 100 or more it is taken as mm.
-            if (Lae < 100) { Lae *= zj1.Value; Lae_ *= zj2.Value; }
+            if (Lae < 100) { Lae *= zj1.Diameter; Lae_ *= zj2.Diameter; }
             float dwz = Common.TextToInt(textBox_dwz.Text);
             ExtendedRecord lxg1 = new ExtendedRecord(textBox_lxg1.Text), //创建环箍1、2对象
                   lxg2 =textBox_lxg2.TextLength>1? new ExtendedRecord(textBox_lxg2.Text):null;
@@ -98,13 +98,13 @@ namespace CADTool
             Common.arrL.Add(StringResolver.Lookup.SoftInfo(314));            //添加桩基钢筋加工表头
             Hashtable ht = new Hashtable();
             ht.Add(StringResolver.Lookup.SoftInfo(330), sl_[0]);          //主筋数量
-            ht.Add(StringResolver.Lookup.SoftInfo(340), zj1.Label + zj1.Value);
+            ht.Add(StringResolver.Lookup.SoftInfo(340), zj1.Grade + zj1.Diameter);
             // The locator bar value follows the same rule as Lae: under 100 it is multiplied by
             // the bar diameter, otherwise it is used as mm.
-            if (dwz > 0) ht.Add(StringResolver.Lookup.SoftInfo(352), new string[] {StringResolver.Lookup.SoftInfo(360), (dwz<100? dwz * zj1.Value:dwz) +"" });
+            if (dwz > 0) ht.Add(StringResolver.Lookup.SoftInfo(352), new string[] {StringResolver.Lookup.SoftInfo(360), (dwz<100? dwz * zj1.Diameter:dwz) +"" });
             else ht.Add(StringResolver.Lookup.SoftInfo(366), StringResolver.Lookup.SoftInfo(374));//未配置定位筋则写定位筋长0
             ht.Add(StringResolver.Lookup.SoftInfo(388), (zjc + Lae - bhc) + "");        //主筋长计算
-            ht.Add(StringResolver.Lookup.SoftInfo(398), zj1.Number + js);  //描述
+            ht.Add(StringResolver.Lookup.SoftInfo(398), zj1.Count + js);  //描述
             ht.Add(StringResolver.Lookup.SoftInfo(406), StringResolver.Lookup.SoftInfo(414) + textBox_zjc.Text + StringResolver.Lookup.SoftInfo(426) + Lae + StringResolver.Lookup.SoftInfo(444));   //求和列描述
             Common.arrL.Add(ht);
             // The split main bar rows are added only when both the length and the bar fields hold
@@ -112,13 +112,13 @@ namespace CADTool
             if (textBox_ftccc.TextLength > 1 && textBox_ftcj.TextLength > 1)
             {                  //填充的是有分体型主筋时,才设置辅筋表格
             ht = new Hashtable();
-            ht.Add(StringResolver.Lookup.SoftInfo(452), zj2.Label + zj2.Value);          //主筋型号直径
-            if (dwz > 0) ht.Add(StringResolver.Lookup.SoftInfo(464), new string[] {StringResolver.Lookup.SoftInfo(472), (dwz < 100 ? dwz * zj2.Value : dwz) + "" });
+            ht.Add(StringResolver.Lookup.SoftInfo(452), zj2.Grade + zj2.Diameter);          //主筋型号直径
+            if (dwz > 0) ht.Add(StringResolver.Lookup.SoftInfo(464), new string[] {StringResolver.Lookup.SoftInfo(472), (dwz < 100 ? dwz * zj2.Diameter : dwz) + "" });
             else ht.Add(StringResolver.Lookup.SoftInfo(478), StringResolver.Lookup.SoftInfo(486));  //未配置定位筋则写定位筋长0  
             // The split bar length is entered in metres, converted to mm, and then the anchorage
             // Lae_ is added, which was scaled by zj2's diameter.
             ht.Add(StringResolver.Lookup.SoftInfo(500), (Common.TextToNum(textBox_ftccc.Text, 0) * 1000 + Lae_) + "");    //求长计算值   
-            ht.Add(StringResolver.Lookup.SoftInfo(510), zj2.Number + js);  //描述
+            ht.Add(StringResolver.Lookup.SoftInfo(510), zj2.Count + js);  //描述
             ht.Add(StringResolver.Lookup.SoftInfo(518), StringResolver.Lookup.SoftInfo(526));   //求和列描述
             Common.arrL.Add(ht);
             }
@@ -133,17 +133,17 @@ namespace CADTool
             // main bar dia + hoop dia), rounded to 5; zzj 1200, bhc 50, 25 and 10 give 1200 - 170
             // = 1030.
             double gjsl = Math.Round((bjfw) / jjg.Spacing1 + 0.2) + jjg.AuxNumber,
-                   gjcccd = (zzj - Math.Round((bhc + zj1.Value + lxg1.Value) * 2 / 5f) * 5);  //节点箍切长度，未考虑上下转换
-            ht.Add(StringResolver.Lookup.SoftInfo(538), jjg.Label + jjg.Value);
+                   gjcccd = (zzj - Math.Round((bhc + zj1.Diameter + lxg1.Diameter) * 2 / 5f) * 5);  //节点箍切长度，未考虑上下转换
+            ht.Add(StringResolver.Lookup.SoftInfo(538), jjg.Grade + jjg.Diameter);
             if (!checkBox2.Checked)
             {
             ht.Add(StringResolver.Lookup.SoftInfo(550), StringResolver.Lookup.SoftInfo(558));
-            ht.Add(StringResolver.Lookup.SoftInfo(572), new string[] { gjcccd + "", jjg.Value * 10 + "" }); 
+            ht.Add(StringResolver.Lookup.SoftInfo(572), new string[] { gjcccd + "", jjg.Diameter * 10 + "" }); 
             }
             else
             {
             ht.Add(StringResolver.Lookup.SoftInfo(580), StringResolver.Lookup.SoftInfo(588));
-            ht.Add(StringResolver.Lookup.SoftInfo(602), new string[] { gjcccd + "", textBox_pzd.Text, jjg.Value * 10 + "", gjcccd + Common.TextToInt(textBox_pzd.Text) + "" });
+            ht.Add(StringResolver.Lookup.SoftInfo(602), new string[] { gjcccd + "", textBox_pzd.Text, jjg.Diameter * 10 + "", gjcccd + Common.TextToInt(textBox_pzd.Text) + "" });
             }
             ht.Add(StringResolver.Lookup.SoftInfo(610), gjsl + js);        //物料规格、 ，描述
             ht.Add(StringResolver.Lookup.SoftInfo(618), StringResolver.Lookup.SoftInfo(626) + jjg.Spacing1 / 1000 + StringResolver.Lookup.SoftInfo(642) + (jjg.AuxNumber > 0 ? StringResolver.Lookup.SoftInfo(650) + jjg.AuxNumber + StringResolver.Lookup.SoftInfo(658) : ""));
@@ -152,7 +152,7 @@ namespace CADTool
             if (checkBox1.Checked || checkBox2.Checked)                //设置节点箍表格
             {
             ht = new Hashtable();                      //节点钢筋
-            ht.Add(StringResolver.Lookup.SoftInfo(664), jjg.Label + jjg.Value);
+            ht.Add(StringResolver.Lookup.SoftInfo(664), jjg.Grade + jjg.Diameter);
             if (checkBox2.Checked)
             {
             ht.Add(StringResolver.Lookup.SoftInfo(676), StringResolver.Lookup.SoftInfo(684));
@@ -179,7 +179,7 @@ namespace CADTool
         private void jisuangujin(ExtendedRecord lxg1)                              //设置环箍加工表格
         {
             Hashtable ht = new Hashtable();
-            ht.Add(StringResolver.Lookup.SoftInfo(774), lxg1.Label + lxg1.Value);
+            ht.Add(StringResolver.Lookup.SoftInfo(774), lxg1.Grade + lxg1.Diameter);
             int Sllxg1 = 0;
             if (lxg1.Spacing2 > lxg1.Spacing1)
             {
@@ -214,7 +214,7 @@ namespace CADTool
         private void jisuangujin(ExtendedRecord lxg1, ExtendedRecord lxg2)
         {
             Hashtable ht = new Hashtable();                           //计算环箍1 加工表
-            ht.Add(StringResolver.Lookup.SoftInfo(910), lxg1.Label + lxg1.Value);
+            ht.Add(StringResolver.Lookup.SoftInfo(910), lxg1.Grade + lxg1.Diameter);
             // Only the dense zone jmq is counted here at Spacing1, plus 2.85 so a fraction of
             // 0.15 or more rounds up. Example: jmq 6000 at 100 gives round(62.85) = 63.
             int Sllxg1 = (int)Math.Round(jmq / lxg1.Spacing1 + 2.85); //正常部份宽度 第一部分环箍数量,向上取整
@@ -236,7 +236,7 @@ namespace CADTool
 
 
             ht = new Hashtable();                                             //计算环箍2 加工表
-            ht.Add(StringResolver.Lookup.SoftInfo(1020), lxg2.Label + lxg2.Value);
+            ht.Add(StringResolver.Lookup.SoftInfo(1020), lxg2.Grade + lxg2.Diameter);
             // The rest of the cage, bjfw - jmq, is counted at lxg2's spacing plus 1.85. If jmq
             // exceeds bjfw this goes negative.
             int Sllxg2 = (int)Math.Round((bjfw - jmq) / lxg2.Spacing1 + 1.85); //正常加密部份宽度 第二部分环箍数量,向上取整
@@ -310,25 +310,25 @@ namespace CADTool
             Common.arrL.Add(StringResolver.Lookup.SoftInfo(2176));            //添加桩芯钢筋加工表头
             Hashtable ht = new Hashtable();
             ht.Add(StringResolver.Lookup.SoftInfo(2192), textBox_mc.Text);          //构件数量
-            ht.Add(StringResolver.Lookup.SoftInfo(2202), zj1.Label + zj1.Value);          //钢筋类型和直径
+            ht.Add(StringResolver.Lookup.SoftInfo(2202), zj1.Grade + zj1.Diameter);          //钢筋类型和直径
             ht.Add(StringResolver.Lookup.SoftInfo(2214), StringResolver.Lookup.SoftInfo(2222));
             int L=Common.TextToInt(zx_la.Text);
             // Anchorage under 100 is a diameter multiple, rounded via Common.Round with 10. The
             // core length is added to it.
-            if(L<100) L=Common.Round(zj1.Value* Common.TextToInt(zx_la.Text),10);
+            if(L<100) L=Common.Round(zj1.Diameter* Common.TextToInt(zx_la.Text),10);
             ht.Add(StringResolver.Lookup.SoftInfo(2236), Common.TextToInt(zx_cd.Text) + L + "");  //单根长
-            ht.Add(StringResolver.Lookup.SoftInfo(2246), zj1.Number + js_);     //描述
+            ht.Add(StringResolver.Lookup.SoftInfo(2246), zj1.Count + js_);     //描述
             Common.arrL.Add(ht);
             ht = new Hashtable();
-            ht.Add(StringResolver.Lookup.SoftInfo(2254), zj2.Label + zj2.Value);          //钢筋类型和直径
+            ht.Add(StringResolver.Lookup.SoftInfo(2254), zj2.Grade + zj2.Diameter);          //钢筋类型和直径
             ht.Add(StringResolver.Lookup.SoftInfo(2266), StringResolver.Lookup.SoftInfo(2274));
             // The ring bar length is the inner diameter plus a fixed 150.
             ht.Add(StringResolver.Lookup.SoftInfo(2288), Common.TextToInt(zx_nj.Text) + 150 + "");  //单根长
-            ht.Add(StringResolver.Lookup.SoftInfo(2298), zj2.Number + js_);     //描述
+            ht.Add(StringResolver.Lookup.SoftInfo(2298), zj2.Count + js_);     //描述
             ht.Add(StringResolver.Lookup.SoftInfo(2306), StringResolver.Lookup.SoftInfo(2314));
             Common.arrL.Add(ht);
             ht = new Hashtable();
-            ht.Add(StringResolver.Lookup.SoftInfo(2322), gj.Label + gj.Value);          //钢筋类型和直径
+            ht.Add(StringResolver.Lookup.SoftInfo(2322), gj.Grade + gj.Diameter);          //钢筋类型和直径
             ht.Add(StringResolver.Lookup.SoftInfo(2334), StringResolver.Lookup.SoftInfo(2342));
             // The stirrup count uses (length - 150)/spacing + 1, and 3 more are added in the row.
             int zjsl = Common.Round((Common.TextToNum(zx_cd.Text, 0) - 150) / gj.Spacing1 + 1, 1);

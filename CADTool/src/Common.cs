@@ -671,7 +671,7 @@ namespace CADTool
 								GangJinS gjs=new GangJinS(lmbz_info);
 								hashtable=new Hashtable();
 								hashtable.Add("fjgs", Math.Abs(gjs.AuxNumber).ToString());
-								hashtable .Add("gjgs",gjs.Number+gjs.Label+gjs.Value);
+								hashtable .Add("gjgs",gjs.Count+gjs.Grade+gjs.Diameter);
 								if(gjs.Spacing1>0)	hashtable.Add("gjjj", "@"+gjs.Spacing1);
 								arrL.Add(hashtable);
 								ss[h].Color = 0;
@@ -692,7 +692,7 @@ namespace CADTool
 						{
 							jjbz+= info.Split(' ')[0];
 							GangJinS gjs=new GangJinS(info);
-							base_bz=gjs.Label+gjs.Value;base_yz=gjs.Number;
+							base_bz=gjs.Grade+gjs.Diameter;base_yz=gjs.Count;
 							if(gjs.Spacing1>0)base_jz=gjs.Spacing1 +(gjs.Spacing2>0? "/"+gjs.Spacing2 :"");
 						}
 						else 
@@ -705,7 +705,7 @@ namespace CADTool
 								if(base_bz=="" &&System.Text.RegularExpressions.Regex.IsMatch(info,@"^(▲|△|▼|▽|\d+)(Φ|♦|C|D|&)(\d+)@(\d+)(/(\d+))?$") )//C14@150/300
 								{
 									GangJinS gjs=new GangJinS(info);
-									base_bz=gjs.Label+gjs.Value;base_yz=gjs.Number;
+									base_bz=gjs.Grade+gjs.Diameter;base_yz=gjs.Count;
 									if(gjs.Spacing1>0)base_jz=gjs.Spacing1 +(gjs.Spacing2>0? "/"+gjs.Spacing2 :"");
 								}
 								else jchd+=info;

@@ -310,18 +310,18 @@ namespace CADTool
             // A count of 0 means it is derived from the span less twice jx_bjqd. Example: 3000
             // span, 50 edge, spacing 200 gives (3000 - 100) / 200 + 1.3 = 15.8, which rounds to 16
             // bars.
-            if (gangJinS.Number == 0) gangJinS.Number = (int)Math.Round((double)(num6 - num7 * 2f) / (double)gangJinS.Spacing1 + 1.3);
-            if (gangJinS2.Number == 0) gangJinS2.Number = (int)Math.Round((double)(num5 - num7 * 2f) / (double)gangJinS2.Spacing1 + 1.3);
+            if (gangJinS.Count == 0) gangJinS.Count = (int)Math.Round((double)(num6 - num7 * 2f) / (double)gangJinS.Spacing1 + 1.3);
+            if (gangJinS2.Count == 0) gangJinS2.Count = (int)Math.Round((double)(num5 - num7 * 2f) / (double)gangJinS2.Spacing1 + 1.3);
             // A hook entry takes priority over the stagger option. Staggering is only considered
             // when jx_wg is empty.
             if (this.jx_wg.Text != "")
             {
                 num = (int)Conversion.Val(this.jx_wg.Text);
-                // Entries below 80 are taken as a multiple of the bar's Value and rounded to 5.
-                // Example: 10 with Value 25 gives 250. Entries of 80 or more are used as a length.
-                if (num < 80) num = Common.Round(gangJinS.Value * (float)num, 5);
+                // Entries below 80 are taken as a multiple of the bar's Diameter and rounded to 5.
+                // Example: 10 with Diameter 25 gives 250. Entries of 80 or more are used as a length.
+                if (num < 80) num = Common.Round(gangJinS.Diameter * (float)num, 5);
                 num2 = (int)Conversion.Val(this.jx_wg.Text);
-                if (num2 < 80) num2 = Common.Round(gangJinS2.Value * (float)num2, 5);
+                if (num2 < 80) num2 = Common.Round(gangJinS2.Diameter * (float)num2, 5);
             }
             else if (this.jx_jd.Text.Contains("-"))
             {
@@ -349,7 +349,7 @@ namespace CADTool
             // gives "250*(2900-250".
             if (num > 0)
             {
-                array2[1] = ((gangJinS.Label == "890") ? 32424 : 30202).ToString();
+                array2[1] = ((gangJinS.Grade == "890") ? 32424 : 30202).ToString();
                 array2[2] = string.Concat(new object[]
                 {
                     num,
@@ -364,13 +364,13 @@ namespace CADTool
                 // A staggered main row is shortened by the offset instead of by twice the cover.
                 if (num3 > 0) array2[2] = Common.Round(num5 - (float)num3, 10).ToString();
                 else array2[2] = Common.Round(num5 - (float)(this.bhc * 2), 10).ToString();
-                array2[1] = ((gangJinS.Label == "890") ? 12222 : 10000).ToString();
+                array2[1] = ((gangJinS.Grade == "890") ? 12222 : 10000).ToString();
             }
             array2[3] = gangJinS.Key;
             // When staggered, two bars move out of the main row into the extra "A" row below at
             // full length, so the total bar count is unchanged.
-            if (num3 > 0) num10 = gangJinS.Number - 2;
-            else num10 = gangJinS.Number;
+            if (num3 > 0) num10 = gangJinS.Count - 2;
+            else num10 = gangJinS.Count;
             // A quantity above 1 is written as "count*quantity", for example "16*3". Otherwise
             // only the count is written.
             if (this.sl > 1) array2[4] = string.Concat(new object[]
@@ -396,7 +396,7 @@ namespace CADTool
                     "",
                     ""
                 };
-                array2[1] = ((gangJinS.Label == "890") ? 12222 : 10000).ToString();
+                array2[1] = ((gangJinS.Grade == "890") ? 12222 : 10000).ToString();
                 array2[2] = Common.Round(num5 - (float)(this.bhc * 2), 10).ToString();
                 array2[3] = gangJinS.Key;
                 if (this.sl > 1) array2[4] = string.Concat(new object[]
@@ -422,7 +422,7 @@ namespace CADTool
             // Second direction: same rules as above, using jx_ycc for length and the second spec.
             if (num2 > 0)
             {
-                array2[1] = ((gangJinS2.Label == "890") ? 32424 : 30202).ToString();
+                array2[1] = ((gangJinS2.Grade == "890") ? 32424 : 30202).ToString();
                 array2[2] = string.Concat(new object[]
                 {
                     num2,
@@ -434,15 +434,15 @@ namespace CADTool
             }
             else
             {
-                array2[1] = ((gangJinS2.Label == "890") ? 12222 : 10000).ToString();
+                array2[1] = ((gangJinS2.Grade == "890") ? 12222 : 10000).ToString();
                 if (num4 > 0) array2[2] = Common.Round(num6 - (float)num4, 10).ToString();
                 else array2[2] = Common.Round(num6 - (float)(this.bhc * 2), 10).ToString();
             }
             array2[3] = gangJinS2.Key;
             // Staggering in this direction depends on num4, which is set from jx_ycc independently
             // of num3.
-            if (num4 > 0) num10 = gangJinS2.Number - 2;
-            else num10 = gangJinS2.Number;
+            if (num4 > 0) num10 = gangJinS2.Count - 2;
+            else num10 = gangJinS2.Count;
             if (this.sl > 1) array2[4] = string.Concat(new object[]
             {
                 num10,
@@ -464,7 +464,7 @@ namespace CADTool
                     "",
                     ""
                 };
-                array2[1] = ((gangJinS2.Label == "890") ? 12222 : 10000).ToString();
+                array2[1] = ((gangJinS2.Grade == "890") ? 12222 : 10000).ToString();
                 array2[2] = Common.Round(num6 - (float)(this.bhc * 2), 10).ToString();
                 array2[3] = gangJinS2.Key;
                 if (this.sl > 1) array2[4] = string.Concat(new object[]
@@ -492,11 +492,11 @@ namespace CADTool
             // Horizontal counts are span less twice the cover over spacing, plus 1, rounded to
             // whole bars. Example: 1500 span, cover 50, spacing 150 gives 1400 / 150 + 1 = 10.3,
             // so 10 bars.
-            if (guJin.Number == 0) guJin.Number = Common.Round((num2 - (float)(this.bhc * 2)) / (float)guJin.Spacing1 + 1f, 1);
-            if (guJin2.Number == 0) guJin2.Number = Common.Round((num - (float)(this.bhc * 2)) / (float)guJin2.Spacing1 + 1f, 1);
+            if (guJin.Count == 0) guJin.Count = Common.Round((num2 - (float)(this.bhc * 2)) / (float)guJin.Spacing1 + 1f, 1);
+            if (guJin2.Count == 0) guJin2.Count = Common.Round((num - (float)(this.bhc * 2)) / (float)guJin2.Spacing1 + 1f, 1);
             // The vertical group spans height less dz_ztcc less one cover, with no +1. Example:
             // 1200 - 100 - 50 = 1050 at 150 gives 7.
-            if (guJin3.Number == 0) guJin3.Number = Common.Round((num3 - num4 - (float)this.bhc) / (float)guJin3.Spacing1, 1);
+            if (guJin3.Count == 0) guJin3.Count = Common.Round((num3 - num4 - (float)this.bhc) / (float)guJin3.Spacing1, 1);
             string[] array = new string[]
             {
                 "",
@@ -508,8 +508,8 @@ namespace CADTool
                 ""
             };
             // Checked: the first group has the full leg; the second group's leg is reduced by two
-            // of the first group's Value; the third group's plan dimensions are reduced by the
-            // other groups' Value on each side.
+            // of the first group's Diameter; the third group's plan dimensions are reduced by the
+            // other groups' Diameter on each side.
             if (this.checkBox1.Checked)
             {
                 array[0] = this.mc;
@@ -522,11 +522,11 @@ namespace CADTool
                 array[3] = guJin.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    guJin.Number,
+                    guJin.Count,
                     "*",
                     this.sl
                 });
-                else array[4] = guJin.Number.ToString();
+                else array[4] = guJin.Count.ToString();
                 array[5] = "@" + guJin.Spacing1;
                 Common.arrL.Add(array);
                 array = new string[]
@@ -541,18 +541,18 @@ namespace CADTool
                 };
                 array[2] = string.Concat(new object[]
                 {
-                    Common.Round((num3 - num4 - (float)this.bhc) - guJin.Value * 2f, 10),
+                    Common.Round((num3 - num4 - (float)this.bhc) - guJin.Diameter * 2f, 10),
                     "*(",
                     Common.Round(num2 - (float)(this.bhc * 2), 10)
                 });
                 array[3] = guJin2.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    guJin2.Number,
+                    guJin2.Count,
                     "*",
                     this.sl
                 });
-                else array[4] = guJin2.Number.ToString();
+                else array[4] = guJin2.Count.ToString();
                 array[5] = "@" + guJin2.Spacing1;
                 Common.arrL.Add(array);
                 array = new string[]
@@ -567,40 +567,40 @@ namespace CADTool
                 };
                 array[2] = string.Concat(new object[]
                 {
-                    Common.Round(num2 - (float)(this.bhc + guJin.Value) * 2f, 10),
+                    Common.Round(num2 - (float)(this.bhc + guJin.Diameter) * 2f, 10),
                     "*(",
-                    Common.Round(num - (float)(this.bhc + guJin2.Value) * 2f, 10)
+                    Common.Round(num - (float)(this.bhc + guJin2.Diameter) * 2f, 10)
                 });
                 array[3] = guJin3.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    guJin3.Number,
+                    guJin3.Count,
                     "*",
                     this.sl
                 });
-                else array[4] = guJin3.Number.ToString();
+                else array[4] = guJin3.Count.ToString();
                 array[5] = "@" + guJin3.Spacing1;
                 Common.arrL.Add(array);
             }
             else
             {
-                // Unchecked: the first two groups are reduced by the third group's Value on each
+                // Unchecked: the first two groups are reduced by the third group's Diameter on each
                 // side, and the third group takes the full plan size less cover.
                 array[0] = this.mc;
                 array[2] = string.Concat(new object[]
                 {
                     Common.Round(num3 - num4 - (float)this.bhc, 10),
                     "*(",
-                    Common.Round(num - (float)(this.bhc + guJin3.Value) * 2f, 10)
+                    Common.Round(num - (float)(this.bhc + guJin3.Diameter) * 2f, 10)
                 });
                 array[3] = guJin.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    guJin.Number,
+                    guJin.Count,
                     "*",
                     this.sl
                 });
-                else array[4] = guJin.Number.ToString();
+                else array[4] = guJin.Count.ToString();
                 array[5] = "@" + guJin.Spacing1;
                 Common.arrL.Add(array);
                 array = new string[]
@@ -615,18 +615,18 @@ namespace CADTool
                 };
                 array[2] = string.Concat(new object[]
                 {
-                    Common.Round((num3 - num4 - (float)this.bhc) - guJin.Value * 2f, 10),
+                    Common.Round((num3 - num4 - (float)this.bhc) - guJin.Diameter * 2f, 10),
                     "*(",
-                    Common.Round(num2 - (float)(this.bhc + guJin3.Value) * 2f, 10)
+                    Common.Round(num2 - (float)(this.bhc + guJin3.Diameter) * 2f, 10)
                 });
                 array[3] = guJin2.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    guJin2.Number,
+                    guJin2.Count,
                     "*",
                     this.sl
                 });
-                else array[4] = guJin2.Number.ToString();
+                else array[4] = guJin2.Count.ToString();
                 array[5] = "@" + guJin2.Spacing1;
                 Common.arrL.Add(array);
                 array = new string[]
@@ -648,11 +648,11 @@ namespace CADTool
                 array[3] = guJin3.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    guJin3.Number,
+                    guJin3.Count,
                     "*",
                     this.sl
                 });
-                else array[4] = guJin3.Number.ToString();
+                else array[4] = guJin3.Count.ToString();
                 array[5] = "@" + guJin3.Spacing1;
                 Common.arrL.Add(array);
             }
@@ -686,7 +686,7 @@ namespace CADTool
             int num9 = Common.Round((num2 + num3 + num4) * (float)num5 - (float)this.bhc * (float)num5 * 2f, 5);
             // With an even bar count there is no single middle bar. The middle row holds 2 bars,
             // each 50 shorter.
-            if (gangJinS.Number % 2 == 0)
+            if (gangJinS.Count % 2 == 0)
             {
                 num8 -= 50;
                 num9 -= 50;
@@ -696,9 +696,9 @@ namespace CADTool
             if (!string.IsNullOrEmpty(this.sz_wg.Text))
             {
                 num10 = (int)Conversion.Val(this.sz_wg.Text);
-                // Same hook rule as the rectangular cap: below 80 means a multiple of Value. The
+                // Same hook rule as the rectangular cap: below 80 means a multiple of Diameter. The
                 // length string takes the form "h*(2*L-2*h".
-                if (num10 < 80) num10 = Common.Round(gangJinS.Value * (float)num10, 5);
+                if (num10 < 80) num10 = Common.Round(gangJinS.Diameter * (float)num10, 5);
             }
             string[] array = new string[]
             {
@@ -741,7 +741,7 @@ namespace CADTool
             // Remaining bars come in pairs, one on each side. Example: 7 bars with a 1-bar middle
             // give (7 - 1) / 2 = 3 pair rows, A1 to A3. Each row is shorter by Spacing1 * num6 *
             // i.
-            for (int i = 1; i < (gangJinS.Number - num7) / 2 + 1; i++)
+            for (int i = 1; i < (gangJinS.Count - num7) / 2 + 1; i++)
             {
                 array = new string[]
                 {
@@ -790,7 +790,7 @@ namespace CADTool
             int num11 = 1;
             // The second group follows the same middle and pair split. Its middle row lists twice
             // num11 and each pair row lists 4, covering two sides.
-            if (gangJinS2.Number % 2 == 0) num11 = 2;
+            if (gangJinS2.Count % 2 == 0) num11 = 2;
             array = new string[]
             {
                 "",
@@ -801,12 +801,12 @@ namespace CADTool
                 "",
                 ""
             };
-            // The hook is recomputed with the second group's Value, but only if the first group
+            // The hook is recomputed with the second group's Diameter, but only if the first group
             // had one.
             if (num10 > 0)
             {
                 num10 = (int)Conversion.Val(this.sz_wg.Text);
-                if (num10 < 80) num10 = Common.Round(gangJinS2.Value * (float)num10, 5);
+                if (num10 < 80) num10 = Common.Round(gangJinS2.Diameter * (float)num10, 5);
                 array[1] = "32422";
                 array[2] = string.Concat(new object[]
                 {
@@ -832,7 +832,7 @@ namespace CADTool
             else array[4] = (num11 * 2).ToString();
             array[5] = "@" + gangJinS2.Spacing1;
             Common.arrL.Add(array);
-            for (int i = 1; i < (gangJinS2.Number - num11) / 2 + 1; i++)
+            for (int i = 1; i < (gangJinS2.Count - num11) / 2 + 1; i++)
             {
                 array = new string[]
                 {
@@ -893,15 +893,15 @@ namespace CADTool
                 array[1] = "12220";
                 // The sz_pj3 bars run across the first group, spanning (count - 1) gaps plus 100.
                 // Example: 7 bars at 150 give 1000.
-                array[2] = Common.Round((float)(gangJinS.Number - 1) * gangJinS.Spacing1 + 100f, 10).ToString();
+                array[2] = Common.Round((float)(gangJinS.Count - 1) * gangJinS.Spacing1 + 100f, 10).ToString();
                 array[3] = gangJinS3.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    gangJinS3.Number,
+                    gangJinS3.Count,
                     "*",
                     this.sl
                 });
-                else array[4] = gangJinS3.Number.ToString();
+                else array[4] = gangJinS3.Count.ToString();
                 array[5] = "@" + gangJinS3.Spacing1;
                 Common.arrL.Add(array);
             }
@@ -918,16 +918,16 @@ namespace CADTool
                     ""
                 };
                 array[1] = "12220";
-                array[2] = Common.Round((float)(gangJinS2.Number - 1) * gangJinS2.Spacing1 + 100f, 10).ToString();
+                array[2] = Common.Round((float)(gangJinS2.Count - 1) * gangJinS2.Spacing1 + 100f, 10).ToString();
                 array[3] = gangJinS4.Key;
                 // sz_pj4 bars are listed twice over, one set per side.
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    gangJinS4.Number * 2,
+                    gangJinS4.Count * 2,
                     "*",
                     this.sl
                 });
-                else array[4] = (gangJinS4.Number * 2).ToString();
+                else array[4] = (gangJinS4.Count * 2).ToString();
                 array[5] = "@" + gangJinS4.Spacing1;
                 Common.arrL.Add(array);
             }
@@ -981,10 +981,10 @@ namespace CADTool
                 gangJinS5 = new GangJinS(this.ez_lg.Text);
                 // The stirrup count is always derived: (length - length deduction - 100) / spacing
                 // + 1.3, rounded. Example: 3000, 100, 200 gives 14.8, so 15.
-                gangJinS4.Number = Common.Round((num - num5 - 100) / gangJinS4.Spacing1 + 1.3, 1);
+                gangJinS4.Count = Common.Round((num - num5 - 100) / gangJinS4.Spacing1 + 1.3, 1);
                 // Ties get their own count only when waist bars and a tie spec are given and the
                 // tie spacing is above 10.
-                if (this.ez_yj.TextLength > 2 && this.ez_lg.TextLength > 2 && gangJinS5.Spacing1 > 10) gangJinS5.Number = Common.Round((num - num5 - 100) / gangJinS5.Spacing1 + 0.3, 1);
+                if (this.ez_yj.TextLength > 2 && this.ez_lg.TextLength > 2 && gangJinS5.Spacing1 > 10) gangJinS5.Count = Common.Round((num - num5 - 100) / gangJinS5.Spacing1 + 0.3, 1);
                 array = new string[]
                 {
                     "",
@@ -996,26 +996,26 @@ namespace CADTool
                     ""
                 };
                 array[0] = this.mc;
-                // Bends below 100 are multiples of Value, rounded to 5. 0 leaves a straight bar,
+                // Bends below 100 are multiples of Diameter, rounded to 5. 0 leaves a straight bar,
                 // so the length string is just "length - deduction". Example: 3000 and 100 give
                 // "2900"; with bend 200, "200*(2900-2*200".
-                num8 = ((num8 < 100) ? Common.Round(gangJinS.Value * (float)num8, 5) : num8);
+                num8 = ((num8 < 100) ? Common.Round(gangJinS.Diameter * (float)num8, 5) : num8);
                 array[1] = ((num8 > 0) ? "30101" : "10000");
                 array[2] = ((num8 > 0) ? (num8 + "*(") : "") + (num - num5) + ((num8 > 0) ? ("-2*" + num8) : "");
                 array[3] = gangJinS.Key;
                 // An unset count with spacing above 50 is derived from the width less deduction,
-                // less two stirrup Values and one bar Value.
-                if (gangJinS.Number == 0 && gangJinS.Spacing1 > 50) gangJinS.Number = Common.Round(((float)(num2 - num6) - (float)gangJinS4.Value * 2f - (float)gangJinS.Value) / (float)gangJinS.Spacing1 + 1.3, 1);
+                // less two stirrup Diameters and one bar Diameter.
+                if (gangJinS.Count == 0 && gangJinS.Spacing1 > 50) gangJinS.Count = Common.Round(((float)(num2 - num6) - (float)gangJinS4.Diameter * 2f - (float)gangJinS.Diameter) / (float)gangJinS.Spacing1 + 1.3, 1);
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    gangJinS.Number,
+                    gangJinS.Count,
                     "*",
                     this.sl
                 });
-                else array[4] = gangJinS.Number.ToString();
+                else array[4] = gangJinS.Count.ToString();
                 array[5] = "A";
                 Common.arrL.Add(array);
-                if (gangJinS2 != null && (gangJinS2.Number > 1 || (gangJinS2.Number == 0 && gangJinS2.Spacing1 > 50)))
+                if (gangJinS2 != null && (gangJinS2.Count > 1 || (gangJinS2.Count == 0 && gangJinS2.Spacing1 > 50)))
                 {
                     array = new string[]
                     {
@@ -1027,19 +1027,19 @@ namespace CADTool
                         "",
                         ""
                     };
-                    num11 = ((num10 < 100) ? Common.Round(gangJinS2.Value * (float)num10, 5) : num10);
+                    num11 = ((num10 < 100) ? Common.Round(gangJinS2.Diameter * (float)num10, 5) : num10);
                     array[1] = ((num11 > 0) ? "30101" : "10000");
                     array[2] = ((num11 > 0) ? (num11 + "*(") : "") + (num - num5) + ((num11 > 0) ? ("-2*" + num11) : "");
                     array[3] = gangJinS2.Key;
                     // Waist bars are counted per side and doubled for both faces.
-                    if (gangJinS2.Number == 0 && gangJinS2.Spacing1 > 50) gangJinS2.Number = Common.Round(((float)(num3 - num7) - (float)gangJinS4.Value * 2f - (float)gangJinS2.Value) / (float)gangJinS2.Spacing1 - 0.7, 1) * 2;
+                    if (gangJinS2.Count == 0 && gangJinS2.Spacing1 > 50) gangJinS2.Count = Common.Round(((float)(num3 - num7) - (float)gangJinS4.Diameter * 2f - (float)gangJinS2.Diameter) / (float)gangJinS2.Spacing1 - 0.7, 1) * 2;
                     if (this.sl > 1) array[4] = string.Concat(new object[]
                     {
-                        gangJinS2.Number,
+                        gangJinS2.Count,
                         "*",
                         this.sl
                     });
-                    else array[4] = gangJinS2.Number.ToString();
+                    else array[4] = gangJinS2.Count.ToString();
                     array[5] = "A" + ((gangJinS2.Spacing1 > 50) ? ("@" + gangJinS2.Spacing1) : "");
                     Common.arrL.Add(array);
                 }
@@ -1053,18 +1053,18 @@ namespace CADTool
                     "",
                     ""
                 };
-                num9 = ((num9 < 100) ? Common.Round(gangJinS3.Value * (float)num9, 5) : num9);
+                num9 = ((num9 < 100) ? Common.Round(gangJinS3.Diameter * (float)num9, 5) : num9);
                 array[1] = ((num9 > 0) ? "30202" : "10000");
                 array[2] = ((num9 > 0) ? (num9 + "*(") : "") + (num - num5) + ((num9 > 0) ? ("-2*" + num9) : "");
                 array[3] = gangJinS3.Key;
-                if (gangJinS3.Number == 0 && gangJinS3.Spacing1 > 50) gangJinS3.Number = Common.Round(((float)(num2 - num6) - (float)gangJinS4.Value * 2f - (float)gangJinS3.Value) / (float)gangJinS3.Spacing1 + 1.3, 1);
+                if (gangJinS3.Count == 0 && gangJinS3.Spacing1 > 50) gangJinS3.Count = Common.Round(((float)(num2 - num6) - (float)gangJinS4.Diameter * 2f - (float)gangJinS3.Diameter) / (float)gangJinS3.Spacing1 + 1.3, 1);
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    gangJinS3.Number,
+                    gangJinS3.Count,
                     "*",
                     this.sl
                 });
-                else array[4] = gangJinS3.Number.ToString();
+                else array[4] = gangJinS3.Count.ToString();
                 array[5] = "A";
                 Common.arrL.Add(array);
                 array = new string[]
@@ -1081,11 +1081,11 @@ namespace CADTool
                 array[3] = gangJinS4.Key;
                 if (this.sl > 1) array[4] = string.Concat(new object[]
                 {
-                    gangJinS4.Number,
+                    gangJinS4.Count,
                     "*",
                     this.sl
                 });
-                else array[4] = gangJinS4.Number.ToString();
+                else array[4] = gangJinS4.Count.ToString();
                 array[5] = "@" + gangJinS4.Spacing1;
                 Common.arrL.Add(array);
                 // Inner stirrup rows are added only when the stirrup Index is above 3.
@@ -1093,7 +1093,7 @@ namespace CADTool
                 {
                     // num12 is the pitch between top bars inside the stirrups. Inner stirrup
                     // widths are built from whole multiples of it.
-                    num12 = ((float)(num2 - num6) - (float)gangJinS4.Value * 2f - (float)gangJinS.Value) / (float)(gangJinS.Number - 1);
+                    num12 = ((float)(num2 - num6) - (float)gangJinS4.Diameter * 2f - (float)gangJinS.Diameter) / (float)(gangJinS.Count - 1);
                     if (!this.checkBox_dxg.Checked || !this.ez_ngtgs.Text.Contains("/") || (this.checkBox_dxg.Checked && gangJinS4.Index != 6 && gangJinS4.Index != 10))
                     {
                         num13 = Common.TextToInt(this.ez_ngtgs.Text);
@@ -1111,18 +1111,18 @@ namespace CADTool
                             ""
                         };
                         array[1] = "12420";
-                        // Width = pitch × (enclosed bars - 1) + one bar Value + two stirrup Values
-                        // + 10. Example: pitch 150, 4 bars, Values 25 and 12: 450 + 25 + 24 + 10 =
+                        // Width = pitch × (enclosed bars - 1) + one bar Diameter + two stirrup Diameters
+                        // + 10. Example: pitch 150, 4 bars, Diameters 25 and 12: 450 + 25 + 24 + 10 =
                         // 509, rounded to 10.
-                        array[2] = Common.Round(num12 * (float)(num13 - 1) + (float)gangJinS.Value + (float)gangJinS4.Value * 2f + 10f, 10) + "*(" + (num3 - num7);
+                        array[2] = Common.Round(num12 * (float)(num13 - 1) + (float)gangJinS.Diameter + (float)gangJinS4.Diameter * 2f + 10f, 10) + "*(" + (num3 - num7);
                         array[3] = gangJinS4.Key;
                         if (this.sl > 1) array[4] = string.Concat(new object[]
                         {
-                            gangJinS4.Number * Common.Round(gangJinS4.Index / 2 - 1.1, 1),
+                            gangJinS4.Count * Common.Round(gangJinS4.Index / 2 - 1.1, 1),
                             "*",
                             this.sl
                         });
-                        else array[4] = (gangJinS4.Number * Common.Round(gangJinS4.Index / 2 - 1.1, 1)).ToString();
+                        else array[4] = (gangJinS4.Count * Common.Round(gangJinS4.Index / 2 - 1.1, 1)).ToString();
                         array[5] = "A@" + num13 + "(柱侧5-9#)";
                         Common.arrL.Add(array);
                     }
@@ -1145,18 +1145,18 @@ namespace CADTool
                             ""
                         };
                         array[1] = "22420";
-                        array[2] = Common.Round(num12 * (float)(Common.TextToInt(array2[0]) - 1) + (float)gangJinS.Value + (float)gangJinS4.Value * 2f + 10f, 10) + "*(" + (num3 - num7);
+                        array[2] = Common.Round(num12 * (float)(Common.TextToInt(array2[0]) - 1) + (float)gangJinS.Diameter + (float)gangJinS4.Diameter * 2f + 10f, 10) + "*(" + (num3 - num7);
                         array[3] = gangJinS4.Key;
                         // Index 10 doubles the count, and the doubled value is written back into
-                        // gangJinS4.Number.
-                        gangJinS4.Number = ((gangJinS4.Index == 10) ? (gangJinS4.Number * 2) : gangJinS4.Number);
+                        // gangJinS4.Count.
+                        gangJinS4.Count = ((gangJinS4.Index == 10) ? (gangJinS4.Count * 2) : gangJinS4.Count);
                         if (this.sl > 1) array[4] = string.Concat(new object[]
                         {
-                            gangJinS4.Number,
+                            gangJinS4.Count,
                             "*",
                             this.sl
                         });
-                        else array[4] = gangJinS4.Number.ToString();
+                        else array[4] = gangJinS4.Count.ToString();
                         array[5] = "A@" + array2[0] + "(垂直方向9#)";
                         Common.arrL.Add(array);
                         array = new string[]
@@ -1170,15 +1170,15 @@ namespace CADTool
                             ""
                         };
                         array[1] = "22420";
-                        array[2] = Common.Round(num12 * (float)(Common.TextToInt(array2[1]) - 1) + (float)gangJinS.Value + (float)gangJinS4.Value * 2f + 10f, 10) + "*(" + (num3 - num7);
+                        array[2] = Common.Round(num12 * (float)(Common.TextToInt(array2[1]) - 1) + (float)gangJinS.Diameter + (float)gangJinS4.Diameter * 2f + 10f, 10) + "*(" + (num3 - num7);
                         array[3] = gangJinS4.Key;
                         if (this.sl > 1) array[4] = string.Concat(new object[]
                         {
-                            gangJinS4.Number,
+                            gangJinS4.Count,
                             "*",
                             this.sl
                         });
-                        else array[4] = gangJinS4.Number.ToString();
+                        else array[4] = gangJinS4.Count.ToString();
                         array[5] = "A@" + array2[1] + "(水平方向斜短柱) ";
                         Common.arrL.Add(array);
                     }
@@ -1201,16 +1201,16 @@ namespace CADTool
                     array[3] = gangJinS4.Key;
                     if (this.sl > 1) array[4] = string.Concat(new object[]
                     {
-                        gangJinS4.Number,
+                        gangJinS4.Count,
                         "*",
                         this.sl
                     });
-                    else array[4] = gangJinS4.Number.ToString();
+                    else array[4] = gangJinS4.Count.ToString();
                     Common.arrL.Add(array);
                 }
                 // The tie count is tie bars per row times half the waist bar count, using integer
                 // division. Example: 15 × (4 / 2) = 30.
-                if (gangJinS2 != null && gangJinS2.Number > 0 && gangJinS5.Number > 0)
+                if (gangJinS2 != null && gangJinS2.Count > 0 && gangJinS5.Count > 0)
                 {
                     array = new string[]
                     {
@@ -1227,11 +1227,11 @@ namespace CADTool
                     array[3] = gangJinS5.Key;
                     if (this.sl > 1) array[4] = string.Concat(new object[]
                     {
-                        gangJinS5.Number * (gangJinS2.Number / 2),
+                        gangJinS5.Count * (gangJinS2.Count / 2),
                         "*",
                         this.sl
                     });
-                    else array[4] = (gangJinS5.Number * (gangJinS2.Number / 2)).ToString();
+                    else array[4] = (gangJinS5.Count * (gangJinS2.Count / 2)).ToString();
                     array[5] = "A@" + gangJinS5.Spacing1;
                     Common.arrL.Add(array);
                 }
@@ -1252,9 +1252,9 @@ namespace CADTool
             SimpleRecord zhuJin2 = new SimpleRecord(this.zx_hc.Text);
             ExtendedRecord guJin = new ExtendedRecord(this.zx_guj.Text);
             float num = (float)Common.TextToInt(this.zx_la.Text);
-            // An anchorage below 100 is a multiple of the main bar Value. Example: 35 × 25 = 875,
+            // An anchorage below 100 is a multiple of the main bar Diameter. Example: 35 × 25 = 875,
             // added to the core length.
-            if (num < 100f) num = zhuJin.Value * num;
+            if (num < 100f) num = zhuJin.Diameter * num;
             string[] array = new string[]
             {
                 "",
@@ -1270,11 +1270,11 @@ namespace CADTool
             array[3] = zhuJin.Key;
             if (this.sl > 1) array[4] = string.Concat(new object[]
             {
-                zhuJin.Number,
+                zhuJin.Count,
                 "*",
                 this.sl
             });
-            else array[4] = zhuJin.Number.ToString();
+            else array[4] = zhuJin.Count.ToString();
             Common.arrL.Add(array);
             array = new string[]
             {
@@ -1291,11 +1291,11 @@ namespace CADTool
             array[3] = zhuJin2.Key;
             if (this.sl > 1) array[4] = string.Concat(new object[]
             {
-                zhuJin2.Number,
+                zhuJin2.Count,
                 "*",
                 this.sl
             });
-            else array[4] = zhuJin2.Number.ToString();
+            else array[4] = zhuJin2.Count.ToString();
             array[5] = "箍筋";
             Common.arrL.Add(array);
             array = new string[]

@@ -14,16 +14,16 @@ namespace CADTool
 {
     public class RecordBase
     {
-        public int Number;
-        public string Label;
-        public float Value;
+        public int Count;
+        public string Grade;
+        public float Diameter;
         public string Key;
 
         public RecordBase()
         {
-            Number = 0;
-            Label = "";
-            Value = 0f;
+            Count = 0;
+            Grade = "";
+            Diameter = 0f;
             Key = "";
         }
     }
@@ -35,10 +35,10 @@ namespace CADTool
             if (Regex.IsMatch(str, text))
             {
                 Match match = Regex.Match(str, text);
-                Number = Common.TextToInt(match.Groups["gs"].Value);
-                Label = match.Groups["jb"].Value ?? "";
-                Value = Common.TextToNum(match.Groups["zj"].Value, 0);
-                Key = Label + Value;
+                Count = Common.TextToInt(match.Groups["gs"].Value);
+                Grade = match.Groups["jb"].Value ?? "";
+                Diameter = Common.TextToNum(match.Groups["zj"].Value, 0);
+                Key = Grade + Diameter;
             }
         }
 
@@ -57,9 +57,9 @@ namespace CADTool
             if (Regex.IsMatch(str, text))
             {
                 Match match = Regex.Match(str, text);
-                Label = match.Groups["jb"].Value ?? "";
-                Value = Common.TextToNum(match.Groups["zj"].Value, 0);
-                Key = Label + Value;
+                Grade = match.Groups["jb"].Value ?? "";
+                Diameter = Common.TextToNum(match.Groups["zj"].Value, 0);
+                Key = Grade + Diameter;
                 Spacing1 = Common.TextToInt(match.Groups["jj1"].Value);
                 Spacing2 = Common.TextToInt(match.Groups["jj2"].Value);
                 AuxNumber = Common.TextToInt(match.Groups["fjgs"].Value);
@@ -84,11 +84,11 @@ namespace CADTool
             if (Regex.IsMatch(str, text))
             {
                 Match match = Regex.Match(str, text);
-                Number = Common.TextToInt(match.Groups["gs"].Value);
-                Label = match.Groups["jb"].Value ?? "";
-                Value = Common.TextToNum(match.Groups["zj"].Value, 0);
+                Count = Common.TextToInt(match.Groups["gs"].Value);
+                Grade = match.Groups["jb"].Value ?? "";
+                Diameter = Common.TextToNum(match.Groups["zj"].Value, 0);
                 Spacing1 = Common.TextToInt(match.Groups["jj1"].Value);
-                Key = Label + Value;
+                Key = Grade + Diameter;
                 Spacing2 = Common.TextToInt(match.Groups["jj2"].Value);
                 Index = Common.TextToInt(match.Groups["zhishu"].Value);
                 AuxNumber = Common.TextToInt(match.Groups["fjgs"].Value);

@@ -66,7 +66,7 @@ namespace CADTool
 				tbdt.Columns.Add("字段", typeof(string));
 				tbdt.Columns.Add("间距", typeof(int));
 				gj=new GangJinS(textBox_fbj.Text);
-				jdrc=gj.Number;jdzjd=gj.Label+gj.Value+(gj.Spacing1>0?"@"+gj.Spacing1:"");
+				jdrc=gj.Count;jdzjd=gj.Grade+gj.Diameter+(gj.Spacing1>0?"@"+gj.Spacing1:"");
 			}
 			
 			for(int aa=1;aa<100;aa++)

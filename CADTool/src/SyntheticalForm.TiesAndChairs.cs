@@ -109,7 +109,7 @@ namespace CADTool
 			System.Collections.ArrayList guliang=Common.arrL;
 			guliang.Add(new string[]{TextBox1.Text,//系统名称
 			                                          lglxcg[0],lglxcg[1],
-			                                          gjs.Label+gjs.Value,weigui.ToString(),//钢筋类型及直径、数量
+			                                          gjs.Grade+gjs.Diameter,weigui.ToString(),//钢筋类型及直径、数量
 			                                          ComboBox2.Text+"布置"+gjs.Spacing1+"*"+gjs.Spacing2,//布筋信息
 			                                          ""});
 			Common.写入料表2020();

@@ -487,7 +487,7 @@ namespace Publics
             string[] strarray = new string[num];
             for (int ii = 0; ii < num; ii++)
             {
-                c_Text = (Entity)ss[ii];
+                c_Text = ss[ii];
                 // Every selected text is recoloured so the user can see which ones have been
                 // processed.
                 strarray[ii] = c_Text.TextString.Trim();
@@ -723,7 +723,7 @@ namespace Publics
             SelectionSet ss = mySelectionSets("LWPOLYLINE", "");
             for (int ii = 0; ii < ss.Count; ii++)
             {
-                c_PLine = (Entity)ss[ii];
+                c_PLine = ss[ii];
                 List<object> xata = (List<object>)c_PLine.GetXData("GJZPT");
                 // The polyline must carry "GJZPT" extended data with at least six string entries
                 // that parse as integers at positions 0, 1 and 4; missing data or non-numeric text
@@ -846,7 +846,7 @@ namespace Publics
             {
                 BoFang("布置标注信息");
                 int xy = 1;
-                c_Line = (Entity)ss[0];
+                c_Line = ss[0];
                 // The first selected line decides the direction for the whole set: a mostly
                 // vertical line sets xy to 0, so X positions are collected; otherwise Y positions
                 // are collected.
@@ -854,7 +854,7 @@ namespace Publics
                     xy = 0;
                 for (int ii = 0; ii < count; ii++)
                 {
-                    c_Line = (Entity)ss[ii];
+                    c_Line = ss[ii];
                     tmp.Add(c_Line.StartPoint[xy]);
                 }
                 tmp.Sort(); //最小值到最大值
@@ -901,7 +901,7 @@ namespace Publics
             {
                 BoFang("标注钢筋尺寸");
                 string cdxy = "StartPointy";
-                c_Line = (Entity)ss[0];
+                c_Line = ss[0];
                 // As above, the first line's slope picks the sort column and target layer; a
                 // mostly vertical line sorts by start Y.
                 if (Math.Abs(c_Line.StartPoint[0] - c_Line.EndPoint[0]) < Math.Abs(c_Line.StartPoint[1] - c_Line.EndPoint[1]))
@@ -922,7 +922,7 @@ namespace Publics
                 dt.Columns.Add("Length", typeof(int));
                 for (int ii = 0; ii < count; ii++)
                 {
-                    c_Line = (Entity)ss[ii];
+                    c_Line = ss[ii];
                     DataRow dr = dt.NewRow();
                     dr["StartPointx"] = c_Line.StartPoint[0];
                     dr["StartPointy"] = c_Line.StartPoint[1];

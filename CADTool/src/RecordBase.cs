@@ -159,7 +159,7 @@ namespace CADTool.Properties
         [MethodImpl(MethodImplOptions.NoInlining)]
         static Settings()
         {
-            defaultInstance = (Settings)(object)SettingsBase.Synchronized(new Settings());
+            defaultInstance = (Settings)SettingsBase.Synchronized(new Settings());
         }
     }
 }

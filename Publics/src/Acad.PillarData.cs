@@ -567,8 +567,7 @@ namespace Publics
             // The result is sorted by X, then by Y, so callers receive boxes from left to right,
             // with ties broken from bottom to top.
             rect1.DefaultView.Sort = "X,Y";
-            DataTable rect = rect1.DefaultView.ToTable();
-            return rect;
+            return rect1.DefaultView.ToTable();
         }
         /// <summary>
         /// 判定点是否在指定的范围内

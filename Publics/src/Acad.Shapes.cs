@@ -691,8 +691,7 @@ namespace Publics
         {
             string pattern1 = @"(.+)正中(.*):(.*)┊(.*)-(.*)";
             Match mch = Regex.Match(pj, pattern1);
-            float gj = float.Parse(mch.Groups[2].Value);
-            return gj;
+            return float.Parse(mch.Groups[2].Value);
         }
 
 

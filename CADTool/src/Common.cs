@@ -146,10 +146,8 @@ namespace CADTool
 		}
 		public static int 锚固长度(string pj,string kzdj,string tqd)//2022.6.24
 		{
-			int hc=0;
 			var mgbsz= 锚固倍数(kzdj,tqd);
-			hc=锚固长度(pj,mgbsz);
-			return hc;
+			return 锚固长度(pj,mgbsz);
 		}
 		//判断图集；及提取不同的倍数
 		public static string 锚固倍数(string kzdj,string tqd,string tjbb="11G101")

@@ -44,15 +44,15 @@ namespace Publics
                     // For MText, the text after the last ';' is kept, which drops any leading
                     // format codes. Every other entity is read as plain text through c_Text, which
                     // later color changes rely on.
-                    if (selectEntities[(int)gss].ObjectName == "AcDbMText")
+                    if (selectEntities[gss].ObjectName == "AcDbMText")
                     {
-                        Entity c_mText = selectEntities[(int)gss];
+                        Entity c_mText = selectEntities[gss];
                         string[] fenge = c_mText.TextString.Split(';');
                         wenzi = fenge[fenge.Length - 1];
                     }
                     else
                     {
-                        c_Text = selectEntities[(int)gss];
+                        c_Text = selectEntities[gss];
                         wenzi = c_Text.TextString.Trim();
                     }
 

@@ -54,10 +54,10 @@ namespace Publics
                 {
                     c_Line = myselection[i];
                     double[] tmp = new double[4];
-                    tmp[0] = (double)c_Line.StartPoint[0];
-                    tmp[1] = (double)c_Line.StartPoint[1];
-                    tmp[2] = (double)c_Line.EndPoint[0];
-                    tmp[3] = (double)c_Line.EndPoint[1];
+                    tmp[0] = c_Line.StartPoint[0];
+                    tmp[1] = c_Line.StartPoint[1];
+                    tmp[2] = c_Line.EndPoint[0];
+                    tmp[3] = c_Line.EndPoint[1];
                     double[] lineNums = tmp;
 
                     data.Add(lineNums);

@@ -380,7 +380,7 @@ namespace Publics
             {
                 // Each entity's number is rounded before it is added, so the sum is a sum of whole
                 // numbers.
-                xglj = xglj + (int)Math.Round((double)GetNumeric(ss[i]));
+                xglj = xglj + (int)Math.Round(GetNumeric(ss[i]));
             }
             zt[3] = xglj + "";
             BoFang("筋");
@@ -388,7 +388,7 @@ namespace Publics
             int rebiensy = 0;
             for (int i = 0; i < ss.Count; i++)
             {
-                rebiensy = rebiensy + (int)Math.Round((double)GetNumeric(ss[i]));
+                rebiensy = rebiensy + (int)Math.Round(GetNumeric(ss[i]));
             }
             zt[4] = rebiensy + "";
             return zt;
@@ -433,7 +433,7 @@ namespace Publics
             int xglj = 0;
             for (int i = 0; i < ss.Count; i++)
             {
-                xglj = xglj + (int)Math.Round((double)GetNumeric(ss[i]));
+                xglj = xglj + (int)Math.Round(GetNumeric(ss[i]));
             }
             zt[6] = xglj + "";
             BoFang("筋");
@@ -441,7 +441,7 @@ namespace Publics
             int rebiensy = 0;
             for (int i = 0; i < ss.Count; i++)
             {
-                rebiensy = rebiensy + (int)Math.Round((double)GetNumeric(ss[i]));
+                rebiensy = rebiensy + (int)Math.Round(GetNumeric(ss[i]));
             }
             zt[7] = rebiensy + "";
 
@@ -450,7 +450,7 @@ namespace Publics
             int jiaoding = 0;
             for (int i = 0; i < ss.Count; i++)
             {
-                jiaoding = jiaoding + (int)Math.Round((double)GetNumeric(ss[i]));
+                jiaoding = jiaoding + (int)Math.Round(GetNumeric(ss[i]));
             }
             zt[8] = jiaoding + "";
             return zt;

@@ -1414,7 +1414,7 @@ namespace CADTool
             {
                 // Every picked dimension is rounded and summed, so a length made of several
                 // chained dimensions can be picked in one go.
-                num += (int)Math.Round((double)Common.GetNumeric(selectionSet[j]));
+                num += (int)Math.Round(Common.GetNumeric(selectionSet[j]));
             }
             array[3] = string.Concat(num);
             Common.VoicePlayback("开始选择墩台高度");
@@ -1422,7 +1422,7 @@ namespace CADTool
             num = 0;
             for (int j = 0; j < selectionSet.Count; j++)
             {
-                num += (int)Math.Round((double)Common.GetNumeric(selectionSet[j]));
+                num += (int)Math.Round(Common.GetNumeric(selectionSet[j]));
             }
             array[4] = string.Concat(num);
             return array;
@@ -1474,7 +1474,7 @@ namespace CADTool
             int num2 = 0;
             for (int j = 0; j < selectionSet.Count; j++)
             {
-                num2 += (int)Math.Round((double)Common.GetNumeric(selectionSet[j]));
+                num2 += (int)Math.Round(Common.GetNumeric(selectionSet[j]));
             }
             array[6] = string.Concat(num2);
             Common.VoicePlayback("开始选择承台宽度尺寸");
@@ -1482,7 +1482,7 @@ namespace CADTool
             num2 = 0;
             for (int j = 0; j < selectionSet.Count; j++)
             {
-                num2 += (int)Math.Round((double)Common.GetNumeric(selectionSet[j]));
+                num2 += (int)Math.Round(Common.GetNumeric(selectionSet[j]));
             }
             array[7] = string.Concat(num2);
             Common.VoicePlayback("开始选择承台高度尺寸");
@@ -1490,7 +1490,7 @@ namespace CADTool
             num2 = 0;
             for (int j = 0; j < selectionSet.Count; j++)
             {
-                num2 += (int)Math.Round((double)Common.GetNumeric(selectionSet[j]));
+                num2 += (int)Math.Round(Common.GetNumeric(selectionSet[j]));
             }
             array[8] = string.Concat(num2);
             return array;

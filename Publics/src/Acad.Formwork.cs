@@ -376,7 +376,7 @@ namespace Publics
                 c_Text = ToCAD.Document.AddText(text, textPt, bzzg);
 
                 // Must match the test above, so the offset and the rotation agree.
-                if (thata > 2.9 && thata < 3.4) thata = thata - 3.141592653589793;
+                if (thata > 2.9 && thata < 3.4) thata = thata - Math.PI;
                 c_Text.Rotate(textPt, thata);
             }
             return getList;

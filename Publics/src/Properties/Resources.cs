@@ -29,7 +29,7 @@ namespace Publics.Properties
 			{
 				if (object.ReferenceEquals(resourceMan, null))
 				{
-					ResourceManager resourceManager = (resourceMan = new ResourceManager("Publics.Properties.Resources", typeof(Resources).Assembly));
+					resourceMan = new ResourceManager("Publics.Properties.Resources", typeof(Resources).Assembly);
 				}
 				return resourceMan;
 			}
@@ -55,8 +55,7 @@ namespace Publics.Properties
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				object obj = ResourceManager.GetObject(StringTable.GetString(20904), resourceCulture);
-				return (byte[])obj;
+				return (byte[])ResourceManager.GetObject(StringTable.GetString(20904), resourceCulture);
 			}
 		}
 

@@ -120,8 +120,7 @@ namespace CADTool.Properties
             {
                 if (object.ReferenceEquals(resourceMan, null))
                 {
-                    ResourceManager resourceManager = new ResourceManager("CADTool.Properties.Resources", typeof(Resources).Assembly);
-                    resourceMan = resourceManager;
+                    resourceMan = new ResourceManager("CADTool.Properties.Resources", typeof(Resources).Assembly);
                 }
                 return resourceMan;
             }

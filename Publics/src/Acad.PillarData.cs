@@ -521,7 +521,7 @@ namespace Publics
                     // the box's Y and which extends downward, starting one height left of the
                     // box's X. For example, a label height of 250 at a box point (1000, 5000)
                     // accepts labels with X from 750 to 1500 and Y from 4250 to 5000.
-                    if (Rectangle_(x - h1, y - h1 * 3, h1 * 3, h1 * 3, x2, y2))
+                    if (PointInRectangle(x - h1, y - h1 * 3, h1 * 3, h1 * 3, x2, y2))
                     {
                         index = j;
                         break;
@@ -537,15 +537,15 @@ namespace Publics
                     {
                         double x2 = (double)wz.Rows[j]["X"];
                         double y2 = (double)wz.Rows[j]["Y"];
-                        if (Rectangle_(x - h1, y, h1 * 3, h * 2, x2, y2)) //上
+                        if (PointInRectangle(x - h1, y, h1 * 3, h * 2, x2, y2)) //上
                         {
                             index = j;
                         }
-                        else if (Rectangle_(x + h1 * 2, y - h1, h1 * 3, h1 * 2, x2, y2)) //右
+                        else if (PointInRectangle(x + h1 * 2, y - h1, h1 * 3, h1 * 2, x2, y2)) //右
                         {
                             index = j;
                         }
-                        else if (Rectangle_(x - h * 3, y - h1, h * 3, h1 * 2, x2, y2)) //左
+                        else if (PointInRectangle(x - h * 3, y - h1, h * 3, h1 * 2, x2, y2)) //左
                         {
                             index = j;
                         }
@@ -572,7 +572,7 @@ namespace Publics
         /// <summary>
         /// 判定点是否在指定的范围内
         /// </summary>
-        private bool Rectangle_(double x, double y, int w, int h, double x1, double y1)
+        private bool PointInRectangle(double x, double y, int w, int h, double x1, double y1)
         {
             bool boo = false;
             // The bounds are inclusive on all four sides, so a point lying exactly on the edge

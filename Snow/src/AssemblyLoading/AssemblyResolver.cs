@@ -49,7 +49,7 @@ string text2 = AssemblyResolver.GetShortName(text);
 byte[] bytes = System.Text.Encoding.Unicode.GetBytes(text2);
 // The resource name is derived from the short name only, so every version or culture of one
 // library maps to the same bundled resource.
-string name = "rss_" + Convert.ToBase64String(StringTable.vGeBRun5Q1(bytes));
+string name = "rss_" + Convert.ToBase64String(StringTable.ComputeSha1(bytes));
 Stream manifestResourceStream = typeof(AssemblyResolver).Assembly.GetManifestResourceStream(name);
 if (manifestResourceStream != null) {
 try {

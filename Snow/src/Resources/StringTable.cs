@@ -13,7 +13,7 @@ namespace Resources
             return id.ToString();
         }
 
-        internal static byte[] vGeBRun5Q1(byte[] data)
+        internal static byte[] ComputeSha1(byte[] data)
         {
             using (SHA1 sha = SHA1.Create())
             {

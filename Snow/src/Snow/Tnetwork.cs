@@ -305,13 +305,13 @@ namespace Snow
                 return result;
             }
 
-            public TriangleFace(Tnetwork a, int coN, int r1, int r2, Vector3d lK4)
+            public TriangleFace(Tnetwork a, int coN, int r1, int r2, Vector3d normal)
             {
                 this.Owner = a;
                 this.VertexA = coN;
                 this.VertexB = r1;
                 this.VertexC = r2;
-                this.Normal4 = lK4;
+                this.Normal4 = normal;
             }
 
             public Point3d GetPoint(int u)

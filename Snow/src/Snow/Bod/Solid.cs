@@ -58,8 +58,8 @@ namespace Snow.Bod
 
         private class BooleanOperation
         {
-            List<Triangle> t11 = new List<Triangle>(), t12s = new List<Triangle>();
-            VertexList bvby;
+            List<Triangle> cuttersA = new List<Triangle>(), cuttersB = new List<Triangle>();
+            VertexList vertices;
             List<Triangle> fs, ts;
             Predicate<Vertex2> purge = delegate (Vertex2 a) {return a.Index==-1;};
 
@@ -67,36 +67,36 @@ namespace Snow.Bod
             {
                 // If the bounds do not overlap, null is returned and nothing is merged. An empty
                 // solid reports Infinity as its bound.
-                if (t11 == null || t12s == null || !a.Bound.Intersect(b.Bound)) return null;
-                this.bvby = new VertexList();
+                if (cuttersA == null || cuttersB == null || !a.Bound.Intersect(b.Bound)) return null;
+                this.vertices = new VertexList();
                 fs = new List<Triangle>();
                 ts = new List<Triangle>();
 
                 for (int i = 2; i < a.iis.Length;i+=3)
                 {
-                    var v0 = bvby.FindOrAdd(a.vts[a.iis[i - 2]]);
-                    var v1 = bvby.FindOrAdd(a.vts[a.iis[i - 1]]);
-                    var v2 = bvby.FindOrAdd(a.vts[a.iis[i]]);
+                    var v0 = vertices.FindOrAdd(a.vts[a.iis[i - 2]]);
+                    var v1 = vertices.FindOrAdd(a.vts[a.iis[i - 1]]);
+                    var v2 = vertices.FindOrAdd(a.vts[a.iis[i]]);
                     var f = new Triangle(v0, v1, v2);
                     fs.Add(f);
-                    t11.Add(new Triangle(v0, v1, v2, f.Normal2()));
+                    cuttersA.Add(new Triangle(v0, v1, v2, f.Normal2()));
                 }
 
                 for (int i = 2; i < b.iis.Length; i += 3)
                 {
-                    var v0 = bvby.FindOrAdd(b.vts[b.iis[i - 2]]);
-                    var v1 = bvby.FindOrAdd(b.vts[b.iis[i - 1]]);
-                    var v2 = bvby.FindOrAdd(b.vts[b.iis[i]]);
+                    var v0 = vertices.FindOrAdd(b.vts[b.iis[i - 2]]);
+                    var v1 = vertices.FindOrAdd(b.vts[b.iis[i - 1]]);
+                    var v2 = vertices.FindOrAdd(b.vts[b.iis[i]]);
                     var f = new Triangle(v0, v1, v2);
                     ts.Add(f);
-                    t12s.Add(new Triangle(v0, v1, v2, f.Normal2()));
+                    cuttersB.Add(new Triangle(v0, v1, v2, f.Normal2()));
                 }
 
-                // Each solid's original triangles cut the other solid's output list. t11 and t12s
+                // Each solid's original triangles cut the other solid's output list. cuttersA and cuttersB
                 // hold copies made before any splitting, so the cutting triangles stay whole while
                 // fs and ts are replaced by their pieces.
-                Split(t11, ts);
-                Split(t12s, fs);
+                Split(cuttersA, ts);
+                Split(cuttersB, fs);
 
 
                 // Every vertex still used by an output triangle gets Index 0. The purge then drops
@@ -113,18 +113,18 @@ namespace Snow.Bod
                     f[0].Index = f[1].Index = f[2].Index = 0;
                 }
 
-                bvby.RemoveMatching(purge);
+                vertices.RemoveMatching(purge);
 
                 // Indices are renumbered 0..Count-1 after the purge. This must come after
                 // RemoveMatching, or the face indices written below would point past the shrunken
                 // point array.
-                for (int i = 0; i < bvby.Count(); i++)
+                for (int i = 0; i < vertices.Count(); i++)
                 {
-                    bvby[i].Index = i;
+                    vertices[i].Index = i;
                 }
                 
                 var ret = new Solid();
-                ret.vts = bvby.ToPoints();
+                ret.vts = vertices.ToPoints();
                 // Holds three indices per output triangle, with solid a's pieces first and then
                 // solid b's.
                 ret.iis = new int[(fs.Count + ts.Count) * 3];
@@ -224,11 +224,11 @@ namespace Snow.Bod
                 if (i0 == IntersectionKind.Interior && i2 == IntersectionKind.Vertex) return SplitInThree(b, p0, b1.SecondSource);
                 // With both ends on edges, b splits in three: one triangle at the vertex between
                 // the two cut edges and two in the remaining quad.
-                if (i0 == IntersectionKind.Edge && i2 == IntersectionKind.Edge) return XXX(b, p0, p3, b1.FirstSource, b1.SecondSource);
+                if (i0 == IntersectionKind.Edge && i2 == IntersectionKind.Edge) return SplitEdgeToEdge(b, p0, p3, b1.FirstSource, b1.SecondSource);
                 // With one end on an edge and the other inside, b splits into four. The argument
                 // order puts the edge point first.
-                if (i0 == IntersectionKind.Edge && i2 == IntersectionKind.Interior) return RRR(b, p0, p3, b1.FirstSource);
-                if (i0 == IntersectionKind.Interior && i2 == IntersectionKind.Edge) return RRR(b, p3, p0, b1.SecondSource);
+                if (i0 == IntersectionKind.Edge && i2 == IntersectionKind.Interior) return SplitEdgeToInterior(b, p0, p3, b1.FirstSource);
+                if (i0 == IntersectionKind.Interior && i2 == IntersectionKind.Edge) return SplitEdgeToInterior(b, p3, p0, b1.SecondSource);
                 if (i0 == IntersectionKind.Interior && i2 == IntersectionKind.Interior)
                 {
                     // The cut runs wholly inside b. The method picks the vertex whose direction
@@ -256,18 +256,18 @@ namespace Snow.Bod
                         j = 3;
                         m = b[2].Point();
                     }
-                    // The cut end farther from the chosen vertex goes to YYY first. For example,
+                    // The cut end farther from the chosen vertex goes to SplitInteriorToInterior first. For example,
                     // with m at (0,0,0), p0 at (3,0,0) and p3 at (1,0,0), t0 is 3 and t1 is 1, so
                     // p0 is passed as b0.
                     var t0 = (m - p0).Length();
                     var t1 = (m - p3).Length();
                     if (t0 > t1)
                     {
-                        return YYY(b, p0, p3, j);
+                        return SplitInteriorToInterior(b, p0, p3, j);
                     }
                     else
                     {
-                        return YYY(b, p3, p0, j);
+                        return SplitInteriorToInterior(b, p3, p0, j);
                     }
                 }
                 return null;
@@ -277,7 +277,7 @@ namespace Snow.Bod
             {
                 // Both pieces keep b's winding and stored normal. c is the vertex the cut starts
                 // from, and the new point v1 lies on the opposite edge.
-                var v1 = bvby.FindOrAdd(b0);
+                var v1 = vertices.FindOrAdd(b0);
                 var fs = new Triangle[2];
                 if (c.Equals(a[0]))
                 {
@@ -303,7 +303,7 @@ namespace Snow.Bod
             /// </summary>
             Triangle[] SplitInThree(Triangle a, Point3d b0, Vertex2 c)
             {
-                var v1 = bvby.FindOrAdd(b0);
+                var v1 = vertices.FindOrAdd(b0);
                 var fs = new Triangle[3];
                 if (c.Equals(a[0]))
                 {
@@ -330,11 +330,11 @@ namespace Snow.Bod
             /// d0 and d1 name the edges the two cut points lie on. The six branches cover every
             /// ordered pair of distinct vertices.
             /// </summary>
-            Triangle[] XXX(Triangle a, Point3d b0, Point3d b1, Vertex2 d0, Vertex2 d1)
+            Triangle[] SplitEdgeToEdge(Triangle a, Point3d b0, Point3d b1, Vertex2 d0, Vertex2 d1)
             {
                 var fs = new Triangle[3];
-                var v1 = bvby.FindOrAdd(b0);
-                var v2 = bvby.FindOrAdd(b1);
+                var v1 = vertices.FindOrAdd(b0);
+                var v2 = vertices.FindOrAdd(b1);
                 if (d0.Equals(a[0]) && d1.Equals(a[1]))
                 {
                     fs[0] = new Triangle(a[0], v1, v2, a.Normal2());
@@ -377,11 +377,11 @@ namespace Snow.Bod
             /// <summary>
             /// v1 lies on the edge at d, v2 lies inside, and the four pieces together cover a.
             /// </summary>
-            Triangle[] RRR(Triangle a, Point3d b0, Point3d b1, Vertex2 d)
+            Triangle[] SplitEdgeToInterior(Triangle a, Point3d b0, Point3d b1, Vertex2 d)
             {
                 var fs = new Triangle[4];
-                var v1 = bvby.FindOrAdd(b0);
-                var v2 = bvby.FindOrAdd(b1);
+                var v1 = vertices.FindOrAdd(b0);
+                var v2 = vertices.FindOrAdd(b1);
                 if (d.Equals(a[0]))
                 {
                     fs[0] = new Triangle(a[0], v1, v2, a.Normal2());
@@ -410,11 +410,11 @@ namespace Snow.Bod
             /// i is 1, 2 or 3 for fan vertex 0, 1 or 2. Any other value takes the last branch. v1
             /// and v2 are both interior, and the five pieces tile a.
             /// </summary>
-            Triangle[] YYY(Triangle a, Point3d b0, Point3d b1, int i)
+            Triangle[] SplitInteriorToInterior(Triangle a, Point3d b0, Point3d b1, int i)
             {
                 var fs = new Triangle[5];
-                var v1 = bvby.FindOrAdd(b0);
-                var v2 = bvby.FindOrAdd(b1);
+                var v1 = vertices.FindOrAdd(b0);
+                var v2 = vertices.FindOrAdd(b1);
 
                 if (i == 1)
                 {

@@ -9,7 +9,7 @@ using DwgExport;
 using Imaging;
 using Tessellation;
 using Triangulation;
-using Polygons2;
+using Polygons;
 using Painting;
 using App.StrokeFonts;
 using App.Offsetting;

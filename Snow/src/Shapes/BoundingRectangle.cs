@@ -1,4 +1,4 @@
-namespace Shapes2
+namespace Shapes
 {
     class BoundingRectangle : Snow.Entity
     {

@@ -4,7 +4,7 @@ using Grand;
 using Snow;
 using System.Collections.Generic;
 
-namespace Polygons2
+namespace Polygons
 {
 
     /// <summary>

@@ -122,7 +122,7 @@ namespace Polygons
             VertexNode2D q = BuildRing(pts);
             if (q == null) return;
 
-            OpenGlInterop.GlBegin(OpenGlInterop.ConstFour);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_TRIANGLES);
             TriangulateRing(q);
             OpenGlInterop.GlEnd();
 

@@ -42,7 +42,7 @@ namespace SketchSinks
                 OpenGlInterop.GlEnd();
                 IsDrawing = false;
             }
-            OpenGlInterop.GlBegin(OpenGlInterop.ConstThree);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_STRIP);
             IsDrawing = true;
             OpenGlInterop.GlVertex2d(offset.X + point.X * xScale, offset.Y + point.Y * yScale);
         }

@@ -48,7 +48,7 @@ namespace Snow
 			}
 			// The corners are emitted in order around the rectangle, so the fill quad does not
 			// cross itself.
-			GlInteropWrappers.OpenGlInterop.GlBegin(GlInteropWrappers.OpenGlInterop.ConstSeven);
+			GlInteropWrappers.OpenGlInterop.GlBegin(GlInteropWrappers.OpenGlInterop.GL_QUADS);
 			GlInteropWrappers.OpenGlInterop.GlVertex2d(r.X1,r.Y1);
 			GlInteropWrappers.OpenGlInterop.GlVertex2d(r.X2,r.Y1);
 			GlInteropWrappers.OpenGlInterop.GlVertex2d(r.X2,r.Y2);

@@ -181,11 +181,11 @@ namespace Snow
             {
                 if ((Mode & GMode.NotLights) == GMode.NotLights)
                 {
-                    OpenGlInterop.GlEnable(OpenGlInterop.GlCode2896);
+                    OpenGlInterop.GlEnable(OpenGlInterop.GL_LIGHTING);
                 }
                 else
                 {
-                    OpenGlInterop.GlDisable(OpenGlInterop.GlCode2896);
+                    OpenGlInterop.GlDisable(OpenGlInterop.GL_LIGHTING);
                 }
             }
 
@@ -308,21 +308,21 @@ namespace Snow
                     ((float) c/255.0f),
                     (float) 1.0f
             };
-            OpenGlInterop.GlMaterialfv(OpenGlInterop.GlCode1028, OpenGlInterop.GlCode5632, d);
+            OpenGlInterop.GlMaterialfv(OpenGlInterop.GL_FRONT, OpenGlInterop.GL_EMISSION, d);
         }
         /// <summary>
         /// 设置混合着色
         /// </summary>
         public virtual void EnableBlend()
         {
-            OpenGlInterop.GlEnable(OpenGlInterop.GlCode3042);
+            OpenGlInterop.GlEnable(OpenGlInterop.GL_BLEND);
         }
         /// <summary>
         /// 禁止混合着色
         /// </summary>
         public virtual void DisableBlend()
         {
-            OpenGlInterop.GlDisable(OpenGlInterop.GlCode3042);
+            OpenGlInterop.GlDisable(OpenGlInterop.GL_BLEND);
         }
         /// <summary>
         /// 获取当前Line的颜色
@@ -1015,12 +1015,12 @@ namespace Snow
         /// </summary>
         public virtual void FillPolyline(IList<Grand.Point2d> ps, int type, double zoom)
         {
-            // Types 1–3 select a pattern fill that produces line segments (OpenGlInterop.ConstOne)
+            // Types 1–3 select a pattern fill that produces line segments (OpenGlInterop.GL_LINES)
             // through a callback. Any other type falls back to a solid polygon fill. The callbacks
             // return false throughout.
             if (0 < type && type < 4)
             {
-                OpenGlInterop.GlBegin(OpenGlInterop.ConstOne);
+                OpenGlInterop.GlBegin(OpenGlInterop.GL_LINES);
                 switch (type)
                 {
                     case 1:
@@ -1064,7 +1064,7 @@ namespace Snow
             // and draws nothing; it does not use the solid fallback.
             if (0 < type && type < 4)
             {
-                OpenGlInterop.GlBegin(OpenGlInterop.ConstOne);
+                OpenGlInterop.GlBegin(OpenGlInterop.GL_LINES);
                 switch (type)
                 {
                     case 1:
@@ -1291,7 +1291,7 @@ namespace Snow
         public virtual void DrawArc(Grand.Point3d circle, double r, double startangle, double endangle, double wide = 1.0)
         {
             // Draws the arc as a strip. When wide > 1, a quad strip (OpenGL primitive 8, via
-            // ConstEight) is added by scaling each arc point out and in from the centre. For
+            // GL_QUAD_STRIP) is added by scaling each arc point out and in from the centre. For
             // example, wide 4 and r 10 give scales 1.2 and 0.8. If wide/2 ≥ r, the inner scale
             // becomes zero or negative.
             Grand.Point2d[] array = Grand.Arc2d.AnalysisArc(circle.To2d(), r, startangle, endangle, SUBDIVIDE);
@@ -1312,7 +1312,7 @@ namespace Snow
                 double num = wide / r;
                 double num2 = 1.0 + num;
                 double num3 = 1.0 - num;
-                OpenGlInterop.GlBegin(OpenGlInterop.ConstEight);
+                OpenGlInterop.GlBegin(OpenGlInterop.GL_QUAD_STRIP);
                 Grand.Point2d point2d = circle.To2d();
                 for (int j = 0; j < array.Length; j++)
                 {
@@ -1358,7 +1358,7 @@ namespace Snow
             double num = wide / 2.0 / value.Radius;
             double num2 = 1.0 + num;
             double num3 = 1.0 - num;
-            OpenGlInterop.GlBegin(OpenGlInterop.ConstEight);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_QUAD_STRIP);
             Grand.Vector2d vector2d = array[0] - value.Circle;
             OpenGlInterop.EmitVertex2(value.Circle + vector2d * num2);
             OpenGlInterop.EmitVertex2(value.Circle + vector2d * num3);
@@ -2013,9 +2013,9 @@ namespace Snow
                 OpenGlInterop.GlDisable(2929);
                 OpenGlInterop.GlEnable(3042);
             }
-            // Vertices are emitted in order as a single polygon (ConstNine). The points are
+            // Vertices are emitted in order as a single polygon (GL_POLYGON). The points are
             // expected to be planar and convex.
-            OpenGlInterop.GlBegin(OpenGlInterop.ConstNine);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_POLYGON);
             for (int i = 0; i < ps.Count; i++)
             {
                 OpenGlInterop.GlVertex3d(ps[i].X, ps[i].Y, ps[i].Z);
@@ -2050,7 +2050,7 @@ namespace Snow
                 (float)(c.A/255.0f)
             };
 
-            OpenGlInterop.GlMaterialfv(OpenGlInterop.GlCode1028, OpenGlInterop.GlCode5632, d);
+            OpenGlInterop.GlMaterialfv(OpenGlInterop.GL_FRONT, OpenGlInterop.GL_EMISSION, d);
         }
         /// <summary>
         /// 赋予颜色相关设置

@@ -92,20 +92,20 @@ namespace Snow
         /// </summary>
         protected void InitLights()
         {
-            OpenGlInterop.GlEnable(OpenGlInterop.GlCode2896);
+            OpenGlInterop.GlEnable(OpenGlInterop.GL_LIGHTING);
             float[] lightLoc0 = { 1, -1, 1, 0 };
-            OpenGlInterop.GlLightfv(OpenGlInterop.GlCode16384B, OpenGlInterop.GlCode4611, lightLoc0);
+            OpenGlInterop.GlLightfv(OpenGlInterop.GL_LIGHT0, OpenGlInterop.GL_POSITION, lightLoc0);
 
             float[] lightAmb1 = { 0.2f, 0.2f, 0.2f, 1.0f };
-            OpenGlInterop.GlLightfv(OpenGlInterop.GlCode16384B, OpenGlInterop.GlCode4608, lightAmb1);
+            OpenGlInterop.GlLightfv(OpenGlInterop.GL_LIGHT0, OpenGlInterop.GL_AMBIENT, lightAmb1);
 
             float[] lightDiff1 = { 0.5f, 0.5f, 0.5f, 1.0f };
-            OpenGlInterop.GlLightfv(OpenGlInterop.GlCode16384B, OpenGlInterop.GlCode4609, lightDiff1);
+            OpenGlInterop.GlLightfv(OpenGlInterop.GL_LIGHT0, OpenGlInterop.GL_DIFFUSE, lightDiff1);
 
             float[] lightSpec1 = { 0.5f, 0.5f, 0.5f, 1.0f };
-            OpenGlInterop.GlLightfv(OpenGlInterop.GlCode16384B, OpenGlInterop.GlCode4610, lightSpec1);
+            OpenGlInterop.GlLightfv(OpenGlInterop.GL_LIGHT0, OpenGlInterop.GL_SPECULAR, lightSpec1);
 
-            OpenGlInterop.GlEnable(OpenGlInterop.GlCode16384B);
+            OpenGlInterop.GlEnable(OpenGlInterop.GL_LIGHT0);
         }
         #region Private Function
         public bool IsSpeedUp
@@ -423,7 +423,7 @@ namespace Snow
             {
                 return;
             }
-            OpenGlInterop.GlDisable(OpenGlInterop.GlCode2896);
+            OpenGlInterop.GlDisable(OpenGlInterop.GL_LIGHTING);
             // A radius of 50 * Zoom keeps the circles about 50 px on screen at any zoom. They use
             // 30 segments.
             double l = 50 * Renderer.Zoom;
@@ -441,7 +441,7 @@ namespace Snow
             Point3d loc0 = m_Loc0;
             OpenGlInterop.GlPushMatrix();
             OpenGlInterop.GlTranslated(loc0.X, loc0.Y, loc0.Z);
-            OpenGlInterop.GlBegin(OpenGlInterop.ConstTwo);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
             for (int i = 0; i < n; i++)
             {
                 OpenGlInterop.GlVertex2d(p[i].X, p[i].Y);
@@ -452,7 +452,7 @@ namespace Snow
             OpenGlInterop.GlPushMatrix();
             OpenGlInterop.GlTranslated(loc0.X, loc0.Y, loc0.Z);
             OpenGlInterop.GlRotated(90.0, 0.0, 1.0, 0.0);
-            OpenGlInterop.GlBegin(OpenGlInterop.ConstTwo);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
             for (int i = 0; i < n; i++)
             {
                 OpenGlInterop.GlVertex2d(p[i].X, p[i].Y);
@@ -463,14 +463,14 @@ namespace Snow
             OpenGlInterop.GlPushMatrix();
             OpenGlInterop.GlTranslated(loc0.X, loc0.Y, loc0.Z);
             OpenGlInterop.GlRotated(90.0, 1.0, 0.0, 0.0);
-            OpenGlInterop.GlBegin(OpenGlInterop.ConstTwo);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
             for (int i = 0; i < n; i++)
             {
                 OpenGlInterop.GlVertex2d(p[i].X, p[i].Y);
             }
             OpenGlInterop.GlEnd();
             OpenGlInterop.GlPopMatrix();
-            OpenGlInterop.GlEnable(OpenGlInterop.GlCode2896);
+            OpenGlInterop.GlEnable(OpenGlInterop.GL_LIGHTING);
         }
         private void TexturedQuad(Point3d a, Point3d b, Point3d c, Point3d d)
         {
@@ -501,7 +501,7 @@ namespace Snow
 										new Point3d(lx,ly,lz),
 										new Point3d(0,ly,lz)
 			};
-            OpenGlInterop.GlBegin(OpenGlInterop.ConstSeven);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_QUADS);
             OpenGlInterop.GlNormal3d(0, 0, -1);
             TexturedQuad(p[0], p[3], p[2], p[1]);
             OpenGlInterop.GlNormal3d(0, -1, 0);
@@ -577,13 +577,13 @@ namespace Snow
             InitLights();
 
             float[] lightAmb2 = { 0.5f, 0.5f, 0.5f, 1.0f };
-            OpenGlInterop.GlMaterialfv(OpenGlInterop.GlCode1028, OpenGlInterop.GlCode4608, lightAmb2);
+            OpenGlInterop.GlMaterialfv(OpenGlInterop.GL_FRONT, OpenGlInterop.GL_AMBIENT, lightAmb2);
 
             float[] lightDiff2 = { 0.5f, 0.5f, 0.5f, 1.0f };
-            OpenGlInterop.GlMaterialfv(OpenGlInterop.GlCode1028, OpenGlInterop.GlCode4609, lightDiff2);
+            OpenGlInterop.GlMaterialfv(OpenGlInterop.GL_FRONT, OpenGlInterop.GL_DIFFUSE, lightDiff2);
 
             float[] lightSpec2 = { 0.5f, 0.5f, 0.5f, 1.0f };
-            OpenGlInterop.GlMaterialfv(OpenGlInterop.GlCode1028, OpenGlInterop.GlCode4610, lightSpec2);
+            OpenGlInterop.GlMaterialfv(OpenGlInterop.GL_FRONT, OpenGlInterop.GL_SPECULAR, lightSpec2);
 
             if (worldManip)
             {

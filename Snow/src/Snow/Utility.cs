@@ -583,18 +583,18 @@ namespace Snow
                 {
                     Indices.AddRange(triangle);
 
-                    if (primitiveType == OpenGlInterop.ConstFour)
+                    if (primitiveType == OpenGlInterop.GL_TRIANGLES)
                     {
                         count = 0;
                     }
                     else
-                    if (primitiveType == OpenGlInterop.ConstFive)
+                    if (primitiveType == OpenGlInterop.GL_TRIANGLE_STRIP)
                     {
                         triangle[0] = triangle[1];
                         triangle[1] = triangle[2];
                     }
                     else
-                    if (primitiveType == OpenGlInterop.ConstSix)
+                    if (primitiveType == OpenGlInterop.GL_TRIANGLE_FAN)
                     {
                         triangle[1] = triangle[2];
                     }

@@ -157,7 +157,7 @@ namespace Triangulation
                 normal = normal.Normal();
             }
 
-            OpenGlInterop.GlBegin(OpenGlInterop.ConstFour);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_TRIANGLES);
 
             // Sent once, so every vertex emitted after it shares this normal.
             if (saveNormal) OpenGlInterop.GlNormal3d(normal.X, normal.Y, normal.Z);

@@ -122,13 +122,13 @@ namespace Snow.Graphics
 			GlInteropWrappers.OpenGlInterop.WglMakeCurrent(deviceContext, renderContext);
 			GlInteropWrappers.OpenGlInterop.GlLoadIdentity();
 			GlInteropWrappers.OpenGlInterop.GlViewport(0, 0, bounds.Width, bounds.Height);
-			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5889);
+			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GL_PROJECTION);
 			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ProjectionMatrix.ToArray());
-			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5888);
+			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GL_MODELVIEW);
 			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ViewMatrix.ToArray());
 			GlInteropWrappers.OpenGlInterop.GlClearColor(0f, 0f, 0f, 0f);
-			GlInteropWrappers.OpenGlInterop.GlClear(GlInteropWrappers.OpenGlInterop.GlCode16384A);
-			GlInteropWrappers.OpenGlInterop.GlBlendFunc(GlInteropWrappers.OpenGlInterop.GlCode770, GlInteropWrappers.OpenGlInterop.GlCode771);
+			GlInteropWrappers.OpenGlInterop.GlClear(GlInteropWrappers.OpenGlInterop.GL_COLOR_BUFFER_BIT);
+			GlInteropWrappers.OpenGlInterop.GlBlendFunc(GlInteropWrappers.OpenGlInterop.GL_SRC_ALPHA, GlInteropWrappers.OpenGlInterop.GL_ONE_MINUS_SRC_ALPHA);
 			GlInteropWrappers.OpenGlInterop.GlLineStipple(3, 43690);
 			GlInteropWrappers.OpenGlInterop.GlPolygonStipple(GlInteropWrappers.OpenGlInterop.PolygonStipplePattern);
 		}
@@ -139,18 +139,18 @@ namespace Snow.Graphics
 			GlInteropWrappers.OpenGlInterop.WglMakeCurrent(deviceContext, renderContext);
 			GlInteropWrappers.OpenGlInterop.GlLoadIdentity();
 			GlInteropWrappers.OpenGlInterop.GlViewport(0, 0, bounds.Width, bounds.Height);
-			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5889);
+			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GL_PROJECTION);
 			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ProjectionMatrix.ToArray());
-			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5888);
+			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GL_MODELVIEW);
 			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ViewMatrix.ToArray());
 			GlInteropWrappers.OpenGlInterop.GlClearColor(0f, 0f, 0f, 0f);
 			// Colour and depth buffers are cleared because depth testing is enabled below for this
 			// pass.
-			GlInteropWrappers.OpenGlInterop.GlClear(GlInteropWrappers.OpenGlInterop.GlCode16384A | GlInteropWrappers.OpenGlInterop.GlCode256);
-			GlInteropWrappers.OpenGlInterop.GlEnable(GlInteropWrappers.OpenGlInterop.GlCode2929);
-			GlInteropWrappers.OpenGlInterop.GlDepthFunc(GlInteropWrappers.OpenGlInterop.GlCode515);
-			GlInteropWrappers.OpenGlInterop.GlBlendFunc(GlInteropWrappers.OpenGlInterop.GlCode770, GlInteropWrappers.OpenGlInterop.GlCode1);
-			GlInteropWrappers.OpenGlInterop.GlClear(GlInteropWrappers.OpenGlInterop.GlCode256);
+			GlInteropWrappers.OpenGlInterop.GlClear(GlInteropWrappers.OpenGlInterop.GL_COLOR_BUFFER_BIT | GlInteropWrappers.OpenGlInterop.GL_DEPTH_BUFFER_BIT);
+			GlInteropWrappers.OpenGlInterop.GlEnable(GlInteropWrappers.OpenGlInterop.GL_DEPTH_TEST);
+			GlInteropWrappers.OpenGlInterop.GlDepthFunc(GlInteropWrappers.OpenGlInterop.GL_LEQUAL);
+			GlInteropWrappers.OpenGlInterop.GlBlendFunc(GlInteropWrappers.OpenGlInterop.GL_SRC_ALPHA, GlInteropWrappers.OpenGlInterop.GL_ONE);
+			GlInteropWrappers.OpenGlInterop.GlClear(GlInteropWrappers.OpenGlInterop.GL_DEPTH_BUFFER_BIT);
 			GlInteropWrappers.OpenGlInterop.GlClearDepth(1.0);
 		}
 
@@ -162,9 +162,9 @@ namespace Snow.Graphics
 			GlInteropWrappers.OpenGlInterop.WglMakeCurrent(deviceContext, renderContext);
 			GlInteropWrappers.OpenGlInterop.GlLoadIdentity();
 			GlInteropWrappers.OpenGlInterop.GlViewport(0, 0, bounds.Width, bounds.Height);
-			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5889);
+			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GL_PROJECTION);
 			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ProjectionMatrix.ToArray());
-			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GlCode5888);
+			GlInteropWrappers.OpenGlInterop.GlMatrixMode(GlInteropWrappers.OpenGlInterop.GL_MODELVIEW);
 			GlInteropWrappers.OpenGlInterop.GlLoadMatrixd(ViewMatrix.ToArray());
 		}
 
@@ -184,7 +184,7 @@ namespace Snow.Graphics
 		/// </summary>
 		internal void ShutdownRendering()
 		{
-			GlInteropWrappers.OpenGlInterop.GlDisable(GlInteropWrappers.OpenGlInterop.GlCode2929);
+			GlInteropWrappers.OpenGlInterop.GlDisable(GlInteropWrappers.OpenGlInterop.GL_DEPTH_TEST);
 			GlInteropWrappers.OpenGlInterop.GlFlush();
 			Snow.Native.NativeMethods.SwapBuffers(deviceContext);
 			GlInteropWrappers.OpenGlInterop.WglMakeCurrent(IntPtr.Zero, IntPtr.Zero);
@@ -224,14 +224,14 @@ namespace Snow.Graphics
 
 		internal void EnableDrawState()
 		{
-			GlInteropWrappers.OpenGlInterop.GlEnable(GlInteropWrappers.OpenGlInterop.GlCode2852);
-			GlInteropWrappers.OpenGlInterop.GlEnable(GlInteropWrappers.OpenGlInterop.GlCode2882);
+			GlInteropWrappers.OpenGlInterop.GlEnable(GlInteropWrappers.OpenGlInterop.GL_LINE_STIPPLE);
+			GlInteropWrappers.OpenGlInterop.GlEnable(GlInteropWrappers.OpenGlInterop.GL_POLYGON_STIPPLE);
 		}
 
 		internal void DisableDrawState()
 		{
-			GlInteropWrappers.OpenGlInterop.GlDisable(GlInteropWrappers.OpenGlInterop.GlCode2852);
-			GlInteropWrappers.OpenGlInterop.GlDisable(GlInteropWrappers.OpenGlInterop.GlCode2882);
+			GlInteropWrappers.OpenGlInterop.GlDisable(GlInteropWrappers.OpenGlInterop.GL_LINE_STIPPLE);
+			GlInteropWrappers.OpenGlInterop.GlDisable(GlInteropWrappers.OpenGlInterop.GL_POLYGON_STIPPLE);
 		}
 
 		internal Point3d ScreenToWorld(Rectangle bounds, Point location)

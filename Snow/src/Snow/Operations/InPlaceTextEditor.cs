@@ -748,7 +748,7 @@ namespace Snow.Operations
             // effect.
             OpenGlInterop.GlEnable(3042u);
             OpenGlInterop.GlColor4d(0, 0, 255, 0.5);
-            OpenGlInterop.GlBegin(OpenGlInterop.ConstSeven);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_QUADS);
             OpenGlInterop.GlVertex2d(x, y);
             OpenGlInterop.GlVertex2d(x, y0);
             OpenGlInterop.GlVertex2d(x + len, y0);

@@ -587,7 +587,7 @@ namespace GlInteropWrappers {
          double step = (Math.PI * 2.0 / (double)segments);
          double angle = startAngle;
          double endAngle = startAngle + sweepAngle;
-         GlBegin(3u);
+         GlBegin(GL_LINE_STRIP);
 
          while (angle < endAngle) {
             GlVertex2d(radius * Math.Cos(angle), radius * Math.Sin(angle));

@@ -16,7 +16,7 @@ namespace Shapes
             double y = Point.Y < Point4.Y ? Point.Y : Point4.Y;
             double x2 = Point.X > Point4.X ? Point.X : Point4.X;
             double y2 = Point.Y > Point4.Y ? Point.Y : Point4.Y;
-            GlInteropWrappers.OpenGlInterop.GlEnable(3042);
+            GlInteropWrappers.OpenGlInterop.GlEnable(GlInteropWrappers.OpenGlInterop.GL_BLEND);
             // The fill colour depends on drag direction: a first corner to the right of the second
             // gives one tint, otherwise the other, both with alpha 0.3.
             if (Point.X > Point4.X)
@@ -24,19 +24,19 @@ namespace Shapes
             else GlInteropWrappers.OpenGlInterop.GlColor4d(0, 0, 255, 0.3);
             // The four vertices go round the rectangle in order, from the min corner up, across
             // and down.
-            GlInteropWrappers.OpenGlInterop.GlBegin(7);
+            GlInteropWrappers.OpenGlInterop.GlBegin(GlInteropWrappers.OpenGlInterop.GL_QUADS);
             GlInteropWrappers.OpenGlInterop.GlVertex2d(x, y);
             GlInteropWrappers.OpenGlInterop.GlVertex2d(x, y2);
             GlInteropWrappers.OpenGlInterop.GlVertex2d(x2, y2);
             GlInteropWrappers.OpenGlInterop.GlVertex2d(x2, y);
             GlInteropWrappers.OpenGlInterop.GlEnd();
-            GlInteropWrappers.OpenGlInterop.GlDisable(3042);
+            GlInteropWrappers.OpenGlInterop.GlDisable(GlInteropWrappers.OpenGlInterop.GL_BLEND);
             // Only a right-to-left drag gets a stippled outline, and the disable at the end is
             // guarded by the same test so the state is paired.
             if (Point.X > Point4.X)
             {
                 GlInteropWrappers.OpenGlInterop.GlLineStipple(3, 43690);
-                GlInteropWrappers.OpenGlInterop.GlEnable(2852);
+                GlInteropWrappers.OpenGlInterop.GlEnable(GlInteropWrappers.OpenGlInterop.GL_LINE_STIPPLE);
             }
             // The outline is drawn after the fill, so it stays on top of the shaded area.
             GlInteropWrappers.OpenGlInterop.GlColor3d(255, 255, 255);
@@ -44,7 +44,7 @@ namespace Shapes
             g.DrawLine(x, y2, x2, y2);
             g.DrawLine(x2, y2, x2, y);
             g.DrawLine(x, y, x2, y);
-            if (Point.X > Point4.X) GlInteropWrappers.OpenGlInterop.GlDisable(2852);
+            if (Point.X > Point4.X) GlInteropWrappers.OpenGlInterop.GlDisable(GlInteropWrappers.OpenGlInterop.GL_LINE_STIPPLE);
         }
         /// <summary>
         /// The first corner stays fixed and only the second follows the cursor.

@@ -32,7 +32,7 @@ namespace Snow
 			// Build a 2d bounds rectangle from the base point and the current point
 			Bound2d r=new Bound2d(Point.To2d(),pt.To2d());
 			// Enable blending for the translucent fill
-			GlInteropWrappers.OpenGlInterop.GlEnable(3042);
+			GlInteropWrappers.OpenGlInterop.GlEnable(GlInteropWrappers.OpenGlInterop.GL_BLEND);
 
 			// This test repeats at each style change below. All three must use the same condition,
 			// or the dashed-line state is enabled without being turned off again.
@@ -56,14 +56,14 @@ namespace Snow
 			GlInteropWrappers.OpenGlInterop.GlEnd();
 
 			// Disable blending again
-			GlInteropWrappers.OpenGlInterop.GlDisable(3042);
+			GlInteropWrappers.OpenGlInterop.GlDisable(GlInteropWrappers.OpenGlInterop.GL_BLEND);
 
 			// Dashing applies only to the outline drawn below, not to the fill. Blending is
 			// already off at this point.
 			if (Point.X>pt.X)
 			{
 				// If the point is to the left, draw the outline dashed
-				GlInteropWrappers.OpenGlInterop.GlEnable(2852);
+				GlInteropWrappers.OpenGlInterop.GlEnable(GlInteropWrappers.OpenGlInterop.GL_LINE_STIPPLE);
 			}
 
 			// Draw the 4 lines to make up the rectangle in white
@@ -76,7 +76,7 @@ namespace Snow
 			// This pairs with the enable above so later drawing is not left dashed.
 			if (Point.X>pt.X)
 			{
-				GlInteropWrappers.OpenGlInterop.GlDisable(2852);
+				GlInteropWrappers.OpenGlInterop.GlDisable(GlInteropWrappers.OpenGlInterop.GL_LINE_STIPPLE);
 			}
 		}	
 	}

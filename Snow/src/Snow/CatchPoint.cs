@@ -40,7 +40,7 @@ namespace Snow
 			OpenGlInterop.GlColor3ub(255, 127, 0);
 			// Mode 2 is a closed outline in OpenGL, so four vertices give a square without
 			// repeating the first one.
-			OpenGlInterop.GlBegin(2);
+			OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
 			OpenGlInterop.GlVertex2d(point.X - h, point.Y - h);
 			OpenGlInterop.GlVertex2d(point.X - h, point.Y + h);
 			OpenGlInterop.GlVertex2d(point.X + h, point.Y + h);
@@ -49,7 +49,7 @@ namespace Snow
 
 			//绘制一个小方框
 			h = 4 * z;
-			OpenGlInterop.GlBegin(2);
+			OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
 			OpenGlInterop.GlVertex2d(point.X - h, point.Y - h);
 			OpenGlInterop.GlVertex2d(point.X - h, point.Y + h);
 			OpenGlInterop.GlVertex2d(point.X + h, point.Y + h);
@@ -72,7 +72,7 @@ namespace Snow
 
             //绘制一个三角形空心
             OpenGlInterop.GlColor3ub(255, 127, 0);
-            OpenGlInterop.GlBegin(2);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
             OpenGlInterop.GlVertex2d(point.X - h, point.Y - h);
             OpenGlInterop.GlVertex2d(point.X, point.Y + h);
             OpenGlInterop.GlVertex2d(point.X + h, point.Y - h);
@@ -80,7 +80,7 @@ namespace Snow
 
             //绘制小一点的三角形
             h = 4 * z;
-            OpenGlInterop.GlBegin(2);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
             OpenGlInterop.GlVertex2d(point.X - h, point.Y - h);
             OpenGlInterop.GlVertex2d(point.X, point.Y + h);
             OpenGlInterop.GlVertex2d(point.X + h, point.Y - h);
@@ -103,13 +103,13 @@ namespace Snow
             OpenGlInterop.GlColor3ub(255, 127, 0);
             // The diamond is two triangles sharing the point as a vertex, upper and lower halves
             // drawn as separate loops.
-            OpenGlInterop.GlBegin(2);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
             OpenGlInterop.GlVertex2d(point.X, point.Y);
             OpenGlInterop.GlVertex2d(point.X - h, point.Y + h);
             OpenGlInterop.GlVertex2d(point.X + h, point.Y + h);
             OpenGlInterop.GlEnd();
 
-            OpenGlInterop.GlBegin(2);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
             OpenGlInterop.GlVertex2d(point.X, point.Y);
             OpenGlInterop.GlVertex2d(point.X - h, point.Y - h);
             OpenGlInterop.GlVertex2d(point.X + h, point.Y - h);
@@ -118,7 +118,7 @@ namespace Snow
             //绘制一个小菱形
             h = 4 * z;
             OpenGlInterop.GlColor3ub(255, 127, 0);
-            OpenGlInterop.GlBegin(2);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
             // The inner triangles start one z above and below the point, so they sit clear of the
             // outer ones.
             OpenGlInterop.GlVertex2d(point.X, point.Y + z);
@@ -126,7 +126,7 @@ namespace Snow
             OpenGlInterop.GlVertex2d(point.X + h, point.Y + h);
             OpenGlInterop.GlEnd();
 
-            OpenGlInterop.GlBegin(2);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
             OpenGlInterop.GlVertex2d(point.X, point.Y - z);
             OpenGlInterop.GlVertex2d(point.X - h, point.Y - h);
             OpenGlInterop.GlVertex2d(point.X + h, point.Y - h);
@@ -152,7 +152,7 @@ namespace Snow
             OpenGlInterop.GlColor3ub(255, 127, 0);
             // Mode 3 is an open line strip, so the right-angle outline is not closed back to its
             // start.
-            OpenGlInterop.GlBegin(3);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_STRIP);
             OpenGlInterop.GlVertex2d(point.X - h1, point.Y + h1);
             OpenGlInterop.GlVertex2d(point.X - h1, point.Y - h1);
             OpenGlInterop.GlVertex2d(point.X + h1, point.Y - h1);
@@ -162,7 +162,7 @@ namespace Snow
             OpenGlInterop.GlEnd();
 
             //绘制一个小直角
-            OpenGlInterop.GlBegin(3);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_STRIP);
             // The second angle is a strip one z thick whose corner is on the snapped point.
             OpenGlInterop.GlVertex2d(point.X - h1, point.Y);
             OpenGlInterop.GlVertex2d(point.X, point.Y);
@@ -189,23 +189,23 @@ namespace Snow
             double h2 = 5.5 * z;              //xX交叉线尺寸
 
             OpenGlInterop.GlColor3ub(255, 127, 0);
-            OpenGlInterop.GlBegin(3);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_STRIP);
             OpenGlInterop.GlVertex2d(point.X - h1, point.Y - h2);
             OpenGlInterop.GlVertex2d(point.X + h2, point.Y + h1);
             OpenGlInterop.GlEnd();
 
-            OpenGlInterop.GlBegin(3);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_STRIP);
             OpenGlInterop.GlVertex2d(point.X - h2, point.Y - h1);
             OpenGlInterop.GlVertex2d(point.X + h1, point.Y + h2);
             OpenGlInterop.GlEnd();
 
             // The remaining two strips mirror the first pair in Y to form the other diagonal.
-            OpenGlInterop.GlBegin(3);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_STRIP);
             OpenGlInterop.GlVertex2d(point.X - h1, point.Y + h2);
             OpenGlInterop.GlVertex2d(point.X + h2, point.Y - h1);
             OpenGlInterop.GlEnd();
 
-            OpenGlInterop.GlBegin(3);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_STRIP);
             OpenGlInterop.GlVertex2d(point.X - h2, point.Y + h1);
             OpenGlInterop.GlVertex2d(point.X + h1, point.Y - h2);
             OpenGlInterop.GlEnd();

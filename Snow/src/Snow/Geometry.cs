@@ -410,7 +410,7 @@ namespace Snow
             Grand.Point2d d = default(Grand.Point2d);
             // Vertex order goes around the quad: sp+n, sp−n, ep−n, ep+n. Changing the order makes
             // the quad twist into a bow-tie.
-            OpenGlInterop.GlBegin(7u);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_QUADS);
             Grand.Vector2d e = c * startW;
             d = sp + e;
             OpenGlInterop.GlVertex2d(d.X, d.Y);
@@ -439,7 +439,7 @@ namespace Snow
         /// </summary>
         public virtual void DrawLine(Grand.Point3d sp, Grand.Point3d ep)
         {
-            OpenGlInterop.GlBegin(1u);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINES);
             OpenGlInterop.GlVertex3d(sp.X, sp.Y, sp.Z);
             OpenGlInterop.GlVertex3d(ep.X, ep.Y, ep.Z);
             OpenGlInterop.GlEnd();
@@ -449,7 +449,7 @@ namespace Snow
         /// </summary>
         public virtual void DrawLine(double x1, double y1, double x2, double y2)
         {
-            OpenGlInterop.GlBegin(1u);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINES);
             OpenGlInterop.GlVertex2d(x1, y1);
             OpenGlInterop.GlVertex2d(x2, y2);
             OpenGlInterop.GlEnd();
@@ -907,7 +907,7 @@ namespace Snow
                 // right start.
                 for (int l = 0; l < num - 1; l++)
                 {
-                    OpenGlInterop.GlBegin(7u);
+                    OpenGlInterop.GlBegin(OpenGlInterop.GL_QUADS);
                     OpenGlInterop.GlVertex2d(array6[l * 2].X, array6[l * 2].Y);
                     OpenGlInterop.GlVertex2d(array6[l * 2 + 1].X, array6[l * 2 + 1].Y);
                     OpenGlInterop.GlVertex2d(array7[l * 2 + 1].X, array7[l * 2 + 1].Y);
@@ -962,7 +962,7 @@ namespace Snow
             // An extruded wall: a quad strip (primitive 8) of vertical quads from z = 0 to z = h
             // along the points. When close is set and the first and last points differ, the first
             // edge is repeated to close the wall. No null or count checks are made here.
-            OpenGlInterop.GlBegin(8u);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_QUAD_STRIP);
             for (int i = 0; i < ps.Count; i++)
             {
                 Grand.Point2d point2d = ps[i];
@@ -1299,7 +1299,7 @@ namespace Snow
             {
                 return;
             }
-            OpenGlInterop.GlBegin(3u);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_STRIP);
             OpenGlInterop.GlVertex2d(array[0].X, array[0].Y);
             for (int i = 1; i < array.Length; i++)
             {
@@ -1336,7 +1336,7 @@ namespace Snow
             {
                 return;
             }
-            OpenGlInterop.GlBegin(3u);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_STRIP);
             OpenGlInterop.GlVertex2d(array[0].X, array[0].Y);
             int i;
             for (i = 1; i < array.Length; i++)
@@ -1377,7 +1377,7 @@ namespace Snow
             {
                 return;
             }
-            OpenGlInterop.GlBegin(3u);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_STRIP);
             OpenGlInterop.GlVertex2d(array[0].X, array[0].Y);
             for (int i = 1; i < array.Length; i++)
             {
@@ -1835,7 +1835,7 @@ namespace Snow
         /// </summary>
         public void FillFace(Grand.Point3d p1, Grand.Point3d p2, Grand.Point3d p3)
         {
-            OpenGlInterop.GlBegin(4u);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_TRIANGLES);
             OpenGlInterop.GlVertex3d(p1.X, p1.Y, p1.Z);
             OpenGlInterop.GlVertex3d(p2.X, p2.Y, p2.Z);
             OpenGlInterop.GlVertex3d(p3.X, p3.Y, p3.Z);
@@ -1848,7 +1848,7 @@ namespace Snow
         {
             // A triangle strip (primitive 5). The vertex order is bottom-left, bottom-right,
             // top-left, top-right, which forms the two triangles of the rectangle.
-            OpenGlInterop.GlBegin(5u);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_TRIANGLE_STRIP);
             OpenGlInterop.GlVertex2d(pt.X, pt.Y);
             OpenGlInterop.GlVertex2d(pt.X + w, pt.Y);
             OpenGlInterop.GlVertex2d(pt.X, pt.Y + h);
@@ -1966,10 +1966,10 @@ namespace Snow
             // untouched.
             if (c.A < 0xFF && c.A > 0)
             {
-                OpenGlInterop.GlDisable(2929);
-                OpenGlInterop.GlEnable(3042);
+                OpenGlInterop.GlDisable(OpenGlInterop.GL_DEPTH_TEST);
+                OpenGlInterop.GlEnable(OpenGlInterop.GL_BLEND);
             }
-            OpenGlInterop.GlBegin(7);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_QUADS);
             OpenGlInterop.GlVertex3d(pt.X, pt.Y, pt.Z);
             OpenGlInterop.GlVertex3d(pt.X + xw, pt.Y, pt.Z);
             OpenGlInterop.GlVertex3d(pt.X + xw, pt.Y, pt.Z + length);
@@ -1993,8 +1993,8 @@ namespace Snow
 
             if (c.A < 0xFF && c.A > 0)
             {
-                OpenGlInterop.GlDisable(3042);
-                OpenGlInterop.GlEnable(2929);
+                OpenGlInterop.GlDisable(OpenGlInterop.GL_BLEND);
+                OpenGlInterop.GlEnable(OpenGlInterop.GL_DEPTH_TEST);
             }
         }
 
@@ -2010,8 +2010,8 @@ namespace Snow
             OpenGlInterop.GlColor4ub(c.R, c.G, c.B, c.A);
             if (c.A < 0xFF && c.A > 0)
             {
-                OpenGlInterop.GlDisable(2929);
-                OpenGlInterop.GlEnable(3042);
+                OpenGlInterop.GlDisable(OpenGlInterop.GL_DEPTH_TEST);
+                OpenGlInterop.GlEnable(OpenGlInterop.GL_BLEND);
             }
             // Vertices are emitted in order as a single polygon (GL_POLYGON). The points are
             // expected to be planar and convex.
@@ -2023,8 +2023,8 @@ namespace Snow
             OpenGlInterop.GlEnd();
             if (c.A < 0xFF && c.A > 0)
             {
-                OpenGlInterop.GlDisable(3042);
-                OpenGlInterop.GlEnable(2929);
+                OpenGlInterop.GlDisable(OpenGlInterop.GL_BLEND);
+                OpenGlInterop.GlEnable(OpenGlInterop.GL_DEPTH_TEST);
             }
         }
 
@@ -2065,7 +2065,7 @@ namespace Snow
 
             OpenGlInterop.GlColor4ub(c.R, c.G, c.B, c.A);
 
-            OpenGlInterop.GlDisable(2929);//关闭深度测试。
+            OpenGlInterop.GlDisable(OpenGlInterop.GL_DEPTH_TEST);//关闭深度测试。
         }
 
         /// <summary>
@@ -2075,7 +2075,7 @@ namespace Snow
         {
             if (g.GetType() != typeof(Geometry)) return;
 
-            OpenGlInterop.GlDisable(3042);
+            OpenGlInterop.GlDisable(OpenGlInterop.GL_BLEND);
         }
         /// <summary>
         /// 多个圆弧联动绘制。

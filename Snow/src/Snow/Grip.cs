@@ -56,7 +56,7 @@ namespace Snow
             double len1 = 6 * z;
             g.SetColor((byte)0x5b, (byte)0x5b, (byte)0x5b);
             {
-                OpenGlInterop.GlBegin(7);
+                OpenGlInterop.GlBegin(OpenGlInterop.GL_QUADS);
                 OpenGlInterop.GlVertex2d(Point.X - len1, Point.Y - len1);
                 OpenGlInterop.GlVertex2d(Point.X - len1, Point.Y + len1);
                 OpenGlInterop.GlVertex2d(Point.X + len1, Point.Y + len1);
@@ -67,7 +67,7 @@ namespace Snow
             double len2 = 5 * z;
             g.SetColor((byte)0, (byte)127, (byte)255);
             {
-                OpenGlInterop.GlBegin(7);
+                OpenGlInterop.GlBegin(OpenGlInterop.GL_QUADS);
                 OpenGlInterop.GlVertex2d(Point.X - len2, Point.Y - len2);
                 OpenGlInterop.GlVertex2d(Point.X - len2, Point.Y + len2);
                 OpenGlInterop.GlVertex2d(Point.X + len2, Point.Y + len2);

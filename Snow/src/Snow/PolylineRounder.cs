@@ -50,7 +50,7 @@ namespace Snow
             axis = axis.Normal();
             Vector3d u = Math.Abs(axis.Z) < 0.9 ? (axis % new Vector3d(0, 0, 1)).Normal() : (axis % new Vector3d(1, 0, 0)).Normal();
             Vector3d w = axis % u;
-            OpenGlInterop.GlBegin(8u);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_QUAD_STRIP);
             for (int k = 0; k <= sides; k++)
             {
                 double a = Math.PI * 2 * k / sides;

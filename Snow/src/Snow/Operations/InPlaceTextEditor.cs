@@ -746,7 +746,7 @@ namespace Snow.Operations
             double y0 = y + TextHeight * 1.2;
             // 3042 is GL_BLEND, which is enabled only around the quad so the 0.5 alpha takes
             // effect.
-            OpenGlInterop.GlEnable(3042u);
+            OpenGlInterop.GlEnable(OpenGlInterop.GL_BLEND);
             OpenGlInterop.GlColor4d(0, 0, 255, 0.5);
             OpenGlInterop.GlBegin(OpenGlInterop.GL_QUADS);
             OpenGlInterop.GlVertex2d(x, y);
@@ -754,7 +754,7 @@ namespace Snow.Operations
             OpenGlInterop.GlVertex2d(x + len, y0);
             OpenGlInterop.GlVertex2d(x + len, y);
             OpenGlInterop.GlEnd();
-            OpenGlInterop.GlDisable(3042u);
+            OpenGlInterop.GlDisable(OpenGlInterop.GL_BLEND);
         }
 
         #endregion

@@ -65,13 +65,11 @@ namespace Shapes
         /// </summary>
         public Grand.Point3d GetMinCorner()
         {
-            Grand.Point3d c = new Grand.Point3d(Point.X < Point4.X ? Point.X : Point4.X, Point.Y < Point4.Y ? Point.Y : Point4.Y, 0);
-            return c;
+            return new Grand.Point3d(Point.X < Point4.X ? Point.X : Point4.X, Point.Y < Point4.Y ? Point.Y : Point4.Y, 0);
         }
         public Grand.Point3d GetMaxCorner()
         {
-            Grand.Point3d c = new Grand.Point3d(Point.X > Point4.X ? Point.X : Point4.X, Point.Y > Point4.Y ? Point.Y : Point4.Y, 0);
-            return c;
+            return new Grand.Point3d(Point.X > Point4.X ? Point.X : Point4.X, Point.Y > Point4.Y ? Point.Y : Point4.Y, 0);
         }
         /// <summary>
         /// True for a left-to-right drag, including a zero-width one; this matches the direction

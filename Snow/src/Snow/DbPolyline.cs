@@ -209,8 +209,7 @@ namespace Snow
             {
                 this.WrapIndex(ref i);
                 PolyPoint ph = this._pts[i];
-                Point2d p = ph.Point();
-                return p;
+                return ph.Point();
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -359,16 +358,14 @@ namespace Snow
                 Point2d p1 = pt.To2d();
                 PolyPoint ph = this._pts[this._pts.Count - 1];
                 Point2d p2 = ph.To2d();
-                SegmentLine2d sl = new SegmentLine2d(p2, p1);
-                return sl;
+                return new SegmentLine2d(p2, p1);
             }
             else
             {
                 PolyPoint pt = this._pts[i + 1];
                 Point2d p1 = pt.To2d();
                 Point2d p2 = this._pts[i].To2d();
-                SegmentLine2d sl = new SegmentLine2d(p2, p1);
-                return sl;
+                return new SegmentLine2d(p2, p1);
             }
         }
         [DisplayName("闭合")]

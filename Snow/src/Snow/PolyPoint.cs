@@ -41,18 +41,15 @@ namespace Snow {
             Bulge = 0;
         }
         public Point2d Point() {
-            Point2d pt = new Point2d(X, Y);
-            return pt;
+            return new Point2d(X, Y);
         }
 
         public Point2d To2d() {
-            Point2d pt = new Point2d(X, Y);
-            return pt;
+            return new Point2d(X, Y);
         }
 
         public Point3d To3d() {
-            Point3d pt = new Point3d(X, Y, 0);
-            return pt;
+            return new Point3d(X, Y, 0);
         }
 
         public override string ToString() {
@@ -60,8 +57,7 @@ namespace Snow {
         }
 
         public static Vector2d operator -(PolyPoint p1, PolyPoint p2) {
-            Vector2d v = new Vector2d(p1.X - p2.X, p1.Y - p2.Y);
-            return v;
+            return new Vector2d(p1.X - p2.X, p1.Y - p2.Y);
         }
         /// <summary>
         /// Signed area of a closed outline, using the shoelace sum. The edge from the last vertex

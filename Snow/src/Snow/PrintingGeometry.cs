@@ -59,8 +59,7 @@ using LineDrawing;
                 pt.X *= scaleX;
                 pt.Y *= scaleY;
 
-                PointF pt2 = new PointF((float)pt.X, (float)pt.Y);
-                return pt2;
+                return new PointF((float)pt.X, (float)pt.Y);
             }
             /// <summary>
             /// Same mapping as the 2D overload. Z is dropped after the matrix is applied.
@@ -75,8 +74,7 @@ using LineDrawing;
                 pt.X *= scaleX;
                 pt.Y *= scaleY;
 
-                PointF pt2 = new PointF((float)pt.X, (float)pt.Y);
-                return pt2;
+                return new PointF((float)pt.X, (float)pt.Y);
             }
             [MethodImpl(MethodImplOptions.NoInlining)] public PrintingGeometry(System.Drawing.Graphics g, Grand.Point2d minPt, Grand.Point2d maxPt, Grand.Point2d zs, int colorMode, float lineW, float textLineW,
                 Dictionary<string, DimType> dims)

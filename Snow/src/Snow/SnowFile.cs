@@ -27,8 +27,7 @@ namespace Snow
         [MethodImpl(MethodImplOptions.NoInlining)] public static SnowFile OpenFile(string path)
         {
             Byte[] bs = File.ReadAllBytes(path);
-            SnowFile fs = new SnowFile(bs);
-            return fs;
+            return new SnowFile(bs);
         }
         /// <summary>
         /// Returns null for null or empty text. The rest must be valid Base64, or the conversion
@@ -39,8 +38,7 @@ namespace Snow
             if (data == null || data == "")
                 return null;
             Byte[] bs = System.Convert.FromBase64String(data);
-            SnowFile fs = new SnowFile(bs);
-            return fs;
+            return new SnowFile(bs);
         }
         /// <summary>
         /// Returns null for null or empty text. Each character becomes exactly one byte: a fixed
@@ -53,8 +51,7 @@ namespace Snow
             Byte[] bs = new Byte[dt.Length];
             for (Int32 i = 0; i < dt.Length; i++)
                 bs[i] = (Byte)(dt[i] - 21000);
-            SnowFile fs = new SnowFile(bs);
-            return fs;
+            return new SnowFile(bs);
         }
         /// <summary>
         /// Layout: an Int32 count, then that many points. An empty polygon writes only a count of

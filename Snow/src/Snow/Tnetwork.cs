@@ -385,8 +385,7 @@ namespace Snow
                 Bound3d aABB = this.GetBounds();
                 if (!aABB.IsUnion(k.GetBounds()))
                 {
-                    bool result = false;
-                    return result;
+                    return false;
                 }
                 int[] sidesOfThis = new int[]
 				{
@@ -398,8 +397,7 @@ namespace Snow
                 // crossing segment; coplanar faces are therefore never cut.
                 if (sidesOfThis[0] == sidesOfThis[1] && sidesOfThis[1] == sidesOfThis[2])
                 {
-                    bool result = false;
-                    return result;
+                    return false;
                 }
                 int[] sidesOfOther = new int[]
 				{
@@ -409,8 +407,7 @@ namespace Snow
 				};
                 if (sidesOfOther[0] == sidesOfOther[1] && sidesOfOther[1] == sidesOfOther[2])
                 {
-                    bool result = false;
-                    return result;
+                    return false;
                 }
                 // Built from the two planes, each given as normal and a point; it is treated as
                 // the line where they meet.

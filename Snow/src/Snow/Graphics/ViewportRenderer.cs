@@ -263,8 +263,7 @@ namespace Snow.Graphics
 			// Window y grows downward while OpenGL y grows upward, so y is flipped against the
 			// viewport height; the result keeps x and y and drops z.
 			GlInteropWrappers.OpenGlInterop.GluUnProject(location.X, (double)viewport[3] - (double)location.Y, NearPlane, modelView, projection, viewport, ref x, ref y, ref z);
-			Point3d result = new Point3d(x, y, 0.0);
-			return result;
+			return new Point3d(x, y, 0.0);
 		}
 
 		internal Point WorldToScreen(Rectangle bounds, Point3d point)

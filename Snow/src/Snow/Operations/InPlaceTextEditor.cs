@@ -370,15 +370,12 @@ namespace Snow.Operations
             double[] length;
             Point2d[] renL;
             Bound2d b = GetTextBound(out dc, out length, out renL);
-            bool contain = b.Contain(p.To2d());
-
-            return contain;
+            return b.Contain(p.To2d());
         }
 
         public bool HitTest(Point3d p)
         {
-            bool contain = WorldPoint2LineText(ref p);
-            return contain;
+            return WorldPoint2LineText(ref p);
         }
 
         /// <summary>

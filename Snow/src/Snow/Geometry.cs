@@ -306,7 +306,7 @@ namespace Snow
                     ((float) a /255.0f),
                     ((float) b/255.0f),
                     ((float) c/255.0f),
-                    (float) 1.0f
+                    1.0f
             };
             OpenGlInterop.GlMaterialfv(OpenGlInterop.GL_FRONT, OpenGlInterop.GL_EMISSION, d);
         }
@@ -2044,10 +2044,10 @@ namespace Snow
 
             var d = new float[]
             {
-                (float)(c.R/255.0f),
-                (float)(c.G/255.0f),
-                (float)(c.B/255.0f),
-                (float)(c.A/255.0f)
+                c.R/255.0f,
+                c.G/255.0f,
+                c.B/255.0f,
+                c.A/255.0f
             };
 
             OpenGlInterop.GlMaterialfv(OpenGlInterop.GL_FRONT, OpenGlInterop.GL_EMISSION, d);

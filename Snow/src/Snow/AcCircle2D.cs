@@ -145,11 +145,11 @@ namespace Snow
         {
             // The grip data is the index that MoveGripPoints switches on: 0 for the centre, then 1
             // to 4 for right, top, left and bottom.
-            gs.Add(new Grip(mCircle, (object)0)); //圆心
-            gs.Add(new Grip(mCircle + new Vector2d(mRadius, 0), (object)1)); //右 
-            gs.Add(new Grip(mCircle + new Vector2d(0, mRadius), (object)2)); //上
-            gs.Add(new Grip(mCircle + new Vector2d(-mRadius, 0), (object)3)); //左
-            gs.Add(new Grip(mCircle + new Vector2d(0, -mRadius), (object)4)); //下
+            gs.Add(new Grip(mCircle, 0)); //圆心
+            gs.Add(new Grip(mCircle + new Vector2d(mRadius, 0), 1)); //右 
+            gs.Add(new Grip(mCircle + new Vector2d(0, mRadius), 2)); //上
+            gs.Add(new Grip(mCircle + new Vector2d(-mRadius, 0), 3)); //左
+            gs.Add(new Grip(mCircle + new Vector2d(0, -mRadius), 4)); //下
         }
 
         /// <summary>

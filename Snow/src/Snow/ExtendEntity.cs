@@ -188,19 +188,19 @@ namespace Snow
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public override void CollectIntersections(Entity[] Ent2s)
+            public override void CollectIntersections(Entity[] others)
             {
-                foreach (Entity other in Ent2s)
+                foreach (Entity other in others)
                 {
                     if (!other.Equals(entity))
                     {
                         if (other is ISegment2D)
                         {
-                            IntersectSegment((object)other as ISegment2D);
+                            IntersectSegment(other as ISegment2D);
                         }
                         else
                         {
-                            IntersectPolyline((object)other as IPolyline2D);
+                            IntersectPolyline(other as IPolyline2D);
                         }
                     }
                 }

@@ -893,11 +893,11 @@ namespace Snow
         public void Show(Grand.Point3d sp, Grand.Point3d ep)
         {
             var bound = new Bound3d(sp, ep);
-            double Rat11 = (bound.XSize + 100) / this.ClientRectangle.Width;
-            double Rat21 = (bound.YSize + 100) / this.ClientRectangle.Height;
+            double ratioX = (bound.XSize + 100) / this.ClientRectangle.Width;
+            double ratioY = (bound.YSize + 100) / this.ClientRectangle.Height;
 
             Point3d ptCore = bound.CorePoint();
-            Renderer.Zoom = Rat11 > Rat21 ? Rat11 : Rat21;
+            Renderer.Zoom = ratioX > ratioY ? ratioX : ratioY;
             Matrax3d mt = new Matrax3d(1, 0, 0, -ptCore.X, 0, 1, 0, -ptCore.Y, 0, 0, 1, 0, 0, 0, 0, 1);
             Renderer.ViewMatrix = mt;
             Draw();

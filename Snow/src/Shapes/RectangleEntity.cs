@@ -27,7 +27,7 @@ namespace Shapes {
             else { maxY = this._secondCorner.Y; }
             // Mode 2 is GL_LINE_LOOP, so the fourth vertex is joined back to the first to close
             // the outline.
-            OpenGlInterop.GlBegin(2U);
+            OpenGlInterop.GlBegin(OpenGlInterop.GL_LINE_LOOP);
             OpenGlInterop.GlVertex2d(minX, minY);
             OpenGlInterop.GlVertex2d(minX, maxY);
             OpenGlInterop.GlVertex2d(maxX, maxY);

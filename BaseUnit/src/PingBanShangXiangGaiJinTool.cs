@@ -9,8 +9,6 @@ using Grand;
 
 using BaseLib;
 
-using sw = System.Math;
-
 using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
 
 namespace BaseUnit
@@ -197,20 +195,20 @@ namespace BaseUnit
             double XW1 = 0, XW2 = 0, YW1 = 0, YW2 = 0;
             double powXW1 = 0, powYW1 = 0;
 
-            Line2d HazakuraX1 = new Line2d(), HazakuraX2 = new Line2d(), HazakuraY1 = new Line2d(), HazakuraY2 = new Line2d();
+            Line2d BoundaryX1 = new Line2d(), BoundaryX2 = new Line2d(), BoundaryY1 = new Line2d(), BoundaryY2 = new Line2d();
             Int32 NumberX1 = 0, NumberY1 = 0;
             // Note the crossing: the X-direction grid lines give the Y boundary lines and widths,
             // while the bar count for X bars uses SpecX spacing.
-            FenXi2(X1LS, ref HazakuraY1, ref HazakuraY2, ref YW1, ref YW2, ref powXW1, ref NumberX1, (int)SpecX.JJ);
-            FenXi2(Y1LS, ref HazakuraX1, ref HazakuraX2, ref XW1, ref XW2, ref powYW1, ref NumberY1, (int)SpecY.JJ);
+            FenXi2(X1LS, ref BoundaryY1, ref BoundaryY2, ref YW1, ref YW2, ref powXW1, ref NumberX1, (int)SpecX.JJ);
+            FenXi2(Y1LS, ref BoundaryX1, ref BoundaryX2, ref XW1, ref XW2, ref powYW1, ref NumberY1, (int)SpecY.JJ);
 
-            Point2d Y1 = HazakuraX1.IntersectPoint(HazakuraY1);
+            Point2d Y1 = BoundaryX1.IntersectPoint(BoundaryY1);
 
-            Point2d Y2 = HazakuraX2.IntersectPoint(HazakuraY1);
+            Point2d Y2 = BoundaryX2.IntersectPoint(BoundaryY1);
 
             Point2d X1 = Y1;
 
-            Point2d X2 = HazakuraX1.IntersectPoint(HazakuraY2);
+            Point2d X2 = BoundaryX1.IntersectPoint(BoundaryY2);
 
             // Moves the bar lines from the boundary into the slab by the offset Pt found in
             // FenXi2.
@@ -316,15 +314,15 @@ namespace BaseUnit
             eL.Point = LS[LS.Count - 1].Item1;
             eL.Vector = LS[LS.Count - 1].Item2;
             //连接
-            int Cwg1 = sw.Abs((int)Exp.Eval(PinBanJinControl.StartD, false, "j", jj)) * 2;
+            int Cwg1 = Math.Abs((int)Exp.Eval(PinBanJinControl.StartD, false, "j", jj)) * 2;
             if (LS.Count > 2)
             {
                 // With an even line count, the first and last bays are end bays and the bays in
                 // between alternate, so pairs (1,2), (3,4)… are counted.
                 if (LS.Count % 2 == 0)
                 {
-                    sW = sw.Abs(LS[1].Item3 - LS[0].Item3);
-                    eW = sw.Abs(LS[LS.Count - 1].Item3 - LS[LS.Count - 2].Item3);
+                    sW = Math.Abs(LS[1].Item3 - LS[0].Item3);
+                    eW = Math.Abs(LS[LS.Count - 1].Item3 - LS[LS.Count - 2].Item3);
                     if (LS.Count > 4)
                     {
                         // With six or more lines, Pt runs from line 1 to the middle of the
@@ -341,9 +339,9 @@ namespace BaseUnit
                         SL += UtilityB.GetSL((int)(LS[i + 1].Item3 - LS[i].Item3) - Cwg1, jj, 0.3);
                     }
                 }
-                else if (sw.Abs(LS[1].Item3 - LS[0].Item3) >= sw.Abs(LS[2].Item3 - LS[1].Item3))
+                else if (Math.Abs(LS[1].Item3 - LS[0].Item3) >= Math.Abs(LS[2].Item3 - LS[1].Item3))
                 {
-                    eW = sw.Abs(LS[LS.Count - 1].Item3 - LS[LS.Count - 2].Item3);
+                    eW = Math.Abs(LS[LS.Count - 1].Item3 - LS[LS.Count - 2].Item3);
                     if (LS.Count > 3)
                     {
                         Pt = LS[LS.Count - 3].Item3 - LS[0].Item3 + (LS[LS.Count - 2].Item3 - LS[LS.Count - 3].Item3) * 0.5;
@@ -359,7 +357,7 @@ namespace BaseUnit
                 }
                 else
                 {
-                    sW = sw.Abs(LS[1].Item3 - LS[0].Item3);
+                    sW = Math.Abs(LS[1].Item3 - LS[0].Item3);
                     if (LS.Count > 3)
                     {
                         Pt = (LS[2].Item3 - LS[1].Item3) * 0.5;

@@ -197,31 +197,31 @@ namespace BaseLib {
             // Counts edges crossed by a ray running from the point toward +X; an odd count means
             // inside. A point on any edge returns 1 before any counting is done.
             int Tc = 0;
-            foreach (Line LXXXX in Lines)
+            foreach (Line edge in Lines)
             {
-                if (LXXXX.PointIsUp(pt)) return 1;
-                if (LXXXX.SP.X < pt.X && LXXXX.EP.X < pt.X) continue;
+                if (edge.PointIsUp(pt)) return 1;
+                if (edge.SP.X < pt.X && edge.EP.X < pt.X) continue;
                 // An edge wholly at or above the point, or wholly below it, cannot cross the ray.
                 // The >= on one side stops a shared vertex at the ray's height from being counted
                 // twice.
-                if (LXXXX.SP.Y >= pt.Y && LXXXX.EP.Y >= pt.Y) continue;
-                if (LXXXX.SP.Y < pt.Y && LXXXX.EP.Y < pt.Y) continue;
-                if (LXXXX.SP.Y == pt.Y || LXXXX.EP.Y == pt.Y)
+                if (edge.SP.Y >= pt.Y && edge.EP.Y >= pt.Y) continue;
+                if (edge.SP.Y < pt.Y && edge.EP.Y < pt.Y) continue;
+                if (edge.SP.Y == pt.Y || edge.EP.Y == pt.Y)
                 {
                     Tc++;
                     continue;
                 }
-                if (LXXXX.SP.X >= pt.X && LXXXX.EP.X >= pt.X)
+                if (edge.SP.X >= pt.X && edge.EP.X >= pt.X)
                 {
                     Tc++;
                     continue;
                 }
-                double d1 = LXXXX.SP.Y - pt.Y;//上点与扫描线Y的长
-                double d2 = LXXXX.EP.Y - pt.Y;//下点与扫描线Y的长
+                double d1 = edge.SP.Y - pt.Y;//上点与扫描线Y的长
+                double d2 = edge.EP.Y - pt.Y;//下点与扫描线Y的长
                 // Interpolates where the edge meets the horizontal line through the point. d1 and
                 // d2 differ in sign here, so the division is by a nonzero number.
                 double d4 = d1 / (d1 - d2);
-                double d3 = LXXXX.SP.X + (LXXXX.EP.X - LXXXX.SP.X) * d4;
+                double d3 = edge.SP.X + (edge.EP.X - edge.SP.X) * d4;
                 if (d3 > pt.X)
                 {
                     Tc++;

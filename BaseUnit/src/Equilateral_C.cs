@@ -300,7 +300,7 @@ namespace BaseUnit
                     Point2d[] dcc = dkkk.IntersectPoint(Jins_2.Last());
                     if (dcc == null) { return; }
 
-                    List<SegmentLine2d> klljjj = new List<SegmentLine2d>();
+                    List<SegmentLine2d> bars = new List<SegmentLine2d>();
 
                     double jl = this.Jins_1[0].Y1 - bra_Point[0].Y;
                     // A strip narrower than one spacing gets a single bar 30 above its base, but
@@ -310,7 +310,7 @@ namespace BaseUnit
                     {
                         if (jl >= fj_jj * 0.4)
                         {
-                            klljjj.Add(new SegmentLine2d(bra_Point[0].X, bra_Point[0].Y + 30, bra_Point[1].X, bra_Point[0].Y + 30));
+                            bars.Add(new SegmentLine2d(bra_Point[0].X, bra_Point[0].Y + 30, bra_Point[1].X, bra_Point[0].Y + 30));
                         }
                     }
                     else
@@ -319,10 +319,10 @@ namespace BaseUnit
                         for (int i = 0; i < cds; i++)
                         {
                             double biaogao = bra_Point[0].Y + 30 + fj_jj * i;
-                            klljjj.Add(new SegmentLine2d(bra_Point[0].X, biaogao, bra_Point[1].X, biaogao));
+                            bars.Add(new SegmentLine2d(bra_Point[0].X, biaogao, bra_Point[1].X, biaogao));
                         }
                     }
-                    if (klljjj.Count > 0) { this.Jins_5 = klljjj.ToArray(); klljjj.Clear(); }
+                    if (bars.Count > 0) { this.Jins_5 = bars.ToArray(); bars.Clear(); }
 
                     // Minus one because the first bar sits one spacing above pp, not on it.
                     int jtz = (int)Math.Round((dcc[0].Y - pp[0].Y) / fj_jj) - 1;
@@ -339,11 +339,11 @@ namespace BaseUnit
                         {
                             Point2d dcp1 = new Line2d(biao[0], p2ljt).IntersectPoint(new Line2d(biao[2], bra_Point[5]));
                             Point2d dcp2 = new Line2d(biao[0], p2ljt).IntersectPoint(new Line2d(biao[1], bra_Point[2]));
-                            klljjj.Add(new SegmentLine2d(dcp1, dcp2));
+                            bars.Add(new SegmentLine2d(dcp1, dcp2));
                         }
                         p2ljt.Y += fj_jj;
                     }
-                    if (klljjj.Count > 0) { this.Jins_3 = klljjj.ToArray(); klljjj.Clear(); }
+                    if (bars.Count > 0) { this.Jins_3 = bars.ToArray(); bars.Clear(); }
 
                     // cnm points inward, normal to the right slope. Distances along it measure the
                     // bands parallel to that side.
@@ -355,7 +355,7 @@ namespace BaseUnit
                         {
                             Point2d pdl = new Line2d(bra_Point[2] + cnm * 30, biao[1]).IntersectPoint(new Line2d(Vector2d.YAxis, bra_Point[2]));
                             Point2d pdr = new Line2d(bra_Point[2] + cnm * 30, biao[1]).IntersectPoint(new Line2d(Vector2d.XAxis, bra_Point[3]));
-                            klljjj.Add(new SegmentLine2d(pdl, pdr));
+                            bars.Add(new SegmentLine2d(pdl, pdr));
                         }
                     }
                     else
@@ -366,10 +366,10 @@ namespace BaseUnit
                             Point2d pdc = bra_Point[2] + cnm * (30 + fj_jj * i);
                             Point2d pdl = new Line2d(pdc, biao[1]).IntersectPoint(new Line2d(Vector2d.YAxis, bra_Point[2]));
                             Point2d pdr = new Line2d(pdc, biao[1]).IntersectPoint(new Line2d(Vector2d.XAxis, bra_Point[3]));
-                            klljjj.Add(new SegmentLine2d(pdl, pdr));
+                            bars.Add(new SegmentLine2d(pdl, pdr));
                         }
                     }
-                    if (klljjj.Count > 0) { this.Jins_6 = klljjj.ToArray(); klljjj.Clear(); }
+                    if (bars.Count > 0) { this.Jins_6 = bars.ToArray(); bars.Clear(); }
 
                     // The count comes from the projection of the full width 2·pp.X onto the slope
                     // normal, less one because the first bar starts one spacing in.
@@ -379,21 +379,21 @@ namespace BaseUnit
                     {
                         Point2d dcp1 = new Line2d(biao[1], p2ljt).IntersectPoint(new Line2d(biao[0], bra_Point[0]));
                         Point2d dcp2 = new Line2d(biao[1], p2ljt).IntersectPoint(new Line2d(biao[2], bra_Point[4]));
-                        klljjj.Add(new SegmentLine2d(dcp1, dcp2));
+                        bars.Add(new SegmentLine2d(dcp1, dcp2));
                         p2ljt += cnm * fj_jj;
                     }
-                    if (klljjj.Count > 0) { this.Jins_4 = klljjj.ToArray(); return; }
+                    if (bars.Count > 0) { this.Jins_4 = bars.ToArray(); return; }
                 }
                 else if (e.mFen == 分布筋方式.双向满布)
                 {
-                    List<SegmentLine2d> klljjj = new List<SegmentLine2d>();
+                    List<SegmentLine2d> bars = new List<SegmentLine2d>();
 
                     double jl = this.Jins_1[0].Y1 - bra_Point[0].Y;
                     if (jl < fj_jj)
                     {
                         if (jl >= fj_jj * 0.4)
                         {
-                            klljjj.Add(new SegmentLine2d(bra_Point[0].X, bra_Point[0].Y + 30, bra_Point[1].X, bra_Point[0].Y + 30));
+                            bars.Add(new SegmentLine2d(bra_Point[0].X, bra_Point[0].Y + 30, bra_Point[1].X, bra_Point[0].Y + 30));
                         }
                     }
                     else
@@ -402,10 +402,10 @@ namespace BaseUnit
                         for (int i = 0; i < cds; i++)
                         {
                             double biaogao = bra_Point[0].Y + 30 + fj_jj * i;
-                            klljjj.Add(new SegmentLine2d(bra_Point[0].X, biaogao, bra_Point[1].X, biaogao));
+                            bars.Add(new SegmentLine2d(bra_Point[0].X, biaogao, bra_Point[1].X, biaogao));
                         }
                     }
-                    if (klljjj.Count > 0) { this.Jins_5 = klljjj.ToArray(); klljjj.Clear(); }
+                    if (bars.Count > 0) { this.Jins_5 = bars.ToArray(); bars.Clear(); }
 
                     // Double-direction mode truncates instead of rounding and stops 50 below the
                     // top point.
@@ -421,11 +421,11 @@ namespace BaseUnit
                         {
                             Point2d dcp1 = new Line2d(biao[0], p2ljt).IntersectPoint(new Line2d(biao[2], bra_Point[5]));
                             Point2d dcp2 = new Line2d(biao[0], p2ljt).IntersectPoint(new Line2d(biao[1], bra_Point[2]));
-                            klljjj.Add(new SegmentLine2d(dcp1, dcp2));
+                            bars.Add(new SegmentLine2d(dcp1, dcp2));
                         }
                         p2ljt.Y += fj_jj;
                     }
-                    if (klljjj.Count > 0) { this.Jins_3 = klljjj.ToArray(); klljjj.Clear(); }
+                    if (bars.Count > 0) { this.Jins_3 = bars.ToArray(); bars.Clear(); }
 
                     // The vertical bars start half a spacing right of X = 0. They are drawn
                     // mirrored, so the pair ends up one spacing apart across the centre line.
@@ -444,11 +444,11 @@ namespace BaseUnit
                         }
                         else
                         {
-                            klljjj.Add(new SegmentLine2d(pdl, pdr));
+                            bars.Add(new SegmentLine2d(pdl, pdr));
                         }
                         p2ljt.X += fj_jj;
                     }
-                    if (klljjj.Count > 0) { this.Jins_4 = klljjj.ToArray(); }
+                    if (bars.Count > 0) { this.Jins_4 = bars.ToArray(); }
                 }
             }
             /// <summary>

@@ -124,8 +124,7 @@ namespace BaseLib
             // When a second length is present the height is reported as 0.
             if (len_1_2 > 0) return 0;
             // Rise of the first leg: sin(angle)·len_1_1. 30° with 500 gives 250.
-            var h = (int)((Math.Sin(Angle / 180.0 * Math.PI)) * len_1_1);
-            return h;
+            return (int)((Math.Sin(Angle / 180.0 * Math.PI)) * len_1_1);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override String GetValue(int i)

@@ -78,8 +78,7 @@ namespace BaseLib
         public override int GetHeight()
         {
             if (len_1_2 > 0) return 0;
-            var h = (int)((Math.Sin(Angle / 180.0 * Math.PI)) * len_1_1);
-            return h;
+            return (int)((Math.Sin(Angle / 180.0 * Math.PI)) * len_1_1);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override String GetValue(int i)

@@ -100,8 +100,7 @@ namespace BaseLib
             // A leg with two lengths reports a height of 0. Otherwise the height is
             // sin(angle)*len; for example 45° and 200 give 141.
             if (len_1_2 > 0) return 0;
-            int h = (int)(Math.Sin(Angle / 180d * Math.PI) * len_1_1);
-            return h;
+            return (int)(Math.Sin(Angle / 180d * Math.PI) * len_1_1);
         }
 
         public override string GetValue(int i)

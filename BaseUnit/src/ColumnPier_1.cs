@@ -606,8 +606,7 @@ using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
                 Vector2d v = new Vector2d(_width, _height[1]).Normal();			//亚墩方向向量
                 Vector2d vBf = Vector2d.OffSet(new Vector2d(-1, 0), v) * _BF;
                 //求出缀筋的尺寸
-                double len = _height[0] + _height[1] - (vBf.Y + (v * _end[1]).Y);
-                return len;
+                return _height[0] + _height[1] - (vBf.Y + (v * _end[1]).Y);
             }
             set
             {

@@ -47,8 +47,7 @@ namespace BaseUnit
             // An element that writes nothing yields null rather than an empty package.
             if (f.Length == 0) return null;
             byte[] buff = f.ToArray();
-            CrossType ct = new CrossType(n, buff);
-            return ct;
+            return new CrossType(n, buff);
         }
 
         public Entity GetEntity()

@@ -279,8 +279,7 @@ namespace BaseUnit
 
                 public override System.ComponentModel.PropertyDescriptorCollection GetProperties(System.ComponentModel.ITypeDescriptorContext context, Object value, Attribute[] attributes)
                 {
-                    System.ComponentModel.PropertyDescriptorCollection propsp = System.ComponentModel.TypeDescriptor.GetProperties(typeof(WallJBZJ), attributes);
-                    return propsp;
+                    return System.ComponentModel.TypeDescriptor.GetProperties(typeof(WallJBZJ), attributes);
                 }
 
                 public override bool GetPropertiesSupported(System.ComponentModel.ITypeDescriptorContext context)

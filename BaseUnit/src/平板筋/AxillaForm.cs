@@ -1223,8 +1223,7 @@ namespace BaseUnit.平板筋
             Func<string> f = () =>{
                 return axillaForm.GetNUM();
             };
-            string num =  (string)axillaForm.Invoke(f, null);
-            return num;
+            return (string)axillaForm.Invoke(f, null);
         }
         /// <summary>
         /// Repeats selection so several slabs can be done in one command; any other status ends it.

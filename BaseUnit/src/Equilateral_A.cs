@@ -643,7 +643,7 @@ namespace BaseUnit
                     return false;
                 var v = t.Value;
                 if (v.SL > 20) v.SL = 20;
-                if (v.JJ > 250) v.JJ = 250;
+                if (v.JJ > ConstParam.MaxJJ) v.JJ = ConstParam.MaxJJ;
                 mJb = v;
             }
             else if (n == 8)
@@ -656,7 +656,7 @@ namespace BaseUnit
                 {
                     var i = v.Value;
                     if (i.JJ == 0) return false;
-                    if (i.JJ > 350) i.JJ = 350;
+                    if (i.JJ > ConstParam.MaxJJ_2) i.JJ = ConstParam.MaxJJ_2;
                     this.FBJ = i;
                 }
             }

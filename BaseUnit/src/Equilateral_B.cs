@@ -263,7 +263,7 @@ namespace BaseUnit
                 if (p == null || p.Value.SL == 0 || p.Value.JJ == 0) return false;
                 var k = p.Value;
                 if (k.SL > 20) k.SL = 20;
-                if (k.JJ > ConstParam.MaxJJ) k.JJ = (uint)ConstParam.MaxJJ;
+                if (k.JJ > ConstParam.MaxJJ) k.JJ = ConstParam.MaxJJ;
                 mJb = k;
             }
             else if (i == 8)
@@ -278,7 +278,7 @@ namespace BaseUnit
                 {
                     var k = p.Value;
                     if (k.JJ == 0) return false;
-                    if (k.JJ > ConstParam.MaxJJ_2) k.JJ = (uint)ConstParam.MaxJJ_2;
+                    if (k.JJ > ConstParam.MaxJJ_2) k.JJ = ConstParam.MaxJJ_2;
                     FBJ = k;
                 }
             }

@@ -753,7 +753,7 @@ namespace BaseUnit
                 if (aaa.Value.JJ == 0) { return false; }
                 SL_JB_ZJ_JJ aaa2 = aaa.Value;
                 if (aaa2.SL > 20) { aaa2.SL = 20; }
-                if (aaa2.JJ > 250) { aaa2.JJ = 250; }
+                if (aaa2.JJ > ConstParam.MaxJJ) { aaa2.JJ = ConstParam.MaxJJ; }
                 this.mJb = aaa2;
             }
             else if (id == 8)
@@ -768,7 +768,7 @@ namespace BaseUnit
                 {
                     JB_ZJ_JJ bbb2 = bbb.Value;
                     if (bbb2.JJ == 0) { return false; }
-                    if (bbb2.JJ > 350) { bbb2.JJ = 350; }
+                    if (bbb2.JJ > ConstParam.MaxJJ_2) { bbb2.JJ = ConstParam.MaxJJ_2; }
                     this.FBJ = bbb2;
                 }
             }

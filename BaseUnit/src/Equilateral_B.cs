@@ -654,7 +654,7 @@ namespace BaseUnit
                     // the last sloped bar. The shape is symmetric about x = 0.
                     double xl = toP[0].X * 2;
                     double assL = xl / jj;
-                    double subss = (double)Math.Truncate(assL);
+                    double subss = Math.Truncate(assL);
                     assL -= subss;
                     if (assL > 0.3) subss += 1;
                     int v11 = (int)subss;
@@ -688,7 +688,7 @@ namespace BaseUnit
                     var vt_sp = toP[0] - tp2[0];
                     xl = vt_sp.Length();
                     assL = xl / jj;
-                    subss = (double)Math.Truncate(assL);
+                    subss = Math.Truncate(assL);
                     assL -= subss;
                     // When the count is rounded up, the remainder is turned into the shortfall.
                     // The first bar is then pulled back by half of it, which centres the set.

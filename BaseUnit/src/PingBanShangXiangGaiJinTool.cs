@@ -128,17 +128,17 @@ namespace BaseUnit
             {
                 return;
             }
-            Line2d Xyratium = new Line2d();
-            Xyratium.Point = xyV.Item1;
-            Xyratium.Vector = YV;
+            Line2d measureLine = new Line2d();
+            measureLine.Point = xyV.Item1;
+            measureLine.Vector = YV;
             // Each line's offset is measured along YV from the first line's start point. For
             // example, a parallel line 3000 away gets Item3 = ±3000, depending on which side it
             // lies.
             for (int i = 0; i < X1LS.Count; i++)
             {
                 xyV = X1LS[i];
-                Point2d p = Xyratium.IntersectPoint(new Line2d() { Point = xyV.Item1, Vector = xyV.Item2 });
-                double x = Xyratium.Vector * (p - Xyratium.Point);
+                Point2d p = measureLine.IntersectPoint(new Line2d() { Point = xyV.Item1, Vector = xyV.Item2 });
+                double x = measureLine.Vector * (p - measureLine.Point);
                 X1LS[i] = new Tuple<Point2d, Vector2d, double, Entity>(xyV.Item1, xyV.Item2, x, xyV.Item4);
             }
             // The duplicate pass below only works on lines sorted by offset.
@@ -162,12 +162,12 @@ namespace BaseUnit
             {
                 return;
             }
-            Xyratium.Vector = XV;
+            measureLine.Vector = XV;
             for (int i = 0; i < Y1LS.Count; i++)
             {
                 xyV = Y1LS[i];
-                Point2d p = Xyratium.IntersectPoint(new Line2d() { Point = xyV.Item1, Vector = xyV.Item2 });
-                double y = Xyratium.Vector * (p - Xyratium.Point);
+                Point2d p = measureLine.IntersectPoint(new Line2d() { Point = xyV.Item1, Vector = xyV.Item2 });
+                double y = measureLine.Vector * (p - measureLine.Point);
                 Y1LS[i] = new Tuple<Point2d, Vector2d, double, Entity>(xyV.Item1, xyV.Item2, y, xyV.Item4);
             }
             Y1LS = Y1LS.OrderBy((ks) => { return ks.Item3; }).ToList();

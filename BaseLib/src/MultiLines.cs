@@ -312,7 +312,7 @@ namespace BaseLib
             {
                 sp = Points[i];
                 ep = Points[i + 1];
-                int ui = (int)i;
+                int ui = i;
                 if (g is List<Grip>)
                 {
                     ((List<Grip>)g).Add(new Grip(this, sp.PT.To3d(), ui));

@@ -198,7 +198,7 @@ using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
             for (int i = 0; i < SL; i++)
             {
 
-                jsp2 += l2 * (double)jjd;
+                jsp2 += l2 * jjd;
                 g.FillCircle((jsp2 - l2.Rotate90() * 25).To3d(), 15);
 
             }
@@ -425,7 +425,7 @@ using JB_2ZJ_JJ = BaseLib.JB_2ZJ_JJ;
             if (data is int)
             {
                 int id = (int)data;
-                if ((int)id == 6)
+                if (id == 6)
                 {
                     if (string.IsNullOrWhiteSpace(txt)) return false;
                     _name = txt;

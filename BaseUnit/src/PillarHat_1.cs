@@ -707,7 +707,7 @@ namespace BaseUnit
             //X向跨长
             if (index == 1)
             {
-                bool sp = SetValue((string)txt, 100, ref this._xlen[0]);
+                bool sp = SetValue(txt, 100, ref this._xlen[0]);
                 // Keeps the slope run shorter than the new arm: when it would come within 50 of
                 // the arm length it is reset to two thirds of it, integer-divided first, so an arm
                 // of 500 gives 500/3*2 = 332.
@@ -716,26 +716,26 @@ namespace BaseUnit
             }
             //X向宽度
             if (index == 2)
-                return SetValue((string)txt, 100, ref this._xlen[1]);
+                return SetValue(txt, 100, ref this._xlen[1]);
             //Y向跨长
             if (index == 3)
-                return SetValue((string)txt, 100, ref this._ylen[0]);
+                return SetValue(txt, 100, ref this._ylen[0]);
             //Y向宽度
             if (index == 4)
-                return SetValue((string)txt, 100, ref this._ylen[1]);
+                return SetValue(txt, 100, ref this._ylen[1]);
             //高度
             if (index == 5)
-                return SetValue((string)txt, 100, ref this._height[0]);
+                return SetValue(txt, 100, ref this._height[0]);
             //倾角高度
             if (index == 6)
-                return SetValue((string)txt, 0, ref this._height[1]);
+                return SetValue(txt, 0, ref this._height[1]);
             //竖撑高度
             if (index == 7)
-                return SetValue((string)txt, 0, ref this._height[2]);
+                return SetValue(txt, 0, ref this._height[2]);
             //倾斜高度
             if (index == 8)
             {
-                bool sp = SetValue((string)txt, 0, ref this._height[3]);
+                bool sp = SetValue(txt, 0, ref this._height[3]);
                 // The slope run may not exceed the arm length.
                 if (sp && _xlen[0] < _height[3]) _height[3] = _xlen[0];
                 return sp;
@@ -743,7 +743,7 @@ namespace BaseUnit
             //绘制X向钢筋
             if (index == 9)
             {
-                txt = JB.Replace((string)txt, true);
+                txt = JB.Replace(txt, true);
                 JB_ZJ_JJ? iv = JB_ZJ_JJ.Extract(ref txt, false);
                 // A string that does not parse leaves the old bar spec but still reports success.
                 if (iv != null)
@@ -753,7 +753,7 @@ namespace BaseUnit
             //绘制Y向钢筋
             if (index == 10)
             {
-                txt = JB.Replace((string)txt, true);
+                txt = JB.Replace(txt, true);
                 JB_ZJ_JJ? iv = JB_ZJ_JJ.Extract(ref txt, false);
                 if (iv != null)
                     this.jj_jj3 = (JB_ZJ_JJ)iv;
@@ -762,7 +762,7 @@ namespace BaseUnit
             //斜撑钢筋
             if (index == 11)
             {
-                txt = JB.Replace((string)txt, true);
+                txt = JB.Replace(txt, true);
                 SL_JB_ZJ iv = (SL_JB_ZJ)txt;
                 if (iv != (SL_JB_ZJ)(string)null)
                     this.jj_jj4 = iv;
@@ -771,7 +771,7 @@ namespace BaseUnit
             //绘制箍筋
             if (index == 12)
             {
-                txt = JB.Replace((string)txt, true);
+                txt = JB.Replace(txt, true);
                 SL_JB_ZJ_JJ? iv = SL_JB_ZJ_JJ.Create(ref txt, " ");
                 if (iv != null)
                     this.jj_jj1 = (SL_JB_ZJ_JJ)iv;
@@ -780,8 +780,8 @@ namespace BaseUnit
             //编辑构建名称
             if (index == 13)
             {
-                if (string.IsNullOrWhiteSpace((string)txt)) return false;
-                this._name = ((string)txt).Trim();
+                if (string.IsNullOrWhiteSpace(txt)) return false;
+                this._name = txt.Trim();
                 return true;
             }
             //外放Y向
@@ -826,7 +826,7 @@ namespace BaseUnit
                 {
                     // Odd ids 17, 19, 21 set hook lengths _wglen[3], [5], [7]; 0 is allowed and
                     // means no hook, negatives are rejected.
-                    int wg = (int)Grand.Text.Val((string)txt);
+                    int wg = (int)Grand.Text.Val(txt);
                     if (wg == _wglen[index]) return false;
                     if (wg < 0) return false;
                     this._wglen[index] = wg;
@@ -836,7 +836,7 @@ namespace BaseUnit
             //构件数量
             if (index == 22)
             {
-                uint num = (uint)Grand.Text.Val((string)txt);
+                uint num = (uint)Grand.Text.Val(txt);
                 if (num == 0 || num == this._jansl) return false;
                 this._jansl = num;
                 return true;
@@ -847,7 +847,7 @@ namespace BaseUnit
             {
                 // Ids 23-30 edit the side strips: odd ids set move (0 allowed), even ids set width
                 // (0 rejected). These ids are only drawn while the matching strip exists.
-                int wg = (int)Grand.Text.Val((string)txt);
+                int wg = (int)Grand.Text.Val(txt);
                 if (wg < 0) return false;
                 if (wg == 0 && index % 2 == 0) return false;
                 bool k = false;
@@ -888,7 +888,7 @@ namespace BaseUnit
             //绘制水平筋
             if (index == 31)
             {
-                txt = JB.Replace((string)txt, true);
+                txt = JB.Replace(txt, true);
                 SL_JB_ZJ? iv = SL_JB_ZJ.Extract(ref txt, false);
                 // Only a parsed bar spec is accepted; anything else falls to the final false.
                 if (iv != null)

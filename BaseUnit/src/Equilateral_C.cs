@@ -709,9 +709,9 @@ namespace BaseUnit
             g.DrawString(BF.ToString(), new Point3d(bj_x, bj_y2, 0), 200, 0, blswb, 0);
 
             g.DrawString("分布筋：", new Point3d(bj_xx, bj_y3, 0), 200, 0, blswb, 2);
-            string fbsss = FBJ == null ? "无" : FBJ.Value.ToString();
+            string fbjText = FBJ == null ? "无" : FBJ.Value.ToString();
             g.EditText(8);
-            g.DrawString(fbsss, new Point3d(bj_xx, bj_y3, 0), 200, 0, blswb, 0);
+            g.DrawString(fbjText, new Point3d(bj_xx, bj_y3, 0), 200, 0, blswb, 0);
 
             g.DrawString("构件数量：", new Point3d(bj_x, bj_y3, 0), 200, 0, blswb, 2);
             g.EditText(5);

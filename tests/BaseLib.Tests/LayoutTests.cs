@@ -79,5 +79,16 @@ namespace BaseLib.Tests
             Assert.Equal(((JianTu)a[0]).Data(true), ((JianTu)b[0]).Data(true));
             Assert.IsType<SteelEnd_6>(r.REnd);
         }
+
+        // Grid lines drawn left to right and bottom to top, running past the corners of the cell
+        // round (5,5); the next grid line up (y=12) bounds the cell above, not the cell itself.
+        [Fact]
+        public void RegionTracedRoundAPointStopsAtTheNearestGridLines()
+        {
+            var lines = new List<SegmentLine2d> { new SegmentLine2d(0, -5, 0, 15), new SegmentLine2d(10, -5, 10, 15),
+                new SegmentLine2d(-5, 0, 15, 0), new SegmentLine2d(-5, 10, 15, 10), new SegmentLine2d(-5, 12, 15, 12) };
+            Point2d[] pts = new BaseUnit.Reg.FindRegion(new Point2d(5, 5), lines).GetPoints();
+            Assert.Equal(new[] { "10,5", "10,10", "0,10", "0,0" }, System.Array.ConvertAll(pts, p => p.X + "," + p.Y));
+        }
     }
 }

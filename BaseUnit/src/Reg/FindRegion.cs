@@ -186,11 +186,12 @@ namespace BaseUnit.Reg
 
             Line ljz = null;
             // Nearest crossings come first; the first one heading to the turning side is taken,
-            // else the farthest one.
+            // else the farthest one. A line crossed in its middle is cut to run to that side
+            // whichever way it was drawn.
             lx.Sort((a, b) => a.Len.CompareTo(b.Len));
             foreach (Line ll in lx)
             {
-                if (ll.Fang)
+                if (ll.Fang || ll.Stat == 0)
                 {
                     ljz = ll;
                     break;

@@ -251,9 +251,7 @@ namespace BaseUnit
         {
             get
             {
-                // This shares the "ZL/PinBan/LEN" key with 盖筋取整 and the static rounding helpers,
-                // so bottom-bar and top-bar rounding always read and write one value.
-                return Math.Max(1, Math.Abs(ConfigKeeper.GetValue<int>("ZL/PinBan/LEN", 1)));
+                return Math.Max(1, Math.Abs(ConfigKeeper.GetValue<int>("ZL/平板/底筋取整", 1)));
             }
             set
             {
@@ -263,7 +261,7 @@ namespace BaseUnit
                 if (value < 10 && value > 1) { value *= 10; }
                 if (value > 100) value = 100;
                 if (value > 10) { value = value - value % 10; }
-                ConfigKeeper.SetValue<int>("ZL/PinBan/LEN", value);
+                ConfigKeeper.SetValue<int>("ZL/平板/底筋取整", value);
             }
         }
 
@@ -280,7 +278,7 @@ namespace BaseUnit
             set
             {
                 // Unlike the bottom-bar setter this only takes the absolute value and caps at 100,
-                // so 0 or values such as 5 or 47 can be stored unchanged into the shared key.
+                // so 0 or values such as 5 or 47 can be stored unchanged.
                 if (value < 0) value = -value;
                 if (value > 100) value = 100;
                 ConfigKeeper.SetValue<int>("ZL/PinBan/LEN", value);
@@ -363,7 +361,8 @@ namespace BaseUnit
         public static double 取整(int i, double V)
         {
             int len = 1;
-            // Cases 2 and default read the same key; only 3 reads the distribution-bar rounding.
+            // 2 reads the top-bar rounding, 3 the distribution-bar rounding, any other the
+            // bottom-bar rounding.
             switch (i)
             {
                 case 2:
@@ -373,7 +372,7 @@ namespace BaseUnit
                     len = ConfigKeeper.GetValue<int>("ZL/平板/分布取整", 1);
                     break;
                 default:
-                    len = ConfigKeeper.GetValue<int>("ZL/PinBan/LEN", 1);
+                    len = ConfigKeeper.GetValue<int>("ZL/平板/底筋取整", 1);
                     break;
             }
 

@@ -108,6 +108,26 @@ namespace BaseLib.Tests
             Assert.Equal("@150", y.BZstring);
         }
 
+        // 底筋取整 100, then 盖筋取整 1 (top bars not rounded): the bottom bars still come out in whole
+        // hundreds.
+        [Fact]
+        public void SlabBottomBarsKeepTheirRoundingWhenTopBarRoundingIsSet()
+        {
+            NewDrawing(Box());
+            object setting = Find<PropertyGrid>(Panel<PinBanJinControl>()).Single().SelectedObject;
+            setting.GetType().GetProperty("底筋取整").SetValue(setting, 100);
+            setting.GetType().GetProperty("盖筋取整").SetValue(setting, 1);
+            try
+            {
+                Slab("L形底筋");
+                Window(-100, 4100, 6100, -100);
+                RightClick();
+                Idle();
+            }
+            finally { setting.GetType().GetProperty("底筋取整").SetValue(setting, 1); }
+            Assert.All(All<BaseLib.SteelLine>(), l => Assert.Equal(0, Math.Round((l.EndPoint - l.StartPoint).Length()) % 100));
+        }
+
         [Fact]
         public void SlabTopBarsOnSupportGrid()
         {

@@ -89,6 +89,23 @@ namespace Snow.Tests
             Assert.Equal(0, line.EndPoint().X, 6);
         }
 
+        // A 100 square less the 100 square set on its corner leaves an L of six corners and three
+        // quarters of its area, whether the outline holds a near-duplicate vertex or repeats its
+        // first point at the end.
+        [Fact]
+        public void DifferenceDropsNearDuplicateVertices()
+        {
+            var b = new List<PolyPoint> { new PolyPoint(50, 50), new PolyPoint(150, 50), new PolyPoint(150, 150), new PolyPoint(50, 150) };
+            var twin = new List<PolyPoint> { new PolyPoint(0, 0), new PolyPoint(100, 0), new PolyPoint(100, 0.5), new PolyPoint(100, 100), new PolyPoint(0, 100) };
+            var closed = new List<PolyPoint> { new PolyPoint(0, 0), new PolyPoint(100, 0), new PolyPoint(100, 100), new PolyPoint(0, 100), new PolyPoint(0, 0) };
+            foreach (var a in new[] { twin, closed })
+            {
+                var rest = PolyPoint.Difference(a, b);
+                Assert.Equal(new[] { 6 }, rest.Select(r => r.Count));
+                Assert.Equal(7500, Math.Abs(PolyPoint.GetArea(rest[0])), 0);
+            }
+        }
+
         // Mouse input as the control receives it.
         static void Mouse(SnowDraw draw, string what, MouseButtons button, Point3d at)
         {

@@ -355,8 +355,12 @@ namespace Snow {
                 pLast.Next = pHead;
 
                 ClipNode pNext = pHead;
-                for (int k = i + 1; k <= end; k++) {
+                // The middle edges run up to the start of the last node; degenerate ones are skipped.
+                for (int k = i + 1; k <= j; k++) {
                     var pp = CreatorPolySeg(pts[k - 1], pts[k], pStatus);
+                    if (pp == null) {
+                        continue;
+                    }
                     pNext.Next = pp;
                     pp.Previous = pNext;
                     pNext = pp;

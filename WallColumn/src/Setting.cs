@@ -306,9 +306,9 @@ namespace WallColumn
         {
             if (Txt != null && Txt.Trim() != "")
             {
-                // A number counts only at the start or after a letter, ';', ',' or space, with an
-                // optional '+' and decimal part. For "200 150,150" the list ends as 150, 200.
-                string rule = @"(?<=^|[A-Za-z;, ])\+?\d+(\.\d+)?";
+                // A number counts only at the start or after a letter, ';', ',', '/' or space, with
+                // an optional '+' and decimal part. For "200 150,150" the list ends as 150, 200.
+                string rule = @"(?<=^|[A-Za-z;,/ ])\+?\d+(\.\d+)?";
                 while (System.Text.RegularExpressions.Regex.IsMatch(Txt, rule))
                 {
                     System.Text.RegularExpressions.Match md = System.Text.RegularExpressions.Regex.Match(Txt, rule);

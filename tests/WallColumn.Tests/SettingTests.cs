@@ -27,5 +27,23 @@ namespace WallColumn.Tests
                 Assert.Contains("BJM=\"200\"", s);
             });
         }
+
+        /// <summary>设置: two sleeve diameters typed in the dialog are both kept when the dialog is opened again (showing them as 25/28) and OK is pressed.</summary>
+        [Fact]
+        public void SettingKeepsEverySleeveDiameter()
+        {
+            Ui.Run("", form =>
+            {
+                Ui.When<楼层设置>(f =>
+                {
+                    ((TextBox)Ui.Field(f, "textBox_zhu_taotong")).Text = "25,28";
+                    ((Button)Ui.Field(f, "button_ok")).PerformClick();
+                });
+                Ui.Menu(form, "设置");
+                Ui.When<楼层设置>(f => ((Button)Ui.Field(f, "button_ok")).PerformClick());
+                Ui.Menu(form, "设置");
+                Assert.Contains("DA=\"25/28\"", WallData.Engineering.Setting.ToString());
+            });
+        }
     }
 }

@@ -277,11 +277,11 @@ namespace WallColumn
         {
             get
             {
-                // A spec with no count is parsed again with "1" in front, so a bare diameter still
-                // counts as one bar.
+                // A spec with no count is parsed again with the remembered count in front, so a
+                // bare diameter keeps the last count seen.
                 SL_JB_ZJ slJBZJ = new SL_JB_ZJ(textBox_jbzj.Text);
                 if (slJBZJ.SL == 0)
-                    slJBZJ = new SL_JB_ZJ("1" + textBox_jbzj.Text);
+                    slJBZJ = new SL_JB_ZJ(JUSL + textBox_jbzj.Text);
 
                 if (slJBZJ.SL > 0) JUSL = slJBZJ.SL;
 

@@ -33,6 +33,24 @@ namespace WallColumn.Tests
             });
         }
 
+        /// <summary>编辑大样 → 均分 with C25: the count 3 typed on the command line is the number of bars spread between the two corner bars picked.</summary>
+        [Fact]
+        public void TypedCountIsSpreadBetweenTwoBars()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Sample.PlaceAndOpen(form, "编辑大样");
+                var editor = (FormDaYanEdit)form.formAct;
+                Cherry.Drawing d = (Cherry.Drawing)Ui.Field(editor, "drawing");
+                ((ToolStripComboBox)Ui.Field(editor, "textBox_jbzj")).Text = "C25";
+                ((ToolStripButton)Ui.Field(editor, "button_junfen")).PerformClick();
+                Ui.Type(d, "3");
+                Ui.Mouse(d, 38, 38);
+                Ui.Mouse(d, 562, 38);
+                Assert.Equal(7, d.OfType<Z_Bar>().Count);
+            });
+        }
+
         /// <summary>编辑大样 on a column whose detail has a label (放标注) opens the editor framed round the outline (300 margin, 500 on the right for the tie texts).</summary>
         [Fact]
         public void EditorOpensOnALabelledColumn()

@@ -910,7 +910,7 @@ namespace WallColumn
 
                 //显示段长度 +
                 int Length = (int)Math.Round(this[i + 1].Y - Y, 0);
-                string str3 = "(command \"text\" \"S\" \"TWJIANZHU\" \"J\" \"L\" \"\" 150.0 0 {2} \"{0}\")\r\n";
+                string str3 = "(command \"text\" \"S\" \"TWJIANZHU\" \"J\" \"L\" (list {1} {2}) 150.0 0 \"{0}\")\r\n";
                 str += string.Format(str3, Length, X - 50 + fx, (this[i + 1].Y + Y) / 2 + fy);
 
                 Y = this[i + 1].Y;

@@ -326,13 +326,14 @@ namespace WallColumn
         {
             if (evForm != null)
             {
-                // formMain is null when the parameterless constructor was used. It is checked
-                // here, but formMain.formAct below is not.
+                // formMain is null when the parameterless constructor was used, so each use of it
+                // is checked.
                 if (formMain != null)
                     formMain.Text = evForm.Text;
                 this.Visible = false;
                 evForm.Visible = true;
-                formMain.formAct = evForm;
+                if (formMain != null)
+                    formMain.formAct = evForm;
             }
             else
             {

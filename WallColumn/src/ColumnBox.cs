@@ -642,7 +642,7 @@ namespace WallColumn
         public override string LispText(double x,double y,string layer)
         {
             if (PLine == null || Count<2) return "";
-            string s = "(S_Polyline {0} ({1}) 1)";
+            string s = "(S_Polyline {0} '({1}) 1)";
             string s1 = "({0} {1})";
             string s2 = "";
             // The x and y offsets shift each vertex before it is written as a "(X Y)" pair.

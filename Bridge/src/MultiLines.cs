@@ -1690,11 +1690,11 @@ namespace Bridge
             if (jieTouEnum != JieTouEnum.界线)
             {
                 YCModel ycmo = Setup.FindYCModel(this.JBZJ.JBZJ);
-                j = new JieTou(cd2 / this.Points[k].LEN.Min, jieTouEnum == 0 ? ycmo.JieTou : jieTouEnum, jtLen < 0 ? ycmo.GetJLLen(JBZJ.ZJ.ToInt32()) : jtLen);
+                j = new JieTou(cd2 / cd, jieTouEnum == 0 ? ycmo.JieTou : jieTouEnum, jtLen < 0 ? ycmo.GetJLLen(JBZJ.ZJ.ToInt32()) : jtLen);
             }
             else
             {
-                j = new JieTou(cd2 / this.Points[k].LEN.Min, JieTouEnum.界线, 0);
+                j = new JieTou(cd2 / cd, JieTouEnum.界线, 0);
             }
             return AddJieTou(k, j, this.Points[k].LEN == ULength.ZERO ? cd : this.Points[k].LEN.Min);
         }

@@ -208,6 +208,26 @@ namespace Bridge.Tests
             Assert.Equal(before + 1, joints());
         }
 
+        // A segment whose typed length is cleared (empty text typed for it) still takes a picked
+        // joint, a quarter along when picked a quarter along.
+        [Fact]
+        public void JointOnSegmentWithoutTypedLength()
+        {
+            NewDrawing();
+            Line(0, 0, 0, 1000);
+            Line(0, 1000, 4000, 1000);
+            Draw.ShowAll();
+            Press("钢筋");
+            Click(2000, 1000);
+            Until(() => All<MultiLines>().Count > 0);
+            var bar = All<MultiLines>().Single();
+            bar.ReceiveInput("", 1);
+            Press("接头");
+            Click(1000, 1000);
+            Until(() => bar.Points[1].Jtous != null);
+            Assert.Equal(0.25, Assert.Single(bar.Points[1].Jtous).X, 2);
+        }
+
         // Two picked corners give a stirrup ring; its corner grip drags that corner.
         [Fact]
         public void StirrupRingFromCorners()

@@ -1741,7 +1741,7 @@ namespace Bridge
                 while ((total + segLen + UntilClass.RoundTo1(koujian)).Max > maxLen)
                 {
                     offset += maxLen - total.Max - UntilClass.RoundTo1(koujian);
-                    JieTou jt = new JieTou((double)offset / (double)mpt.LEN.Min, ycm.JieTou, jlLen);
+                    JieTou jt = new JieTou((double)offset / (mpt.LEN == ULength.ZERO ? Length(i) : mpt.LEN.Min), ycm.JieTou, jlLen);
                     AddJieTou(i, jt, maxLen);
                     segLen = total + segLen - maxLen;
                     koujian = 0;

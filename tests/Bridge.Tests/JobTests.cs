@@ -288,6 +288,26 @@ namespace Bridge.Tests
             var bar = All<MultiLines>().Single();
             Assert.Equal(new[] { new Point2d(0, 0), new Point2d(0, 1000), new Point2d(5000, 1000), new Point2d(5000, 0) }, bar.Points.Select(p => (Point2d)p));
         }
+
+        // Bar lines with no length texts, longer than one stock length (12000), get their joints by
+        // themselves on the long side.
+        [Fact]
+        public void LongDrawnBarLinesGetJoints()
+        {
+            NewDrawing();
+            foreach (var (a, b) in new[] { (new Point2d(0, 0), new Point2d(0, 1000)), (new Point2d(0, 1000), new Point2d(30000, 1000)), (new Point2d(30000, 1000), new Point2d(30000, 0)) })
+                Draw.AddEntity(new AcLine2D(a, b) { Layer = "筋" });
+            Draw.ShowAll();
+            Press("线变筋");
+            Click(-500, 1500); Click(30500, -500);
+            RightClick();
+            Click(15000, 1000);
+            RightClick();
+            RightClick();
+            Until(() => All<MultiLines>().Count > 0);
+            var bar = All<MultiLines>().Single();
+            Assert.Equal(2, bar.Points[1].Jtous.Count);
+        }
     
         // The glyph-feature window opens over the main window through its MainBestForm answer.
         [Fact]

@@ -187,7 +187,7 @@ namespace CADTool
 				// so rows whose text holds another row's key must come later.
 				if(mgbs[i].Contains(kzdj+tqd))
 				{
-					str=mgbs[i].Split(';')[1];break;
+					str=mgbs[i].Split(new string[]{kzdj+tqd},StringSplitOptions.None)[1];break;
 				}
 			}
 			return str;

@@ -81,6 +81,12 @@ namespace CADTool.Tests
         }
 
         [Fact]
+        public void Common_AnchorageLengthByTableRow_TakesTheMultiplierAfterItsKey()
+        {
+            Assert.Equal(1663, Common.锚固长度("2ΦC28", "A", "一"));   // A一,45,54,51: C → 54, × 28 × 1.1 for a bar over 25
+        }
+
+        [Fact]
         public void Cage_DenseZoneInWholeMetres_CountsItsHoopsAtTheDenseSpacing()
         {
             ArrayList sent = SendThroughPipe(() => RunAsProgramMain("Cage", f =>

@@ -61,9 +61,9 @@ namespace BasePlate
             Directory.CreateDirectory( localPath );
             if ( !File.Exists( Application.StartupPath + @"\7z.dll" ) )
             {
-                DownLoadFile( @"http://downloads.example/7z.dll" , Application.StartupPath + @"\" , "7z.dll" );
+                DownLoadFile( @"https://downloads.example/7z.dll" , Application.StartupPath + @"\" , "7z.dll" );
             }
-            if ( DownLoadFile( @"http://downloads.example/zip.zip" , localPath , fileName ) )
+            if ( DownLoadFile( @"https://downloads.example/zip.zip" , localPath , fileName ) )
             {
                 if ( unZipFile( localPath + fileName , localPath ) )
                 {

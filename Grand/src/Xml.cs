@@ -156,9 +156,8 @@ namespace Grand
                 sb.Append(' ');
                 sb.Append(item.Key);
                 sb.Append("='");
-                // Values are appended unescaped inside single quotes, so a value holding a quote,
-                // '<' or '&' gives text that the reader cannot parse unless escaped beforehand.
-                sb.Append(item.Value);
+                // Values are escaped here, so callers pass plain text.
+                sb.Append(SecurityElement.Escape(item.Value));
                 sb.Append('\'');
             }
             // A node with no children is written self-closed, even when it has attributes.

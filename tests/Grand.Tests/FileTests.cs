@@ -24,6 +24,14 @@ namespace Grand.Tests
         }
 
         [Fact]
+        public void XmlNodeKeepsQuotesAndMarkupInText()
+        {
+            var w = new XmlWriteNode("Text");
+            w.Add("txt", "L<500 & 'A'");
+            Assert.Equal("L<500 & 'A'", XmlReadNode.LoadForString(w.ToString()).Read<string>("txt"));
+        }
+
+        [Fact]
         public void ScheduleTakesOnlyRowsWithBarCountAndShape()
         {
             var book = new BookOutput();

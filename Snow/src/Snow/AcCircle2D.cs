@@ -45,7 +45,7 @@ namespace Snow
         {
             XmlWriteNode e = new XmlWriteNode("Snow.AcCircle2D");
 
-            e.Adds("Visible", Visible, "Color", Color, "Layer", XML.Xtxt(Layer)); //图形的颜色、图层
+            e.Adds("Visible", Visible, "Color", Color, "Layer", Layer); //图形的颜色、图层
 
             e["Point"] = mCircle;    //圆心
             e["Radius"] = mRadius;   //半径

@@ -32,7 +32,7 @@ namespace Snow
         public XmlWriteNode Write()
         {
             XmlWriteNode f = new XmlWriteNode("Snow.AcLine2D");
-            f.Adds("Visible", Visible, "Color", this.Color, "Layer", XML.Xtxt(Layer));
+            f.Adds("Visible", Visible, "Color", this.Color, "Layer", Layer);
             f["Start"] = _sp;
             f["End"] = _ep;
             return f;

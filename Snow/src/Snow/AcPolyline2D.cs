@@ -76,7 +76,7 @@ namespace Snow
         public XmlWriteNode Write()
         {
             XmlWriteNode node = new XmlWriteNode("Snow.AcPolyline2D");
-            node.Adds("Visible", Visible, "Color", Color, "Layer", Grand.XML.Xtxt(Layer));
+            node.Adds("Visible", Visible, "Color", Color, "Layer", Layer);
             node["Width"] = radius;
             node["Closed"] = colsed;
             if (pts != null)

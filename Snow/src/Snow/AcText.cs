@@ -36,14 +36,14 @@ namespace Snow
         public XmlWriteNode Write()
         {
             XmlWriteNode f = new XmlWriteNode("Snow.AcText");
-            f.Adds("Visible", Visible, "Color", Color, "Layer", Grand.XML.Xtxt(Layer));
+            f.Adds("Visible", Visible, "Color", Color, "Layer", Layer);
 
             f["p1"] = p1;
             f["H"] = H;
             f["angle"] = angle;
             f["ProportionScale"] = ProportionScale;
             f["Alignment"] = align;
-            f["txt"] = Grand.XML.Xtxt(txt);
+            f["txt"] = txt;
             return f;
         }
         public void Read(XmlReadNode f)

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 namespace Grand
 {
     /// <summary>
-    /// 音符实例类型
+    /// 级别、两个直径和两个间距
     /// </summary>
     [TypeConverter(typeof(JB_2ZJ_2JJConverter))]
     public struct JB_2ZJ_2JJ
@@ -18,7 +18,7 @@ namespace Grand
         /// The group numbers read in Extract depend on how the parentheses here are nested; adding
         /// or removing a group shifts them.
         /// </summary>
-        private static string JBZJ2JJ2_t = @"([\#b]?[0-9])((-|♯)*|(_|♭)*)(吖|咿|哦){0,1}(,([\#b]?[0-9])((-|♯)*|(_|♭)*)(吖|咿|哦){0,1}){0,1}(\(([1-9])[0-9]{0,2},([0-9]{1,3})\)){0,1}";
+        private static string JBZJ2JJ2_t = JB.Exp + ZJ.Exp + "(," + ZJ.Exp + @")?(\(([0-9]{1,4})(,([0-9]{1,4}))?\)?)?";
         private static Regex JBZJ2JJ2_m = new Regex(JBZJ2JJ2_t);
 
         /// <summary>
@@ -50,12 +50,12 @@ namespace Grand
                 JB_2ZJ_2JJ jBZJ2JJ = new JB_2ZJ_2JJ();
 
                 jBZJ2JJ.JB = (JB)m.Groups[1].Value;
-                jBZJ2JJ.ZJ1 = (ZJ)float.Parse(m.Groups[3].Value);
-                // A second octave offset is set only when its group matched; otherwise ZJ2 stays
+                jBZJ2JJ.ZJ1 = (ZJ)float.Parse(m.Groups[2].Value);
+                // A second diameter is set only when its group matched; otherwise ZJ2 stays
                 // zero, which means it is absent.
-                if (m.Groups[13].Value != "") jBZJ2JJ.ZJ2 = (ZJ)float.Parse(m.Groups[13].Value);
-                jBZJ2JJ.JJ1 = (int)Text.Val(m.Groups[18].Value);
-                jBZJ2JJ.JJ2 = (int)Text.Val(m.Groups[20].Value);
+                if (m.Groups[4].Value != "") jBZJ2JJ.ZJ2 = (ZJ)float.Parse(m.Groups[4].Value);
+                jBZJ2JJ.JJ1 = (int)Text.Val(m.Groups[6].Value);
+                jBZJ2JJ.JJ2 = (int)Text.Val(m.Groups[8].Value);
                 if (del) v = JBZJ2JJ2_m.Replace(v, "", 1);
                 return jBZJ2JJ;
             }
@@ -83,14 +83,14 @@ namespace Grand
             }
         }
         /// <summary>
-        /// 第一简谱音符
+        /// 钢筋级别
         /// </summary>
         public JB JB
         {
             set
             {
-                // The low 4 bits of mJB hold the note; the upper bits hold octave sign flags and
-                // are kept as they are.
+                // The low 4 bits of mJB hold the grade; the upper bits hold the diameters' top
+                // bits and are kept as they are.
                 mJB &= 0b11110000;
                 mJB += (byte)(value.V & 0b00001111);
             }
@@ -100,7 +100,7 @@ namespace Grand
             }
         }
         /// <summary>
-        /// 第一八度偏移量
+        /// 第一直径
         /// </summary>
         public ZJ ZJ1
         {
@@ -134,7 +134,7 @@ namespace Grand
             }
         }
         /// <summary>
-        /// 第二八度偏移量
+        /// 第二直径
         /// </summary>
         public ZJ ZJ2
         {
@@ -277,7 +277,7 @@ namespace Grand
             JB jb = JB;
             ZJ zj1 = ZJ1;
             ZJ zj2 = ZJ2;
-            // A zero first octave offset marks the note as empty, so nothing is written.
+            // A zero first diameter marks the value as empty, so nothing is written.
             if (zj1.IsZero) return "";
             var s = (isABC ? jb.ToString() : jb.RepString) + zj1;
             if (!zj2.IsZero) s += "," + zj2;
@@ -297,13 +297,13 @@ namespace Grand
             }
         }
         /// <summary>
-        /// 生成节拍描述文本
+        /// 生成间距描述文本
         /// </summary>
         public string JJString()
         {
             int jj1 = JJ1;
             int jj2 = JJ2;
-            // A JJ1 of zero means no rhythm, and then JJ2 is not shown either.
+            // A JJ1 of zero means no spacing, and then JJ2 is not shown either.
             if (jj1 == 0) return "";
             if (jj2 > 0)
                 return "(" + jj1 + "," + jj2;

@@ -68,6 +68,18 @@ namespace Grand.Tests
         }
 
         [Fact]
+        public void TwoDiameterTwoSpacingNotationReadsWhatItPrints()
+        {
+            JB_2ZJ_2JJ a = "C12,14(150,200)";
+            Assert.Equal(12, a.ZJ1.ToInt32());
+            Assert.Equal(14, a.ZJ2.ToInt32());
+            Assert.Equal(150, a.JJ1);
+            Assert.Equal(200, a.JJ2);
+            Assert.True((JB_2ZJ_2JJ)a.ToString() == a);
+            Assert.Equal("C12", ((JB_2ZJ_2JJ)"C12").ToString());
+        }
+
+        [Fact]
         public void BeamSizeReadsWidthAndHeightsAndPrintsWhatItReads()
         {
             BeamSize s = "KL1 300x500/700";

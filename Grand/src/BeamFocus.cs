@@ -448,7 +448,7 @@ namespace Grand
         /// <summary>
         /// Characters allowed next to the L when the type token is cut out of the name.
         /// </summary>
-        private static string TT1 = "TThth∩";
+        private static string TT1 = "ABCJKLTWXZg";
         /// <summary>
         /// Must stay parallel to _BeamTypes. Longer codes come first, so that WKL is tested before
         /// KL and JZLg before Lg.

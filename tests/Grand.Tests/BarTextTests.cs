@@ -90,6 +90,15 @@ namespace Grand.Tests
         }
 
         [Fact]
+        public void BeamTypeReadsTheCodeBeforeTheNumber()
+        {
+            Assert.Equal(BeamType.KL, BeamFocus.ExtType("KL1"));
+            Assert.Equal(BeamType.WKL, BeamFocus.ExtType("WKL2"));
+            Assert.Equal(BeamType.JZLg, BeamFocus.ExtType("JZLg3"));
+            Assert.Equal(BeamType.L, BeamFocus.ExtType("L4"));
+        }
+
+        [Fact]
         public void BarValuesSurviveTheFileStream()
         {
             var f = new FStream();

@@ -340,9 +340,10 @@ namespace Grand
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int Round(double v, int rv, float f = 0.5f)
         {
-            // The cast truncates toward zero before rounding, so 17.9 is rounded as 17 and gives
-            // 15 with rv = 5.
-            return Round((int)v, rv, f);
+            // The same rule as the int overload, taken on the whole value, so 17.9 gives 20 with
+            // rv = 5.
+            double res = v % rv;
+            return (int)(v - res) + (Math.Abs(res / rv) >= f ? Math.Sign(res) * rv : 0);
         }
 
         /// <summary>插入排序</summary>

@@ -20,6 +20,14 @@ namespace Grand.Tests
         }
 
         [Fact]
+        public void LengthRoundsToTheNearestStep()
+        {
+            Assert.Equal(20, Overt.Round(17.9, 5));
+            Assert.Equal(15, Overt.Round(17.4, 5));
+            Assert.Equal(3, Overt.Round(2.7, 1));
+        }
+
+        [Fact]
         public void LinesCrossAndParallelLinesDoNot()
         {
             var a = new Line2d(new Point2d(0, 0), new Point2d(2, 2));

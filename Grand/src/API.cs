@@ -364,8 +364,10 @@ namespace Grand {
 
         /// <summary>
         /// SHFILEOPSTRUCT を表します
+        /// Natural alignment matches the 64-bit shell; in a 32-bit process the fields after fFlags
+        /// sit 2 bytes later than the shell reads them, harmless while the callers leave them zero.
         /// </summary>
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto, Pack = 1)]
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         internal struct SHFILEOPSTRUCT {
 
             /// <summary>

@@ -290,8 +290,7 @@ namespace Grand.CAD
 		}
 
 		/// <summary>
-		/// The bit flags are built from the by-ref flag array passed into the late-bound call, not
-		/// from values that call returns. If obj is non-null, OR-ing 5 sets bits 1 and 4 together.
+		/// Returns 5 when the late-bound call hands back a picked entity, else 0.
 		/// </summary>
 		public virtual int GetEntity()
 		{
@@ -311,20 +310,20 @@ namespace Grand.CAD
 				false
 			};
 			// The flag array marks the first two arguments as by-ref, so the late-bound call may
-			// write back into array[0] and array[1]. The local obj is not updated by this.
+			// write back into array[0] and array[1]; they are copied back to the locals.
 			NewLateBinding.LateCall(this.cadObj, null, "GetEntity", array, null, null, array2, true);
 			int num = 0;
 			if (array2[0])
 			{
-				num = 1;
+				obj = RuntimeHelpers.GetObjectValue(array[0]);
 			}
 			if (array2[1])
 			{
-				num |= 2;
+				parameter = (double[])Conversions.ChangeType(RuntimeHelpers.GetObjectValue(array[1]), typeof(double[]));
 			}
 			if (array2[2])
 			{
-				num |= 4;
+				obj2 = RuntimeHelpers.GetObjectValue(array[2]);
 			}
 			if (obj != null)
 			{

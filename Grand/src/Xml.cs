@@ -157,7 +157,7 @@ namespace Grand
                 sb.Append(item.Key);
                 sb.Append("='");
                 // Values are escaped here, so callers pass plain text.
-                sb.Append(SecurityElement.Escape(item.Value));
+                sb.Append(XML.Xtxt(item.Value));
                 sb.Append('\'');
             }
             // A node with no children is written self-closed, even when it has attributes.

@@ -169,7 +169,6 @@ namespace Grand
             var rachel = BeamRachel.Extract(ref txt, true);
 
             mName = ExtName(ref txt);
-            mYeJin = Extract(ref txt);
 
             // 腋高信息
             var ye = BeamYeSize.Extract(ref txt, true);
@@ -189,6 +188,7 @@ namespace Grand
             // Two bar strings are taken in turn. The first match was removed, so the second call
             // finds the next one.
             string j2 = Extract(ref txt, true);
+            mYeJin = Extract(ref txt);
             mBianHao = ExtBianHao(ref txt);
 
             mTopMain = "";

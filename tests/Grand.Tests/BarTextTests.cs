@@ -90,6 +90,15 @@ namespace Grand.Tests
         }
 
         [Fact]
+        public void BeamAnnotationReadsSizeAndBarsBeforeTheHaunchBars()
+        {
+            var b = new BeamFocus("KL1 300x600 2C25 4C25 C12");
+            Assert.Equal(300, b.Size.Width);
+            Assert.Equal(600, b.Size.Height1);
+            Assert.Equal("C12", b.YeJin);
+        }
+
+        [Fact]
         public void BeamTypeReadsTheCodeBeforeTheNumber()
         {
             Assert.Equal(BeamType.KL, BeamFocus.ExtType("KL1"));

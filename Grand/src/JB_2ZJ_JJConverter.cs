@@ -24,6 +24,14 @@ namespace Grand
       return base.CanConvertTo(context, destinationType);
     }
 
+    public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, System.Type destinationType)
+    {
+      // Designer code rebuilds the value from its packed bytes through the byte-array constructor.
+      if (destinationType == typeof (InstanceDescriptor) && value is JB_2ZJ_JJ)
+        return new InstanceDescriptor(typeof (JB_2ZJ_JJ).GetConstructor(new System.Type[] { typeof (byte[]) }), new object[] { ((JB_2ZJ_JJ) value).GetBytes() });
+      return base.ConvertTo(context, culture, value, destinationType);
+    }
+
     public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
     {
       string v = value as string;

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
 using Grand;
 using Xunit;
 
@@ -96,6 +98,14 @@ namespace Grand.Tests
             Assert.Equal(300, b.Size.Width);
             Assert.Equal(600, b.Size.Height1);
             Assert.Equal("C12", b.YeJin);
+        }
+
+        [Fact]
+        public void TwoDiameterSpacingConverterDescribesTheValueForDesignerCode()
+        {
+            JB_2ZJ_JJ a = "C8-10@200";
+            var d = (InstanceDescriptor)TypeDescriptor.GetConverter(a).ConvertTo(a, typeof(InstanceDescriptor));
+            Assert.True((JB_2ZJ_JJ)d.Invoke() == a);
         }
 
         [Fact]

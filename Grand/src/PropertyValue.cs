@@ -53,6 +53,12 @@ namespace Grand
             {
                 return;
             }
+            // Save starts each setting with its kind (isv, ist or isl), which the type number
+            // repeats, so the word is dropped before the name.
+            if (dt.Count > 0 && (dt[0] as string == "isv" || dt[0] as string == "ist" || dt[0] as string == "isl"))
+            {
+                dt.RemoveAt(0);
+            }
             if (dt.Count == 2)
             {
                 if (dt[0] is string && dt[1] is int && ((string)dt[0]).ToLower() == "version")
@@ -71,14 +77,14 @@ namespace Grand
             }
             int tp = (int)dt[1];
             // Type 25 makes an array of Types[5]. A number over 20 plus the Types length throws
-            // IndexOutOfRange, and ReadNumber yields double for fractions, so SetValue on a
-            // mismatched element type throws; the constructor's catch then resets all settings.
+            // IndexOutOfRange. ReadNumber yields int or double and words come back as text, so
+            // each item is converted to the element type.
             if (tp > 20)
             {
                 Array ar = Array.CreateInstance(Types[tp - 20], dt.Count - 2);
                 for (int i = 2; i < dt.Count; i++)
                 {
-                    ar.SetValue(dt[i], i - 2);
+                    ar.SetValue(Convert.ChangeType(dt[i], Types[tp - 20]), i - 2);
                 }
 				m_sett.Add((string)dt[0], new SettingsValue (ar.GetType (), ar));
             }

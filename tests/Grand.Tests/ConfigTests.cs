@@ -23,5 +23,24 @@ namespace Grand.Tests
             Assert.Equal(new[] { 3, 4 }, d.GetValues("OCR/Size", new int[0]));
             File.Delete(path);
         }
+
+        [Fact]
+        public void SettingsValuesAndListsReadBack()
+        {
+            string path = Path.GetTempFileName();
+            var p = new PropertyValue(path);
+            p.SetValue("N", 5);
+            p.SetValue("S", "abc");
+            p.SetValue("F", new[] { 1.5f, 2f });
+            p.SetValue("B", new[] { true, false });
+            p.Save(1);
+
+            var q = new PropertyValue(path);
+            Assert.Equal(5, q.GetValue("N", 0));
+            Assert.Equal("abc", q.GetValue("S", ""));
+            Assert.Equal(new[] { 1.5f, 2f }, q.GetValue("F", new float[0]));
+            Assert.Equal(new[] { true, false }, q.GetValue("B", new bool[0]));
+            File.Delete(path);
+        }
     }
 }

@@ -417,13 +417,20 @@ namespace Grand
             {
                 if (n.GetChar() == '\"')
                 {
-                    // A quote preceded by a backslash replaces the backslash already appended, so
-                    // \" becomes a literal quote. No other escape is decoded.
-                    if (n.GetChar(-1) != '\\')
+                    // The backslashes right before a quote are halved: an even run ends the text,
+                    // and an odd run leaves its last one as the escape of a literal quote, so \"
+                    // becomes a quote and \\" a backslash at the end. No other escape is decoded.
+                    int k = 0;
+                    while (k < sb.Length && sb[sb.Length - 1 - k] == '\\')
+                    {
+                        k++;
+                    }
+                    sb.Length -= (k + 1) / 2;
+                    if (k % 2 == 0)
                     {
                         break;
                     }
-                    sb[sb.Length - 1] = n.ReadChar();
+                    sb.Append(n.ReadChar());
                 }
                 else
                 {

@@ -33,9 +33,11 @@ namespace Grand
         String txt = v.ToString();
         if(txt != "") {
           for(int i = 0;i < txt.Length;i++) {
-            // Embedded quotes are escaped with a backslash; backslashes themselves are not
-            // escaped.
-            if(txt[i] == '"') bf.Append('\\');
+            // Embedded quotes are escaped with a backslash, and so is each backslash of a run
+            // that comes before a quote or ends the text; other backslashes are not escaped.
+            int j = i;
+            while(j < txt.Length && txt[j] == '\\') j++;
+            if(txt[i] == '"' || (j > i && (j == txt.Length || txt[j] == '"'))) bf.Append('\\');
             bf.Append(txt[i]);
           }
         }

@@ -42,5 +42,20 @@ namespace Grand.Tests
             Assert.Equal(new[] { true, false }, q.GetValue("B", new bool[0]));
             File.Delete(path);
         }
+
+        [Fact]
+        public void SettingsTextWithBackslashesReadsBack()
+        {
+            string path = Path.GetTempFileName();
+            var p = new PropertyValue(path);
+            p.SetValue("Out", @"C:\out\");
+            p.SetValue("Say", @"a\""b");
+            p.Save(1);
+
+            var q = new PropertyValue(path);
+            Assert.Equal(@"C:\out\", q.GetValue("Out", ""));
+            Assert.Equal(@"a\""b", q.GetValue("Say", ""));
+            File.Delete(path);
+        }
     }
 }

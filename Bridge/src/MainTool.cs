@@ -196,6 +196,7 @@ namespace Bridge
             PromptPointResult result = t.GetPoint("指定目标点", new CopyEntityJig(result1.Value, es, 0));
             if (result.Status != PromptStatus.OK)
             {
+                t.EndRecord();
                 return;
             }
             foreach (Entity u in es)

@@ -363,5 +363,22 @@ namespace Bridge.Tests
             Assert.InRange(p.X, Draw.ClientSize.Width / 2 - 5, Draw.ClientSize.Width / 2 + 5);
             Assert.InRange(p.Y, Draw.ClientSize.Height / 2 - 5, Draw.ClientSize.Height / 2 + 5);
         }
+
+        // The move command cancelled at its target point leaves no undo record open.
+        [Fact]
+        public void MoveCancelledAtTargetClosesRecord()
+        {
+            NewDrawing();
+            Line(0, 0, 1000, 0);
+            Draw.ShowAll();
+            UserControl1.Command(MainTool.MoveEntity, true);
+            Pump(300);
+            Click(500, 0);
+            RightClick();
+            Click(0, 0);
+            RightClick();
+            Idle();
+            Assert.Null(Field<object>(Draw, "recordS"));
+        }
     }
 }

@@ -1086,7 +1086,6 @@ namespace Bridge
 
                     int llen = calcLen(apts);
                     Point2d rmp = jj.Value;
-                    this.Points[jg.ID1].Remove(jg.ID2);
                     // When the piece would exceed the stock length, the point is clamped to the
                     // furthest position that still fits.
                     if (llen + rlen > ycm.Length)
@@ -1097,6 +1096,7 @@ namespace Bridge
                         rlen = ycm.Length;
                         llen = 0;
                     }
+                    this.Points[jg.ID1].Remove(jg.ID2);
 
                     Vector2d v = (apts[apts.Count - 2] - apts.Last()).Normal();
                     jg.SelDraw = new Tuple<Vector2d, Point2d, int>(v, rmp, rlen + llen);
@@ -1111,7 +1111,6 @@ namespace Bridge
 
                     int rlen = calcLen(apts1);
                     Point2d rmp = jj1.Value;
-                    this.Points[jg.ID1].Remove(jg.ID2);
                     if (rlen + llen > ycm.Length)
                     {
                         var n = calcRight(endpts, ycm.Length - llen);
@@ -1120,6 +1119,7 @@ namespace Bridge
                         llen = ycm.Length;
                         rlen = 0;
                     }
+                    this.Points[jg.ID1].Remove(jg.ID2);
 
                     Vector2d v = (endpts[1] - endpts[0]).Normal();
                     jg.SelDraw = new Tuple<Vector2d, Point2d, int>(v, rmp, llen + rlen);

@@ -380,5 +380,32 @@ namespace Bridge.Tests
             Idle();
             Assert.Null(Field<object>(Draw, "recordS"));
         }
+
+        // A 30000 bar in 12000 stock gets splices at about 10988 and 22976; its second splice is
+        // dragged left to 15000, which would make the piece after it longer than the stock length.
+        static MultiLines DragSpliceTooFar()
+        {
+            NewDrawing();
+            Line(0, 0, 0, 1000);
+            Line(0, 1000, 30000, 1000);
+            Draw.ShowAll();
+            Press("钢筋");
+            Click(15000, 1000);
+            Until(() => All<MultiLines>().Count > 0);
+            var bar = All<MultiLines>().Single();
+            Idle();
+            Click(5000, 1000);
+            Click(30000 * bar.Points[1].Jtous[1].X, 1000);
+            Click(15000, 1000);
+            Idle();
+            return bar;
+        }
+
+        // The dragged splice stays on the bar.
+        [Fact]
+        public void SpliceDraggedTooFarKept()
+        {
+            Assert.Equal(2, DragSpliceTooFar().Points[1].Jtous.Count);
+        }
     }
 }

@@ -442,7 +442,7 @@ namespace Bridge
             try
             {
                 // acData is replaced by the merged result, which also holds the original arcs.
-                acData = mMergeLine(line, true, acData);
+                acData = mMergeLine(line, true, acData) ?? new List<Polyline>();
 
                 //查找偏向单个线头的文本，比如里程号
                 bindSingleTxt();

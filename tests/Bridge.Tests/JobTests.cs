@@ -407,5 +407,24 @@ namespace Bridge.Tests
         {
             Assert.Equal(2, DragSpliceTooFar().Points[1].Jtous.Count);
         }
+
+        // Bar lines picked by a layer that none of the picked lines is on give no bar, and the
+        // command ends.
+        [Fact]
+        public void BarLinesOfOtherLayerGiveNoBar()
+        {
+            NewDrawing();
+            Draw.AddEntity(new AcLine2D(new Point2d(0, 0), new Point2d(5000, 0)) { Layer = "筋" });
+            Draw.AddEntity(new AcLine2D(new Point2d(0, 2000), new Point2d(5000, 2000)) { Layer = "线" });
+            Draw.ShowAll();
+            Press("线变筋");
+            Click(-500, 500); Click(5500, -500);
+            RightClick();
+            Click(2500, 2000);
+            RightClick();
+            RightClick();
+            Idle();
+            Assert.Empty(All<MultiLines>());
+        }
     }
 }

@@ -359,9 +359,9 @@ namespace Bridge
             return ss;
         }
         /// <summary>
-        /// Splits on the first '+' and then on the first '/', and each side is cleaned recursively.
-        /// The index is found in ss[0] but is used on txt, which works because ss[0] is a prefix of
-        /// txt. Text after the first space is treated as the layer count and joined with " x ".
+        /// Splits the text before the first space on the first '+' and then on the first '/', and
+        /// each side is cleaned recursively. Text after the first space is treated as the layer
+        /// count and joined with " x ".
         /// </summary>
         private string mianjin(String txt)
         {
@@ -370,8 +370,8 @@ namespace Bridge
             int i = ss[0].IndexOf('+');
             if (i != -1)
             {
-                string s1 = txt.Substring(0, i);
-                string s2 = txt.Substring(i + 1, txt.Length - i - 1);
+                string s1 = ss[0].Substring(0, i);
+                string s2 = ss[0].Substring(i + 1, ss[0].Length - i - 1);
                 ss[0] = mianjin(s1);
                 s2 = mianjin(s2);
                 if (!string.IsNullOrEmpty(s2))
@@ -381,8 +381,8 @@ namespace Bridge
             i = ss[0].IndexOf('/');
             if (i != -1)
             {
-                string s1 = txt.Substring(0, i);
-                string s2 = txt.Substring(i + 1, txt.Length - i - 1);
+                string s1 = ss[0].Substring(0, i);
+                string s2 = ss[0].Substring(i + 1, ss[0].Length - i - 1);
                 ss[0] = lastgangjin(s1);
                 s2 = lastgangjin(s2);
                 if (!string.IsNullOrEmpty(s2))

@@ -426,5 +426,15 @@ namespace Bridge.Tests
             Idle();
             Assert.Empty(All<MultiLines>());
         }
+
+        // A read bar line's layer count, after a space, stays apart from the bar after a '/' or '+'.
+        [Theory]
+        [InlineData("C12/C10 2", "C12/C10 x 2")]
+        [InlineData("C12+C10 2", "C12+C10 x 2")]
+        public void BarLineLayerCountKeptApart(string read, string text)
+        {
+            var ocr = new XEOCR(new List<Entity>(), new Vector2d(1, 0));
+            Assert.Equal(text, typeof(XEOCR).GetMethod("xiuZheng", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(ocr, new object[] { read }));
+        }
     }
 }

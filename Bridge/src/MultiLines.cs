@@ -1002,7 +1002,7 @@ namespace Bridge
         private Point2d? calcLeft(List<PolyPoint> points, double len)
         {
             int t = points.Count - 1;
-            for (int i = t; i > 1; i--)
+            for (int i = t; i > 0; i--)
             {
                 PolyPoint spt = points[i];
                 PolyPoint ept = points[i - 1];

@@ -408,6 +408,13 @@ namespace Bridge.Tests
             Assert.Equal(2, DragSpliceTooFar().Points[1].Jtous.Count);
         }
 
+        // The dragged splice stops where the piece after it is one stock length long, at 18012.
+        [Fact]
+        public void SpliceDraggedTooFarStopsAtStockLength()
+        {
+            Assert.InRange(30000 * DragSpliceTooFar().Points[1].Jtous[1].X, 18000, 18025);
+        }
+
         // Bar lines picked by a layer that none of the picked lines is on give no bar, and the
         // command ends.
         [Fact]

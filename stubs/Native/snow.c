@@ -79,6 +79,7 @@ BOOL wglMakeCurrent(HANDLE dc, HANDLE rc) { return 1; }
 static int tess_object;
 HANDLE gluNewTess(void) { return &tess_object; }
 HANDLE gluNewQuadric(void) { return &tess_object; }
+void gluDeleteQuadric(HANDLE q) {}
 void gluDeleteTess(HANDLE t) {}
 void gluTessCallback(HANDLE t, int which, void *fn) {}
 void gluTessBeginPolygon(HANDLE t, HANDLE data) {}

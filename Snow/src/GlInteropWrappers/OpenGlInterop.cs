@@ -271,6 +271,9 @@ namespace GlInteropWrappers {
       [DllImport("Glu32.dll", EntryPoint = "gluNewQuadric")]
       public static extern nint GluNewQuadric();
 
+      [DllImport("Glu32.dll", EntryPoint = "gluDeleteQuadric")]
+      public static extern void GluDeleteQuadric(nint quadric);
+
       /// <summary>
       /// Several overloads bind the same gluTessCallback entry point, one per callback shape. The
       /// overload chosen decides which delegate type gets marshalled to a function pointer.

@@ -1756,7 +1756,9 @@ namespace Snow
                 OpenGlInterop.GlPushMatrix();
                 OpenGlInterop.GlTranslated(sp.X, sp.Y, sp.Z);
                 OpenGlInterop.GlRotated(-num2, n.X, n.Y, n.Z);
-                OpenGlInterop.GluCylinder(OpenGlInterop.GluNewQuadric(), sr, er, num, num4, 1);
+                IntPtr quadric = OpenGlInterop.GluNewQuadric();
+                OpenGlInterop.GluCylinder(quadric, sr, er, num, num4, 1);
+                OpenGlInterop.GluDeleteQuadric(quadric);
                 OpenGlInterop.GlPopMatrix();
             }
         }

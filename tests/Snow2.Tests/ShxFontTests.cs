@@ -51,5 +51,27 @@ namespace Snow2.Tests
             Assert.Equal(2 * wa, (double)advance.Invoke(a, new object[] { 20.0, 1.0 }), 5);
             Assert.Equal(0.5 * wa, (double)advance.Invoke(a, new object[] { 10.0, 0.5 }), 5);
         }
+
+        // A big font reads its shape codes in its own code page: code B0A1 is '가' in the font named
+        // for code page 949.
+        [Fact]
+        public void BigFontsReadCodesInTheirCodePage()
+        {
+            var m = new MemoryStream();
+            var w = new BinaryWriter(m);
+            w.Write(System.Text.Encoding.ASCII.GetBytes("AutoCAD-86 bigfont 1.0\r\n\x1A\0\0"));
+            w.Write((ushort)1); w.Write((ushort)0);
+            w.Write((ushort)0xB0A1); w.Write((ushort)2); w.Write((uint)39);
+            w.Write(new byte[] { 0, 0 });
+            Type type = typeof(SnowDraw).Assembly.GetType("ShxFonts.ShxFont");
+            MethodInfo getGlyph = type.GetMethod("GetGlyph", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (var (name, c) in new[] { ("font_949.shx", '\uAC00') })
+            {
+                string path = Path.Combine(Path.GetTempPath(), name);
+                File.WriteAllBytes(path, m.ToArray());
+                object font = Activator.CreateInstance(type, BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { path }, null);
+                Assert.True(getGlyph.Invoke(font, new object[] { c }) != null, name);
+            }
+        }
     }
 }

@@ -467,13 +467,13 @@ namespace ShxFonts {
 				10,
 				26
 			};
-			// Each code page has its own try block, so if one encoding is unavailable only its
+			// Each group of names has its own try block, so if an encoding is unavailable only its
 			// group is skipped; names registered before a failure inside a group stay registered.
 			try {
 				
 				Encoding encoding = System.Text.Encoding.GetEncoding(932);
 				RegisterEncoding("BIGFONT.SHX", encoding);
-				RegisterEncoding("FONT_949.SHX", encoding);
+				RegisterEncoding("FONT_949.SHX", System.Text.Encoding.GetEncoding(949));
 				RegisterEncoding("HZFANGSO.SHX", encoding);
 				RegisterEncoding("PALATINO.SHX", encoding);
 			} catch (System.Exception e) {

@@ -53,7 +53,7 @@ namespace Snow2.Tests
         }
 
         // A big font reads its shape codes in its own code page: code B0A1 is '가' in the font named
-        // for code page 949.
+        // for code page 949 and '啊' in the Chinese GB big font.
         [Fact]
         public void BigFontsReadCodesInTheirCodePage()
         {
@@ -65,7 +65,7 @@ namespace Snow2.Tests
             w.Write(new byte[] { 0, 0 });
             Type type = typeof(SnowDraw).Assembly.GetType("ShxFonts.ShxFont");
             MethodInfo getGlyph = type.GetMethod("GetGlyph", BindingFlags.NonPublic | BindingFlags.Instance);
-            foreach (var (name, c) in new[] { ("font_949.shx", '\uAC00') })
+            foreach (var (name, c) in new[] { ("font_949.shx", '\uAC00'), ("gbcbig.shx", '\u554A') })
             {
                 string path = Path.Combine(Path.GetTempPath(), name);
                 File.WriteAllBytes(path, m.ToArray());

@@ -494,7 +494,7 @@ namespace ShxFonts {
 		    }
 			try {
 				Encoding encoding = System.Text.Encoding.GetEncoding(949);
-				RegisterEncoding("GBCBIG.SHX", encoding);
+				RegisterEncoding("GBCBIG.SHX", System.Text.Encoding.GetEncoding(936));
 				RegisterEncoding("KOREAN_949.SHX", encoding);
 				RegisterEncoding("HANTXTN.SHX", encoding);
 				RegisterEncoding("GOTHICE.SHX", encoding);

@@ -106,6 +106,25 @@ namespace Snow.Tests
             }
         }
 
+        // A 100 cube and one moved onto its corner cut each other's faces; each cut face is split
+        // into pieces that tile it, so the union's triangles keep both cubes' area.
+        [Fact]
+        public void UnionSplitsFacesIntoPiecesThatTileThem()
+        {
+            foreach (var by in new[] { new Vector3d(50, 50, 50) })
+            {
+                var moved = Snow.Bod.Solid.Cuboid(100, 100, 100);
+                moved.Transform(Matrax3d.CreateTranslated(by));
+                var u = Snow.Bod.Solid.Union(Snow.Bod.Solid.Cuboid(100, 100, 100), moved);
+                var vts = (Point3d[])typeof(Snow.Bod.Solid).GetField("vts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(u);
+                var iis = (int[])typeof(Snow.Bod.Solid).GetField("iis", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(u);
+                double area = 0;
+                for (int i = 2; i < iis.Length; i += 3)
+                    area += ((vts[iis[i - 1]] - vts[iis[i - 2]]) % (vts[iis[i]] - vts[iis[i - 2]])).Length() / 2;
+                Assert.Equal(120000, area, 6);
+            }
+        }
+
         // Mouse input as the control receives it.
         static void Mouse(SnowDraw draw, string what, MouseButtons button, Point3d at)
         {

@@ -386,21 +386,21 @@ namespace Snow.Bod
                 {
                     fs[0] = new Triangle(a[0], v1, v2, a.Normal2());
                     fs[1] = new Triangle(v1, a[1], v2, a.Normal2());
-                    fs[2] = new Triangle(a[0], a[1], v1, a.Normal2());
+                    fs[2] = new Triangle(a[1], a[2], v2, a.Normal2());
                     fs[3] = new Triangle(a[2], a[0], v2, a.Normal2());
                 }
                 else if (d.Equals(a[1]))
                 {
                     fs[0] = new Triangle(a[1], v1, v2, a.Normal2());
                     fs[1] = new Triangle(v1, a[2], v2, a.Normal2());
-                    fs[2] = new Triangle(a[1], a[2], v1, a.Normal2());
+                    fs[2] = new Triangle(a[2], a[0], v2, a.Normal2());
                     fs[3] = new Triangle(a[0], a[1], v2, a.Normal2());
                 }
                 else
                 {
                     fs[0] = new Triangle(a[2], v1, v2, a.Normal2());
                     fs[1] = new Triangle(v1, a[0], v2, a.Normal2());
-                    fs[2] = new Triangle(a[2], a[0], v1, a.Normal2());
+                    fs[2] = new Triangle(a[0], a[1], v2, a.Normal2());
                     fs[3] = new Triangle(a[1], a[2], v2, a.Normal2());
                 }
                 return fs;

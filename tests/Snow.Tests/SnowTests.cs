@@ -111,7 +111,7 @@ namespace Snow.Tests
         [Fact]
         public void UnionSplitsFacesIntoPiecesThatTileThem()
         {
-            foreach (var by in new[] { new Vector3d(50, 50, 50) })
+            foreach (var by in new[] { new Vector3d(50, 50, 50), new Vector3d(30, 40, 50) })
             {
                 var moved = Snow.Bod.Solid.Cuboid(100, 100, 100);
                 moved.Transform(Matrax3d.CreateTranslated(by));

@@ -188,26 +188,26 @@ namespace Snow.Bod
                 // The overlap of the two cut segments is used. Its start is the later of the two
                 // starts and its end the earlier of the two ends. The matching location kind
                 // decides whether each end falls on a vertex, an edge or the interior of b.
-                if (b1.FirstDistance > b0.FirstDistance)
+                if (b1.FirstDistance >= b0.FirstDistance)
                 {
-                    i0 = b1.ResultKind;
+                    i0 = b1.FirstKind;
                     p0 = b1.FirstPoint;
                 }
                 else
                 {
-                    i0 = b1.FirstKind;
+                    i0 = b1.ResultKind;
                     p0 = b0.FirstPoint;
                 }
 
                 IntersectionKind i2;
-                if (b1.SecondDistance < b0.SecondDistance)
+                if (b1.SecondDistance <= b0.SecondDistance)
                 {
-                    i2 = b1.ResultKind;
+                    i2 = b1.SecondKind;
                     p3 = b1.SecondPoint;
                 }
                 else
                 {
-                    i2 = b1.SecondKind;
+                    i2 = b1.ResultKind;
                     p3 = b0.SecondPoint;
                 }
 

@@ -470,9 +470,10 @@ namespace Publics
             else
             {
                 str_ym = thgjfh(str_ym, GlobalSetup.yjgfh, GlobalSetup.ejgfh, GlobalSetup.sjgfh, GlobalSetup.sijgfh);
-                // The label must have 4 to 15 characters after the steel-grade prefix to be
-                // rebuilt as "diameter@spacing".
-                string regstr=@"^(-?HRB?B?[235]?\d25)(.{4,15})$";
+                // The label must have 4 to 15 characters after the steel-grade prefix, a diameter
+                // and a spacing with anything but digits between, to be rebuilt as
+                // "grade diameter@spacing".
+                string regstr=@"^(?<s3>-?HRB?B?[235]?\d25)(?=.{4,15}$)(?<s4>\d+)\D+(?<s2>\d+)$";
                 if (Regex.IsMatch(str_ym, regstr))
                 {
                     Match ma = Regex.Match(str_ym, regstr);

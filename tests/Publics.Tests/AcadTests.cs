@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -29,6 +30,14 @@ namespace Publics.Tests
             Assert.Equal(3, t.Color);
             Utility.Picks.Enqueue(P(90000, 90000));
             Assert.Equal("", acad.PickText("选择文字", 3));
+        }
+
+        [Fact]
+        public void PickFloorReinforcingBars_RebuildsAGradedLabelAsDiameterAtSpacing()
+        {
+            GlobalSetup.yjgfh = "%%130"; GlobalSetup.ejgfh = "%%131"; GlobalSetup.sjgfh = "%%132"; GlobalSetup.sijgfh = "%%133";
+            Utility.Picks.Enqueue(Document.AddText("HRB32510-200", P(0, 0), 300));
+            Assert.Equal("HRB32510@200", acad.PickFloorReinforcingBars("", "①", new Hashtable()));
         }
 
         [Fact]

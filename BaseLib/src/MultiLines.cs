@@ -173,11 +173,10 @@ namespace BaseLib
             // Empty text maps to index 0, the blank end type, and len is already reset to 0.
             if (value == "") return 0;
             int k = -1;
-            for (int i = 1; i < ENDNAMES.Length; i++)
+            for (int i = ENDNAMES.Length - 1; i >= 1; i--)
             {
-                // The scan takes the first name that is a prefix, in ENDNAMES order. "135度钩" comes
-                // before "135度钩加长", so text starting with the longer name still resolves to index
-                // 4.
+                // The scan takes the first name that is a prefix, from the end of ENDNAMES. "135度钩加长"
+                // comes after "135度钩", so text starting with the longer name resolves to index 5.
                 if (value.StartsWith(ENDNAMES[i]))
                 {
                     k = i;

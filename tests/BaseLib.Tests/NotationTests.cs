@@ -68,6 +68,16 @@ namespace BaseLib.Tests
         }
 
         [Fact]
+        public void PolylineBarEndTypesReadBackByName()
+        {
+            MultiLines m = new MultiLines();
+            m.L_End = "135度钩加长";
+            m.R_End = "135度钩";
+            Assert.Equal("135度钩加长", m.L_End);
+            Assert.Equal("135度钩", m.R_End);
+        }
+
+        [Fact]
         public void ExtractTakesTheCodeOutOfTheText()
         {
             string t = "A1 5C12备注";

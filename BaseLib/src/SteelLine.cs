@@ -1494,7 +1494,7 @@ namespace BaseLib
             if (!si.HasValue && !se.HasValue) { return false; }
             if (d1 < dw)
             {
-                if (this.isShuoCi)
+                if (this.isShuoCi && si.HasValue)
                 {
                     // Extending the start moves the start backward, so this projection is positive
                     // when the bar grows.

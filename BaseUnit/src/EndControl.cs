@@ -243,10 +243,12 @@ namespace BaseUnit
             get { return this.textBox1.Text; }
             set
             {
-                // The assigned text is stored as given and is not normalized to the defaults.
+                // The assigned text is normalized as typed text is, so GetEnd finds the lengths
+                // of the selected type.
                 textBox1.Validating -= new CancelEventHandler(this.textBox_Validating);
                 textBox1.Text = value;
                 textBox1.Validating += new CancelEventHandler(this.textBox_Validating);
+                textBox_Validating(textBox1, EventArgs.Empty);
             }
         }
 
@@ -360,7 +362,7 @@ namespace BaseUnit
             {
                 string text = tb.Text.Trim();
                 string title = comboBox1.Items[curIndex].ToString();
-                if (title == "0" || text == "")
+                if (title == "0")
                 {
                     tb.Text = "";
                     if (changed != null)

@@ -42,5 +42,20 @@ namespace BaseLib.Tests
             Assert.Equal(450, z.Length(0));
             Assert.Null(e.ReceiveInput("0", 0));
         }
+
+        // 弯头 panel: a length set by its caller for a two-leg type, one number or none, is filled out as typed text is.
+        [Fact]
+        public void EndControlLengthSetForATwoLegTypeKeepsBothLegs()
+        {
+            BaseUnit.EndControl c = new BaseUnit.EndControl();
+            c.Items.AddRange(new object[] { "0", "1", "2" });
+            c.SelectedIndex = 2;
+            c.Lenght = "300";
+            Assert.Equal("300,200", c.Lenght);
+            Assert.IsType<SteelEnd_2>(c.GetEnd());
+            c.Lenght = "";
+            Assert.Equal("200,200", c.Lenght);
+            Assert.IsType<SteelEnd_2>(c.GetEnd());
+        }
     }
 }

@@ -288,7 +288,7 @@ namespace WallColumn
 			{
 				Pinchs.Add(new Pinch(this, new Point2D(X, EY, 0), "EY", this.MovePinchEY));
 				Pinchs.Add(new Pinch(this, new Point2D(X, CY, 0), "CY", this.MovePinchCY));
-				Pinchs.Add(new Pinch(this, new Point2D(X, CY - 200, 0), "SY2", this.MovePinchSY2));
+				Pinchs.Add(new Pinch(this, new Point2D(X, CY - 200, 0), "EY2", this.MovePinchSY2));
 			}
 		}
 

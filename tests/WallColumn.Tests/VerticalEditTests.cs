@@ -66,6 +66,26 @@ namespace WallColumn.Tests
             });
         }
 
+        /// <summary>竖向编辑: a C25 bar's lower end dragged up to its splice leaves it only its upper segment; the split grip 200 below, dragged to that segment's middle, splits it there, so the bar has a lower segment again.</summary>
+        [Fact]
+        public void SplitGripGivesAnUpperOnlyBarItsLowerSegment()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Sample.PlaceAndOpen(form, "竖向编辑");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing2");
+                V_Bar bar = d.OfType<V_Bar>().First();
+                Ui.Mouse(d, bar.X, (bar.CY + bar.EY) / 2);
+                Ui.Drag(d, bar.X, bar.SY, bar.X, bar.CY);
+                Assert.Equal(bar.CY, bar.SY);
+                double cy = bar.CY, mid = (bar.CY + bar.EY) / 2;
+                Ui.Mouse(d, bar.X, mid);
+                Ui.Drag(d, bar.X, cy - 200, bar.X, mid);
+                Assert.Equal(cy, bar.SY);
+                Assert.InRange(bar.CY, mid - 50, mid + 50);
+            });
+        }
+
         /// <summary>竖向编辑: the ties' column clicked, its dense zone's top grip dragged from 1900 down to 1500 widens the top dense zone, so KZ1 takes 26 ties (24 before).</summary>
         [Fact]
         public void DraggingTheDenseZoneGripCountsMoreTies()

@@ -946,6 +946,7 @@ namespace WallColumn
             if (Boxs == null) return null;
             else if (Boxs is ColumnBox && (Boxs as ColumnBox).PLine != null)
             {
+                e -= iPoint; p -= new VECTOR2D(iPoint.X, iPoint.Y);
                 CatchPt p1 = (Boxs as ColumnBox).PLine.FindLatelyCatch(e, p);
                 if (p1 != null) p1.Move(iPoint);
                 return p1;

@@ -392,9 +392,9 @@ namespace WallColumn
                 if (IDNAME == "墙柱")
                 {
                     ArrayList C = new ArrayList();
-                    // 墙柱 rows are always labelled 钢筋墙柱 here, overriding the label chosen above,
-                    // and are wrapped with their PS, LS and WG arrays.
-                    Row[1] = "钢筋墙柱";
+                    // Plain 墙柱 rows (no TWG or BWG) are labelled 钢筋墙柱 here; the others keep the
+                    // label chosen above. All are wrapped with their PS, LS and WG arrays.
+                    if (DataS[i].TWG == 0 && DataS[i].BWG == 0) Row[1] = "钢筋墙柱";
                     C.Add(Row);
                     C.Add(DataS[i].PS);
                     C.Add(DataS[i].LS);

@@ -901,9 +901,8 @@ namespace WallColumn
                         str2 += string.Format(" (CONS 10 ({0} {1})) (CONS 40 0.0) (CONS 41 0.0) (CONS 42 0.0) ", X + fx - 41, Y + fy);
                         str2 += string.Format(" (CONS 10 ({0} {1})) (CONS 40 0.0) (CONS 41 0.0) (CONS 42 0.0)", X + fx + 41, Y + fy);
 
-                        // Group 90 takes the point count of the bar, not of the polyline, here and
-                        // in LWPOLYLINE.
-                        str += string.Format(str1, ZAN.LispColor(Color3ub.Red), Count, str2);
+                        // Group 90 is the polyline's vertex count, here its two points.
+                        str += string.Format(str1, ZAN.LispColor(Color3ub.Red), 2, str2);
                     }
                 }
                 #endregion
@@ -956,7 +955,7 @@ namespace WallColumn
                 str2 += string.Format(str1, p.X + x, p.Y + y, w);
             }
 
-            return string.Format(str, color, Count, str2);
+            return string.Format(str, color, ps.Length, str2);
         }
 
 

@@ -939,7 +939,7 @@ namespace WallColumn
         private string LWPOLYLINE(double x, double y, double w, bool isRed, params Point2D[] ps)
         {
             string str = "(ENTMAKE (LIST (CONS 0 \"LWPOLYLINE\") (CONS 100 \"AcDbEntity\") (CONS 100 \"AcDbPolyline\")" +
-                "(CONS 90 {1}) (CONS 8 \"GJ\") {2}  (CONS 370 46) (CONS 48 0.0) " +
+                "(CONS 90 {1}) (CONS 8 \"GJ\") {2} (CONS 62 {0}) (CONS 370 46) (CONS 48 0.0) " +
                 "(CONS 390 F) (CONS 43 0.0) (CONS 38 0.0) (CONS 210 (0.0 0.0 1.0))))\r\n";
 
             string str1 = "(CONS 10 ({0} {1})) (CONS 40 {2}) (CONS 41 0.0) (CONS 42 0.0) ";

@@ -467,13 +467,12 @@ namespace ShxFonts {
 				10,
 				26
 			};
-			// Each group of names has its own try block, so if an encoding is unavailable only its
+			// Each code page has its own try block, so if one encoding is unavailable only its
 			// group is skipped; names registered before a failure inside a group stay registered.
 			try {
 				
 				Encoding encoding = System.Text.Encoding.GetEncoding(932);
 				RegisterEncoding("BIGFONT.SHX", encoding);
-				RegisterEncoding("FONT_949.SHX", System.Text.Encoding.GetEncoding(949));
 				RegisterEncoding("HZFANGSO.SHX", encoding);
 				RegisterEncoding("PALATINO.SHX", encoding);
 			} catch (System.Exception e) {
@@ -489,13 +488,14 @@ namespace ShxFonts {
 				RegisterEncoding("UNIHAN2.SHX", System.Text.Encoding.GetEncoding(936));
 				RegisterEncoding("CHINESET_936.SHX", System.Text.Encoding.GetEncoding(936));
 				RegisterEncoding("CHINESES_936.SHX", System.Text.Encoding.GetEncoding(936));
+				RegisterEncoding("GBCBIG.SHX", System.Text.Encoding.GetEncoding(936));
 			} catch (System.Exception e) {
 		        Console.WriteLine(e);
 		    }
 			try {
 				Encoding encoding = System.Text.Encoding.GetEncoding(949);
-				RegisterEncoding("GBCBIG.SHX", System.Text.Encoding.GetEncoding(936));
 				RegisterEncoding("KOREAN_949.SHX", encoding);
+				RegisterEncoding("FONT_949.SHX", encoding);
 				RegisterEncoding("HANTXTN.SHX", encoding);
 				RegisterEncoding("GOTHICE.SHX", encoding);
 			} catch (System.Exception e) {

@@ -232,6 +232,36 @@ namespace Snow2.Tests
             back.Form.Close();
         }
 
+        // An arc and a circle drawn for DWG while a turned and scaled, or a mirrored, matrix is
+        // current are written where they are drawn: centre, radius and angles all mapped.
+        [Theory]
+        [InlineData(Math.PI / 2, 2, 0, 200, 100)]
+        [InlineData(0, -1, -100, 0, 50)]
+        public void DwgArcAndCircleFollowTheMatrix(double turn, double scale, double cx, double cy, double r)
+        {
+            Geometry g = Geometry.Get_DWG_Geometry();
+            g.PushMatrix();
+            g.Rotated(Vector3d.ZAxis, turn);
+            g.Scaled(scale, Math.Abs(scale), 1);
+            g.DrawArc(new Point3d(100, 0, 0), 50, 0, Math.PI / 2);
+            g.DrawCircle(new Point3d(100, 0, 0), 50);
+            g.PopMatrix();
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "snow2_matrix.dwg");
+            Geometry.Save_DWG_Geometry(g, path);
+            var back = new TestDraw();
+            Assert.True(back.OpenDwg(path));
+            var all = back.GetEditor.FindEntityAll(e => true);
+            DbArc arc = Assert.Single(all.OfType<DbArc>());
+            DbCircle circle = Assert.Single(all.OfType<DbCircle>());
+            Assert.Equal(cx, arc.Circle.X, 6);
+            Assert.Equal(cy, arc.Circle.Y, 6);
+            Assert.Equal(r, arc.Radius, 6);
+            Assert.Equal(Math.PI / 2, Arc2d.NormalizeAngle(arc.StartAngle), 6);
+            Assert.Equal(Math.PI, Arc2d.NormalizeAngle(arc.EndAngle), 6);
+            Assert.Equal(r, circle.Radius, 6);
+            back.Form.Close();
+        }
+
         // The rectangle command takes a typed "width,height" at the second corner prompt.
         [Fact]
         public void RectangleCommandTakesTypedSize()

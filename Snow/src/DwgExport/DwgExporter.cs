@@ -406,7 +406,7 @@ namespace DwgExport
 				return;
 			}
 			center = matrix * center;
-			DxfCircle circle = new DxfCircle(new WW.Math.Point3D(center.X, center.Y, center.Z), radius);
+			DxfCircle circle = new DxfCircle(new WW.Math.Point3D(center.X, center.Y, center.Z), radius * matrix.Zoom());
 			AddEntity(circle);
 		}
 
@@ -454,7 +454,10 @@ namespace DwgExport
 				return;
 			}
 			center = matrix * center;
-			DxfArc arc = new DxfArc(new WW.Math.Point3D(center.X, center.Y, center.Z), radius, startAngle, endAngle);
+			// The angles turn with the matrix; a mirror reverses the sweep, so they swap.
+			double sa = matrix.TAngle(startAngle), ea = matrix.TAngle(endAngle);
+			if (matrix.IsMirror()) { double t = sa; sa = ea; ea = t; }
+			DxfArc arc = new DxfArc(new WW.Math.Point3D(center.X, center.Y, center.Z), radius * matrix.Zoom(), sa, ea);
 			AddEntity(arc);
 		}
 

@@ -262,6 +262,26 @@ namespace Snow2.Tests
             back.Form.Close();
         }
 
+        // Text drawn for DWG while a turned and scaled matrix is current is written turned and
+        // scaled with it.
+        [Fact]
+        public void DwgTextFollowsTheMatrix()
+        {
+            Geometry g = Geometry.Get_DWG_Geometry();
+            g.Rotated(Vector3d.ZAxis, Math.PI / 2);
+            g.Scaled(2, 2, 1);
+            g.DrawString("AB", new Point3d(100, 0, 0), 10, 0, 1, 0);
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "snow2_text.dwg");
+            Geometry.Save_DWG_Geometry(g, path);
+            var back = new TestDraw();
+            Assert.True(back.OpenDwg(path));
+            DbText text = Assert.Single(back.GetEditor.FindEntityAll(e => true).OfType<DbText>());
+            Assert.Equal(200, text.Point.Y, 6);
+            Assert.Equal(Math.PI / 2, text.Angle, 6);
+            Assert.Equal(20, text.Height, 6);
+            back.Form.Close();
+        }
+
         // The rectangle command takes a typed "width,height" at the second corner prompt.
         [Fact]
         public void RectangleCommandTakesTypedSize()

@@ -331,8 +331,10 @@ namespace DwgExport
 				return;
 			}
 			// The point is transformed before the empty-text check, but only the transformed point
-			// is used afterwards.
+			// is used afterwards. Height and angle follow the matrix as the point does.
 			point = matrix * point;
+			height *= matrix.Zoom();
+			angle = matrix.TAngle(angle);
 			if (string.IsNullOrWhiteSpace(text))
 			{
 				return;

@@ -125,6 +125,35 @@ namespace Snow.Tests
             }
         }
 
+        // The mesh union of a 100 cube and one moved (30,40,50) keeps the outside part of both
+        // surfaces: each loses 70 x 60, 60 x 50 and 70 x 50 inside the other, so 2 x (60000 - 10700).
+        [Fact]
+        public void MeshUnionKeepsBothOutsideSurfaces()
+        {
+            var t1 = Tnetwork.Cube(new Point3d(0, 0, 0), Vector3d.ZAxis, 100, 100, 100);
+            var t2 = Tnetwork.Cube(new Point3d(30, 40, 50), Vector3d.ZAxis, 100, 100, 100);
+            Tnetwork.Union(ref t1, ref t2);
+            var g = new TriangleArea();
+            t1.Draw(g);
+            Assert.Equal(98600, g.Area, 6);
+        }
+
+        // Sums the area of the triangles a mesh draws as three lines each.
+        class TriangleArea : Geometry
+        {
+            internal double Area;
+            List<Point3d> ps = new List<Point3d>();
+            internal TriangleArea() : base(null) { }
+            public override void SetColor(Color c) { }
+            public override void DrawLine(Point3d sp, Point3d ep)
+            {
+                ps.Add(sp);
+                if (ps.Count < 3) return;
+                Area += ((ps[1] - ps[0]) % (ps[2] - ps[0])).Length() / 2;
+                ps.Clear();
+            }
+        }
+
         // Mouse input as the control receives it.
         static void Mouse(SnowDraw draw, string what, MouseButtons button, Point3d at)
         {

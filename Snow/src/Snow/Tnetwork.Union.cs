@@ -146,13 +146,19 @@ namespace Snow
         }
 
         /// <summary>
-        /// Splits t1's faces along t2, then drops t1 faces whose centroids lie inside t2; t2 is
-        /// left as it was.
+        /// Splits a clone of t2 along t1 and t1 along t2, drops the faces of each whose centroids
+        /// lie inside the other, then adds the clone's faces to t1; t2 is left as it was.
         /// </summary>
         public static void Union(ref Tnetwork t1, ref Tnetwork t2)
         {
+            Tnetwork b = t2.Clone();
+            b.SplitBy(t1);
+            b.RemoveInside(t1);
             t1.SplitBy(t2);
             t1.RemoveInside(t2);
+            foreach (TriangleFace f in b.faces)
+                t1.faces.AddLast(new TriangleFace(t1, t1.FindOrAddPoint(f.GetPoint(0)), t1.FindOrAddPoint(f.GetPoint(1)), t1.FindOrAddPoint(f.GetPoint(2)), f.Normal4));
+            t1.bounds = new Bound3d(t1.points);
         }
 
         void RemoveInside(Tnetwork a)
@@ -202,7 +208,7 @@ namespace Snow
             for (LinkedListNode<TriangleFace> p = a.faces.First; p != null; p = p.Next)
             {
                 // Only faces of a touching this mesh's bounds are used. These bounds are the ones
-                // set at creation and are not grown by splitting.
+                // set at creation and by Union, and are not grown by splitting.
                 if (p.Value.GetBounds().IsUnion(bounds))
                 {
                     SplitFaces(p.Value);

@@ -106,6 +106,17 @@ namespace Snow.Tests
             }
         }
 
+        // A square topped by a clockwise half circle, less a slot cut down into the arc's top:
+        // the arc's pieces keep the outline's order, so one outline of eight corners comes back.
+        [Fact]
+        public void DifferenceKeepsClockwiseArcPiecesInOrder()
+        {
+            var a = new List<PolyPoint> { new PolyPoint(0, 0), new PolyPoint(0, 100, -1), new PolyPoint(100, 100), new PolyPoint(100, 0) };
+            var b = new List<PolyPoint> { new PolyPoint(40, 120), new PolyPoint(60, 120), new PolyPoint(60, 200), new PolyPoint(40, 200) };
+            var rest = PolyPoint.Difference(a, b);
+            Assert.Equal(new[] { 8 }, rest.Select(r => r.Count));
+        }
+
         // A 100 cube and one moved onto its corner cut each other's faces; each cut face is split
         // into pieces that tile it, so the union's triangles keep both cubes' area.
         [Fact]

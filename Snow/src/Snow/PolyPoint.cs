@@ -662,7 +662,8 @@ namespace Snow {
                             }
                             // With two hits, the angles are ordered by sweep from the arc's start,
                             // not by raw angle. The arc is then cut into start–c0, c0–c1 and
-                            // c1–end in ring order.
+                            // c1–end in ring order; a reversed arc's ring runs from its end, so its
+                            // first and last pieces swap.
                             if (pts1.Count == 2) {
                                 var p0 = pts1[0] - p.Arc.Circle;
                                 var c0 = p0.Angle();
@@ -676,6 +677,7 @@ namespace Snow {
                                 var s7 = new ArcNode(new Arc2d(p.Arc.Circle, c0, c1, p.Arc.Radius), p.Reversed, p.Counter);
                                 var s8 = new ArcNode(new Arc2d(p.Arc.Circle, c1, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
                                 p.Arc = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
+                                if (p.Reversed) Overt.Swap(ref p.Arc, ref s8.Arc);
                                 p.InsertNext(s7);
                                 s7.InsertNext(s8);
                             } else if (pts1.Count == 1) {
@@ -683,6 +685,7 @@ namespace Snow {
                                 var c0 = p0.Angle();
                                 var s3 = new ArcNode(new Arc2d(p.Arc.Circle, c0, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
                                 p.Arc = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
+                                if (p.Reversed) Overt.Swap(ref p.Arc, ref s3.Arc);
                                 p.InsertNext(s3);
                             }
                         }
@@ -772,6 +775,7 @@ namespace Snow {
                                 var s7 = new ArcNode(new Arc2d(this.Arc.Circle, c0, c1, this.Arc.Radius), this.Reversed, this.Counter);
                                 var s8 = new ArcNode(new Arc2d(this.Arc.Circle, c1, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
                                 this.Arc = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
+                                if (this.Reversed) Overt.Swap(ref this.Arc, ref s8.Arc);
                                 this.InsertNext(s7);
                                 s7.InsertNext(s8);
                             } else if (pts1.Count == 1) {
@@ -779,6 +783,7 @@ namespace Snow {
                                 var c0 = p0.Angle();
                                 var s3 = new ArcNode(new Arc2d(this.Arc.Circle, c0, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
                                 this.Arc = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
+                                if (this.Reversed) Overt.Swap(ref this.Arc, ref s3.Arc);
                                 this.InsertNext(s3);
                             }
                         }
@@ -825,6 +830,7 @@ namespace Snow {
                                 var s7 = new ArcNode(new Arc2d(p.Arc.Circle, c0, c1, p.Arc.Radius), p.Reversed, p.Counter);
                                 var s8 = new ArcNode(new Arc2d(p.Arc.Circle, c1, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
                                 p.Arc = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
+                                if (p.Reversed) Overt.Swap(ref p.Arc, ref s8.Arc);
                                 p.InsertNext(s7);
                                 s7.InsertNext(s8);
                             } else if (pp1.Count == 1) {
@@ -832,6 +838,7 @@ namespace Snow {
                                 var c0 = p0.Angle();
                                 var s3 = new ArcNode(new Arc2d(p.Arc.Circle, c0, p.Arc.EndAngle, p.Arc.Radius), p.Reversed, p.Counter);
                                 p.Arc = new Arc2d(p.Arc.Circle, p.Arc.StartAngle, c0, p.Arc.Radius);
+                                if (p.Reversed) Overt.Swap(ref p.Arc, ref s3.Arc);
                                 p.InsertNext(s3);
                             }
                         }
@@ -849,6 +856,7 @@ namespace Snow {
                                 var s7 = new ArcNode(new Arc2d(this.Arc.Circle, c0, c1, this.Arc.Radius), this.Reversed, this.Counter);
                                 var s8 = new ArcNode(new Arc2d(this.Arc.Circle, c1, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
                                 this.Arc = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
+                                if (this.Reversed) Overt.Swap(ref this.Arc, ref s8.Arc);
                                 this.InsertNext(s7);
                                 s7.InsertNext(s8);
                             } else if (pp2.Count == 1) {
@@ -856,6 +864,7 @@ namespace Snow {
                                 var c0 = p0.Angle();
                                 var s3 = new ArcNode(new Arc2d(this.Arc.Circle, c0, this.Arc.EndAngle, this.Arc.Radius), this.Reversed, this.Counter);
                                 this.Arc = new Arc2d(this.Arc.Circle, this.Arc.StartAngle, c0, this.Arc.Radius);
+                                if (this.Reversed) Overt.Swap(ref this.Arc, ref s3.Arc);
                                 this.InsertNext(s3);
                             }
                         }

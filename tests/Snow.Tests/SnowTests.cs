@@ -106,6 +106,18 @@ namespace Snow.Tests
             }
         }
 
+        // A triangle whose corner sits on the square's lower edge cuts a corner off the square:
+        // the edge is split at that corner, so the rest is a five-cornered outline.
+        [Fact]
+        public void DifferenceSplitsEdgeAtTouchingCorner()
+        {
+            var a = new List<PolyPoint> { new PolyPoint(0, 0), new PolyPoint(100, 0), new PolyPoint(100, 100), new PolyPoint(0, 100) };
+            var b = new List<PolyPoint> { new PolyPoint(50, 0), new PolyPoint(150, 50), new PolyPoint(150, -50) };
+            var rest = PolyPoint.Difference(a, b);
+            Assert.Equal(new[] { 5 }, rest.Select(r => r.Count));
+            Assert.Equal(9375, Math.Abs(PolyPoint.GetArea(rest[0])), 0);
+        }
+
         // A square topped by a clockwise half circle, less a slot cut down into the arc's top:
         // the arc's pieces keep the outline's order, so one outline of eight corners comes back.
         [Fact]

@@ -561,7 +561,7 @@ namespace Snow {
             int IsSegmentCross(LineNode other, out double dA, out double dB) {
                 dA = Normal3.Rotate90() * (other.Start - Start);
                 dB = Normal3.Rotate90() * (other.End - Start);
-                if ((dA > -ClipNode.Epsilon && dB > -ClipNode.Epsilon) || (dA < ClipNode.Epsilon && dB < ClipNode.Epsilon)) {
+                if ((dA >= ClipNode.Epsilon && dB >= ClipNode.Epsilon) || (dA <= -ClipNode.Epsilon && dB <= -ClipNode.Epsilon)) {
                     return 0;
                 }
                 if (-ClipNode.Epsilon < dA && dA < ClipNode.Epsilon && -ClipNode.Epsilon < dB && dB < ClipNode.Epsilon) {

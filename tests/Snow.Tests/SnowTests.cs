@@ -106,6 +106,16 @@ namespace Snow.Tests
             }
         }
 
+        // A square topped by a half circle has the same area, of opposite sign, walked clockwise
+        // (the arc's bulge negative) as walked counter-clockwise.
+        [Fact]
+        public void AreaOfClockwiseArcOutlineIsNegated()
+        {
+            var ccw = new List<PolyPoint> { new PolyPoint(0, 0), new PolyPoint(100, 0), new PolyPoint(100, 100, 1), new PolyPoint(0, 100) };
+            var cw = new List<PolyPoint> { new PolyPoint(0, 0), new PolyPoint(0, 100, -1), new PolyPoint(100, 100), new PolyPoint(100, 0) };
+            Assert.Equal(-PolyPoint.GetArea(ccw), PolyPoint.GetArea(cw), 6);
+        }
+
         // A triangle whose corner sits on the square's lower edge cuts a corner off the square:
         // the edge is split at that corner, so the rest is a five-cornered outline.
         [Fact]

@@ -79,7 +79,8 @@ namespace Snow {
                 if (bLine == false) {
                     var arc = Arc2d.CreatorArc(pts[j].To2d(), pts[i].To2d(), pts[j].Bulge);
                     if (arc != null) {
-                        dArea += GetArc2dArea(arc.Value);
+                        // A negative bulge gives the arc from i back to j, so its terms are negated.
+                        dArea += pts[j].Bulge < 0 ? -GetArc2dArea(arc.Value) : GetArc2dArea(arc.Value);
                     } else {
                         // If no arc can be built from the bulge, the edge counts as a straight
                         // chord.

@@ -116,6 +116,15 @@ namespace Snow.Tests
             Assert.Equal(-PolyPoint.GetArea(ccw), PolyPoint.GetArea(cw), 6);
         }
 
+        // An 8 square whose right side bows out a little, an arc under 10 long, counts that side by
+        // its chord, one at least, so it keeps the square's 64.
+        [Fact]
+        public void AreaCountsShortArcEdge()
+        {
+            var small = new List<PolyPoint> { new PolyPoint(0, 0), new PolyPoint(8, 0, 0.1), new PolyPoint(8, 8), new PolyPoint(0, 8) };
+            Assert.Equal(64, PolyPoint.GetArea(small), 0);
+        }
+
         // A triangle whose corner sits on the square's lower edge cuts a corner off the square:
         // the edge is split at that corner, so the rest is a five-cornered outline.
         [Fact]

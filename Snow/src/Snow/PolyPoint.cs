@@ -103,9 +103,9 @@ namespace Snow {
         /// </summary>
         static double GetArc2dArea(Arc2d a) {
             double dArea = 0;
-            // The chord count is length/10, truncated. For example, an arc 35 units long uses 3
-            // chords.
-            int nCount = (int)(a.Length() / 10);
+            // The chord count is length/10, truncated, and at least 1. For example, an arc 35 units
+            // long uses 3 chords.
+            int nCount = Math.Max(1, (int)(a.Length() / 10));
             double angle = a.TotalAngle / nCount;
             var p0 = a.StartPoint;
             double angle0 = a.StartAngle;

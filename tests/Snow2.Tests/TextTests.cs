@@ -32,5 +32,23 @@ namespace Snow2.Tests
             Assert.Equal("AB", second.Text);
             Assert.True(second.Point.Y > first.Point.Y);
         }
+
+        // A text edited in place to the plus-minus code and one digit is stored with the sign.
+        [Fact]
+        public void InPlaceEditTranslatesPlusMinusBeforeOneCharacter()
+        {
+            var d = new TestDraw();
+            var text = new AcText("AB", new Point3d(0, 0, 0), 100);
+            d.AddEntity(text);
+            d.AddEntity(new AcLine2D(new Point2d(0, -500), new Point2d(1000, 500)));
+            d.ShowAll();
+            System.Drawing.Point on = d.FormPoint(new Point3d(20, 50, 0));
+            d.Click(on);
+            d.DoubleClick(on);
+            foreach (char c in "%%P5") d.Type(c);
+            d.Click(d.FormPoint(new Point3d(900, -400, 0)));
+            Assert.Equal("\u00B15", text.Text);
+            d.Form.Close();
+        }
     }
 }

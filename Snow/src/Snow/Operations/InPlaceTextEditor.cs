@@ -468,11 +468,12 @@ namespace Snow.Operations
             for (int i = 0; i < text.Length; i++)
             {
                 char c = text[i];
-                if (c == '%' && i <= text.Length - 5)
+                if (c == '%' && i <= text.Length - 3)
                 {
                     if (text[i + 1] == '%')
                     {
-                        if (text[i + 2] == '1' &&
+                        if (i <= text.Length - 5 &&
+                            text[i + 2] == '1' &&
                             text[i + 3] == '3' &&
                             text[i + 4] >= '0' &&
                             text[i + 4] <= '8')

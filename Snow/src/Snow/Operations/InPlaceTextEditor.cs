@@ -523,7 +523,7 @@ namespace Snow.Operations
         {
             dc = null;
             length = null;
-            renL = new Point2d[textValue.Length];
+            renL = new Point2d[textValue.Length + 1];
             int ll = 0;
             double xmax = 0;
             if (textValue.Length > 0)

@@ -114,6 +114,9 @@ namespace Bridge
                 }
             }
 
+            // No strokes (the box held only labels read before, now removed) give no text.
+            if (gslist.Count == 0)
+                return null;
             var spc = gslist[0];
             
             GroupSpaceArray spcs = new GroupSpaceArray(spc);

@@ -55,5 +55,18 @@ namespace Bridge.Tests
             Idle();
             Assert.InRange(label.mPoints[2].X, c.X + 98, c.X + 102);
         }
+
+        // Automatic reading of an area that holds only a label read before (its strokes deleted)
+        // drops the label and ends the command.
+        [Fact]
+        public void AutoReadOfLabelAloneEnds()
+        {
+            ReadLabel();
+            Draw.RemoveAll(e => e is AcCircle2D);
+            Press("自动识别");
+            Click(100, 350); Click(500, -50);
+            Idle();
+            Assert.Empty(All<OcrEditEntity>());
+        }
     }
 }

@@ -229,7 +229,7 @@ namespace Bridge
             String text = e.ClickedItem.Text;
             if (text == @"删除当前行")
             {
-                if (curRow >= 0)
+                if (curRow >= 0 && !dgv_yuancai.Rows[curRow].IsNewRow)
                     dgv_yuancai.Rows.RemoveAt(curRow);
             }
             else if (text == @"插入新行")

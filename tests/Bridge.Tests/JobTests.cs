@@ -157,6 +157,34 @@ namespace Bridge.Tests
             Assert.Equal(9000, rule.Length);
         }
     
+        // The blank new row's delete, from its row header's menu in the stock-length form, removes
+        // no row and leaves the form working.
+        [Fact]
+        public void NewRowDeleteKeepsRows()
+        {
+            NewDrawing();
+            int rows = -1, after = -2;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var f = Application.OpenForms.OfType<setting>().FirstOrDefault();
+                if (f == null) return;
+                timer.Stop();
+                rows = f.Data.Rows.Count;
+                try
+                {
+                    Call(f, "dgv_yuancai_CellMouseDown", f.Data, new DataGridViewCellMouseEventArgs(-1, f.Data.NewRowIndex, 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)));
+                    var menu = Field<ContextMenuStrip>(f, "contextMenuStrip1");
+                    Call(menu, "OnItemClicked", new ToolStripItemClickedEventArgs(menu.Items[0]));
+                    after = f.Data.Rows.Count;
+                }
+                finally { f.Close(); }
+            };
+            timer.Start();
+            Press("原材长度设置");
+            Assert.Equal(rows, after);
+        }
+
         // The move-to-layer window groups the picked entities by kind; with only the line kind
         // marked, the lines go to the named layer and the circle stays.
         [Fact]

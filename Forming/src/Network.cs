@@ -63,12 +63,12 @@ namespace Forming
         }
 
         /// <summary>
-        /// Sign with a dead zone: values within 1e-9 of zero count as zero, so points on a line
-        /// test as collinear.
+        /// Sign with a dead zone: values within one unit of zero (the distance within which points
+        /// are one point) count as zero, so points on a line test as collinear despite rounding.
         /// </summary>
         private static int Three(float v)
         {
-            if (v > -1e-9 && v < 1e-9)
+            if (v > -1 && v < 1)
             {
                 return 0;
             }

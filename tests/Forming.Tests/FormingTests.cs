@@ -249,4 +249,22 @@ namespace Forming.Tests
             Assert.True(dark);
         }
     }
+
+    public class NetworkTests
+    {
+        static int Edges(Network n) { return ((System.Collections.ICollection)typeof(Network).GetField("mEdges", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(n)).Count; }
+
+        // A segment ending on a sloped edge splits that edge; one running on past both of its ends
+        // keeps only its two outer pieces. Either way three edges.
+        [Theory]
+        [InlineData(1500, 500, 1500, 3000)]
+        [InlineData(-1500, -500, 4500, 1500)]
+        public void SegmentMeetingSlopedEdgeSplitsAtSharedPoints(float x1, float y1, float x2, float y2)
+        {
+            var n = new Network();
+            n.Add(new Pointf(0, 0), new Pointf(3000, 1000));
+            n.Add(new Pointf(x1, y1), new Pointf(x2, y2));
+            Assert.Equal(3, Edges(n));
+        }
+    }
 }

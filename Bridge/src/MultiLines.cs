@@ -1742,7 +1742,7 @@ namespace Bridge
                 {
                     offset += maxLen - total.Max - UntilClass.RoundTo1(koujian);
                     JieTou jt = new JieTou((double)offset / (mpt.LEN == ULength.ZERO ? Length(i) : mpt.LEN.Min), ycm.JieTou, jlLen);
-                    AddJieTou(i, jt, maxLen);
+                    AddJieTou(i, jt, mpt.LEN == ULength.ZERO ? Length(i) : mpt.LEN.Min);
                     segLen = total + segLen - maxLen;
                     koujian = 0;
                     total = ULength.ZERO;

@@ -429,6 +429,21 @@ namespace Bridge.Tests
             return bar;
         }
 
+        // A 23100 segment after a 1000 leg, in 12000 stock, keeps its second splice at about 22976,
+        // 124 from its end, so no piece is longer than the stock length.
+        [Fact]
+        public void SpliceNearSegmentEndKept()
+        {
+            NewDrawing();
+            Line(0, 0, 0, 1000);
+            Line(0, 1000, 23100, 1000);
+            Draw.ShowAll();
+            Press("钢筋");
+            Click(11000, 1000);
+            Until(() => All<MultiLines>().Count > 0);
+            Assert.Equal(2, All<MultiLines>().Single().Points[1].Jtous.Count);
+        }
+
         // The dragged splice stays on the bar.
         [Fact]
         public void SpliceDraggedTooFarKept()

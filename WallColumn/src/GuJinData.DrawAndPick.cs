@@ -439,11 +439,12 @@ namespace WallColumn
 				case 3://顶上
 					if (p.Y > gj.BY + 100)
 					{
-						// The no-stirrup height is taken before the move. LY itself is left where
-						// it is and only reset to BY when that height would no longer fit above
-						// the base.
+						// The no-stirrup height is taken before the move and LY moves with the
+						// top to keep it; LY is reset to BY when that height would no longer fit
+						// above the base.
 						var lhei = gj.TY - gj.LY;
 						gj.TY = p.Y;
+						gj.LY = gj.TY - lhei;
 
 						if (gj.TY - lhei < gj.BY)
 							gj.LY = gj.BY;

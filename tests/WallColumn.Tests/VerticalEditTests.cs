@@ -103,6 +103,23 @@ namespace WallColumn.Tests
             });
         }
 
+        /// <summary>竖向编辑: the ties' top grip dragged from the top down to 1000 takes the no-tie zone along, so the zone keeps its height below the new top.</summary>
+        [Fact]
+        public void DraggingTheTopGripMovesTheNoTieZone()
+        {
+            Ui.Run(Sample.Project(), form =>
+            {
+                Sample.PlaceAndOpen(form, "竖向编辑");
+                var d = (Cherry.Drawing)Ui.Field(form.formAct, "drawing2");
+                GuJinData ties = d.OfType<GuJinData>().Single();
+                double lh = ties.TY - ties.LY;
+                Ui.Mouse(d, ties.X + 100, 1200);
+                Ui.Drag(d, ties.X + 100, ties.TY, ties.X + 100, 1000);
+                Assert.InRange(ties.TY, 950, 1050);
+                Assert.Equal(lh, ties.TY - ties.LY, 3);
+            });
+        }
+
         /// <summary>角筋植锚 with the anchor formula 500: KZ1's four bars stand at the outline's corners, so each is re-anchored, its start put 500 below the storey base.</summary>
         [Fact]
         public void CornerAnchorMovesTheCornerBars()

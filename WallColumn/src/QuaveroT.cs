@@ -873,6 +873,12 @@ namespace WallColumn
             QuaveroT newdy = new QuaveroT();
             newdy.name = name;
             newdy.gujinZJ = gujinZJ;
+            newdy.hexingu = hexingu;
+            newdy.Color = Color;
+            newdy.BGaoX = BGaoX;
+            newdy.TBGaoX = TBGaoX;
+            newdy.LH = LH;
+            newdy.CR = CR;
             newdy.iPoint = RLibrary.Mirror(iPoint, L);
             double[] sincos = L.SinCos();
             Line2D L1 = new Line2D(0, 0, 10 * sincos[1], 10 * sincos[0]);

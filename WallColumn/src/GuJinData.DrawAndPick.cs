@@ -59,7 +59,7 @@ namespace WallColumn
 		{
 			// Zone lengths only apply when JJ2 is above 50. Each dense zone is the larger of the
 			// height over its floor divisor, GetLongB and 500, and the top zone also has the
-			// no-stirrup height GetLH added.
+			// no-stirrup height LH added.
 			if (JJ2 > 50)//越高加密区下部越长
 			{
 				double Hjm = H - LH;
@@ -75,7 +75,7 @@ namespace WallColumn
 
 				TJ = Math.Max(TJ, sL);
 				TJ = Math.Max(TJ, 500);
-				TJ = TJ + Quavero.GetLH;
+				TJ = TJ + LH;
 
 
 				if (H - TJ - BJ > JJ1)

@@ -997,9 +997,9 @@ namespace WallColumn
 
             List<string> ZT = GetGuJinText();
             // The first line below the name is the main tie spec, followed by the grouped tie
-            // texts.
-            if (ZT != null)
-                ZT.Insert(0, gujinZJ.RepString);
+            // texts; it is written even when there are none, as closed hoops rely on it.
+            if (ZT == null) ZT = new List<string>();
+            ZT.Insert(0, gujinZJ.RepString);
 
             if (ZT != null)
             {

@@ -21,9 +21,9 @@ namespace Grand
 
         JB_ZJ mJB;
 
-        internal readonly static string Exp1 = @"\[\s*(扭)?\s*(n|N)?\s*(" + JB.Exp + @")\s*(" + ZJ.Exp2 + @")?\s*(n|N)?\s*\]";
+        internal readonly static string Exp1 = @"\[\s*(扭)?\s*(?<N>n|N)?\s*(?<JB>" + JB.Exp + @")\s*(?<ZJ>" + ZJ.Exp2 + @")?\s*(?<N>n|N)?\s*\]";
 
-        internal readonly static string Exp2 = @"\[\s*(扭)?\s*(n|N)?\s*(" + JB.Exp + @")\s*(" + ZJ.Exp2 + @")?\s*\]";
+        internal readonly static string Exp2 = @"\[\s*(扭)?\s*(?<N>n|N)?\s*(?<JB>" + JB.Exp + @")\s*(?<ZJ>" + ZJ.Exp2 + @")?\s*\]";
 
         internal readonly static string Exp = @"(" + Exp1 + "|" + Exp2 + ")";
 
@@ -139,7 +139,7 @@ namespace Grand
                     tw.mSL = UInt16.Parse(mt.Groups["SL2"].Value);
                 }
 				Grand.JB jb = (Grand.JB)mt.Groups["JB"].Value;
-				Grand.ZJ zj = (Grand.ZJ)float.Parse(mt.Groups["ZJ"].Value);
+				Grand.ZJ zj = mt.Groups["ZJ"].Value != "" ? (Grand.ZJ)float.Parse(mt.Groups["ZJ"].Value) : Grand.ZJ.NONE;
 				tw.mJB = new JB_ZJ(jb, zj);
 				if (!tw.IsSL && mt.Groups["SL1"].Value != "")
                 {

@@ -100,6 +100,17 @@ namespace Grand.Tests
             Assert.Equal("C12", b.YeJin);
         }
 
+        [Theory]
+        [InlineData("KL1 [扭NC12]", 12, true)]
+        [InlineData("KL1 [扭C]", 0, false)]
+        public void BeamAnnotationReadsTheTwistBarWithOrWithoutDiameter(string txt, int zj, bool n)
+        {
+            var b = new BeamFocus(txt);
+            Assert.Equal(3, b.Twist.JZ.JB.V);
+            Assert.Equal(zj, b.Twist.JZ.ZJ.ToInt32());
+            Assert.Equal(n, b.Twist.IsN);
+        }
+
         [Fact]
         public void TwoDiameterSpacingConverterDescribesTheValueForDesignerCode()
         {

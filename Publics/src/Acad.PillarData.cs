@@ -323,6 +323,8 @@ namespace Publics
                     p3 = ClickSelectPoint(p2, "请点击截面的右上角：");
                 }
                 catch { }
+                // A cancelled first or second click leaves jiemian as it was.
+                if (p1 == null || p2 == null) return;
                 // If the third click is cancelled, the first two corners give b and h directly.
                 // With all three clicks, each side takes the larger axis span, so a rotated
                 // section still yields its side lengths.

@@ -41,6 +41,15 @@ namespace Publics.Tests
         }
 
         [Fact]
+        public void PickEmbeddedColumnSize_wg_KeepsTheSectionWhenACornerClickIsCancelled()
+        {
+            string gj2 = "", jiemian = "300×500";
+            Utility.Picks.Enqueue(P(0, 0)); Utility.Picks.Enqueue(null);
+            acad.PickEmbeddedColumnSize_wg(ref gj2, ref jiemian, true, 1000);
+            Assert.Equal("300×500", jiemian);
+        }
+
+        [Fact]
         public void PickLineLength_NumbersLinesByPosition()
         {
             Document.AddLine(P(4000, 0), P(6000, 0));

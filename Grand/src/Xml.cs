@@ -485,8 +485,13 @@ namespace Grand
             string name = node[this.Name];
             if (name != "")
             {
-                object source = Overt.GetValue(this.mNode, "Attributes");
-                Overt.SetValue(source, "Value", name);
+                // An element can't be renamed, so one of the real name takes over its attributes,
+                // children and place.
+                XmlElement e = this.mNode.OwnerDocument.CreateElement(name);
+                while (this.mNode.Attributes.Count > 0) e.Attributes.Append(this.mNode.Attributes[0]);
+                while (this.mNode.HasChildNodes) e.AppendChild(this.mNode.FirstChild);
+                this.mNode.ParentNode.ReplaceChild(e, this.mNode);
+                this.mNode = e;
             }
             for (int i = 0; i < this.Count; i++)
             {

@@ -32,6 +32,21 @@ namespace Grand.Tests
         }
 
         [Fact]
+        public void XmlNodeNamesComeBackFromTheShortNameTable()
+        {
+            var w = new XmlWriteNode("Grand.Line2d");
+            w.Add("txt", "KL1");
+            w.Add(new XmlWriteNode("Grand.Point2d"));
+            var names = new XmlWriteNode("names");
+            w.CollectName(names, null);
+            XmlReadNode r = XmlReadNode.LoadForString(w.ToString());
+            r.DistributeName(XmlReadNode.LoadForString(names.ToString()));
+            Assert.Equal("Grand.Line2d", r.Name);
+            Assert.Equal("Grand.Point2d", r[0].Name);
+            Assert.Equal("KL1", r.Read<string>("txt"));
+        }
+
+        [Fact]
         public void ScheduleTakesOnlyRowsWithBarCountAndShape()
         {
             var book = new BookOutput();

@@ -199,9 +199,7 @@ namespace Grand
 
             if (Double_Regex == null)
             {
-                // The dot is unescaped, so any single character joins two digit runs: "1,5" is
-                // read whole and VB Val gives 1.
-                Double_Regex = new Regex(@"-?[0-9]+(.[0-9]+)?");
+                Double_Regex = new Regex(@"-?[0-9]+(\.[0-9]+)?");
             }
             while (Double_Regex.IsMatch(s))
             {

@@ -32,6 +32,14 @@ namespace Grand.Tests
         }
 
         [Fact]
+        public void XmlNodeKeepsWholeNumberPoints()
+        {
+            var w = new XmlWriteNode("Line");
+            w.Add("sp", new Point2d(1, 2));
+            Assert.Equal(new Point2d(1, 2), XmlReadNode.LoadForString(w.ToString()).Read<Point2d>("sp"));
+        }
+
+        [Fact]
         public void XmlNodeNamesComeBackFromTheShortNameTable()
         {
             var w = new XmlWriteNode("Grand.Line2d");

@@ -513,12 +513,10 @@ namespace Publics
             else
             {
                 txt = thgjfh(txt, GlobalSetup.yjgfh, GlobalSetup.ejgfh, GlobalSetup.sjgfh, GlobalSetup.sijgfh);
-                string patt = @"W65\+HRBF335E\+\d{9}";
+                string patt = @"(?<X1>W65\+)(?<BLank>HRBF335E\+)(?<X2>\d{9})";
                 if (Regex.IsMatch(txt, patt))
                 {
                     Match m = Regex.Match(txt, patt);
-                    // The pattern has no named groups, so these groups come back empty and rst is
-                    // an empty string even on a match.
                     rst = m.Groups["X1"].Value + m.Groups["BLank"].Value + m.Groups["X2"].Value;
                 }
             }

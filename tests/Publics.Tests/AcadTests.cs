@@ -41,6 +41,14 @@ namespace Publics.Tests
         }
 
         [Fact]
+        public void PickReinforcingBars_GivesTheMatchedBarText()
+        {
+            GlobalSetup.yjgfh = "%%130"; GlobalSetup.ejgfh = "%%131"; GlobalSetup.sjgfh = "%%132"; GlobalSetup.sijgfh = "%%133";
+            Utility.Picks.Enqueue(Document.AddText("W65+HRBF335E+123456789", P(0, 0), 300));
+            Assert.Equal("W65+HRBF335E+123456789", acad.PickReinforcingBars("", "①"));
+        }
+
+        [Fact]
         public void PickEmbeddedColumnSize_wg_KeepsTheSectionWhenACornerClickIsCancelled()
         {
             string gj2 = "", jiemian = "300×500";

@@ -458,7 +458,7 @@ namespace DwgExport
 			center = matrix * center;
 			// The angles turn with the matrix; a mirror reverses the sweep, so they swap.
 			double sa = matrix.TAngle(startAngle), ea = matrix.TAngle(endAngle);
-			if (matrix.IsMirror()) { double t = sa; sa = ea; ea = t; }
+			if (matrix.IsMirror()) Overt.Swap(ref sa, ref ea);
 			DxfArc arc = new DxfArc(new WW.Math.Point3D(center.X, center.Y, center.Z), radius * matrix.Zoom(), sa, ea);
 			AddEntity(arc);
 		}

@@ -1741,8 +1741,9 @@ namespace Bridge
                 while ((total + segLen + UntilClass.RoundTo1(koujian)).Max > maxLen)
                 {
                     offset += maxLen - total.Max - UntilClass.RoundTo1(koujian);
-                    JieTou jt = new JieTou((double)offset / (mpt.LEN == ULength.ZERO ? Length(i) : mpt.LEN.Min), ycm.JieTou, jlLen);
-                    AddJieTou(i, jt, mpt.LEN == ULength.ZERO ? Length(i) : mpt.LEN.Min);
+                    int len = mpt.LEN == ULength.ZERO ? Length(i) : mpt.LEN.Min;
+                    JieTou jt = new JieTou((double)offset / len, ycm.JieTou, jlLen);
+                    AddJieTou(i, jt, len);
                     segLen = total + segLen - maxLen;
                     koujian = 0;
                     total = ULength.ZERO;

@@ -995,21 +995,17 @@ namespace WallColumn
             string lstr = "(command \"TEXT\"  \"S\" \"\" \"AL\" (list {1},{2}) ({3}) \"{0}\")\r\n";
             Text += string.Format(lstr, Name == null ? "" : Name, tx.ToString(), ty.ToString(), WallData.xtSetting.CADfs1);
 
-            List<string> ZT = GetGuJinText();
+            List<string> ZT = GetGuJinText() ?? new List<string>();
             // The first line below the name is the main tie spec, followed by the grouped tie
             // texts; it is written even when there are none, as closed hoops rely on it.
-            if (ZT == null) ZT = new List<string>();
             ZT.Insert(0, gujinZJ.RepString);
 
-            if (ZT != null)
+            ty = ty - WallData.xtSetting.CADfs2;
+            lstr = "(command \"TEXT\"  \"S\" \"\" \"AL\" (list {1},{2}) ({3}) \"{0}\")\r\n";
+            for (int i = 0; i < ZT.Count; i++)
             {
+                Text += string.Format(lstr, ZT[i], tx.ToString(), ty.ToString(), WallData.xtSetting.CADfs2);
                 ty = ty - WallData.xtSetting.CADfs2;
-                lstr = "(command \"TEXT\"  \"S\" \"\" \"AL\" (list {1},{2}) ({3}) \"{0}\")\r\n";
-                for (int i = 0; i < ZT.Count; i++)
-                {
-                    Text += string.Format(lstr, ZT[i], tx.ToString(), ty.ToString(), WallData.xtSetting.CADfs2);
-                    ty = ty - WallData.xtSetting.CADfs2;
-                }
             }
             return Text;
         }

@@ -520,9 +520,8 @@ namespace Grand
                 {
                     return null;
                 }
-                // The first child of the document is used, so a leading XML declaration or comment
-                // would be taken instead of the root element.
-                XmlReadNode cn = new XmlReadNode(xmlDoc.ChildNodes[0]);
+                // The root element is used, past any leading XML declaration or comment.
+                XmlReadNode cn = new XmlReadNode(xmlDoc.DocumentElement);
                 return cn;
             }
         }
@@ -544,7 +543,7 @@ namespace Grand
             {
                 return null;
             }
-            XmlReadNode cn = new XmlReadNode(xmlDoc.ChildNodes[0]);
+            XmlReadNode cn = new XmlReadNode(xmlDoc.DocumentElement);
             return cn;
         }
         /// <summary>

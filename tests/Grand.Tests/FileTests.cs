@@ -54,6 +54,19 @@ namespace Grand.Tests
             Assert.Equal("KL1", r.Read<string>("txt"));
         }
 
+        // A file (or text) with an XML declaration and a comment before its root reads from the root.
+        [Fact]
+        public void XmlFileOpensAtItsRootElement()
+        {
+            string text = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<!-- walls -->\n<墙列表><墙 h=\"200\" /></墙列表>";
+            string path = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(path, text);
+            XmlReadNode r = XmlReadNode.OpenFile(path);
+            Assert.Equal("墙列表", r.Name);
+            Assert.Equal("200", r[0].Read<string>("h"));
+            Assert.Equal("墙列表", XmlReadNode.LoadForString(text).Name);
+        }
+
         [Fact]
         public void ScheduleTakesOnlyRowsWithBarCountAndShape()
         {

@@ -149,11 +149,12 @@ namespace Snow.Tests
         }
 
         // A 100 cube and one moved onto its corner cut each other's faces; each cut face is split
-        // into pieces that tile it, so the union's triangles keep both cubes' area.
+        // into pieces that tile it, so the union's triangles keep both cubes' area. A cube moved
+        // clear of the other is kept whole beside it.
         [Fact]
         public void UnionSplitsFacesIntoPiecesThatTileThem()
         {
-            foreach (var by in new[] { new Vector3d(50, 50, 50), new Vector3d(30, 40, 50) })
+            foreach (var by in new[] { new Vector3d(50, 50, 50), new Vector3d(30, 40, 50), new Vector3d(200, 0, 0) })
             {
                 var moved = Snow.Bod.Solid.Cuboid(100, 100, 100);
                 moved.Transform(Matrax3d.CreateTranslated(by));

@@ -65,9 +65,8 @@ namespace Snow.Bod
 
             public Solid Combine(Solid a, Solid b)
             {
-                // If the bounds do not overlap, null is returned and nothing is merged. An empty
-                // solid reports Infinity as its bound.
-                if (cuttersA == null || cuttersB == null || !a.Bound.Intersect(b.Bound)) return null;
+                // Solids whose bounds do not overlap cut nothing, so both are kept whole.
+                if (cuttersA == null || cuttersB == null) return null;
                 this.vertices = new VertexList();
                 fs = new List<Triangle>();
                 ts = new List<Triangle>();

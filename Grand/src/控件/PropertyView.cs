@@ -112,30 +112,31 @@ namespace Grand.控件
                             var pt = info.PropertyType;
                             switch(Type.GetTypeCode(pt))
                             {
-                                // Object-like property types become leaf attribute nodes that keep
-                                // the owner object and PropertyInfo.
-                                case TypeCode.Empty:
-                                case TypeCode.Object:
-                                case TypeCode.DBNull:
+                                // Plain property types become leaf attribute nodes that keep the
+                                // owner object and PropertyInfo.
+                                default:
                                     // 属性
                                     var n = new AttrNode(obj, info, prop.DisplayName);
                                     list.Add(n);
                                     break;
 
-                                default:
-                                    // For other property types, an enumerable owner is expanded
-                                    // one child per element by calling Create on each. An element
-                                    // that is null would make that call throw.
-                                    if(obj is IEnumerable )
+                                case TypeCode.Empty:
+                                case TypeCode.Object:
+                                case TypeCode.DBNull:
+                                    // An object-like property whose value is enumerable is expanded
+                                    // one child per element by calling Create on each; any other
+                                    // value is a leaf. An element that is null would make that call
+                                    // throw.
+                                    if(info.GetValue(obj) is IEnumerable objEnum)
                                     {
                                         var node = new NodeList();
-                                        var objEnum = (IEnumerable)obj;
                                         foreach(var subObj in objEnum)
                                         {
                                             node.Add(Create(subObj));
                                         }
                                         list.Add(node);
                                     }
+                                    else goto default;
                                     break;
                             }
                         }

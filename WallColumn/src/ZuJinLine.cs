@@ -862,13 +862,12 @@ namespace WallColumn
                 if (i == 0 && BWG != 0)
                 {
                     int p = BWG > 0 ? 200 : -200, q = TWG > 0 ? 200 : -200;
-                    if (i == Count - 2 && TWG != 0)
-                        str += LWPOLYLINE(fx, fy, 50, false, new Point2D(X + p, Y, 0), new Point2D(X, Y, 0), new Point2D(X, this[i + 1].Y, 0), new Point2D(X + q, this[i + 1].Y, 0));
-                    else
-                        str += LWPOLYLINE(fx, fy, 50, false, new Point2D(X + p, Y, 0), new Point2D(X, Y, 0), new Point2D(X, this[i + 1].Y, 0));
+                    bool top = i == Count - 2 && TWG != 0;
+                    Point2D[] pts = { new Point2D(X + p, Y, 0), new Point2D(X, Y, 0), new Point2D(X, this[i + 1].Y, 0), new Point2D(X + q, this[i + 1].Y, 0) };
+                    str += LWPOLYLINE(fx, fy, 50, false, top ? pts : pts.Take(3).ToArray());
                     string tx = "(TWJIANZHU:KUOZHANZITI \"{0}\" {1} {2} \"J\" \"L\" \"\" 2.5 1.0 5.0 0 269)\r\n";//钩子
                     str += string.Format(tx, Math.Abs(BWG), X + p / 2 + fx, Y - 190 + fy);
-                    if (i == Count - 2 && TWG != 0) str += string.Format(tx, Math.Abs(TWG), X + q / 2 + fx, this[i + 1].Y + 40 + fy);
+                    if (top) str += string.Format(tx, Math.Abs(TWG), X + q / 2 + fx, this[i + 1].Y + 40 + fy);
                 }
                 else if (i == Count - 2 && TWG != 0)
                 {
